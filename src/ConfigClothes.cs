@@ -1,0 +1,540 @@
+using TeldeRia.Common.Data;
+using TeldeRia.Common.Manager;
+using TeldeRia.Util;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Outfit config. In the editor it flattens the prebuilt ConfigPublicItem tree into serialized
+/// lists; at play time it builds lookup dictionaries from those lists. The XML path can fill the
+/// same data.
+/// </summary>
+public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, IConfigBaseData
+{
+	[Serializable]
+	public class SuitIDsListData
+	{
+		public List<int> data = new List<int>();
+	}
+	[Serializable]
+	public class UlockClosetConditionData
+	{
+		public List<ConfigClothes.ClothesItem> data = new List<ConfigClothes.ClothesItem>();
+	}
+	[Serializable]
+	public class ClothesItem
+	{
+		public int ID;
+		public int Nums;
+	}
+	public int[] ConstDressPart = new int[]
+	{
+		400,
+		401
+	};
+	public string NK_CONFIG_ACTION_FILE = "Config/Clothes.xml";
+	public bool IsOpenHead;
+	public bool IsOpenBody;
+	public bool IsOpenWeapon;
+	public List<ClothesConfigurationNode> ClothesPositionConfigurationList = new List<ClothesConfigurationNode>();
+	public List<ClothesNode> ClothesXmlNodeList = new List<ClothesNode>();
+	public Dictionary<int, ClothesNode> ClothesXmlNodeDict = new Dictionary<int, ClothesNode>();
+	public Dictionary<int, ClothesNode> ClothesXmlNodeDictByGoogsID = new Dictionary<int, ClothesNode>();
+	public List<ConfigClothes.SuitIDsListData> SuitIDsList = new List<ConfigClothes.SuitIDsListData>();
+	public List<ConfigClothes.UlockClosetConditionData> UlockClosetCondition = new List<ConfigClothes.UlockClosetConditionData>();
+	public List<int> RenewDays = new List<int>();
+	public Dictionary<int, string> ClotheCategoriyNameDic = new Dictionary<int, string>();
+	public int s_ClosetUnLock;
+	public int s_ClosetUnLockMax;
+	private XElement m_ClothesConfigXmlList;
+	private bool m_ISConfigurationPased;
+	public ConfigPublicItem[] _NodeList;
+	[HideInInspector]
+	public string _pathAsset;
+	public bool RuntimeInit
+	{
+		get
+		{
+			return true;
+		}
+	}
+	public ConfigPublicItem[] NodeList
+	{
+		get
+		{
+			return this._NodeList;
+		}
+		set
+		{
+			this._NodeList = value;
+		}
+	}
+	public string PathXML
+	{
+		get
+		{
+			return "Assets/assetsbundle/config/gameres/Config/Clothes.xml";
+		}
+	}
+	public string PathAsset
+	{
+		get
+		{
+			return this._pathAsset;
+		}
+		set
+		{
+			this._pathAsset = value;
+		}
+	}
+	public void InitConfigData()
+	{
+		// Editor-only branch. It converts _NodeList into the serialized lists, then drops
+		// _NodeList so the asset keeps only the flattened data.
+		if (!Application.isPlaying)
+		{
+			ConfigPublicItem configPublicItem = this._NodeList[0];
+			if (configPublicItem == null)
+			{
+				return;
+			}
+			ConfigPublicItem item;
+			if (configPublicItem.getItem("DressList", out item) && item.isExistChild)
+			{
+				for (int i = 0; i < item.Child.Length; i++)
+				{
+					ConfigPublicItem configPublicItem2 = item.Child[i];
+					ClothesNode clothesNode = new ClothesNode();
+					clothesNode.ID = configPublicItem2.GetAttributeValue<int>("ID");
+					clothesNode.GoodsId = configPublicItem2.GetAttributeValue<int>("GoodsId");
+					clothesNode.RenewOption = configPublicItem2["RenewOption"];
+					clothesNode.Quality = configPublicItem2.GetAttributeValue<int>("Quality");
+					clothesNode.Level = configPublicItem2.GetAttributeValue<int>("Level");
+					clothesNode.Time = configPublicItem2.GetAttributeValue<int>("Time");
+					clothesNode.Money = configPublicItem2["Money"];
+					clothesNode.Name = configPublicItem2["Name"];
+					clothesNode.Desc = configPublicItem2["Desc"];
+					clothesNode.Icon = configPublicItem2["Icon"];
+					clothesNode.Model = configPublicItem2["Model"];
+					clothesNode.ShopRenew = configPublicItem2["ShopRenew"];
+					this.ClothesXmlNodeList.Add(clothesNode);
+				}
+			}
+			if (configPublicItem.getItem("Position", out item) && item.isExistChild)
+			{
+				for (int j = 0; j < item.Child.Length; j++)
+				{
+					ConfigPublicItem configPublicItem3 = item.Child[j];
+					ClothesConfigurationNode clothesConfigurationNode = new ClothesConfigurationNode();
+					clothesConfigurationNode.Name = configPublicItem3["Name"];
+					// The category description is read from the "Des" key, not "Desc".
+					clothesConfigurationNode.Desc = configPublicItem3["Des"];
+					clothesConfigurationNode.Value = configPublicItem3["Value"];
+					this.ClothesPositionConfigurationList.Add(clothesConfigurationNode);
+				}
+			}
+			if (configPublicItem.getItem("Closet", out item))
+			{
+				this.s_ClosetUnLock = item.GetAttributeValue<int>("value");
+			}
+			if (configPublicItem.getItem("Closetmax", out item))
+			{
+				this.s_ClosetUnLockMax = item.GetAttributeValue<int>("value");
+			}
+			if (configPublicItem.getItem("Unlock", out item))
+			{
+				string input = item["value"];
+				this.ParseClosetUnlockCondition(input);
+			}
+			if (configPublicItem.getItem("Taozhuang", out item))
+			{
+				string input2 = item["value"];
+				this.ParseSuitIDs(input2);
+			}
+			if (configPublicItem.getItem("Renew", out item))
+			{
+				string input3 = item["value"];
+				this.ParseRenewDays(input3);
+			}
+			// Once this is cleared, running this branch again would fail on _NodeList[0].
+			this._NodeList = null;
+		}
+		else
+		{
+			for (int k = 0; k < this.ClothesXmlNodeList.Count; k++)
+			{
+				this.ClothesXmlNodeList[k].InitConfigItem();
+				this.ClothesXmlNodeDict[this.ClothesXmlNodeList[k].ID] = this.ClothesXmlNodeList[k];
+				// Keyed by GoodsId as well as ID; a repeated GoodsId keeps the last node.
+				this.ClothesXmlNodeDictByGoogsID[this.ClothesXmlNodeList[k].GoodsId] = this.ClothesXmlNodeList[k];
+			}
+			for (int l = 0; l < this.ClothesPositionConfigurationList.Count; l++)
+			{
+				// Each position Value must be an integer string, otherwise int.Parse throws.
+				this.ClotheCategoriyNameDic[int.Parse(this.ClothesPositionConfigurationList[l].Value)] = this.ClothesPositionConfigurationList[l].Desc;
+			}
+		}
+	}
+	/// <summary>
+	/// Returns the first key in dictionary order, which is not a guaranteed order, or 0 when no
+	/// outfits are loaded.
+	/// </summary>
+	public int GetFirstClothesGoodsID()
+	{
+		if (this.ClothesXmlNodeDictByGoogsID.Count > 0)
+		{
+			return this.ClothesXmlNodeDictByGoogsID.Keys.First<int>();
+		}
+		return 0;
+	}
+	/// <summary>
+	/// closetNum is zero-based, and any index past the end reuses the last condition. For example,
+	/// with 3 conditions, closetNum 5 returns entry 2. A negative index or an empty list throws.
+	/// </summary>
+	public List<ConfigClothes.ClothesItem> GetNeedGoodsData(int closetNum)
+	{
+		List<ConfigClothes.ClothesItem> result = null;
+		if (closetNum > this.UlockClosetCondition.Count - 1)
+		{
+			result = this.UlockClosetCondition[this.UlockClosetCondition.Count - 1].data;
+		}
+		else
+		{
+			result = this.UlockClosetCondition[closetNum].data;
+		}
+		return result;
+	}
+	public bool GetClothesOptionSoldInMall(int goodsID)
+	{
+		bool result = false;
+		ClothesNode clothesXmlNodeByGoodsID = this.GetClothesXmlNodeByGoodsID(goodsID);
+		if (clothesXmlNodeByGoodsID == null)
+		{
+			Debug.LogError("not found in clothes id:" + goodsID);
+			return false;
+		}
+		// A single entry of zero or less means the outfit has no shop renewal option.
+		if (clothesXmlNodeByGoodsID.ShopRenewIDs == null || (clothesXmlNodeByGoodsID.ShopRenewIDs.Count == 1 && clothesXmlNodeByGoodsID.ShopRenewIDs[0] <= 0))
+		{
+			return false;
+		}
+		foreach (int current in clothesXmlNodeByGoodsID.ShopRenewIDs)
+		{
+			if (DataTableManager.Get<ConfigMall>().GetIsHaveMallNodeByGoodsID(current))
+			{
+				result = true;
+				break;
+			}
+		}
+		return result;
+	}
+	public bool IsClothFormGood(int goodsID)
+	{
+		ClothesNode clothesXmlNodeByGoodsID = this.GetClothesXmlNodeByGoodsID(goodsID);
+		return !(clothesXmlNodeByGoodsID == null);
+	}
+	/// <summary>
+	/// Returns the zero-based index of the first renew option that has a mall node, or -1.
+	/// </summary>
+	public int GetFirstSoldIndex(int goodsID)
+	{
+		int result = -1;
+		ClothesNode clothesXmlNodeByGoodsID = this.GetClothesXmlNodeByGoodsID(goodsID);
+		if (clothesXmlNodeByGoodsID == null)
+		{
+			Debug.LogError("not found in clothes id:" + goodsID);
+			return -1;
+		}
+		if (clothesXmlNodeByGoodsID.ShopRenewIDs == null || (clothesXmlNodeByGoodsID.ShopRenewIDs.Count == 1 && clothesXmlNodeByGoodsID.ShopRenewIDs[0] <= 0))
+		{
+			return -1;
+		}
+		for (int i = 0; i < clothesXmlNodeByGoodsID.ShopRenewIDs.Count; i++)
+		{
+			int goodsID2 = clothesXmlNodeByGoodsID.ShopRenewIDs[i];
+			if (DataTableManager.Get<ConfigMall>().GetIsHaveMallNodeByGoodsID(goodsID2))
+			{
+				result = i;
+				break;
+			}
+		}
+		return result;
+	}
+	/// <summary>
+	/// index is one-based here, unlike GetFirstSoldIndex: index 1 checks ShopRenewIDs[0].
+	/// </summary>
+	public bool GetIsSoldInMall(ClothesNode node, int index)
+	{
+		if (node == null)
+		{
+			return false;
+		}
+		if (node.ShopRenewIDs == null || node.ShopRenewIDs.Count < index)
+		{
+			return false;
+		}
+		int goodsID = node.ShopRenewIDs[index - 1];
+		return DataTableManager.Get<ConfigMall>().GetIsHaveMallNodeByGoodsID(goodsID);
+	}
+	public string GetByCategoryName(int categoryID)
+	{
+		string text;
+		this.ClotheCategoriyNameDic.TryGetValue(categoryID, out text);
+		if (text == null)
+		{
+			text = string.Empty;
+		}
+		return text;
+	}
+	public bool CheckGoodIsClothes(int goodsID)
+	{
+		return !(null == this.GetClothesXmlNodeByGoodsID(goodsID));
+	}
+	public IEnumerator PreCacheWholeClothesXml()
+	{
+		this.m_ClothesConfigXmlList = GameGlobal.GetGameResXml(this.NK_CONFIG_ACTION_FILE);
+		if (this.m_ClothesConfigXmlList != null)
+		{
+			yield return this.PreCacheClothesXmlNodes();
+			yield return this.PreCacheClothesPositoinXmlNodes();
+			yield return this.PreCacheClothesConfigurationXmlNodes();
+		}
+		yield break;
+	}
+	/// <summary>
+	/// Returns the whole suit list containing the ID, or null when the ID is in no suit.
+	/// </summary>
+	public List<int> GetSuitByID(int ID)
+	{
+		List<int> result = null;
+		if (this.SuitIDsList.Count <= 0)
+		{
+			return result;
+		}
+		foreach (ConfigClothes.SuitIDsListData current in this.SuitIDsList)
+		{
+			foreach (int current2 in current.data)
+			{
+				if (current2 == ID)
+				{
+					return current.data;
+				}
+			}
+		}
+		return result;
+	}
+	public ClothesNode GetClothesXmlNodeByID(int ID)
+	{
+		if (ID <= 0)
+		{
+			return null;
+		}
+		ClothesNode result = null;
+		if (this.ClothesXmlNodeDict.TryGetValue(ID, out result))
+		{
+			return result;
+		}
+		return null;
+	}
+	public ClothesNode GetClothesXmlNodeByGoodsID(int GoodsID)
+	{
+		if (GoodsID <= 0)
+		{
+			return null;
+		}
+		ClothesNode result = null;
+		if (this.ClothesXmlNodeDictByGoogsID.TryGetValue(GoodsID, out result))
+		{
+			return result;
+		}
+		return null;
+	}
+	public IEnumerator PreCacheClothesXmlNodes()
+	{
+		// The DressList result is discarded and replaced by the Shizhuang lookup.
+		if (this.ClothesXmlNodeDict.Count <= 0)
+		{
+			List<XElement> xmlNodeList = GameGlobal.GetXElementList(this.m_ClothesConfigXmlList, "DressList");
+			xmlNodeList = GameGlobal.GetXElementList(this.m_ClothesConfigXmlList, "Shizhuang");
+			if (xmlNodeList != null && xmlNodeList.Count > 0)
+			{
+				ClothesNode clothesNode = null;
+				for (int i = 0; i < xmlNodeList.Count; i++)
+				{
+					clothesNode = new ClothesNode();
+					clothesNode.CopyFrom(xmlNodeList[i]);
+					this.ClothesXmlNodeDict[clothesNode.ID] = clothesNode;
+					this.ClothesXmlNodeDictByGoogsID[clothesNode.GoodsId] = clothesNode;
+					if (i % Helper.LoadConfgRunCount == 0)
+					{
+						yield return null;
+					}
+				}
+			}
+		}
+		yield break;
+	}
+	public IEnumerator PreCacheClothesPositoinXmlNodes()
+	{
+		if (this.ClothesPositionConfigurationList.Count <= 0)
+		{
+			List<XElement> xmlNodeList = GameGlobal.GetXElementList(this.m_ClothesConfigXmlList, "Position");
+			// Only the first Position element's Param children are read. If GetXElementList
+			// returns null here, it is dereferenced before the null check.
+			if (xmlNodeList.Count > 0)
+			{
+				xmlNodeList = GameGlobal.GetXElementList(xmlNodeList[0], "Param");
+			}
+			if (xmlNodeList != null && xmlNodeList.Count > 0)
+			{
+				ClothesConfigurationNode clothesNode = null;
+				for (int i = 0; i < xmlNodeList.Count; i++)
+				{
+					clothesNode = new ClothesConfigurationNode();
+					clothesNode.CopyFrom(xmlNodeList[i]);
+					this.ClothesPositionConfigurationList.Add(clothesNode);
+					this.ClotheCategoriyNameDic[int.Parse(clothesNode.Value)] = clothesNode.Desc;
+					if (i % Helper.LoadConfgRunCount == 0)
+					{
+						yield return null;
+					}
+				}
+			}
+		}
+		yield break;
+	}
+	public IEnumerator PreCacheClothesConfigurationXmlNodes()
+	{
+		if (!this.m_ISConfigurationPased)
+		{
+			XElement nodeCloset = GameGlobal.GetXElement(this.m_ClothesConfigXmlList, "Closet");
+			this.s_ClosetUnLock = GameGlobal.GetXElementAttributeInt(nodeCloset, "Value", -1, false);
+			XElement nodeClosetMax = GameGlobal.GetXElement(this.m_ClothesConfigXmlList, "Closetmax");
+			this.s_ClosetUnLockMax = GameGlobal.GetXElementAttributeInt(nodeClosetMax, "Value", -1, false);
+			XElement nodeUnlock = GameGlobal.GetXElement(this.m_ClothesConfigXmlList, "Unlock");
+			string unLockStr = GameGlobal.GetXElementAttributeStr(nodeUnlock, "Value", string.Empty, false);
+			this.ParseClosetUnlockCondition(unLockStr);
+			XElement nodeSuit = GameGlobal.GetXElement(this.m_ClothesConfigXmlList, "Taozhuang");
+			string suitStr = GameGlobal.GetXElementAttributeStr(nodeSuit, "Value", string.Empty, false);
+			this.ParseSuitIDs(suitStr);
+			XElement renewDaysNode = GameGlobal.GetXElement(this.m_ClothesConfigXmlList, "Renew");
+			string renewDaysStr = GameGlobal.GetXElementAttributeStr(renewDaysNode, "Value", string.Empty, false);
+			// Yields one frame before parsing the renew days. m_ISConfigurationPased is never set
+			// in these methods, so each call parses again and appends more unlock and suit
+			// entries.
+			yield return null;
+			this.ParseRenewDays(renewDaysStr);
+		}
+		yield break;
+	}
+	/// <summary>
+	/// Format is integers separated by '|'. For example, "1|7|30" gives [1, 7, 30]. The list is
+	/// cleared first, so repeated calls replace it.
+	/// </summary>
+	private void ParseRenewDays(string strValue)
+	{
+		this.RenewDays.Clear();
+		if (string.IsNullOrEmpty(strValue))
+		{
+			return;
+		}
+		string[] array = strValue.Split(new char[]
+		{
+			'|'
+		});
+		string[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			string value = array2[i];
+			int item = int.Parse(value);
+			this.RenewDays.Add(item);
+		}
+	}
+	/// <summary>
+	/// Format is "closet$id_num#id_num,...". For example, "0$1001_2#1002_1" gives one condition: 2
+	/// of item 1001 and 1 of item 1002. The list is not cleared first, and an empty string makes
+	/// int.Parse throw.
+	/// </summary>
+	private void ParseClosetUnlockCondition(string strValue)
+	{
+		string[] array = strValue.Split(new char[]
+		{
+			','
+		});
+		string[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			string text = array2[i];
+			string[] array3 = text.Split(new char[]
+			{
+				'$'
+			});
+			int num = int.Parse(array3[0]);
+			string text2 = array3[1];
+			string[] array4 = text2.Split(new char[]
+			{
+				'#'
+			});
+			List<ConfigClothes.ClothesItem> list = new List<ConfigClothes.ClothesItem>();
+			string[] array5 = array4;
+			for (int j = 0; j < array5.Length; j++)
+			{
+				string text3 = array5[j];
+				string[] array6 = text3.Split(new char[]
+				{
+					'_'
+				});
+				int iD = int.Parse(array6[0]);
+				int nums = int.Parse(array6[1]);
+				ConfigClothes.ClothesItem item = new ConfigClothes.ClothesItem
+				{
+					ID = iD,
+					Nums = nums
+				};
+				list.Add(item);
+			}
+			ConfigClothes.UlockClosetConditionData item2 = new ConfigClothes.UlockClosetConditionData
+			{
+				data = list
+			};
+			this.UlockClosetCondition.Add(item2);
+		}
+	}
+	/// <summary>
+	/// Suits are separated by '|' and IDs by ','. For example, "1,2|3,4" gives suits [1,2] and
+	/// [3,4]. Results are appended, and an empty string throws.
+	/// </summary>
+	private void ParseSuitIDs(string strValue)
+	{
+		string[] array = strValue.Split(new char[]
+		{
+			'|'
+		});
+		string[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			string text = array2[i];
+			string[] array3 = text.Split(new char[]
+			{
+				','
+			});
+			List<int> list = new List<int>();
+			string[] array4 = array3;
+			for (int j = 0; j < array4.Length; j++)
+			{
+				string value = array4[j];
+				int item = int.Parse(value);
+				list.Add(item);
+			}
+			ConfigClothes.SuitIDsListData item2 = new ConfigClothes.SuitIDsListData
+			{
+				data = list
+			};
+			this.SuitIDsList.Add(item2);
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using UnityEngine;
+
+public class ConfigExaminationsTeam : ScriptableObject, INodeData<TeamAnswerNode>, IConfigBaseData
+{
+    public TeamAnswerNode[] _NodeList;
+    public TeamAnswerNode[] NodeList { get { return _NodeList; } set { _NodeList = value; } }
+    [HideInInspector]
+    public string _pathAsset = null;
+    public string PathXML { get { return "Assets/assetsbundle/config/gameres/Config/ExaminationsTeam.xml"; } }
+    public string PathAsset { get { return _pathAsset; } set { _pathAsset = value; } }
+    public bool RuntimeInit { get { return true; } }
+    #region custom
+
+    private Dictionary<int, TeamAnswerNode> TeamXmlNodeDict = new Dictionary<int, TeamAnswerNode>();
+    /// <summary>
+    /// Indexes nodes by ID and publishes the dictionary to ConfigExaminations. A duplicate ID is
+    /// logged and the last one wins.
+    /// </summary>
+    public void InitConfigData()
+    {
+        if (Application.isPlaying)
+        {
+            TeamAnswerNode config = null;
+            int key;
+            for (int i = 0; i < _NodeList.Length; i++)
+            {
+                config = _NodeList[i];
+                key = config.ID;
+                if (TeamXmlNodeDict.ContainsKey(key))
+                {
+                    // 存在相同键值
+                    NKDebugTool.LogError("存在相同键值，key:" + key);
+                }
+                TeamXmlNodeDict[key] = config;
+            }
+            // Shares the dictionary by reference, replacing whatever table the static field held
+            // before.
+            ConfigExaminations.TeamXmlNodeDict = TeamXmlNodeDict;
+        }
+    }
+
+    #endregion custom
+}

@@ -1,0 +1,201 @@
+using TeldeRia.Common.Data;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class NodeLocalicationData
+{
+	public string China;
+
+	public string ChineseTraditional;
+
+	public string Thai;
+
+	public string English;
+
+	public string Korean;
+}
+public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicationData>, IConfigBaseData
+{
+	public NodeLocalicationData[] _NodeList;
+
+	[HideInInspector]
+	public string _pathAsset;
+
+	private string fileName = "OtherLangAltas.xml";
+
+    /// <summary>
+    /// Static, so it is shared by every instance and lasts across reloads of the asset within one
+    /// domain.
+    /// </summary>
+    private static Dictionary<string, NodeLocalicationData> Datas = new Dictionary<string, NodeLocalicationData>();
+
+	public bool RuntimeInit
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	public NodeLocalicationData[] NodeList
+	{
+		get
+		{
+			return this._NodeList;
+		}
+		set
+		{
+			this._NodeList = value;
+		}
+	}
+
+	public string PathXML
+	{
+		get
+		{
+			return "Assets/assetsbundle/config/gameres/Config/OtherLang/OtherLangAltas.xml";
+		}
+	}
+
+	public string PathAsset
+	{
+		get
+		{
+			return this._pathAsset;
+		}
+		set
+		{
+			this._pathAsset = value;
+		}
+	}
+
+	public void InitConfigData()
+	{
+		bool isPlaying = Application.isPlaying;
+		if (isPlaying)
+		{
+			// Skips refilling when the count already equals the row count. Rows with a repeated
+			// China key are skipped, so the count stays lower and every init rescans.
+			bool flag = ConfigLocalicationAtlas.Datas.Count == this._NodeList.Length;
+			if (!flag)
+			{
+				for (int i = 0; i < this._NodeList.Length; i++)
+				{
+					NodeLocalicationData nodeLocalicationData = this._NodeList[i];
+					string china = nodeLocalicationData.China;
+					bool flag2 = ConfigLocalicationAtlas.Datas.ContainsKey(china);
+					if (!flag2)
+					{
+						ConfigLocalicationAtlas.Datas.Add(china, nodeLocalicationData);
+					}
+				}
+			}
+		}
+	}
+
+	public bool IsInit()
+	{
+		return ConfigLocalicationAtlas.Datas.Count != 0;
+	}
+
+	public bool ContainsKey(string key)
+	{
+		return ConfigLocalicationAtlas.Datas.ContainsKey(key);
+	}
+
+	/// <summary>
+	/// Falls back to the trimmed key when no node matches, the language is unlisted, or that
+	/// language's entry is empty.
+	/// </summary>
+	public string GetTargetLang(string key)
+	{
+		string text = key.Trim();
+		NodeLocalicationData node = this.GetNode(key);
+		bool flag = node != null;
+		if (flag)
+		{
+			string currentLanguage = GameGlobal.currentLanguage;
+			if (currentLanguage != null)
+			{
+                if (currentLanguage == "ChineseTraditional")
+				{
+					// A null entry is not equal to the empty string, so it passes this check and
+					// null is returned.
+					bool flag2 = node.ChineseTraditional != string.Empty;
+					if (flag2)
+					{
+						text = node.ChineseTraditional;
+					}
+				}
+                if (currentLanguage == "Thai")
+				{
+					bool flag3 = node.Thai != string.Empty;
+					if (flag3)
+					{
+						text = node.Thai;
+					}
+				}
+                if (currentLanguage == "English")
+				{
+					bool flag4 = node.English != string.Empty;
+					if (flag4)
+					{
+						text = node.English;
+					}
+				}
+                if (currentLanguage == "Korean")
+				{
+					bool flag5 = node.Korean != string.Empty;
+					if (flag5)
+					{
+						text = node.Korean;
+					}
+				}
+			}
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// Unlike GetTargetLang, an empty translation is returned as is; ids other than 2 to 5 return
+	/// the trimmed key.
+	/// </summary>
+	public string getTargetLangWithId(string key, int id)
+	{
+		string text = key.Trim();
+		NodeLocalicationData node = this.GetNode(key);
+		bool flag = node != null;
+		if (flag)
+		{
+			switch (id)
+			{
+			case 2:
+				text = node.ChineseTraditional;
+				break;
+			case 3:
+				text = node.Thai;
+				break;
+			case 4:
+				text = node.English;
+				break;
+			case 5:
+				text = node.Korean;
+				break;
+			}
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// Trims the key so lookups ignore surrounding whitespace; returns null when absent.
+	/// </summary>
+	public NodeLocalicationData GetNode(string key)
+	{
+		NodeLocalicationData result = null;
+		string key2 = key.Trim();
+		ConfigLocalicationAtlas.Datas.TryGetValue(key2, out result);
+		return result;
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no data and no behaviour.
+/// </summary>
+public class ConfigLuolanFazhen
+{
+}

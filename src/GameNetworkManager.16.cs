@@ -1,0 +1,914 @@
+using OSPackage;
+using UnityEngine;
+using TeldeRia.Client.Kernel;
+using KGFUtils.Settings;
+using TeldeRia.Util;
+using TeldeRia.Common.Manager;
+using TeldeRia.Common.Data;
+using TeldeRia.Main;
+using TeldeRia.Main.UI;
+using TeldeRia.UI.Main;
+using System;
+using System.Collections.Generic;
+using TeldeRia.Main.UI.MessageBox;
+using TeldeRia.Common;
+using TeldeRiaServer.Tools;
+using TeldeRia.Common.EvnetSystem;
+using System.Security.Cryptography;
+using TeldeRia.Network.Tool;
+using TeldeRia.Network.Core;
+using TeldeRia.Network.EventSystem;
+using TeldeRiaClientService;
+using GateServerPacket;
+using GameProtocol;
+using CommonRule.DataTable;
+using TeldeRia.Client.EventSystem;
+using TeldeRia.UI;
+using TeldeRia.DataAnalysis;
+using TeldeRia.UI.CheckInPlay;
+using TeldeRia.Common.Utlis;
+using TQXS.Protocol;
+using TeldeRia.ToolkitLibrary;
+using TeldeRia.Client;
+using TeldeRia.Common.Packet;
+using AnyPlatform;
+using TeldeRiaServer;
+using TeldeRia.UI.GuildActive;
+using TeldeRia.MiniGame;
+using AnyPlatform.Plugins;
+using TeldeRia.Common.Log;
+using TeldeRia.UI.Camp;
+using TeldeRia.Common.Data.PKGame.Game;
+using Admin;
+using TeldeRia.ClientPaymentLib;
+using TeldeRia.ClientPaymentLib.Data;
+using TeldeRia.UI.Wedding;
+using TeldeRia.Util.Bit;
+using ASLib;
+using GM;
+using SS.Guild;
+using Global = GlobalDefine;
+using Debug = UnityEngine.Debug;
+using NPCClientModuleStruct;
+using DialogServerStruct;
+using HBH_Boss;
+using TeldeRia;
+using TeldeRia.Common.FunctionCtrl;
+using INT3 = PEMath.INT3;
+using INT2 = PEMath.INT2;
+using VECTOR = PeUty.UNumeric.Vector3;
+public partial class GameNetworkManager
+{
+    public static void OnExamItemAnswer(int qID, int index, int type, int taskID)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        strData = string.Format("{0}:{1}:{2}:{3}:{4}", Data.GameGlobal.Data.CurrentSession.RoleID, qID, index, type, taskID);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 907));
+    }
+
+    public static void OnExamPalaceAnswer(int qID, int index)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        strData = string.Format("{0}:{1}:{2}", Data.GameGlobal.Data.CurrentSession.RoleID, qID, index);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 897));
+    }
+
+    public static void StartExamPalace()
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        strData = string.Format("{0}", Data.GameGlobal.Data.CurrentSession.RoleID);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 896));
+    }
+    public static void StartExamProvincial()
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        strData = string.Format("{0}", Data.GameGlobal.Data.CurrentSession.RoleID);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 892));
+    }
+
+    public static void OnExamTeamAnswer(int qID, int index, int cmdID)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        strData = string.Format("{0}:{1}:{2}", Data.GameGlobal.Data.CurrentSession.RoleID, qID, index);
+        // Only cmdID 900 and 902 are mapped, to 901 and 903. Any other cmdID makes this method
+        // send nothing, and it does so silently.
+        if (cmdID == 900)
+        {
+            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 901));
+        }
+        else if (cmdID == 902)
+        {
+            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 903));
+        }
+    }
+
+    public static void StartExam_Provincial_GetReward()
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        strData = string.Format("{0}", Data.GameGlobal.Data.CurrentSession.RoleID);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 908));
+    }
+    #region==============================队伍=============================
+    public static void SpriteTeam(int teamCmdType, int freeToPickUp, int autoMatching, int matchingType, int minLevel, int maxLevel)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        string strData = string.Empty;
+        // The wire order is RoleID, teamCmdType, freeToPickUp, matchingType, autoMatching,
+        // minLevel, maxLevel, so matchingType goes before autoMatching even though the parameters
+        // list them the other way round. Keep this field order when editing either side.
+        strData = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}"
+            , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
+            , teamCmdType
+            , freeToPickUp
+            , matchingType
+            , autoMatching
+            , minLevel
+            , maxLevel
+            );
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 186));
+    }
+
+
+
+    public static void RefreshTeamApplyList(RefreshRequestTeam content)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        if (content != null)
+        {
+            tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RefreshRequestTeam>(content, tcpClient.OutPacketPool, 1174));
+        }
+    }
+    /// <summary>
+    /// 协议：916
+    /// </summary>
+    public static void UpdateTeamListWithType(int type, int startIndex, int maxCount = 20)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        // The page size goes before the start index on the wire, which is the reverse of the
+        // parameter order. With the defaults, type 2 from index 40 produces "roleID:2:20:40".
+        strData = StringUtils.substitute("{0}:{1}:{2}:{3}", TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID, type, maxCount, startIndex);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 916));
+    }
+
+#endregion
+#region ==========================离队模式=============================
+    public static void UpdateFollowState(int follow, int sendMsg = 0)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        strData = string.Format("{0}:{1}:{2}"
+            , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
+            , follow
+            , sendMsg);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 937));
+    }
+
+    public static void S_CallMemberFollow(int otherID, int follow)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        strData = string.Format("{0}:{1}:{2}:{3}"
+            , Data.GameGlobal.Data.CurrentSession.RoleID
+            , otherID
+            , follow
+            , 0);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1061));
+    }
+
+    /// <summary>
+    /// 发送跟随队长请求
+    /// </summary>
+    /// <param name="roleId"></param>
+    public static void SendFollowLeader(int roleId)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+        {
+            return;
+        }
+        int cmd = 2828;
+        FollowLeader packet = new FollowLeader();
+        packet.roleID = roleId;
+        TCPSendPacket packetTOP = DataHelper.ObjectToTCPOutPacket<FollowLeader>(packet, tcpClient.OutPacketPool, cmd);
+
+        tcpClient.SendData(packetTOP);
+    }
+
+    /// <summary>
+    /// 要求跟随
+    /// </summary>
+    /// <param name="follow"></param>
+    public static void LeaderRequireFollow(int follow)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        strData = string.Format("{0}:{1}"
+            , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
+            , follow);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 914));
+    }
+
+    public static void S_GetRolePos(int loleID)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        strData = StringUtil.substitute("{0}:{1}"
+            , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
+            , loleID);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 915));
+    }
+
+#endregion
+
+#region=============================红包===============================
+    /// <summary>
+    /// 抢红包
+    /// </summary>
+    /// <param name="redId"></param>
+    /// <param name="mainType"></param>
+    public static void RobRedPacket(long redId, int mainType)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}"
+            , Data.GameGlobal.Data.roleData.RoleID
+            , mainType
+            , redId);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 975));
+    }
+
+    /// <summary>
+    /// 发红包
+    /// </summary>
+    /// <param name="data"></param>
+    public static void SendRedPack(RedPacketSend data)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+            return;
+
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketSend>(data, tcpClient.OutPacketPool, 976));
+    }
+
+    /// <summary>
+    /// 刷新红包
+    /// </summary>
+    /// <param name="mainTypes"></param>
+    public static void UpdataRedPacket(int mainTypes)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+            return;
+
+        RedPacketUpdata data = new RedPacketUpdata();
+        data.roleID = Data.GameGlobal.Data.RoleID;
+        data.mainType = mainTypes;
+
+        List<RedPacketBase> red;
+        // Only mainTypes 1 reads the world list. Every other value, including 0 and unknown types,
+        // falls back to the society list.
+        if (mainTypes == 1) red = Data.GameGlobal.Data.RedWorld;
+        else red = Data.GameGlobal.Data.RedSociety;
+
+        // States 1 and 2 are always sent. States 3 and 5 are sent only when nobody has robbed them
+        // yet, meaning robList is null or empty. All other states are left out. If the chosen list
+        // is empty, an empty redList is still sent.
+        for (int i = 0; i < red.Count; i++)
+        {
+            RedPacketBase rpb = red[i];
+            if (rpb.state == 1 || rpb.state == 2)
+            {
+                data.redList.Add(rpb.dbID);
+            }
+            else if (rpb.state == 3 || rpb.state == 5)
+            {
+                if (rpb.robList == null || rpb.robList.Count < 1)
+                    data.redList.Add(rpb.dbID);
+            }
+        }
+
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketUpdata>(data, tcpClient.OutPacketPool, 979));
+    }
+
+    public static void RefreshRedPacket(int mainTypes)
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+            return;
+
+        string strData = StringUtil.substitute("{0}:{1}"
+            , Data.GameGlobal.Data.roleData.RoleID
+            , mainTypes);
+
+        bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 978));
+    }
+
+    public static void GetRedPacketHistory()
+    {
+        if (Data.GameGlobal.Data.PlayGame == false)
+            return;
+
+        string strData = StringUtil.substitute("{0}"
+            , Data.GameGlobal.Data.roleData.RoleID);
+
+        bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 980));
+    }
+#endregion
+
+	#region==========================附近的人================================
+    public static void S_GetPeopleNearby(int startIndex)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = String.Empty;
+        strData = StringUtil.substitute("{0}:{1}"
+            , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
+            , startIndex);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 243));
+    }
+
+#endregion
+
+	#region 战斗力通知服务器
+	public static void SendUpdateFightChangeCombat(int fightValue, int equip = -1)
+	{
+		//同步战力到服务器
+		if (fightValue != GlobalMethod.FightGrade || (equip != -1 && equip != GlobalMethod.EquipGrade))
+		{
+			// The cache is updated before sending, so a failed send is not retried by a later call
+			// that uses the same value.
+			GlobalMethod.FightGrade = fightValue;
+			if (equip != -1)
+			    GlobalMethod.EquipGrade = equip;
+			string strData = StringUtil.substitute("{0}:{1}:{2}"
+							   , TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID
+							   , fightValue
+							   , equip);
+			tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1176));
+		}
+	}
+	#endregion
+    #region 行为改变通知服务器
+    public static void SpriteChangeAction(int action, int timer)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        if (!TeldeRia.Common.Data.GameGlobal.IsRoleExist())
+            return;
+        string strData = String.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}"
+            , Data.GameGlobal.Data.roleData.RoleID
+            , action
+            , timer);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1195));
+    }
+    #endregion
+    #region 订婚
+
+
+    private static void R_Engaged(NetworkEventArgs e)
+    {
+        // Field 0 is the result code, and 1 means success. Fields 1 to 3 are only read on success,
+        // so failure replies may carry just the code.
+        int mType = Convert.ToInt32(e.fields[0]);//1 成功
+        if (mType != 1)
+        {
+
+            #region 错误提示
+            // These config values are only used to build the failure hint text. They are looked up
+            // on every failure, including the codes that end up in the generic error path.
+            var minLevel = DataTableManager.Get<ConfigMarryParam>().GetByXmlNodeName("EngagedMinLevel");
+            var friendValue = DataTableManager.Get<ConfigMarryParam>().GetByXmlNodeName("EngagedFriendValue");
+            var cancelTime = DataTableManager.Get<ConfigMarryParam>().GetByXmlNodeName("ManualCancelEngagedTime");
+
+            if (mType == -3 || mType == -4)
+            {
+                HintMsgView.Hint(Data.GameGlobal.GetLang("订婚双方等级必须大于等于") + minLevel + Data.GameGlobal.GetLang("级，双方互为好友，且双方好友度大于等于") + friendValue);
+            }
+            else if (mType == -6 || mType == -7)
+            {
+                HintMsgView.Hint(Data.GameGlobal.GetLang("订婚双方必须为好友关系，且好友度必须大于等于") + friendValue + "，" + Data.GameGlobal.GetLang("才可申请订婚"));
+            }
+            else if (mType == -8)
+            {
+                HintMsgView.Hint((Data.GameGlobal.GetLang("双方好友度必须大于等于")) + friendValue + "，" + Data.GameGlobal.GetLang("才可申请订婚"));
+            }
+            else if (mType == -301)
+            {
+                HintMsgView.Hint(Data.GameGlobal.GetLang("申请订婚后") + cancelTime + Data.GameGlobal.GetLang("小时内，无法取消申请"));
+            }
+            else
+            {
+                HintMsgView.Hint(ErrorCodeToString.GetErrorCode(mType));
+            }
+
+            #endregion
+
+            // The engagement view is told the request failed so it can reset, whichever hint was
+            // shown.
+            EngagedEventManager.Dispatch_EngagedViewEvent(false);
+
+            return;
+        }
+
+
+        int cmd = Convert.ToInt32(e.fields[1]);//Cmd
+        int roldId = Convert.ToInt32(e.fields[2]);
+        int otherRoleId = Convert.ToInt32(e.fields[3]);
+
+        List<FriendData> friendList = PlayerInfo.MyFriendList;
+
+        if (Data.GameGlobal.Data != null && Data.GameGlobal.Data.roleData != null)
+        {
+            // cmd is cast straight to EngagedCmds. Values with no matching case fall out of the
+            // switch with no hint and no state change.
+            EngagedCmds eCmd = (EngagedCmds)cmd;
+
+            switch (eCmd)
+            {
+                case EngagedCmds.Apply://申请订婚
+                    // The server sends this to both sides. Only the applicant records the partner
+                    // and sees the hint.
+                    if (roldId == Data.GameGlobal.Data.RoleID)
+                    {
+                        Data.GameGlobal.Data.roleData.EngagedRoleID = otherRoleId;
+                        HintMsgView.Hint(Data.GameGlobal.GetLang("订婚发起成功，请耐心等待对方回复"));
+                        EngagedEventManager.Dispatch_EngagedViewEvent(true);
+                    }
+                    break;
+                case EngagedCmds.AgreeApply://同意订婚
+                    {
+
+                        if (Data.GameGlobal.Data.roleData.EngagedApply != null)
+                        {
+                            HintMsgView.Hint(Data.GameGlobal.GetLang("您已同意") + "【" + Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleName + "】" + Data.GameGlobal.GetLang("的订婚"));
+                            Data.GameGlobal.Data.roleData.EngagedApply.Agree = 1;
+                        }
+                        // EngagedNum is increased even when EngagedApply is null, so the count
+                        // changes without a hint.
+                        Data.GameGlobal.Data.roleData.EngagedNum++;
+
+                    }
+
+                    break;
+                case EngagedCmds.RefuseApply://拒绝订婚
+                    Data.GameGlobal.Data.roleData.EngagedApply = null;
+                    break;
+                case EngagedCmds.CancelApply://取消订婚申请
+                    {
+                        if (roldId == Data.GameGlobal.Data.RoleID)
+                        {
+                            HintMsgView.Hint(Data.GameGlobal.GetLang("您成功与") + "【" + GetFriendOtherName(otherRoleId) + "】" + Data.GameGlobal.GetLang("取消了订婚申请"));
+                            Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
+                            Data.GameGlobal.Data.roleData.EngagedApply = null;
+                        }
+                    }
+                    break;
+                case EngagedCmds.Cancel://解除订婚
+                    Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
+                    Data.GameGlobal.Data.roleData.EngagedApply = null;
+                    HintMsgView.Hint(Data.GameGlobal.GetLang("您们的订婚关系已成功解除"));
+                    break;
+                case EngagedCmds.EngagedRequestCancel://您们受到的解约请求
+                    {
+                        // The leader returns early and gets no prompt, so only the non-leader
+                        // answers the cancel request.
+                        if (TeamManager.MyIsLeader() == true)
+                            return;
+                        // EngagedRoleID is preferred. EngagedApply is read only when it is 0, and
+                        // it must be non-null then or this line throws. The same rule applies in
+                        // the two cases below.
+                        int mOtroleId = Data.GameGlobal.Data.roleData.EngagedRoleID != 0 ? Data.GameGlobal.Data.roleData.EngagedRoleID : Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
+                        string[] names = { Data.GameGlobal.GetLang("拒绝"), Data.GameGlobal.GetLang("同意") };
+                        // The partner's name is read from TeamRoles[1], so this assumes a current
+                        // team with at least two members.
+                        HintMsgView.ShowMessageBox(Data.GameGlobal.GetLang("提示"), Data.GameGlobal.GetLang("您是否确认与") + "【" + Data.GameGlobal.Data.CurrentTeamData.TeamRoles[1].RoleName + "】" + Data.GameGlobal.GetLang("解除订婚") + "？", names, (int index) =>
+                        {
+                            //刷新好友列表
+                            S_GetFriends();
+                            // The callback index is 1-based, matching the names array: 1 is the
+                            // first button (refuse), which sends engaged cmd 8. 2 is the second
+                            // button (agree), which sends cmd 7.
+                            switch (index)
+                            {
+                                case 1://不解除
+                                    S_Engaged(Data.GameGlobal.Data.RoleID, 8, mOtroleId, 0);
+                                    break;
+                                case 2://解除
+                                    S_Engaged(Data.GameGlobal.Data.RoleID, 7, mOtroleId, 0);
+                                    break;
+                            }
+                        });
+                    }
+                    break;
+                case EngagedCmds.AgreeRequestCancel://同意解除
+                    {
+                        //对方同意解除订婚关系
+                        int OtroleId = Data.GameGlobal.Data.roleData.EngagedRoleID != 0 ? Data.GameGlobal.Data.roleData.EngagedRoleID : Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
+                        // The leader and the other member get differently worded hints, but both
+                        // clear the engagement below.
+                        if (TeamManager.MyIsLeader() == true)
+                            HintMsgView.Hint("【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("与您的订婚关系已成功解除"));
+                        else
+                            HintMsgView.Hint(Data.GameGlobal.GetLang("您与") + "【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("的订婚关系已成功解除"));
+
+                        Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
+                        Data.GameGlobal.Data.roleData.EngagedApply = null;
+                    }
+                    break;
+                case EngagedCmds.RefuseRequestCancel://拒绝解除
+                    {
+                        //对方拒绝解除订婚关系
+                        int OtroleId = Data.GameGlobal.Data.roleData.EngagedRoleID != 0 ? Data.GameGlobal.Data.roleData.EngagedRoleID : Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
+                        if (TeamManager.MyIsLeader() == true)
+                            HintMsgView.Hint("【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("拒绝与您解除订婚关系"));
+                        else
+                            HintMsgView.Hint(Data.GameGlobal.GetLang("您拒绝了与") + "【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("解除订婚关系"));
+
+
+                    }
+                    break;
+            }
+        }
+    }
+
+    /// <summary>
+    /// This returns an empty string when the role is not in the friend list, so hints then show
+    /// empty brackets.
+    /// </summary>
+    private static string GetFriendOtherName(int roleId)
+    {
+        List<FriendData> list = PlayerInfo.MyFriendList;
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].OtherRoleID == roleId)
+            {
+                return list[i].OtherRoleName;
+            }
+        }
+        return string.Empty;
+    }
+
+    #region########好友度
+    /// <summary>
+    /// 返回好友度
+    /// </summary>
+    /// <param name="e"></param>
+    private static void R_FriendValue(NetworkEventArgs e)
+    {
+        // Only the role id is read from this reply. The friend value itself is passed on through
+        // the search event.
+        int roleId = Convert.ToInt32(e.fields[0]);
+        EngagedEventManager.Dispatch_SerchFriendEvent(roleId);
+
+    }
+
+    /// <summary>
+    ///发送订单协议（返回好友度）
+    /// </summary>
+    /// <param name="RoleId"></param>
+    /// <param name="otherRoleName"></param>
+    /// <param name="otherRoleID"></param>
+    public static void S_FriendValue(int RoleId, string otherRoleName, int otherRoleID)
+    {
+        string strData = string.Empty;
+        // otherRoleName goes into a colon-separated string, so a name that contains ':' would
+        // shift the fields that follow it.
+        strData = StringUtil.substitute("{0}:{1}:{2}"
+            , RoleId
+            , otherRoleName
+            , otherRoleID);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1132));
+    }
+    #endregion
+
+    /// <summary>
+    /// 发送订单协议
+    /// </summary>
+    /// <param name="RoleId"></param>
+    /// <param name="EngagedCmd"></param>
+    /// <param name="otherRoleID"></param>
+    /// <param name="goldNum"></param>
+    public static void S_Engaged(int RoleId, int EngagedCmd, int otherRoleID, int goldNum)
+    {
+        // RoleId is taken from the caller instead of the session, so callers must pass the local
+        // role id.
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}:{3}"
+            , RoleId
+            , EngagedCmd
+            , otherRoleID
+            , goldNum);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1113));
+    }
+
+
+
+    private static void R_CanelEngaged(NetworkEventArgs e)
+    {
+        int roleId = Convert.ToInt32(e.fields[0]);
+        string roleName = Convert.ToString(e.fields[1]);
+        int opType = Convert.ToInt32(e.fields[2]); //0 拒绝别人订婚申请
+
+
+
+        // opType 0 is a refusal. When a partner id is set we were the applicant who got refused.
+        // Otherwise we refused an incoming application, and EngagedApply must be non-null at that
+        // point.
+        if (opType == 0)
+        {
+            if (Data.GameGlobal.Data.roleData.EngagedRoleID != 0)
+            {
+                HintMsgView.Hint("【" + roleName + "】" + Data.GameGlobal.GetLang("拒绝了您的订婚申请"));
+            }
+            else
+            {
+                HintMsgView.Hint(Data.GameGlobal.GetLang("您成功拒绝了") + "【" + Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleName + "】" + Data.GameGlobal.GetLang("的订婚申请"));
+            }
+        }
+        else
+        {
+            // The hint for a one-sided cancel is only shown outside a team. Either way, the local
+            // engagement state is cleared below.
+            if (Data.GameGlobal.Data.CurrentTeamData == null)
+            {
+                HintMsgView.Hint("【" + roleName + "】" + Data.GameGlobal.GetLang("单独解除了与您的订婚"));
+            }
+        }
+        // The engagement is always cleared, whatever opType or team state is reported.
+        Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
+        Data.GameGlobal.Data.roleData.EngagedApply = null;
+    }
+
+    #endregion
+    #region 偶遇任务
+    public static void S_MeetTaskInfo()
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}"
+            , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1171));
+    }
+    #endregion
+
+    private static void R_FunctionTrailer(NetworkEventArgs e)
+    {
+        int type = Convert.ToInt32(e.fields[0]);
+    }
+    public static void S_FunctionTrailer(int type, int level = 0)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}"
+                        , Data.GameGlobal.Data.RoleID
+                        , type
+                        , level);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1235));
+    }
+
+    #region 幸运兑换
+
+
+    private static void R_ExchangeLucky(NetworkEventArgs e)
+    {
+        int mType = Convert.ToInt32(e.fields[0]);
+        switch (mType)
+        {
+            case 1: //成功
+                int num = Convert.ToInt32(e.fields[1]);
+                int haveLucky = Convert.ToInt32(e.fields[2]);
+                // Lucky values travel as thousandths. The gain is the new total minus the cached
+                // HasLuckyValue, for example (3500 - 2000) / 1000 = "1.500". This depends on
+                // HasLuckyValue not being refreshed before this hint.
+                HintMsgView.Hint(Data.GameGlobal.GetLang("兑换成功，获得了") + ((haveLucky - PlayerInfo.HasLuckyValue) / 1000f).ToString("#0.000") + Data.GameGlobal.GetLang("幸运"));
+                HintMsgView.Hint(Data.GameGlobal.GetLang("今日剩余可兑换幸运") + (num / 1000f).ToString("#0.000"));
+                HintMsgView.Hint(Data.GameGlobal.GetLang("当前已兑换幸运值") + (haveLucky / 1000f).ToString("#0.000"));
+                // Only success publishes to the view. Failure codes show a hint, and unknown codes
+                // are ignored.
+                LogicEvnetSystem.Publish("LuckConvertView", strConvertType.equip.ToString(), haveLucky, num);
+                break;
+            case -1: //没公会
+                HintMsgView.Hint(Data.GameGlobal.GetLang("无公会"));
+                break;
+            case -2: //扣除失败
+                HintMsgView.Hint(Data.GameGlobal.GetLang("扣除失败"));
+                break;
+            case -3: //找不到那个物品
+                HintMsgView.Hint(Data.GameGlobal.GetLang("找不到该物品"));
+                break;
+            case -4: //超出可兑换值
+                HintMsgView.Hint(Data.GameGlobal.GetLang("超出今日可兑换值"));
+                break;
+            case -5: //物品数量不足
+                HintMsgView.Hint(Data.GameGlobal.GetLang("物品数量不足"));
+                break;
+            case -6: //装备为选中
+                HintMsgView.Hint(Data.GameGlobal.GetLang("未选中装备"));
+                break;
+            case -7: //装备有强化
+                HintMsgView.Hint(Data.GameGlobal.GetLang("装备已强化"));
+                break;
+            case -8: //装备有镶嵌
+                HintMsgView.Hint(Data.GameGlobal.GetLang("装备已镶嵌"));
+                break;
+            case -9:  //超过每日捐献次数
+                HintMsgView.Hint(Data.GameGlobal.GetLang("超过每日可捐献次数"));
+                break;
+            case -10:    //总兑换值限制
+                HintMsgView.Hint(Data.GameGlobal.GetLang("超过总兑换值"));
+                break;
+            default:
+                break;
+        }
+    }
+    /// <summary>
+    /// 兑换幸运
+    /// </summary>
+    /// <param name="goodList"></param>
+    public static void S_ExchangeLucky(List<ExchangeItemData> goodList)
+    {
+        // There is no PlayGame check here, so the request goes out even when not in play.
+        ExchangeLuckyData exchangeLuckyData = new ExchangeLuckyData();
+        exchangeLuckyData.roleID = GameGlobal.Data.RoleID;
+        exchangeLuckyData.goodList = goodList;
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<ExchangeLuckyData>(exchangeLuckyData, tcpClient.OutPacketPool, 1236));
+    }
+    #endregion
+
+    #region 兑换幸运信息
+
+    /// <summary>
+    /// 接收兑换幸运剩余次数信息
+    /// </summary>
+    /// <param name="e"></param>
+    private static void R_ExchangeLuckyInfo(NetworkEventArgs e)
+    {
+        int mType = Convert.ToInt32(e.fields[0]);
+        if (mType == 1)
+        {
+            // The remaining daily allowance is the configured DonateEquipLuckyNum minus the used
+            // amount in field 1. For example, 5000 - 1200 = 3800 thousandths. The config value
+            // must parse as an int, or this throws.
+            int num = int.Parse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("DonateEquipLuckyNum"));
+            PlayerInfo.TodayCanLuckyValue = num - Convert.ToInt32(e.fields[1]);
+            PlayerInfo.HasLuckyValue = Convert.ToInt32(e.fields[2]);
+            LogicEvnetSystem.Publish("LuckConvertView", strConvertType.net.ToString(), PlayerInfo.HasLuckyValue, PlayerInfo.TodayCanLuckyValue);
+        }
+    }
+
+    /// <summary>
+    /// 发送获取兑换幸运剩余信息
+    /// </summary>
+    public static void S_ExchangeLuckyInfo()
+    {
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}"
+                   , Data.GameGlobal.Data.RoleID);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1303));
+    }
+    #endregion
+
+
+    #region 移动修改建筑状态（公会战功能）
+    /// <summary>
+    /// 客户端移动修改建筑状态（协议）
+    /// </summary>
+    public static void S_GuildSenceChange(int functionID, int type)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}"
+            , Data.GameGlobal.Data.RoleID
+            , functionID
+            , type);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1240));
+    }
+
+    #endregion
+    /// <summary>
+    /// 激活状态（死亡）
+    /// </summary>
+    /// <param name="npcId"></param>
+    public static void SpriteAliveDijing(int npcId)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        // Only the npc id is sent with no role id, unlike the other senders. 1273 below carries
+        // the same payload and differs only in command.
+        string strData = StringUtil.substitute("{0}"
+            , npcId);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1272));
+    }
+    #region 队长相关
+
+    /// <summary>
+    /// 激活状态（死亡）
+    /// </summary>
+    /// <param name="npcId"></param>
+    public static void SpriteAliveDijingLeader(int npcId)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = StringUtil.substitute("{0}"
+            , npcId);
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1273));
+    }
+    #endregion
+
+    #region -----宝石镶嵌-----
+
+    public static void Sprite_EquipOpenHole(long dbId)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}:{1}"
+            , Data.GameGlobal.Data.RoleID
+            , dbId);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1282));
+    }
+
+    public static void Sprite_InlayBurToEquip(long dbId, long stoneDbId, int holeId)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}:{3}"
+            , Data.GameGlobal.Data.RoleID
+            , dbId
+            , stoneDbId
+            , holeId);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1284));
+    }
+
+    public static void Sprite_UnLoadStone(long dbId, int holeId)
+    {
+        if (TeldeRia.Common.Data.GameGlobal.Data.PlayGame == false)
+            return;
+        string strData = string.Empty;
+        strData = StringUtil.substitute("{0}:{1}:{2}"
+            , Data.GameGlobal.Data.RoleID
+            , dbId
+            , holeId);
+
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1285));
+    }
+
+    #endregion 
+}

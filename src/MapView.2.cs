@@ -1,0 +1,49 @@
+using UnityEngine;
+using TeldeRia.Common.Manager;
+using TeldeRia.Common.Item;
+using TeldeRia.Common;
+using UnityEngine.UI;
+using TeldeRia;
+using KGFUtils.Settings;
+using TeldeRia.Common.Data;
+using DG.Tweening;
+using TeldeRia.Common.Constants;
+using TeldeRia.Ta;
+using DG.Tweening.Core;
+using TeldeRia.Common.EvnetSystem.LogicEventManager;
+using TeldeRia.Common.EvnetSystem;
+using ICSharpCode.SharpZipLib.Zip;
+using TeldeRia.Common.EvnetSystem.LogicEventManager.Util;
+
+/// <summary>
+/// Open data for the map screen; the constructor defaults to the local map with code 0, WaBao
+/// hidden and empty ShanHetu data.
+/// </summary>
+public class MapViewData
+{
+    public int MapCode;
+    public MapView.OpenType openType;
+
+    public bool isShowWaBao;
+    public ShanHetuClientData Data;
+    public MapViewData()
+    {
+        this.MapCode = 0;
+        this.openType = MapView.OpenType.LocalMap;
+        isShowWaBao = false;
+        Data = new ShanHetuClientData();
+    }
+}
+public class MapContext : UIFramework.BaseContext
+{
+
+    /// <summary>
+    /// The caller's MapViewData becomes the view's data as is, so fields set after construction
+    /// still reach the view.
+    /// </summary>
+    public MapContext(MapViewData openData)
+        : base(UIFramework.UIType.MapView)
+    {
+        this.ViewType.Data = openData;
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Holds no members, so there is no state or behavior here to keep consistent.
+/// </summary>
+public class OccupationCommon {
+}

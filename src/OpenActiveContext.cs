@@ -1,0 +1,12 @@
+using UIFramework;
+
+/// <summary>
+/// Context that opens the UIType.OpenActivity view.
+/// </summary>
+public class OpenActiveContext : BaseContext
+{
+    public OpenActiveContext() : base(UIType.OpenActivity)
+    {
+
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UIFramework;
+
+
+public class PaiHangBangContext : BaseContext
+{
+    /// <summary>
+    /// The data is passed through unchanged; its shape must match what the ranking view reads.
+    /// </summary>
+    public PaiHangBangContext(object data) : base(UIType.PaiHangBangView)
+    {
+        ViewType.Data = data;
+    }
+}

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shifts the quaternion x, y and z components linearly toward each target and forces w to 1. It
+/// does not slerp.
+/// </summary>
+public class PetRotationTask
+{
+	public GameObject m_petObj;
+
+	private List<Quaternion> _rotationTargetList;
+
+	private List<float> _durationList;
+
+	private bool _isTaskStart;
+
+	private int _curIndex;
+
+	private float _curDuration;
+
+	private Quaternion _rotPerSecond;
+
+	public void StartTask()
+	{
+		this._isTaskStart = true;
+		this._curIndex = 0;
+		this._curDuration = 0f;
+		bool flag = this._rotationTargetList.Count > 0;
+		if (flag)
+		{
+			// This is the step per call, worked out by dividing by the duration. Because Update
+			// adds it once per frame rather than scaling by deltaTime, the real speed depends on
+			// frame rate. A zero duration gives infinite or NaN values.
+			this._rotPerSecond.x = (this._rotationTargetList[0].x - this.m_petObj.transform.rotation.x) / this._durationList[0];
+			this._rotPerSecond.y = (this._rotationTargetList[0].y - this.m_petObj.transform.rotation.y) / this._durationList[0];
+			this._rotPerSecond.z = (this._rotationTargetList[0].z - this.m_petObj.transform.rotation.z) / this._durationList[0];
+		}
+	}
+
+	public void SetTargeList(List<Quaternion> targetList, List<float> timeList)
+	{
+		this._rotationTargetList = targetList;
+		this._durationList = timeList;
+		this._curIndex = 0;
+	}
+
+	public void Update()
+	{
+		bool flag = this.m_petObj == null;
+		if (!flag)
+		{
+			bool flag2 = this._rotationTargetList.Count == 0;
+			if (!flag2)
+			{
+				bool flag3 = !this._isTaskStart;
+				if (!flag3)
+				{
+					this._curDuration += Time.deltaTime;
+					// The added delta is applied before the duration check, so the final frame of
+					// each segment still adds one more step.
+					this.m_petObj.transform.rotation = new Quaternion(this.m_petObj.transform.rotation.x + this._rotPerSecond.x, this.m_petObj.transform.rotation.y + this._rotPerSecond.y, this.m_petObj.transform.rotation.z + this._rotPerSecond.z, 1f);
+					bool flag4 = this._curDuration >= this._durationList[this._curIndex];
+					if (flag4)
+					{
+						bool flag5 = this._curIndex + 1 >= this._rotationTargetList.Count;
+						if (flag5)
+						{
+							this._isTaskStart = false;
+						}
+						else
+						{
+							this._curIndex++;
+							this._curDuration = 0f;
+							// The next step is measured from the current rotation, so any
+							// overshoot from the previous segment is corrected.
+							this._rotPerSecond.x = (this._rotationTargetList[this._curIndex].x - this.m_petObj.transform.rotation.x) / this._durationList[this._curIndex];
+							this._rotPerSecond.y = (this._rotationTargetList[this._curIndex].y - this.m_petObj.transform.rotation.y) / this._durationList[this._curIndex];
+							this._rotPerSecond.z = (this._rotationTargetList[this._curIndex].z - this.m_petObj.transform.rotation.z) / this._durationList[this._curIndex];
+						}
+					}
+				}
+			}
+		}
+	}
+}

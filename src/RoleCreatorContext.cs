@@ -1,0 +1,19 @@
+using UIFramework;
+using NKTools.MessageCodes;
+
+/// <summary>
+/// Context that opens the role creator view.
+/// </summary>
+public class RoleCreatorContext : BaseContext
+{
+    /// <summary>
+    /// Records whether a character already exists.
+    /// </summary>
+    public bool bHasRole = false;
+
+    public RoleCreatorContext()
+        : base(UIType.RoleCreator)
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UIFramework;
+using UnityEngine;
+
+public class ServerListContent : BaseContext {
+
+    public ServerListContent() : base(UIType.ServerListView)
+    {
+        
+    }
+}

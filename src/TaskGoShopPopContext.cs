@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using TeldeRia.Client.UI;
+using UIFramework;
+
+public class TaskGoShopPopContext : BaseContext
+{
+    /// <summary>
+    /// Opens TaskGoShopPopView and passes the task node to it as the view data.
+    /// </summary>
+    public TaskGoShopPopContext(TaskNode node) : base(UIType.TaskGoShopPopView)
+    {
+        ViewType.Data = node;
+    }
+}

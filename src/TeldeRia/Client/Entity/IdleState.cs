@@ -1,0 +1,22 @@
+using UnityEngine;
+using GameEngine.Network;
+using GameLibrary;
+using TeldeRia.Common;
+using GameEngine.Pool;
+using GameEngine.IO;
+using TeldeRia.Client.Network;
+using TeldeRia.Client.GameObjects;
+
+
+namespace TeldeRia.Client.Entity
+{
+    /// <summary>
+    /// kNotIdle is 0, so a default IdleState means not idle.
+    /// </summary>
+    public enum IdleState
+    {
+        kNotIdle = 0,
+        kUserIdle = 1,
+        kNpcIdle = 2
+    }
+}

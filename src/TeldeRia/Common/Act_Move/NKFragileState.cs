@@ -1,0 +1,51 @@
+using UnityEngine;
+using GameEngine.IO;
+using GameLibrary;
+using GameModule.ConfigData;
+using GameEngine;
+using TeldeRia;
+using ScriptRuntime;
+using TeldeRia.Client.GameObjects;
+using TeldeRia.Client.Network;
+using GameEngine.Network;
+using GameEngine.Pool;
+using GameModule.Skill;
+using GameModule.Skill.Trigers;
+using ScriptRuntime.ConfigData;
+using ImpactSystem;
+using GameModule.Impact;
+
+namespace TeldeRia.Common.Act_Move
+{
+    /// <summary>
+    /// This is a mutable struct, so calling Reset or Copy on a copy, such as a value read from a
+    /// list or a property, changes only that copy.
+    /// </summary>
+    public struct NKFragileState
+    {
+        public Vector3 sPos, ePos;
+        public float fVelocity;
+        public float sRotateAngle, eRotateAngle;
+        public void Reset()
+        {
+            sPos = ePos = Vector3.zero;
+            fVelocity = 0;
+            sRotateAngle = eRotateAngle = 0;
+        }
+
+        public void Copy(NKFragileState source)
+        {
+            // Vector3 is a struct, so a plain assignment would copy it too; the new calls give the
+            // same values.
+            this.sPos = new Vector3(source.sPos.x, source.sPos.y, source.sPos.z);
+            this.ePos = new Vector3(source.ePos.x, source.ePos.y, source.ePos.z);
+            this.fVelocity = source.fVelocity;
+            this.sRotateAngle = source.sRotateAngle;
+            this.eRotateAngle = source.eRotateAngle;
+        }
+    }
+
+
+
+    
+}

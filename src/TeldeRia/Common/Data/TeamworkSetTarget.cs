@@ -1,0 +1,30 @@
+using ProtoBuf;
+
+namespace TeldeRia.Common.Data
+{
+    /// <summary>
+    /// 设置组队目标
+    /// </summary>
+    [ProtoContract]
+    public class TeamworkSetTarget
+    {
+        /// <summary>
+        /// 请求者的ID
+        /// </summary>
+        [ProtoMember(1)]
+        public int RoleID;
+        /// <summary>
+        /// 目标类型
+        /// </summary>
+        [ProtoMember(2)]
+        public int TargetType;
+
+        //最低等级
+        [ProtoMember(3)]
+        public int MinLimitLevel;
+        //最高等级
+        [ProtoMember(4)]
+        public int MaxLimitLevel;
+
+    }
+}

@@ -1,0 +1,2330 @@
+using ImpactSystem;
+using KGFMobileAssetBundle;
+using Net.Astl.AI.Soul.Rule;
+using TeldeRia;
+using TeldeRia.Client;
+using TeldeRia.Client.GameObjects;
+using TeldeRia.Client.Kernel;
+using TeldeRia.Client.ResManager;
+using TeldeRia.Client.Scene;
+using TeldeRia.Client.Skill;
+using TeldeRia.Client.UI.AI;
+using TeldeRia.Common;
+using TeldeRia.Common.Blur;
+using TeldeRia.Common.Data;
+using TeldeRia.Common.Enum;
+using TeldeRia.Common.EvnetSystem;
+using TeldeRia.Common.Manager;
+using TeldeRia.Common.Resource;
+using TeldeRia.Common.UIBase;
+using TeldeRia.Network;
+using TeldeRia.Network.Core;
+using TeldeRia.Network.Tool;
+using TeldeRia.Util;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+
+
+
+
+namespace TeldeRia
+{
+	namespace Client
+	{
+		namespace Network
+		{
+			public class TCPGameManager
+			{
+				private static TCPGameManager instance_;
+
+				public static TCPGameManager Instance
+				{
+					get
+					{
+						if (instance_ == null)
+						{
+							instance_ = new TCPGameManager();
+						}
+						return instance_;
+					}
+				}
+
+				private TCPGameManager()
+				{
+				}
+
+				/// <summary>
+				/// Registers server message types before adding listeners. The types given a class
+				/// are sent as protos; the others arrive as text fields. 2616 is registered without
+				/// a listener.
+				/// </summary>
+				public void Init()
+				{
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(116);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(117, typeof(SpriteNotifyOtherMoveData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(118);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(122);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(120, typeof(RoleDataMini));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2564, typeof(RoleDataMini));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(137);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2568, typeof(List<int>));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(162);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(169);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1053);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(408);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(115);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(464);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(433, typeof(EffectData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(434);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1172);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(466);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1014, typeof(SpriteSkillAttackData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1015, typeof(SpriteSkillImpactData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1016, typeof(SpriteSkillDamageData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1017);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2203);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2204);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1013, typeof(SpriteNotifyOtherDictMoveData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(192);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(272);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(168);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(238);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(138);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(554);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2211);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2612);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(120, OnAddOtherRole);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(116, OnPlayGame);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(137, OnRoleLeave);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2568, OnRoleLeaveList);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(117, OnOtherRoleMove);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(118, OnOtherRoleMoveEnd);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(169, OnRolePos);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1053, OnTelesport);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1013, OnOtherRoleMoveDir);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1014, OnRoleStartSkill);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2203, OnLikedEffect);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2204, OnLikedEffectEnd);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1015, OnRoleStartImpact);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1016, OnRoleStartDamage);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1017, OnEffectStart);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(466, OnRoleStatus);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(192, OnAutoFight);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(272, OnFindMonster);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(238, OnModAutoDrink);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(138, OnBuyYaoPin);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(115, OnTime);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1172, OnMonsterDeath);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(433, OnAddEffect);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2211, OnBeHitState);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2612, OnBeBigHitState);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2564, OnAddNewOtherRole);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2616);
+				}
+
+				/// <summary>
+				/// Like OnAddOtherRole but with the ReCreateOther flag set to true. A missing proto
+				/// or a RoleID of 0 is dropped before anything is published.
+				/// </summary>
+				private void OnAddNewOtherRole(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					RoleData roleData = null;
+					RoleDataMini roleDataMini = e.protoObj as RoleDataMini;
+					if (roleDataMini == null || roleDataMini.RoleID == 0)
+					{
+						return;
+					}
+					LogicEvnetSystem.Publish("updateWBKeyTag", "WorldBoss", new object[]
+					{
+						roleDataMini.RoleID,
+						roleDataMini.IsKeyGoods
+					});
+					// roleDataMini is known to be non-null here, so this branch never runs.
+					if (roleDataMini == null)
+					{
+						roleData = DataHelper.BytesToObject<RoleData>(e.bytesData, 0, e.bytesData.Length);
+					}
+					else
+					{
+						roleData = GameGlobal.ClientDataToRoleDataMini(roleDataMini);
+					}
+					if (roleData != null)
+					{
+						PKModeManager.Instance.AddNameColor(roleData);
+						PKModeManager.Instance.ChangeNameColor(roleData);
+						WorldSystem.Instance.ReCreateOther(roleData, true);
+					}
+				}
+
+				private void OnAddEffect(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (WorldSystem.Instance.PowerSavingMode)
+					{
+						return;
+					}
+					EffectData effectData = e.protoObj as EffectData;
+					if (effectData != null)
+					{
+						EffectLogicData effectLogicData = DataTableManager.Get<ConfigSkill>().ExtractData(SkillConfigType.SCT_EFFECT, effectData.DecoID) as EffectLogicData;
+						if (effectLogicData == null)
+						{
+							return;
+						}
+						// MaxLiveTicks is in milliseconds. 0 stays 0, meaning no set lifetime.
+						// Example: 2500 gives 2.5 seconds.
+						float num = (effectData.MaxLiveTicks == 0) ? 0f : ((float)effectData.MaxLiveTicks * 0.001f);
+						bool flag = false;
+						if (effectData.RoleID == WorldSystem.Instance.PlayerSelfId)
+						{
+							flag = true;
+						}
+						bool flag2 = false;
+						NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(effectData.RoleID);
+						if (characterById != null && characterById.IsPet && characterById.OwnerId == WorldSystem.Instance.PlayerSelfId)
+						{
+							flag2 = true;
+						}
+						// Effects from other characters are throttled. The local player's own
+						// effects and those of the player's pet always play.
+						if (!flag && !flag2)
+						{
+							// Deco 500007 skips every hiding and throttling rule below, and it
+							// lives one second longer than its given lifetime.
+							if (GameGlobal.Data.SysSetting.HideGameEffect && effectData.DecoID != 500007)
+							{
+								return;
+							}
+							string assetName = GamePathUtility.GetAssetName(effectLogicData.Prefab.Substring(effectLogicData.Prefab.LastIndexOf('/') + 1));
+							// The dice size for the random throttle: 1 in 4 effects plays
+							// normally, and 1 in 20 on this map class.
+							int num2 = 4;
+							bool flag3 = false;
+							// These two named assets are dropped entirely on the YiTiaoLong map
+							// class.
+							if (assetName == "bingzhui" || assetName == "huoyu")
+							{
+								flag3 = true;
+							}
+							SceneUIClasses mapSceneUIClass = GameGlobal.GetMapSceneUIClass(-1);
+							if (mapSceneUIClass == SceneUIClasses.YiTiaoLong)
+							{
+								num2 = 20;
+								if (flag3)
+								{
+									return;
+								}
+							}
+							else
+							{
+								bool flag4 = false;
+								if (WorldSystem.Instance.PlayerSelf != null && WorldSystem.Instance.PlayerSelf.GameObj != null)
+								{
+									// Positions on the wire are in thousandths of a world unit.
+									// Effects within 5 units of the local player always play.
+									if (Vector2.Distance(new Vector2(WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, WorldSystem.Instance.PlayerSelf.GameObj.transform.position.z), new Vector2((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f)) < 5f)
+									{
+										flag4 = true;
+									}
+									// On WorldBossMini, effects from allies on the player's own
+									// battle side always play.
+									if (GameGlobal.GetMapSceneUIClass(GameGlobal.Data.roleData.MapCode) == SceneUIClasses.WorldBossMini && characterById != null && characterById.CastRoleInfo() != null && (int)characterById.CastRoleInfo().RoleData.BattleWhichSide == (int)GameGlobal.Data.roleData.BattleWhichSide)
+									{
+										flag4 = true;
+									}
+								}
+								if (!flag4)
+								{
+									// Random.Range with ints excludes the upper bound, so only a
+									// roll of 1 passes. That is one chance in num2.
+									int max = UnityEngine.Random.Range(0, num2);
+									if (max != 1 && effectData.DecoID != 500007)
+									{
+										return;
+									}
+								}
+							}
+							if (effectData.DecoID == 500007)
+							{
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, (float)effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f), (float)effectData.PosY / 1000f, num + 1f, "SoulEffect", OnAddEffectLoadDoneOther, false);
+							}
+							else
+							{
+								if (GameGlobal.ISLowMemory)
+								{
+									return;
+								}
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, (float)effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f), (float)effectData.PosY / 1000f, num, "OtherTcpSkill", OnAddEffectLoadDoneOther, false);
+							}
+						}
+						else
+						{
+							string materialPathType = "SelfTcpSkill";
+							// This deco uses the other-skill material even when it is the player's
+							// own.
+							if (effectData.DecoID == 210011)
+							{
+								materialPathType = "OtherTcpSkill";
+							}
+							if (effectLogicData != null && effectData != null)
+							{
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, (float)effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f), (float)effectData.PosY / 1000f, num, materialPathType, OnAddEffectLoadDone, false);
+							}
+						}
+					}
+				}
+
+				/// <summary>
+				/// Completion for the local player's effects. It resets rotation and attaches
+				/// EffectSpecialControl when the table lists the path.
+				/// </summary>
+				private void OnAddEffectLoadDone(NKEffectLoadRequest a, GameObject obj, int id)
+				{
+					if (obj != null)
+					{
+						obj.transform.eulerAngles = Vector3.zero;
+						// The special-effect table is keyed by "effect-" plus the asset path.
+						string key = "effect-" + a.m_path;
+						if (DataTableManager.Get<Config_EffectSpecialDataItem>().EffectSpecialNameKeyDic.ContainsKey(key))
+						{
+							EffectSpecialControl effectSpecialControl = obj.GetComponent<EffectSpecialControl>();
+							if (effectSpecialControl == null)
+							{
+								effectSpecialControl = obj.AddComponent<EffectSpecialControl>();
+							}
+							effectSpecialControl.OnStart(DataTableManager.Get<Config_EffectSpecialDataItem>().EffectSpecialNameKeyDic[key].ID);
+						}
+					}
+				}
+
+				private void OnAddEffectLoadDoneOther(NKEffectLoadRequest a, GameObject obj, int id)
+				{
+					if (obj != null)
+					{
+						obj.transform.eulerAngles = Vector3.zero;
+					}
+				}
+
+				/// <summary>
+				/// Puts a living character into a hit stun. fields[2] is the duration in ms.
+				/// fields[0] is parsed only to check it is an integer.
+				/// </summary>
+				private void OnBeHitState(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					int.Parse(e.fields[0]);
+					int id = int.Parse(e.fields[1]);
+					int hitTime = int.Parse(e.fields[2]);
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
+					if (characterById != null && !characterById.IsDead() && characterById.GameObj != null)
+					{
+						Agent agent = characterById.GameObj.GetComponent<Agent>();
+						if (agent != null)
+						{
+							agent.Stop(false, false);
+						}
+						characterById.BeHitState(hitTime, false);
+					}
+				}
+
+				/// <summary>
+				/// Big hit: stuns the target and, for the local player hitting an NPC or for a
+				/// coach on WorldBossMini, starts a near-death dissolve themed by the attacker's
+				/// occupation.
+				/// </summary>
+				private void OnBeBigHitState(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					int actorId = int.Parse(e.fields[0]);
+					int targetId = int.Parse(e.fields[1]);
+					int num = int.Parse(e.fields[2]);
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(actorId);
+					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(targetId);
+					if (characterById != null && characterById.CastRoleInfo() != null && characterById2 != null && !characterById2.IsDead() && characterById2.GameObj != null)
+					{
+						Agent agent = characterById2.GameObj.GetComponent<Agent>();
+						if (agent != null)
+						{
+							agent.Stop(false, false);
+						}
+						characterById2.BeHitState(num, true);
+						if ((actorId == WorldSystem.Instance.PlayerSelfId && characterById2.IsNpc) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData != null && characterById2.CastRoleInfo().RoleData.IsCoach && GameGlobal.GetMapSceneUIClass(-1) == SceneUIClasses.WorldBossMini))
+						{
+							NearDeathControl nearDeathControl = characterById2.GameObj.GetComponent<NearDeathControl>();
+							if (nearDeathControl == null)
+							{
+								nearDeathControl = characterById2.GameObj.AddComponent<NearDeathControl>();
+							}
+							// IsStart keeps a running dissolve from being restarted by repeated
+							// hits. Duration ms / 1000 gives seconds, so 1500 gives 1.5.
+							if (!nearDeathControl.IsStart && WorldSystem.Instance.PlayerSelf != null)
+							{
+								// Occupations outside 0 to 3 start no dissolve.
+								switch (characterById.CastRoleInfo().RoleData.Occupation)
+								{
+								case 0:
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Fire, (float)num / 1000f);
+									break;
+								case 1:
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Ice, (float)num / 1000f);
+									break;
+								case 2:
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Air, (float)num / 1000f);
+									break;
+								case 3:
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Light, (float)num / 1000f);
+									break;
+								}
+							}
+						}
+					}
+				}
+
+				private void OnDelEffect(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+				}
+
+				/// <summary>
+				/// Despite the parameter name, the lookup is by NPC type id, so it finds one
+				/// matching NPC.
+				/// </summary>
+				private void OnMonsterDeath(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					int dynId = Convert.ToInt32(e.fields[0]);
+					NKCharacterInfo npcByTypeId = WorldSystem.Instance.GetNpcByTypeId(dynId);
+					if (npcByTypeId != null)
+					{
+						// HP is forced to 0 before the events are published, so UI listeners read
+						// the monster as dead.
+						npcByTypeId.Hp = 0;
+						LogicEvnetSystem.Publish("MapCell", "Remove", new object[]
+						{
+							npcByTypeId.Id
+						});
+						LogicEvnetSystem.Publish(LogicEventName.EvE_MonsetrHPChange, LogicEventName.GROUP_UI, new object[]
+						{
+							npcByTypeId.Id
+						});
+						NpcInfo npcInfo = npcByTypeId.CastNpcInfo();
+						if (npcInfo != null)
+						{
+							WorldSystem.Instance.ClearHurtMonsterInfoBlood(npcInfo, false);
+							if (npcInfo.m_monsterNode != null)
+							{
+								LogicEvnetSystem.Publish(LogicEventName.EvE_BossHPChange, LogicEventName.GROUP_UI, new object[]
+								{
+									npcByTypeId.Id
+								});
+							}
+						}
+					}
+				}
+
+				/// <summary>
+				/// Time sync reply. fields[1] is the local tick count echoed back and fields[2] is
+				/// the server time. Only fields 1 and 2 are read; fields[0] is ignored.
+				/// </summary>
+				private void OnTime(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					long serverTicks = Convert.ToInt64(e.fields[1]);
+					DateTime dateTime = NKDateTime.Now();
+					long num = dateTime.Ticks;
+					long num2 = Convert.ToInt64(e.fields[2]);
+					// Splits the round trip in half: the reply is assumed to have been stamped
+					// midway between the request (fields[1], echoed back) and now. Example: sent
+					// at 1000, now 1400, server time 5000 gives adjusted server time 5200, so the
+					// offset becomes 1400 - 5200 = -3800.
+					num2 += (num - serverTicks) / 2;
+					// Offset is local minus server; TimeManager subtracts it to turn a local
+					// reading into server time.
+					TimeManager.LocalTimeSubServerTime = num - num2;
+					TimeManager.LoadedServerTime = true;
+					LogicEvnetSystem.Publish(LogicEventType.EVE_GOT_NET_TIME);
+				}
+
+				private void OnRoleStatus(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 5, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+				}
+
+				private void OnEffectStart(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					int roleID = Convert.ToInt32(e.fields[0]);
+					int num = Convert.ToInt32(e.fields[1]);
+					int num2 = Convert.ToInt32(e.fields[2]);
+					int num3 = Convert.ToInt32(e.fields[3]);
+					EffectNode effectNode = null;
+					if (DataTableManager.Get<ConfigEffect>().EffectConfigDict != null && DataTableManager.Get<ConfigEffect>().EffectConfigDict.ContainsKey(num3))
+					{
+						effectNode = DataTableManager.Get<ConfigEffect>().EffectConfigDict[num3];
+					}
+					if (effectNode == null)
+					{
+						return;
+					}
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(roleID);
+					float scaleX = 1f;
+					string path = $"Specialeffect/{effectNode.ResName}";
+					bool flag = false;
+					if (roleID == WorldSystem.Instance.PlayerSelfId)
+					{
+						flag = true;
+					}
+					if (!flag)
+					{
+						if (GameGlobal.Data.SysSetting.HideGameEffect)
+						{
+							return;
+						}
+						int num4 = 4;
+						int max = UnityEngine.Random.Range(0, num4);
+						if (max != 1 && num3 != 20002)
+						{
+							return;
+						}
+						if (GameGlobal.ISLowMemory)
+						{
+							return;
+						}
+						NKEffectLoadMgr instance = NKEffectLoadMgr.Instance;
+						string inName = path;
+						string inString = string.Empty;
+						float inPosX = (float)num / 1000f;
+						float inPosY = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						float inPosZ = (float)num2 / 1000f;
+						float inLiveTime = scaleX;
+						string materialPathType = "OtherTcpSkill";
+						EffectLoadComplete onLoadEffectDone = (NKEffectLoadRequest a, GameObject obj, int id) => {};
+						instance.OnCreateSingleEffect(inName, null, inString, inPosX, inPosY, inPosZ, inLiveTime, materialPathType, onLoadEffectDone, false);
+					}
+					else
+					{
+						NKEffectLoadMgr instance2 = NKEffectLoadMgr.Instance;
+						string inName = path;
+						string inString = string.Empty;
+						float inPosX = (float)num / 1000f;
+						float inPosY = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						float inPosZ = (float)num2 / 1000f;
+						float inLiveTime = scaleX;
+						string materialPathType = "SelfTcpSkill";
+						EffectLoadComplete onLoadEffectDone = (NKEffectLoadRequest a, GameObject obj, int id) => {};
+						instance2.OnCreateSingleEffect(inName, null, inString, inPosX, inPosY, inPosZ, inLiveTime, materialPathType, onLoadEffectDone, false);
+					}
+				}
+
+				private void OnRoleStartDamage(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					// When client-side fight simulation is on, damage is computed locally and
+					// server damage packets are ignored.
+					if (NDKSporeMgr.Instance.m_bUseClientFight)
+					{
+						return;
+					}
+					SpriteSkillDamageData spriteSkillDamageData = e.protoObj as SpriteSkillDamageData;
+					if (spriteSkillDamageData == null)
+					{
+						return;
+					}
+					bool flag = spriteSkillDamageData.attacker == WorldSystem.Instance.PlayerSelfId;
+					PetsInfo rolePetInfo = WorldSystem.Instance.GetRolePetInfo(spriteSkillDamageData.attacker);
+					if (rolePetInfo != null && rolePetInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
+					{
+						flag = true;
+					}
+					int num = 0;
+					if (spriteSkillDamageData.enemyList != null)
+					{
+						int buffDemageMultiple = this.getBuffDemageMultiple();
+						bool flag2 = spriteSkillDamageData.attacker == WorldSystem.Instance.PlayerSelfId;
+						int i = 0;
+						NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(spriteSkillDamageData.attacker);
+						while (i < spriteSkillDamageData.enemyList.Count)
+						{
+							DamageTarget damageTarget = spriteSkillDamageData.enemyList[i];
+							if (damageTarget != null)
+							{
+								// If the local player is itself a target, the character is made
+								// sure to exist before the lookup below, so its HP can be updated.
+								if (damageTarget.id == WorldSystem.Instance.PlayerSelfId)
+								{
+									GlobalMethod.MustCreateOtherRole(damageTarget.id);
+								}
+								NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(damageTarget.id);
+								if (characterById2 != null)
+								{
+									// The shown drop is the new HP minus the old HP, so it is
+									// negative when the target was hurt. Example: HP 500 falling
+									// to 320 gives -180.
+									float num2 = (float)damageTarget.currLive - characterById2.Hp;
+									characterById2.Hp = damageTarget.currLive;
+									RoleInfo roleInfo = characterById2.CastRoleInfo();
+									if (roleInfo != null)
+									{
+										// num keeps the last role target's life change from this
+										// packet and carries over to later targets in the same
+										// loop. A value above 0 means the target healed and is
+										// shown as a separate number with type -1.
+										num = damageTarget.currLive - roleInfo.RoleData.LifeV;
+										roleInfo.RoleData.LifeV = damageTarget.currLive;
+									}
+									if (GameSystem.Instance.PlayerSelfInfo != null && characterById2.Id == GameSystem.Instance.PlayerSelfInfo.m_LogicObjectId)
+									{
+										LogicEvnetSystem.Publish("SelfHpChanged", "RoleData");
+									}
+									LogicEvnetSystem.Publish(LogicEventName.EvE_MonsetrHPChange, LogicEventName.GROUP_UI, new object[]
+									{
+										damageTarget.id
+									});
+									NpcInfo npcInfo = characterById2.CastNpcInfo();
+									// Only these NPC types get the hurt-blood bar, and only when
+									// the attacker is the local player or the local player's pet.
+									if (npcInfo != null && flag && (npcInfo.NpcType == 101 || npcInfo.NpcType == 201 || npcInfo.NpcType == 301 || npcInfo.NpcType == 2800))
+									{
+										LogicEvnetSystem.Publish(LogicEventType.Eve_ShowHurtMonsterBlood, new object[]
+										{
+											npcInfo,
+											true,
+											num2
+										});
+									}
+									if (roleInfo != null && flag)
+									{
+										LogicEvnetSystem.Publish(LogicEventType.Eve_ShowHurtOtherPlayerBlood, new object[]
+										{
+											roleInfo.Id,
+											true
+										});
+									}
+									// Impacts are replayed here only for pet or NPC attackers.
+									// Player impacts arrive separately through the impact message.
+									if (characterById != null && (characterById.IsPet || characterById.IsNpc) && spriteSkillDamageData.impactIdList != null)
+									{
+										using (List<int>.Enumerator enumerator = spriteSkillDamageData.impactIdList.GetEnumerator())
+										{
+											while (enumerator.MoveNext())
+											{
+												int current = enumerator.Current;
+												NKCharacterInfo characterById3 = WorldSystem.Instance.GetCharacterById(spriteSkillDamageData.attacker);
+												if (characterById3 != null && !characterById2.IsDead() && null != GameSystem.Instance.GetGameObject(characterById2.Id))
+												{
+													ScriptRuntime.Vector3 position = new ScriptRuntime.Vector3(damageTarget.posX * 0.001f, 0f, damageTarget.posY * 0.001f);
+													ImpactSystem.ImpactSystem.Instance.SendImpactToCharacter(characterById3, current, characterById2.Id, spriteSkillDamageData.skillId, -1, new ScriptRuntime.Vector3(characterById3.Pos.x, characterById3.Pos.y, characterById3.Pos.z), characterById2.MovementStateInfo.GetFaceDir(), string.Empty, position.X, position.Z);
+												}
+											}
+										}
+									}
+									if (characterById2.IsDead())
+									{
+										LogicEvnetSystem.Publish("MapCell", "Remove", new object[]
+										{
+											characterById2.Id
+										});
+										if (characterById2.GameObj != null)
+										{
+											Agent agent = characterById2.GameObj.GetComponent<Agent>();
+											if (agent != null)
+											{
+												agent.Stop(false, false);
+											}
+											characterById2.RemoveAllBuff();
+											if (!characterById2.IsPet && !characterById2.IsNpc)
+											{
+												GameGlobal.ClearRoleEff(characterById2.GameObj.transform, false, true);
+											}
+										}
+										if (roleInfo != null)
+										{
+											if (flag2)
+											{
+												if (WorldSystem.Instance.TragetCharInfo != null && WorldSystem.Instance.TragetCharInfo.Id == roleInfo.Id)
+												{
+													WorldSystem.Instance.ClearTargetCharInfo();
+												}
+												if (num != 0)
+												{
+													LogicEvnetSystem.Publish("Chat", "AddBattle", new object[]
+													{
+														roleInfo.RoleData.RoleName
+													});
+												}
+											}
+											WorldSystem.Instance.ClearHurtOtherPlayerInfoBlood(roleInfo.Id, false);
+										}
+										if (npcInfo != null)
+										{
+											WorldSystem.Instance.ClearHurtMonsterInfoBlood(npcInfo, false);
+										}
+										// DeadTime <= 0 stops the death effect from playing twice.
+										// It plays only for kills by the local player on non-401
+										// NPCs, or for coach roles.
+										if (characterById2.DeadTime <= 0L && ((flag2 && characterById2.IsNpc && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().NpcType != 401) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData.IsCoach)))
+										{
+											this.DeathEffect(characterById2, spriteSkillDamageData.skillId);
+											if (characterById2.GameObj != null)
+											{
+												NearDeathControl component2 = characterById2.GameObj.GetComponent<NearDeathControl>();
+												if (component2 != null)
+												{
+													component2.OnStop();
+												}
+											}
+										}
+									}
+									if (WorldSystem.Instance.TragetCharInfo != null && damageTarget.id == WorldSystem.Instance.TragetCharInfo.Id)
+									{
+										NpcInfo npcInfo2 = characterById2.CastNpcInfo();
+										if (GameGlobal.Data.SystemMonsters.ContainsKey(characterById2.Id))
+										{
+											GameGlobal.Data.SystemMonsters[characterById2.Id].LifeV = damageTarget.currLive;
+										}
+										if (npcInfo2 != null && npcInfo2.m_monsterNode != null)
+										{
+											LogicEvnetSystem.Publish(LogicEventName.EvE_BossHPChange, LogicEventName.GROUP_UI, new object[]
+											{
+												characterById2.Id
+											});
+										}
+									}
+								}
+								// flag3 means the target belongs to the local player: the player
+								// itself or the player's own pet. Numbers are shown only when the
+								// target is the local player's, or the attacker is (flag).
+								bool flag3 = true;
+								GameObject gameObject = null;
+								RoleInfo roleInfo2 = WorldSystem.Instance.GetRoleInfo(damageTarget.id);
+								if (roleInfo2 == null)
+								{
+									flag3 = false;
+									NpcInfo npcInfo3 = WorldSystem.Instance.GetNpcInfo(damageTarget.id);
+									if (npcInfo3 != null)
+									{
+										gameObject = npcInfo3.GameObj;
+									}
+									if (npcInfo3 == null)
+									{
+										PetsInfo rolePetInfo2 = WorldSystem.Instance.GetRolePetInfo(damageTarget.id);
+										if (rolePetInfo2 != null)
+										{
+											if (rolePetInfo2.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
+											{
+												flag3 = true;
+											}
+											gameObject = rolePetInfo2.GameObj;
+										}
+									}
+								}
+								else
+								{
+									if (damageTarget.id != WorldSystem.Instance.PlayerSelfId)
+									{
+										flag3 = false;
+									}
+									gameObject = roleInfo2.GameObj;
+								}
+								if (flag3 || flag)
+								{
+									if (gameObject != null)
+									{
+										// The server's damage type is 1-based and the UI's is
+										// 0-based, so a wire value of 1 becomes 0.
+										int damageType = damageTarget.demageType - 1;
+										string damageValue = damageTarget.damage.ToString();
+										// With a damage-multiplier buff on the local player
+										// hitting a monster that has a monster node, the number is
+										// shown as base damage times a letter-coded multiplier.
+										// Example: damage 300 with multiplier 3 shows "100*D".
+										if (flag2 && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().m_monsterNode != null && buffDemageMultiple > 0)
+										{
+											string demageMultipleStr = this.getDemageMultipleStr(buffDemageMultiple);
+											// Integer division, so any remainder is dropped.
+											// Example: 301 / 3 shows 100.
+											int num3 = damageTarget.damage / buffDemageMultiple;
+											damageValue = $"{num3.ToString()}*{demageMultipleStr}";
+										}
+										LogicEvnetSystem.Publish(LogicEventName.EVE_DamageUI, LogicEventName.GROUP_UI, new object[]
+										{
+											gameObject,
+											damageType,
+											damageValue,
+											flag3
+										});
+									}
+									if (num > 0)
+									{
+										LogicEvnetSystem.Publish(LogicEventName.EVE_DamageUI, LogicEventName.GROUP_UI, new object[]
+										{
+											gameObject,
+											-1,
+											num.ToString(),
+											flag3
+										});
+									}
+								}
+							}
+							i++;
+						}
+					}
+					// -999 is a special skill id whose effect loading is handed to the UI layer.
+					if (spriteSkillDamageData.skillId == -999)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_LoadEffect, LogicEventName.GROUP_UI, new object[]
+						{
+							spriteSkillDamageData
+						});
+					}
+				}
+
+				/// <summary>
+				/// Plays a dissolve effect on a killed enemy, themed by the local player's
+				/// occupation, and hides the enemy object.
+				/// </summary>
+				private void DeathEffect(NKCharacterInfo enemyChar, int skillId)
+				{
+					if (WorldSystem.Instance.PowerSavingMode)
+					{
+						return;
+					}
+					if (enemyChar == null || enemyChar.GameObj == null)
+					{
+						return;
+					}
+					if (WorldSystem.Instance.PlayerSelf == null)
+					{
+						return;
+					}
+					int num = WorldSystem.Instance.PlayerSelf.Occupation;
+					string path = string.Empty;
+					DissolutionEffectType dissolutionEffectType = DissolutionEffectType.None;
+					// An occupation outside 0 to 3 leaves path empty. That empty path is still
+					// passed to the pool lookup below.
+					switch(num)
+					{
+					case 0:
+						dissolutionEffectType = DissolutionEffectType.Fire;
+						break;
+					case 1:
+						dissolutionEffectType = DissolutionEffectType.Ice;
+						break;
+					case 2:
+						dissolutionEffectType = DissolutionEffectType.Air;
+						break;
+					case 3:
+						dissolutionEffectType = DissolutionEffectType.Light;
+						break;
+					}
+					switch(dissolutionEffectType)
+					{
+					case DissolutionEffectType.Ice:
+						path = "specialeffect/death_ice_2.unity3d";
+						break;
+					case DissolutionEffectType.Fire:
+						path = "specialeffect/death_fire_2.unity3d";
+						break;
+					case DissolutionEffectType.Air:
+						path = "specialeffect/death_poison_2.unity3d";
+						break;
+					case DissolutionEffectType.Light:
+						path = "specialeffect/death_naima_2.unity3d";
+						break;
+					}
+					if (GameGlobal.ISLowMemory)
+					{
+						return;
+					}
+					if (GameGlobal.Data.SysSetting.HideGameEffect)
+					{
+						return;
+					}
+					// Tries the pool first. On a miss, the asset loads asynchronously and
+					// LoadHitEffDoneCallBack finishes the same steps, with the enemy object passed
+					// as the user object.
+					GameObject gameObject = NKEffectLoadMgr.Instance.OnCreateEffectFromPool("HitEffect", path, 3f, true, NKPoolObject.PoolHideType.disable, null) as GameObject;
+					if (gameObject != null)
+					{
+						GameUtility.ReplaceLayerInChildren(gameObject, LayerMask.NameToLayer("Monster"));
+						Transform transform = GameSystem.FindChildRecursive(enemyChar.GameObj.transform, "Effectroot");
+						if (transform != null)
+						{
+							// Detached so that hiding the enemy below does not hide the effect
+							// too.
+							gameObject.transform.SetParent(null);
+							gameObject.transform.position = transform.position;
+							if (WorldSystem.Instance.PlayerSelf != null && WorldSystem.Instance.PlayerSelf.GameObj != null)
+							{
+								Vector3 vector = WorldSystem.Instance.PlayerSelf.GameObj.transform.position - enemyChar.GameObj.transform.position;
+								gameObject.transform.forward = vector.normalized;
+							}
+							gameObject.SetActive(true);
+							enemyChar.GameObj.SetActive(false);
+						}
+						else
+						{
+							// With no Effectroot to anchor to, the effect is hidden and the enemy
+							// stays visible.
+							gameObject.SetActive(false);
+						}
+					}
+					else
+					{
+						NKEffectLoadMgr.Instance.OnRegistCallBack(path, LoadHitEffDoneCallBack, false, enemyChar.GameObj, null, null, null, null, null, null, true);
+					}
+				}
+
+				/// <summary>
+				/// Async completion of DeathEffect's load. It does the same steps as the pooled
+				/// path, except the rotation is reset instead of facing the player.
+				/// </summary>
+				private void LoadHitEffDoneCallBack(NKAssetBundleLoadRequest req)
+				{
+					GameObject gameObject = req.m_loadObj as GameObject;
+					if (gameObject == null)
+					{
+						return;
+					}
+					GameObject gameObject2 = req.m_sysUser as GameObject;
+					if (gameObject2 == null)
+					{
+						return;
+					}
+					NKPoolObject nKPoolObject = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("HitEffect", req.m_path, gameObject, 3f, true, NKPoolObject.PoolHideType.disable);
+					if (nKPoolObject == null)
+					{
+						return;
+					}
+					GameObject m_object = nKPoolObject.m_object;
+					if (m_object == null)
+					{
+						return;
+					}
+					GameUtility.ReplaceLayerInChildren(m_object, LayerMask.NameToLayer("Monster"));
+					Transform transform = GameSystem.FindChildRecursive(gameObject2.transform, "Effectroot");
+					if (transform != null)
+					{
+						m_object.transform.SetParent(null);
+						m_object.transform.position = transform.position;
+						m_object.transform.rotation = Quaternion.identity;
+						m_object.SetActive(true);
+						gameObject2.SetActive(false);
+					}
+					else
+					{
+						m_object.SetActive(false);
+					}
+				}
+
+				/// <summary>
+				/// Starts a 5-second near-death dissolve driven by the skill's table data. Level 1
+				/// of the skill is looked up as skillId * 1000 + 1.
+				/// </summary>
+				private void NearDeathEffect(NKCharacterInfo enemyChar, int skillId)
+				{
+					// CastNpcInfo() is dereferenced straight away, so enemyChar must be an NPC.
+					MonsterNode monsterNode = enemyChar.CastNpcInfo().m_monsterNode;
+					if (monsterNode == null)
+					{
+						return;
+					}
+					if (monsterNode.TransferDissolveID != 0)
+					{
+						return;
+					}
+					SkillLogicData skillLogicData = DataTableManager.Get<ConfigSkill>().GetSkillLogicData(skillId * 1000 + 1);
+					if (skillLogicData == null)
+					{
+						return;
+					}
+					if (!DataTableManager.Get<Config_AnimationEffectDataItem>()._Dict.ContainsKey(skillLogicData.DongTeID))
+					{
+						return;
+					}
+					AnimationEffectDataItem animationEffectDataItem = DataTableManager.Get<Config_AnimationEffectDataItem>()._Dict[skillLogicData.DongTeID];
+					if (animationEffectDataItem == null)
+					{
+						return;
+					}
+					if (!DataTableManager.Get<Config_AE_DissolutionDataItem>()._Dict.ContainsKey(animationEffectDataItem.DissolutionId))
+					{
+						return;
+					}
+					AE_DissolutionDataItem aE_DissolutionDataItem = DataTableManager.Get<Config_AE_DissolutionDataItem>()._Dict[animationEffectDataItem.DissolutionId];
+					if (aE_DissolutionDataItem == null)
+					{
+						return;
+					}
+					if (enemyChar.GameObj == null)
+					{
+						return;
+					}
+					if (enemyChar.IsDead())
+					{
+						return;
+					}
+					NearDeathControl nearDeathControl = enemyChar.GameObj.GetComponent<NearDeathControl>();
+					if (nearDeathControl == null)
+					{
+						nearDeathControl = enemyChar.GameObj.AddComponent<NearDeathControl>();
+					}
+					nearDeathControl.OnStart(enemyChar.GameObj, aE_DissolutionDataItem._NearDeathEffectType, 5f);
+					enemyChar.BeHitState(5000f, true);
+				}
+
+				/// <summary>
+				/// Encodes a multiplier as one or two letters, one per decimal digit, where 0 is
+				/// "A" and 9 is "J". Example: 12 gives "BC". Values of 100 and up give a first
+				/// digit of 10 or more, which maps to an empty string, so 123 gives only "D".
+				/// </summary>
+				private string getDemageMultipleStr(int value)
+				{
+					string text = string.Empty;
+					if (value > 9)
+					{
+						int value2 = value / 10;
+						text += this.getMultipleStr(value2);
+					}
+					int value3 = value % 10;
+					return text + this.getMultipleStr(value3);
+				}
+
+				private string getMultipleStr(int value)
+				{
+					switch (value)
+					{
+					case 0:
+						return "A";
+					case 1:
+						return "B";
+					case 2:
+						return "C";
+					case 3:
+						return "D";
+					case 4:
+						return "E";
+					case 5:
+						return "F";
+					case 6:
+						return "G";
+					case 7:
+						return "H";
+					case 8:
+						return "I";
+					case 9:
+						return "J";
+					default:
+						return string.Empty;
+					}
+				}
+
+				/// <summary>
+				/// Sums DemageMultiple over all of the local player's buffs. Returns 0 when no role
+				/// exists or there are no buffs, and a 0 turns the multiplier display off.
+				/// </summary>
+				private int getBuffDemageMultiple()
+				{
+					int num = 0;
+					if (GameGlobal.IsRoleExist() && WorldSystem.Instance.PlayerSelf != null)
+					{
+						List<Buff> m_buffs = WorldSystem.Instance.PlayerSelf.m_buffs;
+						for (int i = 0; i < m_buffs.Count; i++)
+						{
+							Buff buff = m_buffs[i];
+							num += buff.DemageMultiple;
+						}
+					}
+					return num;
+				}
+
+				/// <summary>
+				/// Replays server-chosen impacts from the caster onto each target. Target positions
+				/// come in thousandths and are scaled to world units.
+				/// </summary>
+				private void OnRoleStartImpact(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					SpriteSkillImpactData spriteSkillImpactData = e.protoObj as SpriteSkillImpactData;
+					// Under client-side fight the local player's own impacts are already applied
+					// locally, so they are skipped.
+					if (NDKSporeMgr.Instance.m_bUseClientFight && spriteSkillImpactData.roleID == GameSystem.Instance.PlayerSelfInfo.RoleID)
+					{
+						return;
+					}
+					// The caster is used without a null check, so it must already exist on this
+					// client.
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(spriteSkillImpactData.roleID);
+					foreach (ImpactTarget impactTarget in spriteSkillImpactData.enemyList)
+					{
+						NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(impactTarget.id);
+						if (characterById2 != null)
+						{
+							ScriptRuntime.Vector3 position = new ScriptRuntime.Vector3(impactTarget.posX * 0.001f, 0f, impactTarget.posY * 0.001f);
+							ImpactSystem.ImpactSystem.Instance.SendImpactToCharacter(characterById, spriteSkillImpactData.impactId, impactTarget.id, spriteSkillImpactData.skillId, -1, new ScriptRuntime.Vector3(characterById.Pos.x, characterById.Pos.y, characterById.Pos.z), characterById2.MovementStateInfo.GetFaceDir(), string.Empty, position.X, position.Z);
+						}
+					}
+				}
+
+				/// <summary>
+				/// Tells the server a linked effect ended. It sends "roleId:skillId" as a text
+				/// packet. Others' ends are not sent while effects are hidden.
+				/// </summary>
+				public void SendLinkedEffectEnd(int roleId, int skillID)
+				{
+					NKDebugTool.LogWarning("SendLinkedEffectEnd : skillid == " + skillID);
+					if (GameGlobal.Data.SysSetting.HideGameEffect && roleId != WorldSystem.Instance.PlayerSelfId)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, skillID);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 2204));
+				}
+
+				/// <summary>
+				/// Ends a linked effect. The current skill is interrupted only when its base id
+				/// matches; skill ids are base * 1000 + level.
+				/// </summary>
+				private void OnLikedEffectEnd(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 2, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int id = Convert.ToInt32(e.fields[0]);
+					int num = Convert.ToInt32(e.fields[1]);
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
+					if (characterById != null)
+					{
+						SkillInfo curSkillInfo = characterById.SkillStateInfo.GetCurSkillInfo();
+						if (curSkillInfo != null && curSkillInfo.SkillId / 1000 == num)
+						{
+							if (id == WorldSystem.Instance.PlayerSelfId)
+							{
+								GameModule.Skill.GameSkillSystem.Instance.StopSkill(id, true);
+							}
+							characterById.SkillController.ForceInterruptCurSkill();
+						}
+						characterById.View.ClearLikedEffect(false, 0);
+					}
+				}
+
+				private void OnLikedEffect(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (WorldSystem.Instance.PowerSavingMode)
+					{
+						return;
+					}
+					if (!GameGlobal.AssertException(e.fields.Length == 3, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int id = Convert.ToInt32(e.fields[0]);
+					if (GameGlobal.Data.SysSetting.HideGameEffect && id != WorldSystem.Instance.PlayerSelfId)
+					{
+						return;
+					}
+					int id2 = Convert.ToInt32(e.fields[1]);
+					int num = Convert.ToInt32(e.fields[2]);
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
+					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(id2);
+					if (characterById != null && characterById.GameObj != null)
+					{
+						if (characterById2 != null && characterById2.GameObj != null)
+						{
+							// Draws a link effect from the caster's left hand bone to the target's
+							// Skilleffect node. Both game objects must exist.
+							LinkedEffect item = new LinkedEffect();
+							item.init("specialeffect/linked01.unity3d", characterById.GameObj, "Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand", Vector3.zero, characterById2.GameObj, "Skilleffect");
+							characterById.View.m_LinkedEffect.Add(item);
+						}
+					}
+				}
+
+				/// <summary>
+				/// Replays a skill cast from the server. For others it interrupts the current skill
+				/// and starts the new one. For the local player it only syncs the cooldown to the
+				/// server's value.
+				/// </summary>
+				private void OnRoleStartSkill(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (NDKSporeMgr.Instance.m_bUseClientFight)
+					{
+						return;
+					}
+					SpriteSkillAttackData spriteSkillAttackData = e.protoObj as SpriteSkillAttackData;
+
+					if (spriteSkillAttackData != null)
+					{
+						SkillLogicData skillLogicData = DataTableManager.Get<ConfigSkill>().GetSkillLogicData(spriteSkillAttackData.skillId);
+						if (skillLogicData == null)
+						{
+							return;
+						}
+						NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.roleID);
+						if (characterById == null)
+						{
+							return;
+						}
+						if (characterById.IsPet)
+						{
+							bool flag = false;
+							PetsInfo petsInfo = characterById.CastRolePetInfo();
+							if (petsInfo != null)
+							{
+								if (petsInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
+								{
+									flag = true;
+								}
+								else if (spriteSkillAttackData.enemy == WorldSystem.Instance.PlayerSelfId)
+								{
+									flag = true;
+								}
+								else
+								{
+									PetsInfo rolePetInfo = WorldSystem.Instance.GetRolePetInfo(spriteSkillAttackData.enemy);
+									if (rolePetInfo != null && rolePetInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
+									{
+										flag = true;
+									}
+								}
+							}
+							if (flag)
+							{
+								PetSkillDataItem petSkillItemBySkillID = DataTableManager.Get<ConfigPetSkillData>().GetPetSkillItemBySkillID(spriteSkillAttackData.skillId / 1000);
+								if (petSkillItemBySkillID != null)
+								{
+									LogicEvnetSystem.Publish(LogicEventName.EVE_PetStartSkill, LogicEventName.GROUP_UI, new object[]
+									{
+										spriteSkillAttackData.roleID,
+										spriteSkillAttackData.skillId / 1000
+									});
+								}
+							}
+						}
+						// A character still loading cannot animate. Only the cooldown is applied,
+						// and only for the local player (see ForceSetSkillAttackData).
+						if (!characterById.m_IsCompleted)
+						{
+							NKDebugTool.Log("角色加载未完成，直接跳过");
+							this.ForceSetSkillAttackData(spriteSkillAttackData, characterById);
+							return;
+						}
+						if (spriteSkillAttackData.roleID != WorldSystem.Instance.PlayerSelfId)
+						{
+							if (characterById != null)
+							{
+								if (characterById.SkillController == null)
+								{
+									return;
+								}
+								characterById.SkillController.ForceInterruptCurSkill();
+								if (characterById.IsNpc || characterById.IsPet)
+								{
+									// Only SkillType 0 casts are replayed for NPCs and pets; other
+									// types are only interrupted.
+									if (skillLogicData.SkillType == 0)
+									{
+										int roleX = spriteSkillAttackData.roleX;
+										int num = spriteSkillAttackData.roleY;
+										// The result is discarded; the height is sampled again for
+										// the destination below.
+										GameSystem.Instance.SampleTerrainHeight((float)roleX / 1000f, (float)num / 1000f);
+										GameObject gameObject = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
+										if (gameObject != null)
+										{
+											Agent agent = gameObject.GetComponent<Agent>();
+											if (agent != null)
+											{
+												agent = gameObject.GetComponent<Agent>();
+												agent.SetDestination(new Vector3((float)roleX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)roleX / 1000f, (float)num / 1000f), (float)num / 1000f), false, characterById.MoveSpeed, false);
+											}
+										}
+										if (characterById.MovementStateInfo != null)
+										{
+											characterById.MovementStateInfo.SetFaceDir((float)spriteSkillAttackData.angle);
+										}
+										if (characterById.MovementStateInfo != null)
+										{
+											characterById.MovementStateInfo.SetMoveDir((float)spriteSkillAttackData.angle);
+										}
+										NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
+										if (characterById.View != null)
+										{
+											GameObject gameObject2 = GameSystem.Instance.GetGameObject(characterById.View.Actor);
+											if (gameObject2 != null)
+											{
+												GameModule.Skill.GameSkillSystem.ChangeDir(gameObject2, (float)spriteSkillAttackData.angle);
+												if (characterById2 != null)
+												{
+													characterById.SkillController.ForceStartSkill(spriteSkillAttackData.skillId, characterById2);
+												}
+											}
+										}
+										if (characterById.IsPet)
+										{
+											characterById.LastFightTime = Time.time;
+										}
+										else if (characterById2 != null)
+										{
+											// The attacker is known not to be a pet here, so
+											// npcInfo comes from an NPC and is not null.
+											NpcInfo npcInfo = characterById.CastNpcInfo();
+											RoleInfo roleInfo = characterById2.CastRoleInfo();
+											if ((npcInfo.NpcType == 401 || npcInfo.NpcType == 301 || npcInfo.NpcType == 2100) && roleInfo != null)
+											{
+												LogicEvnetSystem.Publish("BossAttackTarget", "BossFaceUI", new object[]
+												{
+													spriteSkillAttackData.roleID,
+													spriteSkillAttackData.enemy,
+													roleInfo.RoleData.RoleName
+												});
+											}
+										}
+									}
+								}
+								else
+								{
+									GameObject gameObject3 = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
+									NKCharacterInfo characterById3 = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
+									if (gameObject3 != null)
+									{
+										int roleX2 = spriteSkillAttackData.roleX;
+										int num3 = spriteSkillAttackData.roleY;
+										// Other players are snapped to the cast position before
+										// the skill starts, so the animation plays from where the
+										// server says.
+										gameObject3.transform.position = new Vector3((float)roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight((float)roleX2 / 1000f, (float)num3 / 1000f), (float)num3 / 1000f);
+										// Assumes the other player's object always has an Agent.
+										gameObject3.GetComponent<Agent>().SetDestination(new Vector3((float)roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight((float)roleX2 / 1000f, (float)num3 / 1000f), (float)num3 / 1000f), false, 1f, true);
+										characterById.SkillController.OtherPlayerForceStartSkill(spriteSkillAttackData.skillId, (float)spriteSkillAttackData.angle, characterById3);
+									}
+								}
+							}
+						}
+						else
+						{
+							if (characterById.SkillStateInfo == null)
+							{
+								return;
+							}
+							// Looks up by the exact id first. If the level in the packet differs,
+							// it falls back to the id built from the learned skill level.
+							SkillInfo skillInfoById = characterById.SkillStateInfo.GetSkillInfoById(spriteSkillAttackData.skillId);
+							if (skillInfoById != null)
+							{
+								skillInfoById.ConfigData.CD = spriteSkillAttackData.SkillCds;
+								float num4 = skillInfoById.BeginCD(characterById);
+								int key = spriteSkillAttackData.skillId / 1000;
+								// The cooldown end time is keyed by base skill id (skillId / 1000)
+								// for auto-fight.
+								GameGlobal.Data.m_AutoFightSkillCdEndTime[key] = num4;
+								LogicEvnetSystem.Publish(LogicEventName.EVE_SKILL_CD, LogicEventName.GROUP_UI, new object[]
+								{
+									skillInfoById.Category,
+									spriteSkillAttackData.SkillCds
+								});
+							}
+							else if (GameGlobal.Data != null && GameGlobal.Data.roleData != null && GameGlobal.Data.roleData.SkillDataList != null)
+							{
+								for (int i = 0; i < GameGlobal.Data.roleData.SkillDataList.Count; i++)
+								{
+									if (GameGlobal.Data.roleData.SkillDataList[i].SkillID == spriteSkillAttackData.skillId / 1000)
+									{
+										int skillId = GameGlobal.Data.roleData.SkillDataList[i].SkillID * 1000 + GameGlobal.Data.roleData.SkillDataList[i].SkillLevel;
+										skillInfoById = characterById.SkillStateInfo.GetSkillInfoById(skillId);
+										if (skillInfoById != null)
+										{
+											skillInfoById.ConfigData.CD = spriteSkillAttackData.SkillCds;
+											skillInfoById.BeginCD(characterById);
+											LogicEvnetSystem.Publish(LogicEventName.EVE_SKILL_CD, LogicEventName.GROUP_UI, new object[]
+											{
+												skillInfoById.Category,
+												spriteSkillAttackData.SkillCds
+											});
+										}
+										break;
+									}
+								}
+							}
+						}
+					}
+				}
+
+				/// <summary>
+				/// Cooldown-only path for a skill packet that arrives before the character finished
+				/// loading. It does nothing for anyone but the local player.
+				/// </summary>
+				private void ForceSetSkillAttackData(SpriteSkillAttackData skillData, NKCharacterInfo cb)
+				{
+					if (skillData == null || cb == null)
+					{
+						return;
+					}
+					if (skillData.roleID != GameGlobal.Data.RoleID || cb.SkillStateInfo == null)
+					{
+						return;
+					}
+					SkillInfo skillInfoById = cb.SkillStateInfo.GetSkillInfoById(skillData.skillId);
+					if (skillInfoById != null)
+					{
+						skillInfoById.ConfigData.CD = skillData.SkillCds;
+						float num = skillInfoById.BeginCD(cb);
+						int key = skillData.skillId / 1000;
+						GameGlobal.Data.m_AutoFightSkillCdEndTime[key] = num;
+						LogicEvnetSystem.Publish(LogicEventName.EVE_SKILL_CD, LogicEventName.GROUP_UI, new object[]
+						{
+							skillInfoById.Category,
+							skillData.SkillCds
+						});
+					}
+					else if (GameGlobal.Data != null && GameGlobal.Data.roleData != null && GameGlobal.Data.roleData.SkillDataList != null)
+					{
+						for (int i = 0; i < GameGlobal.Data.roleData.SkillDataList.Count; i++)
+						{
+							if (GameGlobal.Data.roleData.SkillDataList[i].SkillID == skillData.skillId / 1000)
+							{
+								int skillId = GameGlobal.Data.roleData.SkillDataList[i].SkillID * 1000 + GameGlobal.Data.roleData.SkillDataList[i].SkillLevel;
+								skillInfoById = cb.SkillStateInfo.GetSkillInfoById(skillId);
+								if (skillInfoById != null)
+								{
+									skillInfoById.ConfigData.CD = skillData.SkillCds;
+									skillInfoById.BeginCD(cb);
+									LogicEvnetSystem.Publish(LogicEventName.EVE_SKILL_CD, LogicEventName.GROUP_UI, new object[]
+									{
+										skillInfoById.Category,
+										skillData.SkillCds
+									});
+								}
+								break;
+							}
+						}
+					}
+				}
+
+				private void OnChangeMap(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 7, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int num = Convert.ToInt32(e.fields[6]);
+					// Negative codes are failures and clear the wait flag. -1003 shows no message.
+					if (num < 0)
+					{
+						GameGlobal.Data.WaitingForMapChange = false;
+						if (num == -1001)
+						{
+							LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+							{
+								StringUtils.substitute(GameGlobal.GetLang("角色转生次数不够，无法切换地图"))
+							});
+						}
+						else
+						{
+							if (num == -1002)
+							{
+								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+								{
+									StringUtils.substitute(GameGlobal.GetLang("角色级别不够，无法切换地图"))
+								});
+								return;
+							}
+							if (num != -1003)
+							{
+								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+								{
+									StringUtils.substitute(GameGlobal.GetLang("切换地图时错误: {0}"), num)
+								});
+							}
+						}
+					}
+				}
+
+				private void OnRoleLeaveList(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					List<int> roleIds = e.protoObj as List<int>;
+					if (roleIds != null)
+					{
+						for (int i = 0; i < roleIds.Count; i++)
+						{
+							this.RemoveRole(roleIds[i]);
+						}
+					}
+				}
+
+				private void OnRoleLeave(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 2, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int roleID = Convert.ToInt32(e.fields[0]);
+					// Removing the boss NPC type 401 leaves boss battle view.
+					if (WorldSystem.Instance.GetCharacterById(roleID) != null && WorldSystem.Instance.GetCharacterById(roleID).CastNpcInfo() != null && WorldSystem.Instance.GetCharacterById(roleID).CastNpcInfo().NpcType == 401)
+					{
+						GameGlobal.bossBattleView = false;
+						LogicEvnetSystem.Publish(LogicEventType.EVE_RefreshBattleState);
+					}
+					this.RemoveRole(roleID);
+				}
+
+				/// <summary>
+				/// Removes a role, NPC or pet by id from every manager and destroys its object.
+				/// Removing the local player is refused and logged.
+				/// </summary>
+				private void RemoveRole(int roleID)
+				{
+					if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(roleID))
+					{
+						WorldSystem.Instance.OtherRoleWaitMovePos.Remove(roleID);
+					}
+					// Ids above 1000 that are other players decrement the shown-role count.
+					if (roleID > 1000 && WorldSystem.Instance.GetOtherRoleInfo(roleID) != null)
+					{
+						WorldSystem.Instance.SubShowRole();
+					}
+					if (roleID != WorldSystem.Instance.PlayerSelfId)
+					{
+						RoleData roleData;
+						if (GameGlobal.Data.OtherRoles.TryGetValue(roleID, out roleData))
+						{
+							GameGlobal.Data.OtherRoles.Remove(roleID);
+							GameGlobal.Data.OtherRolesByName.Remove(GameGlobal.FormatRoleName(roleData));
+							PKModeManager.Instance.DelNameColor(roleData);
+						}
+						RoleInfo roleInfo = WorldSystem.Instance.RoleMgr.GetRoleInfo(roleID);
+						WorldSystem.Instance.NpcMgr.RemoveNpc(roleID);
+						WorldSystem.Instance.RoleMgr.RemoveUser(roleID);
+						WorldSystem.Instance.RolePetMgr.RemovePet(roleID);
+						AIPetMachineMgr.Instance.OnLoseTarget(roleID);
+						string text = string.Empty;
+						if (roleInfo != null)
+						{
+							GameObject gameObject = GameSystem.Instance.GetGameObject(roleID);
+							if (NPCResManager.Instance.PlayerTransObjDic != null)
+							{
+								foreach (KeyValuePair<string, List<GameObject>> current in NPCResManager.Instance.PlayerTransObjDic)
+								{
+									if (current.Value.Contains(gameObject))
+									{
+										current.Value.Remove(gameObject);
+										text = current.Key;
+										// The loop stops at index 1, so a null at index 0 stays in
+										// the list.
+										for (int num = current.Value.Count - 1; num > 0; num--)
+										{
+											if (current.Value[num] == null)
+											{
+												current.Value.RemoveAt(num);
+											}
+										}
+										break;
+									}
+								}
+							}
+						}
+						GameSystem.DestroyGameObject(roleID);
+						if (!string.IsNullOrEmpty(text))
+						{
+							// Tries to unload the bundle once its object list is emptied. This
+							// runs after the object is destroyed.
+							NPCResManager.Instance.TryUnloadNpcAB(text);
+						}
+						LogicEvnetSystem.Publish("MapCell", "Remove", new object[]
+						{
+							roleID
+						});
+					}
+					else
+					{
+						LogSystem.Error("sesver error remove player self!", new object[0]);
+					}
+				}
+
+				/// <summary>
+				/// Creates another role. When NDKRoleSpore takes the packet, normal creation is
+				/// skipped.
+				/// </summary>
+				private void OnAddOtherRole(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					bool flag = NDKRoleSpore.Instance.OnSaveOther(e);
+					GameGlobal.isTriggerOneTime = 0;
+					if (flag)
+					{
+						return;
+					}
+					RoleData roleData = null;
+					RoleDataMini roleDataMini = e.protoObj as RoleDataMini;
+					if (roleDataMini != null)
+					{
+						LogicEvnetSystem.Publish("updateWBKeyTag", "WorldBoss", new object[]
+						{
+							roleDataMini.RoleID,
+							roleDataMini.IsKeyGoods
+						});
+					}
+					if (roleDataMini == null)
+					{
+						Debug.LogError("------------------>服务器发送的创建其他角色数据是空的协议为CMD_OTHER_ROLE");
+						// Fallback that parses the raw bytes as a full RoleData when the proto
+						// could not be cast.
+						roleData = DataHelper.BytesToObject<RoleData>(e.bytesData, 0, e.bytesData.Length);
+					}
+					else
+					{
+						roleData = GameGlobal.ClientDataToRoleDataMini(roleDataMini);
+					}
+					if (roleData != null)
+					{
+						PKModeManager.Instance.AddNameColor(roleData);
+						PKModeManager.Instance.ChangeNameColor(roleData);
+						WorldSystem.Instance.ReCreateOther(roleData, false);
+					}
+					else
+					{
+						Debug.LogError("------------------>服务器发送的创建其他角色数据转换以后的roleData为空-CMD_OTHER_ROLE");
+					}
+				}
+
+				private void OnRolePos(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (NDKSporeMgr.Instance.m_bUseClientFight)
+					{
+						return;
+					}
+					int id = Convert.ToInt32(e.fields[0]);
+					int num = Convert.ToInt32(e.fields[1]);
+					int num2 = Convert.ToInt32(e.fields[2]);
+					int dir = Convert.ToInt32(e.fields[3]);
+					int num3 = 0;
+					// fields[5] is optional; 1 means stop the agent.
+					if (e.fields.Length >= 6)
+					{
+						num3 = Convert.ToInt32(e.fields[5]);
+					}
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
+					if (characterById != null)
+					{
+						float num4 = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						// Within 3 units, or for the local player, the position is snapped.
+						// Farther off, the agent walks to it instead, to avoid a visible jump.
+						if (id == GameGlobal.Data.RoleID || Vector2.Distance(new Vector2((float)num / 1000f, (float)num2 / 1000f), new Vector2(characterById.MovementStateInfo.PositionX, characterById.MovementStateInfo.PositionZ)) <= 3f)
+						{
+							// Degrees on the wire are turned into radians. Example: 90 gives about
+							// 1.5708.
+							characterById.MovementStateInfo.SetFaceDir((float)((double)dir / 180.0 * 3.1415926535897931));
+							GameSystem.UpdateGameObjectLocalPosition(id, (float)num / 1000f, num4, (float)num2 / 1000f);
+							GameObject gameObject = GameSystem.Instance.GetGameObject(id);
+							if (gameObject != null)
+							{
+								Agent agent = gameObject.GetComponent<Agent>();
+								if (agent != null)
+								{
+									Vector3 endPosition = Vector3.zero;
+									if (agent.enabled)
+									{
+										endPosition = agent.agent.destination;
+									}
+									if (num3 == 1)
+									{
+										agent.Stop(false, false);
+									}
+									// An unset or infinite destination means there is no path to
+									// resume.
+									if (endPosition != Vector3.zero && endPosition.x != float.PositiveInfinity)
+									{
+										NKDebugTool.LogError("寻路pos =" + endPosition);
+										if (characterById.MovementStateInfo.IsMoving)
+										{
+											agent.SetDestination(endPosition, false, 1f, false);
+										}
+									}
+								}
+							}
+						}
+						else
+						{
+							// The direction is stored so the agent can face it on arrival once the
+							// walk ends.
+							if (Agent.dicOtherRoleDirCorrection.ContainsKey(id))
+							{
+								Agent.dicOtherRoleDirCorrection[id] = dir;
+							}
+							else
+							{
+								Agent.dicOtherRoleDirCorrection.Add(id, dir);
+							}
+							GameObject gameObject2 = GameSystem.Instance.GetGameObject(id);
+							if (gameObject2 != null)
+							{
+								Agent agent2 = gameObject2.GetComponent<Agent>();
+								if (agent2 != null)
+								{
+									agent2.SetDestination(new Vector3((float)num / 1000f, num4, (float)num2 / 1000f), true, 1f, false);
+								}
+							}
+						}
+					}
+				}
+
+				/// <summary>
+				/// Teleport. fields[3] is the dash time in ms, with -1 meaning an instant sprint.
+				/// fields[4] is an optional type, and MapJump snaps the player.
+				/// </summary>
+				private void OnTelesport(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					int id = Convert.ToInt32(e.fields[0]);
+					int num = Convert.ToInt32(e.fields[1]);
+					int num2 = Convert.ToInt32(e.fields[2]);
+					int num3 = Convert.ToInt32(e.fields[3]);
+					int num4 = 0;
+					if (e.fields.Length > 4)
+					{
+						num4 = Convert.ToInt32(e.fields[4]);
+					}
+					TeldeRia.Common.Enum.TeleSportType teleSportType = (TeldeRia.Common.Enum.TeleSportType)num4;
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
+					if (characterById != null && characterById.GameObj != null)
+					{
+						float num5 = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						if (teleSportType == TeldeRia.Common.Enum.TeleSportType.MapJump)
+						{
+							GameSystem.UpdateGameObjectLocalPosition(id, (float)num / 1000f, num5, (float)num2 / 1000f);
+							// The stored role position is always overwritten here, even when id is
+							// not the local player.
+							GameGlobal.Data.roleData.PosX = num;
+							GameGlobal.Data.roleData.PosY = num2;
+							Agent agent = characterById.GameObj.GetComponent<Agent>();
+							if (agent != null)
+							{
+								agent.Stop(false, false);
+								if (characterById.MovementStateInfo.IsMoving)
+								{
+									agent.SetDestination(new Vector3((float)num / 1000f, num5, (float)num2 / 1000f), false, 1f, false);
+								}
+							}
+						}
+						else
+						{
+							Vector3 vector = new Vector3((float)num / 1000f, num5, (float)num2 / 1000f);
+							bool flag = true;
+							NavMeshPath path = new NavMeshPath();
+							// A position with no nav path is not moved to, though the agent is
+							// still stopped.
+							flag = NavMesh.CalculatePath(characterById.GameObj.transform.position, vector, -1, path);
+							Agent agent2 = characterById.GameObj.GetComponent<Agent>();
+							if (agent2 != null)
+							{
+								agent2.Stop(false, false);
+							}
+							if (num3 == -1)
+							{
+								if (flag)
+								{
+									GameSystem.SprintPosition(id, (float)num / 1000f, num5, (float)num2 / 1000f);
+								}
+								if (characterById.Id == WorldSystem.Instance.PlayerSelfId)
+								{
+									LogicEvnetSystem.Publish("Blur", LogicEventName.GROUP_LOBBY, new object[]
+									{
+										0.4f
+									});
+								}
+							}
+							else
+							{
+								DisplacementControl displacementControl = characterById.GameObj.GetComponent<DisplacementControl>();
+								if (displacementControl == null)
+								{
+									displacementControl = characterById.GameObj.AddComponent<DisplacementControl>();
+								}
+								if (flag)
+								{
+									displacementControl.StartMove(characterById, vector, (float)num3 / 1000f);
+								}
+							}
+						}
+					}
+				}
+
+				/// <summary>
+				/// Move-end for other roles. A role not yet created gets its end position stored in
+				/// OtherRoleWaitMovePos for use on creation.
+				/// </summary>
+				private void OnOtherRoleMoveEnd(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (NDKSporeMgr.Instance.m_bUseClientFight)
+					{
+						return;
+					}
+					if (!GameGlobal.AssertException(e.fields.Length == 7, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int id = Convert.ToInt32(e.fields[0]);
+					int num = Convert.ToInt32(e.fields[3]);
+					int num2 = Convert.ToInt32(e.fields[4]);
+					int num3 = Convert.ToInt32(e.fields[5]);
+					if (id == GameGlobal.Data.RoleID)
+					{
+						return;
+					}
+					RoleInfo roleInfo = GameSystem.Instance.GetRoleInfo(id);
+					if (roleInfo != null)
+					{
+						float num4 = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						if (Vector2.Distance(new Vector2((float)num / 1000f, (float)num2 / 1000f), new Vector2(roleInfo.MovementStateInfo.PositionX, roleInfo.MovementStateInfo.PositionZ)) <= 3f)
+						{
+							GameObject gameObject = GameSystem.Instance.GetGameObject(id);
+							if (gameObject != null)
+							{
+								Agent agent = gameObject.GetComponent<Agent>();
+								if (agent != null)
+								{
+									agent.Stop(false, false);
+								}
+							}
+							roleInfo.MovementStateInfo.SetFaceDir((float)((double)num3 / 180.0 * 3.1415926535897931));
+							GameSystem.UpdateGameObjectLocalPosition(id, (float)num / 1000f, num4, (float)num2 / 1000f);
+						}
+						else
+						{
+							if (Agent.dicOtherRoleDirCorrection.ContainsKey(id))
+							{
+								Agent.dicOtherRoleDirCorrection[id] = num3;
+							}
+							else
+							{
+								Agent.dicOtherRoleDirCorrection.Add(id, num3);
+							}
+							GameObject gameObject2 = GameSystem.Instance.GetGameObject(id);
+							if (gameObject2 != null)
+							{
+								Agent agent2 = gameObject2.GetComponent<Agent>();
+								if (agent2 != null)
+								{
+									agent2.SetDestination(new Vector3((float)num / 1000f, num4, (float)num2 / 1000f), false, 1f, false);
+								}
+							}
+						}
+						// MapCell gets raw wire coordinates in thousandths, not world units.
+						LogicEvnetSystem.Publish("MapCell", "Move", new object[]
+						{
+							id,
+							new Vector2((float)num, (float)num2)
+						});
+					}
+					else
+					{
+						// The Y slot holds a move cost of 1, not a height, matching
+						// OnOtherRoleMove's use of moveCost.
+						Vector3 value = new Vector3((float)num / 1000f, 1f, (float)num2 / 1000f);
+						if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(id))
+						{
+							WorldSystem.Instance.OtherRoleWaitMovePos[id] = value;
+						}
+						else
+						{
+							WorldSystem.Instance.OtherRoleWaitMovePos.Add(id, value);
+						}
+					}
+				}
+
+				private void OnOtherRoleMove(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					SpriteNotifyOtherMoveData spriteNotifyOtherMoveData = e.protoObj as SpriteNotifyOtherMoveData;
+					if (!GameGlobal.AssertException(null != spriteNotifyOtherMoveData, $"命令解析错误: 命令: {e.CmdID}"))
+					{
+						return;
+					}
+					if (spriteNotifyOtherMoveData.roleID == GameGlobal.Data.RoleID)
+					{
+						if (spriteNotifyOtherMoveData.mapCode == -1)
+						{
+							LogSystem.Debug($"寻路终点非法：{spriteNotifyOtherMoveData.toX}, {spriteNotifyOtherMoveData.toY}", new object[0]);
+						}
+						return;
+					}
+					if (Agent.dicOtherRoleDirCorrection.ContainsKey(spriteNotifyOtherMoveData.roleID))
+					{
+						// -1 clears any pending direction correction, since a new move replaces
+						// it.
+						Agent.dicOtherRoleDirCorrection[spriteNotifyOtherMoveData.roleID] = -1;
+					}
+					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(spriteNotifyOtherMoveData.roleID);
+					if (characterById != null)
+					{
+						// Stunned characters and pets not in a fight ignore move packets.
+						if (characterById.IsBeHitState())
+						{
+							return;
+						}
+						if (characterById.IsPet && !characterById.IsFighting())
+						{
+							return;
+						}
+						WorldSystem.Instance.SyncOtherRoleMove(spriteNotifyOtherMoveData.roleID, new Vector2((float)spriteNotifyOtherMoveData.toX, (float)spriteNotifyOtherMoveData.toY), (float)spriteNotifyOtherMoveData.moveCost);
+						LogicEvnetSystem.Publish("MapCell", "Move", new object[]
+						{
+							spriteNotifyOtherMoveData.roleID,
+							new Vector2((float)spriteNotifyOtherMoveData.toX, (float)spriteNotifyOtherMoveData.toY)
+						});
+					}
+					else
+					{
+						// Stored as (x, moveCost, y) for roles that do not exist yet.
+						Vector3 value = new Vector3((float)spriteNotifyOtherMoveData.toX / 1000f, (float)spriteNotifyOtherMoveData.moveCost, (float)spriteNotifyOtherMoveData.toY / 1000f);
+						if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(spriteNotifyOtherMoveData.roleID))
+						{
+							WorldSystem.Instance.OtherRoleWaitMovePos[spriteNotifyOtherMoveData.roleID] = value;
+						}
+						else
+						{
+							WorldSystem.Instance.OtherRoleWaitMovePos.Add(spriteNotifyOtherMoveData.roleID, value);
+						}
+					}
+				}
+
+				private void OnOtherRoleMoveDir(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					SpriteNotifyOtherDictMoveData spriteNotifyOtherDictMoveData = e.protoObj as SpriteNotifyOtherDictMoveData;
+					if (!GameGlobal.AssertException(null != spriteNotifyOtherDictMoveData, string.Format(GameGlobal.GetLang("命令解析错误: 命令: {0}"), e.CmdID)))
+					{
+						return;
+					}
+					if (spriteNotifyOtherDictMoveData.roleID == GameGlobal.Data.RoleID)
+					{
+						return;
+					}
+					GameObject gameObject = GameSystem.Instance.GetGameObject(spriteNotifyOtherDictMoveData.roleID);
+					if (gameObject != null)
+					{
+						Agent agent = gameObject.GetComponent<Agent>();
+						if (agent != null)
+						{
+							agent.Stop(false, false);
+						}
+					}
+					// Direction moves drive the role by angle with no target point. The zero
+					// target marks free movement.
+					RoleInfo roleInfo = GameSystem.Instance.GetRoleInfo(spriteNotifyOtherDictMoveData.roleID);
+					if (roleInfo != null)
+					{
+						MovementStateInfo movementStateInfo = roleInfo.MovementStateInfo;
+						movementStateInfo.IsMoving = true;
+						movementStateInfo.SetMoveDir((float)((double)spriteNotifyOtherDictMoveData.angle / 180.0 * 3.1415926535897931));
+						movementStateInfo.SetFaceDir((float)((double)spriteNotifyOtherDictMoveData.angle / 180.0 * 3.1415926535897931));
+						movementStateInfo.TargetPosition = ScriptRuntime.Vector3.Zero;
+					}
+				}
+
+				private void OnPlayGame(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 1, StringUtils.substitute("命令参数个数错误: {0}, 命令: {1}", e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					GameGlobal.Data.CurrentSession.PlayGame = true;
+					WorldSystem.Instance.CtoSStartPlayGameIng = false;
+					LogicEvnetSystem.Publish("InitGame", "OnPlayGame");
+                    GameGlobal.MainCamera.gameObject.SendMessage("OnPlayGame");
+				}
+
+				private void OnAutoFight(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 4, StringUtils.substitute("命令参数个数错误: {0}, 命令: {1}", e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int num = Convert.ToInt32(e.fields[0]);
+					int num2 = Convert.ToInt32(e.fields[1]);
+					int num3 = Convert.ToInt32(e.fields[2]);
+					if (num2 != WorldSystem.Instance.PlayerSelfId)
+					{
+						return;
+					}
+					// State 1 starts auto-fight. A start that comes in as a resume while auto
+					// path-finding is active is swallowed once.
+					if (num3 == 1)
+					{
+						if (GameGlobal.Data.isResumeAutoFight && GameGlobalData.AutoFindRoadSetting.IsAutoFinding)
+						{
+							GameGlobal.Data.isResumeAutoFight = false;
+							return;
+						}
+						if (num == -2)
+						{
+							LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+							{
+								StringUtils.substitute(GameGlobal.GetLang("{0}地图中禁止挂机"), GameGlobal.GetMapNameByCode(WorldSystem.Instance.SceneID))
+							});
+							return;
+						}
+						GameGlobal.Data.AutoFightData.Fighting = true;
+						GameGlobal.Data.AutoFightData.CancelFightingNum = 0;
+						WorldSystem.Instance.updateAutoFightDeco(true);
+						return;
+					}
+					else
+					{
+						// State 3 stops it. -1 is a normal stop and other negatives are errors.
+						if (num3 == 3)
+						{
+							if (num == -1)
+							{
+								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+								{
+									StringUtils.substitute(GameGlobal.GetLang("已经停止挂机"))
+								});
+							}
+							else if (num < 0)
+							{
+								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+								{
+									StringUtils.substitute(GameGlobal.GetLang("结束挂机时出现异常{0}"), num)
+								});
+							}
+							WorldSystem.Instance.updateAutoFightDeco(false);
+							return;
+						}
+						return;
+					}
+				}
+
+				private void OnFindMonster(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 4, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int num = Convert.ToInt32(e.fields[0]);
+					int num2 = Convert.ToInt32(e.fields[1]);
+					int num3 = Convert.ToInt32(e.fields[2]);
+					int associateID = Convert.ToInt32(e.fields[3]);
+					if (WorldSystem.Instance.PlayerSelfId != num)
+					{
+						return;
+					}
+					WorldSystem.Instance.serverFindMonster(num, num2, num3, associateID);
+				}
+
+				internal void SpriteUseGoods(int nRoleID, long nDBID, int nGoodsID, int nTargetID = 0, string targetName = "", int nUsenum = 1)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteUseGood>(new SpriteUseGood(nRoleID, nDBID, nGoodsID, nTargetID, targetName, nUsenum), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 168);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
+				}
+
+				internal void SyncPlayerSkill(NKCharacterInfo entity, int skillId, bool needTargrt, bool priorTarget, NKCharacterInfo tragetCharInfo = null)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					SpriteSkillAttackData value = new SpriteSkillAttackData
+					{
+						roleID = entity.Id,
+						skillId = skillId
+					};
+					if (needTargrt)
+					{
+						// needTargrt needs a non-null tragetCharInfo.
+						value.enemy = tragetCharInfo.Id;
+					}
+					value.roleX = (int)(entity.Pos.x * 1000f);
+					value.roleY = (int)(entity.Pos.z * 1000f);
+					// The aim point is 10 units along the facing, in thousandths. Example: at x 5
+					// facing 0 gives enemyX 15000.
+					float f = 10f * Mathf.Cos(entity.ObjInfo.FaceDir);
+					float f2 = 10f * Mathf.Sin(entity.ObjInfo.FaceDir);
+					value.enemyX = (int)((entity.Pos.x + f) * 1000f);
+					value.enemyY = (int)((entity.Pos.z + f2) * 1000f);
+					value.angle = entity.MovementStateInfo.GetFaceDir();
+					value.mapId = GameGlobal.Data.roleData.MapCode;
+					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteSkillAttackData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1014);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
+				}
+
+				public void SpriteMoveTo(TeldeRia.Util.NKPoint from, TeldeRia.Util.NKPoint to, int action, int extAction)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string rolePathString = DataHelper.ZipStringToBase64(GameGlobal.Data.CurrentSession.RolePathString);
+					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteMoveData>(new SpriteMoveData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, action, to.X, to.Y, extAction, from.X, from.Y, TimeManager.GetCorrectLocalTime(), rolePathString), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 117);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
+				}
+
+				public void SpritePosition()
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					if (NDKSporeMgr.Instance.m_bUseClientFight)
+					{
+						return;
+					}
+					GameObject gameObject = WorldSystem.Instance.PlayerSelf.GameObj;
+					if (gameObject != null)
+					{
+						bool flag = true;
+						float height = GameSystem.Instance.SampleTerrainHeight(gameObject.transform.position.x, gameObject.transform.position.z, out flag);
+						int inType = 0;
+						// The type tells the server whether terrain sampling succeeded: 0 means
+						// yes and 1 means no.
+						if (flag)
+						{
+							inType = 0;
+						}
+						else
+						{
+							inType = 1;
+						}
+						TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpritePositionData>(new SpritePositionData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, (int)(gameObject.transform.position.x * 1000f), (int)(gameObject.transform.position.z * 1000f), TimeManager.GetCorrectLocalTime(), inType), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 122);
+						GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
+					}
+				}
+
+				public void SpriteMoveEnd(TeldeRia.Util.NKPoint to, int direction)
+				{
+					// No move end is sent before the new-player story is done.
+					if (GameGlobal.Data.roleData != null && GameGlobal.Data.roleData.NewPlayerStoryEnd <= 0)
+					{
+						return;
+					}
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteMoveEndData>(new SpriteMoveEndData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, to.X, to.Y, direction), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 118);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
+				}
+
+				public void SpriteMapConversion(int teleportID, int toMapCode, int toMapX, int toMapY, int toDiection)
+				{
+					NKDebugTool.LogError("GameGlobal.Data.PlayGame: == " + GameGlobal.Data.PlayGame);
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}:{2}:{3}:{4}:{5}", GameGlobal.Data.CurrentSession.RoleID, teleportID, toMapCode, toMapX, toMapY, toDiection);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 133));
+				}
+
+				public void SpriteMoveDir(TeldeRia.Util.NKPoint from, float angle, int action, int extAction)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					SpriteDictMoveData value = new SpriteDictMoveData
+					{
+						roleID = GameGlobal.Data.CurrentSession.RoleID,
+						mapCode = GameGlobal.Data.CurrentSession.roleData.MapCode,
+						action = action,
+						angle = (int)((double)angle / 3.1415926535897931 * 180.0),
+						extAction = extAction,
+						fromX = from.X,
+						fromY = from.Y,
+						startMoveTicks = TimeManager.GetCorrectLocalTime()
+					};
+					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteDictMoveData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1013);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
+				}
+
+				public void StartPlayGame()
+				{
+					// Set before sending and cleared by OnPlayGame when the server confirms.
+					WorldSystem.Instance.CtoSStartPlayGameIng = true;
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}", GameGlobal.Data.CurrentSession.RoleID);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 116));
+				}
+
+				public void OnClickNPC(int mapCode, int roleID, int extensionID, int NpcDialogType = 0)
+				{
+					NKDebugTool.LogFormat("点击了NPC  roleID=>{0}  extensionID=>{1}", new object[]
+					{
+						roleID,
+						extensionID
+					});
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}:{2}:{3}:{4}", new object[]
+					{
+						GameGlobal.Data.CurrentSession.RoleID,
+						mapCode,
+						roleID,
+						extensionID,
+						NpcDialogType
+					});
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 131));
+				}
+
+				public void StartAutoFight(int type, int flag)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, type, flag);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 192));
+				}
+
+				public void FindMonsterPos(int centerX, int centerY, int radius)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}:{2}:{3}", new object[]
+					{
+						GameGlobal.Data.CurrentSession.RoleID,
+						centerX,
+						centerY,
+						radius
+					});
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 272));
+				}
+
+				public void SpriteModAutoDrink(int autoLifeV, int autoMagicV)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, autoLifeV, autoMagicV);
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 238));
+				}
+
+				public void OnModAutoDrink(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					if (!GameGlobal.AssertException(e.fields.Length == 3, StringUtils.substitute(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPGameCmds)e.CmdID)))
+					{
+						return;
+					}
+					int num = Convert.ToInt32(e.fields[0]);
+					int autoLifeV = Convert.ToInt32(e.fields[1]);
+					int autoMagicV = Convert.ToInt32(e.fields[2]);
+					if (num == GameGlobal.Data.CurrentSession.RoleID)
+					{
+						GameGlobal.Data.roleData.AutoLifeV = autoLifeV;
+						GameGlobal.Data.roleData.AutoMagicV = autoMagicV;
+					}
+				}
+
+				public void autoBuyNPCShopGood(int goodid, int goodNum, int saleType = 120)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = StringUtils.substitute("{0}:{1}:{2}:{3}", new object[]
+					{
+						GameGlobal.Data.CurrentSession.RoleID,
+						goodid,
+						goodNum,
+						saleType
+					});
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 138));
+				}
+
+				public void OnBuyYaoPin(TeldeRia.Network.EventSystem.NetworkEventArgs e)
+				{
+					int num = Convert.ToInt32(e.fields[0]);
+					// These codes all mean not enough gold. The -5000 range codes are checked
+					// first.
+					bool flag = num == -1 || num == -8 || num == -13 || num == -14 || num == -15 || num == -20 || num == -30 || num == -40 || num == -50 || num == -90 || num == -95 || num == -100 || num == -101 || num == -120;
+					if (num == -5000)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("交易不合法"))
+						});
+					}
+					else if (num == -5001)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("死亡状态不可购买"))
+						});
+					}
+					else if (num == -5003)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("背包空间不足，请清理背包"))
+						});
+					}
+					else if (num == -5002)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("交易类型不存在"))
+						});
+					}
+					else if (num == -5004)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("金币扣除失败"))
+						});
+					}
+					else if (num == -5005)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("添加物品失败"))
+						});
+					}
+					else if (flag)
+					{
+						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
+						{
+							StringUtils.substitute(GameGlobal.GetLang("金币不足"))
+						});
+					}
+					else if (num > 0)
+					{
+						// fields[1] is read only on success.
+						int goodsID = Convert.ToInt32(e.fields[1]);
+						GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodsID);
+						LogicEvnetSystem.Publish(LogicEventName.EVE_RefreshNPCShop, LogicEventName.GROUP_UI, new object[]
+						{
+							goodsXmlNodeByID
+						});
+					}
+				}
+
+				public void SpriteUpdateGetThingsFlag(int flag)
+				{
+				}
+
+				public void SendStartSkillMove(int MovePosX, int MovePosY, int MoveTime, int SkillID)
+				{
+					if (!GameGlobal.Data.PlayGame)
+					{
+						return;
+					}
+					string buf = string.Empty;
+					buf = string.Format("{0}:{1}:{2}:{3}:{4}", new object[]
+					{
+						GameGlobal.Data.roleData.RoleID,
+						MovePosX,
+						MovePosY,
+						MoveTime,
+						SkillID
+					});
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 2616));
+				}
+			}
+		}
+	}
+}

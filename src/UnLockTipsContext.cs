@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using NKNet;
+using UIFramework;
+public class UnLockTipsContext : UIFramework.BaseContext
+{
+    /// <summary>
+    /// The model is passed to the view through ViewType.Data.
+    /// </summary>
+    public UnLockTipsContext(UnLockTipsModel model):base(UIFramework.UIType.UnLockTips)
+    {
+        ViewType.Data = model;
+    }
+
+    
+}
