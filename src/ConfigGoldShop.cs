@@ -26,6 +26,8 @@ public class NodeTreasureShop
     public List<ItemNeedNum> OpenNeedGoodss;
     public int Category;
     public string Detail;
+    public int ShopItemLevel;   //晶源店等级
+    public int OpenHoleLevel;   //开孔等级
 
     public void initConfigItem()
     {
@@ -50,6 +52,8 @@ public class NodeTreasureShop
         this.NeedKeyDesc = GameGlobal.GetXElementAttributeStr(xml, "NeedKeyDesc", string.Empty);
         this.OpenNeedGoods = GameGlobal.GetXElementAttributeStr(xml, "OpenNeedGoods", string.Empty);
         this.Category = GameGlobal.GetXElementAttributeInt(xml, "Category", -1);
+        ShopItemLevel = GameGlobal.GetXElementAttributeInt(xml, "ShopItemLevel", -1, false);
+        OpenHoleLevel = GameGlobal.GetXElementAttributeInt(xml, "OpenHoleLevel", -1, false);
 
         ParseOpenNeedGoodss(this.OpenNeedGoods);
     }

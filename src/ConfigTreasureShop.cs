@@ -9,35 +9,7 @@ using UnityEngine;
 using TeldeRia.Util;
 
 
-/// <summary>
-/// 晶源店 节点分析
-/// </summary>
-[Serializable]
-public class NodeTreasureShop
-{
-    /// <summary>
-    /// Key of s_NodeTreasures; a missing attribute gives -1, which GetNode never returns.
-    /// </summary>
-    public int GoodsID;         //GoodsID
-    public int ShopItemLevel;   //晶源店等级
-    public int OpenHoleLevel;   //开孔等级
-    public int Category;        //物品分类
-    public void initConfigItem()
-    {
-    }
-
-    /// <summary>
-    /// 从xml读取数据
-    /// </summary>
-    /// <param name="xml"></param>
-    public void CopyFrom(XElement xml)
-    {
-        GoodsID = GameGlobal.GetXElementAttributeInt(xml, "GoodsID", -1, false);
-        ShopItemLevel = GameGlobal.GetXElementAttributeInt(xml, "ShopItemLevel", -1, false);
-        OpenHoleLevel = GameGlobal.GetXElementAttributeInt(xml, "OpenHoleLevel", -1, false);
-        Category = GameGlobal.GetXElementAttributeInt(xml, "Category", -1, false);
-    }
-}
+// NodeTreasureShop (the shop row) is in ConfigGoldShop.cs.
 /// <summary>
 ///  晶源店 Xml数据表
 /// </summary>

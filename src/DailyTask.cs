@@ -21,6 +21,38 @@ public class NodeSevenTarget
     public int Diamonds;
     public string Icon;
     public int SortID;
+    /// <summary>
+    /// 属性Title,活动标题
+    /// </summary>
+    public string Title;
+    /// <summary>
+    /// 属性Description,活动描述
+    /// </summary>
+    public string Description;
+    /// <summary>
+    /// 属性ImageCode,背景图片
+    /// </summary>
+    public string ImageCode;
+    /// <summary>
+    /// 属性IconColor,活动图标颜色
+    /// </summary>
+    public string IconColor;
+    /// <summary>
+    /// 属性Radar,1跳转面板0显示雷达
+    /// </summary>
+    public int Radar;
+    /// <summary>
+    /// 属性SkipSwitch,右侧活动文本跳转开关：1待扩展0按钮绑定参数byte[](type, mapid) 第一参数 0跳转任务栏 参数a1=1主线2日常任务3悬赏 参数a2=npcid, 第一参数1 使用 条目id 非 int64，跳转地图 参数a1=mapid, 第一参数2系统跳转参数a1=0经验补偿
+    /// </summary>
+    public int SkipSwitch;
+    /// <summary>
+    /// 属性SkipType,活动点击跳转内容，纯文本，内置关键字使用[]包裹， 1待扩展[宠物孵化]，[远征副本]，[组队远征]，[壕门边境]， [紫色装备]： 六阶前置装备及非套装紫色装备， [绿色装备]，[蓝色装备]，[蓝套装装备]，[紫套装装备]， [魔书]
+    /// </summary>
+    public string SkipType;
+    /// <summary>
+    /// 属性SkipTypeRatio,活动点击跳转内容数量，关键词跳转修改为0，待使用，任务类跳转导致任务栏出现问题
+    /// </summary>
+    public int SkipTypeRatio;
     public NodeSevenTarget()
     {
 

@@ -4,20 +4,6 @@ using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Carries the inspected role into the mount screen.
-/// </summary>
-public class OtherRoleHouseContent : BaseContext
-{
-    public RoleDataSelect RoleData;
-
-    public OtherRoleHouseContent(RoleDataSelect Data)
-        : base(UIType.OtherRoleHouseView)
-    {
-        this.RoleData = Data;
-    }
-}
-
 public class OtherRoleHouseView : BaseView
 {
     private Text txt_Name;

@@ -320,7 +320,7 @@ public class SmithyView : BaseView
         this.SetViewEnterAnim();
         SmithyContext smithyContext = context as SmithyContext;
         this.subTypeChosed = smithyContext.subT;
-        if (smithyContext.smithyT != smithyType.NONE)
+        if (smithyContext.smithyT != smithyType.none)
         {
             switch (smithyContext.smithyT)
             {

@@ -3,15 +3,7 @@ using UIFramework;
 
 using TeldeRia.Common.Data;
 
-public enum smithyType
-{
-    // 主界面
-    strengthen, // 强化
-    produce,    // 打造
-    reset,      // 进阶
-    inherit,     // 继承
-    evaluate    // 评分
-}
+// smithyType (the smithy tabs) is in GameGlobalEnums.cs.
 
 /// <summary>
 /// Opening data for the smithy screen: one or two items, a tab and a sub-type.

@@ -396,15 +396,6 @@ public partial class SpaceView : BaseView
     }
 
     #endregion
-    Toggle settog0;
-    Toggle settog1;
-    Toggle settog2;
-    Toggle settog3;
-    Toggle settog4;
-    Button hot_closeBtn;
-    Button hot_closeMask;
-
-    Transform detail_trans;
     void init_set()
     {
         settog0 = detail_trans.Find("Image/Toggle0").GetComponent<Toggle>();

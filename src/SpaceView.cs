@@ -200,19 +200,10 @@ public partial class SpaceView : BaseView
     public static RawImage currImage;//大图当前应该填充的图片容器
 
     /// <summary>
-    /// Null is the default value and the initial state. Head is the only other case.
+    /// Static like currImage. It starts as None, and HeadIcon marks that the chosen image is meant for
+    /// the head picture rather than a photo (SelectImgType is in SpaceView.10.cs).
     /// </summary>
-    public enum SelectImgType
-    {
-        Null,
-        Head
-    };
-
-    /// <summary>
-    /// Static like currImage. It starts as Null, and Head marks that the chosen image is meant for
-    /// the head picture rather than a photo.
-    /// </summary>
-    public static SelectImgType currSelectType = SelectImgType.Null;//点击区分头像
+    public static SelectImgType currSelectType = SelectImgType.None;//点击区分头像
 
     /// <summary>
     /// Starts false.

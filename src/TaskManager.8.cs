@@ -76,13 +76,6 @@ public partial class TaskManager : MonoBehaviour
 		public int giftID;
 	}
 
-	public enum CompleteState
-	{
-		AllState = 0,
-		FirstState = 1,
-		SecondState = 2,
-	}
-
     private static int _taskOffset = 0;
 
     static bool _isFollowAutoFind = false;

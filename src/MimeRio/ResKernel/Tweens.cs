@@ -28,7 +28,3 @@ public delegate void ValueChange(int index);
 
 public delegate void ValueChange2();
 
-namespace MimeRio.ResKernel
-{
-    public delegate void AnsycLoadComplete<T>(T t);
-}

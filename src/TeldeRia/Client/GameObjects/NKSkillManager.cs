@@ -23,7 +23,3 @@ namespace TeldeRia.Client.GameObjects
     public delegate void RageDelegation(int receiver, int caster, int rage);
 }
 
-namespace GameModule.Skill
-{
-    public delegate void GameSkillStartHandler(GameObject obj, int skillid);
-}
