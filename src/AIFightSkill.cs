@@ -63,7 +63,7 @@ public class AIFightSkill
 				_intervalTick = ctick + m_fInterval * UnityEngine.Random.Range(1,3);
 				
 				SkillLogicData logicData = DataTableManager.Get<ConfigSkill>().GetSkillLogicData(skillId);
-				ctick += logicData.CD;
+				ctick += (long)logicData.CD;
 				_ticks.Insert(i, ctick);
 				
 				ret = true;

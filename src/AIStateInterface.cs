@@ -1,6 +1,5 @@
 using UnityEngine;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Client.GameObjects.Skill;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.EvnetSystem;
 

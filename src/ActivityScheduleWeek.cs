@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using KGFMobile.Xml;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Mgr_Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;
 

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using KGFMobile.Xml;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Mgr_Data;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 /// <summary>

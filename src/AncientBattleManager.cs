@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;
+using TeldeRia.Common.Enum;
 using TeldeRia.Common.Resource;
 using TeldeRia.Client.Kernel;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Confs;
 using TeldeRia.Common.Resource;
 using TeldeRia.Common.Enum;
 

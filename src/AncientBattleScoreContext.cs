@@ -1,5 +1,4 @@
 using UnityEngine;
-using TeldeRia.Common.Events;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Network;

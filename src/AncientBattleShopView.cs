@@ -12,6 +12,7 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
 
 using UIFramework;
+using TeldeRia.Client.Module.GUI;
 
 /// <summary>
 /// Battlefield-points shop screen. Widget references are borrowed from the CommonShopView on the
@@ -553,7 +554,7 @@ public class AncientBattleShopView : BaseView
             case 1:
                 if (_listData == null)
                 {
-                    TalraTo.LogError(" MallLimitBuyNumListData == null");
+                    NKDebugTool.LogError(" MallLimitBuyNumListData == null");
                     return;
                 }
 
@@ -565,7 +566,7 @@ public class AncientBattleShopView : BaseView
                 break;
 
             default:
-                TalraTo.LogErrorFormat("未知错误: {0}", sign);
+                NKDebugTool.LogErrorFormat("未知错误: {0}", sign);
                 break;
         }
 

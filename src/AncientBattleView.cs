@@ -157,7 +157,7 @@ public class AncientBattleView : BaseView
     /// Handles message 1251. Row objects are pooled: existing rows are reused, new ones are made
     /// only when the list grows, and surplus rows are hidden rather than destroyed.
     /// </summary>
-    void refreshContent(EventSystem.NetworkEventArgs e)
+    void refreshContent(TeldeRia.Network.EventSystem.NetworkEventArgs e)
     {
         List<PalaeoidApplyNotify> lst = e.protoObj as List<PalaeoidApplyNotify>;
 
@@ -191,7 +191,7 @@ public class AncientBattleView : BaseView
     /// Handles message 1252, the sign-up reply. The result code is in fields[1]. Codes not listed
     /// here show no message.
     /// </summary>
-    void applyResult(EventSystem.NetworkEventArgs e)
+    void applyResult(TeldeRia.Network.EventSystem.NetworkEventArgs e)
     {
         // Clears the waiting indicator before any message, so a failure reply does not leave it on
         // screen.

@@ -201,7 +201,7 @@ public class AnswerItemView : BaseView
     /// <summary>
     /// Handles message 907. The view closes 1 second after the server replies to a sent answer.
     /// </summary>
-    void OnGetItemAnswerResult(EventSystem.NetworkEventArgs obj)
+    void OnGetItemAnswerResult(TeldeRia.Network.EventSystem.NetworkEventArgs obj)
     {
         int result = Convert.ToInt32(obj.fields[0]);
         int idx = Convert.ToInt32(obj.fields[1]);

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Spine.Unity;
 using UnityEngine.UI;
-using KGFTemplate;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using Transform = UnityEngine.Transform;
@@ -11,7 +10,6 @@ using System.Collections;
 
 using DG.Tweening;
 using System;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 /// <summary>
 /// 省试视图

@@ -1,5 +1,4 @@
 using UnityEngine;
-using KGFTemplate;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;

@@ -5,8 +5,6 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using UnityEngine;
 using UnityEngine.UI;
-using TeldeRia.Common.UI;
-using TeldeRia.Packs;
 using TeldeRia.Common.Data;
 
 /// <summary>

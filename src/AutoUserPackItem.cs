@@ -1,7 +1,6 @@
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Packs;
 using System;
 using UnityEngine.UI;
 

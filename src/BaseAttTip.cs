@@ -1,5 +1,4 @@
 using TeldeRia.Common.Data;
-using TeldeRia.Common.IO;
 using TeldeRia.Common.Manager;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

@@ -1,14 +1,6 @@
 using DG.Tweening;
-using TeldeRia.Async;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Message;
-using NKNet.MsgType;
-using NKNet.Protocol;
-using NKNet.Protocol.Login;
-using NKNet.Sockets;
-using NKNet.Util;
-using NKProtocol;
 using System;
 using System.Collections.Generic;
 using System.Text;

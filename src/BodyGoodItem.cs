@@ -2,12 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TeldeRia.Common.Data;
-using KGFHotUpdate;
-using TeldeRia.Message;
-using KGFTableData;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using KGFlib;
 
 /// <summary>
 /// Slot showing an equipped item with its icon, quality frame and warning mark. Clicking it opens

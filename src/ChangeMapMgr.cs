@@ -10,6 +10,7 @@ using TeldeRia.Common.Manager;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using GameModule.Skill;
 using DG.Tweening.Core;
+using TeldeRia.Client.Main.UISystem;
 
 /// <summary>
 /// Brief:地图跳转管理器，所有地图先走这里

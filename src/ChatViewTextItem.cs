@@ -13,6 +13,7 @@ using TeldeRia.Common.Message;
 using TeldeRia.Common.Struct;
 using TeldeRia.Util;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
+using ChatType = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.ChatType;
 using YunvaIM;
 
 public class ChatViewTextItem : MonoBehaviour

@@ -1,4 +1,4 @@
-using LuaInterface;
+using TeldeRia.Common.Enum;
 using System;
 using UIFramework;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
 using UnityEngine.SceneManagement;
 

@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using KGFControls;
 using TeldeRia.Common.Data;
 using TeldeRia.Client.Scene;
 

@@ -1,14 +1,9 @@
 using System;
-using Config.CfgLoader;
 using System.Xml.Linq;
 using TeldeRia;
-using ScriptFrameworkLibrary;
-using KGFUtils.Settings;
 using System.Collections.Generic;
 using System.Collections;
 using TeldeRia.Common.Data;
-using Cfg2.CfgFfstruct;
-using KGFUtils;
 
 [Serializable]
 public class GoodNode

@@ -251,7 +251,7 @@ public class CoinSpine : MonoBehaviour
           UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.crystal, 10026);
           break;
         }
-        UISystem.Push((UIContext) new ShopRechargeContext((object) ShopTabType.crystal, 10026));
+        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.crystal, 10026));
         break;
       case PlayerInfo.Type.Money2:
         if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
@@ -259,10 +259,10 @@ public class CoinSpine : MonoBehaviour
           UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.diamond, 10002);
           break;
         }
-        UISystem.Push((UIContext) new ShopRechargeContext((object) ShopTabType.diamond, 10002));
+        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.diamond, 10002));
         break;
       case PlayerInfo.Type.Money3:
-        UISystem.Push((UIContext) new ShopUIExchangeContent());
+        UISystem.Push((UIFramework.BaseContext) new ShopUIExchangeContent());
         break;
       case PlayerInfo.Type.Money4:
         if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
@@ -270,7 +270,7 @@ public class CoinSpine : MonoBehaviour
           UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.chongzhi);
           break;
         }
-        UISystem.Push((UIContext) new ShopRechargeContext((object) ShopTabType.chongzhi));
+        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.chongzhi));
         break;
       default:
         NKDebugTool.Log((object) "devuser: Error Money Type In Coin Spine");

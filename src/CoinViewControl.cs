@@ -65,7 +65,7 @@ public class CoinViewControl : MonoBehaviour
       if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
         UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.crystal, 10026);
       else
-        UISystem.Push((UIContext) new ShopRechargeContext((object) ShopTabType.crystal, 10026));
+        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.crystal, 10026));
       GlobalMethod.PlayUISound("ui_3", "ui");
     }));
     PlayerInfo.GetCoinIconSprite(this.img_2, PlayerInfo.Type.Money2);
@@ -74,13 +74,13 @@ public class CoinViewControl : MonoBehaviour
       if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
         UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.diamond, 10002);
       else
-        UISystem.Push((UIContext) new ShopRechargeContext((object) ShopTabType.diamond, 10002));
+        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.diamond, 10002));
       GlobalMethod.PlayUISound("ui_3", "ui");
     }));
     PlayerInfo.GetCoinIconSprite(this.img_3, PlayerInfo.Type.Money3);
     this.btn_3.onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
     {
-      UISystem.Push((UIContext) new ShopUIExchangeContent());
+      UISystem.Push((UIFramework.BaseContext) new ShopUIExchangeContent());
       GlobalMethod.PlayUISound("ui_3", "ui");
     }));
     PlayerInfo.GetCoinIconSprite(this.img_4, PlayerInfo.Type.Money4);
@@ -89,7 +89,7 @@ public class CoinViewControl : MonoBehaviour
       if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
         UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.chongzhi);
       else
-        UISystem.Push((UIContext) new ShopRechargeContext((object) ShopTabType.chongzhi));
+        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.chongzhi));
       GlobalMethod.PlayUISound("ui_3", "ui");
     }));
     PlayerInfo.GetCoinIconSprite(this.img_5, PlayerInfo.Type.BangGong);

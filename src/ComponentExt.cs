@@ -36,4 +36,12 @@ public static class ComponentExt
             Object.Destroy(comp);
         }
     }
+
+    /// <summary>
+    /// The component's RectTransform (UI objects have one in place of their Transform).
+    /// </summary>
+    public static RectTransform rectTransform(this Component component)
+    {
+        return component.transform as RectTransform;
+    }
 }

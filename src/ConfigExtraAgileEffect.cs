@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class ConfigExtraAgileEffect : ScriptableObject, INodeData<ExtraAgileEffectNode>, IConfigBaseData
 {

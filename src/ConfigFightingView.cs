@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KGFMobile;
 using UnityEngine;
 public class ConfigFightingView : ScriptableObject, INodeData<NodeFightingView>, IConfigBaseData
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Linq;
-using KGFMobile;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using KGFMobile;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using KGFMobile;
 using TeldeRia.Common;
 using System.Xml;
 using TeldeRia.Common.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using KGFMobile;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using KGFMobile;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;

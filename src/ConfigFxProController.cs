@@ -9,10 +9,8 @@ using UnityEngine;
 
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using xc.ui;
 using UnityEngine.SceneManagement;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Command;
 
 
 public class ConfigFxProController : ScriptableObject, INodeData<ConfigPublicItem>, IConfigBaseData 

@@ -1,5 +1,6 @@
 using TeldeRia.Common;
 using TeldeRia.Util;
+using TeldeRia.Common.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using TeldeRia.Data;
 using TeldeRia.Util;
-using LuaInterface;
 
 [Serializable]
 public class ConfigGuild : ScriptableObject, INodeData<ConfigPublicItem>, IConfigBaseData

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml.Linq;
-using NKHotDll;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NKHotDll;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NKHotDll;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;

@@ -1,4 +1,3 @@
-using KGFUtils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

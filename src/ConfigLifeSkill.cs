@@ -1,4 +1,3 @@
-using KGFUtils;
 using TeldeRia.Common.Manager;
 using System;
 using System.Collections;

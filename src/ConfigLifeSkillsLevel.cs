@@ -1,4 +1,3 @@
-using KGFUtils;
 using System.Collections;
 using UnityEngine;
 

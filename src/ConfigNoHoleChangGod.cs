@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;
-using TeldeRia.Log;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

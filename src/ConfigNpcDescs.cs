@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TeldeRia.Log;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TeldeRia.Log;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TeldeRia.Common;
 using UnityEngine;
 using System.Xml.Linq;
-using KGFMobile;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 

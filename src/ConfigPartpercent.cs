@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KGFMobile;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;

@@ -1,7 +1,6 @@
 using TeldeRia.Common.Data;
 using System.Collections.Generic;
 using UnityEngine;
-using UIExtensions;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using NKStandard;
 using TeldeRia.Common.Data;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NKStandard;
 using UnityEngine;
 using System;
 public class ConfigSystemHelp : ScriptableObject, INodeData<SystemHelpNode>, IConfigBaseData

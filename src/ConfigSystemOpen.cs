@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;
 
-using NKStandard;
 using TeldeRia.Common.Enum;
 using TeldeRia.Util;
 

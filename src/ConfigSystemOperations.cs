@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using NKStandard;
 using TeldeRia.Common.Data;
 
 public class ConfigSystemOperations : ScriptableObject, INodeData<SystemOperationsNode>, IConfigBaseData

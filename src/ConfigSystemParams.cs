@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NKStandard;
 using System;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Data;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NKStandard;
 using System;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;

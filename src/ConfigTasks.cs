@@ -187,14 +187,14 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
                 TaskXmlNodeDict[taskVO.ID] = taskVO;
 
                 // Side tasks are stored whatever chapter is being walked.
-                if (taskVO.TaskClass == (int)NKETaskClass.NKE_TASK_CLASS_SIDE)
+                if (taskVO.TaskClass == (int)TaskClasses.SideTask)
                 {
                     SideTaskNodeDic[taskVO.ID] = taskVO;
                 }
 
                 // Only main tasks advance chapters; other classes are stored but never end a
                 // chapter.
-                if (taskVO.TaskClass != (int)NKETaskClass.NKE_TASK_CLASS_BASE)
+                if (taskVO.TaskClass != (int)TaskClasses.Main)
                     continue;
 
                 if (taskVO.ID > taskZhangJieNode.EndTaskID)
@@ -217,7 +217,7 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
                 yield return null;
             // taskZhangJieNode is null only when no chapters loaded; then main tasks get no
             // chapter.
-            if (taskVO.TaskClass == (int)NKETaskClass.NKE_TASK_CLASS_BASE && taskZhangJieNode != null)
+            if (taskVO.TaskClass == (int)TaskClasses.Main && taskZhangJieNode != null)
             {
                 taskVO.TaskIndexOfZhangJie = taskZhangJieNode.TaskCount;
                 taskVO.TaskZhangJieID = taskZhangJieNode.ID;

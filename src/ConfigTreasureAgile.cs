@@ -8,7 +8,6 @@ using System.Collections;
 using System.Linq;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using Hotfix_Lib;
 
 //宝器敏捷表
 [Serializable]

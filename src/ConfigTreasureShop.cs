@@ -1,4 +1,3 @@
-using Hotfix_Lib;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using XGame.Console;
 using System.Collections.Generic;
-using XUtliPoolLib;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia;

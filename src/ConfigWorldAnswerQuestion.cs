@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using UnityEngine;
-using XGame.Console;
 
 /// <summary>
 /// 世界答题Xml数据表管理器类

@@ -157,7 +157,7 @@ public class AE_AnimationQueueDataItem
                 }
                 else
                 {
-                    XGame.Console.NKDebugTool.LogError("AE_AnimationQueue.xml PauseFrame 格式配置错误(可以不填充)");
+                    NKDebugTool.LogError("AE_AnimationQueue.xml PauseFrame 格式配置错误(可以不填充)");
                 }
             }
         }
@@ -182,7 +182,7 @@ public class AE_AnimationQueueDataItem
                 }
                 else
                 {
-                    XGame.Console.NKDebugTool.LogError("AE_AnimationQueue.xml AnimationPlayTime 格式配置错误");
+                    NKDebugTool.LogError("AE_AnimationQueue.xml AnimationPlayTime 格式配置错误");
                 }
             }
         }
@@ -315,14 +315,14 @@ public class Config_AE_AnimationQueueDataItem : ScriptableObject, INodeData<AE_A
         XElement xml = GameGlobal.GetGameXml(NK_CONFIG_PATH);
         if (xml == null)
         {
-            XGame.Console.NKDebugTool.LogError("配置数据为空");
+            NKDebugTool.LogError("配置数据为空");
             return;
         }
 
         List<XElement> xmlNodeList = GameGlobal.GetXElementList(xml, "Item");
         if (xmlNodeList == null || xmlNodeList.Count <= 0)
         {
-            XGame.Console.NKDebugTool.LogError("配置数据为空");
+            NKDebugTool.LogError("配置数据为空");
             return;
         }
 

@@ -137,14 +137,14 @@ public class Config_AE_EffectDataItem : ScriptableObject, INodeData<AE_EffectDat
         XElement xml = GameGlobal.GetGameXml(NK_CONFIG_PATH);
         if (xml == null)
         {
-            XGame.Console.NKDebugTool.LogError("配置数据为空");
+            NKDebugTool.LogError("配置数据为空");
             return;
         }
 
         List<XElement> xmlNodeList = GameGlobal.GetXElementList(xml, "Item");
         if (xmlNodeList == null || xmlNodeList.Count <= 0)
         {
-            XGame.Console.NKDebugTool.LogError("配置数据为空");
+            NKDebugTool.LogError("配置数据为空");
             return;
         }
 

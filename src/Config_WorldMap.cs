@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
 using UnityEngine;
-using XGame.Console;
 
 public class ConfigWorldMap : ScriptableObject ,INodeData<WorldMapNode>, IConfigBaseData
 {

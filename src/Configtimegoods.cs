@@ -1,15 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;
-using KKSG;
-using JalraNia.Configs;
-using JalraNia.Configs.Node;
-using TeldeRia.Common.UIPath;
-using TeldeRia.Common.TableColumn;
 
 using TeldeRia.Common;
 using TeldeRia.Common.Resource;
-using TeldeRia.Common.AreaConfig;
 
 
 

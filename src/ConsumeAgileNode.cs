@@ -1,4 +1,5 @@
 using TeldeRia.Util;
+using TeldeRia.Common.Data;
 using System;
 using System.Xml.Linq;
 

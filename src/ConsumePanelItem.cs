@@ -1,7 +1,6 @@
 using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Utilities;
 using System.Collections.Generic;
 using ConfigManager = TeldeRia.Common.Manager.DataTableManager;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using JetBrains.Annotations;
-using LuaInterface;
 using UnityEngine;
 using UIFramework;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using NKC;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;

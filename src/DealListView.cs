@@ -114,7 +114,7 @@ public class DealListView : BaseView
         // guaranteed to follow insertion order.
         CurSelectId = ItemList.Keys.First();
         ItemList[CurSelectId].transform.GetComponent<Toggle>().isOn = true;
-        TalraTo.Log("Refresh:" + CurSelectId);
+        NKDebugTool.Log("Refresh:" + CurSelectId);
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ public class DealListView : BaseView
     /// </summary>
     void RemoveItem()
     {
-        TalraTo.Log("RemoveItem:" + CurSelectId);
+        NKDebugTool.Log("RemoveItem:" + CurSelectId);
         if (ItemList.ContainsKey(CurSelectId))
         {
             GameObject obj = ItemList[CurSelectId];
@@ -147,7 +147,7 @@ public class DealListView : BaseView
 
     void AcceptCallBack()
     {
-        TalraTo.Log("AcceptCallBack:" + CurSelectId);
+        NKDebugTool.Log("AcceptCallBack:" + CurSelectId);
         if (!ItemList.ContainsKey(CurSelectId))
         {
             HintMsgView.Hint(GameGlobal.GetLang("请选择想要交易的目标"));

@@ -1,7 +1,5 @@
-using TeldeRia.Common.EvnetSystem.MonoEvnetSystem;
 using UnityEngine;
 using UnityEngine.UI;
-using NKC;
 
 /// <summary>
 /// Confirms that the other player is a mutual friend before asking the server to open a give trade;

@@ -1,9 +1,7 @@
-using TeldeRia.Common.EvnetSystem.MonoEvnetSystem;
 using TeldeRia.Common.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using NKC;
 using TeldeRia.Common.Data;
 
 /// <summary>

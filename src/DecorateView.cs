@@ -1,13 +1,8 @@
-using Assets.Scripts.GameLogic;
-using Common.ExtendComponent;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Core.PathCore;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
-using TeldeRia.Common.Scene;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;
@@ -15,7 +10,6 @@ using UIFramework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// 整装界面状态

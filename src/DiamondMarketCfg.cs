@@ -5,7 +5,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
 using System.Xml;
 
-using JalraNia.Configs;
 
 
 /// <summary>

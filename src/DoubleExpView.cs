@@ -1,6 +1,5 @@
 using TeldeRia.Common.Data;
 using UnityEngine;
-using KGFMessage;
 /// <summary>
 /// Page for double experience. It reads its data from the role rather than from a pushed message.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NKStandard;
 using behaviac;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 
@@ -154,7 +153,7 @@ public class DramaAgent : behaviac.Agent
         // Same triple check as the camera path: the list must be x,y,z values whose count is a
         // multiple of 3. It runs before the environment check, so bad data is logged even before
         // Init.
-        if (position.Count == 0 || position.Count % 3 != 0) { Debug.LogError("The length of the data Error! Are not multiples of 3"); return; }
+        if (position.Count == 0 || position.Count % 3 != 0) { UnityEngine.Debug.LogError("The length of the data Error! Are not multiples of 3"); return; }
 
         if (mEnv != null)
             mEnv.UnitMovePath(unit, position, timelen, t, addFirstPoint);
@@ -184,9 +183,9 @@ public class DramaAgent : behaviac.Agent
 
     public void CameraBlur(float sampleDist, float sampleLength, bool isOpen, string expland)
     {
-        // On the LOW performance type the call is skipped entirely, including requests with isOpen
+        // On the lowest performance type the call is skipped entirely, including requests with isOpen
         // false.
-        if (NKPerformanceControl.PerformanceType != PerformanceType.LOW)
+        if (NKPerformanceControl.PerformanceType != PerformanceTypes.LowUsage)
         {
             mEnv.CameraBlur(sampleDist, sampleLength, isOpen, expland);
         }

@@ -71,7 +71,7 @@ public class DramaCopyManager
         WorldSystem.Instance.StopAutoFindRoad(true);
 
         //play camera
-        if (NKPerformanceControl.PerformanceType != TeldeRia.Common.PerformanceType.LOW2)
+        if (NKPerformanceControl.PerformanceType != PerformanceTypes.LowUsage)
         {
             string str = string.Format("{0}{1}", GameGlobal.Data.roleData.Occupation, GameGlobal.Data.roleData.RoleSex);
             string[] dramalist = DataTableManager.Get<ConfigSystemParams>().GetValueByName("JingtoumoveSex").Split('|');

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TeldeRia.Common.Melee;
-using Config;
-using TeldeRia.Common.Melee.Extensions;
 using TeldeRia.Client;
 using TeldeRia.Client.Scene;
 

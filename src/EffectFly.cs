@@ -2,13 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DG.Tweening;
-using NKM;
-using NKC;
-using NKPC;
 using TeldeRia;
 using TeldeRia.Client;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Utility;
 
 public class EffectFly : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using System;
-using ScriptFramework.Plugin;
 
 
 [System.Serializable]

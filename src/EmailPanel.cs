@@ -123,10 +123,10 @@ public class EmailPanel : MonoBehaviour
         DeleteButton.onClick.AddListener(() => { OnClickDeleteButton(); GlobalMethod.PlayUISound("ui_7", "ui"); });
 
         //网络
-        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.MailListSprite, EmailListReceive);//邮件列表 
-        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.MailContent, MailContentReceive);//邮件内容  
-        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.GetMailGoods, GetMailContentReceive);//领取附件
-        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.DeleteMail, DeleteMailReceive);//删除邮件
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_GETUSERMAILLIST, EmailListReceive);//邮件列表 
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_GETUSERMAILDATA, MailContentReceive);//邮件内容  
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_FETCHMAILGOODS, GetMailContentReceive);//领取附件
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_DELETEUSERMAIL, DeleteMailReceive);//删除邮件
 
 
         //多语言转换

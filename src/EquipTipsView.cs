@@ -259,7 +259,7 @@ public class EquipTipsView : MonoBehaviour
 
 	private void SetHeight()
 	{
-		base.rectTransform().sizeDelta = new Vector2(base.rectTransform().sizeDelta.x, GetHeightDelta());
+		this.rectTransform().sizeDelta = new Vector2(this.rectTransform().sizeDelta.x, GetHeightDelta());
 	}
 
 	/// <summary>

@@ -6,7 +6,6 @@ using TeldeRia.Common.Data;
 using UIFramework.Core;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using NKAsset;
 using System;
 
 public class ErasViewContext : UIFramework.BaseContext

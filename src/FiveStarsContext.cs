@@ -1,5 +1,4 @@
 using UIFramework;
-using UIFramework.Util;
 
 public class FiveStarsContext : BaseContext
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UIFramework;
-using UIFramework.Util;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;

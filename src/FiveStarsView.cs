@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using DG.Tweening;
 
 using UIFramework;
-using UIFramework.Util;
 
 using TeldeRia;
 using TeldeRia.Common;
@@ -13,9 +12,7 @@ using TeldeRia.Common.Manager;
 using System;
 
 using TeldeRia.Util;
-using TeldeRia.Common.Notification;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Network.Proto;
 
 /// <summary>
 /// Asks the player to rate the game. Opening, refusing and commenting are each reported to

@@ -5,7 +5,6 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Util;
 using UnityEngine.EventSystems;
-using kernal;
 
 /// <summary>
 /// Cell for one cargo order: goods icon, stock against need, help state and loaded tick. Clicks and

@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Text = UnityEngine.UI.Text;
 using UIFramework;
-using KGFUtils.Settings;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
-using kernal;
 using TeldeRia.Common.EvnetSystem;
 using UnityEngine.EventSystems;
 

@@ -11,6 +11,7 @@ using UIFramework;
 using UIFramework.Core;
 using UnityEngine;
 using UnityEngine.UI;
+using TeldeRia.Client.Module.GUI;
 
 /// <summary>
 /// 货运界面

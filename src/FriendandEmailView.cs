@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Network;
-using TeldeRia.RolePanelPart;
 using TeldeRia.Network.EventSystem;
 using UIFramework;
 public class FriendandEmailView : BaseView

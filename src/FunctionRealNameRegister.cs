@@ -1,6 +1,5 @@
 using UnityEngine;
 using TeldeRia.Common.Manager;
-using KGFMessage;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
 

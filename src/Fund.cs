@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Config;
-using KGFMessage;
 using TeldeRia.Common.Manager;
 
 /// <summary>

@@ -24,7 +24,24 @@ public enum TaskClasses
     BaoTuTask = 25,
     SideTask = 26,
     FightDragon = 27,
-    CallSoul = 28
+    CallSoul = 28,
+    ClanTask1 = 1,
+    GuildTask = 2,
+    CollectTask = 3,
+    GuildExamination = 4,
+    ChapterTask = 5,
+    OtherTask = 6,
+    ShenYuanTask = 7,
+    // Other names of the classes above, by the NPC that gives them (TaskManager.GetNpcIdForTaskState).
+    MainTask = Main,
+    Mainline = Main,
+    NormalTask = Main,
+    ChallengeTask = YTLTask,
+    YiTiaoLong = YTLTask,
+    TransformTask = FreightTask,
+    MasterCompleteTask = TeacherCompleteTask,
+    MonsterTaskY = TeacherCompleteTask,
+    GuildGhostTask = FightDragon
 }
 
 /// <summary>
@@ -37,7 +54,10 @@ public enum TaskState
     Doing = 2,
     Complete = 3,
     CouldGet = 4,
-    Fail = 5
+    Fail = 5,
+    // Other names of CouldGet: a task the NPC can give now.
+    CouldGetTask = CouldGet,
+    FeasibleTaskGiver = CouldGet
 }
 
 public enum TestValueType
@@ -53,7 +73,8 @@ public enum TestValueType
 public enum WabaoType
 {
     Normal = 0,
-    ShanHetu = 1
+    ShanHetu = 1,
+    normal = Normal
 }
 
 /// <summary>

@@ -61,55 +61,55 @@ public partial class GameNetworkManager
 {
     public static void OnExamItemAnswer(int qID, int index, int type, int taskID)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
         string strData = string.Empty;
-        strData = string.Format("{0}:{1}:{2}:{3}:{4}", Data.GameGlobal.Data.CurrentSession.RoleID, qID, index, type, taskID);
+        strData = string.Format("{0}:{1}:{2}:{3}:{4}", GameGlobal.Data.CurrentSession.RoleID, qID, index, type, taskID);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 907));
     }
 
     public static void OnExamPalaceAnswer(int qID, int index)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
         string strData = string.Empty;
-        strData = string.Format("{0}:{1}:{2}", Data.GameGlobal.Data.CurrentSession.RoleID, qID, index);
+        strData = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, qID, index);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 897));
     }
 
     public static void StartExamPalace()
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
         string strData = string.Empty;
-        strData = string.Format("{0}", Data.GameGlobal.Data.CurrentSession.RoleID);
+        strData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 896));
     }
     public static void StartExamProvincial()
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
         string strData = string.Empty;
-        strData = string.Format("{0}", Data.GameGlobal.Data.CurrentSession.RoleID);
+        strData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 892));
     }
 
     public static void OnExamTeamAnswer(int qID, int index, int cmdID)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
         string strData = string.Empty;
-        strData = string.Format("{0}:{1}:{2}", Data.GameGlobal.Data.CurrentSession.RoleID, qID, index);
+        strData = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, qID, index);
         // Only cmdID 900 and 902 are mapped, to 901 and 903. Any other cmdID makes this method
         // send nothing, and it does so silently.
         if (cmdID == 900)
@@ -124,18 +124,18 @@ public partial class GameNetworkManager
 
     public static void StartExam_Provincial_GetReward()
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
         string strData = string.Empty;
-        strData = string.Format("{0}", Data.GameGlobal.Data.CurrentSession.RoleID);
+        strData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 908));
     }
     #region==============================队伍=============================
     public static void SpriteTeam(int teamCmdType, int freeToPickUp, int autoMatching, int matchingType, int minLevel, int maxLevel)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
@@ -159,7 +159,7 @@ public partial class GameNetworkManager
 
     public static void RefreshTeamApplyList(RefreshRequestTeam content)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
@@ -204,7 +204,7 @@ public partial class GameNetworkManager
             return;
         string strData = String.Empty;
         strData = string.Format("{0}:{1}:{2}:{3}"
-            , Data.GameGlobal.Data.CurrentSession.RoleID
+            , GameGlobal.Data.CurrentSession.RoleID
             , otherID
             , follow
             , 0);
@@ -218,7 +218,7 @@ public partial class GameNetworkManager
     /// <param name="roleId"></param>
     public static void SendFollowLeader(int roleId)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
         {
             return;
         }
@@ -268,11 +268,11 @@ public partial class GameNetworkManager
     /// <param name="mainType"></param>
     public static void RobRedPacket(long redId, int mainType)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
             return;
         string strData = String.Empty;
         strData = StringUtil.substitute("{0}:{1}:{2}"
-            , Data.GameGlobal.Data.roleData.RoleID
+            , GameGlobal.Data.roleData.RoleID
             , mainType
             , redId);
 
@@ -285,7 +285,7 @@ public partial class GameNetworkManager
     /// <param name="data"></param>
     public static void SendRedPack(RedPacketSend data)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
             return;
 
         tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketSend>(data, tcpClient.OutPacketPool, 976));
@@ -297,18 +297,18 @@ public partial class GameNetworkManager
     /// <param name="mainTypes"></param>
     public static void UpdataRedPacket(int mainTypes)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
             return;
 
         RedPacketUpdata data = new RedPacketUpdata();
-        data.roleID = Data.GameGlobal.Data.RoleID;
+        data.roleID = GameGlobal.Data.RoleID;
         data.mainType = mainTypes;
 
         List<RedPacketBase> red;
         // Only mainTypes 1 reads the world list. Every other value, including 0 and unknown types,
         // falls back to the society list.
-        if (mainTypes == 1) red = Data.GameGlobal.Data.RedWorld;
-        else red = Data.GameGlobal.Data.RedSociety;
+        if (mainTypes == 1) red = GameGlobal.Data.RedWorld;
+        else red = GameGlobal.Data.RedSociety;
 
         // States 1 and 2 are always sent. States 3 and 5 are sent only when nobody has robbed them
         // yet, meaning robList is null or empty. All other states are left out. If the chosen list
@@ -332,11 +332,11 @@ public partial class GameNetworkManager
 
     public static void RefreshRedPacket(int mainTypes)
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
             return;
 
         string strData = StringUtil.substitute("{0}:{1}"
-            , Data.GameGlobal.Data.roleData.RoleID
+            , GameGlobal.Data.roleData.RoleID
             , mainTypes);
 
         bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 978));
@@ -344,11 +344,11 @@ public partial class GameNetworkManager
 
     public static void GetRedPacketHistory()
     {
-        if (Data.GameGlobal.Data.PlayGame == false)
+        if (GameGlobal.Data.PlayGame == false)
             return;
 
         string strData = StringUtil.substitute("{0}"
-            , Data.GameGlobal.Data.roleData.RoleID);
+            , GameGlobal.Data.roleData.RoleID);
 
         bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 980));
     }
@@ -397,7 +397,7 @@ public partial class GameNetworkManager
             return;
         string strData = String.Empty;
         strData = StringUtil.substitute("{0}:{1}:{2}"
-            , Data.GameGlobal.Data.roleData.RoleID
+            , GameGlobal.Data.roleData.RoleID
             , action
             , timer);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1195));
@@ -423,19 +423,19 @@ public partial class GameNetworkManager
 
             if (mType == -3 || mType == -4)
             {
-                HintMsgView.Hint(Data.GameGlobal.GetLang("订婚双方等级必须大于等于") + minLevel + Data.GameGlobal.GetLang("级，双方互为好友，且双方好友度大于等于") + friendValue);
+                HintMsgView.Hint(GameGlobal.GetLang("订婚双方等级必须大于等于") + minLevel + GameGlobal.GetLang("级，双方互为好友，且双方好友度大于等于") + friendValue);
             }
             else if (mType == -6 || mType == -7)
             {
-                HintMsgView.Hint(Data.GameGlobal.GetLang("订婚双方必须为好友关系，且好友度必须大于等于") + friendValue + "，" + Data.GameGlobal.GetLang("才可申请订婚"));
+                HintMsgView.Hint(GameGlobal.GetLang("订婚双方必须为好友关系，且好友度必须大于等于") + friendValue + "，" + GameGlobal.GetLang("才可申请订婚"));
             }
             else if (mType == -8)
             {
-                HintMsgView.Hint((Data.GameGlobal.GetLang("双方好友度必须大于等于")) + friendValue + "，" + Data.GameGlobal.GetLang("才可申请订婚"));
+                HintMsgView.Hint((GameGlobal.GetLang("双方好友度必须大于等于")) + friendValue + "，" + GameGlobal.GetLang("才可申请订婚"));
             }
             else if (mType == -301)
             {
-                HintMsgView.Hint(Data.GameGlobal.GetLang("申请订婚后") + cancelTime + Data.GameGlobal.GetLang("小时内，无法取消申请"));
+                HintMsgView.Hint(GameGlobal.GetLang("申请订婚后") + cancelTime + GameGlobal.GetLang("小时内，无法取消申请"));
             }
             else
             {
@@ -458,7 +458,7 @@ public partial class GameNetworkManager
 
         List<FriendData> friendList = PlayerInfo.MyFriendList;
 
-        if (Data.GameGlobal.Data != null && Data.GameGlobal.Data.roleData != null)
+        if (GameGlobal.Data != null && GameGlobal.Data.roleData != null)
         {
             // cmd is cast straight to EngagedCmds. Values with no matching case fall out of the
             // switch with no hint and no state change.
@@ -469,45 +469,45 @@ public partial class GameNetworkManager
                 case EngagedCmds.Apply://申请订婚
                     // The server sends this to both sides. Only the applicant records the partner
                     // and sees the hint.
-                    if (roldId == Data.GameGlobal.Data.RoleID)
+                    if (roldId == GameGlobal.Data.RoleID)
                     {
-                        Data.GameGlobal.Data.roleData.EngagedRoleID = otherRoleId;
-                        HintMsgView.Hint(Data.GameGlobal.GetLang("订婚发起成功，请耐心等待对方回复"));
+                        GameGlobal.Data.roleData.EngagedRoleID = otherRoleId;
+                        HintMsgView.Hint(GameGlobal.GetLang("订婚发起成功，请耐心等待对方回复"));
                         EngagedEventManager.Dispatch_EngagedViewEvent(true);
                     }
                     break;
                 case EngagedCmds.AgreeApply://同意订婚
                     {
 
-                        if (Data.GameGlobal.Data.roleData.EngagedApply != null)
+                        if (GameGlobal.Data.roleData.EngagedApply != null)
                         {
-                            HintMsgView.Hint(Data.GameGlobal.GetLang("您已同意") + "【" + Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleName + "】" + Data.GameGlobal.GetLang("的订婚"));
-                            Data.GameGlobal.Data.roleData.EngagedApply.Agree = 1;
+                            HintMsgView.Hint(GameGlobal.GetLang("您已同意") + "【" + GameGlobal.Data.roleData.EngagedApply.OtherRoleName + "】" + GameGlobal.GetLang("的订婚"));
+                            GameGlobal.Data.roleData.EngagedApply.Agree = 1;
                         }
                         // EngagedNum is increased even when EngagedApply is null, so the count
                         // changes without a hint.
-                        Data.GameGlobal.Data.roleData.EngagedNum++;
+                        GameGlobal.Data.roleData.EngagedNum++;
 
                     }
 
                     break;
                 case EngagedCmds.RefuseApply://拒绝订婚
-                    Data.GameGlobal.Data.roleData.EngagedApply = null;
+                    GameGlobal.Data.roleData.EngagedApply = null;
                     break;
                 case EngagedCmds.CancelApply://取消订婚申请
                     {
-                        if (roldId == Data.GameGlobal.Data.RoleID)
+                        if (roldId == GameGlobal.Data.RoleID)
                         {
-                            HintMsgView.Hint(Data.GameGlobal.GetLang("您成功与") + "【" + GetFriendOtherName(otherRoleId) + "】" + Data.GameGlobal.GetLang("取消了订婚申请"));
-                            Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
-                            Data.GameGlobal.Data.roleData.EngagedApply = null;
+                            HintMsgView.Hint(GameGlobal.GetLang("您成功与") + "【" + GetFriendOtherName(otherRoleId) + "】" + GameGlobal.GetLang("取消了订婚申请"));
+                            GameGlobal.Data.roleData.EngagedRoleID = 0;
+                            GameGlobal.Data.roleData.EngagedApply = null;
                         }
                     }
                     break;
                 case EngagedCmds.Cancel://解除订婚
-                    Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
-                    Data.GameGlobal.Data.roleData.EngagedApply = null;
-                    HintMsgView.Hint(Data.GameGlobal.GetLang("您们的订婚关系已成功解除"));
+                    GameGlobal.Data.roleData.EngagedRoleID = 0;
+                    GameGlobal.Data.roleData.EngagedApply = null;
+                    HintMsgView.Hint(GameGlobal.GetLang("您们的订婚关系已成功解除"));
                     break;
                 case EngagedCmds.EngagedRequestCancel://您们受到的解约请求
                     {
@@ -518,11 +518,11 @@ public partial class GameNetworkManager
                         // EngagedRoleID is preferred. EngagedApply is read only when it is 0, and
                         // it must be non-null then or this line throws. The same rule applies in
                         // the two cases below.
-                        int mOtroleId = Data.GameGlobal.Data.roleData.EngagedRoleID != 0 ? Data.GameGlobal.Data.roleData.EngagedRoleID : Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
-                        string[] names = { Data.GameGlobal.GetLang("拒绝"), Data.GameGlobal.GetLang("同意") };
+                        int mOtroleId = GameGlobal.Data.roleData.EngagedRoleID != 0 ? GameGlobal.Data.roleData.EngagedRoleID : GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
+                        string[] names = { GameGlobal.GetLang("拒绝"), GameGlobal.GetLang("同意") };
                         // The partner's name is read from TeamRoles[1], so this assumes a current
                         // team with at least two members.
-                        HintMsgView.ShowMessageBox(Data.GameGlobal.GetLang("提示"), Data.GameGlobal.GetLang("您是否确认与") + "【" + Data.GameGlobal.Data.CurrentTeamData.TeamRoles[1].RoleName + "】" + Data.GameGlobal.GetLang("解除订婚") + "？", names, (int index) =>
+                        HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), GameGlobal.GetLang("您是否确认与") + "【" + GameGlobal.Data.CurrentTeamData.TeamRoles[1].RoleName + "】" + GameGlobal.GetLang("解除订婚") + "？", names, (int index) =>
                         {
                             //刷新好友列表
                             S_GetFriends();
@@ -532,10 +532,10 @@ public partial class GameNetworkManager
                             switch (index)
                             {
                                 case 1://不解除
-                                    S_Engaged(Data.GameGlobal.Data.RoleID, 8, mOtroleId, 0);
+                                    S_Engaged(GameGlobal.Data.RoleID, 8, mOtroleId, 0);
                                     break;
                                 case 2://解除
-                                    S_Engaged(Data.GameGlobal.Data.RoleID, 7, mOtroleId, 0);
+                                    S_Engaged(GameGlobal.Data.RoleID, 7, mOtroleId, 0);
                                     break;
                             }
                         });
@@ -544,26 +544,26 @@ public partial class GameNetworkManager
                 case EngagedCmds.AgreeRequestCancel://同意解除
                     {
                         //对方同意解除订婚关系
-                        int OtroleId = Data.GameGlobal.Data.roleData.EngagedRoleID != 0 ? Data.GameGlobal.Data.roleData.EngagedRoleID : Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
+                        int OtroleId = GameGlobal.Data.roleData.EngagedRoleID != 0 ? GameGlobal.Data.roleData.EngagedRoleID : GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
                         // The leader and the other member get differently worded hints, but both
                         // clear the engagement below.
                         if (TeamManager.MyIsLeader() == true)
-                            HintMsgView.Hint("【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("与您的订婚关系已成功解除"));
+                            HintMsgView.Hint("【" + GetFriendOtherName(OtroleId) + "】" + GameGlobal.GetLang("与您的订婚关系已成功解除"));
                         else
-                            HintMsgView.Hint(Data.GameGlobal.GetLang("您与") + "【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("的订婚关系已成功解除"));
+                            HintMsgView.Hint(GameGlobal.GetLang("您与") + "【" + GetFriendOtherName(OtroleId) + "】" + GameGlobal.GetLang("的订婚关系已成功解除"));
 
-                        Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
-                        Data.GameGlobal.Data.roleData.EngagedApply = null;
+                        GameGlobal.Data.roleData.EngagedRoleID = 0;
+                        GameGlobal.Data.roleData.EngagedApply = null;
                     }
                     break;
                 case EngagedCmds.RefuseRequestCancel://拒绝解除
                     {
                         //对方拒绝解除订婚关系
-                        int OtroleId = Data.GameGlobal.Data.roleData.EngagedRoleID != 0 ? Data.GameGlobal.Data.roleData.EngagedRoleID : Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
+                        int OtroleId = GameGlobal.Data.roleData.EngagedRoleID != 0 ? GameGlobal.Data.roleData.EngagedRoleID : GameGlobal.Data.roleData.EngagedApply.OtherRoleID;
                         if (TeamManager.MyIsLeader() == true)
-                            HintMsgView.Hint("【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("拒绝与您解除订婚关系"));
+                            HintMsgView.Hint("【" + GetFriendOtherName(OtroleId) + "】" + GameGlobal.GetLang("拒绝与您解除订婚关系"));
                         else
-                            HintMsgView.Hint(Data.GameGlobal.GetLang("您拒绝了与") + "【" + GetFriendOtherName(OtroleId) + "】" + Data.GameGlobal.GetLang("解除订婚关系"));
+                            HintMsgView.Hint(GameGlobal.GetLang("您拒绝了与") + "【" + GetFriendOtherName(OtroleId) + "】" + GameGlobal.GetLang("解除订婚关系"));
 
 
                     }
@@ -630,7 +630,7 @@ public partial class GameNetworkManager
     /// <param name="EngagedCmd"></param>
     /// <param name="otherRoleID"></param>
     /// <param name="goldNum"></param>
-    public static void S_Engaged(int RoleId, int EngagedCmd, int otherRoleID, int goldNum)
+    public static void S_Engaged(int RoleId, int EngagedCmd, int otherRoleID, int goldNum = 0)
     {
         // RoleId is taken from the caller instead of the session, so callers must pass the local
         // role id.
@@ -662,27 +662,27 @@ public partial class GameNetworkManager
         // point.
         if (opType == 0)
         {
-            if (Data.GameGlobal.Data.roleData.EngagedRoleID != 0)
+            if (GameGlobal.Data.roleData.EngagedRoleID != 0)
             {
-                HintMsgView.Hint("【" + roleName + "】" + Data.GameGlobal.GetLang("拒绝了您的订婚申请"));
+                HintMsgView.Hint("【" + roleName + "】" + GameGlobal.GetLang("拒绝了您的订婚申请"));
             }
             else
             {
-                HintMsgView.Hint(Data.GameGlobal.GetLang("您成功拒绝了") + "【" + Data.GameGlobal.Data.roleData.EngagedApply.OtherRoleName + "】" + Data.GameGlobal.GetLang("的订婚申请"));
+                HintMsgView.Hint(GameGlobal.GetLang("您成功拒绝了") + "【" + GameGlobal.Data.roleData.EngagedApply.OtherRoleName + "】" + GameGlobal.GetLang("的订婚申请"));
             }
         }
         else
         {
             // The hint for a one-sided cancel is only shown outside a team. Either way, the local
             // engagement state is cleared below.
-            if (Data.GameGlobal.Data.CurrentTeamData == null)
+            if (GameGlobal.Data.CurrentTeamData == null)
             {
-                HintMsgView.Hint("【" + roleName + "】" + Data.GameGlobal.GetLang("单独解除了与您的订婚"));
+                HintMsgView.Hint("【" + roleName + "】" + GameGlobal.GetLang("单独解除了与您的订婚"));
             }
         }
         // The engagement is always cleared, whatever opType or team state is reported.
-        Data.GameGlobal.Data.roleData.EngagedRoleID = 0;
-        Data.GameGlobal.Data.roleData.EngagedApply = null;
+        GameGlobal.Data.roleData.EngagedRoleID = 0;
+        GameGlobal.Data.roleData.EngagedApply = null;
     }
 
     #endregion
@@ -710,7 +710,7 @@ public partial class GameNetworkManager
             return;
         string strData = string.Empty;
         strData = StringUtil.substitute("{0}:{1}:{2}"
-                        , Data.GameGlobal.Data.RoleID
+                        , GameGlobal.Data.RoleID
                         , type
                         , level);
 
@@ -731,42 +731,42 @@ public partial class GameNetworkManager
                 // Lucky values travel as thousandths. The gain is the new total minus the cached
                 // HasLuckyValue, for example (3500 - 2000) / 1000 = "1.500". This depends on
                 // HasLuckyValue not being refreshed before this hint.
-                HintMsgView.Hint(Data.GameGlobal.GetLang("兑换成功，获得了") + ((haveLucky - PlayerInfo.HasLuckyValue) / 1000f).ToString("#0.000") + Data.GameGlobal.GetLang("幸运"));
-                HintMsgView.Hint(Data.GameGlobal.GetLang("今日剩余可兑换幸运") + (num / 1000f).ToString("#0.000"));
-                HintMsgView.Hint(Data.GameGlobal.GetLang("当前已兑换幸运值") + (haveLucky / 1000f).ToString("#0.000"));
+                HintMsgView.Hint(GameGlobal.GetLang("兑换成功，获得了") + ((haveLucky - PlayerInfo.HasLuckyValue) / 1000f).ToString("#0.000") + GameGlobal.GetLang("幸运"));
+                HintMsgView.Hint(GameGlobal.GetLang("今日剩余可兑换幸运") + (num / 1000f).ToString("#0.000"));
+                HintMsgView.Hint(GameGlobal.GetLang("当前已兑换幸运值") + (haveLucky / 1000f).ToString("#0.000"));
                 // Only success publishes to the view. Failure codes show a hint, and unknown codes
                 // are ignored.
                 LogicEvnetSystem.Publish("LuckConvertView", strConvertType.equip.ToString(), haveLucky, num);
                 break;
             case -1: //没公会
-                HintMsgView.Hint(Data.GameGlobal.GetLang("无公会"));
+                HintMsgView.Hint(GameGlobal.GetLang("无公会"));
                 break;
             case -2: //扣除失败
-                HintMsgView.Hint(Data.GameGlobal.GetLang("扣除失败"));
+                HintMsgView.Hint(GameGlobal.GetLang("扣除失败"));
                 break;
             case -3: //找不到那个物品
-                HintMsgView.Hint(Data.GameGlobal.GetLang("找不到该物品"));
+                HintMsgView.Hint(GameGlobal.GetLang("找不到该物品"));
                 break;
             case -4: //超出可兑换值
-                HintMsgView.Hint(Data.GameGlobal.GetLang("超出今日可兑换值"));
+                HintMsgView.Hint(GameGlobal.GetLang("超出今日可兑换值"));
                 break;
             case -5: //物品数量不足
-                HintMsgView.Hint(Data.GameGlobal.GetLang("物品数量不足"));
+                HintMsgView.Hint(GameGlobal.GetLang("物品数量不足"));
                 break;
             case -6: //装备为选中
-                HintMsgView.Hint(Data.GameGlobal.GetLang("未选中装备"));
+                HintMsgView.Hint(GameGlobal.GetLang("未选中装备"));
                 break;
             case -7: //装备有强化
-                HintMsgView.Hint(Data.GameGlobal.GetLang("装备已强化"));
+                HintMsgView.Hint(GameGlobal.GetLang("装备已强化"));
                 break;
             case -8: //装备有镶嵌
-                HintMsgView.Hint(Data.GameGlobal.GetLang("装备已镶嵌"));
+                HintMsgView.Hint(GameGlobal.GetLang("装备已镶嵌"));
                 break;
             case -9:  //超过每日捐献次数
-                HintMsgView.Hint(Data.GameGlobal.GetLang("超过每日可捐献次数"));
+                HintMsgView.Hint(GameGlobal.GetLang("超过每日可捐献次数"));
                 break;
             case -10:    //总兑换值限制
-                HintMsgView.Hint(Data.GameGlobal.GetLang("超过总兑换值"));
+                HintMsgView.Hint(GameGlobal.GetLang("超过总兑换值"));
                 break;
             default:
                 break;
@@ -814,7 +814,7 @@ public partial class GameNetworkManager
     {
         string strData = string.Empty;
         strData = StringUtil.substitute("{0}"
-                   , Data.GameGlobal.Data.RoleID);
+                   , GameGlobal.Data.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1303));
     }
@@ -831,7 +831,7 @@ public partial class GameNetworkManager
             return;
         string strData = string.Empty;
         strData = StringUtil.substitute("{0}:{1}:{2}"
-            , Data.GameGlobal.Data.RoleID
+            , GameGlobal.Data.RoleID
             , functionID
             , type);
 
@@ -877,7 +877,7 @@ public partial class GameNetworkManager
             return;
         string strData = string.Empty;
         strData = StringUtil.substitute("{0}:{1}"
-            , Data.GameGlobal.Data.RoleID
+            , GameGlobal.Data.RoleID
             , dbId);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1282));
@@ -889,7 +889,7 @@ public partial class GameNetworkManager
             return;
         string strData = string.Empty;
         strData = StringUtil.substitute("{0}:{1}:{2}:{3}"
-            , Data.GameGlobal.Data.RoleID
+            , GameGlobal.Data.RoleID
             , dbId
             , stoneDbId
             , holeId);
@@ -903,7 +903,7 @@ public partial class GameNetworkManager
             return;
         string strData = string.Empty;
         strData = StringUtil.substitute("{0}:{1}:{2}"
-            , Data.GameGlobal.Data.RoleID
+            , GameGlobal.Data.RoleID
             , dbId
             , holeId);
 

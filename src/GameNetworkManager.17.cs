@@ -147,6 +147,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
     }
 
+    private static Action cis;
     private static void GameSocketFailed()
     {
         WaitGameSocketFailedIng = false;
@@ -328,6 +329,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
     }
 
+    private static Action ciw;
+    private static Action cix;
     /// <summary>
     /// 向SDK连接账号服务器
     /// </summary>

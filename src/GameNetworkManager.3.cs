@@ -190,6 +190,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         content = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID,pkID);
         tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2216));               
     }
+    private static UIPopupQueueManager.UIPopupQueueCallBack cht;
 
     private static void PKResultCallBck_Popup(System.EventArgs args)
     {

@@ -291,6 +291,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
             tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)PacketProcessorIDDefine.NPC_Request_Absorb));
         }
 
+        private static EffectLoadComplete cju;
         //摄取残魂返回
         public static void Response_Absorb(NetworkEventArgs e)
         {
@@ -524,6 +525,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
             tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)PacketProcessorIDDefine.Request_Give));
         }
 
+        private static UIPopupQueueManager.UIPopupQueueCallBack cjv;
         //赠送回复
         public static void Response_Give(NetworkEventArgs e)
         {

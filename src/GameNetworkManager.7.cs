@@ -110,7 +110,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornStart));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_BEGIN));
 
         return;
 
@@ -126,7 +126,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, birthday);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornInputBirthDay));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_BIRTHDAY));
 
         return;
     }
@@ -139,7 +139,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, prefixName, suffixName);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornInputCommonTitleName));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_NAME));
 
         return;
     }
@@ -152,7 +152,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornConfirm));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_CONFIRM));
 
         return;
 
@@ -166,7 +166,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornQuit));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_QUIT));
 
         return;
     }
@@ -179,7 +179,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornClose));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_CLOSE_NOTIFY));
 
         return;
     }
@@ -192,7 +192,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, prefixName, suffixName);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornChangeFixName));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_CHANGE_NAME));
 
         return;
     }
@@ -205,7 +205,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, personalName);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornChangeName));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_MEMBER_CHANGE_NAME));
 
         return;
     }
@@ -218,7 +218,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornJion));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_JOIN));
 
         return;
     }
@@ -231,7 +231,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.SwornUpdateNameColor));
+                                                          message, (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_UPDATE_NAME_COLOR));
 
         return;
     }
@@ -253,7 +253,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, bhid);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                                          message, (int)TCPServerCmds.QueryBangHuiDetail));
+                                                          message, (int)TCPServerCmds.CMD_SPR_QUERYBANGHUIDETAIL));
 
         return;
     }
@@ -338,7 +338,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                                             bhBulletinMsg);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                          message, (int)TCPServerCmds.UpdateBangHuiBulletin));
+                                          message, (int)TCPServerCmds.CMD_SPR_UPDATEBANGHUIBULLETIN));
 
         return;
     }
@@ -407,7 +407,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                          message, (int)TCPServerCmds.SET_BHBUILDING_OPENORLEVELUP));
+                                          message, (int)TCPServerCmds.CMD_SPR_BHBUILDING_OPENORLEVELUP));
 
 
         return;
@@ -575,7 +575,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
                                                              message,
-                                                             (int)TCPServerCmds.ZHANMENGSHIJIAN_DETAIL));
+                                                             (int)TCPServerCmds.CMD_SPR_ZHANMENGSHIJIAN_DETAIL));
     }
 
     /// <summary>
@@ -599,7 +599,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
                                                              message,
-                                                             (int)TCPServerCmds.GETBHMEMBERDATALIST));
+                                                             (int)TCPServerCmds.CMD_SPR_GETBHMEMBERDATALIST));
     }
 
     /// <summary>
@@ -784,7 +784,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             IsVerify);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                          message, (int)TCPServerCmds.SET_CREATEBANGHUI));
+                                          message, (int)TCPServerCmds.CMD_SPR_CREATEBANGHUI));
 
         return;
     }
@@ -865,7 +865,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         message = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, bhid);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                          message, (int)TCPServerCmds.QUITFROMBANGHUI));
+                                          message, (int)TCPServerCmds.CMD_SPR_QUITFROMBANGHUI));
 
         return;
     }
@@ -959,7 +959,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             endIndex);
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                          message, (int)TCPServerCmds.GETBANGHUILIST));
+                                          message, (int)TCPServerCmds.CMD_SPR_GETBANGHUILIST));
 
         return;
     }
@@ -993,7 +993,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
 
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool,
-                                          message, (int)TCPServerCmds.SET_APPLYTOBHMEMBER));
+                                          message, (int)TCPServerCmds.CMD_SPR_APPLYTOBHMEMBER));
 
 
         return;

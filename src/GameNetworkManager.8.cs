@@ -93,7 +93,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
 
         // This string is built but never sent. Only the data object goes on the wire.
         string param = roleId.ToString();
-        int cmdId = (int)TCPOutPacketPool.enumTCPCommand.CREQ_ONEKEYAPPBH;
+        int cmdId = (int)TCPServerCmds.CMD_SPR_ONEKEY_APPLYTOBHMEMBER;
 
         ReqOneKeyAppBhData data = new ReqOneKeyAppBhData();
         data.RoleID = roleId;

@@ -5,12 +5,9 @@ using System;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Data;
-using ObnoFen;
 using TeldeRia;
 using UnityEngine.EventSystems;
 using TeldeRia.Common;
-using ObnoFenGame;
-using BelvoTia;
 using UIFramework;
 using MimeRio.Component;
 /// <summary>

@@ -6,8 +6,6 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
-using KGFUtils;
-using PlayerXmlSerialize;
 using TeldeRia;
 using UnityEngine.EventSystems;
 /// <summary>

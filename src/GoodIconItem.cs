@@ -1,18 +1,10 @@
 using UnityEngine;
-using World;
 using UnityEngine.UI;
-using Utility;
-using BaseDataMgr;
-using TableDataBase;
 using UIFramework;
-using UiTaskRply;
 using UnityEngine.Events;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using Users;
 using System;
-using UiTitleReply;
-using BaseData;
 using TeldeRia.Common;
 
 /// <summary>

@@ -1,11 +1,5 @@
 using UnityEngine;
 using UIFramework;
-using UiTaskRply;
-using Skill;
-using TableDataBase;
-using BaseDataMgr;
-using Skills;
-using ItemAsset;
 using UnityEngine.UI;
 using TeldeRia.Common.Manager;
 

@@ -1,8 +1,5 @@
-using BaseDataMgr;
-using ItemAsset;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TableDataBase;
 
 public static class GoodsDataExpand
 {

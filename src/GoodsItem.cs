@@ -1,14 +1,8 @@
-using BaseData;
-using BaseDataMgr;
-using ItemAsset;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
-using TableDataBase;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using Utility;
-using World;
 
 /// <summary>
 /// Shared goods icon. A subclass must set rootName before Awake. With the default "GoodBaseShow",

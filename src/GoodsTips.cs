@@ -1,8 +1,6 @@
-using KGFMobile;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Protocol.Data;
 using TeldeRia.Util;
 using System;
 using System.Collections.Generic;
@@ -218,7 +216,7 @@ public class GoodsTips : MonoBehaviour
 
     private void SetHeight(bool useLimit, GoodsData good)
     {
-        base.rectTransform().sizeDelta = new Vector2(base.rectTransform().sizeDelta.x, this.GetHeightDelta(useLimit, good));
+        this.rectTransform().sizeDelta = new Vector2(this.rectTransform().sizeDelta.x, this.GetHeightDelta(useLimit, good));
     }
 
     private float GetHeightDelta(bool useLimit, GoodsData good)

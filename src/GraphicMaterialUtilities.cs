@@ -6,14 +6,14 @@ using System;
 /// Swaps materials on UI Graphics to grey them out or re-skin them; passing null restores the
 /// default UI material.
 /// </summary>
-public class GraphicMaterialUtilities {
+public static class GraphicMaterialUtilities {
 
     /// <summary>
     /// Created once and shared by every greyed graphic.
     /// </summary>
     private static Material _grayMaterial;
 
-    public static void SetGray(Graphic graphic, bool isGray = true)
+    public static void SetGray(this Graphic graphic, bool isGray = true)
     {
         var grayMaterial = isGray ? GetGrayMaterial():null;
         graphic.material = grayMaterial;
@@ -23,7 +23,7 @@ public class GraphicMaterialUtilities {
     /// </summary>
     /// <param name="parent"></param>
     /// <param name="isGray"></param>
-    public static void SetChildGray(Transform parent, bool isGray=true,bool effectonParent=false)
+    public static void SetChildGray(this Transform parent, bool isGray=true,bool effectonParent=false)
     {
         NDKSporeMgr.Instance.ProfierBeginSample("SetChildGray");
         if(null == parent)

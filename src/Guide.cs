@@ -15,6 +15,7 @@ using TeldeRia.Common.Data;
 using TeldeRia.Network.RL;
 
 using TeldeRia.Network.EventSystem;
+using UIFramework;
 
 /// <summary>
 /// Handles guide hint clicks. Normal messages open a feature screen or send a request, and FindNpc

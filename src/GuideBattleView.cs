@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Spine.Unity;
-using Template;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Data;

@@ -4,7 +4,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Util;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
-using TeldeRia.Network.Protocols.Game;
 
 /// <summary>
 /// 新手引导的条件节点

@@ -184,7 +184,7 @@ public class GuideNode
 
     }
 
-    public static void Log(string content,bool isOut)
+    public static void Log(string content, bool isOut = false)
     {
     }
 

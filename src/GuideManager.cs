@@ -1,7 +1,6 @@
 using DG.Tweening;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common;
-using TeldeRia.Common.BaseSystem;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
@@ -10,7 +9,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI.RadarMap;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.EventSystems;

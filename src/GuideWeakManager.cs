@@ -3,10 +3,8 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using UIFramework;
 using System.Collections.Generic;
-using TeldeRia.Common.Util;
 using TeldeRia.Util;
 using System;
-using TeldeRia.Common.Module.StateObject;
 using TeldeRia.Common;
 
 /// <summary>
@@ -147,7 +145,7 @@ public class GuideWeakManager
 		{
 			return;
 		}
-		TalraTo.Log(guidecon + "++++CheckNextWeakGuide3++++++" + v);
+		NKDebugTool.Log(guidecon + "++++CheckNextWeakGuide3++++++" + v);
 		timef = Time.realtimeSinceStartup;
 		for (int i = 0; i < weakNodes.Count; i++)
 		{
@@ -185,7 +183,7 @@ public class GuideWeakManager
 		// shift the indexes it walks.
 		for (int i = 0; i < removes.Count; i++)
 		{
-			TalraTo.Log("开始删除引导ID***" + removes[i].ID);
+			NKDebugTool.Log("开始删除引导ID***" + removes[i].ID);
 			UISystem.guideManager.GuideSkip(removes[i].ID);
 			weakNodes.Remove(removes[i]);
 		}
@@ -196,7 +194,7 @@ public class GuideWeakManager
 
 	private void StartWeakGuide()
 	{
-		TalraTo.Log(weakNodes.Count + "++++开始执行弱引导++++" + wantId);
+		NKDebugTool.Log(weakNodes.Count + "++++开始执行弱引导++++" + wantId);
 		if (wantId == -1)
 		{
 			if (UISystem.guideManager.curGuideType == CurGuideType.WEAK && 
@@ -360,7 +358,7 @@ public class GuideWeakManager
 											}
 											else
 											{
-												TalraTo.Log(checkID + "++未找到+引导组件+++child++++" + node.con2ChildName); 
+												NKDebugTool.Log(checkID + "++未找到+引导组件+++child++++" + node.con2ChildName); 
 												isok = false;
 												break;
 											}
@@ -371,7 +369,7 @@ public class GuideWeakManager
 									}
 									else
 									{
-										TalraTo.Log(checkID + "++未找到+uitype+++NULL++++" + showView);
+										NKDebugTool.Log(checkID + "++未找到+uitype+++NULL++++" + showView);
 									}
 								}
 							}

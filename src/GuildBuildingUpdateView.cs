@@ -1,11 +1,9 @@
-using KGFLib;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using System.Collections;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityExtension;
 
 /// <summary>
 /// Shows a guild building that has just been opened (level 1) or upgraded, with a delayed title

@@ -1,7 +1,3 @@
-using NORBELIO;
-using NORBELIO.Activity;
-using NORBELIO.Tutorial;
-using TALMEVEX;
 using UIFramework;
 using UnityEngine;
 public class GuildContext : BaseContext

@@ -4,7 +4,6 @@ using TeldeRia.Common.Manager;
 using TeldeRiaServer.Tools;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityExtension;
 using System.Collections.Generic;
 
 /// <summary>

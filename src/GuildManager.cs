@@ -3,13 +3,12 @@ using TeldeRia.Common.Data;
 using System;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;
-using TeldeRia.Common.Util;
 using TeldeRia.Util;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
 using TeldeRia.Common.Enum;
-using TeldeRia.ModuleMsgType;
+using UIFramework;
 
 public class GuildAnswerData
 {

@@ -5,7 +5,6 @@ using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.View;
 using TeldeRiaServer.Tools;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,20 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using BestHTTP;
-using ThinkingAnalytics;
 using UnityEngine.UI;
-using TableConfig;
-using TALMEVEX;
-using NORBELIO.Activity; 
-using NORBELIO;
 using DG.Tweening;
-using NORBELIO.Activity.Data;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using KGFHotUpdate;
-using NORBELIO.Activity.Manager;
+using TeldeRia.Client.Module.GUI;
 
 public class GuildShopPage : MonoBehaviour
 {

@@ -13,7 +13,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using TeldeRia.Common.ConfigReloadSystem;
 
 public class HintMsgView : BaseView
 {

@@ -2,7 +2,6 @@ using System;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
 using UnityEngine;
-using ScriptFramework;
 using TeldeRia;
 
 

@@ -5,7 +5,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.ResourcesMap;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Util;
 using System;

@@ -1,18 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using TeldeRia.Net.Protocol;
-using TeldeRia.Client.Goods;
 using TeldeRia;
 using DG.Tweening;
-using ScriptFramework;
 using System.Collections.Generic;
 using TeldeRia.Common.Resource;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
-using NKUnityLibrary;
 using UIFramework.Core;
-using NKUnityLibrary.Unity;
 
 public class IconItem : NKMonoBehaviour
 {

@@ -5,16 +5,12 @@ using UnityEngine;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.Core;
 using TeldeRia.Network.EventSystem;
-using AssetManager;
 using TeldeRia.Common.EvnetSystem;
-using TableDataManager;
 using TeldeRia.Common;
 using TeldeRia.Common.Resource;
-using loader;
 using UnityEngine.UI;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Common;
-using KGFUtils;
 
 //老虎机逻辑处理管理器
 public class LaBaStateManager

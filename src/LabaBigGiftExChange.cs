@@ -234,7 +234,7 @@ public class LabaBigGiftExChange : MonoBehaviour
     /// 兑换响应
     /// </summary>
     /// <param name="e"></param>
-    public void Response_ShopExchangeDiamondYuanbao(Network.EventSystem.NetworkEventArgs e)
+    public void Response_ShopExchangeDiamondYuanbao(TeldeRia.Network.EventSystem.NetworkEventArgs e)
     {
         // The first field is a result code: 1 means success, and -1 to -3 map to the hint messages
         // below.

@@ -6,7 +6,6 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using Spine;
 using Spine.Unity;
-using NKM;
 
 /// <summary>
 /// Carries the trigger for the main draw view in a public field.

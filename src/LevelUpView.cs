@@ -1,7 +1,6 @@
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using UnityEngine;
-using KGFMessage;
 
 /// <summary>
 /// Page for level-up rewards. It tracks which level rewards the role has claimed.

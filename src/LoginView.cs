@@ -1,3 +1,4 @@
+using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -889,7 +890,7 @@ public class LoginView : BaseView
         _videoObj = GameObject.Find("PlayCG");
         if (_videoObj == null)
         {
-            _videoObj = GameObject.Instantiate(TeldeRiaBaseLogic.GameUtility.UIResources("PlayCG")) as GameObject;
+            _videoObj = GameObject.Instantiate(GameUtility.UIResources("PlayCG")) as GameObject;
         }
 
         // Stops any clip coroutine still running so only one is started at a time.

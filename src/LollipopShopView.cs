@@ -1,14 +1,8 @@
-using FastBuf;
-using Framework;
-using Framework.Data;
-using KGFUtils.Settings;
-using Msg.ClientMessage;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
-using TeldeRia.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +11,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using TeldeRia.Client.Module.GUI;
 
 /// <summary>
 /// Shop screen for lollipop currency. Tab IDs drive UIState, and the selected entry is tracked by

@@ -333,7 +333,7 @@ public class MagicCrystalView : BaseView
     {
         // Auto-pathing is allowed only when the target map has no special scene UI class. After
         // pathing starts, all views are closed.
-        if (GameGlobal.GetMapSceneUIClass(TargetMapCode) == ScriptFrameworkLibrary.MapSceneUIClass.MSUIC_NULL)//判断是否准许寻路
+        if (GameGlobal.GetMapSceneUIClass(TargetMapCode) == SceneUIClasses.Normal)//判断是否准许寻路
         {
             taskInfo.mapCode = TargetMapCode;
             taskInfo.point = TargetPoint;

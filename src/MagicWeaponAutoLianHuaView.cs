@@ -487,7 +487,7 @@ public class MagicWeaponAutoLianHuaView : BaseView
                 }
                 else
                 {
-                    TalraTo.LogError("Mall.xml 里没有！！！");
+                    NKDebugTool.LogError("Mall.xml 里没有！！！");
                     return false;
                 }
             }

@@ -1,7 +1,6 @@
 using UIFramework;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Protocol;
 using TeldeRia.Common;
 using DG.Tweening;
 

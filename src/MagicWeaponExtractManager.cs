@@ -1,4 +1,3 @@
-using MuGame;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UIFramework;
-using TeldeRia.Common.ConfigParser;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;

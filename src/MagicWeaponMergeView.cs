@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UIFramework;
-using WeldaNix;
-using TeldeRia.Common.Pool;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.Tool;

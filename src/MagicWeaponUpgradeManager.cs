@@ -381,7 +381,7 @@ public class MagicWeaponUpgradeManager : MonoBehaviour
         fd.CostItemList = new List<long>();
         fd.CostItemList.Add(_costItemIdLeft);
         fd.CostItemList.Add(_costItemIdRight);
-        var packet = DataHelper.ObjectToTCPOutPacket<FabaoRefineData>(fd, TeldeRia.Network.GameNetworkManager.tcpClient.OutPacketPool, 2462);
+        var packet = DataHelper.ObjectToTCPOutPacket<FabaoRefineData>(fd, GameNetworkManager.tcpClient.OutPacketPool, 2462);
         GameNetworkManager.tcpClient.SendData(packet);
     }
 

@@ -1,5 +1,5 @@
+using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using System;
-using KGFUtils.Settings;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
@@ -300,19 +300,19 @@ public class MainUIChatRecord : MonoBehaviour
     private void sendMsg(ChatType chattype, string speMsg = "")
     {
         string myguildname = "";
-        int channel = (int)ChatTypeIndexes.World;
+        int channel = (int)TeldeRiaBaseLogic.ChatTypeIndexes.World;
         // Any curType outside the three handled cases falls back to the world channel, matching
         // GetTypeText.
         switch (curType)
         {
             case (int)ChatType.World:
-                channel = (int)ChatTypeIndexes.World;
+                channel = (int)TeldeRiaBaseLogic.ChatTypeIndexes.World;
                 break;
             case (int)ChatType.Team:
-                channel = (int)ChatTypeIndexes.Team;
+                channel = (int)TeldeRiaBaseLogic.ChatTypeIndexes.Team;
                 break;
             case (int)ChatType.Faction:
-                channel = (int)ChatTypeIndexes.Faction;
+                channel = (int)TeldeRiaBaseLogic.ChatTypeIndexes.Faction;
                 break;
         }
         string temp = speMsg;

@@ -16,6 +16,7 @@ using UIFramework;
 using UIFramework.Core;
 using UnityEngine;
 using UnityEngine.UI;
+using TeldeRia.Client.Main.UISystem;
 
 public class MainUIView : BaseView
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using TeldeRia.Common.EvnetSystem;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
+using ChatType = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.ChatType;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
 using TeldeRia.Client.Scene;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Sundry;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

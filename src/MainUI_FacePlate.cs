@@ -8,7 +8,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
-using DG.Tweening.Core;
 
 /// <summary>
 /// Heads-up panel for the local player: clock, averaged ping, name, level, health and mana bars,

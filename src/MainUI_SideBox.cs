@@ -463,7 +463,7 @@ public class MainUI_SideBox : MonoBehaviour
             {
                 // A child whose name contains neither Cell nor Section is logged and left in
                 // place.
-                TalraTo.LogError("a new cell name:" + child.gameObject.name);
+                NKDebugTool.LogError("a new cell name:" + child.gameObject.name);
             }
 
         }
@@ -480,7 +480,7 @@ public class MainUI_SideBox : MonoBehaviour
         TaskNode taskNode = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(taskID);
         if (taskNode == null)
         {
-            TalraTo.LogErrorFormat("错误的任务ID {0}", taskID);
+            NKDebugTool.LogErrorFormat("错误的任务ID {0}", taskID);
             return;
         }
         GameObject item = MiObjectPoolMgr.Instance.Spawn("TASK_CELL", objTaskCell);

@@ -15,6 +15,7 @@ using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.EvnetSystem;
 using UIFramework;
 using UIFramework.Core;
+using TeldeRia.Client.Main.UISystem;
 
 public class MainUI_SideBox_TaskCell : MonoBehaviour
 {

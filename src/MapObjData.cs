@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml.XPath;
-using KGFTools;
 using TeldeRia.Client.Scene;
 
 

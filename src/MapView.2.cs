@@ -1,19 +1,12 @@
 using UnityEngine;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Item;
 using TeldeRia.Common;
 using UnityEngine.UI;
 using TeldeRia;
-using KGFUtils.Settings;
 using TeldeRia.Common.Data;
 using DG.Tweening;
-using TeldeRia.Common.Constants;
-using TeldeRia.Ta;
-using DG.Tweening.Core;
-using TeldeRia.Common.EvnetSystem.LogicEventManager;
 using TeldeRia.Common.EvnetSystem;
 using ICSharpCode.SharpZipLib.Zip;
-using TeldeRia.Common.EvnetSystem.LogicEventManager.Util;
 
 /// <summary>
 /// Open data for the map screen; the constructor defaults to the local map with code 0, WaBao

@@ -120,7 +120,10 @@ public class MapView : BaseView {
         Role_G, //己方玩家队友 
         Role_R, //敌方玩家
         Coin_Boss, //唐初之虎血星,
-        WaBao // 挖宝地点
+        WaBao, // 挖宝地点
+        None = -1, // no entity, a marker that stays where it was put
+        Player = Role_G, // a role on the radar map, with the teammate icon
+        PlayerAttacked = Role_R // a role that attacks the player, with the enemy icon
     }
     public static Sprite[] _Sprites;
     GridMapName[] gridMapNames;

@@ -1,5 +1,6 @@
 using TeldeRia;
 using TeldeRia.Common.Data;
+using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UIFramework;
+using TeldeRia.Client.Module.GUI;
 
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.EvnetSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using NKMessage.Network;
 using TeldeRia.Network.EventSystem;
 
 public class MonoEventManager : MonoBehaviour

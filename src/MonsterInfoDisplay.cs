@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CSProtocol;
 using DG.Tweening;
-using Telnefen.Code.Logic;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.EvnetSystem;
 

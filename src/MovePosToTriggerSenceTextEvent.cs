@@ -11,6 +11,7 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
 using JalraNia.TeldeRiaEngine;
+using TeldeRiaUtils = JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using TeldeRia.Common.EvnetSystem;
 
 public class MovePosToTriggerSenceTextEvent : MonoBehaviour

@@ -88,9 +88,9 @@ public class NDKSporeMgr
 
     public void AddAudio()
     {
-        EvnetSystem.LogicEvnetSystem.Publish(
-           EvnetSystem.LogicEventName.EVE_RefreshPerformance,
-           EvnetSystem.LogicEventName.GROUP_LOBBY);
+        TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish(
+           TeldeRia.Common.EvnetSystem.LogicEventName.EVE_RefreshPerformance,
+           TeldeRia.Common.EvnetSystem.LogicEventName.GROUP_LOBBY);
         PlayCurBGMusic();
         AudioSourceLoader.Instance.AddEffectAudios(GameGlobal.Data.roleData.MapCode);
     }

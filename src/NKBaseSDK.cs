@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NetProto;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
 using UnityEngine;

@@ -7,39 +7,13 @@ using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Gameplay.Camera;
-using TeldeRia.UI;
 using TeldeRia.Common.Resource;
 using TeldeRia.Util;
 
-using Client.Data;
 using TeldeRia;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
-using Client.Utility;
-using Client.Pathfinding;
-using Snd;
-using NUIForm = NKUnityModule.UI.NUIForm;
-using ProtoMsg;
-using ProtoMsg.Login;
-using ProtoMsg.CommData;
-using ProtoMsg.Chat;
-using ProtoMsg.Group;
-using ProtoMsg.Misc;
-using ProtoMsg.Bless;
-using ProtoMsg.Npc;
-using ProtoMsg.Role;
-using ProtoMsg.Scene;
-using ProtoMsg.ServerConfig;
-using ProtoMsg.Skill;
-using ProtoMsg.Task;
-using ProtoMsg.Mail;
-using ProtoMsg.Public;
-using ProtoMsg.Item;
-using ProtoMsg.Script;
-using ProtoMsg.Variable;
 
-using TeldeRia.Common.Event;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 using TeldeRia.Common.Enum;
 
 /// <summary>

@@ -6,12 +6,8 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using TeldeRia.Client;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Common.UI.Page;
-using TeldeRia.People;
-using TeldeRia.Client.GameSystems;
 using TeldeRia.Common;
 using TeldeRia.Platform;
-using TeldeRia.Common.Action;
 
 /// <summary>
 /// Lazily created singleton that holds the screen-effect switches. Every effect change acts on the
@@ -188,7 +184,7 @@ public class NKSporeBloom
         {
             SetBloomEnable(false);
         }
-        else if (JalraNia.TeldeRiaEngine.TeldeRiaUtils.NKPerformanceControl.PerformanceType == JalraNia.TeldeRiaEngine.TeldeRiaUtils.PerformanceTypes.LoUsage)
+        else if (JalraNia.TeldeRiaEngine.TeldeRiaUtils.NKPerformanceControl.PerformanceType == JalraNia.TeldeRiaEngine.TeldeRiaUtils.PerformanceTypes.LowUsage)
         {
             SetBloomEnable(false);
         }

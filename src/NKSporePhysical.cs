@@ -1,44 +1,17 @@
 using TeldeRia;
 using UnityEngine;
 using System.Collections.Generic;
-using TeldeRia.UI;
 using TeldeRia.Gameplay.Camera;
 using TeldeRia.Common.Data;
-using TeldeRia.Gameplay.CombatTextEffect;
 using TeldeRia.Common.Resource;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Preload;
 using TeldeRia.Util;
 using TeldeRia.Common;
 using TeldeRia.Common.Enum;
-using TeldeRia.Common.Event;
 using SkillSystem;
 using ScriptableData;
-using Client.Data;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
-using Client.Utility;
-using Client.Pathfinding;
-using Snd;
-using NUIForm = NKUnityModule.UI.NUIForm;
-using ProtoMsg;
-using ProtoMsg.Login;
-using ProtoMsg.CommData;
-using ProtoMsg.Chat;
-using ProtoMsg.Group;
-using ProtoMsg.Misc;
-using ProtoMsg.Bless;
-using ProtoMsg.Npc;
-using ProtoMsg.Role;
-using ProtoMsg.Scene;
-using ProtoMsg.ServerConfig;
-using ProtoMsg.Skill;
-using ProtoMsg.Task;
-using ProtoMsg.Mail;
-using ProtoMsg.Public;
-using ProtoMsg.Item;
-using ProtoMsg.Script;
-using ProtoMsg.Variable;
 
 
 

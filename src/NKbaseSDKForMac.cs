@@ -1,5 +1,4 @@
 using UnityEngine;
-using TeldeRia.Client.Scene.Login;
 using TeldeRia.Client.GameObjects;
 
 /// <summary>

@@ -26,6 +26,7 @@ using LitJson;
 using UnityEngine.Rendering.PostProcessing;
 using TeldeRia.Network.Tool;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
+using TeldeRia.Client.Module.GUI;
 
 /// <summary>
 /// 对话NPC界面
@@ -762,7 +763,7 @@ public class NPCDialogView : BaseView {
     /// <param name="selectOpIndex"></param>
     private void CommonOpen(int selectOpIndex) {
         if (NpcNode != null)
-            GuideManager.ConditionChanged(TeldeRia.Common.Enum.GuideCondition.npcDialog, NpcNode.ID);
+            GuideManager.ConditionChanged(GuideCondition.npcDialog, NpcNode.ID);
 
         // 隐藏快速装备
         if (null != HintMsgView.quickEquip) HintMsgView.quickEquip.transform.localScale = Vector3.zero;
@@ -1181,7 +1182,7 @@ public class NPCDialogView : BaseView {
         if (GameGlobal.BackgroundAudio43D != null && PlayerPrefs.HasKey("BGMVolume"))
             GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume") / NpcBGMVolume);
         StopCoroutine("enterYTL");
-        GuideManager.ConditionChanged(TeldeRia.Common.Enum.GuideCondition.npcDialog, 0);
+        GuideManager.ConditionChanged(GuideCondition.npcDialog, 0);
         if (null != btnCommonNext) { btnCommonNext.interactable = false; }
         if (null != HintMsgView.quickEquip) { HintMsgView.quickEquip.transform.localScale = Vector3.one; }
         // 隐藏选项父节点

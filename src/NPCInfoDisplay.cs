@@ -1,3 +1,4 @@
+using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using System;
 using System.Collections;
 using System.Collections.Generic;

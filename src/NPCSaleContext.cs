@@ -1,7 +1,6 @@
 using UIFramework;
 using TeldeRia;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.TxtID;
 using TeldeRia.Common.Data;
 
 /// <summary>

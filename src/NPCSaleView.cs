@@ -10,10 +10,9 @@ using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.SystemList;
 using UnityEngine.Events;
 using System.Linq;
-using Network;
+using TeldeRia.Client.Module.GUI;
 
 public class NPCSaleView : BaseView
 {

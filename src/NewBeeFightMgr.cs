@@ -1,11 +1,7 @@
 using UnityEngine;
-using TeldeRia.Client.Logic;
-using NDK;
 using TeldeRia.Common.Data;
 using TeldeRia.Client.Scene;
-using TeldeRia.Lobby;
 using TeldeRia.Common.Enum;
-using TeldeRia.Common.ui;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.ResManager;
 using TeldeRia.Common.Resource;
@@ -13,8 +9,6 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Network.Core;
 using TeldeRia.Network.EventSystem;
-using TeldeRia.Network.Handler;
-using TeldeRia.Network.ProtocolData;
 
 /// <summary>
 /// Lazy singleton that drives the beginner battle stage, its monster waves, and restoring the

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Client.Logic;
 using TeldeRia.Client.ResManager;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.ui;
 using TeldeRia.Network.Enum;
 using TeldeRia.Util;
 using UnityEngine;

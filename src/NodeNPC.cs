@@ -110,8 +110,55 @@ public class NPCInfoNode
 
         initNPCAnimationInfo(IdleAnimations);
     }
+    /// <summary>
+    /// Reads the row's own columns; InitConfigItem derives the rest.
+    /// </summary>
     public void CopyFrom(XElement xml)
     {
+        ID = GameGlobal.GetXElementAttributeInt(xml, "ID");
+        PicCode = GameGlobal.GetXElementAttributeInt(xml, "PicCode");
+        ResName = GameGlobal.GetXElementAttributeStr(xml, "ResName");
+        Icon = GameGlobal.GetXElementAttributeStr(xml, "Icon");
+        YouShou = GameGlobal.GetXElementAttributeStr(xml, "YouShou");
+        ZuoShou = GameGlobal.GetXElementAttributeStr(xml, "ZuoShou");
+        Wing = GameGlobal.GetXElementAttributeStr(xml, "Wing");
+        FlyPet = GameGlobal.GetXElementAttributeStr(xml, "FlyPet");
+        Scale = GameGlobal.GetXElementAttributeFloat(xml, "Scale");
+        ShaderID = GameGlobal.GetXElementAttributeInt(xml, "ShaderID");
+        GuaJieDian = GameGlobal.GetXElementAttributeStr(xml, "GuaJieDian");
+        GuaJieTeXiao = GameGlobal.GetXElementAttributeStr(xml, "GuaJieTeXiao");
+        Function = GameGlobal.GetXElementAttributeStr(xml, "Function");
+        SName = GameGlobal.GetXElementAttributeStr(xml, "SName");
+        MapCode = GameGlobal.GetXElementAttributeInt(xml, "MapCode");
+        Talk = GameGlobal.GetXElementAttributeStr(xml, "Talk");
+        SaleID = GameGlobal.GetXElementAttributeStr(xml, "SaleID");
+        LuaScriptFile = GameGlobal.GetXElementAttributeStr(xml, "LuaScriptFile");
+        Display = GameGlobal.GetXElementAttributeInt(xml, "Display");
+        MiniMapDisplay = GameGlobal.GetXElementAttributeInt(xml, "MiniMapDisplay");
+        PlaySound = GameGlobal.GetXElementAttributeStr(xml, "PlaySound");
+        Interval = GameGlobal.GetXElementAttributeFloat(xml, "Interval");
+        TalkTeam = GameGlobal.GetXElementAttributeInt(xml, "TalkTeam");
+        TalkRange = GameGlobal.GetXElementAttributeInt(xml, "TalkRange");
+        NpcFunction = GameGlobal.GetXElementAttributeInt(xml, "NpcFunction");
+        NpcSName = GameGlobal.GetXElementAttributeInt(xml, "NpcSName");
+        Talk2 = GameGlobal.GetXElementAttributeStr(xml, "Talk2");
+        Collide = GameGlobal.GetXElementAttributeStr(xml, "Collide");
+        Obstacle = GameGlobal.GetXElementAttributeStr(xml, "Obstacle");
+        IdleAnimations = GameGlobal.GetXElementAttributeStr(xml, "IdleAnimations");
+        PositionX = GameGlobal.GetXElementAttributeInt(xml, "PositionX");
+        PositionY = GameGlobal.GetXElementAttributeInt(xml, "PositionY");
+        RotationY = GameGlobal.GetXElementAttributeInt(xml, "RotationY");
+        PositionXByLeft = GameGlobal.GetXElementAttributeInt(xml, "PositionXByLeft");
+        PositionYByLeft = GameGlobal.GetXElementAttributeInt(xml, "PositionYByLeft");
+        RotationYByLeft = GameGlobal.GetXElementAttributeInt(xml, "RotationYByLeft");
+        IsSafe = GameGlobal.GetXElementAttributeInt(xml, "IsSafe");
+        NpcCameraX = GameGlobal.GetXElementAttributeFloat(xml, "NpcCameraX");
+        NpcCameraY = GameGlobal.GetXElementAttributeFloat(xml, "NpcCameraY");
+        NpcCameraZ = GameGlobal.GetXElementAttributeFloat(xml, "NpcCameraZ");
+        TaskLimit = GameGlobal.GetXElementAttributeInt(xml, "TaskLimit");
+        TaskScale = GameGlobal.GetXElementAttributeFloat(xml, "TaskScale");
+        IsCanClick = GameGlobal.GetXElementAttributeInt(xml, "IsCanClick");
+        SelectRadius = GameGlobal.GetXElementAttributeFloat(xml, "SelectRadius");
     }
     /// <summary>
     /// 初始化NPC待机动画

@@ -1,11 +1,7 @@
 using DG.Tweening;
-using KGUI;
-using NKClient;
 using TeldeRia;
-using TeldeRia.Client.NetSystem;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
-using NKScript;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,8 +10,6 @@ using UIFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>

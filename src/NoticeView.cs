@@ -1,6 +1,4 @@
 using DG.Tweening;
-using KGUI;
-using NKClient;
 using TeldeRia;
 using System.Collections.Generic;
 using UIFramework;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.Kernel;
-using ScriptCmd;
 using TeldeRia.Common;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UIFramework;
-using CSProtocol;
 public class NpcDialogInfo
 {
     public int npcID;

@@ -1,9 +1,6 @@
 using DG.Tweening;
-using KGUI.Contexts;
-using NKClient;
 using TeldeRia;
 using TeldeRia.Common.Data;
-using NKScript;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using TeldeRia.Common.Data;
 using UnityEngine;
-using KGFMessage;
 /// <summary>
 /// Page for the weekly login reward. It is hidden once seven days are counted.
 /// </summary>

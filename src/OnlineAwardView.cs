@@ -1,6 +1,5 @@
 using TeldeRia.Common.Data;
 using UnityEngine;
-using KGFMessage;
 
 /// <summary>
 /// Page for online-time rewards. It stays visible unless the role has no online time data.

@@ -1,19 +1,10 @@
 using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Config;
-using TeldeRia.Controls;
-using TeldeRia.Core;
-using TeldeRia.Data;
-using TeldeRia.Effect;
-using TeldeRia.Protobuf;
-using TeldeRia.RefreshItemEventDelegate;
-using TeldeRia.Utilitly;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using PropertyType = TeldeRia.Common.Data.PropertyType;
 
 /// <summary>
 /// Carries the other player's equipped goods and occupation to the set-bonus view; the base

@@ -4,7 +4,6 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.UI.MainUI;
 using TeldeRia.Util;
 
 using System.Collections.Generic;

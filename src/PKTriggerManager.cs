@@ -1,14 +1,8 @@
-using CIFProto;
 using MimeRio.Utility;
-using NKDDZGame.UIProto;
 using TeldeRia.Common;
-using TeldeRia.Common.Base;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.UIFramework.View;
-using TeldeRia.Common.UIPanel;
-using TeldeRia.OtherSystem;
 using System;
 using System.Collections;
 using System.Collections.Generic;

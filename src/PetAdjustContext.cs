@@ -1,7 +1,6 @@
 using DG.Tweening;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Tools;
 using TeldeRia.Common.Resource;
 using UIFramework;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using KGFMobile;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;

@@ -126,7 +126,7 @@ public class PetChooseView : BaseView
             GlobalMethod.PlayUISound("ui_8", "ui");
         };
 
-        MonoEventManager.Subscribe(this.gameObject, EvnetSystem.LogicEventType.EVE_PetChoose, OnChooseCallBack);
+        MonoEventManager.Subscribe(this.gameObject, TeldeRia.Common.EvnetSystem.LogicEventType.EVE_PetChoose, OnChooseCallBack);
     }
 
     void Update()
@@ -301,7 +301,7 @@ public class PetChooseView : BaseView
         GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, reqData2, 2300));
     }
 
-    void OnChooseCallBack(EvnetSystem.LogicEventType e, params object[] t)
+    void OnChooseCallBack(TeldeRia.Common.EvnetSystem.LogicEventType e, params object[] t)
     {
         // t[0] is the result code; only 0 stores the gained pet and closes, any other value leaves
         // the screen open.
@@ -312,7 +312,7 @@ public class PetChooseView : BaseView
             TeldeRia.Common.Data.GameGlobal.Data.roleData.GainPetTicks = (long)t[2];
 
             //抛出事件通知ui加载
-            EvnetSystem.LogicEvnetSystem.Publish(EvnetSystem.LogicEventType.EVE_InitFirstPet, _curSelectPetIndex);
+            TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish(TeldeRia.Common.EvnetSystem.LogicEventType.EVE_InitFirstPet, _curSelectPetIndex);
 
             // Closing also releases the task wait and marks this popup finished in the popup
             // queue.

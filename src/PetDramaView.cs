@@ -7,8 +7,8 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
 using TeldeRia.Network.Core;
-using TeldeRia.Packet;
 using UnityEngine;
+using UIFramework;
 
 /// <summary>
 /// Scripted pet scene: the pet plays its attack animations, monsters die at 5 seconds, and at 9

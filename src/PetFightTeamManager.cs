@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Interface.IView;
 using UnityEngine.EventSystems;
+using TeldeRia.Client.Main.UISystem;
 
 
 public class PetFightTeamManager : BaseView
@@ -69,7 +70,7 @@ public class PetFightTeamManager : BaseView
         btnFight.onClick.AddListener(() => { setCurrentPetStation("fight"); });
         btnStandBy.onClick.AddListener(() => { setCurrentPetStation("standby"); });
                 
-        MonoEventManager.Subscribe(this.gameObject, EvnetSystem.LogicEventType.EVE_PetChangeStation, OnPetStationChange);
+        MonoEventManager.Subscribe(this.gameObject, TeldeRia.Common.EvnetSystem.LogicEventType.EVE_PetChangeStation, OnPetStationChange);
     }
 
     public override void OnExit(BaseContext context)
@@ -79,7 +80,7 @@ public class PetFightTeamManager : BaseView
         GlobalMethod.RecyclePet3dModel(cuRightPetObj);
     }
     
-    private void OnPetStationChange(EvnetSystem.LogicEventType e, params object[] t)
+    private void OnPetStationChange(TeldeRia.Common.EvnetSystem.LogicEventType e, params object[] t)
     {
         // Both arguments are unboxed as int, so a publisher must send the database id first and
         // the station code second as boxed ints, or the cast throws.
@@ -246,7 +247,7 @@ public class PetFightTeamManager : BaseView
                         param1 = PetManager.CurrentActionPet.ClientPetData.DbID,
                         param2 = 0,
                     };
-                    EvnetSystem.LogicEvnetSystem.Publish(EvnetSystem.LogicEventName.EVE_ShowProgressBarAndPlay, EvnetSystem.LogicEventName.GROUP_UI, par);
+                    TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish(TeldeRia.Common.EvnetSystem.LogicEventName.EVE_ShowProgressBarAndPlay, TeldeRia.Common.EvnetSystem.LogicEventName.GROUP_UI, par);
                     UISystem.Pop(UIType.PetAdjustView);
                 }
                 break;
@@ -274,7 +275,7 @@ public class PetFightTeamManager : BaseView
                     // assignment has been sent.
                     if (MainUI_ProgressBar.currentBarType == MainUI_ProgressBar.BarType.CallPet)
                     {
-                        EvnetSystem.LogicEvnetSystem.Publish(EvnetSystem.LogicEventName.EVE_StopProgressBar, EvnetSystem.LogicEventName.GROUP_UI);
+                        TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish(TeldeRia.Common.EvnetSystem.LogicEventName.EVE_StopProgressBar, TeldeRia.Common.EvnetSystem.LogicEventName.GROUP_UI);
                     }
                     GameNetworkManager.SetCurrentPetStation(PetManager.CurrentActionPet.ClientPetData.DbID, 2);
                     UISystem.Pop(UIType.PetAdjustView);

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using NKClient;
 
 public class PetItem : MonoBehaviour
 {

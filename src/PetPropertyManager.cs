@@ -11,6 +11,7 @@ using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.RuntimeData;
 using UIFramework;
+using TeldeRia.Client.Main.UISystem;
 
 public class PetPropertyManager : MonoBehaviour
 {
@@ -719,7 +720,7 @@ public class PetPropertyManager : MonoBehaviour
             // Unity's bool check treats both the same.
             if (!go)
             {
-                TalraTo.LogError("宠物模型加载失败");
+                NKDebugTool.LogError("宠物模型加载失败");
                 return;
             }
             petAnimator = cuPetObj.GetComponent<Animator>();

@@ -1,7 +1,4 @@
 using TeldeRia.Common;
-using ScriptFramework;
-using TeldeRia.Common.UI;
-using NKUnityUtility;
 using UnityEngine;
 
 /// <summary>

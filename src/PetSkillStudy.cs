@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using NKClient;
-using NKClient.UI;
-using NKClient.UI.MessageBox;
-using NKClient.Audio;
-using NKEventSystem;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;

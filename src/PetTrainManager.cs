@@ -1,7 +1,5 @@
 using DG.Tweening;
-using FormulaNew;
 using TeldeRia.Common.Data;
-using com.zennovex.unity2;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;

@@ -5,16 +5,13 @@ using UnityEngine;
 using TeldeRia;
 using UnityEngine.UI;
 using UIFramework;
-using PMDT;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Client.Scene;
-using TeldeRia.Common.Entity;
 using DG.Tweening;
 using UIFramework.Core;
-using TeldeRia.Tools;
 using Spine.Unity;
 
 public class PetView : BaseView

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;

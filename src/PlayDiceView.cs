@@ -8,7 +8,6 @@ using TeldeRia.Util;
 using Spine.Unity;
 using Spine;
 using TeldeRia.Common;
-using TeldeRia.DataTable;
 using TeldeRia.Common.Manager;
 
 /// <summary>

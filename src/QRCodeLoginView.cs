@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using NKBaseSDKUtils;
 using TeldeRia.Common.Data;
 using UIFramework;
 using UnityEngine;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia;
 using TeldeRia.Common.Data;
-using Data.DeviceCareer;
 
 /// <summary>
 /// 游戏登录界面

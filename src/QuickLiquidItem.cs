@@ -1,4 +1,3 @@
-using NKCW;
 using TeldeRia.Common;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;

@@ -1,4 +1,3 @@
-using ENTGameConfig;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,10 +1,5 @@
 using DG.Tweening;
-using ENTGameConfig;
-using ENTGameConfig.Data;
-using ENTNetwork;
-using ENTNetwork.NetworkData;
-using ENTProtocol.Debug;
-using NKCW;
+using NKCG;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;

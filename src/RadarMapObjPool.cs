@@ -39,7 +39,7 @@ public class RadarMapObjPool
     public static void Dump()
     {
         _insNum++;
-        TeldeRia.Common.NKDebugTool.LogError($"Dump _insNum:{_insNum}");
+        NKDebugTool.LogError($"Dump _insNum:{_insNum}");
     }
     
     #region 将要被废弃的代码

@@ -1,4 +1,3 @@
-using Hotfix_LT.UI;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using TeldeRia.Common.Data;
 using UnityEngine;
-using KGFMessage;
 /// <summary>
 /// Page for daily recharge. is_bar records that a request was sent before the page is shown.
 /// </summary>

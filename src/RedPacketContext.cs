@@ -1,7 +1,6 @@
 using UIFramework;
 using UnityEngine;
 using TeldeRia.Client;
-using WcfService;
 using TeldeRia.Common.Data;
 using DG.Tweening;
 using UnityEngine.UI;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using WcfService;
+using TeldeRia.Common.Enum;
 
 /// <summary>
 /// 红包详情

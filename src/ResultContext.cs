@@ -1,6 +1,4 @@
-using Ng.Table;
 using UIFramework;
-using TeldeRiaRes;
 
 public class ResultContext : BaseContext
 {

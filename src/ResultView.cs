@@ -3,8 +3,6 @@ using UnityEngine;
 using ProtoBuf;
 using UIFramework;
 using UnityEngine.UI;
-using SPacket;
-using NKTools.MessageCodes;
 /// <summary>
 /// Shows the end-of-match result effect and sound, then closes itself three seconds after each
 /// OnEnter.

@@ -6,11 +6,9 @@ using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
-using TeldeRia.Io;
 using TeldeRia.Util;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using UnityEngine;
-using zlib;
 
 /// <summary>
 /// Runs the character-creation scene: camera depths, loading of the class entrance effects, and

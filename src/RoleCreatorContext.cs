@@ -1,5 +1,4 @@
 using UIFramework;
-using NKTools.MessageCodes;
 
 /// <summary>
 /// Context that opens the role creator view.

@@ -152,7 +152,7 @@ public class RoleInfoAttributeTipsView : BaseView
         XElement xml = GameGlobal.GetGameResXml("Config/Roleattribute/attributetips.xml");
         if (null == xml)
         {
-            TalraTo.LogError("null == xml");
+            NKDebugTool.LogError("null == xml");
             return;
         }
 
@@ -494,7 +494,7 @@ public class RoleInfoAttributeTipsView : BaseView
                 keyName = "CombatForce";
                 break;
             default:
-                TalraTo.LogErrorFormat("未知类型: {0}", (PlayerInfo.Type)index);
+                NKDebugTool.LogErrorFormat("未知类型: {0}", (PlayerInfo.Type)index);
                 break;
 
         }

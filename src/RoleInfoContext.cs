@@ -1,7 +1,5 @@
 using DG.Tweening;
-using QM.Data;
 using UIFramework;
-using ScriptFramework;
 /// <summary>
 /// Opening context for the role info view; the base is always given UIType.RoleInfoView.
 /// </summary>

@@ -666,7 +666,7 @@ public class RolePopView: BaseView
         /// </summary>
         private bool CanOperation(int otherPos)
         {
-            if (TeldeRia.Common.GlobalMethod.CanOperationGuildMember().Contains(otherPos))
+            if (GlobalMethod.CanOperationGuildMember().Contains(otherPos))
                 return true;
             else
                 return false;

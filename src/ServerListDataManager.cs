@@ -1,4 +1,3 @@
-using KGFMobileFacebook;
 using LitJson;
 using TeldeRia.Common.Data;
 using System.Collections;

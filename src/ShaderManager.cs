@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.Config;
 using TeldeRia.Common.Manager;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Data;
-using TeldeRia.Common.Log;
 using System;
 using TeldeRia.Common.Data;
 

@@ -1,5 +1,3 @@
-using KGFControls;
-using NKC;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;

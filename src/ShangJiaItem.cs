@@ -218,6 +218,7 @@ public class ShangJiaItem : MonoBehaviour
         SHANGJIA = 1,
         EMPTY = 2,
         CAN_UNLOCK = 3,
-        LOCK = 4
+        LOCK = 4,
+        Admin = SHANGJIA // another player's listed item, shown as listed
     }
 }

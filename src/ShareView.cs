@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using System.Threading;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using JoyChannelPlugin;
 using TeldeRia.Util;
 
 public class ShareView : BaseView

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;
+using TeldeRia.Client.Module.GUI;
 public class ShengHeCash : MonoBehaviour {
 
     private GameObject ShopPage;

@@ -68,12 +68,12 @@ public class ShopRechargeView : BaseView
     private void Awake()
     {
 
-        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_BUYMALLEXCHANGE, new System.Action<NetworkEventArgs>(Response_ShopYuanbaoBuy));
-        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_MALL_LIMIT_BUY_NUMBER, new System.Action<NetworkEventArgs>(Request_ShopLimitBuyNum));
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_MALLZHENQIBUY, new System.Action<NetworkEventArgs>(Response_ShopYuanbaoBuy));
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_LIMITBUYNUM, new System.Action<NetworkEventArgs>(Request_ShopLimitBuyNum));
         MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_GIVENUMBER, new System.Action<NetworkEventArgs>(Response_ShopRemainPresentNum));
-        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_GIVESPROPS, new System.Action<NetworkEventArgs>(Response_ShopPresentGift));
-        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_UPGRADE_VIP_INFO, new System.Action<NetworkEventArgs>(Response_GiveVIPInfo));
-        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_UPGRADE_VIP_LEVELUP, new System.Action<NetworkEventArgs>(Response_VipLevelUP));
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_ROLEGIVE, new System.Action<NetworkEventArgs>(Response_ShopPresentGift));
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_GETVIPINFO, new System.Action<NetworkEventArgs>(Response_GiveVIPInfo));
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_VIPLEVELUP, new System.Action<NetworkEventArgs>(Response_VipLevelUP));
 
         CoinPoint = transform.Find("UIBody/CoinPoint");
         btn_close = transform.Find("UIBody/bg/btn_close").GetComponent<Button>();

@@ -62,6 +62,18 @@ public class ShopSonPage : MonoBehaviour
         TAKE_OUT,       //跳向取银界面
         BILL,          //跳向账单界面
         SHANGJIA_INTO,//跳向上架（存银）界面
+        // Other names the shop panels use for the pages above.
+        CASH = SHANGJIA_INTO,
+        BaiTan = SHANGJIA_INTO,
+        Cash = SHOPCASH,
+        IconInit = PUT_INTO,
+        Wuse = TAKE_OUT,
+        InPutChange = SHENGHE,
+        ShopNameChange = CHANGE_NAME,
+        ShopChangeMoneyTip = CHANGE_NAME_TIPS,
+        ShopMain = OPEN,
+        Page_Main = OPEN,
+        MyGoods = OPEN,
     }
 
     [HideInInspector]

@@ -8,6 +8,7 @@ using TeldeRia.Common.Data;
 using DG.Tweening;
 using Spine.Unity;
 using TeldeRia.Common.Manager;
+using TeldeRia.Client.Module.GUI;
 
 /// <summary>
 /// Daily first top-up popup: shows rewards pinned to Spine bones, the top-up total and a recharge

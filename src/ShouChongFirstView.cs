@@ -10,6 +10,7 @@ using TeldeRia.Common.Manager;
 using UIFramework;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
+using TeldeRia.Client.Module.GUI;
 
 /// <summary>
 /// Popup for the first top-up reward: Spine artwork, a draggable 3D mount under modelPoint, and the

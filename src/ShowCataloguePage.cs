@@ -65,11 +65,11 @@ public class ShowCataloguePage : MonoBehaviour
         {
             if (SmallButtonID == 301)
             {//跳转到钻石市场
-                EvnetSystem.LogicEvnetSystem.Publish("DiamondMarket", "SetDiamondPage", 2, 1);
+                TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish("DiamondMarket", "SetDiamondPage", 2, 1);
             }
             else if (SmallButtonID == 302)
             {//跳转到强化宝石市场
-                EvnetSystem.LogicEvnetSystem.Publish("DiamondMarket", "SetDiamondPage", 1, 1);
+                TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish("DiamondMarket", "SetDiamondPage", 1, 1);
             }
         });
         // Everything that works with the arrow and scrollbar needs img_arrow; refreshAsy uses

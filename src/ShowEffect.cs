@@ -8,15 +8,8 @@ using UnityEngine.EventSystems;
 using Spine.Unity;
 using TeldeRia.Common.EvnetSystem;
 using DG.Tweening;
-using TeldeRia.Common.Utils.GameStatistics;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Net;
-using TeldeRia.Common.Module;
-using TeldeRia.Common.Utils.Download;
 using TeldeRia.Common.Manager;
-using NKDataTable;
-using TeldeRia.Common.Module.Skill;
-using TeldeRia.Data.ClientDB;
 /// <summary>
 /// 显示一些表现
 /// </summary>

@@ -9,11 +9,8 @@ using System;
 using UnityEngine.Events;
 using System.Collections.Generic;
 using DG.Tweening;
-using KGFExtend;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using NKDataTable;
-using TeldeRia.Data.ClientDB;
 
 /// <summary>
 /// 系统Item.

@@ -9,8 +9,6 @@ using System;
 using UnityEngine.Events;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using NKDataTable;
-using TeldeRia.Data.ClientDB;
 
 /// <summary>
 /// Context

@@ -27,6 +27,7 @@ using TeldeRia.Client;
 using TeldeRia.Client.Data;
 using TeldeRia.Client.Game;
 using TeldeRia.Client.Manager;
+using TeldeRia.Client.Module.GUI;
 
 
 public class ShowSellPage : MonoBehaviour

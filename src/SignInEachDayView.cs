@@ -1,6 +1,5 @@
 using TeldeRia.Common.Data;
 using UnityEngine;
-using KGFMessage;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 

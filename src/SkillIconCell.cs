@@ -16,6 +16,7 @@ using GameModule.Skill;
 using TeldeRia.Common.Msg;
 using TeldeRia.Common.Enum;
 using TeldeRia.Util;
+using TeldeRia.Client.Main.UISystem;
 public class SkillIconCell : MonoBehaviour
 {
     private Image img_icon;

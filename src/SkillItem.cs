@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Util;
 using TeldeRia.Common.Manager;
-using ScriptFramework;
-using TeldeRia.Common.UI;
 using TeldeRia.Common.Data;
 
 /// <summary>

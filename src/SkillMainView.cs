@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
-using NKBase.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Att = TeldeRia.Common.Data.AttributeType;
-using NKKLD;
 using UnityEngine.EventSystems;
 using TeldeRia.Common;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Data.PetLimit;
 /// <summary>
 /// 宠物技能学习界面
 /// </summary>

@@ -827,7 +827,7 @@ public class SkillSelectView : BaseView
         }
         catch
         {
-            TalraTo.LogWarning("theVulueNoFind");
+            NKDebugTool.LogWarning("theVulueNoFind");
         }
         if (index != -1)
         {
@@ -850,7 +850,7 @@ public class SkillSelectView : BaseView
         }
         catch
         {
-            TalraTo.LogWarning("theVulueNoFind");
+            NKDebugTool.LogWarning("theVulueNoFind");
         }
         if (index != -1)
         {

@@ -5,14 +5,11 @@ using TeldeRia.Client;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
-using TeldeRia.Zaldevex.Logic;
 using TeldeRia.Util;
 using System;
 using TeldeRia.Common;
-using JalraNia.TeldeRiaBusiness.NKContext;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Entity;
-using TeldeRia.Client.Script;
 using UnityEngine;
 
 public class SkillTestGameLogic : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TeldeRia.Common;
-using TeldeRia.Common.Activity;
 using TeldeRia.Common.Data;
 
 public class SoldierActionTrigger : MonoBehaviour {

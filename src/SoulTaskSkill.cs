@@ -2,13 +2,12 @@ using DG.Tweening;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.SoundManager;
-using TeldeRia.Network.OutMessage.C2G;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.Kernel;
 using UnityEngine;
 using UnityEngine.UI;
+using TeldeRia.Client.Main.UISystem;
 
 /// <summary>
 /// Quest skill button: shown only while some active task has a skill type, and on release starts

@@ -1,3 +1,4 @@
+using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
@@ -245,6 +246,7 @@ public partial class SpaceView : BaseView
     {
         Detail = 0,//详情点赞
         Element = 1,//元素点赞
+        likeList = Detail,//点赞列表（详情）
     }
     public enum DownloadType
     {

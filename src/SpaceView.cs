@@ -1,17 +1,10 @@
 using System.Collections.Generic;
-using GFCore.Event;
-using NGameLibrary.CGame.Uitls;
-using NGameLibrary.Common;
 using TeldeRia.Common.Data;
-using OpenApiSDK;
-using OpenApiSDK.Models;
-using RedDotSystem;
 using Spine;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Event = GFCore.Event.Event;
 
 public partial class SpaceView : BaseView
 {

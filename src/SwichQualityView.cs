@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using TeldeRia.UI;
 using DG.Tweening;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using TeldeRia.Util;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using TeldeRia.UI;
 using TeldeRia.Common.Data;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using TeldeRia.Common.Manager;

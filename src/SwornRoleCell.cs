@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Data;
-using Common.Helper;
 
 public class SwornRoleCell
 {

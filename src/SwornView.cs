@@ -7,7 +7,6 @@ using UnityEngine;
 using UIFramework;
 using TeldeRia.Common;
 using TeldeRia;
-using TeldeRia.UI;
 using Spine.Unity;
 using System.Text;
 

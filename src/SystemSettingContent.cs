@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Global;
 using TeldeRia.Common.Data;
 using UIFramework;
 

@@ -22,6 +22,8 @@ public class TakeCash : MonoBehaviour
         TAKE,
         PUT_INTO,
         SHANGJIA,
+        PUT = PUT_INTO,
+        SHANGJIAPUT = SHANGJIA,
     }
 
     [HideInInspector]

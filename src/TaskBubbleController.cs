@@ -2,25 +2,16 @@ using System;
 using UnityEngine;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Logging;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.OpCodes;
 
 using TeldeRia.Util;
 using TeldeRiaServer.Tools;
-using KGFUtils.Encrypts;
 using TeldeRia.Network;
 using TeldeRia.Network.Core;
 
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Tools;
-using TeldeRia.Client.UI;
 
 
-using KG.CStructs;
-using TeldeRia.Client.Resource;
-using NKGUIConstants = TeldeRia.UI.NKGUIConstants;
-using ObjectCtrl = TeldeRia.Common.Scene.ObjectCtrl;
 
 public class TaskBubbleController
 {

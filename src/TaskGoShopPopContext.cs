@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using TeldeRia.Client.UI;
 using UIFramework;
 
 public class TaskGoShopPopContext : BaseContext

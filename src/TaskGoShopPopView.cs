@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using TeldeRia.Common.Manager;
+using TeldeRia.Client.Module.GUI;
 /// <summary>
 /// Pop-up offering the newcomer's deal. Both buttons route the player to the matching
 /// first-purchase or daily offer (directly, or after a countdown reminder when declined) and hand

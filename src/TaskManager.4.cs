@@ -13,6 +13,7 @@ using System.Xml.Linq;
 using UIFramework;
 using UIFramework.Core;
 using UnityEngine;
+using TeldeRia.Client.Main.UISystem;
 
 public partial class TaskManager : MonoBehaviour
 {

@@ -444,7 +444,7 @@ public partial class TaskManager : MonoBehaviour
             // Unknown types are logged and the text stays "Null", the same string used for an
             // unknown state.
             default:
-                NKDebug.NKDebugTool.LogErrorFormat("未知任务类型 {0}", (TeldeRia.Common.Enum.TaskTypes)node.TargetType1);
+                NKDebugTool.LogErrorFormat("未知任务类型 {0}", (TeldeRia.Common.Enum.TaskTypes)node.TargetType1);
                 break;
         }
 

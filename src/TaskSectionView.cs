@@ -1,12 +1,10 @@
 using DG.Tweening;
 using TeldeRia;
 using System;
-using NKStandard;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Util;
-using TeldeRia.Common.Player;
 using TeldeRia.Common.Data;
 
 /// <summary>

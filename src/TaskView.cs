@@ -1,10 +1,7 @@
 using DG.Tweening;
-using KGFUtils.Util;
-using NK_Network.S2F;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.ExcelConfig;
 using TeldeRia.Common.Manager;
 using Spine;
 using Spine.Unity;

@@ -1,16 +1,12 @@
-using NKClient;
-using TeldeRia.Client.AbsLoader;
-using TeldeRia.Client.Animation.Effect;
+using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Task;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network;
-using TeldeRia.Network.Buffer;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Util;
 using JalraNia;
@@ -18,9 +14,7 @@ using JalraNia.TeldeRiaEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Team;
 using UnityEngine;
-using UnityUtils.LogModular;
 
 /// <summary>
 /// 组队管理
@@ -1420,7 +1414,7 @@ public class TeamManager
 
         foreach(KeyValuePair<int, NpcInfo> npc in WorldSystem.Instance.Npcs)
         {
-            if(npc.Value.NpcType == (int)NpcTypes.CaiFuBossNpcType)
+            if(npc.Value.NpcType == (int)NpcTypeEnum.WealthBoss)
             {
                 int mapCode = GameGlobal.Data.roleData.MapCode;
                 GameNetworkManager.SpriteCaiFuBossTeamName(mapCode, npc.Value.Id);

@@ -4,7 +4,6 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using UnityEngine.UI;
 using TeldeRia.Util;
-using TeldeRia.Protobuf;
 using System.Collections.Generic;
 using System;
 using JalraNia.TeldeRiaEngine;

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.NKUI;
-using TeldeRia.Protobuf;
 using TeldeRia.Util;
 using JalraNia.TeldeRiaEngine;
 

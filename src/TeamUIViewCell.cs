@@ -1,8 +1,6 @@
 using DG.Tweening;
-using NDK;
 using TeldeRia;
 using TeldeRia.Common.Data;
-using TeldeRia.Message;
 using UnityEngine;
 using UnityEngine.UI;
 

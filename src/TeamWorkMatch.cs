@@ -433,14 +433,14 @@ public class TeamWorkMatch : MonoBehaviour
             }
             catch (Exception e)
             {
-                TalraTo.LogError(e.Message);
+                NKDebugTool.LogError(e.Message);
             }
         }
     }
 
     void SRCCallBack1(int index)
     {
-        TalraTo.Log("---->" + index + "---" + index1);
+        NKDebugTool.Log("---->" + index + "---" + index1);
         _minLevel = list1[index];
         // Adds 3 to skip the blank padding at the top of the column.
         int tempIndex = index + 3;
@@ -462,7 +462,7 @@ public class TeamWorkMatch : MonoBehaviour
     void SRCCallBack2(int index)
     {
         _maxLevel = list2[index];
-        TalraTo.Log(index + "---" + index2);
+        NKDebugTool.Log(index + "---" + index2);
         int tempIndex = index + 3;
         if (tempIndex < cellList2.Count && index2 != tempIndex)
         {

@@ -1,10 +1,7 @@
-using Lang_Common;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.UI.ChatView;
-using TeldeRia.UI.InstanceUI;
 using JalraNia.TeldeRiaEngine;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using UIFramework;
 using TeldeRia;
 using TeldeRia.Common;
-using TeldeRia.Common.EvnetTask;
-using TeldeRia.Common.EvnetTask.TaskCommon;
 
 using TeldeRia.Common.EvnetSystem;
 

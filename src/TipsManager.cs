@@ -947,7 +947,7 @@ public class TipsManager : BaseView
             FabaoDecomposeDataItem fabaoDecomposeData = DataTableManager.Get<ConfigFabaoDecompose>().GetFabaoSetDataItemById(_GoodsSelected.GoodsID);
             if (fabaoDecomposeData == null)
             {
-                TalraTo.LogError("表里没配!!!");
+                NKDebugTool.LogError("表里没配!!!");
                 return;
             }
             string[] diyigeJigeZikuai = { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确认") };
@@ -1659,7 +1659,7 @@ public class TipsManager : BaseView
             }
             catch (Exception e)
             {
-                TalraTo.LogError("DataError:" + e);
+                NKDebugTool.LogError("DataError:" + e);
             }
         }
     }

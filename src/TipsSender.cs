@@ -1,5 +1,3 @@
-using GameLibrary;
-
 /// <summary>
 /// 消息显示ID
 /// </summary>

@@ -6,7 +6,6 @@ using System;
 using TeldeRia.Common;
 using TeldeRia.Common.Resource;
 using UnityEngine.EventSystems;
-using NKClient;
 
 public class TouchEffectMgr
 {

@@ -1405,7 +1405,7 @@ public class TradeGoldUI : MonoBehaviour
             {
                 HintMsgView.Hint(GameGlobal.GetLang("关注成功"));
             }
-            else if (ShowPg.FocasType == ShowSellPage.AttState.NotAtt)
+            else if (ShowPg.FocasType == ShowSellPage.AttState.CASEL)
             {
                 HintMsgView.Hint(GameGlobal.GetLang("取消关注成功"));
             }

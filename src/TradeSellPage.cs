@@ -8,6 +8,7 @@ using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
 using System.Text;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
+using TeldeRia.Client.Module.GUI;
 
 
 /// <summary>

@@ -2,13 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;
-using TeldeRia.Protocol.Game;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Client.Scene;
-using TeldeRia.KGFUtils;
-using KGF.Xml;
 using TeldeRia.Util;
 
 /// <summary>

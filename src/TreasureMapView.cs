@@ -8,6 +8,7 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Util;
+using TeldeRia.Client.Main.UISystem;
 
 public partial class TreasureMapView : BaseView
 {

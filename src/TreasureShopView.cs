@@ -6,6 +6,7 @@ using UIFramework;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
+using TeldeRia.Client.Module.GUI;
 
 public class TreasureShopContext : BaseContext
 {

@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using System.IO;
 using TeldeRia.Util;
 using TeldeRia.Common.Resource;
-using TeldeRia.Common.Resource.Asyn;
 using System;
-using GameModule.Data;
 
 /// <summary>
 /// Loads UI assets from bundles that NKAssetBundleLoadMgr already holds. It records, per bundle
@@ -151,7 +149,7 @@ public class UIABLoad2 : MonoBehaviour {
                 {
                     // A cache hit only adds the owner to a path that is already recorded. It never
                     // creates a new record.
-                    if (recordUsingDic.Contains(mPath) && !recordUsingDic[mPath].Contains(belong))
+                    if (recordUsingDic.ContainsKey(mPath) && !recordUsingDic[mPath].Contains(belong))
                     {
                         recordUsingDic[mPath].Add(belong);
                     }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
-using TeldeRia.Common.Resource.Asyn;
 using TeldeRia.Common.Resource;
 
 public class UIABMgr : MonoBehaviour

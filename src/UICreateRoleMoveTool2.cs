@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UIFramework;
-using TeldeRiaShared;
 using JalraNia.TeldeRiaEngine;
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using TeldeRia.UI;
 using System.Collections.Generic;
-using KGFUtils;
 //设置Effet顺序；比自身父级高+1
 public class UIEffectOrder : MonoBehaviour
 {

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DramaSystem;
-using NKC;
-using NKCDrama;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
 
@@ -12,7 +9,12 @@ public class UIPopupQueueManager {
     public enum UIPopupStateEnum {
         None = 0,
         Start,
-        End
+        End,
+        // The names callers queue with: each is a waiting entry, which CheckState opens in turn.
+        Normal = None,
+        Pending = None,
+        WaitDrama = None,
+        BEFORE_MAINPAGE = None
     }
 
     public class UIPopupQueue {

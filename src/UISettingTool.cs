@@ -1,3 +1,4 @@
+using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using UnityEngine;
 using TeldeRia.Common.Data;
 using JalraNia.TeldeRiaEngine;

@@ -170,7 +170,7 @@ public static class UIUtility
     }
 
     // 打开数字键盘
-    public static NumberKeyboardUI AddNumberKeyboard(Transform parent)
+    public static NumberKeyboardUI AddNumberKeyboard(this Transform parent)
     {
         GameObject numPanel = UIFramework.Core.UIManager.Instance.LoadUiGameObject("View/NumberKeyboardUI");
         
@@ -194,7 +194,7 @@ public static class UIUtility
     /// </summary>
     /// <param name="text"></param>
     /// <param name="color"></param>
-    public static void ChangeTextColor(Text text, string color)
+    public static void ChangeTextColor(this Text text, string color)
     {
         // Wraps the current text in a rich text colour tag, so color is a hex value without the
         // leading '#'. Calling it twice nests the tags instead of replacing the colour.
@@ -241,7 +241,32 @@ public static class UIUtility
     /// 删除相关字节的节点
     /// </summary>
     /// <param name="parent"></param>
-    public static void DestroyAllChild(Transform parent)
+    /// <summary>Destroys every child of parent (see DestroyAllChild).</summary>
+    public static void DestroyChildren(this Transform parent)
+    {
+        DestroyAllChild(parent);
+    }
+
+    /// <summary>Destroys every item in the scroll view's content.</summary>
+    public static void DestroyChildren(this ScrollRect scroll)
+    {
+        if (scroll != null) DestroyAllChild(scroll.content);
+    }
+
+    /// <summary>Shows str, cut and ended with "..." when it is wider than the label.</summary>
+    public static void SetTextWithEllipsis(this Text text, string str)
+    {
+        text.text = str ?? "";
+        float width = text.rectTransform.rect.width;
+        if (width <= 0f || text.preferredWidth <= width) return;
+        for (int len = text.text.Length - 1; len > 0; len--)
+        {
+            text.text = str.Substring(0, len) + "...";
+            if (text.preferredWidth <= width) return;
+        }
+    }
+
+    public static void DestroyAllChild(this Transform parent)
     {
         if (parent == null)
         {
@@ -318,7 +343,7 @@ public static class UIUtility
     /// </summary>
     /// <param name="cell"></param>
     /// <param name="parent"></param>
-    public static GameObject AddCell(GameObject cell, Transform parent)
+    public static GameObject AddCell(this GameObject cell, Transform parent)
     {
         GameObject go = GameObject.Instantiate(cell);
         if (go == null)
@@ -341,7 +366,7 @@ public static class UIUtility
     /// <param name="parent"></param>
     /// <param name="isIns"></param>
     /// <returns></returns>
-    public static Transform AddCell(Transform cell, Transform parent, bool isIns)
+    public static Transform AddCell(this Transform cell, Transform parent, bool isIns)
     {
         if (null == cell)
         {
@@ -371,7 +396,7 @@ public static class UIUtility
     /// <param name="cell"></param>
     /// <param name="parent"></param>
     /// <returns></returns>
-    public static Transform AddCell(Transform cell, Transform parent)
+    public static Transform AddCell(this Transform cell, Transform parent)
     {
         GameObject go = GameObject.Instantiate(cell.gameObject);
         if (go == null)
@@ -394,7 +419,7 @@ public static class UIUtility
     /// <param name="cell"></param>
     /// <param name="parent"></param>
     /// <returns></returns>
-    public static T AddCell<T>(GameObject cell, Transform parent) where T : Component
+    public static T AddCell<T>(this GameObject cell, Transform parent) where T : Component
     {
         GameObject go = GameObject.Instantiate(cell);
         if (go == null)
@@ -427,7 +452,7 @@ public static class UIUtility
     /// <param name="parent"></param>
     /// <param name="pos"></param>
     /// <returns></returns>
-    public static GameObject AddCell(GameObject cell, Transform parent, Vector3 pos)
+    public static GameObject AddCell(this GameObject cell, Transform parent, Vector3 pos)
     {
         GameObject go = GameObject.Instantiate(cell);
         if (go == null)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using NKNet;
 using UIFramework;
 public class UnLockTipsContext : UIFramework.BaseContext
 {

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 
 

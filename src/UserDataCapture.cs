@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LitJson;
-using KGFUtils.Settings;
 using UnityEngine;
 
 using TeldeRia.Client.Kernel;

@@ -7,7 +7,7 @@ using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Resource;
-using ScriptFrameworkLibrary.CSharpUtility;
+using TeldeRia.Client.Main.UISystem;
 
 public class UserItemViewContext : BaseContext
 {

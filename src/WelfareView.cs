@@ -1,4 +1,5 @@
 using DG.Tweening;
+using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Enum;

@@ -7,7 +7,6 @@ using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using UIFramework;
-using UIPluginDevelopKit;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -6,7 +6,6 @@ using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common;
-using TeldeRia.Proto;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using TeldeRia.Proto;
 
 /// <summary>
 /// Carries no data; opening the start popup needs only the view type.

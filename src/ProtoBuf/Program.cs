@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TeldeRia.Common.Data;
 
 namespace ProtoBuf
 {

@@ -2012,7 +2012,7 @@ namespace TeldeRia
 					{
 						return;
 					}
-					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteUseGood>(new SpriteUseGood(nRoleID, nDBID, nGoodsID, nTargetID, targetName, nUsenum), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 168);
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteUseGood>(new SpriteUseGood(nRoleID, nDBID, nGoodsID, nTargetID, targetName, nUsenum), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 168);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 
@@ -2042,7 +2042,7 @@ namespace TeldeRia
 					value.enemyY = (int)((entity.Pos.z + f2) * 1000f);
 					value.angle = entity.MovementStateInfo.GetFaceDir();
 					value.mapId = GameGlobal.Data.roleData.MapCode;
-					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteSkillAttackData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1014);
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteSkillAttackData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1014);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 
@@ -2053,7 +2053,7 @@ namespace TeldeRia
 						return;
 					}
 					string rolePathString = DataHelper.ZipStringToBase64(GameGlobal.Data.CurrentSession.RolePathString);
-					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteMoveData>(new SpriteMoveData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, action, to.X, to.Y, extAction, from.X, from.Y, TimeManager.GetCorrectLocalTime(), rolePathString), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 117);
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteMoveData>(new SpriteMoveData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, action, to.X, to.Y, extAction, from.X, from.Y, TimeManager.GetCorrectLocalTime(), rolePathString), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 117);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 
@@ -2083,7 +2083,7 @@ namespace TeldeRia
 						{
 							inType = 1;
 						}
-						TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpritePositionData>(new SpritePositionData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, (int)(gameObject.transform.position.x * 1000f), (int)(gameObject.transform.position.z * 1000f), TimeManager.GetCorrectLocalTime(), inType), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 122);
+						TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpritePositionData>(new SpritePositionData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, (int)(gameObject.transform.position.x * 1000f), (int)(gameObject.transform.position.z * 1000f), TimeManager.GetCorrectLocalTime(), inType), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 122);
 						GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 					}
 				}
@@ -2099,7 +2099,7 @@ namespace TeldeRia
 					{
 						return;
 					}
-					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteMoveEndData>(new SpriteMoveEndData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, to.X, to.Y, direction), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 118);
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteMoveEndData>(new SpriteMoveEndData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, to.X, to.Y, direction), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 118);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 
@@ -2132,7 +2132,7 @@ namespace TeldeRia
 						fromY = from.Y,
 						startMoveTicks = TimeManager.GetCorrectLocalTime()
 					};
-					TCPOutPacket data = DataHelper.ObjectToTCPOutPacket<SpriteDictMoveData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1013);
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteDictMoveData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1013);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 

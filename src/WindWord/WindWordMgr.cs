@@ -1,4 +1,3 @@
-using KGFMessage;
 using System.Collections.Generic;
 using UnityEngine;
 

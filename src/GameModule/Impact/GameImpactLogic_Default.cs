@@ -1,4 +1,3 @@
-using Spore.Config;
 
 namespace GameModule.Impact
 {

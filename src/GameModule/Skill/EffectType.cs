@@ -1,5 +1,4 @@
 using ScriptRuntime;
-using GameEngine;
 using GameModule.Impact;
 
 namespace GameModule.Skill

@@ -1,5 +1,3 @@
-using GameEngine;
-using GameLibrary;
 using UnityEngine;
 
 namespace GameModule.Skill

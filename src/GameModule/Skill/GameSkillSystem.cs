@@ -748,22 +748,22 @@ namespace GameModule.Skill
 						// therefore measured from +z turning toward +x, which matches Unity's yaw.
 						// A target straight along +x gives π/2 (90 degrees). A target straight
 						// along -x gives -π/2, which is lifted below to 3π/2 (270 degrees).
-						float dir = UnityEngine.Mathf.Atan2(
+						float faceDir = UnityEngine.Mathf.Atan2(
                             ((target.Pos.x - obj.transform.position.x)),
                             ((target.Pos.z - obj.transform.position.z)));
 
 						// Face, move and skill directions are kept in the range 0 to 2π.
-						if (dir < 0)
-							dir = dir + UnityEngine.Mathf.PI * 2;
-                        TeldeRia.Client.Scene.WorldSystem.Instance.GetCharInfoByObj(obj).MovementStateInfo.SetFaceDir(dir);
-                        TeldeRia.Client.Scene.WorldSystem.Instance.GetCharInfoByObj(obj).MovementStateInfo.SetMoveDir(dir);
-                        TeldeRia.Client.Scene.WorldSystem.Instance.GetCharInfoByObj(obj).MovementStateInfo.SetSkillDir(dir);
+						if (faceDir < 0)
+							faceDir = faceDir + UnityEngine.Mathf.PI * 2;
+                        TeldeRia.Client.Scene.WorldSystem.Instance.GetCharInfoByObj(obj).MovementStateInfo.SetFaceDir(faceDir);
+                        TeldeRia.Client.Scene.WorldSystem.Instance.GetCharInfoByObj(obj).MovementStateInfo.SetMoveDir(faceDir);
+                        TeldeRia.Client.Scene.WorldSystem.Instance.GetCharInfoByObj(obj).MovementStateInfo.SetSkillDir(faceDir);
                         // Converts radians to degrees for the yaw, so π/2 becomes 90.
-                        obj.transform.rotation = UnityEngine.Quaternion.Euler(0, dir * 180.0f / UnityEngine.Mathf.PI, 0);
+                        obj.transform.rotation = UnityEngine.Quaternion.Euler(0, faceDir * 180.0f / UnityEngine.Mathf.PI, 0);
 
                         TeldeRia.Client.GameObjects.Agent agent = obj.GetComponent<TeldeRia.Client.GameObjects.Agent>();
                         if (agent != null)
-                            agent.SetTargetRotation(UnityEngine.Quaternion.Euler(0, dir * 180.0f / UnityEngine.Mathf.PI, 0));
+                            agent.SetTargetRotation(UnityEngine.Quaternion.Euler(0, faceDir * 180.0f / UnityEngine.Mathf.PI, 0));
                     }
                     else
                     {

@@ -1,11 +1,10 @@
-namespace TeldeRia.Client
-{
     using GameModule;
     using GameModule.Skill;
-    using Kernel;
-    using Logic;
+    using TeldeRia.Client.Kernel;
+    using TeldeRia.Client.Logic;
     using NKAntiAddiction;
     using TeldeRia;
+    using TeldeRia.Client;
     using TeldeRia.Client.DataTransferObject;
     using TeldeRia.Client.DataTransferObject.Auctions;
     using TeldeRia.Client.DataTransferObject.Response;
@@ -406,6 +405,7 @@ namespace TeldeRia.Client
                 roleInfo.RemoveAllBuff();
             }
         }
+        private static Action<int> cjn;
 
         private static void copyFail(NetworkEventArgs e)
         {
@@ -425,6 +425,7 @@ namespace TeldeRia.Client
             // The box closes itself after 3 and any button revives at the original point.
             HintMsgView.ShowMessageBox(title, text, buttonTexts, cjn, "copyfail", false, 3, 0, true, true, null, false);
         }
+        private static Action<int> cjo;
 
         private static void CMD_SPR_RESURRE_SKILL(NetworkEventArgs e)
         {
@@ -787,6 +788,7 @@ namespace TeldeRia.Client
                 }
             });
         }
+        private static Action<int> cjp;
 
         public static void GotoUpdate()
         {
@@ -809,4 +811,3 @@ namespace TeldeRia.Client
             HintMsgView.ShowMessageBox(title, text, buttonTexts, cjp, "default", false, 0, 0, true, true, null, false);
         }
     }
-}

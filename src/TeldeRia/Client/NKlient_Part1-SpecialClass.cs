@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common;
-using TeldeRia.ItemObj;
 using TeldeRia.Common.Resource;
 using TeldeRia;
-using KGF;
 
 // 演对话部分
 public class NKMovieActor {}

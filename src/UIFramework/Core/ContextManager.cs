@@ -6,8 +6,6 @@ using System.Threading;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using UI.Forge;
-using UI.ActivityReward;
 
 namespace UIFramework.Core
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using KGFUtils;
+using System.Reflection;
 using TeldeRia.Common.Data;
 using TeldeRia.Util;
 using UnityEngine;
@@ -617,6 +617,7 @@ namespace UIFramework.Core
                     break;
             }
 
+            AttachViewClass(go, uiType);
             // Views without a BaseView throw here. The error is logged, and the object is still
             // parented and cached below.
             try
@@ -666,6 +667,22 @@ namespace UIFramework.Core
             go.name = uiType.Name;
 
             RecordUIGameObject(uiType, go);
+        }
+
+        /// <summary>
+        /// A prefab that carries no view yet (the blank stand-in for a missing prefab) gets the view
+        /// class named like the prefab, else like the UIType field ("View/DressPreview" opens
+        /// FashionDressPreview).
+        /// </summary>
+        private static void AttachViewClass(GameObject go, UIType uiType)
+        {
+            FieldInfo field = Array.Find(typeof(UIType).GetFields(BindingFlags.Public | BindingFlags.Static), f => f.GetValue(null) == uiType);
+            Type[] views = Array.FindAll(typeof(BaseView).Assembly.GetTypes(), t => typeof(BaseView).IsAssignableFrom(t) && !t.IsAbstract);
+            Type view = Array.Find(views, t => t.Name == uiType.Name) ?? Array.Find(views, t => field != null && t.Name == field.Name);
+            if (view != null && go.GetComponent(view) == null)
+            {
+                go.AddComponent(view);
+            }
         }
 
         private void RecordUIGameObject(UIType type, GameObject go)

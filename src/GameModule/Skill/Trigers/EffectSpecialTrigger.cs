@@ -3,25 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using SkillSystem;
-using GameMessageConvert;
 
 using ScriptableData;
 
-using Network.Packets;
 using TeldeRia.Util;
 using TeldeRia;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common;
 using TeldeRia.Common.Enum;
-using TeldeRia.Common.GameObjects;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Client.UI;
-using TeldeRia.Client.Net;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Net;
 using TeldeRia.Common.Resource;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;

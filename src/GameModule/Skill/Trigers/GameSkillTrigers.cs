@@ -1,7 +1,5 @@
 using UnityEngine;
 using ScriptRuntime;
-using GameEngine;
-using GameLibrary;
 
 namespace GameModule.Skill.Trigers
 {

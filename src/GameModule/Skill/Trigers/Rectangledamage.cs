@@ -5,7 +5,6 @@ using UnityEngine;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
 using GameModule.Skill;
-using GameModule.Skill.Effect;
 using TeldeRia.Client;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;

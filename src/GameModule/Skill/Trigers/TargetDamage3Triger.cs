@@ -6,7 +6,6 @@ using SkillSystem;
 using DG.Tweening;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using TeldeRia.Client.Effect;
 using TeldeRia.Common.Resource;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.EvnetSystem;

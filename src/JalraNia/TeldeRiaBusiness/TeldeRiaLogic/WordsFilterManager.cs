@@ -1,6 +1,4 @@
-using TencentLBSPlugin;
 using TeldeRia.Util;
-using TeldeRia.Common.Utility;
 using UnityEngine;
 
 namespace JalraNia.TeldeRiaBusiness.TeldeRiaLogic

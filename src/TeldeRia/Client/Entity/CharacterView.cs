@@ -6,7 +6,6 @@ using TeldeRia.Common.Enum;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Managers;
 using TeldeRia.Util;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
@@ -152,7 +151,7 @@ namespace TeldeRia.Client.Entity
             string swornName, int swornColor, string sname, int occupation,  int extensionID, 
             uint factionColor, uint  otherNameColor, uint  snameColor, 
             double life, int pkMode, int pkValue, double currentMagic, int equipmentBody, int equipmentWeapon, 
-            double lifeTotalWidth, double moveSpeed, int factionID, bool addToCanvas)
+            double lifeTotalWidth, double moveSpeed, int factionID, bool addToCanvas = false)
         {
             m_ObjectInfo.Name = name;
             m_ObjectInfo.RoleID = roleID;
@@ -500,7 +499,7 @@ namespace TeldeRia.Client.Entity
 
                 if (m_IdleState == IdleState.kNotIdle)
                 {
-                    Animation_Type type = m_IsCombatState ? Animation_Type.AT_Combat_idle
+                    Animation_Type type = m_IsCombatState ? Animation_Type.AT_CombatIdle
                         : Animation_Type.AT_Idle;
 
                     // Only the non-combat idle becomes a mounted idle when the role has a mount

@@ -1,6 +1,5 @@
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Client.Protocol;
 using TeldeRia.Common;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;

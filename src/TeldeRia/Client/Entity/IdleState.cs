@@ -1,9 +1,5 @@
 using UnityEngine;
-using GameEngine.Network;
-using GameLibrary;
 using TeldeRia.Common;
-using GameEngine.Pool;
-using GameEngine.IO;
 using TeldeRia.Client.Network;
 using TeldeRia.Client.GameObjects;
 

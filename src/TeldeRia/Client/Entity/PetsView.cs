@@ -3,10 +3,6 @@ using System;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
 
-using SPC_ElementColorChangeEvent = TeldeRia.Client.Graphic.SPC_ElementColorChangeEvent;
-using SPC_HitEffectEvent = TeldeRia.Client.Graphic.SPC_HitEffectEvent;
-using SPC_BulletChangeAttrEvent = TeldeRia.Client.Graphic.SPC_BulletChangeAttrEvent;
-using TeldeRia.Common.Define;
 using TeldeRia.Util;
 using Vector3 = ScriptRuntime.Vector3;
 

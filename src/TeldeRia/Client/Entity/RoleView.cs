@@ -3,12 +3,9 @@ using TeldeRia.Client.GameObjects;
 using UnityEngine;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Utils;
 using ScriptRuntime;
 using TeldeRia.Common.Enum;
-using TeldeRia.Common.Utils.AssetBundle;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Common.Datas;
 using TeldeRia.Client.Entity;
 
 namespace TeldeRia.Client.Entity

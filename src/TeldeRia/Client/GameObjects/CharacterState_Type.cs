@@ -1,21 +1,11 @@
-using GameEngine;
-using GameLibrary;
-using GameEngine.Pool;
 using TeldeRia.Client.GameObjects;
 using UnityEngine;
 using TeldeRia.Common;
-using GameEngine.IO;
-using GameModule.ConfigData;
-using GameEngine.Sound;
-using GameEngine.Network;
-using Entity;
 using GameModule.Skill.Trigers;
 using TeldeRia.Client.Entity;
 using TeldeRia.Client.Network;
 using TeldeRia.Client.Scene;
-using GetGoodsSuccessCache = GameModule.ConfigData.GetGoodsSuccessCache;
 using TeldeRia.Common.Act_Move;
-using GameEngine.Utilities;
 using TeldeRia.Common.Resource;
 using ScriptRuntime;
 

@@ -10,16 +10,8 @@ using TeldeRia.Common.Data;
 using TeldeRia.Client;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Entity;
-using TeldeRia.Client.VFXControl;
-using TeldeRia.Client.UI;
-using TeldeRia.Client.Player;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.UI.ForceGuide;
-using VFX;
 using UnityEngine.Profiling;
-using ScriptFramework.Contexts;
-using TeldeRia.Client.UI.MenuAbout.Manager;
-using TeldeRia.Client.UI.MenuAbout.ItemData;
 using TeldeRia.Common.Enum;
 
 namespace TeldeRia.Client.GameObjects

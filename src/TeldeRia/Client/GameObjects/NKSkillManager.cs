@@ -1,8 +1,4 @@
 using UnityEngine;
-using GameEngine.IO;
-using GameModule.ConfigData;
-using GameEngine.Network;
-using GameEngine;
 using GameModule.Skill;
 using TeldeRia.Client.GameObjects;
 using GameModule.Skill.Trigers;
@@ -10,7 +6,6 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Common.Act_Move;
 using ImpactSystem;
 using GameModule.Impact;
-using GetGoodsSuccessCache = GameModule.ConfigData.GetGoodsSuccessCache;
 
 namespace TeldeRia.Client.GameObjects
 {

@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
 using TeldeRia.Client.Entity;
-using ScriptFramework.Contexts;
 using UnityEngine;
 using TeldeRia.Client;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
 using TeldeRia.Common.Data;
-using TeldeRia.Client.VFXControl;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common;
-using VFX;
 using TeldeRia.Util;
 using TeldeRia.Common.Enum;
-using MB;
 
 namespace TeldeRia.Client.GameObjects
 {
@@ -50,6 +46,7 @@ namespace TeldeRia.Client.GameObjects
         public float OriginFace { get; set; }
         public MonsterNode m_monsterNode;
         public NPCInfoNode m_NPCInfoNode;
+        public NPCRole npcRole;
         TeldeRia.Common.Data.MonsterData monster_Data;
 
         public TeldeRia.Common.Data.MonsterData Monster_Data

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Logic;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
 using UnityEngine;
@@ -25,6 +24,7 @@ namespace TeldeRia.Client.GameObjects {
         public PetsInfo(int id)
             : base(id) {
             m_CastRolePetInfo = this;
+            m_CombatStatisticInfo = new CombatStatisticInfo(this);
         }
 
 
@@ -250,10 +250,10 @@ namespace TeldeRia.Client.GameObjects {
                 petInfo.Hp = (int)monsterData.LifeV;
                 petInfo.HpMAX = (int)monsterData.MaxLifeV;
                 petInfo.IsPet = true;
-                if (m_RolePets.Contains(monsterData.RoleID)) {
+                if (m_RolePets.ContainsKey(monsterData.RoleID)) {
                     m_RolePets[monsterData.RoleID] = petInfo;
                 } else {
-                    m_RolePets.AddLast(monsterData.RoleID, petInfo);
+                    m_RolePets.Add(monsterData.RoleID, petInfo);
                 }
                 return petInfo;
             }
@@ -343,7 +343,7 @@ namespace TeldeRia.Client.GameObjects {
             }
         }
         public bool HasPet(int id) {
-            return m_RolePets.Contains(id);
+            return m_RolePets.ContainsKey(id);
         }
         #region 宠物卵   
         public bool IsPetGoods(GoodsData goodsData) {

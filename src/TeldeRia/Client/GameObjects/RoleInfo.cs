@@ -4,7 +4,6 @@ using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using KGFMobileNet.ObjectSyncObj;
 
 //客户端使用
 

@@ -8,10 +8,6 @@ using TeldeRia.Client.Kernel;
 using TeldeRia.Common;
 using TeldeRia.Common.Resource;
 using TeldeRia.Common.Data;
-using TeldeRia.GameData;
-using TeldeRia.Common.Table;
-using TeldeRia.Common.Settings;
-using TeldeRia.Avatar;
 using TeldeRia.Util;
 
 /// <summary>

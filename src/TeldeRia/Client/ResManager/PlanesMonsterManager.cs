@@ -73,7 +73,7 @@ namespace TeldeRia.Client.ResManager
                 {
                     var MyNpc = WorldSystem.Instance.NpcMgr.GetNpcInfo(npc.Id);
                     // Collect-type NPCs also need their resources released through NPCResManager.
-                    if (MyNpc.NpcType == (uint)NpcTypeEnum.TYPE_COLLECT)
+                    if (MyNpc.NpcType == (uint)NpcTypeEnum.CaiJi)
                         NPCResManager.Instance.RemoveOneNPC(npc.Id);
                     GameSystem.DestroyGameObject(npc.Id);
                     WorldSystem.Instance.NpcMgr.RemoveNpc(npc.Id);

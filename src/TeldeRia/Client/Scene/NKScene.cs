@@ -1,15 +1,8 @@
-using GameEngine.Asset;
-using GameLibrary;
-using GameEngine.IO;
-using GameModule.ConfigData;
 using TeldeRia.Client;
 using UnityEngine;
 using GameModule.Skill;
-using GameEngine;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Network;
-using GameEngine.Utilities;
-using GameEngine.Pool;
 using TeldeRia.Common;
 using GameModule.Skill.Trigers;
 

@@ -289,7 +289,7 @@ namespace TeldeRia.Client.Scene
 
         public void DelGameObje(int autoId)
         {
-            if (EffectGameObjects.Contains(autoId))
+            if (EffectGameObjects.ContainsKey(autoId))
             {
                 GameObject obj = (GameObject) EffectGameObjects[autoId];
                 EffectGameObjects.Remove(autoId);
@@ -1885,6 +1885,17 @@ namespace TeldeRia.Client.Scene
                 ret = RoleMgr.GetRoleInfo(id);
             }
             NDKSporeMgr.Instance.ProfierEndSample();
+            return ret;
+        }
+
+        /// <summary>The role, NPC or pet placed as that unit of the map, or null.</summary>
+        public NKCharacterInfo GetCharacterByUnitId(int unitId)
+        {
+            NKCharacterInfo ret = DictionaryExtension.FindValue(Npcs, (NpcInfo n) => n.UnitId == unitId);
+            if (ret == null)
+                ret = DictionaryExtension.FindValue(Roles, (RoleInfo n) => n.UnitId == unitId);
+            if (ret == null)
+                ret = DictionaryExtension.FindValue(RolePets, (PetsInfo n) => n.UnitId == unitId);
             return ret;
         }
 

@@ -9,7 +9,6 @@ using TeldeRia.Util;
 
 namespace TeldeRia.Client.Skill
 {
-    using DataTable;
     using UnityEngine;
 
     public class Buff

@@ -1,22 +1,9 @@
-using GameEngine;
-using GameModule.Map;
-using GameModule.ConfigData;
 using UnityEngine;
-using GameLibrary;
 using ScriptRuntime;
-using GameEngine.IO;
-using GameEngine.Asset;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Network;
 using TeldeRia.Client.Entity;
-using GameEngine.Network;
-using GameEngine.Sound;
 using TeldeRia.Common;
-using TeldeRia.SkillAI;
-using GameModule.Phy;
-using GameEngine.Math;
-using GameEngine.Pool;
-using GameEngine.Utilities;
 using GameModule.Skill;
 using TeldeRia.Common.Act_Move;
 

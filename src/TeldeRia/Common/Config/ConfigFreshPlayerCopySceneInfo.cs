@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KGFMobile;
 using UnityEngine;
 
 namespace TeldeRia.Common.Config

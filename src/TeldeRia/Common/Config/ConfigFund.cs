@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using UnityEngine;
 using TeldeRia;
 using TeldeRia.Common.Data;
-using TeldeRia.Model;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 namespace TeldeRia.Common.Config

@@ -1,4 +1,3 @@
-using Hotfix_Lib;
 using TeldeRia.Common;
 using TeldeRia.Util;
 using System;

@@ -96,10 +96,10 @@ namespace TeldeRia.Common.Data
             PlayTime = DBCUtil.ExtractNumeric<float>(node, "PlayTime", 0f, false);
             MountPoint = DBCUtil.ExtractString(node, "MountPoint", string.Empty, false);
             RelativePos = DBCUtil.ExtractString(node, "RelativePos", "0 0 0", false);
-            m_vRelativePos = Common.Data.EffectLogicData.ConvertVector3D(RelativePos);
+            m_vRelativePos = ConvertVector3D(RelativePos);
             RotateWithTarget = DBCUtil.ExtractBool(node, "RotateWithTarget", false, false);
             RelativeRotation = DBCUtil.ExtractString(node, "RelativeRotation", "0 0 0", false);
-            m_vRelativeRotation = Common.Data.EffectLogicData.ConvertVector3D(RelativeRotation);
+            m_vRelativeRotation = ConvertVector3D(RelativeRotation);
             DelWithImpact = DBCUtil.ExtractBool(node, "DelWithImpact", false, false);
             return true;
         }
@@ -126,10 +126,10 @@ namespace TeldeRia.Common.Data
             PlayTime = GameGlobal.GetXElementAttributeFloat(node, "PlayTime", 0f, false);
             MountPoint = GameGlobal.GetXElementAttributeStr(node, "MountPoint", string.Empty, false);
             RelativePos = GameGlobal.GetXElementAttributeStr(node, "RelativePos", "0 0 0", false);
-            m_vRelativePos = Common.Data.EffectLogicData.ConvertVector3D(RelativePos);
+            m_vRelativePos = ConvertVector3D(RelativePos);
             RotateWithTarget = GameGlobal.GetXElementAttributeBool(node, "RotateWithTarget", false, false);
             RelativeRotation = GameGlobal.GetXElementAttributeStr(node, "RelativeRotation", "0 0 0", false);
-            m_vRelativeRotation = Common.Data.EffectLogicData.ConvertVector3D(RelativeRotation);
+            m_vRelativeRotation = ConvertVector3D(RelativeRotation);
             DelWithImpact = GameGlobal.GetXElementAttributeBool(node, "DelWithImpact", false, false);
         }
 

@@ -1,5 +1,4 @@
 using ProtoBuf;
-using PelreLor;
 
 namespace TeldeRia.Common.Data
 {

@@ -1,4 +1,3 @@
-using PelreLor;
 using ProtoBuf;
 
 namespace TeldeRia.Common.Data

@@ -3,6 +3,52 @@ using ProtoBuf;
 namespace TeldeRia.Common.Data
 {
     /// <summary>
+    /// 玩家角色移动（坐标为千分之一世界单位，路径压缩为Base64）
+    /// </summary>
+    [ProtoContract]
+    public class SpriteMoveData
+    {
+        [ProtoMember(1)]
+        public int roleID;
+        [ProtoMember(2)]
+        public int mapCode;
+        [ProtoMember(3)]
+        public int action;
+        [ProtoMember(4)]
+        public int toX;
+        [ProtoMember(5)]
+        public int toY;
+        [ProtoMember(6)]
+        public int extAction;
+        [ProtoMember(7)]
+        public int fromX;
+        [ProtoMember(8)]
+        public int fromY;
+        [ProtoMember(9)]
+        public long startMoveTicks;
+        [ProtoMember(10)]
+        public string pathString;
+
+        public SpriteMoveData()
+        {
+        }
+
+        public SpriteMoveData(int roleID, int mapCode, int action, int toX, int toY, int extAction, int fromX, int fromY, long startMoveTicks, string pathString)
+        {
+            this.roleID = roleID;
+            this.mapCode = mapCode;
+            this.action = action;
+            this.toX = toX;
+            this.toY = toY;
+            this.extAction = extAction;
+            this.fromX = fromX;
+            this.fromY = fromY;
+            this.startMoveTicks = startMoveTicks;
+            this.pathString = pathString;
+        }
+    }
+
+    /// <summary>
     /// 每响应一个KEY#改变后移动是不会检查按键状态的, 需要专门协议请求停止移动
     /// </summary>
     [ProtoContract]

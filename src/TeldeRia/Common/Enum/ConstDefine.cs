@@ -250,6 +250,7 @@ namespace TeldeRia.Common.Data
 		Ignore = 1,	//忽略发起某人的好友申请
 		AcceptAll = 2,//接受所有人的好友申请
 		IgnoreAll = 3,//忽略所有人的好友申请
+		Disagree = Accept,// the reply handler's name for an answer to one apply (0 and 1 act on one apply)
 	}
 
 	public enum MessageType
@@ -389,6 +390,9 @@ namespace TeldeRia.Common.Enum
 		
 		//< 角色
 		RoleHeadIcon		= 6000,		//角色头像icon
+		RoleAttribute		= 6100,		//属性页
+		RoleHp				= 6101,		//属性页 气血
+		RoleMp				= 6102,		//属性页 精力
 		RoleProps			= 6200,		//加点
 		RoleIntegral		= 6300,		//积分
 		RolePropsBlood		= 6201,		//加点精力

@@ -3,7 +3,7 @@ using System;
 namespace TeldeRia.Common.Enum
 {
     /// <summary>
-    /// Task action numbers are fixed by explicit values, 0 to 35. New actions take the next free
+    /// Task action numbers are fixed by explicit values, 0 to 37. New actions take the next free
     /// number.
     /// </summary>
     public enum ExtActionTypes
@@ -43,10 +43,15 @@ namespace TeldeRia.Common.Enum
         EXTACTION_CutStone = 32,   //切玉    
         EXTACTION_KillRobot = 33, //除魔    
         EXTACTION_TeacherAnswer = 34,   //答题   
-        /// <summary>
-        /// This is the last value, 35. Members must not be reordered, because every value is
-        /// explicit.
-        /// </summary>
-        EXTACTION_ContinueMainTask = 35 //继续主线
+        EXTACTION_ContinueMainTask = 35, //继续主线
+        EXTACTION_TRANSMITDG = 36,
+        EXTACTION_CHANGEMAP = 37,
+        // Task target types (TaskNode.TargetType1) that the task tracker compares with these names:
+        // 0 a plain talk, 1 and 52 the world boss steps (WorldBossMiniAward), 50 a timed task, 54 a share.
+        EXTACTION_ONLYTALK = 0,
+        EXTACTION_PICKITEM = 1,
+        EXTACTION_DOTASK = 50,
+        EXTACTION_WB_WATCH_BOSSDEAD = 52,
+        EXTACTION_SHARE_WEIBO = 54
     }
 }

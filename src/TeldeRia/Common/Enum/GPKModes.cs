@@ -10,5 +10,6 @@ namespace TeldeRia.Common.Enum
         Faction,
         Team,
         Kind = 4,
+        Peace = Normal, // the peace mode of the PK mode picker
     }
 }

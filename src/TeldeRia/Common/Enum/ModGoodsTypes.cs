@@ -20,7 +20,20 @@ namespace TeldeRia.Common.Enum
         DressFabaoLoad = 10,
         DressFabaoUnload = 11,
         ReplaceEquip = 12,
-        ReplaceDressFabao = 13
+        ReplaceDressFabao = 13,
+        // The names the goods operation messages use (GameNetworkManager).
+        ABANDON = Abandon,
+        LOAD_EQUIP = EquipLoad,
+        UNLOAD_EQUIP = EquipUnload,
+        OPERATE_BIBEAD = ModValue,
+        RECYCLE_CLOTHES = Destroy,
+        RECYCLE = SaleToNpc,
+        TRANSFORM_TO_CLOTHESCAT = AddDress,
+        PUT_ON_DRESS = DressLoad,
+        TAKE_OFF_DRESS = DressUnload,
+        LOAD_FABAO = DressFabaoLoad,
+        UNLOAD_FABAO = DressFabaoUnload,
+        REPLACE_FABAO = ReplaceDressFabao
 
 
 

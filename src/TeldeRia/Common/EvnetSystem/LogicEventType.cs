@@ -1,5 +1,3 @@
-using UI;
-using System.CodeDom;
 using ScriptRuntime;
 
 namespace TeldeRia.Common.EvnetSystem

@@ -251,7 +251,7 @@ namespace TeldeRia.Common.EvnetSystem
         /// The arguments go to the handlers unchanged, including null, and there is no
         /// null-argument filter here. Nothing happens if no one has subscribed.
         /// </summary>
-        public static void Publish(LogicEventType ev_name, object[] T = null)
+        public static void Publish(LogicEventType ev_name, params object[] T)
         {
             if (t_newdicEventCallBacks.ContainsKey(ev_name) && t_newdicEventCallBacks[ev_name] != null)
             {

@@ -1,11 +1,8 @@
 using UnityEngine;
-using AssetBundles;
-using KGFUtils;
 using UnityEngine.SceneManagement;
 using  Download = DyFile.DyResDownloader.DyResFileInf.Reason;
 using DyFile;
 using System;
-using XUtility;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Util;
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using TeldeRia.Util;
-using TeldeRia.Resource;
 
 namespace TeldeRia.Common.Resource
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using KGFUtils;
-using Pathfinding.Util;
-using Ghost.LuaFramework.Managers;
 using TeldeRia.Common.Data;
 
 namespace TeldeRia.Common.Resource

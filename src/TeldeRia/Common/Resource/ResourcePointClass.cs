@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Base;
 using TeldeRia.Common.Data;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using KGFUtils;
-using Pathfinding.Util;
 
 namespace TeldeRia.Common.Resource
 {

@@ -3,8 +3,6 @@ using UnityEngine;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
-using TeldeRia.Common.Preload;
-using TeldeRia.Gameplay.CombatTextEffect;
 using TeldeRia.Util;
 
 namespace TeldeRia.Gameplay.Camera

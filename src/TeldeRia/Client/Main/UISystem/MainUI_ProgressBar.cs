@@ -1446,7 +1446,7 @@ namespace TeldeRia.Client.Main.UISystem
                 {
                     effect = new GameObject("chuansong");
                     effect.transform.SetParent(effectroot, false);
-                    if (NKPerformanceControl.PerformanceType != NKPerformanceType.VeryLow)
+                    if (NKPerformanceControl.PerformanceType != PerformanceTypes.LowUsage)
                     {
                         NKAssetBundleLoadMgr.Instance.OnRegistCallBack("specialeffect/new_chuansong.unity3d", loadDone, true, effect);
                     }
@@ -1573,6 +1573,7 @@ namespace TeldeRia.Client.Main.UISystem
         {
             // 无效类型
             None = -1,
+            Null = None,
 
             /// <summary>
             /// 传送中  goodsid

@@ -2,7 +2,6 @@ using System;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using TeldeRia.Client.Data;
 using TeldeRia.Common.Data;
 
 namespace TeldeRia.Client.Module.GUI

@@ -1,7 +1,6 @@
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
-using TeldeRia.Client.Data;
 using TeldeRia.Common.Data;
 
 namespace TeldeRia.Client.Module.GUI

@@ -1,0 +1,7 @@
+// What a trade catalogue entry shows (CatalogueItem.SetActive).
+public enum CatalogueType
+{
+    Search,
+    UnReal,
+    Trade
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a PackItem cell carries its check mark.
+/// </summary>
+public enum CheckedInPackItem
+{
+    Unchecked,
+    Checked
+}

@@ -1,0 +1,2 @@
+/// <summary>A click on a PackItem cell, which passes itself.</summary>
+public delegate void ClickPackItemEventHandler(PackItem item);

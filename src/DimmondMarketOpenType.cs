@@ -1,0 +1,6 @@
+// The page the diamond market of JiaoYiSuoView opens on.
+public enum DimmondMarketOpenType
+{
+    Buy,
+    Sell
+}

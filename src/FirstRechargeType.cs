@@ -1,0 +1,7 @@
+public enum FirstRechargeType
+{
+    NONE = 0,
+    NoRecharge,
+    RechargeNoLingqv,
+    RechargeYiLingqv,
+}

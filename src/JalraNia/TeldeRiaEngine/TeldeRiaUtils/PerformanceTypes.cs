@@ -1,0 +1,9 @@
+namespace JalraNia.TeldeRiaEngine.TeldeRiaUtils
+{
+    public enum PerformanceTypes
+    {
+        LowUsage,
+        ZhongUsage,
+        HiUsage,
+    }
+}

@@ -1,0 +1,39 @@
+/// <summary>
+/// KHD.SendTypes: client-to-server command ids (ids the code gives elsewhere are kept; the others are numbered from 20000, a request and its reply sharing one id).
+/// </summary>
+public static class KHD
+{
+    public enum SendTypes
+    {
+        REQUEST_TASK_FUBEN = 20688,
+        REQUEST_ROBOT_CHANGECMD = 20689,
+        REQUEST_GOTO_WB_MAP = 20690,
+        REQEUST_SPACE_DATA = 20691,
+        REQUEST_PUB_MOOD = 20692,
+        REQUEST_PUB_COMMENT = 20693,
+        REQEUST_GET_MOOD = 20694,
+        REQEUST_GET_COMMENT = 20695,
+        REQUEST_SET_SPACE = 20696,
+        REQUEST_DEL_MOOD = 20697,
+        REQUEST_DEL_COMMENT = 20698,
+        REQUEST_GET_LEAVE_MSG = 20699,
+        REQUEST_PUB_LEAVE_MSG = 20700,
+        REQUEST_DEL_LEAVE_MSG = 20701,
+        REQUEST_RECENTVISIT = 20702,
+        REQUST_SEND_GIFT_NOTICE_MSG = 20703,
+        REQUST_GET_FLOWER_RECORD = 20704,
+        REQEUST_SEND_FLOWER = 20705,
+        REQUIST_ADD_LIKE = 20706,
+        REQUEST_REMOVE_LIKE = 20707,
+        REQUEST_HOT = 20708,
+        REQUEST_ADD_SOLICITUDE = 20709,
+        REQUEST_REMOVE_SOLICITUDE = 20710,
+        REQUEST_SPRITE_USE_ACTIONTASK = 20711,
+        REQUEST_HISTORY_LIST = 20712,
+        REQUEST_COMPARE_EQUIP = 20713,
+        REQUEST_SIGN_WORLDBOSS_OPENSTATE = 20714,
+        REQUEST_SIGNWORLDBOSS = 20715,
+        REQUEST_ENROLLWORLDBOSS = 1205,
+        REQUEST_ENTERWORLDBOSS = 20716,
+    }
+}

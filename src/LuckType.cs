@@ -1,0 +1,9 @@
+/// <summary>
+/// What LuckConvertView converts.
+/// </summary>
+public enum LuckType
+{
+    Equip,
+    RedCrystal,
+    PurpleCrystal
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The tabs of MagicWeaponView.
+/// </summary>
+public enum MagicWeaponViewState
+{
+    Wear,
+    Cast,
+    Upgrade,
+    Extract
+}

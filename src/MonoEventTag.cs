@@ -1,0 +1,5 @@
+// Names of the logic events that views subscribe to through MonoEventManager.
+public static class MonoEventTag
+{
+    public const string UpdataServerList = "UpdataServerList";
+}

@@ -1,0 +1,10 @@
+public enum NameColor
+{
+    White = 0,
+    Red,
+    Gray,
+    Green,
+    DarkGreen,
+    Blue,
+    Purple,
+}

@@ -1,0 +1,5 @@
+// Where PhotoManager takes a photo from.
+public enum OpenPanel
+{
+    Album
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a bag or warehouse slot is open for goods.
+/// </summary>
+public enum PackItemUnlockState
+{
+    Unlock,
+    Lock
+}

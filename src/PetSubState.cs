@@ -1,0 +1,9 @@
+/// <summary>
+/// The panel inside the pet training page.
+/// </summary>
+public enum PetSubState
+{
+    None,
+    XiuWei,
+    WuXing,
+}

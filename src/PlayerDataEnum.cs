@@ -1,0 +1,5 @@
+// Where a goods item lies (GoodsData.Site); 0 is the bag.
+public enum PlayerDataEnum
+{
+    ST_BAG = 0
+}

@@ -1,0 +1,11 @@
+using UIFramework;
+
+/// <summary>
+/// Opens RechargeRewardView.
+/// </summary>
+public class RechargeRewardViewContent : BaseContext
+{
+    public RechargeRewardViewContent() : base(UIType.RechargeRewardView)
+    {
+    }
+}

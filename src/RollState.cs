@@ -1,0 +1,6 @@
+// Whether a slot-machine view is rolling.
+public enum RollState
+{
+    None,
+    Roll
+}

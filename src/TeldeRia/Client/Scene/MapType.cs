@@ -1,0 +1,5 @@
+public enum MapType
+{
+    NORMAL = 0,
+    City = 1,
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace TeldeRia.Common.Data
+{
+    [ProtoContract]
+    public class DJPointData
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace TeldeRia.Common.Data
+{
+    [ProtoContract]
+    public class GoldSearchData
+    {
+        [ProtoMember(1)]
+        public int roleID;
+        [ProtoMember(2)]
+        public List<int> SearchList;
+    }
+}

@@ -1,0 +1,13 @@
+using ProtoBuf;
+
+namespace TeldeRia.Common.Data
+{
+    [ProtoContract]
+    public class ReqTigChannelCom
+    {
+        [ProtoMember(1)]
+        public int RoleID;
+        [ProtoMember(2)]
+        public int ComID;
+    }
+}

@@ -1,0 +1,11 @@
+public enum NKRuntimePlatform
+{
+    None,
+    WindowsEditor,
+    WindowsPlayer,
+    OSXEditor,
+    OSXPlayer,
+    Android,
+    IPhonePlayer,
+    IPhoneSimulator,
+}

@@ -1,0 +1,10 @@
+namespace TeldeRia.Util
+{
+    public enum Log_Type
+    {
+        LT_Debug,
+        LT_Info,
+        LT_Warn,
+        LT_Error,
+    }
+}

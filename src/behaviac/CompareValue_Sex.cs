@@ -1,0 +1,6 @@
+/// <summary>
+/// Lets tree conditions compare Sex values; registered by BehaviorLoaderImplement.
+/// </summary>
+public class CompareValue_Sex
+{
+}

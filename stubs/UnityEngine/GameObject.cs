@@ -1,0 +1,162 @@
+// Stand-in for the Unity engine: a game object with its components and its Transform, kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool selfActive = true, keptOnLoad;
+        internal bool isAsset;      // a loaded prefab: outside the scene, no messages
+        internal bool placeholder;  // a blank stand-in for a missing prefab (see Transform.Find, GetComponent)
+        Transform tf;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false, components) { }
+        internal GameObject(string name, bool asset, params Type[] types)
+        {
+            this.name = name;
+            isAsset = asset;
+            tf = types.Any(t => typeof(RectTransform).IsAssignableFrom(t)) ? new RectTransform() : new Transform();
+            Attach(tf);
+            if (!asset) { Engine.objects.Add(this); scene = SceneManager.SceneForNewObject(); }
+            foreach (var t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+
+        public GameObject gameObject { get { return this; } }
+        public Transform transform { get { return tf; } }
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public Scene scene { get; internal set; }
+        public bool activeSelf { get { return selfActive; } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }  // Unity's old name
+        public bool activeInHierarchy { get { return selfActive && !destroyed && (tf.parent == null || tf.parent.gameObject.activeInHierarchy); } }
+        public bool CompareTag(string t) { return tag == t; }
+
+        public void SetActive(bool value)
+        {
+            if (selfActive == value || destroyed) return;
+            bool was = activeInHierarchy;
+            selfActive = value;
+            if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
+        }
+
+        internal void Attach(Component c) { c.go = this; components.Add(c); }
+
+        // Replaces the plain Transform by a RectTransform, keeping place, parent and children.
+        internal void UseRectTransform()
+        {
+            if (tf is RectTransform) return;
+            var rt = new RectTransform();
+            rt.TakeOver(tf);
+            components[components.IndexOf(tf)] = rt;
+            rt.go = this;
+            tf.destroyed = true;
+            tf = rt;
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type)) { if (type == typeof(RectTransform)) UseRectTransform(); return tf; }
+            var c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (t != null && GetComponent(t) == null) AddComponent(t);
+            if (!isAsset && activeInHierarchy) Engine.Awaken(c);
+            return c;
+        }
+
+        // In a placeholder tree a component that isn't there is added on first ask.
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            return null;
+        }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
+        public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
+
+        Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return null;
+            var c = GetComponent(type);
+            if (c != null) return c;
+            foreach (var child in tf.children) { c = child.gameObject.GetComponentInChildren(type, includeInactive); if (c != null) return c; }
+            return null;
+        }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+        Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            var list = new List<Component>();
+            CollectInChildren(type, includeInactive, list);
+            return list.ToArray();
+        }
+        void CollectInChildren(Type type, bool includeInactive, List<Component> list)
+        {
+            if (!includeInactive && !activeInHierarchy) return;
+            list.AddRange(GetComponents(type));
+            foreach (var child in tf.children.ToArray()) child.gameObject.CollectInChildren(type, includeInactive, list);
+        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+        Component GetComponentInParent(Type type)
+        {
+            for (var t = tf; t != null; t = t.parent) { var c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent(type) : null; if (c != null) return c; }
+            return null;
+        }
+        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = tf; t != null; t = t.parent) if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool got = false;
+            foreach (var c in components.OfType<MonoBehaviour>().ToArray()) got |= Messages.Call(c, methodName, value, value != null);
+            if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        // Active objects only, by name or by a/b/c path from a root, as Unity does.
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                var path = name.TrimStart('/');
+                int cut = path.IndexOf('/');
+                string first = cut < 0 ? path : path.Substring(0, cut);
+                foreach (var root in Engine.Roots().Where(r => r.name == first))
+                {
+                    var t = cut < 0 ? root.transform : root.transform.Find(path.Substring(cut + 1));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+
+        internal override void DestroyNow()
+        {
+            if (destroyed) return;
+            foreach (var child in tf.children.ToArray()) child.gameObject.DestroyNow();
+            if (activeInHierarchy && !isAsset) Engine.ActiveChanged(this, false);
+            selfActive = false;  // its components are not disabled again
+            foreach (var c in components.ToArray()) c.DestroyNow();
+            tf.SetParent(null, false);
+            destroyed = tf.destroyed = true;
+            Engine.objects.Remove(this);
+        }
+    }
+}
