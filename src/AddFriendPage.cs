@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
-using TeldeRia.Ui.Mod;
 using TeldeRiaServer.Tools;
 
 public class AddFriendPage : NKMonoBehaviour

@@ -7,7 +7,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core;
 using UIFramework.Core;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using KGFUtils;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
 using System;

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using Common.Events;
 
 /// <summary>
 /// Quiz dialog opened from a team-quiz item. The item's Props string carries question, correct

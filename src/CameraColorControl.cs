@@ -71,7 +71,7 @@ public class CameraColorControl
         return false;
       
     }
-    public void CloseCameraColor(EventArgs args)
+    public void CloseCameraColor(EventArgs args = null)
     {
         // Resets only while the effect is enabled and the player is alive. Otherwise the component
         // is left as it is.

@@ -1,5 +1,4 @@
 using System;
-using Carriage;
 using TeldeRia;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
@@ -9,7 +8,6 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using GameModule.Skill;
-using DG.Tweening.Core;
 using TeldeRia.Client.Main.UISystem;
 
 /// <summary>
@@ -44,6 +42,11 @@ public class ChangeMapMgr
         {
             isInit = true;
         }
+    }
+
+    public static class _MapType
+    {
+        public const int NORMAL_MAP = 0;
     }
 
     public void ChangeMapNormal(int mapCode, int IsSoulBtn = 0)

@@ -5,7 +5,6 @@ using TeldeRia.Client;
 using TeldeRia.Client.GameObjects;
 using UnityEngine.Events;
 using DG.Tweening;
-using TeldeRia.Protocol;
 using System;
 using TeldeRia.Client.Kernel;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
-using TeldeRia.UI.UserInterface;
 using TeldeRia.Util;
 using TeldeRia;
 using YunvaIM;
@@ -16,7 +15,6 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Client.Scene;
 using DG.Tweening;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Client.Controller;
 
 /// <summary>
 /// Chat screen view. Holds per-channel message lists shown from GameChatLogic, a send box with

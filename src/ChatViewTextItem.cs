@@ -1,4 +1,3 @@
-using proto1040;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -9,8 +8,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Message;
-using TeldeRia.Common.Struct;
 using TeldeRia.Util;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using ChatType = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.ChatType;

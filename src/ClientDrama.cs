@@ -1,6 +1,5 @@
 using UnityEngine;
 using TeldeRia.Common;
-using TeldeRia.Common.Audio;
 using TeldeRia.Common.Data;
 using ClientDramaTool;
 

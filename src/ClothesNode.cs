@@ -39,6 +39,18 @@ public class ClothesNode
         get { return DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(GoodsId); }
     }
 
+    /// <summary>
+    /// The goods category of this outfit (400 head, 401 body), or -1 when its goods row is missing.
+    /// </summary>
+    public int Categoriy
+    {
+        get
+        {
+            GoodNode good = GoodData;
+            return good == null ? -1 : good.Categoriy;
+        }
+    }
+
     public void InitConfigItem()
     {
         RenewOptions = Ints(RenewOption);

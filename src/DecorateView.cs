@@ -14,7 +14,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 整装界面状态
 /// </summary>
-enum DecorateState
+public enum DecorateState
 {
     None=0,
     FashionDress,

@@ -2,7 +2,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using UnityEngine;
 using UnityEngine.UI;
-using NKC;
 using TeldeRia.Common.Manager;
 
 

@@ -1,8 +1,6 @@
 using DG.Tweening;
-using NKC;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.LANNETIXExtend;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using KGFSafeStat;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

@@ -1,21 +1,14 @@
 using System;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Net;
 
 using UnityEngine;
 using TeldeRia.Common;
 
-using NKScript.Mibera;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.Core;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Client.TaskSystem;
-using TeldeRia.Client.Notification;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
-using TeldeRia.Client.Scene.GameSystems;
-using NK.Interfaces.Task;
-using NK.Interfaces.Autofind;
 
 public class DramaCopyManager
 {

@@ -1,6 +1,5 @@
 using TeldeRia.Common;
 using TeldeRia.Client.Scene;
-using Config;
 using TeldeRia.Common.Data;
 using UnityEngine;
 using System;

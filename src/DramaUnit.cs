@@ -14,7 +14,7 @@ public class DramaUnit : MonoBehaviour
     /// Returns 0 when the animator, controller or clip is missing, so callers cannot tell a missing
     /// clip from one of zero length.
     /// </summary>
-    static float GetClipLength(Animator animator, string clipName)
+    public static float GetClipLength(Animator animator, string clipName)
     {
         if (animator == null || string.IsNullOrEmpty(clipName) || animator.runtimeAnimatorController == null)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Logic.BehaviourController;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Util;
 using UnityEngine;

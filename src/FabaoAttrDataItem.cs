@@ -2,7 +2,6 @@ using System;
 using System.Xml.Linq;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Excel2Cs.Runtime;
 
 [Serializable]
 public class FabaoAttrDataItem

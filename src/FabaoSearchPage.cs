@@ -706,7 +706,7 @@ cname,
             {
                 SearchItemCell CI = GameObject.Instantiate<GameObject>(SearchItem2).GetComponent<SearchItemCell>();
                 CI.gameObject.SetActive(true);
-                GoodNode temGN = Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(datas[i].GoodsID);
+                GoodNode temGN = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(datas[i].GoodsID);
                 CI.SetData( GameGlobal.GetLang( temGN.Title ),
                      datas[i].Colour, datas[i].GoodsID, 1);
                 CI.SetNum(datas[i].GoodsNum);
@@ -814,7 +814,7 @@ cname,
 		{
 			SearchItemCell CI = GameObject.Instantiate<GameObject>(SearchItem2).GetComponent<SearchItemCell>();
 			CI.gameObject.SetActive(true);
-			GoodNode temGN = Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(BuyPageUI.CatalogueList[i].GoodsID);
+			GoodNode temGN = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(BuyPageUI.CatalogueList[i].GoodsID);
 				CI.SetData( GameGlobal.GetLang(temGN.Title),
 					BuyPageUI.CatalogueList[i].Colour, BuyPageUI.CatalogueList[i].GoodsID,2);
 				CI.SetNum(BuyPageUI.CatalogueList[i].GoodsNum);
@@ -968,7 +968,7 @@ cname,
                 this.CurNameButton = tmp;
                 this.CurNameButton.SetSeclected(true);
             }
-            GoodNode temGN =  Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID( tmp.Goodsid );
+            GoodNode temGN =  DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID( tmp.Goodsid );
             this.CurNameButton.SetColor(temGN);
             this.Label_Name.text = GameGlobal.GetLang(temGN.Title);
             this.m_mark4 = tmp.Goodsid;

@@ -1,4 +1,3 @@
-using com.syvatec.fight;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;

@@ -1,10 +1,8 @@
-using TeldeRia.Client.Logic;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
-using Utils.Math;
 using UnityEngine;
 using TeldeRia.Common.Resource;
 using HedgehogTeam.EasyTouch;

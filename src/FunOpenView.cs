@@ -12,7 +12,6 @@ using TeldeRia.Common.Manager;
 using TeldeRia.Common.Enum;
 using TeldeRia.Util;
 using Spine;
-using TeldeRia.Common.Debug;
 using UnityEngine.EventSystems;
 /// <summary>
 /// Popup for a newly unlocked feature. It plays the Spine intro, waits 3 seconds (or less if the

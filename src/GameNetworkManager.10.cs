@@ -433,7 +433,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
                 case 5:
                     break;
             }
-        }, list: new int[] { 2, 1 }, arg: 6, istime: true);
+        }, 6, true, 1, 2);
 
     }
 

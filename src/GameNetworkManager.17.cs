@@ -258,7 +258,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     /// 请求查看其他玩家信息
     /// </summary>
     /// <param name="OtherRoleID"></param>
-    public static void Request_OtherRoleInfo(int OtherRoleID, int UIType)
+    public static void Request_OtherRoleInfo(int OtherRoleID, int UIType = ShowRoleType.Normal)
     {
         if (!GameGlobal.Data.PlayGame)
         {

@@ -1,33 +1,23 @@
 using UnityEngine;
-using Spore;
-using ScriptFramework.Net;
 using System;
 using TeldeRia.Network.EventSystem;
-using Config.FormationConfig;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Resource;
 using UIFramework.Core;
-using UIFramework.Context;
-using TeldeRia.Common.SceneEvent;
 using UIFramework;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Data;
 using TeldeRia.Common;
 using TeldeRia.Common.Manager;
 using System.Xml.Linq;
-using TeldeRia.Common.Events;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Client.ResManager;
-using TeldeRia.Common.ClientEvent;
-using TeldeRia.Client.Formula;
 
 using TeldeRia.Util;
 using TeldeRia.Client.Network;
-using TeldeRia.Common.UI;
-using OSSLib;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
+using TeldeRia.Client.Main.UISystem;
 
 
 public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRia.Client.Kernel.IGameNetworkManager
@@ -211,8 +201,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
     /// <param name="e"></param>
     public static void Response_GotToMap_Fuben(NetworkEventArgs e)
     {
-        UISystem.Pop(UIFramework.UIType.TeamJoinFuBenView, isRemoveEvent: true);
-        UISystem.Pop(UIFramework.UIType.DailyFuBenView, isRemoveEvent: true);
+        UISystem.Pop(UIFramework.UIType.TeamJoinFuBenView);
+        UISystem.Pop(UIFramework.UIType.DailyFuBenView);
 
         LogSystem.Info("R->CMD_SPR_NOTIFYCHGMAP");
         // Exactly six fields are required. Field 0 is not read, and field 5 is parsed but unused
@@ -294,7 +284,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
             GameGlobal.Data.roleData.MapCode = newMapCode;
             WorldSystem.Instance.ClearTargetCharInfo();
             WorldSystem.Instance.ClearHurtMonsterInfoBlood(null, true);
-            WorldSystem.Instance.ClearHurtOtherPlayerInfoBlood(clearTeamMember: true);
+            WorldSystem.Instance.ClearHurtOtherPlayerInfoBlood(-1, true);
 
             // 切换场景时先清空当前战斗列表
             if (MainUIView.Instance != null && MainUIView.Instance.IsEnjoying)
@@ -421,7 +411,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
                         // occupation 2 and sex 1 give "21"), and field 2 names the drama.
                         if (maintaskdata.DoingTaskID == 1080 || maintaskdata.DoingTaskID == 1071 || maintaskdata.DoingTaskID == 1072)
 
-                            if (NKPerformanceControl.PerformanceType != NKPerformanceControl.Type.Low)
+                            if (NKPerformanceControl.PerformanceType != PerformanceTypes.LowUsage)
                             {
                                 var JM_sexString = string.Format("{0}{1}", GameGlobal.Data.roleData.Occupation, GameGlobal.Data.roleData.RoleSex);
                                 var needPlayInfo = DataTableManager.Get<ConfigSystemParams>().GetValueByName("JingtoumoveSex").Split('|');

@@ -17,9 +17,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,  TeldeR
 		// Assigned before any registration, so anything reaching the kernel's network manager
 		// during the rest of start-up already finds this instance.
 		TeldeRia.Client.Kernel.GameSystem.Instance.NetworkManager = GameNetworkManager.Instance;
-		// NetTimeInit runs on the logic event UPDATENETTIME and not on a server message, so
+		// NetTimeInit runs on the logic event EVE_GOT_NET_TIME and not on a server message, so
 		// network time setup is driven by the logic event system.
-		LogicEvnetSystem.AddSubScribe(LogicEventType.UPDATENETTIME, NetTimeInit);
+		LogicEvnetSystem.AddSubScribe(LogicEventType.EVE_GOT_NET_TIME, NetTimeInit);
 
 		//登录认证
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_LOGIN_VERIFY, null);
@@ -1473,9 +1473,9 @@ null);
         // The subscriber is found by the register and event strings, not by an enum, so a typo
         // here fails silently.
         LogicEvnetSystem.Subscribe(register, eventType, GetInitPlayGameMsg);
-		// NotifyOpentrans is triggered by the logic event NOTIFY_OPENTRANS, not by a server
+		// NotifyOpentrans is triggered by the logic event NotifyOPEN_TRANS, not by a server
 		// message.
-		LogicEvnetSystem.AddSubScribe(LogicEventType.NOTIFY_OPENTRANS, NotifyOpentrans);
+		LogicEvnetSystem.AddSubScribe(LogicEventType.NotifyOPEN_TRANS, NotifyOpentrans);
 
 
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.VERIFY_REAL_NAME, HandleVerifyRealNameRegister);

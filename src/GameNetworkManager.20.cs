@@ -1,33 +1,21 @@
 using System;
 using System.Collections.Generic;
-using Aliyun.OSS;
 using DG.Tweening;
-using KGFUtils.Settings;
-using NKBaseSDK = TeldeRia.Common.NKBaseSDK;
-using NKCommon;
 using TeldeRia.Client;
-using TeldeRia.Client.EffectMgr;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.SkyBox;
-using TeldeRia.Client.UIFramework;
-using TeldeRia.Client.UIFramework.Context;
-using TeldeRia.Client.UIFramework.Core;
+using UIFramework;
+using UIFramework.Core;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.GameScene;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Manager.TaskManager;
-using TeldeRia.Manager;
 using TeldeRia.Network;
 using TeldeRia.Network.Core;
 using TeldeRia.Network.EventSystem;
-using TeldeRia.Network.Neutron.Common;
 using TeldeRia.Util;
-using TeldeRia.Util.CollectData;
 using JalraNia.TeldeRiaEngine;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRiaServer.Tools;
@@ -164,7 +152,7 @@ using Object = UnityEngine.Object;
                 NKBaseSDK.RoleLevelup(GameGlobal.Data.CurrentSession.RoleID.ToString(), GameGlobal.Data.CurrentSession.RoleName.ToString(), TeldeRia.Common.Data.GameGlobal.Data.roleData.Level.ToString(), ServerId.ToString(), ServerName, string.Empty, 0);
 
                 //用户自己升级弹特效,多日环境,诸天角色切换界面不容许弹UP
-                if (!UISystem.IsUIOpen(TeldeRia.Client.UIFramework.UIType.RoleSelector))
+                if (!UISystem.IsUIOpen(UIType.RoleSelector))
                 {
                     LogicEvnetSystem.Publish(LogicEventName.EVE_ShowEffect, LogicEventName.GROUP_UI, EffectType.LevelUp, 1.3f);
                 }
@@ -676,7 +664,7 @@ using Object = UnityEngine.Object;
             bool isJinghuiCanuse = false;
             string strTip1 = string.Empty;
             string strTip2 = string.Empty;
-            GoodsLimitData curBookData = TeldeRia.Common.GlobalMethod.GetGoodsLimitCount(3000001); //判断是否超过限制
+            GoodsLimitData curBookData = GlobalMethod.GetGoodsLimitCount(3000001); //判断是否超过限制
             // Once the goods' limit record shows 3 or more uses today, no further attempt is
             // offered.
             if (curBookData != null && curBookData.UsedNum >= 3)

@@ -158,7 +158,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // 播放场景剧情动画
         if (taskVO.hasSceneFilm && GameGlobal.Data.roleData.MapCode == taskVO.filmMapCode)
         {
-            NKAssetBundleLoadMgr.Instance.OnRegistCallBack("gamemodels/sceneobj/SceneFilmTrigger.unity3d", SceneObjLoadComplete, taskVO);
+            NKAssetBundleLoadMgr.Instance.OnRegistCallBack("gamemodels/sceneobj/SceneFilmTrigger.unity3d", SceneObjLoadComplete, taskVO, null, null, false);
         }
 
         // Target type 17 returns before the film, auto-pathing and the final EVE_UPDATETASK and

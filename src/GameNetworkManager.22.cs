@@ -16,8 +16,10 @@ using TeldeRia.Common.ConfigData;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
+using TeldeRia.Client.Main.UISystem;
 
 using Vector2 = UnityEngine.Vector2;
+using Debug = UnityEngine.Debug;
 
 public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNetworkManager
 {

@@ -315,7 +315,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
                 HintMsgView.Hint(GameGlobal.GetLang("背包空间不足，请清理背包"));
                 break;
             case 1:
-                SevenEventManager.fireOut(SevenMethod.RefshOpenActive, hasGetDayId);
+                SevenEventManager.fireOut(SevenMethod.RefshOpenActive, new object[] { hasGetDayId });
                 break;
         }
     }

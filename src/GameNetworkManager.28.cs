@@ -4,7 +4,6 @@ using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.IO;
 using TeldeRia.Client.Scene;
 using TeldeRia.Network;
 using TeldeRia.Network.Core;
@@ -12,15 +11,12 @@ using TeldeRia.Network.EventSystem;
 using TeldeRia.Network.Enum;
 using TeldeRia.Network.Tool;
 using TeldeRia.Util;
-using NKClient;
 using TeldeRia.Client.Kernel;
-using NKBaseSDK;
+using MessageContent = NKBaseSDK.MessageContent;
 using System.Collections.Generic;
 using UIFramework;
 using TeldeRia.Common.Manager;
 using TeldeRiaServer.Tools;
-using TeldeRia.Client.Event;
-using NKCommon;
 
 /// <summary>
 /// 函数命名缩写规则
@@ -184,7 +180,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 List<MessageContent> contents = new List<MessageContent>();
                 MessageContent messageContent = new MessageContent("LoginGameServerSuccess", "LoginGameServerSuccess");
                 contents.Add(messageContent);
-                NKBaseSDK.NKBaseSDK.HitPoint("LoginGameServerSuccess", contents);
+                NKBaseSDK.HitPoint("LoginGameServerSuccess", contents);
             }
            
             TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleRandToken = value;     
@@ -491,7 +487,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     /// <param name="getRoleId"></param>
     /// <param name="pageSize"></param>
     /// <param name="lastTime"></param>
-    public static void GetLeaveMessage(int getRoleId, int pageSize,long lastTime)
+    public static void GetLeaveMessage(int getRoleId, int pageSize,long lastTime = -1)
     {
         if (!TeldeRia.Common.Data.GameGlobal.Data.PlayGame)
             return;

@@ -591,7 +591,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // role id, and the uid combines the last server id, the role id and the user id.
         string sNickName = "{{\"nickname\":\"{0}\",\"uid\":\"{1}\"}}";
         string tt = string.Format(sNickName, GameGlobal.Data.CurrentSession.RoleID, PlayerPrefs.GetInt("LastServerInfoID") + "server" + GameGlobal.Data.CurrentSession.RoleID + "rid" + GameGlobal.Data.CurrentSession.UserID);
-        YunvaIM.MonoSingleton<YunvaIM.YunVaImSDK>.instance.YunVaOnLogin(tt, "1", new string[] { "0x001", "0x002" }, 0, delegate(ImThirdLoginResp data)
+        YunvaIM.MonoSingleton<YunvaIM.YunVaImSDK>.instance.YunVaOnLogin(tt, "1", new string[] { "0x001", "0x002" }, 0, delegate(YunvaIM.ImThirdLoginResp data)
         {
 
             if (data.result == 0)

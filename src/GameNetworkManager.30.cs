@@ -693,7 +693,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
                 // change above is not gated this way.
                 if(GameGlobal.IsRoleExist())
                 {
-                    GameGlobal.Data.roleData.roleProp.MoverSpeed = MoveSpeed;
+                    GameGlobal.Data.roleData.roleProp.MoverSpeed = (float)MoveSpeed;
                 }
             }
         }

@@ -7,10 +7,10 @@ using TeldeRiaServer.Tools;
 using UnityEngine;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Data.OnekeyAddAuto;
 using TeldeRia.Network.Tool;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
+using TeldeRia.Client.Main.UISystem;
 public partial class GameNetworkManager : Singleton<GameNetworkManager>,TeldeRia.Client.Kernel.IGameNetworkManager
 {
     #region SpriteDeleteUserMail

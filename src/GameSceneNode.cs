@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TeldeRia.Client.FxMaterialGenerateMgr;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.ResManager;
@@ -12,8 +11,8 @@ using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
-using TeldeRia.Common.Router;
 using TeldeRia.Network.EventSystem;
+using TeldeRia.Gameplay.Camera;
 using TeldeRia.Util;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using UIFramework;

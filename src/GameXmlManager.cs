@@ -16,7 +16,7 @@ public static class GameXmlManager
 
     internal static string ConfigRoot { get { return Application.dataPath + "/assetsbundle/config/"; } }
 
-    // The root element of the XML file at path, read once and kept.
+    // The root element of the XML file at path, read once and kept; null when there is no such file.
     public static XElement GetXelement(string path)
     {
         XElement xml;
@@ -24,13 +24,38 @@ public static class GameXmlManager
         {
             return xml;
         }
-        if (!File.Exists(path))
+        string file = Resolve(path);
+        if (file == null)
         {
             return null;
         }
-        xml = XElement.Load(path);
+        xml = XElement.Load(file);
         loaded[path] = xml;
         return xml;
+    }
+
+    // The file at path, its folders and name matched without case as asset bundles do; null if none.
+    private static string Resolve(string path)
+    {
+        if (File.Exists(path))
+        {
+            return path;
+        }
+        string dir = Path.GetDirectoryName(path);
+        string found = string.IsNullOrEmpty(dir) || Directory.Exists(dir) ? dir : Resolve(dir);
+        if (found == null || !Directory.Exists(found))
+        {
+            return null;
+        }
+        string name = Path.GetFileName(path);
+        foreach (string entry in Directory.EnumerateFileSystemEntries(found))
+        {
+            if (string.Equals(Path.GetFileName(entry), name, System.StringComparison.OrdinalIgnoreCase))
+            {
+                return entry;
+            }
+        }
+        return null;
     }
 
     public static XElement GetGameConfig(string path)
@@ -38,9 +63,10 @@ public static class GameXmlManager
         return GetXelement(ConfigRoot + path);
     }
 
+    // A file under gameres/, else under XmlRes/gameres/.
     public static XElement GetGameXml(string fileName)
     {
-        return GetGameConfig("gameres/" + fileName.TrimStart('/'));
+        return GetGameConfig("gameres/" + fileName.TrimStart('/')) ?? GetXmlResXml(fileName);
     }
 
     public static XElement GetXmlResXml(string fileName)

@@ -20,6 +20,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ChatType = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.ChatType;
 using GameChatLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.GameChatLogic;
+using ChatTypeIndexes = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.ChatTypeIndexes;
 
 /// <summary>
 /// The game's shared operations on the UI, the player's goods, riding, auto-fight and the scene
@@ -37,8 +38,9 @@ public static class GlobalMethod
     private static readonly string[] QualityColors = { "ffffff", "3cff00", "00a2ff", "c800ff", "ff8a00", "ff0000", "ffd800" };
 
     public static FirstRechargeType ShouchongType = FirstRechargeType.NONE;
-    public static int nRechargeMoney;
-    public static int[] nGlobalAwardFlag;
+    public static float nRechargeMoney;
+    // Award states of the total-recharge activity (38), comma-separated as the server sends them.
+    public static string nGlobalAwardFlag;
     public static NetworkEventArgs DieEvent;
     public static Transform EnvCharacterTran;
     public static bool isStart;
@@ -191,12 +193,23 @@ public static class GlobalMethod
         return new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb, 255);
     }
 
+    public static string ChangeStrColor(long num, string color)
+    {
+        return ChangeStrColor(num.ToString(), color);
+    }
+
     public static string ChangeStrColor(string str, string color)
     {
         return "<color=#" + color + ">" + str + "</color>";
     }
 
     // A number with thousands separators.
+    public static string ChangeNumColor(string num)
+    {
+        long n;
+        return long.TryParse(num, out n) ? ChangeNumColor(n) : num;
+    }
+
     public static string ChangeNumColor(long num)
     {
         return num.ToString("N0");
@@ -213,8 +226,8 @@ public static class GlobalMethod
         image.fillAmount = Mathf.Clamp01((starLevel1 + Mathf.Clamp01(starLevel2)) / 10f);
     }
 
-    // Shows the first level stars of the list.
-    public static void SetCurrentPetStarStation(List<GameObject> stars, int level)
+    // Shows the first level stars of the list (a part star shows whole).
+    public static void SetCurrentPetStarStation(List<GameObject> stars, double level)
     {
         for (int i = 0; i < stars.Count; i++)
         {
@@ -252,7 +265,7 @@ public static class GlobalMethod
         return string.IsNullOrEmpty(str) ? str : str.Replace(oldValue, newValue);
     }
 
-    public static string GetChannelName(int channel, int type = 0)
+    public static string GetChannelName(ChatTypeIndexes channel, int type = 0)
     {
         switch ((ChatChannelIndexes)channel)
         {
@@ -552,7 +565,7 @@ public static class GlobalMethod
     }
 
     // Whether a task the player is doing asks for the good (by its name or its category).
-    public static bool JuageTaskGoods(GoodNode node, bool doingOnly)
+    public static bool JuageTaskGoods(GoodNode node, bool doingOnly = false)
     {
         if (node == null || !GameGlobal.IsRoleExist() || GameGlobal.Data.roleData.TaskDataList == null)
         {
@@ -570,12 +583,26 @@ public static class GlobalMethod
         return good != null && DataTableManager.Get<ConfigTreasureAgile>().IsValuable(good);
     }
 
-    public static ItemValueType GetGoodsValueType(GoodsData good)
+    // Why a good deserves a warning before it is recycled: rare (treasure list or excellent), inlaid gems, forged,
+    // enhanced, bound, or special (not recyclable freely); none for an ordinary good.
+    public static GoodsValue GetGoodsValueType(GoodsData good)
     {
-        return IsValuable(good) ? ItemValueType.Valuable : ItemValueType.Fake;
+        GoodNode node = good == null ? null : Node(good.GoodsID);
+        if (node == null) return GoodsValue.none;
+        if (IsValuable(good) || good.ExcellenceInfo > 0) return GoodsValue.rare;
+        if (!string.IsNullOrEmpty(good.Jewellist)) return GoodsValue.hasGem;
+        if (good.Forge_level > 0) return GoodsValue.forged;
+        if (good.AppendPropLev > 0) return GoodsValue.enhanced;
+        if (good.Binding > 0) return GoodsValue.bind;
+        return node.CanRecycle == 0 ? GoodsValue.special : GoodsValue.none;
     }
 
     // The use limit of a good for today (or this week, Categoriy 1).
+    public static GoodsLimitData GetGoodsLimitCount(int goodsId)
+    {
+        return Limit(goodsId);
+    }
+
     private static GoodsLimitData Limit(int goodsId)
     {
         return GameGlobal.IsRoleExist() && GameGlobal.Data.roleData.GoodsLimitDataList != null
@@ -759,7 +786,7 @@ public static class GlobalMethod
     }
 
     // Asks to top the gold up by lack through the shop; ok runs when the player agrees.
-    public static void showGoldContinueToBuy(int lack, Action ok)
+    public static void showGoldContinueToBuy(long lack, Action ok)
     {
         HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), string.Format(GameGlobal.GetLang("金币不足，是否花费{0}继续？"), lack),
             new[] { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确定") }, i => { if (i == 1 && ok != null) { ok(); } });
@@ -866,16 +893,22 @@ public static class GlobalMethod
         return gem != null && node != null && node.UnLockLevel < gem.NeedLevel ? 2 : 0;
     }
 
-    // One property line "name +value" with the goods colour.
-    public static string GetProStr(string vale, StringBuilder sb, string color, bool newLine)
+    // The properties as "name +value" (names from MarketCiTiao.xml), one a line or side by side, in the goods colour.
+    public static string GetProStr(List<ProAgile> props, StringBuilder sb, string color, bool newLine)
     {
-        sb.Length = 0;
-        sb.Append("<color=#").Append(color).Append('>').Append(GameGlobal.GetLang(vale)).Append("</color>");
-        if (newLine)
+        if (props == null || props.Count == 0)
         {
-            sb.Append('\n');
+            return string.Empty;
         }
-        return sb.ToString();
+        sb = sb ?? new StringBuilder();
+        sb.Length = 0;
+        List<ConfigEquipAttributeData> names = DataTableManager.Get<ConfigEquipAttributeCategory>().GetDataList();
+        foreach (ProAgile p in props)
+        {
+            ConfigEquipAttributeData n = names == null ? null : names.Find(d => d.EquipAgilePID == p.ID);
+            sb.Append(sb.Length > 0 ? (newLine ? "\n" : "  ") : string.Empty).Append(GameGlobal.GetLang(n != null ? n.EquipAgileName : p.ID.ToString())).Append(" +").Append(p.vale);
+        }
+        return string.IsNullOrEmpty(color) ? sb.ToString() : "<color=#" + color + ">" + sb + "</color>";
     }
 
     public static int BackSuitGoodidByAddHp()
@@ -944,7 +977,7 @@ public static class GlobalMethod
     }
 
     // Whether the player stands within distance (world units) of pos, height ignored.
-    public static bool GetTargetDistance(Vector3 pos, float distance)
+    public static bool GetTargetDistance(Vector3 pos, float distance = 1f)
     {
         return GameGlobal.GetTargetDistance(pos, distance);
     }
@@ -1211,8 +1244,9 @@ public static class GlobalMethod
     }
 
     // Puts the role model on the mount model: the role sits on the mount's Dummy001 point.
-    public static IEnumerator LeaderShangMa(int roleId, HouseData house, bool playEffect, GameObject role, bool showRole)
+    public static IEnumerator LeaderShangMa(int roleId, HouseData house, bool playEffect = true, GameObject role = null, bool showRole = true)
     {
+        role = role ?? GameSystem.Instance.GetGameObject(roleId);
         if (role == null || house == null)
         {
             yield break;
@@ -1247,9 +1281,10 @@ public static class GlobalMethod
     }
 
     // Takes the role model off its mount; destroyMount also removes the mount model.
-    public static void LeaderXiama(int roleId, bool destroyMount, GameObject role)
+    public static void LeaderXiama(int roleId, bool destroyMount = true, GameObject role = null)
     {
         GameGlobal.DicRoleIdMountId.Remove(roleId);
+        role = role ?? GameSystem.Instance.GetGameObject(roleId);
         if (role == null)
         {
             return;
@@ -1341,7 +1376,7 @@ public static class GlobalMethod
     }
 
     // Loads the effect specialeffect/<name> under parent.
-    public static GameObject AddEffect(GameObject parent, string name, AssetbundleLoaderComplete complete)
+    public static GameObject AddEffect(GameObject parent, string name, AssetbundleLoaderComplete complete = null)
     {
         GameObject effect = GameUtility.GetEmptyLoader(name, StringUtils.substitute("specialeffect/{0}.unity3d", name), true, false, complete, null, -1, null, parent.layer);
         GameUtility.AddChild(parent, effect);
@@ -1349,10 +1384,10 @@ public static class GlobalMethod
     }
 
     // Loads a held prop (Equip/<name>) under parent.
-    public static GameObject AddEquip(GameObject parent, string name, AssetbundleLoaderComplete complete)
+    public static GameObject AddEquip(Transform parent, string name, AssetbundleLoaderComplete complete)
     {
-        GameObject equip = GameUtility.GetEmptyLoader(name, StringUtils.substitute("Equip/{0}.unity3d", name), false, false, complete, null, -1, null, parent.layer);
-        GameUtility.AddChild(parent, equip);
+        GameObject equip = GameUtility.GetEmptyLoader(name, StringUtils.substitute("Equip/{0}.unity3d", name), false, false, complete, null, -1, null, parent.gameObject.layer);
+        GameUtility.AddChild(parent.gameObject, equip);
         return equip;
     }
 
@@ -1379,6 +1414,12 @@ public static class GlobalMethod
             }
         }, false);
         return root;
+    }
+
+    public static GameObject CreatePlayer3dModel(int occupation, int sex, Transform parent, List<GoodsData> goods, WingData wing,
+        List<ClothesNode> clothes, float rotY, Action<GameObject> complete, NDKRoleSpore.AniControllerName aniController = NDKRoleSpore.AniControllerName.Skill)
+    {
+        return CreatePlayer3dModel(occupation, sex, "Player", parent, goods, wing, clothes, rotY, complete, -1, aniController);
     }
 
     private static readonly Dictionary<int, Stack<GameObject>> petModels = new Dictionary<int, Stack<GameObject>>();
@@ -1436,16 +1477,22 @@ public static class GlobalMethod
         }
     }
 
-    // Blurs everything but the player for time seconds at strength (off: clears it).
-    public static void SetOnlyLeaderBlur(bool on, float strength, float time)
+    // Radial blur of the main camera around the player (off: clears it), with the blur's sample distance and length.
+    public static void SetOnlyLeaderBlur(bool on, float sampleDist = 0.4f, float sampleLength = 1.75f)
     {
         if (MainGame.currentMainGame == null || MainGame.currentMainGame.m_MainCamera == null)
         {
             return;
         }
-        ImageEffect_RadialBlur blur = MainGame.currentMainGame.m_MainCamera.GetComponent<ImageEffect_RadialBlur>();
+        GameObject cam = MainGame.currentMainGame.m_MainCamera.gameObject;
+        ImageEffect_RadialBlur blur = cam.GetComponent<ImageEffect_RadialBlur>();
+        if (blur == null && on)
+        {
+            blur = cam.AddComponent<ImageEffect_RadialBlur>();
+        }
         if (blur != null)
         {
+            blur.SetParam(sampleDist, sampleLength);
             blur.enabled = on;
         }
     }
@@ -1481,9 +1528,10 @@ public static class GlobalMethod
         }
     }
 
-    public static void AddExpText(GameObject role, string exp, int multiple)
+    // The floating "+exp" text; multiple is the experience rate (1 normal).
+    public static void AddExpText(GameObject role, string exp, double multiple)
     {
-        NewDamageUI().InitExpPos(exp, multiple);
+        NewDamageUI().InitExpPos(exp, (int)multiple);
     }
 
     public static void AddNpcDisplay(GameObject npcObj, string title, NpcInfo npc = null)
@@ -1558,12 +1606,21 @@ public static class GlobalMethod
         }
     }
 
-    public static void SetSingelSpeechState(NpcInfo npc)
+    // Resets an NPC's talk: its running speech ends, so it starts again from the first line.
+    public static void SetSingelSpeechState(NpcBubbleData npc)
     {
-        NPCInfoDisplay display = npc == null || npc.GameObj == null ? null : npc.GameObj.GetComponent<NPCInfoDisplay>();
-        if (display != null)
+        SpeechBubbleManager mgr = SpeechBubbleManager.single;
+        if (npc == null || mgr == null || !mgr.Speechlist.ContainsKey(npc.TalkTeam))
         {
-            display.ShowDisplayInfo();
+            return;
+        }
+        if (DataTableManager.Get<ConfigSpeechBubbleTalk>().PlotsDict.ContainsKey(npc.TalkTeam))
+        {
+            mgr.DeleteSpeechByID(npc.TalkTeam);
+        }
+        else
+        {
+            mgr.Speechlist.Remove(npc.TalkTeam);
         }
     }
 

@@ -5,15 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UIFramework;
 using UnityEngine.Events;
-using KGFU;
-using TableDataBase;
-using BaseDataMgr;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Broadcast;
 using ProtoBuf;
-using UiTaskRply;
 using TeldeRia.Common.Manager;
 
 /// <summary>
@@ -106,7 +101,7 @@ public class GonglueGuideUIView : BaseView
 		// This assumes the context is a GonglueGuideUIViewContent. Any other type gives null, and
 		// the next line then throws.
 		GonglueGuideUIViewContent content = context as GonglueGuideUIViewContent;
-		GoodsID = content.goodId;
+		GoodsID = Convert.ToInt32(content.goodId);
 		int hasNum = GlobalMethod.GetGoodsAllNumByID (GoodsID);
 		UpdateIcon (GoodsID, hasNum, content.m_NeedNum);
 		recordCount = content.recordCount;

@@ -1,11 +1,8 @@
-using Config;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using BelvoTia;
-using BelvoTia.Support;
 using System.Xml.Serialization;
 using UIFramework;
 using UnityEngine;

@@ -53,7 +53,7 @@ public class GoodIconItem : NKMonoBehaviour
 	/// missing, the method returns before setting the count and claimed state, leaving the earlier
 	/// values showing.
 	/// </summary>
-	public void SetGoodIconItem (string goodStr, bool lingqu)
+	public void SetGoodIconItem (string goodStr, bool lingqu = false)
 	{
 		goodid = int.Parse (goodStr.Split (',') [0]);
 		GoodNode goodnode = DataTableManager.Get<ConfigGoods> ().GetGoodsXmlNodeByID (goodid);

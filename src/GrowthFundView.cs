@@ -457,7 +457,7 @@ public class GrowthFundView : BaseView
         // is left to the button state.
         if (CheckFetchMoneyCondition(fundTypeID))
         {
-            TeldeRia.Common.GameNetworkManager.Request_GetFundPrize(fundTypeID);
+            GameNetworkManager.Request_GetFundPrize(fundTypeID);
         }
         else
         {

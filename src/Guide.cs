@@ -12,7 +12,6 @@ using TeldeRia.Common.Enum;
 
 using TeldeRia.Common.Data;
 
-using TeldeRia.Network.RL;
 
 using TeldeRia.Network.EventSystem;
 using UIFramework;
@@ -232,7 +231,7 @@ public class Guide
 
 
 
-                    TeldeRia.Common.GameNetworkManager.StartExamProvincial();
+                    GameNetworkManager.StartExamProvincial();
 
 
                     break;
@@ -244,7 +243,7 @@ public class Guide
 
 
 
-                    TeldeRia.Common.GameNetworkManager.StartExamPalace();
+                    GameNetworkManager.StartExamPalace();
 
 
                     break;
@@ -254,7 +253,7 @@ public class Guide
                 case (int)AutoFindFuncType.AFFT_ExamPalaceAnswer:
 
                     // The answer hint sends the same start request as AFFT_ExamPalaceStart.
-                    TeldeRia.Common.GameNetworkManager.StartExamPalace();
+                    GameNetworkManager.StartExamPalace();
 
 
                     break;

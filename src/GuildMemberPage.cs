@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using TeldeRiaServer.Tools;
-using TALMEVEX;
 using UnityEngine.UI;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Data;

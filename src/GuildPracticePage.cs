@@ -79,7 +79,7 @@ public class GuildPracticePage : MonoBehaviour
         btn_practiceOnce.onClick.AddListener(this.SendPracticeOnce);
         btn_oneKeyPractice.onClick.AddListener(this.TrySendOnKeyPractice);
 
-        MonoEventManager.Subscribe(base.gameObject, LogicEventName.EVE_RefreshBangHuiSkill, LogicEventName.GROUP_UI, new LogicEvnetSystem<int>.MyAction(this.NotifyPractice));
+        MonoEventManager.Subscribe(base.gameObject, LogicEventName.EVE_RefreshBangHuiSkill, LogicEventName.GROUP_UI, new LogicEvnetSystem.MyAction<int>(this.NotifyPractice));
         PlayerInfo.coinChange += RefreshCoin;
 
     }

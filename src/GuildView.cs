@@ -7,7 +7,6 @@ using TeldeRia.Common.Manager;
 using UnityEngine.UI;
 using UIFramework;
 using System;
-using UIFramework.Core.UILayer;
 using UIFramework.Core;
 using Spine.Unity;
 

@@ -1523,7 +1523,7 @@ public class HintMsgView : BaseView
         }
     }
 
-    public static int ShowMessageBox(string title, string content, string[] btnNames, Action<int> callback,
+    public static int ShowMessageBox(string title, string content, string[] btnNames, Action<int> callback = null,
         string singleTypeStr = "default", bool bChekcBox = false, int countDown1 = 0, int countDown2 = 0, bool isCommonCallBack = true,
         bool isShowClose = true, int[] btnColors = null, bool _isAutoClose = false)
     {

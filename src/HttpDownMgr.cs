@@ -1,6 +1,5 @@
 using GameModule.UpdateGame;
-using NKBaseSDK;
-using NKUtils;
+using MessageContent = NKBaseSDK.MessageContent;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -45,7 +44,7 @@ public class HttpDownMgr : MonoBehaviour
             List<MessageContent> list = new List<MessageContent>();
             MessageContent c = new MessageContent("StartDownloadOne", "下载某个文件" + filePath);
             list.Add(c);
-            NKBaseSDK.NKBaseSDK.HitPoint("StartDownloadOne" + curDown, list);
+            NKBaseSDK.HitPoint("StartDownloadOne" + curDown, list);
         }
         // The index of the last started pack is saved before its download object is created.
         PlayerPrefs.SetInt("HttpDownMgrSave", curDown);
@@ -77,7 +76,7 @@ public class HttpDownMgr : MonoBehaviour
             List<MessageContent> list = new List<MessageContent>();
             MessageContent c = new MessageContent("OnApplicationQuit", "退出了游戏");
             list.Add(c);
-            NKBaseSDK.NKBaseSDK.HitPoint("OnApplicationQuit", list);
+            NKBaseSDK.HitPoint("OnApplicationQuit", list);
         }
      
         UnZipThread.Close();

@@ -4,8 +4,6 @@ using TeldeRia.Client.Goods;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
-using TeldeRia.Net.Protocol;
-using NKUnityLibrary;
 using UIFramework;
 using UIFramework.Core;
 using UnityEngine;

@@ -4,14 +4,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using ScriptFramework;
 using TeldeRia;
 using UIFramework;
 using UIFramework.Core;
 using DG.Tweening;
 using System.Collections;
 using TeldeRia.Common.Resource;
-using NKUnityLibrary;
 
 /// <summary>
 /// 按钮飞动信息

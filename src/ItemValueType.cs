@@ -1,6 +1,5 @@
-// Fake: a good that is not valuable and may be recycled freely.
-public enum ItemValueType
+// The value kinds the pack compares with: Fake is an ordinary good (GoodsValue.none).
+public static class ItemValueType
 {
-    Fake = 0,
-    Valuable,
+    public const GoodsValue Fake = GoodsValue.none;
 }

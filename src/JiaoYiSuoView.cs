@@ -11,9 +11,6 @@ using Spine.Unity;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Settings;
-using TeldeRia.Common.GameDataStructure;
-using TeldeRia.Common.GameDataStructure.Data;
 
 /// <summary>
 /// Trading house screen. It hosts one gold market part, one diamond market part and one trade
@@ -485,7 +482,7 @@ public class JiaoYiSuoView : BaseView
     public void BtnCloseCallBack()
     {
         selectItemID = -1;
-        UIFramework.Core.UISystem.CloseView(UIType.JiaoYiSuoView, false);
+        UISystem.CloseView(UIType.JiaoYiSuoView, false);
 
     }
     /// <summary>
@@ -836,7 +833,7 @@ public class JiaoYiSuoView : BaseView
                 {
                     return;
                 }
-                GameNetworkManager.SpritePlayerSellGoodData(4, 0, 0);
+                GameNetworkManager.SpritePlayerSellGoodData(4, 0, 0, 0);
             }
         }
     }

@@ -7,7 +7,6 @@ using UnityEngine;
 using GameModule.Skill;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
-using TeldeRia.Msg;
 using UIFramework;
 using UIFramework.Core;
 using UnityEngine.EventSystems;

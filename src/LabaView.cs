@@ -154,7 +154,7 @@ public class LabaView : BaseView
         if (GameGlobalData.AutoFindRoadSetting.IsAutoFinding)
         {
             _autoFindRoadPause = true;
-            WorldSystem.Instance.StopAutoFindRoad(autoOperation: true);
+            WorldSystem.Instance.StopAutoFindRoad(true);
         }
     }
 
@@ -264,7 +264,7 @@ public class LabaView : BaseView
         InitCol(_rootCol3, _listDataCol3, 3);
         InitCol(_rootCol4, _listDataCol4, 4);
 
-        JalriNia.StartHitPoint("Laba", "OpenLaba", "弹出拉霸");
+        NKBaseSDK.StartHitPoint("Laba", "OpenLaba", "弹出拉霸");
         ShowTextBtnStart(true, GameGlobal.GetLang("开始"));
         _textTryAgain.gameObject.SetActive(false);
         _textLastNum.gameObject.SetActive(false);
@@ -413,7 +413,7 @@ public class LabaView : BaseView
         //上报埋点开始拉霸
         if (_targetResConfigCol1 != null)
         {
-            JalriNia.StartHitPoint("Laba", "StartLaba", string.Format("点击拉霸BuffID={0}Buff内容###BuffName={1}", laBaResource.TypeValue, laBaResource.Name));
+            NKBaseSDK.StartHitPoint("Laba", "StartLaba", string.Format("点击拉霸BuffID={0}Buff内容###BuffName={1}", laBaResource.TypeValue, laBaResource.Name));
         }
         //刷新policy
         if (_curRollNum == 0)
@@ -677,7 +677,7 @@ public class LabaView : BaseView
         LaBaStateManager.RequestGetLaba();
         if (_targetResConfigCol1 != null)
         {
-            JalriNia.StartHitPoint("Laba", "CloseLaba", string.Format("关闭拉霸BuffID={0}Buff内容###BuffName={1}", laBaResource.TypeValue, laBaResource.Name));
+            NKBaseSDK.StartHitPoint("Laba", "CloseLaba", string.Format("关闭拉霸BuffID={0}Buff内容###BuffName={1}", laBaResource.TypeValue, laBaResource.Name));
         }
         UISystem.Pop(UIType.LabaView);
     }

@@ -127,7 +127,7 @@ public class LanguagesManager : MonoBehaviour
         if (null != rightIconBox)
             rightIconBox.refreshRoleBackState();
     }
-    public void setEffectTexture(MeshRenderer render, string atlasName, string textureName, String matName)
+    public void setEffectTexture(MeshRenderer render, string atlasName, string textureName, String matName = "_MainTex")
     {
         string pathName = GetAtlasName(atlasName);
         // Nothing is changed when the texture fails to load, so the previous texture stays.

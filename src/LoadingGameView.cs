@@ -211,7 +211,7 @@ public class LoadingGameView : BaseView
     /// <summary>
     /// picname is not used; only the text and priority are passed on.
     /// </summary>
-    public static void SetText(string str, string picname, int pri = 0)
+    public static void SetText(string str, string picname = null, int pri = 0)
     {
         UISystem.GetSingleUI(UIType.LoadingGame).GetComponent<LoadingGameView>().privateSetText(str,pri);
     }

@@ -9,11 +9,9 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Resource;
 using TeldeRia.Platform;
-using TeldeRia.Plugin;
 
 using JalraNia;
 using JalraNia.TeldeRiaEngine;
-using JalraNia.TeldeRiaEngine.GameClient;
 
 using UIFramework;
 using UIFramework.Core;
@@ -118,7 +116,7 @@ public class LoginView : BaseView
     public override void OnPreEnter(BaseContext context)
     {
 
-        AudioAutoInfo audio43se = GameGlobal.BackgroundAudio43D;
+        NetAudioSrc audio43se = GameGlobal.BackgroundAudio43D;
         audio43se._AudioSource.clip = null;
         GameGlobal.NPCAudioSrc.StopPlay();
         base.OnPreEnter(context);

@@ -1,19 +1,14 @@
 using System;
-using TaskManager;
-using Types;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TeldeRia.Client.Goods;
-using TeldeRia.Client.Task;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.NKAsset;
-using TeldeRia.Common.Utils;
 using JalraNia.TeldeRiaEngine;
 
 /// <summary>
@@ -23,7 +18,7 @@ using JalraNia.TeldeRiaEngine;
 public class MagicCrystalView : BaseView
 {
     GoodsData goodsData;
-    TaskInfo taskInfo = new TaskInfo();
+    TaskManager.TaskInfo taskInfo = new TaskManager.TaskInfo();
     private int TargetMapCode;
     private string TargetMapName;
     private int PointX;
@@ -339,8 +334,8 @@ public class MagicCrystalView : BaseView
             taskInfo.point = TargetPoint;
             taskInfo.autoFindRoldTargetName = GameGlobal.GetLang("自动寻路中...");
             taskInfo.actionType = TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_NONE;
-            TaskManager.TaskManager.AutoFindRoad(taskInfo);
-            UIFramework.UISystem.PopAllView();
+            TaskManager.AutoFindRoad(taskInfo);
+            UISystem.PopAllView();
         }
         else
         {

@@ -5,9 +5,7 @@ using TeldeRia.Network.Tool;
 using TeldeRia.Network;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.CSVParser;
 using UnityEngine.UI;
-using TeldeRia.Common.Definition;
 using TeldeRia.Common.EvnetSystem;
 using UIFramework;
 

@@ -9,7 +9,6 @@ using LitJson;
 using TeldeRia.Client;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.EvnetSystem;
-using KGFMobileSDK.YunXin;
 
 public class MainUIChatRecord2 : MonoBehaviour
 {

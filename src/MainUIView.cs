@@ -6,10 +6,9 @@ using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Core.Message;
-using TeldeRia.Core.MessageWrapper;
 using TeldeRia.Util;
 using Spine.Unity;
+using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UIFramework;
@@ -122,7 +121,7 @@ public class MainUIView : BaseView
     /// </summary>
     private static void InitMainPanel()
     {
-        SystemOpenManager.Instance.CheckOpenSystem();
+        SystemOpenManager.Instance.CheckOpenSystem(-1, -1);
 
         BossFace.gameObject.SetActive(false);
         if (null != JoyStickInput.Instance)
@@ -147,7 +146,7 @@ public class MainUIView : BaseView
         }
         if (null != MainUI_SideBox.shared)
         {
-            MainUI_SideBox.shared.ShowBtns();
+            MainUI_SideBox.shared.ShowBtns(null, false);
         }
 
         if (null != MainUI_RightIconBox.shared)
@@ -754,6 +753,22 @@ public class MainUIView : BaseView
     }
 
 
+
+    /// <summary>
+    /// The main screen's switch animation: it fades out (and stops taking clicks) when a window
+    /// covers it, and fades back in when it is shown again.
+    /// </summary>
+    void PlayRoundIn(bool roundIn)
+    {
+        CanvasGroup group = GetComponent<CanvasGroup>();
+        if (group == null)
+        {
+            group = gameObject.AddComponent<CanvasGroup>();
+        }
+        group.blocksRaycasts = !roundIn;
+        group.DOKill();
+        group.DOFade(roundIn ? 0f : 1f, 0.2f);
+    }
 
     /// <summary>
     /// Acts only when the shown state actually changes. The QuickEquip event at the end is

@@ -253,7 +253,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 		MonoEventManager.Subscribe(this.gameObject, "EVE_ResetChatBoxExpand","MainUI_ChatBox",resetBtnExpand);
 		MonoEventManager.Subscribe(this.gameObject, "SelfLevelChanged","RoleData",levelChanged);
 
-		WorldSystem.Instance.AutoFightEvent += new OnAutoFightEvent (RefreshAutoBtnState);
+		WorldSystem.Instance.AutoFightEvent += RefreshAutoBtnState;
 
 		MonoEventManager.Subscribe<bool>(this.gameObject, "shangma", "chatbox", updateHorseBtn);
 
@@ -1284,7 +1284,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		WorldSystem.Instance.AutoFightEvent -= new OnAutoFightEvent (RefreshAutoBtnState);
+		WorldSystem.Instance.AutoFightEvent -= RefreshAutoBtnState;
 		AutoBattleTimer.Dispose ();
 		AutoBattleTimer = null;
 	}

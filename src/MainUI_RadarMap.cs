@@ -16,7 +16,6 @@ using UIFramework;
 using UIFramework.Core;
 using UnityEngine;
 using UnityEngine.UI;
-using DataVO.Copy;
 
 /// <summary>
 /// Corner minimap. Icons are keyed by role id in m_MapCells; static NPCs and teleports are not in

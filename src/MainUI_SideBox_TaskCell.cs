@@ -1,7 +1,6 @@
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
-using Client;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -9,7 +8,6 @@ using System.Xml.Linq;
 using TeldeRia.Util;
 using TeldeRia.Common.Manager;
 using DG.Tweening;
-using Client.Common;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.EvnetSystem;

@@ -1,17 +1,12 @@
 using DG.Tweening;
-using Hotfire.UI;
-using KKSG;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Protocol;
 using TeldeRia.Common.Resource;
-using TeldeRia.Data;
 using TeldeRia.Util;
-using NullGameServerProto;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -338,7 +333,7 @@ public class MainUI_TopIconBox : MonoBehaviour {
             if (GlobalMethod.ShouchongType == FirstRechargeType.NONE)
             {
                 GlobalMethod.ShouchongType = FirstRechargeType.NoRecharge;
-                GameNetworkManager.QueryPayActiveInfo(GameGlobal.Data.RoleID);
+                GameNetworkManager.QueryPayActiveInfo(GameGlobal.Data.RoleID, 1);// activity 1: first recharge
             }
             // With CZTaskID 1 the total recharge decides the view: below the configured threshold
             // the first-recharge view opens, and a state that has already claimed it still opens

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;
 using UnityEngine.UI;
-using manager;
 using TeldeRia.Common.Manager;
 using System;
 using TeldeRia.Common;
@@ -16,7 +15,6 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
-using UIFramework.Subentry;
 
 public class MapView : BaseView {
     Transform transWorldMap;

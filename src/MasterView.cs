@@ -4,7 +4,6 @@ using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.ConfigData;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Util;
 using Spine.Unity;

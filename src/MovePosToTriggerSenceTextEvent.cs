@@ -302,7 +302,7 @@ public class MovePosToTriggerSenceTextEvent : MonoBehaviour
             return;
         }
         ABPacth = req.m_path;
-        NKPoolObject col = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", req.m_path, req.m_loadObj as GameObject);
+        NKPoolObject col = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", req.m_path, req.m_loadObj as GameObject, -1);
         selfObj = col.m_object;
         selfObj.transform.SetParent(this.transform, false);
         selfObj.transform.gameObject.SetActive(true);

@@ -7,41 +7,14 @@ using TeldeRia.Client;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Client.Input;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Client.Scene.GUIEffect;
-using TeldeRia.Client.Scene.Effect;
-using TeldeRia.Client.Kernel.Command;
-using TeldeRia.Client.Input.Operation;
 using TeldeRia.Network;
 using TeldeRia.Network.EventSystem;
-using TeldeRia.Versions;
 using TeldeRia.Common;
 using TeldeRia.Util;
 using TeldeRia.Network.Tool;
 using TeldeRia.Common.Resource;
-using NetMessager;
-using TeldeRia.Client.Behavior;
-using TeldeRia.Network.Utils;
-using KGFUtils.Tools;
 using UnityEngine.Profiling;
-using TeldeRia.Promotion.Task;
-using TeldeRia.Promotion.Luckstar;
-using TeldeRia.Client.Kernel.GameUnit;
-using TeldeRia.Client.Kernel.Network.Request.Map;
-using TeldeRia.Client.Kernel.EventSystem.Event;
-using TeldeRia.Client.GUI.ToolTip;
-using TeldeRia.Client.CommandSystem;
-using TeldeRia.Client.GUI.ItemTips;
-using TeldeRia.Client.Kernel.Services;
-using TeldeRia.Client.Kernel.CharacterState;
-using TeldeRia.Client.Kernel.GUI.NKDialog;
-using TeldeRia.Client.UISystem;
-using TeldeRia.Client.GameObjects.AIFSM;
-using TeldeRia.Client.Scene.Sector;
-using PathEngine;
-using SceneMapBuilder;
-using Pet;
 
 /// <summary>
 /// Queues other players' role events and shows them one at a time. Also preloads role models and
@@ -495,7 +468,7 @@ public class NDKRoleSpore
 
         if (state == AniControllerName.Skill)
         {
-            NKAssetBundleLoadMgr.Instance.OnRegistCallBack(acName[(int)state], loadDoneFunc, false, obj, userLoad:false, bRepeatCall:true);
+            NKAssetBundleLoadMgr.Instance.OnRegistCallBack(acName[(int)state], loadDoneFunc, false, obj);
         }
 
         if (state == AniControllerName.NewBee)
@@ -506,7 +479,7 @@ public class NDKRoleSpore
         }
         else
         {
-            NKAssetBundleLoadMgr.Instance.OnRegistCallBack(acName[(int)state], loadDoneFunc, false, obj, userLoad:false, bRepeatCall:false);
+            NKAssetBundleLoadMgr.Instance.OnRegistCallBack(acName[(int)state], loadDoneFunc, false, obj);
         }
         return true;
     }

@@ -10,9 +10,7 @@ using TeldeRia.Client.Kernel;
 
 using TeldeRia.Util;
 using TeldeRia.Common.Resource;
-using TeldeRia.Client.Behavior;
 
-using TeldeRia.Client.Scene.Effect;
 using TeldeRia.Client.GameObjects;
 
 /// <summary>

@@ -21,9 +21,9 @@ public static class NKDebugTool
         Debug.LogWarning(message);
     }
 
-    public static void LogError(object message)
+    public static void LogError(object message, UnityEngine.Object context = null)
     {
-        Debug.LogError(message);
+        Debug.LogError(message, context);
     }
 
     public static void LogErrorFormat(string format, params object[] args)

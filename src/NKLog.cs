@@ -1,7 +1,7 @@
 public static class NKLog
 {
-    public static void Debug(string message)
+    public static void Debug(string message, params object[] args)
     {
-        NKDebugTool.Log(message);
+        NKDebugTool.Log(args == null || args.Length == 0 ? message : string.Format(message, args));
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using TeldeRia;
 using TeldeRia.Common;
+using TeldeRia.Common.EvnetSystem;
 using DG.Tweening;
 
 /// <summary>

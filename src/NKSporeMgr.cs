@@ -2,12 +2,7 @@ using UnityEngine;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.People;
-using TeldeRia.Common.Manager.GameObjects;
-using TeldeRia.Common.Action;
 using TeldeRia.Client;
-using TeldeRia.Client.GameSystems;
-using LuaInterface;
 
 /// <summary>
 /// Lazily created singleton. Update ticks the other managers in a fixed order, then finishes a

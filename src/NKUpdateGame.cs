@@ -10,7 +10,6 @@ using TeldeRia.Platform;
 using MimeRio.Utility;
 using GameModule.UpdateGame;
 using DG.Tweening;
-using TeldeRia.Source.Scripts;
 using UnityEngine.Events;
 public class NKUpdateGame : MonoBehaviour
 {

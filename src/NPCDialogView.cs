@@ -8,6 +8,7 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
+using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
 using Spine;
 using UnityEngine;

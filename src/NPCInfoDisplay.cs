@@ -3,26 +3,19 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TeldeRia.Common.Enum;
-using TeldeRia.Notifier;
 using UIFramework;
 using UIFramework.Core;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.NotifyType;
-using TeldeRia.MsgIds;
 using TeldeRia.Util;
-using NKLog4Net;
-using NKPLC;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using System.Runtime.CompilerServices;
 using TeldeRia.Common.Resource;
-using TeldeRia.Client.Logic;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
-using TeldeRia.Client.Logic.InBattle;
 using ProtoBuf.Serializers;
 
 /// <summary>

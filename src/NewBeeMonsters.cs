@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Client.Logic;
 using TeldeRia.Client.ResManager;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Collections;
-using TeldeRia.Common.ui;
+using TeldeRia.Common.Manager;
 using TeldeRia.Network.Enum;
 using TeldeRia.Util;
-using TeldeRia.Common.LogicML;
 using UnityEngine;
 
 public partial class NewBeeMonsters {
@@ -125,6 +122,30 @@ public partial class NewBeeMonsters {
             }
         }
         return mdataList.ToArray();
+    }
+
+    /// <summary>
+    /// A client-side monster of the wave: ids count up from _dbId, and monster index of count stands
+    /// at angle index * 360 / count round the wave's point Pos_XZ, at a random distance within Radius.
+    /// </summary>
+    MonsterData getMonsterData(int monsterId, int index, ref Vector3 pos, int count)
+    {
+        MonsterNode node = DataTableManager.Get<ConfigMonsters>().GetMonsterXmlNodeByID(monsterId);
+        MonsterData data = new MonsterData();
+        data.RoleID = _dbId++;
+        data.ExtensionID = monsterId;
+        if (node != null)
+        {
+            data.MonsterType = node.MonsterType;
+            data.Level = data.MonsterLevel = node.Level;
+            data.LifeV = data.MaxLifeV = node.MaxLife;
+        }
+        float angle = Mathf.PI * 2 * index / count;
+        float dist = getRandomNum(Node.Radius * 50, Node.Radius * 100) * 0.01f;
+        pos = new Vector3(Node.Pos_XZ[0] + Mathf.Cos(angle) * dist, 0, Node.Pos_XZ[1] + Mathf.Sin(angle) * dist);
+        data.PosX = (int)(pos.x * 1000);
+        data.PosY = (int)(pos.z * 1000);
+        return data;
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ using TeldeRia.Common.Config;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
-using TeldeRia.Io;
 using TeldeRia.Platform;
 using TeldeRia.Util;
 using System;

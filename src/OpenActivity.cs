@@ -2,24 +2,18 @@ using System.Collections;
 using System.Collections.Generic;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
-using TeldeRia.ClientLogic;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.UI;
-using TeldeRia.Common.Net.Packet.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UIFramework;
 using DG.Tweening;
 using System.Linq;
-using TeldeRia.Common.Data.syncdata;
 using TeldeRia.Common.Enum;
-using NDKRoleSpore;
-using EventDispatcher;
-using Events;
+using static NDKRoleSpore;
 
 //七日活动
 

@@ -10,7 +10,6 @@ using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
-using TeldeRia.Common.Event;
 using TeldeRia.Common.EvnetSystem;
 
 /**
@@ -215,7 +214,7 @@ public class PKView : UIFramework.BaseView
 				reallyAniName += names[i];
 			}
 			NKTimer timer = new NKTimer("PKView");
-			var clipTime = MimeRio.Utility.AnimatorUtility.GetClipLength(animator, reallyAniName);
+			var clipTime = DramaUnit.GetClipLength(animator, reallyAniName);
 			// The queued idle starts 0.2 seconds after the clip length, so the first clip finishes
 			// before the cross-fade begins.
 			timer.Interval = TimeSpan.FromSeconds(clipTime + 0.2f);

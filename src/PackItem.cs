@@ -327,9 +327,12 @@ public class PackItem : MonoBehaviour, IPointerClickHandler
         }
     }
 
-    public static PackItem CreateSmithyIcon(Transform parent, PackItemType type)
+    /// <summary>A cost or target cell of the smithy pages, placed at localPosition under parent.</summary>
+    public static PackItem CreateSmithyIcon(Transform parent, PackItemType type, Vector3 localPosition = default(Vector3))
     {
-        return Create(parent, TipsSender.CommonNoBtn, type);
+        PackItem item = Create(parent, TipsSender.CommonNoBtn, type);
+        item.transform.localPosition = localPosition;
+        return item;
     }
 
     public static PackItem CreateFabaoIcon(Transform parent, TipsSender sender, PackItemType type)

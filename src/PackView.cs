@@ -6,16 +6,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
-using KGFUtil;
-using DG.Tweening.Core.Enums;
-using DG.Tweening.Plugins.Core.PathCore;
-using DG.Tweening.CustomPlugins;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Core;
-using KSGame.Runtime.LobbyScene.RoleModelAnimations;
-using KSGame.Runtime.LobbyScene.RoleModelEffects;
 using Spine;
 using Spine.Unity;
 
@@ -23,19 +13,12 @@ using TeldeRia.Common;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Resource;
 using TeldeRia.Util;
-using NKHotDeploy.MonoBehaviour.ViewController.CSCombat;
 using UIFramework;
-using UIFramework.CommonComponents;
 using UnityEngine.EventSystems;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Global;
 using TeldeRia.Common.Enum;
 using TeldeRiaServer.Tools;
-using TeldeRia.Mathf;
-using NKMonoBehaviour;
-using NKDebugModule;
-using TeldeRia.Report;
 
 public enum PackState
 {

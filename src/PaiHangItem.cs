@@ -5,7 +5,6 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
 using TeldeRia.Network.Core;
-using TeldeRia.Packet;
 using Spine.Unity;
 using UIFramework;
 using UnityEngine;

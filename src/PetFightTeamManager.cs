@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UGUI;
 using UIFramework;
 using TeldeRia.Common;
 using UnityEngine.UI;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Interface.IView;
 using UnityEngine.EventSystems;
 using TeldeRia.Client.Main.UISystem;
 

@@ -1,14 +1,9 @@
-using KGFUtils.XMLSettings;
 using DG.Tweening;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Battle;
 using TeldeRia.Network.Core;
 using TeldeRia.Network;
-using TeldeRia.Common.DataTable;
-using TeldeRia.Network.ProtobufMessage;
-using TeldeRia.Network.ClientProtocol;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

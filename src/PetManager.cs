@@ -7,7 +7,6 @@ using TeldeRia.Common.Config;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
 using TeldeRia.Common.EvnetSystem;
-using GarveMex.Common.Resource;
 
 /// <summary>
 /// Static hub for the pet UI: caches the player's pets keyed by DbID, derives display stats from

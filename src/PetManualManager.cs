@@ -354,7 +354,7 @@ public class PetManualManager : BaseView {
         // The flag is cleared before the pop so it is already false when the earlier view
         // re-enters.
         PetManager.PetManualShow = false;
-        UISystem.Pop(isReEnterOld: true);
+        UISystem.Pop();
     }
 
     public override void OnPreEnter(BaseContext context) {

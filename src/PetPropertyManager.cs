@@ -4,12 +4,10 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using System;
-using TeldeRia.Common.ConfigTable.Config;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.RuntimeData;
 using UIFramework;
 using TeldeRia.Client.Main.UISystem;
 

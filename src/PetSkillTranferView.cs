@@ -921,7 +921,7 @@ internal class PetSkillTranferView : GenPetSkillTranferView
                                     PetManager.GetPetCharacterDest(rolePetData.ClientPetData.charactertype);
             Text_PetLevel = "Lv." + rolePetData.ClientPetData.Level.ToString();
             Text_Ability = rolePetData.ClientPetData.totalcombatforce.ToString();
-            Num = rolePetData.ClientPetData.aptitude_lev;
+            Num = (float)rolePetData.ClientPetData.aptitude_lev;
             this.sexIcon.gameObject.SetActive(true);
                 spriteLoaderExt.LoadSprite(this.sexIcon, "pet",
                     PetManager.GetPetSexIconName(rolePetData.Gender), false);

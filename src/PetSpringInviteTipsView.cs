@@ -114,13 +114,13 @@ public class PetSpringInviteTipsView : BaseView {
         // 1 sends acceptance; closeAction sends 0 for decline.
         GameNetworkManager.SendCurrentSpringInviteResult(1);
         GlobalMethod.PlayUISound("ui_5", "ui");
-        UIFramework.UISystem.Pop();
+        UISystem.Pop();
     }
 
 	private void closeAction()
     {
         this.randomAction = false;
         GameNetworkManager.SendCurrentSpringInviteResult(0);
-        UIFramework.UISystem.Pop();
+        UISystem.Pop();
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using spriteLoaderExtNS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

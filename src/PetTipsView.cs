@@ -9,8 +9,6 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using UIFramework;
-using TeldeRia.Client.AI;
-using TeldeRia.Common.Loader;
 using TeldeRia.Common;
 
 public class PetTipsContext : BaseContext

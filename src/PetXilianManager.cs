@@ -165,7 +165,7 @@ public class PetXilianManager :BaseView
             // A pending roll exists only when ResetAptData is non-null and its DbID is nonzero.
             // setTargetXilianDetailInfo, setArrowStation and IsTargetBetter use the same test, so
             // change them together.
-            if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == (UInt64)0)
+            if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == 0)
             {
                 StartXilian();
                 
@@ -315,7 +315,7 @@ public class PetXilianManager :BaseView
     void setTargetXilianDetailInfo()
     {
         setArrowStation();
-        if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == (UInt64)0)
+        if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == 0)
         {
             PetPJ[1].gameObject.SetActive(false);
             PetSex[1].gameObject.SetActive(false);
@@ -442,7 +442,7 @@ public class PetXilianManager :BaseView
 
     void setArrowStation()
     {
-        if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == (UInt64)0)
+        if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == 0)
         {
             // With no pending roll, every arrow is hidden, including slot 1.
             foreach (GameObject go in ArrowListUp)
@@ -545,7 +545,7 @@ public class PetXilianManager :BaseView
 
     bool IsTargetBetter()
     {
-        if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == (UInt64)0)
+        if (PetManager.CurrentActionPet.ClientPetData.ResetAptData == null || PetManager.CurrentActionPet.ClientPetData.ResetAptData.DbID == 0)
         {
             return false;
         }

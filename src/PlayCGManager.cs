@@ -122,7 +122,7 @@ public class PlayCGManager : MonoBehaviour
         this.cgSceneName = string.Empty;
         string key = string.Concat(new object[] { sex, "_", occ });
         // Unknown combinations leave the scene name empty, which turns playback off.
-        if (this.cgsDic.Contains(key))
+        if (this.cgsDic.ContainsKey(key))
         {
             this.cgSceneName = this.cgsDic[key];
         }

@@ -1,18 +1,13 @@
 using GameModule.Skill;
-using KGFUtils;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Client.GUI;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.GameMap;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
-using NKNet;
-using TeldeRia.Client.Renderer;
 
 public class PlayerController : MonoBehaviour
 {

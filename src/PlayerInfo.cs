@@ -1,12 +1,8 @@
 using DG.Tweening;
-using TeldeRia.Client.UI;
 using TeldeRia.Common.Config;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
-using TeldeRia.Common.Interface;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.NK2Dbin;
-using TeldeRia.Core.Logic;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

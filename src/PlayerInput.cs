@@ -1,18 +1,14 @@
 using System;
 using System.Collections;
-using TeldeRia.Client.GUI;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Client;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Data.Client;
 using GameModule.Skill;
-using NKDrama;
 using TeldeRia.Client.Scene;
 using DG.Tweening;
-using TeldeRia.Common.Data.Structure;
 using TeldeRia.Common.EvnetSystem;
 using JalraNia.TeldeRiaEngine;
 

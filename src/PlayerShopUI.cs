@@ -6,7 +6,6 @@ using TeldeRia.Network.EventSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
 using UIFramework.Core;
-using TeldeRia.Network.LobbyClient;
 using System.Xml.Linq;
 using UnityEngine.UI;
 

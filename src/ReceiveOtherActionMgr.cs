@@ -39,7 +39,7 @@ public class ReceiveOtherActionMgr
         // Does nothing unless role data, the current action and the view all exist.
         if (role.RoleData == null || role.RoleData.RoleAction == null || role.View == null) { return; }
 
-        TeldeRia.Client.GameObjects.View view = role.View;
+        TeldeRia.Client.Entity.RoleView view = role.View;
         // All action flags are cleared first so that only the flag of the current action stays
         // set. Old effects are destroyed before new ones attach, so repeated calls do not stack
         // them.

@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
 using TeldeRia;
-using TeldeRia.GameScript;
-using TeldeRia.GameUI;
-using JalraNia.TeldeRiaEngine.TeldeRiaTerrain;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using TeldeRia.Common.Data;
+using TeldeRia.Gameplay.Camera;
 /// <summary>
 /// Runs in the editor as well, so Update and OnValidate push shader globals while the scene is
 /// being edited.

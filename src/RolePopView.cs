@@ -1,4 +1,3 @@
-using SoyEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UIFramework;

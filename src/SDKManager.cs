@@ -1,3 +1,4 @@
+// Stand-in for the platform SDK (sign-in, payment, device info): no one is signed in and nothing is paid; calls are logged.
 using System;
 using System.IO;
 using TeldeRia.Common.Data;

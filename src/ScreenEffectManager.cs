@@ -63,7 +63,7 @@ public class ScreenEffectManager : MonoBehaviour
         Action act = req.m_sysUser1 as Action;
 
         // The instance comes from the pool, yet EndCallback destroys it rather than returning it.
-        NKPoolObject poolObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", req.m_path, req.m_loadObj as GameObject);
+        NKPoolObject poolObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", req.m_path, req.m_loadObj as GameObject, -1);
         GameObject obj = poolObj.m_object;
 
         if (obj == null)

@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using LLogicCheck;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.EventType;
-using TeldeRia.Utility;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Data;
 using UnityEngine.EventSystems;
-using LLogicCheck;
 using System;
 using DG.Tweening;
 

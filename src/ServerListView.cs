@@ -1,4 +1,3 @@
-using KGFUtils;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using System;

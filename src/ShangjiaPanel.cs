@@ -551,7 +551,7 @@ public class ShangJiaPanel : MonoBehaviour
 
             GoodsData gooddata = ShopSonPageUI.ShopParentUI.OtherPlayerSellingDataList[i].GoodsData;
             GoodNode n = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(gooddata.GoodsID);
-            sellitem.SetItemIsOverDue(false);
+            sellitem.SetItemIsOverDue(0);
             sellitem.SetContent(gooddata.SaleMoney1, n.Title, gooddata, state, n.IconCode);
             sellitem.transform.SetParent(Content_Right.transform);
             sellitem.transform.localPosition = Vector3.zero;

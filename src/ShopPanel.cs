@@ -1,18 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using KGFMobile;
 using System.Collections.Generic;
 using System.Linq;
 using System;
 using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Client.GameLogic;
 using TeldeRia.Common.EvnetSystem;
-using KGFTools;
-using KGFMobile.ScrollerSystem;
-using KGFMobile.PoolSystem;
 
 /// <summary>
 /// Shop panel: category tabs on top, a paged item list on the left, and detail, quantity and buy

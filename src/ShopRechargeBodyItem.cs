@@ -3,7 +3,6 @@ using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using UnityEngine.UI;
-using LanbeRix.SDK.MultiChannel;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 

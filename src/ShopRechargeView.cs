@@ -1,18 +1,14 @@
-using KGFUtils.JsonServerData;
-using KGFUtils.Settings.Framework;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
 using Spine.Unity;
-using Stage.NetWork;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UIFramework;
 using UIFramework.Core;
-using Stage.Manager;
 
 public class ShopRechargeView : BaseView
 {

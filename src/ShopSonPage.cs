@@ -10,7 +10,6 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;
 using TeldeRia.Common.EvnetSystem;
-using NetProto;
 using System.Xml.Linq;
 
 public class ShopSonPage : MonoBehaviour

@@ -52,7 +52,7 @@ public class ShouChongFirstItem : NKMonoBehaviour
     public void SetItemInfo(TeldeRia.Common.Data.GoodsData goodsData)
     {
         packItem.GoodInfo = goodsData;
-        packItem.tipsSender = TeldeRia.Common.TipsSender.ShouChong;
+        packItem.tipsSender = TipsSender.ShouChong;
         // Each call adds another handler, so setting info twice plays the sound and shows tips
         // twice per click.
         packItem.ClickItem += delegate (PackItem e)

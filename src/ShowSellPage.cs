@@ -6,27 +6,16 @@ using System.Xml.Linq;
 
 using DG.Tweening;
 
-using KGFUtils.Settings;
 using UIFramework.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
 using TeldeRia;
-using TeldeRia.Adapter;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.System;
-using TeldeRia.Common.System.AssetBundles;
-using TeldeRia.Editors;
-using TeldeRia.Utilities;
 using TeldeRia.Client.Scene;
-using TeldeRiaServer.Common;
 using TeldeRiaServer.Tools;
-using TeldeRia.Scene;
 using TeldeRia.Client;
-using TeldeRia.Client.Data;
-using TeldeRia.Client.Game;
-using TeldeRia.Client.Manager;
 using TeldeRia.Client.Module.GUI;
 
 

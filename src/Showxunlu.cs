@@ -5,7 +5,6 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Server.GameLogic;
 using TeldeRia.Client.GameObjects;
 
 public class Showxunlu : MonoBehaviour

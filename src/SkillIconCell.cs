@@ -1,4 +1,3 @@
-using TeldeRia.UI.Global;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -9,11 +8,9 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Client.GameObjects;
-using ScriptFramework.Log;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.Kernel;
 using GameModule.Skill;
-using TeldeRia.Common.Msg;
 using TeldeRia.Common.Enum;
 using TeldeRia.Util;
 using TeldeRia.Client.Main.UISystem;

@@ -66,7 +66,7 @@ public class SkillModel
 	/// Builds a view model from one skill table row; dbID is the inlaid cell's database id and
 	/// add_level is a bonus level that only changes the shown description.
 	/// </summary>
-	public static SkillModel GetSkillModel(SkillLogicData sld, int dbID, int add_level = 0)
+	public static SkillModel GetSkillModel(SkillLogicData sld, int dbID = 0, int add_level = 0)
     {
 		SkillModel skillMode = new SkillModel();
 

@@ -12,7 +12,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
-using KGFUtils;
 
 /// <summary>
 /// Re-roll screen for one equipment item: shows current ("online") and rolled ("substitute") bonus

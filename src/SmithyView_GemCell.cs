@@ -1,13 +1,11 @@
 using UnityEngine;
 using TeldeRia;
 using System.Security.Cryptography;
-using LuaInterface;
 using System.Timers;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using UnityEngine.UI;
-using TeldeRia.Common.NetWork;
 using TeldeRia.Common.Manager;
 
 public class SmithyView_GemCell : MonoBehaviour {

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using KGFUtils.Setting;
 
 public class SmithyView_Merge : MonoBehaviour
 {

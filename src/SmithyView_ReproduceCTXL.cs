@@ -7,7 +7,6 @@ using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using Proto.Packet;
 
 /// <summary>
 /// 锻造界面-重铸新词。

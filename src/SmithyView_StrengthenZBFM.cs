@@ -238,8 +238,8 @@ public class SmithyView_StrengthenZBFM : MonoBehaviour
         // 不足以支付材料差值
         if (this.tgl_useMoney.isOn == false && this.matLackNum > 0)
         {
-            GoodNode gn = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(this.matGoodsId);
-            HintMsgView.Hint(string.Format(GameGlobal.GetLang("{0}数量不足，可勾选右侧自动商城购买"), GameGlobal.GetLang(gn.Title)));
+            GoodNode matNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(this.matGoodsId);
+            HintMsgView.Hint(string.Format(GameGlobal.GetLang("{0}数量不足，可勾选右侧自动商城购买"), GameGlobal.GetLang(matNode.Title)));
             return;
         }
 

@@ -290,6 +290,18 @@ public partial class SpaceView : BaseView
         local = 1,
         all = 2,
     }
+    // The server's space replies that this view listens to.
+    enum protocol
+    {
+        space_add_like_toClient = (int)TCPServerCmds.CMD_SPR_SPACE_FABULOUS,
+        space_remove_like_toClient = (int)TCPServerCmds.CMD_SPR_SPACE_REMOVEFABULOUS,
+        space_hot_toClient = (int)TCPServerCmds.CMD_SPR_GETSPACE_HOTSPOT,
+    }
+    private UIUtility.LoadCoinSpineDone evn;
+    private UnityAction ewb;
+    private UnityAction<Vector2> ewa;
+    private UnityAction<string> evw;
+    private EventTriggerListener.VoidDelegate evx;
     void dic_list_clear()
     {
         foreach (var key in dic_list_comment.Keys)

@@ -4,16 +4,12 @@ using UnityEngine;
 using System.Collections;
 using TeldeRia.Common.Data;
 using System.IO;
-using Aliyun.OSS;
 using UIFramework;
 using UnityEngine.UI;
 using TeldeRia.Common;
-using TeldeRia.Common.Protocol;
 using TeldeRia.Network.EventSystem;
 using JalraNia;
 using JalraNia.TeldeRiaEngine;
-using JalraNia.Config;
-using JalraNia.Utility;
 using JalraNia.TeldeRiaBusiness.TeldeRiaLogic;
 using TeldeRia.Common.Config;
 using System.Xml;
@@ -628,7 +624,7 @@ public partial class SpaceView : BaseView
     }
 
     //打开菜单
-    private void OpenMenu(SpaceMenuType type, bool openOrClose)
+    private void OpenMenu(SpaceMenuType type, bool openOrClose = true)
     {
         // All popup panels are hidden first so only the requested one is visible.
         write_forward.gameObject.SetActive(false);

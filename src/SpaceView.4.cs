@@ -88,7 +88,7 @@ public partial class SpaceView : BaseView
                 FriendData friendData = friendGroupingData.friendDataList.Find((FriendData x) => {
                     return x.OtherRoleID == this._spaceSafeClientData.RoleID;
                 });
-                if (friendData != null && friendData.FriendType == FriendType.Friend)
+                if (friendData != null && friendData.FriendType == (int)FriendType.Friend)
                 {
                     flag = true;
                 }
@@ -147,7 +147,7 @@ public partial class SpaceView : BaseView
         // character once the byte length of the text would exceed _SpaceCommentMaxStr. The check
         // counts bytes, not characters, so wide characters hit the limit sooner.
         this.input_comm.onValidateInput = (InputField.OnValidateInput)Delegate.Combine(this.input_comm.onValidateInput, new InputField.OnValidateInput((string text, int charIndex, char addedChar) => {
-            return (LanguagesManager.JudeNameLengthByBytes(text + addedChar) > SpaceView._SpaceCommentMaxStr) ? '\0' : addedChar;
+            return (LanguagesManager.JudeNameLengthByBytes(text + addedChar) > this._SpaceCommentMaxStr) ? '\0' : addedChar;
         }));
         this.details_scroll = this.detail_trans.Find("Scroll View").GetComponent<Space_ScrollRect>();
         this.tf_get_more_comment = this.detail_trans.Find("group_get_more");
@@ -204,7 +204,7 @@ public partial class SpaceView : BaseView
             {
                 num = this.detail_mood.SpaceCommentDataList[this.detail_mood.SpaceCommentDataList.Count - 1].PubTime;
             }
-            GameNetworkManager.GetNextCommentData(this.detail_mood.RoleID, this.detail_mood.MoodId, SpaceView._SpaceViewCount, num);
+            GameNetworkManager.GetNextCommentData(this.detail_mood.RoleID, this.detail_mood.MoodId, this._SpaceViewCount, num);
             // The "get more" hint is hidden once a request is sent, so it cannot be fired twice
             // for the same page.
             this.tf_get_more_comment.gameObject.SetActive(false);
@@ -252,7 +252,7 @@ public partial class SpaceView : BaseView
         this.isLastComment = false;
         // The first page is requested before the local list is cleared. Replies arrive later
         // through AddComment, so in practice the loop near the end usually sees an empty list.
-        GameNetworkManager.GetNextCommentData(mood.RoleID, mood.MoodId, SpaceView._SpaceViewCount, -1L);
+        GameNetworkManager.GetNextCommentData(mood.RoleID, mood.MoodId, this._SpaceViewCount, -1L);
         mood.SpaceCommentDataList.Clear();
         this.dic_all_comment.Clear();
         string timeToString = this.GetTimeToString(mood.PubTime);

@@ -5,21 +5,17 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 
-using TeldeRia.GameObjects;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Util;
 using TeldeRia.Common.Data;
 using TeldeRia.Client.Kernel;
-using Pathfinding;
 using TeldeRia.Client.Scene;
 using Spine.Unity;
 using Spine;
 using TeldeRia.Common.Config;
-using TeldeRia.Common.Config.ConfigLogic;
 using DG;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRia.Client;
-using TeldeRia.Client.Kernel.NKObjectPool;
 using TeldeRia.Common.Manager;
 
 /// <summary>

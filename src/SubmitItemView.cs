@@ -55,7 +55,7 @@ public class SubmitItemView : UIFramework.BaseView
         transform.Find("Title").GetComponent<Text>().text = GameGlobal.GetLang("提交道具");
         transform.Find("BtnClose").GetComponent<Button>().onClick.AddListener(() =>
         {
-            UISystem.Pop(close: true);
+            UISystem.Pop();
         });
 
         transform.Find("BtnUse/Text").GetComponent<Text>().text = GameGlobal.GetLang("提交");
@@ -229,7 +229,7 @@ public class SubmitItemView : UIFramework.BaseView
         }
         // Set before closing the view; it is never reset to false here.
         isContinue = true;
-        UISystem.Pop(close: true);
+        UISystem.Pop();
     }
 
     //前往获取

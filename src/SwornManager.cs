@@ -8,7 +8,6 @@ using UnityEngine;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Map;
 
 public class SwornManager
 {

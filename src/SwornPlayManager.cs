@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TeldeRia.Collections;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common;
 using TeldeRia.Client.Scene;

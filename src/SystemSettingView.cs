@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using NKBaseSDK;
 using TeldeRia;
 using TeldeRia.Client.ResManager;
 using TeldeRia.Common;

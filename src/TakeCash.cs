@@ -1,6 +1,4 @@
-using Data.GoldShopParam;
 using TeldeRia;
-using TeldeRia.Client.UI;
 using TeldeRia.Common.Data;
 using System;
 using System.Collections.Generic;

@@ -132,7 +132,7 @@ public partial class TaskManager : MonoBehaviour
     /// Tells whether the first stage of a multi-stage task is done, and so whether targets should
     /// switch to the second-stage fields; it is false for single-stage tasks.
     /// </summary>
-    public static bool GetTaskCompleteSecond(TaskNode node, TaskData taskData)
+    public static bool GetTaskCompleteSecond(TaskNode node, TaskData taskData = null)
     {
         if (taskData == null && node != null)
         {
@@ -410,7 +410,7 @@ public partial class TaskManager : MonoBehaviour
         {
             TaskData data = GetTaskData((TaskClasses)node.TaskClass, node.ID);
             TeldeRia.Common.Enum.TaskTypes taskType = (TeldeRia.Common.Enum.TaskTypes)node.TargetType1;
-            TaskManager.TaskState taskState = GetTaskState(node);
+            TaskState taskState = GetTaskState(node);
             switch (taskState)
             {
                 case TaskState.NoTask:

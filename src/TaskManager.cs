@@ -457,7 +457,7 @@ public partial class TaskManager : MonoBehaviour
         // above.
         if (DramaManager.Share != null && DramaManager.Share.IsPlaying)
         {
-            DramaManager.Share.AddFinishCallBack(dramaCompleteCallBack);
+            DramaManager.Share.AddFinishCallBack(dramaCompleteCallBack, null);
         }
         else
         {

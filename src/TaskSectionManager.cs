@@ -2,7 +2,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Fastjson;
 using DG.Tweening;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;

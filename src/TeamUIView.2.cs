@@ -1105,7 +1105,7 @@ public class TeamUIView : BaseView {
     {
         LanguagesManager.Instance.SetTextsInChildren(transform);
 
-        MonoEventManager.AddServerMsgListener(gameObject, (int)ServerMessageTypes.SendTeamData, GetTeamListByType);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)GS2CPackType.RESPONSE_SEARCH_TEAM, GetTeamListByType);
         // Stores the authored height of the category list so ChangeToggleHeght can restore it.
         liftContentSize = TeamList.transform.Find("Scroll View (1)/Viewport/Content").GetComponent<RectTransform>().sizeDelta;
         DT = TeamList.transform.Find("Scroll View (1)/Viewport/Content/DoubleToggles").GetComponent<DoubleToggle>();

@@ -1,9 +1,6 @@
-using Lang_InstanceUI;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using TeldeRia.UI.ChatView;
-using TeldeRia.UI.InstanceUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using TeldeRiaBaseLogic = JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
-using Lang_GuildData;
 using TeldeRia;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;

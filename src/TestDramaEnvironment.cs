@@ -33,7 +33,7 @@ public class TestDramaEnvironment : DramaEnvironment
     }
     public override void ScreenFadeIn(float timelen)
     {
-        ScreenFade fade = FindObjectOfType<ScreenFade>();
+        ScreenFade fade = UnityEngine.Object.FindObjectOfType<ScreenFade>();
         if (fade != null)
         {
             fade.DoFadeIn(timelen);
@@ -42,7 +42,7 @@ public class TestDramaEnvironment : DramaEnvironment
 
     public override void ScreenFadeOut(float timelen)
     {
-        ScreenFade fade = FindObjectOfType<ScreenFade>();
+        ScreenFade fade = UnityEngine.Object.FindObjectOfType<ScreenFade>();
         if (fade != null)
         {
             fade.DoFadeOut(timelen);
@@ -51,7 +51,7 @@ public class TestDramaEnvironment : DramaEnvironment
 
     public override void SetFadeMode(int fadeMode)
     {      
-        var fade = FindObjectOfType<ScreenFade>();
+        var fade = UnityEngine.Object.FindObjectOfType<ScreenFade>();
         if (fade != null)
         {
             // 0 selects black, any other value white.

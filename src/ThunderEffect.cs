@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using JalraNia.TeldeRiaEngine.TeldeRiaSetting;
 /// <summary>
 /// Lightning cycle driven by one countdown. It waits 6–9 s, then flashes: each flash is on for
 /// 0.05–0.1 s and off for 0.1 s. After the last flash it waits again and plays thunder.

@@ -1699,6 +1699,18 @@ public class TipsManager : BaseView
         MimeRio.Utility.FileUtility.IsOpenWriteLog = true;
         MimeRio.Utility.FileUtility.LogToLocal("GoodsTipsError", str, false);
     }
+    // The canvas the tips draw on, for the error log.
+    string GetCanvasInfo()
+    {
+        Canvas canvas = GetComponentInParent<Canvas>();
+        return canvas == null ? "_canvas:none" : "_canvas:" + canvas.name + " enabled:" + canvas.enabled + " sortingOrder:" + canvas.sortingOrder;
+    }
+
+    // The layer and sibling place of the tips, for the error log.
+    string GetLayerInfo()
+    {
+        return "_layer:" + LayerMask.LayerToName(gameObject.layer) + " sibling:" + transform.GetSiblingIndex();
+    }
     #region 属性随机范围值的显示
     /// <summary>
     /// Sets the static selection that every button handler reads. Calling this again, for example

@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using TeldeRia;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
-using TeldeRia.Data;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Util;
 using UIFramework.Core;

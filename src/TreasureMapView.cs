@@ -280,6 +280,18 @@ public partial class TreasureMapView : BaseView
         }
     }
 
+    /// <summary>
+    /// The server names the map's dig map (MapAttribute.configNumber); the site is that map's first
+    /// dig position in ConfigShanHeTu (thousandths). A map with no site throws, which the caller logs.
+    /// </summary>
+    static void GetTreasureMapPosition(GoodsData goodsdata, ref int mapCode, ref Vector3 targetPos)
+    {
+        int code = goodsdata.MapAttribute.configNumber;
+        ConfigShanHeTu.WaBaoPosition site = DataTableManager.Get<ConfigShanHeTu>().GetWaBaoPosition(code)[0];
+        mapCode = code;
+        targetPos = new Vector3(site.positionX / 1000f, 0, site.positionY / 1000f);
+    }
+
     //自动挖取下一个藏宝图
     public static void AutoUserNextTreasureMap(int goodid)
     {

@@ -1,8 +1,6 @@
 using UnityEngine;
-using MageGame.UI.Common;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
-using MageGame.UI;
 
 public class UIFollowTarget : MonoBehaviour
 {

@@ -224,7 +224,7 @@ public partial class UIMovieRoot2
     /// 0全部结束，1气泡 2眼睛
     /// </summary>
     /// <param name="state"></param>
-    public void CloseView(int state)
+    public void CloseView(int state = 0)
     {
         if (state==0)
         {

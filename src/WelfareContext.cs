@@ -17,7 +17,7 @@ public class WelfareData
 {
     public WelfareMode theMode;
     public int m_ID;
-    public WelfareData(WelfareMode pack, int id)
+    public WelfareData(WelfareMode pack, int id = 0)
     {
         theMode = pack;
         m_ID = id;

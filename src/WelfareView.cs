@@ -4,7 +4,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
-using TeldeRia.Net;
 using TeldeRia.Util;
 using System;
 using System.Collections.Generic;

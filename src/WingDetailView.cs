@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Manager.GameResManager;
 using System.Xml.Linq;
 using UIFramework;
 using UnityEngine;

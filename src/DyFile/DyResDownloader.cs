@@ -19,6 +19,10 @@ namespace DyFile
 
         public static bool externalCDN = false;
 
+        // The dynamic-file server (the folder the files are fetched from), a setting; empty turns the
+        // dynamic download off and the game runs on the files it has.
+        public static string cdnUrl = string.Empty;
+
         public static Action<int, int, string> downloadBar;
 
         public static bool changeToHttp = false;
@@ -53,7 +57,7 @@ namespace DyFile
 
         public static void Create<T>() where T : DownloadFile
         {
-            if (!_active)
+            if (!_active && !string.IsNullOrEmpty(cdnUrl))
             {
                 instance.downloader = instance.gameObject.AddComponent<T>();
                 _active = true;
@@ -481,7 +485,7 @@ namespace DyFile
         /// <param name="callback"></param>
         /// <param name="updateCB"></param>
         /// <returns></returns>
-        public System.Collections.IEnumerator DyLoad(string s, System.Action callback, System.Action<int, int> updateCB = null)
+        public System.Collections.IEnumerator DyLoad(string s, System.Action callback = null, System.Action<int, int> updateCB = null)
         {
             DyFileLog.Log("dy load file = " + s);
 
@@ -768,7 +772,7 @@ namespace DyFile
             {
                 get
                 {
-                    return "http://hotdown.example/StreamingAssets1.0.0.1/";
+                    return cdnUrl;
                 }
             }
 

@@ -2,18 +2,10 @@ namespace nfg
 {
     using TeldeRia;
 
-    using Client.Character;
-    using Client.Core;
-    using Client.Core.Log;
-    using KAGE.Types;
-    using Scene;
     using UnityEngine.UI;
-    using TeldeRia.Download;
     using TeldeRia.Common.EvnetSystem;
     using TeldeRia.Common.Data;
     using TeldeRia.Client.Scene;
-    using Data;
-    using UIFramework.Models;
     using DG.Tweening;
     using Spine;
     using AnimationState = Spine.AnimationState;
@@ -298,7 +290,7 @@ namespace nfg
                 GlobalMethod.PlayUISound("ui_6", "ui");
                 GoodsData goodsDataTips = GameGlobal.GetDummyGoodsDataMu(2032, 0, 0, 0, 0, 0, 0, 0, null, "1900-01-01 12:00:00", "1900-01-01 12:00:00", 0);
 
-                UIFramework.Core.UISystem.Push(new TeldeRia.Client.TipsContext(new TeldeRia.Client.TipsData(goodsDataTips, TeldeRia.Client.TipsSender.TradeBank)));
+                UISystem.Push(new TipsContext(new TipsData(goodsDataTips, TipsSender.TradeBank)));
             });
             
             _btnCloseSmallFuben.onClick.AddListener(OnCloseSmallFuben);

@@ -20,6 +20,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
+        internal UnityEngine.AnimationCurve easeCurve;  // when set, eases in place of 'ease'
         internal bool active = true, playing = true, started, complete, autoKill = true, relative, backwards, unscaled;
         internal Sequence parent;
         internal TweenCallback onStart, onUpdate, onComplete;
@@ -114,7 +115,7 @@ namespace DG.Tweening
         internal override void Startup() { if (startup != null) startup(); }
         internal override void Evaluate(float from, float to)
         {
-            apply(duration <= 0f ? 1f : EaseCurve.Evaluate(ease, to / duration));
+            apply(duration <= 0f ? 1f : easeCurve != null ? easeCurve.Evaluate(to / duration) : EaseCurve.Evaluate(ease, to / duration));
         }
 
         // A tween of a value between getter and setter; the start is read when the tween starts.

@@ -22,7 +22,8 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
         internal static void ClearEvents() { logMessageReceived = null; }
 
-        public static bool isPlaying { get { return true; } }
+        // False only while the editor builds an asset (the config tables' editor pass); a player is playing.
+        public static bool isPlaying { get; set; } = true;
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }

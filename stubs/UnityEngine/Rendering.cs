@@ -149,16 +149,24 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         public int subMeshCount { get; set; } = 1;
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public int[] GetTriangles(int submesh) { return triangles; }
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
         public Bounds bounds { get; set; }
-        public void Clear() { uv = new Vector2[0]; uv2 = new Vector2[0]; tangents = new Vector4[0]; boneWeights = new BoneWeight[0]; subMeshCount = 1; }
+        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; tangents = new Vector4[0]; boneWeights = new BoneWeight[0]; subMeshCount = 1; }
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             var parts = combine.Where(c => c.mesh != null).Select(c => c.mesh).ToArray();
+            int start = 0;
+            triangles = parts.SelectMany(m => { var t = m.triangles.Select(i => i + start); start += m.vertices.Length; return t.ToArray(); }).ToArray();
+            vertices = parts.SelectMany(m => m.vertices).ToArray();
+            normals = parts.SelectMany(m => m.normals).ToArray();
             uv = parts.SelectMany(m => m.uv).ToArray();
             uv2 = parts.SelectMany(m => m.uv2).ToArray();
             tangents = parts.SelectMany(m => m.tangents).ToArray();

@@ -163,6 +163,7 @@ namespace UnityEngine
             }
             return asset;
         }
+        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             var req = new AssetBundleRequest();

@@ -462,7 +462,7 @@ namespace GameModule.Skill
         /// in range; otherwise it is queued while the caster walks to the target. Exceptions are
         /// logged and nothing starts.
         /// </summary>
-        public void PushSkill(GameObject obj, TeldeRia.Common.Data.SkillCategory category, NKCharacterInfo target, int dir = 0)
+        public void PushSkill(GameObject obj, TeldeRia.Common.Data.SkillCategory category, NKCharacterInfo target = null, int dir = 0)
         {
             try
             {

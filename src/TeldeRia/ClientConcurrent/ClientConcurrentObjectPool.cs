@@ -5,6 +5,13 @@ namespace TeldeRia.ClientConcurrent
     /// </summary>
     public delegate void MyClientThreadEventDelegate();
     /// <summary>
+    /// The pool that IClientConcurrentPoolAllocatedObject objects are handed through InitPool; nothing in
+    /// the game allocates from one, so it has no members of its own yet.
+    /// </summary>
+    public class ClientConcurrentObjectPool<T> where T : IClientConcurrentPoolAllocatedObject<T>, new()
+    {
+    }
+    /// <summary>
     /// 这是一个泛型对象池
     /// </summary>
     /// <typeparam name="T"></typeparam>

@@ -6,29 +6,30 @@ namespace TeldeRia.Common
 {
     public static class GameUtility
     {
-        public static void ReplaceLayerInChildren(GameObject go, int layer)
+        // Sets the layer of go and everything under it, except the objects in except (and what is under them).
+        public static void ReplaceLayerInChildren(GameObject go, int layer, ICollection<GameObject> except = null)
         {
-            if (go == null)
+            if (go == null || (except != null && except.Contains(go)))
             {
                 return;
             }
             go.layer = layer;
             foreach (Transform child in go.transform)
             {
-                ReplaceLayerInChildren(child.gameObject, layer);
+                ReplaceLayerInChildren(child.gameObject, layer, except);
             }
         }
 
-        public static void ReplaceTagInChildren(GameObject go, string tag)
+        public static void ReplaceTagInChildren(GameObject go, string tag, ICollection<GameObject> except = null)
         {
-            if (go == null)
+            if (go == null || (except != null && except.Contains(go)))
             {
                 return;
             }
             go.tag = tag;
             foreach (Transform child in go.transform)
             {
-                ReplaceTagInChildren(child.gameObject, tag);
+                ReplaceTagInChildren(child.gameObject, tag, except);
             }
         }
 
@@ -81,10 +82,24 @@ namespace TeldeRia.Common
         }
 
         // An empty object that receives the bundle's object when it has loaded (see ABLoaderManager.AddLoader).
-        public static GameObject GetEmptyLoader(string name, string path, bool toReplaceEffectShader, bool autoDestroySelf,
-            AssetbundleLoaderComplete complete, string ownerName, int triggerType, AssetbundleLoaderComplete loadOK, int layer)
+        public static GameObject GetEmptyLoader(string name, string path, bool toReplaceEffectShader = false, bool autoDestroySelf = false,
+            AssetbundleLoaderComplete complete = null, string ownerName = null, int triggerType = -1, AssetbundleLoaderComplete loadOK = null,
+            int layer = -1, float particlescale = 1f, bool forceSyncLoad = true, bool isCache = false, float localScale = 1f,
+            bool isUsePool = true, bool cachePersit = false)
         {
-            return ABLoaderManager.Instance.AddLoader(name, path, toReplaceEffectShader, autoDestroySelf, complete, ownerName, triggerType, loadOK, layer);
+            return ABLoaderManager.Instance.AddLoader(name, path, toReplaceEffectShader, autoDestroySelf, complete, ownerName, triggerType, loadOK, layer,
+                particlescale, forceSyncLoad, isCache, localScale, isUsePool, cachePersit);
+        }
+
+        // A loader put under parent (when given).
+        public static GameObject GetEmptyLoader(string name, string path, bool toReplaceEffectShader, GameObject parent, AssetbundleLoaderComplete complete)
+        {
+            GameObject loader = GetEmptyLoader(name, path, toReplaceEffectShader, false, complete);
+            if (parent != null)
+            {
+                AddChild(parent, loader);
+            }
+            return loader;
         }
 
         // Loads a monster or NPC model under go; a layer of 0 or more is applied to it before complete runs.

@@ -1,10 +1,5 @@
 using UnityEngine;
-using GameEngine.IO;
-using GameLibrary;
-using GameEngine;
-using GameModule.ConfigData;
 using System.Security.Cryptography;
-using GameEngine.Network;
 using System.Runtime.CompilerServices;
 using GameModule.Impact;
 using TeldeRia.Common;

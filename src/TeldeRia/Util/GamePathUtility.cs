@@ -36,7 +36,7 @@ namespace TeldeRia.Util
             return string.IsNullOrEmpty(path) ? path : Path.GetFileName(path);
         }
 
-        public static string GetPersistentPath(string path, bool useConfuseString)
+        public static string GetPersistentPath(string path, bool useConfuseString = true)
         {
             if (useConfuseString)
             {

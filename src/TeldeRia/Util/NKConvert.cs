@@ -5,7 +5,7 @@ namespace TeldeRia.Util
     public static class NKConvert
     {
         // Null or empty text gives null; a part that is not a number throws.
-        public static int[] String2IntArray(string str, char separator)
+        public static int[] String2IntArray(string str, char separator = ',')
         {
             if (string.IsNullOrEmpty(str))
             {

@@ -16,6 +16,7 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         protected virtual void Awake() { }
+        protected virtual void Start() { }
         protected virtual void OnRectTransformDimensionsChange() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }

@@ -18,7 +18,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Resource;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 
 namespace GameModule.Skill.Trigers {
     public class EffectSpecialTrigger : AbstractSkillTriger {

@@ -70,7 +70,7 @@ namespace TeldeRia.Client.GameObjects
         public SceneContextInfo SceneContext;
         public List<Buff> m_buffs = new List<Buff>();
         public bool m_IsCompleted;
-        public List<string> m_WeaponObjs = new List<string>();
+        public List<GameObject> m_WeaponObjs = new List<GameObject>();
         public Dictionary<Renderer, Material[]> OrignalMeshDic;
         private int m_GameStateFlag;
 

@@ -32,7 +32,9 @@ namespace TeldeRia.Client.Kernel
             public MonsterNode Monster;
         }
 
-        public IGameNetworkManager NetworkManager { get { return Singleton<GameNetworkManager>.Instance; } }
+        private IGameNetworkManager networkManager;
+
+        public IGameNetworkManager NetworkManager { get { return networkManager ?? Singleton<GameNetworkManager>.Instance; } set { networkManager = value; } }
 
         public GameObject PlayerSelf { get { return GetGameObject(playerSelfId); } }
 
@@ -198,8 +200,16 @@ namespace TeldeRia.Client.Kernel
         // The ground height under (x, z): the first collider hit from above, else 0.
         public float SampleTerrainHeight(float x, float z)
         {
+            bool found;
+            return SampleTerrainHeight(x, z, out found);
+        }
+
+        // found: whether there is ground under (x, z).
+        public float SampleTerrainHeight(float x, float z, out bool found)
+        {
             RaycastHit hit;
-            return Physics.Raycast(new Vector3(x, 1000f, z), Vector3.down, out hit, 2000f) ? hit.point.y : 0f;
+            found = Physics.Raycast(new Vector3(x, 1000f, z), Vector3.down, out hit, 2000f);
+            return found ? hit.point.y : 0f;
         }
 
         public static Transform FindChildRecursive(Transform parent, string name)
@@ -401,6 +411,12 @@ namespace TeldeRia.Client.Kernel
         public static void NotifyGameChangeAttack(GameObject obj, SkillCategory category)
         {
             Logic.OnGameStartSkill(IdOf(obj), category, obj.transform.position.x, obj.transform.position.y, obj.transform.position.z);
+        }
+
+        // canPush: 1 when the move may push the player aside.
+        public static void NotifyGameMoveControlStart(GameObject obj, int skillId, bool isSkill, int canPush)
+        {
+            NotifyGameMoveControlStart(obj, skillId, isSkill, canPush != 0);
         }
 
         public static void NotifyGameMoveControlStart(GameObject obj, int skillId, bool isSkill, bool canPush = true)

@@ -14,6 +14,7 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Resource;
+using TeldeRia.Gameplay.Camera;
 using TeldeRia.Util;
 using UnityEngine;
 
@@ -1184,7 +1185,7 @@ namespace TeldeRia.Client.Scene
             LogicEvnetSystem.Publish(LogicEventType.Eve_HideHurtMonsterBlood, npcinfo, isHide);
         }
 
-        public void ClearHurtOtherPlayerInfoBlood(int roleid, bool isHide = false)
+        public void ClearHurtOtherPlayerInfoBlood(int roleid = -1, bool isHide = false)
         {
             // The player's own role is ignored.
             if (roleid == GameGlobal.Data.roleData.RoleID)
@@ -3771,7 +3772,7 @@ namespace TeldeRia.Client.Scene
 
                     currentMapMonsterNums = totalMonsterNums;
                     Agent rcm = WorldSystem.Instance.PlayerSelf.GameObj.GetComponent<Agent>();
-                    rcm.SetDestination(new Vector3(toX / 1000f, WorldSystem.Instance.PlayerSelf.Pos.y, toY / 1000f), false, WorldSystem.Instance.PlayerSelf.RoleData.roleProp.MoverSpeed);
+                    rcm.SetDestination(new Vector3(toX / 1000f, WorldSystem.Instance.PlayerSelf.Pos.y, toY / 1000f), false, (float)WorldSystem.Instance.PlayerSelf.RoleData.roleProp.MoverSpeed);
                 }
             }
         }

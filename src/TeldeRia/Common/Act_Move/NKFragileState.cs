@@ -1,17 +1,9 @@
 using UnityEngine;
-using GameEngine.IO;
-using GameLibrary;
-using GameModule.ConfigData;
-using GameEngine;
 using TeldeRia;
-using ScriptRuntime;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Network;
-using GameEngine.Network;
-using GameEngine.Pool;
 using GameModule.Skill;
 using GameModule.Skill.Trigers;
-using ScriptRuntime.ConfigData;
 using ImpactSystem;
 using GameModule.Impact;
 

@@ -7,7 +7,7 @@ namespace TeldeRia.Common.Data
     public class EquipPropsData
     {
         [ProtoMember(1)]
-        public double MoverSpeed;
+        public float MoverSpeed;
         [ProtoMember(2)]
         public int CombatForce;
         [ProtoMember(3)]
@@ -45,13 +45,13 @@ namespace TeldeRia.Common.Data
         [ProtoMember(19)]
         public double AddPHCriPercent;
         [ProtoMember(20)]
-        public double PHCriV;
+        public int PHCriV;
         [ProtoMember(21)]
         public double AddMGCriPercent;
         [ProtoMember(22)]
-        public double MGCriV;
+        public int MGCriV;
         [ProtoMember(23)]
-        public double Luck;
+        public int Luck;
         [ProtoMember(24)]
         public double MaxMP;
         [ProtoMember(25)]

@@ -8,6 +8,7 @@ using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
+using TeldeRia.Common.Resource;
 using TeldeRia.Util;
 using UnityEngine;
 
@@ -340,23 +341,23 @@ namespace TeldeRia.Common.Data
             return string.IsNullOrEmpty(s) ? new string[0] : s.Split(separator);
         }
 
-        // The attribute attr of the element as int groups: "1,2|3,4" gives {{1,2},{3,4}}.
+        // The attribute attr of the element as ints, split at '*', ',' or '|': "2*3" gives {2,3}, missing gives {}.
         // xmlName names the file in the error for a value that is not a number.
-        public static int[][] StrToIntGroup(XElement xml, string xmlName, string attr)
+        public static int[] StrToIntGroup(XElement xml, string xmlName, string attr)
         {
             string s = Attr(xml, attr);
             if (string.IsNullOrEmpty(s))
             {
-                return new int[0][];
+                return new int[0];
             }
             try
             {
-                return s.Split('|').Select(g => g.Split(',').Select(p => int.Parse(p.Trim())).ToArray()).ToArray();
+                return s.Split(new[] { '*', ',', '|' }, StringSplitOptions.RemoveEmptyEntries).Select(p => int.Parse(p.Trim())).ToArray();
             }
             catch (FormatException)
             {
                 NKDebugTool.LogErrorFormat("{0}: {1}=\"{2}\" is not a number list", xmlName, attr, s);
-                return new int[0][];
+                return new int[0];
             }
         }
 
@@ -521,7 +522,7 @@ namespace TeldeRia.Common.Data
         }
 
         // Whether the player's position is within distance (in map units of 1/1000) of pos.
-        public static bool GetTargetDistance(Vector3 pos, float distance)
+        public static bool GetTargetDistance(Vector3 pos, float distance = 1f)
         {
             if (WorldSystem.Instance == null || WorldSystem.Instance.PlayerSelf == null)
             {
@@ -608,7 +609,7 @@ namespace TeldeRia.Common.Data
             return string.IsNullOrEmpty(res) ? mapCode.ToString() : res;
         }
 
-        public static string GetMapMusicFileByCode(int mapCode, bool fight)
+        public static string GetMapMusicFileByCode(int mapCode, bool fight = false)
         {
             return GetXElementAttributeStr(MapNode(mapCode), "Music", string.Empty);
         }
@@ -683,9 +684,10 @@ namespace TeldeRia.Common.Data
             get { return IsRoleExist() && Data.roleData.GoodsDataList != null ? Data.roleData.GoodsDataList : new List<GoodsData>(); }
         }
 
-        public static GoodsData GetGoodsDataByDbID(long dbId)
+        // The good with this database id in list (the bag when null), at site (-1: any).
+        public static GoodsData GetGoodsDataByDbID(long dbId, List<GoodsData> list = null, int site = -1)
         {
-            return Bag.Find(g => g.Id == dbId);
+            return (list ?? Bag).Find(g => g.Id == dbId && (site < 0 || g.Site == site));
         }
 
         // In the bag itself (not worn).
@@ -767,8 +769,12 @@ namespace TeldeRia.Common.Data
             };
         }
 
-        public static string GetGoodsNameByID(int goodsId)
+        public static string GetGoodsNameByID(int goodsId, bool withColor = false)
         {
+            if (withColor)
+            {
+                return GlobalMethod.GetGoodsNameByID(goodsId, true);
+            }
             GoodNode node = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodsId);
             return node == null ? string.Empty : GetLang(node.Title);
         }
@@ -1139,6 +1145,13 @@ namespace TeldeRia.Common.Data
             }
         }
 
+        // The same for the role resource at bundle path (loaded through NKAssetBundleLoadMgr).
+        public static void PlayerGameObjectResAnalyze(string path, GameObject skeleton)
+        {
+            GameObject part = NKAssetBundleLoadMgr.Instance.GetObject(path, true) as GameObject;
+            PlayerGameObjectResAnalyze(part == null ? null : UnityEngine.Object.Instantiate(part), skeleton);
+        }
+
         // Moves the parts of a loaded role resource under the skeleton nodes of the same names.
         public static void PlayerGameObjectResAnalyze(GameObject part, GameObject skeleton)
         {
@@ -1164,6 +1177,11 @@ namespace TeldeRia.Common.Data
             {
                 UnityEngine.Object.Destroy(obj);
             }
+        }
+
+        public static void RemoveObject(IGameObject obj, bool ignoreLimit = false)
+        {
+            RemoveObject(obj == null ? null : obj.The3DGameObject, ignoreLimit);
         }
 
         private static readonly List<GameObject> sealedHidden = new List<GameObject>();

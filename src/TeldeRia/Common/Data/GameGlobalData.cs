@@ -25,7 +25,7 @@ namespace TeldeRia.Common.Data
         public string UserName = string.Empty;
         public string UserToken = string.Empty;
         public int UserIsAdult;
-        public string RoleRandToken = string.Empty;
+        public int RoleRandToken;
         public string RolePathString = string.Empty;
         public int GameServerID = 1;
 

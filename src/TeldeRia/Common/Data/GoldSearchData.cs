@@ -9,6 +9,6 @@ namespace TeldeRia.Common.Data
         [ProtoMember(1)]
         public int roleID;
         [ProtoMember(2)]
-        public List<int> SearchList;
+        public List<ShopGoldSearchData> SearchList;
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 
 namespace TeldeRia.Common.Data
@@ -25,7 +26,7 @@ namespace TeldeRia.Common.Data
         public int SummonRoleID;
 
         [ProtoMember(6)]
-        public int lineID;
+        public List<int> lineID = new List<int>();
 
         /// <summary>The NPC's row in the wealth boss table.</summary>
         [ProtoMember(7)]

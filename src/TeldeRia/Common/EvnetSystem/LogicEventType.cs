@@ -209,11 +209,12 @@ namespace TeldeRia.Common.EvnetSystem
         EVE_PackItemDataChange = 10145,
 
         /// <summary>
-        /// The next free value is 10147. C# accepts a repeated enum value without error, and the
+        /// The next free value is 10148. C# accepts a repeated enum value without error, and the
         /// two names then compare equal. Check that a number is unused before giving it to a new
         /// event.
         /// </summary>
         EVE_RefreshSkillRightPanel = 10146,
+        MonsterAddDisplay = 10147, //怪物显示名字血条
 
     }
 }

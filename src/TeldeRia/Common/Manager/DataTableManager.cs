@@ -143,6 +143,9 @@ namespace TeldeRia.Common.Manager
             return type.IsEnum ? System.Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Runs InitConfigData as the editor (playing false) or the player does.
+        /// </summary>
         private static void InitConfigData(ScriptableObject table, bool playing)
         {
             bool was = Application.isPlaying;

@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using TeldeRia.Util;
-using KGFUtils;
 
-using TeldeRia.Resource;
 using System.IO;
 
 namespace TeldeRia.Common.Resource

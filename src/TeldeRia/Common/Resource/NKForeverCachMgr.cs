@@ -234,7 +234,7 @@ namespace TeldeRia.Common.Resource
             // Published on every call, including when the model was left unchanged.
             TeldeRia.Common.EvnetSystem.LogicEvnetSystem.Publish(TeldeRia.Common.EvnetSystem.LogicEventType.SetLeaderAvatarModel,_leaderAvatarModel);
         }
-        public GameObject GetShowLeaderAvatarModel(bool bShow)
+        public GameObject GetShowLeaderAvatarModel(bool bShow = true)
         {
             if (_leaderAvatarModel == null)
             {

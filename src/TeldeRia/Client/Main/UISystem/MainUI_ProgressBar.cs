@@ -543,7 +543,7 @@ namespace TeldeRia.Client.Main.UISystem
         /// </summary>
         private void StopBarTask()
         {
-            if (UISystem.guideManager.GuideAndStopBarTask())
+            if (global::UISystem.guideManager.GuideAndStopBarTask())
             {
                 return;
             }
@@ -1481,7 +1481,7 @@ namespace TeldeRia.Client.Main.UISystem
                 return;
             }
 
-            NKPoolObject poolObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", req.m_path, parObj);
+            NKPoolObject poolObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", req.m_path, parObj, -1f);
             // The pooled object is placed under the holder, so destroying the holder also removes
             // it.
             GameObject effect = poolObj.m_object;

@@ -10,7 +10,7 @@ namespace TeldeRia.Client.Module.GUI
         public string title;
         public string content;
         public int countDown;
-        public CommonCountDownArg(UIFramework.BaseContext b,string title,string content,int countdown)
+        public CommonCountDownArg(UIFramework.BaseContext b,string title,string content,int countdown = 0)
         {
             this.openView = b;
             this.title = title;

@@ -1,0 +1,5 @@
+namespace TeldeRia.Util
+{
+    // A callback with no arguments (e.g. the update's load error event).
+    public delegate void MyAction();
+}
