@@ -7,10 +7,7 @@ using TeldeRiaServer.Tools;
 using TeldeRia.Network.Core;
 using TeldeRia.Network;
 using TeldeRia.Client.Scene;
-using Network.NetWorkPackage.ActivityData;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Curve;
-using TeldeRia.Common.Data.RongLian;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Network.Tool;
@@ -18,7 +15,6 @@ using TeldeRia.Client;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.ResManager;
 using System.Collections.Generic;
-using TeldeRia.Client.UserInterface;
 
 
 //连接网络通讯

@@ -2,8 +2,6 @@ using TeldeRia.Common.Enum;
 using TeldeRia.Network.EventSystem;
 using System;
 using System.Collections.Generic;
-using TeldeRia.Client.Kernel.LogicData;
-using TeldeRia.Client.UI;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
@@ -16,15 +14,7 @@ using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRia.InputControl;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Skill;
-using TeldeRia.Common.AbnormalData;
-using StorySupport;
-using TalkingData;
-using TeldeRia.Common.ProtoHelper;
-using TeldeRia.Client.Guide;
-using TeldeRia.Client.SviraEffects;
 using TeldeRia.Common.Resource;
-using TeldeRia.Logic;
-using UI.FormationSystem;
 using UIFramework;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MimeRio.Debug;
 using MimeRio.Utility;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;

@@ -9,8 +9,6 @@ using TeldeRia.Client.Kernel;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Network;
 using TeldeRiaServer.Tools;
-using TeldeRia.Network.Core.Wire;
-using TeldeRia.Network.Dispatchers;
 public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNetworkManager
 {
 	// 2015年11月16日 新增向服务器请求采集

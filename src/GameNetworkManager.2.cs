@@ -1,8 +1,6 @@
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.Net.JcwProtoClass;
 using TeldeRia.Network;
 using TeldeRia.Network.EventSystem;
-using MelteNo;
 using System;
 using System.Collections.Generic;
 using TeldeRia.Common.Data;

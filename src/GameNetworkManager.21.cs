@@ -1,23 +1,16 @@
 using TeldeRia.Client;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Common.Analytics;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Protocol;
 using TeldeRia.Common.Resource;
-using TeldeRia.Logic.InputMessages;
-using TeldeRia.Model;
-using TeldeRia.Net;
 using TeldeRia.Network;
 using TeldeRia.Network.EventSystem;
-using TeldeRia.UI;
 using TeldeRia.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UIFramework;
-using TeldeRia.Common.Data.Xml;
 
 /// <summary>
 /// RPG 网络管理器

@@ -12,7 +12,6 @@ using TeldeRia.Network;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Util;
 using UnityEngine;
-using TeldeRia.Common.Data.Mall;
 
 /// <summary>
 /// 游戏主模块网络输入

@@ -1,14 +1,8 @@
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Data;
-using TeldeRia.Common.Downloader;
-using TeldeRia.Common.Json;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Net;
-using TeldeRia.Context;
-using TeldeRia.Protocol;
 using TeldeRia.Util;
 using JalraNia;
-using JalraNia.TeldeRiaServer;
 using System;
 using UIFramework;
 using UnityEngine;

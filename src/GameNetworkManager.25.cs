@@ -1,25 +1,17 @@
-using TeldeRia.Client.AI;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Client.NetWork;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Scene.Save;
 using TeldeRia.Client.Skill;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Common.GameModle.CampBattel;
-using TeldeRia.Common.GameModle.DynamicMap.Server;
-using TeldeRia.Common.GameModle.Team;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.Core;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Network.Tool;
-using SwordOnline.Common.Data;
 using System;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
-using UnityFramework.Data;
 
 public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNetworkManager
 {

@@ -8,21 +8,13 @@ using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Effect;
-using TeldeRia.Scene;
 using TeldeRiaServer.Tools;
 using TeldeRia.Network.Core;
-using TeldeRia.Ghost;
 using TeldeRia.Client;
 using TeldeRia.Util;
-using TeldeRia.Console;
 using TeldeRia.Common.Manager;
-using TeldeRia.Client.Rendering;
 using UnityEngine;
-using NKDebug;
 using UnityEngine.SceneManagement;
-using TeldeRia.Common.Utils;
-using TeldeRia.Client.Net;
-using NKNet2016;
 
 public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNetworkManager
 {

@@ -1,36 +1,21 @@
-using com.telderia.xianjian_libs.multi_server_sdk;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using zxc;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
-using TeldeRia.Utils;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Network.Tool;
 using TeldeRia.Network.Core;
-using ExitGames.Client.Photon;
-using MultiServerManager;
-using TeldeRia.Common.Network;
-using MapData;
 using TeldeRiaServer.Tools;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
-using TeldeRia.Common.Manager.Pool;
 using TeldeRia.Client;
-using TeldeRia.Common.Define;
-using TeldeRia.Client.UI;
-using TeldeRia.Client.Manager;
 using UIFramework;
-using KnightGame;
-using TeldeRia.Common.Manager.Path;
-using GameUtils;
-using KG_Rogue;
 
 public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRia.Client.Kernel.IGameNetworkManager
 {

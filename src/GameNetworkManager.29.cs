@@ -7,15 +7,11 @@ using TeldeRia.Common.Config;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Network.Core;
-using TeldeRia.Network.Protocol.Tcp;
 using TeldeRia.Network.Tool;
 using TeldeRia.Common.Manager;
 using TeldeRia.Network.EventSystem;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Client.Interface;
 
-using EnumAct = TeldeRia.Client.Interface.TaskSpaceCommitEvent.EumAct;
-using TeldeRia.Common.Functions;
 using UnityEngine;
 
 public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNetworkManager

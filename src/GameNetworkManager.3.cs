@@ -6,9 +6,7 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Util;
 using System.Collections.Generic;
-using MimeRio.Debug;
 
-using MUNetwork;
 
 using TeldeRia.Client.Kernel;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UIFramework;
 using UIFramework.Core;
-using UIFramework.ExUI.Wigets;
 using JalraNia.TeldeRiaEngine;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TeldeRia.Item;
 using TeldeRia;
-using Utilsfromgame;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
 using System.Net.Sockets;
@@ -13,19 +11,12 @@ using TeldeRia.Network;
 using TeldeRia.Network.Tool;
 using TeldeRia.Network.Core;
 using TeldeRia.Network.EventSystem;
-using ShareTools;
 using TeldeRia.Common;
 using TeldeRia.Util;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Configure;
 using ICSharpCode.SharpZipLib.Tar;
-using Game.UI;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Client.Core;
 using TeldeRiaServer.Tools;
-using TeldeRia.Network.NetworkManagers;
-using nk.android;
-using TeldeRia.Common.ErroHint;
 
 /// <summary>
 /// 网络管理

@@ -4,11 +4,8 @@ using System;
 using TeldeRia.Common;
 
 using TeldeRia.Network.EventSystem;
-using TeldeRia.Client.Data;
-using TeldeRia.Client.Logic;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRiaScript.TeldeRiaEngine.TeldeRiaUILogic;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
 using TeldeRia.Util;

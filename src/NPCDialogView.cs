@@ -17,14 +17,12 @@ using UnityEngine.UI;
 using UIFramework;
 using TeldeRia.Client.Kernel;
 using Spine.Unity;
-using NKASG;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using TeldeRia.Client.ResManager;
 using TeldeRia.Common.Resource;
 using GameModule.Skill;
 using LitJson;
-using UnityEngine.Rendering.PostProcessing;
 using TeldeRia.Network.Tool;
 using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using TeldeRia.Client.Module.GUI;
@@ -1362,7 +1360,7 @@ public class NPCDialogView : BaseView {
             case (int)TaskClasses.FreightTask:
                 if (npcID == 4001)
                 {
-                    FreightTaskClientData curTaskFreight = null;
+                    FreightTaskSaveClientData curTaskFreight = null;
                     curTaskFreight = GameGlobal.Data.freightTaskClientData;
                     if (curTaskFreight != null) {
                         if (curTaskFreight.frightID == 0) {

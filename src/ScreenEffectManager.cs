@@ -2,7 +2,6 @@ using DG.Tweening;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
 using TeldeRia.Util;
-using NKScript.LogManager;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine.UI;
 using UIFramework;
-using TeldeRia.Common.Proto;
 using UIFramework.Core;
 using UnityEngine;
 using UnityEngine.Events;

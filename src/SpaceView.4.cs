@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Aliyun.OSS;
 using DG.Tweening;
 using TeldeRia;
 using TeldeRia.Common;

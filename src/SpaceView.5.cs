@@ -9,8 +9,6 @@ using UIFramework.Core;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using System;
 using JalraNia.TeldeRiaBusiness.TeldeRiaLogic;
-using Aliyun.OSS;
-using Aliyun.OSS.Model;
 
 public partial class SpaceView : BaseView
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UIFramework;
 using UIFramework.Core;
 using UnityEngine.UI;
-using ScriptFrameworkLibrary;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Network.EventSystem;

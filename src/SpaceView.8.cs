@@ -1,22 +1,15 @@
 using System;
 using System.Collections.Generic;
-using CFClient;
 using DG.Tweening;
 using TeldeRia.Client;
-using TeldeRia.Client.Data;
-using TeldeRia.Client.Protocol;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
-using NSGameFramework.Tools;
 using UIFramework;
 using UIFramework.Core;
-using UIFramework.Tools;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Attribute = TeldeRia.Client.Data.Attribute;
-using ClickButton = TeldeRia.Client.Protocol.ClickButton;
 using GameGlobal = TeldeRia.Common.Data.GameGlobal;
 
 public partial class SpaceView : BaseView

@@ -7,16 +7,11 @@ using TeldeRia.Client;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;
-using TeldeRia.Client.Data;
-using TeldeRia.Common.Utils;
 using TeldeRia.Common.Resource;
 using TeldeRia.Client.Kernel;
-using TeldeRia.Client.Util;
-using TeldeRia.Client.UI;
 using TeldeRia.Client.Network;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Modules;
 
 public partial class TaskManager : MonoBehaviour
 {

@@ -1,9 +1,6 @@
-using GameModule.Buff.Other;
 using GameModule.Skill;
-using GameModule.Task;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Scene;
-using TeldeRia.Common.Constant;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.EvnetSystem;

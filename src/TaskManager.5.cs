@@ -8,12 +8,7 @@ using TeldeRia.Client.Scene;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Common.Manager;
 using TeldeRia.Common.Config;
-using TeldeRia.Common.Config.Data;
 using System;
-using TeldeRia.Client.UI.SystemUI;
-using Ghost.Localization;
-using TeldeRia.Client.Kernel.Extension;
-using TeldeRia.Common.Statistics;
 
 public partial class TaskManager : MonoBehaviour
 {

@@ -1,19 +1,9 @@
 using UnityEngine;
-using Role.State;
 using System;
-using NKDebug;
-using TeldeRia.Adapter;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Common.Manager;
-using TeldeRia.Common.Table;
-using NKMath;
-using NKUtils;
-using Role;
 using UnityEngine.UI;
-using UIPage;
-using UIPage.Guid;
-using UIPage.VNewGuid;
 
 public partial class TaskManager : MonoBehaviour
 {

@@ -13,7 +13,6 @@ using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using UnityEngine.EventSystems;
 using UIFramework.Core;
-using TeldeRia.Common.Error;
 
 public partial class TaskManager : MonoBehaviour
 {

@@ -1,25 +1,16 @@
 using UnityEngine;
 using ScriptRuntime;
 using System;
-using Kernel;
-using IsoSystem;
+using System.Collections.Generic;
 using ImpactSystem;
-using Entitas;
 using TeldeRia.Client;
 using TeldeRia.Client.GameObjects;
 using TeldeRia.Client.Entity;
-using TeldeRia.Client.GameObject;
 using TeldeRia.Common;
-using TeldeRia.Client.GUI;
-using TeldeRia.Client.NetPackage;
 using TeldeRia.Client.Scene;
-using TeldeRia.Client.Shared;
-using TeldeRia.Client.Npc;
-using Newtonsoft.Json;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using TeldeRia.Client.Kernel;
-using TeldeRia.IOC;
 using TeldeRia.Util;
 
 namespace TeldeRia.Client.Kernel
@@ -39,6 +30,7 @@ namespace TeldeRia.Client.Kernel
 
         public GameLogicNotification()
         {
+            GameModule.Skill.GameSkillSystem.OnSendStoryMsg = msg => OnGameSendStoryMessage(msg, null);
         }
 
         #region IGameLogicNotification Members
@@ -260,6 +252,149 @@ namespace TeldeRia.Client.Kernel
             catch (Exception e)
             {
                 Debug.LogError("OnGameBreakSkill="+e);
+            }
+        }
+
+        // A story is the drama that DramaManager plays under the story's id.
+        public void OnGameStartStory(int id)
+        {
+            if (DramaManager.Share != null)
+            {
+                DramaManager.Share.StartPlay(new ClientDrama(), true, DramaManager.Share.dramaCamera, id.ToString());
+            }
+        }
+
+        // The message goes out as a logic event of its own name in the "Story" group.
+        public void OnGameSendStoryMessage(string msgId, object[] args)
+        {
+            GameSystem.PublishGameEvent(msgId, "Story", args ?? new object[0]);
+        }
+
+        // Nothing in this client holds a trap platform's state.
+        public void OnTrapPlatformChange(int id, int type, params object[] args)
+        {
+        }
+
+        // The normal attack of the category is started again.
+        public void OnChangeAttack(int id, SkillCategory category)
+        {
+            var logic = WorldSystem.Instance.GetCharacterById(id);
+            if (logic != null)
+            {
+                OnGameStartSkill(id, category, logic.Pos.x, logic.Pos.y, logic.Pos.z);
+            }
+        }
+
+        public void OnGameForbidNextSkill(int id)
+        {
+            var logic = WorldSystem.Instance.GetCharacterById(id);
+            if (logic != null && logic.SkillController != null)
+            {
+                logic.SkillController.WaiteSkillClear();
+            }
+        }
+
+        // An NPC leaves the world with its view; any other object only loses its scene object.
+        public void OnGameDestroyObj(int id)
+        {
+            if (WorldSystem.Instance.GetCharacterById(id) is NpcInfo)
+            {
+                EntityManager.Instance.DestroyNpcView(id);
+                WorldSystem.Instance.DestroyCharacterById(id);
+            }
+            GameSystem.DestroyGameObject(id);
+        }
+
+        public void OnGameSummonNpc(int owner_id, int owner_skill_id, int npc_type_id, string modelPrefab, int skillid, int ailogicid,
+            bool followsummonerdead, float x, float y, float z, string aiparamstr, int signforskill, bool isTransDamToOwner)
+        {
+            var owner = WorldSystem.Instance.GetCharacterById(owner_id);
+            if (owner == null)
+            {
+                return;
+            }
+            int npcId = WorldSystem.Instance.CreateNpcEntity(npc_type_id, x, z, owner.MovementStateInfo.GetFaceDir());
+            NpcInfo npc = npcId != 0 ? WorldSystem.Instance.NpcMgr.GetNpcInfo(npcId) : null;
+            if (npc == null)
+            {
+                return;
+            }
+            npc.SummonOwnerId = owner_id;
+            npc.CreatorId = owner_id;
+            npc.FollowSummonerDead = followsummonerdead;
+            npc.SignForSkill = signforskill;
+            owner.SkillStateInfo.GetSummonObject().Add(npc);
+            if (skillid > 0)
+            {
+                GameModule.Skill.GameSkillSystem.Instance.StartSkill(npcId, skillid);
+            }
+        }
+
+        // Every summon of the character is removed.
+        public void OnGameDestroySummonObject(int id)
+        {
+            var logic = WorldSystem.Instance.GetCharacterById(id);
+            if (logic != null)
+            {
+                List<NpcInfo> summons = new List<NpcInfo>(logic.SkillStateInfo.GetSummonObject());
+                logic.SkillStateInfo.GetSummonObject().Clear();
+                foreach (NpcInfo summon in summons)
+                {
+                    OnGameDestroyObj(summon.Id);
+                }
+            }
+        }
+
+        // An empty section (no time window) takes the place of the break section.
+        public void OnGameRemoveSkillBreakSection(int objid, int skillid, int breaktype)
+        {
+            OnGameSkillBreakSection(objid, skillid, breaktype, 0, 0, false, string.Empty);
+        }
+
+        // lockinputtime in ms; the lock holds for every category.
+        public void OnGameAddLockInputTime(int id, SkillCategory category, float lockinputtime)
+        {
+            var logic = WorldSystem.Instance.GetCharacterById(id);
+            if (logic != null && logic.SkillController != null)
+            {
+                logic.SkillController.LockInput((long)lockinputtime);
+            }
+        }
+
+        // The logic position takes the place the skill moved the scene object to.
+        public void OnGameSimulateMove(int id)
+        {
+            var logic = WorldSystem.Instance.GetCharacterById(id);
+            GameObject obj = GameSystem.Instance.GetGameObject(id);
+            if (logic != null && obj != null)
+            {
+                logic.MovementStateInfo.SetPosition(obj.transform.position.x, obj.transform.position.y, obj.transform.position.z);
+                NpcInfo npc = logic as NpcInfo;
+                if (npc != null)
+                {
+                    npc.IsSimulateMove = true;
+                }
+            }
+        }
+
+        // Nothing in this client reads a skill control mode.
+        public void OnGameChangeSkillControlMode(int id, SkillControlMode mode)
+        {
+        }
+
+        // The owner's summons of the sign (0: all of them) cast the skill.
+        public void OnGameSonsReleaseSkill(int owner_id, int signskill, int skillid)
+        {
+            var owner = WorldSystem.Instance.GetCharacterById(owner_id);
+            if (owner != null)
+            {
+                foreach (NpcInfo son in owner.SkillStateInfo.GetSummonObject())
+                {
+                    if (signskill == 0 || son.SignForSkill == signskill)
+                    {
+                        GameModule.Skill.GameSkillSystem.Instance.StartSkill(son.Id, skillid);
+                    }
+                }
             }
         }
 

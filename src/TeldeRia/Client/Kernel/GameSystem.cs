@@ -407,10 +407,9 @@ namespace TeldeRia.Client.Kernel
             Logic.OnGameBreakSkill(IdOf(obj), category);
         }
 
-        // The normal attack of the category is started again.
         public static void NotifyGameChangeAttack(GameObject obj, SkillCategory category)
         {
-            Logic.OnGameStartSkill(IdOf(obj), category, obj.transform.position.x, obj.transform.position.y, obj.transform.position.z);
+            Logic.OnChangeAttack(IdOf(obj), category);
         }
 
         // canPush: 1 when the move may push the player aside.
@@ -465,8 +464,7 @@ namespace TeldeRia.Client.Kernel
 
         public static void NotifyGameRemoveSkillBreakSection(GameObject obj, int skillId, int breakType)
         {
-            // An empty section (no time window) takes the place of the break section.
-            Logic.OnGameSkillBreakSection(IdOf(obj), skillId, breakType, 0, 0, false, string.Empty);
+            Logic.OnGameRemoveSkillBreakSection(IdOf(obj), skillId, breakType);
         }
 
         // The object moves as the skill script drives it, without the logic's path.
@@ -477,22 +475,23 @@ namespace TeldeRia.Client.Kernel
             {
                 info.IsGameMoveControl = true;
             }
+            Logic.OnGameSimulateMove(IdOf(obj));
         }
 
-        // A summoned child releases skillId, the summoner's sign telling which.
+        // The summons of obj that carry the sign release skillId.
         public static void NotifyGameSonsReleaseSkill(GameObject obj, int sign, int skillId)
         {
-            GameModule.Skill.GameSkillSystem.Instance.StartSkill(IdOf(obj), skillId);
+            Logic.OnGameSonsReleaseSkill(IdOf(obj), sign, skillId);
         }
 
         public static void NotifyGameDestroyObj(GameObject obj)
         {
-            DestroyGameObject(IdOf(obj));
+            Logic.OnGameDestroyObj(IdOf(obj));
         }
 
         public static void NotifyGameDestroySummonObject(GameObject obj)
         {
-            Logic.OnGameSetObjLifeTime(IdOf(obj), 0);
+            Logic.OnGameDestroySummonObject(IdOf(obj));
         }
 
         public static void LogicLog(string format, params object[] args)
