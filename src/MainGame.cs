@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The main scene's root (GameRoot): it holds the cameras and the scene-wide tools, creates the
-/// shared audio sources, and runs the game timers and the world's tick every frame.
+/// shared audio sources, and runs the game timers, the world's tick and the managers' (loaders') updates every frame.
 /// </summary>
 public class MainGame : MonoBehaviour
 {
@@ -100,6 +100,7 @@ public class MainGame : MonoBehaviour
     {
         TimeManager.ExecuteTimers();
         GameSystem.Tick();
+        NKSporeMgr.Instance.Update();
         frames++;
         frameTime += Time.deltaTime;
         if (frameTime >= 1f)

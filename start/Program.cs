@@ -1,7 +1,9 @@
 // The program's start: plays the Unity engine's part for the game's code (the first scene with HotUpdateManager, MainScene, the frame loop).
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,12 +38,19 @@ public static class Program
         BuildFirstScene();
     }
 
-    // Runs frames (all when frames < 0) until the game quits, printing each change of the loading screen.
+    // Runs frames (all when frames < 0) until the game quits, 30 a second as the stand-in's clock counts them
+    // (the game's timers read the wall clock), printing each change of the loading screen.
     public static void Run(int frames, Action<string> print)
     {
         string shown = null;
+        Stopwatch clock = Stopwatch.StartNew();
         for (int i = 0; (frames < 0 || i < frames) && !StandInPlayer.QuitRequested; i++)
         {
+            int wait = (int)(i * 1000L / 30 - clock.ElapsedMilliseconds);
+            if (wait > 0)
+            {
+                Thread.Sleep(wait);
+            }
             StandInPlayer.Frame();
             string now = Loading();
             if (now != shown && now != null)
@@ -139,7 +148,13 @@ public static class Program
         Node(uiCamera, "ScreenFade", typeof(Image), typeof(ScreenFade));
         Transform top = Node(uiCamera, "TopRoot").transform;
         Node(top, "____devideLine");
-        GameObject progressBar = Node(top, "ProgressBar", typeof(TeldeRia.Client.Main.UISystem.MainUI_ProgressBar));
+        Transform progressBar = Node(top, "ProgressBar").transform;
+        Transform bar = Node(progressBar, "Bar").transform;
+        Node(bar, "Text", typeof(Text));
+        Node(bar, "Fill", typeof(Image));
+        Node(bar, "Icon", typeof(Image));
+        Node(Node(progressBar, "Bar2", typeof(Slider)).transform, "Text", typeof(Text));
+        progressBar.gameObject.AddComponent<TeldeRia.Client.Main.UISystem.MainUI_ProgressBar>();
         GameObject sectionBg = Node(top, "SectionBg", typeof(Image));
 
         GameObject data = Root("DataObject", false, typeof(NotUnloadObject));

@@ -162,22 +162,56 @@ namespace TeldeRia.Common.Manager
 
         /// <summary>
         /// What saving the built asset and loading it keeps: a fresh instance with the fields Unity serializes
-        /// (public or [SerializeField], not [NonSerialized], no dictionaries or other generic collections than List).
+        /// (public or [SerializeField], not [NonSerialized], no dictionaries or other generic collections than List);
+        /// values of [Serializable] classes, arrays and lists are built anew the same way.
         /// </summary>
         private static ScriptableObject Saved(ScriptableObject built)
         {
-            ScriptableObject copy = ScriptableObject.CreateInstance(built.GetType());
-            for (Type type = built.GetType(); type != typeof(ScriptableObject); type = type.BaseType)
+            return (ScriptableObject)CopyFields(built, ScriptableObject.CreateInstance(built.GetType()), typeof(ScriptableObject));
+        }
+
+        private static object CopyFields(object from, object to, Type stop)
+        {
+            for (Type type = from.GetType(); type != stop && type != typeof(object); type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && Serialized(field.FieldType))
                     {
-                        field.SetValue(copy, field.GetValue(built));
+                        field.SetValue(to, Copy(field.GetValue(from)));
                     }
                 }
             }
-            return copy;
+            return to;
+        }
+
+        private static object Copy(object value)
+        {
+            Type type = value == null ? null : value.GetType();
+            if (type == null || type.IsPrimitive || type.IsEnum || value is string || value is UnityEngine.Object || !type.IsSerializable)
+            {
+                return value;
+            }
+            if (value is Array array)
+            {
+                Array copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++)
+                {
+                    copy.SetValue(Copy(array.GetValue(i)), i);
+                }
+                return copy;
+            }
+            if (value is IList list)
+            {
+                IList copy = (IList)Activator.CreateInstance(type);
+                foreach (object item in list)
+                {
+                    copy.Add(Copy(item));
+                }
+                return copy;
+            }
+            return CopyFields(value, type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type), typeof(object));
         }
 
         private static bool Serialized(Type type)
