@@ -104,7 +104,7 @@ public class UpdateLoadingGameView : MonoBehaviour
         WWWUpdateRequest req = new WWWUpdateRequest();
         string path = string.Empty;
         string LoadingPath = Application.persistentDataPath + "/LoadingFiles/" + filename;
-        string DownLoadingPath = "http://hotdown.example/LoadingAssets/ChineseSimplified/" + filename;
+        string DownLoadingPath = GameModule.UpdateGame.BuildPath._Instance.WebResourcesFolder + "LoadingAssets/ChineseSimplified/" + filename;
         if (System.IO.File.Exists(LoadingPath))
         {
             path = LoadingPath;

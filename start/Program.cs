@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    // The game server's address: this machine unless the command line names another.
+    // The game's servers (login, platform sign-in, payment): this machine unless the command line names another.
     public static string ServerIp = "127.0.0.1";
 
     static Text updateText;
@@ -33,7 +33,7 @@ public static class Program
     public static void Setup(string persistentDataPath)
     {
         StandInPlayer.Setup(null, persistentDataPath);
-        GameNetworkManager.ip = ServerIp;
+        GameNetworkManager.ip = GameNetworkManager.sdkServerIP = GameNetworkManager.sdkPayServerIP = ServerIp;
         StandInPlayer.RegisterScene("MainScene", BuildMainScene);
         BuildFirstScene();
     }

@@ -65,11 +65,33 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) { if (type == typeof(RectTransform)) UseRectTransform(); return tf; }
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
+            if (placeholder && c is MonoBehaviour) WireBlanks(c);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             if (!isAsset && activeInHierarchy) Engine.Awaken(c);
             return c;
+        }
+
+        // A script on a placeholder gets, for each null serialized field of an object type, a blank child named like the field,
+        // as the missing prefab would have wired it (one level: the children's own scripts are not wired).
+        static bool wiring;
+        void WireBlanks(Component c)
+        {
+            if (wiring) return;
+            wiring = true;
+            try
+            {
+                for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && f.GetValue(c) == null
+                            && (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)))
+                        {
+                            var child = tf.Find(f.Name).gameObject;
+                            f.SetValue(c, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+                        }
+            }
+            finally { wiring = false; }
         }
 
         // In a placeholder tree a component that isn't there is added on first ask.

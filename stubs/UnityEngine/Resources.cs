@@ -144,6 +144,14 @@ namespace UnityEngine
         internal static AssetBundle FromUrl(string url) { return Open(Web.LocalPath(url) ?? url); }
 
         public Object mainAsset { get { return null; } }
+        // The bundles beside this one (a manifest bundle lists them): the files of its folder but itself, .meta and .manifest.
+        string[] Beside()
+        {
+            var dir = File.Exists(key) ? Path.GetDirectoryName(key) : null;
+            if (dir == null) return new string[0];
+            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => f != key && !f.EndsWith(".meta") && !f.EndsWith(".manifest"))
+                .Select(f => Path.GetRelativePath(dir, f).Replace('\\', '/')).OrderBy(f => f).ToArray();
+        }
         string Find(string name)
         {
             return Assets.FindFile(folder, name) ?? (folder == null ? null : Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
@@ -154,7 +162,7 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public Object LoadAsset(string name, Type type)
         {
-            if (type == typeof(AssetBundleManifest)) return new AssetBundleManifest { name = name };
+            if (type == typeof(AssetBundleManifest)) return new AssetBundleManifest { name = name, bundles = Beside() };
             var k = type.FullName + "|" + name.ToLowerInvariant();
             if (!loaded.TryGetValue(k, out var asset) || asset == null)
             {
@@ -180,10 +188,11 @@ namespace UnityEngine
         }
     }
 
-    // Lists the bundles and their dependencies; the stand-in's bundles declare none.
+    // Lists the bundles (those beside the manifest's own bundle) and their dependencies (the stand-in's bundles declare none).
     public sealed class AssetBundleManifest : Object
     {
-        public string[] GetAllAssetBundles() { return new string[0]; }
+        internal string[] bundles = new string[0];
+        public string[] GetAllAssetBundles() { return bundles; }
         public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
     }
 
