@@ -37,6 +37,10 @@ public class ViewsTests
         StandInPlayer.Frames(3);
         Assert.True(FriendView.shared.inputPart.activeSelf);
         Assert.Equal("hello", view.Find("FriendTab/inputPart/InputField").GetComponent<InputField>().text);
+
+        // The window closes after a short delay: let those closes run before the UI goes away.
+        System.Threading.Thread.Sleep(150);
+        StandInPlayer.Frame();
     }
 
     // Sworn siblings are titled by their place in the birth order against the player's own:
