@@ -88,6 +88,16 @@ public class MainGame : MonoBehaviour
         scaleFactor = Screen.width / screenW;
     }
 
+    // Once the scene stands: the server messages are registered, the views get their table settings, and the
+    // login view opens (as GameSceneNode does when the player goes back to login).
+    private void Start()
+    {
+        GameNetworkManager.Init();
+        UISystem.SetUIConfig();
+        UIInit();
+        UISystem.Push(new LoginContext());
+    }
+
     // Each shared audio source sits on its own child, so they play at once.
     private NetAudioSrc AudioChild(string name)
     {

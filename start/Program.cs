@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    // The game's servers (login, platform sign-in, payment): this machine unless the command line names another.
+    // The game's servers (login, platform sign-in, payment, update files): this machine unless the command line names another.
     public static string ServerIp = "127.0.0.1";
 
     static Text updateText;
@@ -34,23 +34,25 @@ public static class Program
     {
         StandInPlayer.Setup(null, persistentDataPath);
         GameNetworkManager.ip = GameNetworkManager.sdkServerIP = GameNetworkManager.sdkPayServerIP = ServerIp;
+        GameModule.UpdateGame.BuildPath._Instance.WebResourcesFolder = "http://" + ServerIp + "/update/";
         StandInPlayer.RegisterScene("MainScene", BuildMainScene);
         BuildFirstScene();
     }
 
-    // Runs frames (all when frames < 0) until the game quits, 30 a second as the stand-in's clock counts them
-    // (the game's timers read the wall clock), printing each change of the loading screen.
+    // Runs frames (all when frames < 0) until the game quits, printing each change of the loading screen. A frame
+    // starts no sooner than the stand-in's frame time (1/30 s) after the last one, as the game's timers read the wall clock.
     public static void Run(int frames, Action<string> print)
     {
         string shown = null;
         Stopwatch clock = Stopwatch.StartNew();
         for (int i = 0; (frames < 0 || i < frames) && !StandInPlayer.QuitRequested; i++)
         {
-            int wait = (int)(i * 1000L / 30 - clock.ElapsedMilliseconds);
+            int wait = (int)(1000 / 30 - clock.ElapsedMilliseconds);
             if (wait > 0)
             {
                 Thread.Sleep(wait);
             }
+            clock.Restart();
             StandInPlayer.Frame();
             string now = Loading();
             if (now != shown && now != null)

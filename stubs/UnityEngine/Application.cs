@@ -44,11 +44,12 @@ namespace UnityEngine
             }
         }
 
-        // The first folder up from the working directory that holds data/ beside src/.
+        // The first folder up from the working directory, else from the program's own, that holds data/ beside src/.
         static string DefaultDataPath()
         {
-            for (var d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
-                if (Directory.Exists(Path.Combine(d.FullName, "data")) && Directory.Exists(Path.Combine(d.FullName, "src"))) return Path.Combine(d.FullName, "data");
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                    if (Directory.Exists(Path.Combine(d.FullName, "data")) && Directory.Exists(Path.Combine(d.FullName, "src"))) return Path.Combine(d.FullName, "data");
             return Directory.GetCurrentDirectory();
         }
 

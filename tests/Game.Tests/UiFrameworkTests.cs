@@ -24,7 +24,6 @@ public class UiFrameworkTests
         StandInPlayer.Setup(null, persistent);
         UIManager.Destroy();
         ContextManager.Destroy();
-        new GameObject("TeldeRiaRoot").AddComponent<MainGame>();
         var camera = new GameObject("UICamera");
         camera.transform.SetParent(new GameObject("UIRoot").transform);
         foreach (string root in new[] { "NormalRoot", "CoverRoot", "TopRoot", "StoryRoot", "CGRoot", "MaskRoot" })
@@ -34,11 +33,14 @@ public class UiFrameworkTests
         new GameObject("____devideLine").transform.SetParent(GameObject.Find("UIRoot/UICamera/TopRoot").transform);
         GameObject.Find("UIRoot/UICamera/NormalRoot").AddComponent<UIRootLayerManager>();
         new GameObject("HUD");
+        // The scene's root starts the game in its first frame: the login view is pushed (it stays loading: no bundle).
+        new GameObject("TeldeRiaRoot").AddComponent<MainGame>();
+        StandInPlayer.Frame();
         UIManager.Instance.guideManager = UIManager.Instance.LoadUiGameObject("View/GuideManager", null, true).GetComponent<GuideManager>();
     }
 
     // A pushed context loads its view (a blank placeholder prefab here), attaches the view class,
-    // enters it with the context, and CloseView takes it off the stack and destroys it.
+    // enters it with the context, and CloseView takes it off the stack (back to the login view under it) and destroys it.
     [Fact]
     public void PushedScreenIsCreatedEnteredAndClosed()
     {
@@ -54,7 +56,7 @@ public class UiFrameworkTests
 
         UISystem.CloseView(UIType.CommonHelpView, true);
         StandInPlayer.Frame();
-        Assert.Null(UISystem.GetCurrentView());
+        Assert.Same(UIType.Login, UISystem.GetCurrentView());
         Assert.False(UISystem.IsUIOpen(UIType.CommonHelpView));
         Assert.True(go == null);
     }
@@ -71,7 +73,7 @@ public class UiFrameworkTests
 
         go.transform.Find("Btn_Close").GetComponent<Button>().onClick.Invoke();
         StandInPlayer.Frame();
-        Assert.Null(UISystem.GetCurrentView());
+        Assert.Same(UIType.Login, UISystem.GetCurrentView());
         Assert.False(go.activeSelf);
 
         UISystem.Push(new CommonHelpContent("second"));
