@@ -11,7 +11,7 @@ using Xunit;
 public class UiFrameworkTests
 {
     // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the
-    // views' bundles as the installed game holds them (blank: the stand-in gives placeholder prefabs).
+    // views' bundles (none left loaded by earlier tests) as the installed game holds them (blank: the stand-in gives placeholder prefabs).
     public static void BuildUIRoot(params string[] bundles)
     {
         StandInPlayer.Reset();
@@ -24,6 +24,8 @@ public class UiFrameworkTests
         StandInPlayer.Setup(null, persistent);
         UIManager.Destroy();
         ContextManager.Destroy();
+        TeldeRia.Common.Resource.NKAssetBundleLoadMgr.Instance.OnClear();
+        TeldeRia.Common.Resource.AssetbundleLoader.allRequests.Clear();
         var camera = new GameObject("UICamera");
         camera.transform.SetParent(new GameObject("UIRoot").transform);
         foreach (string root in new[] { "NormalRoot", "CoverRoot", "TopRoot", "StoryRoot", "CGRoot", "MaskRoot" })
