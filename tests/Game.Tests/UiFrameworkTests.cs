@@ -12,7 +12,7 @@ public class UiFrameworkTests
 {
     // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the
     // views' bundles (none left loaded by earlier tests) as the installed game holds them (blank: the stand-in gives placeholder prefabs).
-    public static void BuildUIRoot(params string[] bundles)
+    internal static void BuildUIRoot(params string[] bundles)
     {
         StandInPlayer.Reset();
         string persistent = Path.Combine(Path.GetTempPath(), "ui-tests-" + Path.GetRandomFileName());
