@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using TeldeRia.Common.Resource;
-using UIFramework.Core;
 using UnityEngine;
 using Xunit;
 
@@ -11,12 +9,7 @@ public class StartTests
     [Fact]
     public void StartShowsTheUpdateScreenThenOpensTheLoginView()
     {
-        // What earlier tests left in the game's statics: UI stacks and bundle loads.
-        StandInPlayer.Reset();
-        UIManager.Destroy();
-        ContextManager.Destroy();
-        NKAssetBundleLoadMgr.Instance.OnClear();
-        AssetbundleLoader.allRequests.Clear();
+        UiFrameworkTests.ClearGameState();
         Program.Setup(Path.Combine(Path.GetTempPath(), "start-tests", Path.GetRandomFileName()));
         List<string> shown = new List<string>();
         Program.Run(90, shown.Add);

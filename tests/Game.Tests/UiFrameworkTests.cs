@@ -10,11 +10,21 @@ using Xunit;
 [Collection("StandInPlayer")]
 public class UiFrameworkTests
 {
-    // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the
-    // views' bundles (none left loaded by earlier tests) as the installed game holds them (blank: the stand-in gives placeholder prefabs).
-    internal static void BuildUIRoot(params string[] bundles)
+    // What earlier tests left in the engine and the game's statics: objects, UI stacks and bundle loads.
+    internal static void ClearGameState()
     {
         StandInPlayer.Reset();
+        UIManager.Destroy();
+        ContextManager.Destroy();
+        TeldeRia.Common.Resource.NKAssetBundleLoadMgr.Instance.OnClear();
+        TeldeRia.Common.Resource.AssetbundleLoader.allRequests.Clear();
+    }
+
+    // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the
+    // views' bundles as the installed game holds them (blank: the stand-in gives placeholder prefabs).
+    internal static void BuildUIRoot(params string[] bundles)
+    {
+        ClearGameState();
         string persistent = Path.Combine(Path.GetTempPath(), "ui-tests-" + Path.GetRandomFileName());
         Directory.CreateDirectory(Path.Combine(persistent, "view"));
         foreach (string bundle in bundles)
@@ -22,10 +32,6 @@ public class UiFrameworkTests
             File.WriteAllBytes(Path.Combine(persistent, "view", bundle + ".unity3d"), new byte[0]);
         }
         StandInPlayer.Setup(null, persistent);
-        UIManager.Destroy();
-        ContextManager.Destroy();
-        TeldeRia.Common.Resource.NKAssetBundleLoadMgr.Instance.OnClear();
-        TeldeRia.Common.Resource.AssetbundleLoader.allRequests.Clear();
         var camera = new GameObject("UICamera");
         camera.transform.SetParent(new GameObject("UIRoot").transform);
         foreach (string root in new[] { "NormalRoot", "CoverRoot", "TopRoot", "StoryRoot", "CGRoot", "MaskRoot" })

@@ -39,7 +39,7 @@ public class ViewsTests
         Assert.Equal("hello", view.Find("FriendTab/inputPart/InputField").GetComponent<InputField>().text);
 
         // The window closes after a short delay: let those closes run before the UI goes away.
-        System.Threading.Thread.Sleep(150);
+        System.Threading.Thread.Sleep((int)(UIType.FriendView.DelayCloseSecs * 1000) + 50);
         StandInPlayer.Frame();
     }
 
