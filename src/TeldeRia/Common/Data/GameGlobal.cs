@@ -263,8 +263,8 @@ namespace TeldeRia.Common.Data
             return a == null ? null : a.Value;
         }
 
-        // The attribute readers give defValue when the attribute is missing or empty; required
-        // only marks attributes the data must carry.
+        // The attribute readers give defValue when the attribute is missing or empty (the string reader only when
+        // missing); required only marks attributes the data must carry.
         public static string GetXElementAttributeStr(this XElement xml, string attr, string defValue = "", bool required = false)
         {
             string s = Attr(xml, attr);
