@@ -32,6 +32,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,  TeldeR
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.ROLEPARAMSCHANGE, null);
 		//角色创建成功
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.ROLECREATED, null);
+		//角色列表
+		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_ROLELIST, typeof(List<RoleDataSelect>));
 
 		// The payload type decides how the message body is read. A handler for this code must
 		// expect RoleData.
@@ -859,6 +861,7 @@ null);
 		// mean changing LoginServerVerifyHandler for both messages.
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.RESPONSE_RELOGIN_VERIFY, LoginServerVerifyHandler);
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.RESPONSE_GAMEVERIFY, GameServerVerifyHandler);
+		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.ROLECREATED, RoleCreatedHandler);
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.NOTIFY_EXPCHANGE, ExpChange);
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.CMD_SPR_RELIFE, R_Relife);
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.RESPONSECMD_SPR_SHOWINFO, WorldSetMonster);

@@ -246,6 +246,23 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
     }
 
+    /// <summary>
+    /// 处理角色创建消息
+    /// </summary>
+    static void RoleCreatedHandler(NetworkEventArgs e)
+    {
+        // fields[0] is the new role's id, which enters the game at once; -1 means the name is
+        // already in use, and the creator takes its Create button back with that hint.
+        int roleID = Convert.ToInt32(e.fields[0]);
+        if (roleID < 0)
+        {
+            LogicEvnetSystem.Publish("ResetCreateBtn", "UI", TeldeRia.Common.Data.GameGlobal.GetLang("该名字已被使用，请道友重新输入。"));
+            return;
+        }
+        TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID = roleID;
+        InitPlayGame();
+    }
+
     public static void Request_EnterTaskFuben(int taskID, int npcID)
     {
         if (!TeldeRia.Common.Data.GameGlobal.Data.PlayGame)

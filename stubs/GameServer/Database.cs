@@ -1,0 +1,114 @@
+// Stand-in for the game server's database: accounts and their roles in one plain JSON file, read at the start and
+// written whenever an account or a role is made or removed. A role's level, money and goods may be edited there by hand.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServerStandIn
+{
+    public class Database
+    {
+        public class Goods
+        {
+            // An item id of the data files (Goods.Xml) and how many.
+            public int GoodsID { get; set; }
+            public int Count { get; set; } = 1;
+        }
+
+        public class Role
+        {
+            public int RoleID { get; set; }
+            public string Name { get; set; }
+            public int Sex { get; set; }
+            public int Occupation { get; set; }
+            public int Level { get; set; } = 1;
+            public long Money1 { get; set; }
+            public long YinLiang { get; set; }
+            public int Gold { get; set; }
+            public int UserMoney { get; set; }
+            public List<Goods> Goods { get; set; } = new List<Goods>();
+        }
+
+        public class Account
+        {
+            public int UserID { get; set; }
+            public string Name { get; set; }
+            public string Password { get; set; }
+            public List<Role> Roles { get; set; } = new List<Role>();
+        }
+
+        class Contents
+        {
+            public List<Account> Accounts { get; set; } = new List<Account>();
+        }
+
+        static readonly JsonSerializerOptions Options = new JsonSerializerOptions { WriteIndented = true };
+
+        public readonly string Path;
+        Contents contents = new Contents();
+
+        public Database(string path)
+        {
+            Path = path;
+            if (File.Exists(path))
+            {
+                contents = JsonSerializer.Deserialize<Contents>(File.ReadAllText(path), Options);
+            }
+        }
+
+        public Account FindAccount(string name)
+        {
+            lock (this) return contents.Accounts.FirstOrDefault(a => a.Name == name);
+        }
+
+        public Account FindAccount(int userID)
+        {
+            lock (this) return contents.Accounts.FirstOrDefault(a => a.UserID == userID);
+        }
+
+        public Account AddAccount(string name, string password)
+        {
+            lock (this)
+            {
+                Account account = new Account { UserID = contents.Accounts.Select(a => a.UserID).DefaultIfEmpty(0).Max() + 1, Name = name, Password = password };
+                contents.Accounts.Add(account);
+                Save();
+                return account;
+            }
+        }
+
+        // The new role, or null when another role has that name.
+        public Role AddRole(Account account, string name, int sex, int occupation)
+        {
+            lock (this)
+            {
+                List<Role> roles = contents.Accounts.SelectMany(a => a.Roles).ToList();
+                if (roles.Any(r => r.Name == name))
+                {
+                    return null;
+                }
+                Role role = new Role { RoleID = roles.Select(r => r.RoleID).DefaultIfEmpty(0).Max() + 1, Name = name, Sex = sex, Occupation = occupation };
+                account.Roles.Add(role);
+                Save();
+                return role;
+            }
+        }
+
+        public bool RemoveRole(Account account, int roleID)
+        {
+            lock (this)
+            {
+                bool removed = account.Roles.RemoveAll(r => r.RoleID == roleID) > 0;
+                Save();
+                return removed;
+            }
+        }
+
+        void Save()
+        {
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)));
+            File.WriteAllText(Path, JsonSerializer.Serialize(contents, Options));
+        }
+    }
+}
