@@ -88,11 +88,12 @@ public class MainGame : MonoBehaviour
         scaleFactor = Screen.width / screenW;
     }
 
-    // Once the scene stands: the server messages are registered, the views get their table settings, and the
+    // Once the scene stands: the server messages (the game's and the world's) are registered, the views get their table settings, and the
     // login view opens (as GameSceneNode does when the player goes back to login).
     private void Start()
     {
         GameNetworkManager.Init();
+        TeldeRia.Client.Network.TCPGameManager.Instance.Init();
         UISystem.SetUIConfig();
         UIInit();
         UISystem.Push(new LoginContext());

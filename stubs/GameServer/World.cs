@@ -30,6 +30,7 @@ namespace GameServerStandIn
                 YinLiang = role.YinLiang,
                 Gold = role.Gold,
                 UserMoney = role.UserMoney,
+                pkData = new PKData(),
                 GoodsDataList = role.Goods.Select((g, i) => new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i }).ToList(),
             };
         }

@@ -50,9 +50,10 @@ namespace TeldeRia.Client.Kernel
             playerSelfId = -1;
         }
 
-        // Removes the dead objects whose release time has passed.
+        // Runs the world's logic tick and removes the dead objects whose release time has passed.
         public static void Tick()
         {
+            WorldSystem.Instance.Tick();
             long now = TimeManager.GetCorrectLocalTime();
             foreach (KeyValuePair<int, DeadObject> dead in new List<KeyValuePair<int, DeadObject>>(deadObjects))
             {

@@ -207,7 +207,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(100)]
         public string OtherName;
         [ProtoMember(101)]
-        public List<int> EnterMap;
+        public List<int> EnterMap = new List<int>();
         [ProtoMember(102)]
         public int VIPLevel;
         [ProtoMember(103)]
