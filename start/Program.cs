@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -14,8 +15,12 @@ public static class Program
 
     static Text updateText;
     static Slider updateSlider;
+    static Transform[] hintLayers = new Transform[0];
+    static string shownLoading, shownView;
+    static Dictionary<Text, string> shownHints = new Dictionary<Text, string>();
 
-    // start [frames] [server-ip]: runs the given number of frames (or until the game quits), then prints the login view.
+    // start [frames] [server-ip]: runs the given number of frames (or until the game quits), then the commands typed on
+    // standard input, one a line, until the end of input or quit.
     public static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : -1;
@@ -25,7 +30,10 @@ public static class Program
         }
         Setup(Path.Combine(Directory.GetCurrentDirectory(), "persistent"));
         Run(frames, Console.WriteLine);
-        Console.WriteLine(LoginState() ?? "no login view open");
+        string line;
+        while (!StandInPlayer.QuitRequested && (line = Console.ReadLine()) != null && Command(line, Console.WriteLine))
+        {
+        }
         return 0;
     }
 
@@ -34,16 +42,18 @@ public static class Program
     {
         StandInPlayer.Setup(null, persistentDataPath);
         GameNetworkManager.ip = GameNetworkManager.sdkServerIP = GameNetworkManager.sdkPayServerIP = ServerIp;
+        // A development player: the login view logs in with the typed user name and password, not through the PC SDK.
+        MainGame.S_IsDevelop = true;
         GameModule.UpdateGame.BuildPath._Instance.WebResourcesFolder = "http://" + ServerIp + "/update/";
         StandInPlayer.RegisterScene("MainScene", BuildMainScene);
         BuildFirstScene();
     }
 
-    // Runs frames (all when frames < 0) until the game quits, printing each change of the loading screen. A frame
-    // starts no sooner than the stand-in's frame time (1/30 s) after the last one, as the game's timers read the wall clock.
+    // Runs frames (all when frames < 0) until the game quits, printing each change of the loading screen and of the
+    // current view, and each hint as it shows. A frame starts no sooner than the stand-in's frame time (1/30 s) after
+    // the last one, as the game's timers read the wall clock.
     public static void Run(int frames, Action<string> print)
     {
-        string shown = null;
         Stopwatch clock = Stopwatch.StartNew();
         for (int i = 0; (frames < 0 || i < frames) && !StandInPlayer.QuitRequested; i++)
         {
@@ -55,12 +65,75 @@ public static class Program
             clock.Restart();
             StandInPlayer.Frame();
             string now = Loading();
-            if (now != shown && now != null)
+            if (now != shownLoading && now != null)
             {
                 print("[frame " + Time.frameCount + "] " + now);
             }
-            shown = now;
+            shownLoading = now;
+            string view = hintLayers.Length == 0 || hintLayers[0] == null ? null : UISystem.GetCurrentView()?.Name;
+            if (view != shownView && view != null)
+            {
+                print("[frame " + Time.frameCount + "] view " + view);
+            }
+            shownView = view;
+            HashSet<Text> texts = new HashSet<Text>();
+            foreach (KeyValuePair<string, Transform> hint in Hints())
+            {
+                foreach (Text text in hint.Value.GetComponentsInChildren<Text>())
+                {
+                    if (text.text.Trim().Length > 0 && texts.Add(text) && !(shownHints.TryGetValue(text, out string was) && was == text.text))
+                    {
+                        print("[frame " + Time.frameCount + "] hint " + text.text);
+                    }
+                }
+            }
+            shownHints = new Dictionary<Text, string>();
+            foreach (Text text in texts)
+            {
+                shownHints[text] = text.text;
+            }
         }
+    }
+
+    // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit); false on quit.
+    public static bool Command(string line, Action<string> print)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            switch (words.Length == 0 ? "" : words[0])
+            {
+                case "":
+                    break;
+                case "show":
+                    print(Show());
+                    break;
+                case "click":
+                    Click(Find(words[1]));
+                    break;
+                case "set":
+                    Set(Find(words[1]), words.Length > 2 ? words[2] : "");
+                    break;
+                case "key":
+                    int held = int.Parse(words[2]);
+                    Input.Hold(Enum.Parse<KeyCode>(words[1], true), held);
+                    Run(held + 1, print);
+                    break;
+                case "frames":
+                    Run(int.Parse(words[1]), print);
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    print("unknown command: " + line + " (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit)");
+                    break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidOperationException)
+        {
+            print("can't " + line + ": " + e.Message);
+        }
+        return true;
     }
 
     // What the open loading screen shows: the update screen of the first scene, else the game's LoadingGameView.
@@ -84,17 +157,78 @@ public static class Program
         return ((bar.value - bar.minValue) / (bar.maxValue - bar.minValue) * 100f).ToString("0");
     }
 
-    // The open login view's widgets: texts, buttons, input fields and hidden panels (null when no login view is open).
-    public static string LoginState()
+    // Each open view (its name as UISystem knows it) with its widgets, then the hints and message boxes that are showing.
+    public static string Show()
     {
-        LoginView view = LoginView.instance_;
-        if (view == null || !view.gameObject.activeInHierarchy)
+        List<string> lines = new List<string>();
+        foreach (KeyValuePair<string, Transform> view in OpenViews())
         {
-            return null;
+            lines.Add("view " + view.Key + (view.Key == UISystem.GetCurrentView()?.Name ? " (current)" : ""));
+            Describe(view.Value, view.Key + "/", lines);
         }
-        List<string> lines = new List<string> { "login view open (current view: " + UISystem.GetCurrentView()?.Name + ")" };
-        Describe(view.transform, "", lines);
-        return string.Join(Environment.NewLine, lines);
+        foreach (KeyValuePair<string, Transform> hint in Hints())
+        {
+            lines.Add("hint " + hint.Key);
+            Describe(hint.Value, hint.Key + "/", lines);
+        }
+        return lines.Count == 0 ? "no view open" : string.Join(Environment.NewLine, lines);
+    }
+
+    // The views that are loaded and shown, by name.
+    static IEnumerable<KeyValuePair<string, Transform>> OpenViews()
+    {
+        foreach (KeyValuePair<UIFramework.UIType, GameObject> view in Views())
+        {
+            if (view.Value.activeInHierarchy)
+            {
+                yield return new KeyValuePair<string, Transform>(view.Key.Name, view.Value.transform);
+            }
+        }
+    }
+
+    static IEnumerable<KeyValuePair<UIFramework.UIType, GameObject>> Views()
+    {
+        foreach (Dictionary<UIFramework.UIType, GameObject> views in new[] { UIFramework.Core.UIManager._UIDict, UIFramework.Core.UIManager.m_DontDestroyUIDic })
+        {
+            foreach (KeyValuePair<UIFramework.UIType, GameObject> view in views)
+            {
+                if (view.Value != null)
+                {
+                    yield return view;
+                }
+            }
+        }
+    }
+
+    // The hints and message boxes that are showing: the copies that HintMsgView makes of its templates, in itself and on
+    // the cover, mask and top layers, by the path that finds them.
+    static IEnumerable<KeyValuePair<string, Transform>> Hints()
+    {
+        HashSet<GameObject> views = new HashSet<GameObject>();
+        foreach (KeyValuePair<UIFramework.UIType, GameObject> view in Views())
+        {
+            views.Add(view.Value);
+        }
+        List<Transform> layers = new List<Transform>();
+        if (HintMsgView.m_HintMsgCor != null)
+        {
+            layers.Add(HintMsgView.m_HintMsgCor.transform);
+        }
+        layers.AddRange(hintLayers);
+        foreach (Transform layer in layers)
+        {
+            if (layer == null || !layer.gameObject.activeInHierarchy)
+            {
+                continue;
+            }
+            foreach (Transform t in layer)
+            {
+                if (t.gameObject.activeSelf && t.name.EndsWith("(Clone)") && !views.Contains(t.gameObject))
+                {
+                    yield return new KeyValuePair<string, Transform>(layer.name + "/" + t.name, t);
+                }
+            }
+        }
     }
 
     static void Describe(Transform parent, string path, List<string> lines)
@@ -110,7 +244,118 @@ public static class Program
             foreach (Text text in t.GetComponents<Text>()) lines.Add("  " + name + ": \"" + text.text + "\"");
             foreach (InputField input in t.GetComponents<InputField>()) lines.Add("  " + name + ": input \"" + input.text + "\"");
             foreach (Button button in t.GetComponents<Button>()) lines.Add("  " + name + ": button");
+            foreach (Toggle toggle in t.GetComponents<Toggle>()) lines.Add("  " + name + ": toggle " + (toggle.isOn ? "on" : "off"));
+            foreach (Slider slider in t.GetComponents<Slider>()) lines.Add("  " + name + ": slider " + slider.value);
+            foreach (Dropdown dropdown in t.GetComponents<Dropdown>()) lines.Add("  " + name + ": dropdown " + dropdown.value + " of " + string.Join("|", dropdown.options.ConvertAll(o => o.text)));
+            if (t.GetComponents<Button>().Length + t.GetComponents<Toggle>().Length == 0 && t.GetComponents<IPointerClickHandler>().Length + t.GetComponents<IPointerDownHandler>().Length > 0)
+            {
+                lines.Add("  " + name + ": tap");
+            }
             Describe(t, name + "/", lines);
+        }
+    }
+
+    // The object at a path as show prints it: a view's or a hint's, then the path in it.
+    static GameObject Find(string path)
+    {
+        List<KeyValuePair<string, Transform>> shown = new List<KeyValuePair<string, Transform>>(OpenViews());
+        shown.AddRange(Hints());
+        foreach (KeyValuePair<string, Transform> start in shown)
+        {
+            Transform found = path == start.Key ? start.Value : path.StartsWith(start.Key + "/") ? Child(start.Value, path.Substring(start.Key.Length + 1)) : null;
+            if (found != null && found.gameObject.activeInHierarchy)
+            {
+                return found.gameObject;
+            }
+        }
+        throw new ArgumentException("nothing shown at " + path);
+    }
+
+    // The shown child at a/b/c, looked up without making blank children in a placeholder tree.
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = null;
+            foreach (Transform t in parent)
+            {
+                if (t.name == part && t.gameObject.activeSelf)
+                {
+                    next = t;
+                }
+            }
+            if (next == null)
+            {
+                return null;
+            }
+            parent = next;
+        }
+        return parent;
+    }
+
+    // A tap, as the event system raises it: pointer down on the first object up the parent chain that takes it, pointer
+    // up on that one, then the click on the first that takes a click.
+    static void Click(GameObject target)
+    {
+        PointerEventData tap = new PointerEventData(EventSystem.current) { position = target.transform.position };
+        GameObject pressed = Handler<IPointerDownHandler>(target);
+        foreach (IPointerDownHandler handler in Handlers<IPointerDownHandler>(pressed)) handler.OnPointerDown(tap);
+        foreach (IPointerUpHandler handler in Handlers<IPointerUpHandler>(pressed ?? Handler<IPointerUpHandler>(target))) handler.OnPointerUp(tap);
+        foreach (IPointerClickHandler handler in Handlers<IPointerClickHandler>(Handler<IPointerClickHandler>(target))) handler.OnPointerClick(tap);
+    }
+
+    static GameObject Handler<T>(GameObject target)
+    {
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            if (Handlers<T>(t.gameObject).Length > 0)
+            {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    // The enabled handlers of a kind on the object.
+    static T[] Handlers<T>(GameObject go)
+    {
+        return go == null ? new T[0] : Array.FindAll(go.GetComponents<T>(), h => !(h is Behaviour b) || b.enabled);
+    }
+
+    // Types into an input field (each character through its validator, then the end of the edit), or sets a toggle,
+    // slider or dropdown, raising the change events that the engine raises.
+    static void Set(GameObject target, string value)
+    {
+        InputField input = target.GetComponents<InputField>().Length > 0 ? target.GetComponent<InputField>() : null;
+        if (input != null)
+        {
+            string typed = "";
+            foreach (char c in value)
+            {
+                char added = input.onValidateInput == null ? c : input.onValidateInput(typed, typed.Length, c);
+                if (added != '\0')
+                {
+                    typed += added;
+                }
+            }
+            input.text = typed;
+            input.onEndEdit.Invoke(input.text);
+        }
+        else if (target.GetComponents<Toggle>().Length > 0)
+        {
+            target.GetComponent<Toggle>().isOn = bool.Parse(value);
+        }
+        else if (target.GetComponents<Slider>().Length > 0)
+        {
+            target.GetComponent<Slider>().value = float.Parse(value);
+        }
+        else if (target.GetComponents<Dropdown>().Length > 0)
+        {
+            target.GetComponent<Dropdown>().value = int.Parse(value);
+        }
+        else
+        {
+            throw new ArgumentException(target.name + " takes no value");
         }
     }
 
@@ -146,6 +391,13 @@ public static class Program
         {
             Node(uiCamera, layer);
         }
+        // The hint view stands in the scene on the cover layer (the UI framework keeps it there and never loads it); its
+        // rising hint starts where WindWordItem waits.
+        GameObject hint = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(UIFramework.UIType.HintMsg.Path));
+        hint.name = UIFramework.UIType.HintMsg.Name;
+        hint.transform.SetParent(uiCamera.Find("CoverRoot"), false);
+        hint.transform.Find("prefab_flyMsg").localPosition = new Vector3(0f, -210f, 0f);
+        hint.AddComponent<HintMsgView>();
         Node(uiCamera, "HUD", typeof(CanvasGroup));
         Node(uiCamera, "ScreenFade", typeof(Image), typeof(ScreenFade));
         Transform top = Node(uiCamera, "TopRoot").transform;
@@ -158,6 +410,7 @@ public static class Program
         Node(Node(progressBar, "Bar2", typeof(Slider)).transform, "Text", typeof(Text));
         progressBar.gameObject.AddComponent<TeldeRia.Client.Main.UISystem.MainUI_ProgressBar>();
         GameObject sectionBg = Node(top, "SectionBg", typeof(Image));
+        hintLayers = new[] { uiCamera.Find("CoverRoot"), uiCamera.Find("MaskRoot"), top };
 
         GameObject data = Root("DataObject", false, typeof(NotUnloadObject));
         Node(data.transform, "BG_PBR", typeof(RenderEnvBG));

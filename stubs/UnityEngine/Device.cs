@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: the device as a desktop player with no input, no touch screen, no location and no vibration.
+// Stand-in for the Unity engine: the device as a desktop player with the keys that the start holds; no mouse, touch screen, location or vibration.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -72,18 +74,38 @@ namespace UnityEngine
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
-    // No keyboard, mouse or touch reaches the stand-in: nothing is ever pressed.
+    // The keys that the start holds down, a number of frames each (no mouse or touch reaches the stand-in).
     public static class Input
     {
         public static readonly LocationService location = new LocationService();
-        public static bool anyKey { get { return false; } }
-        public static bool anyKeyDown { get { return false; } }
+        static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();  // frames each key stays down
+        static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        public static bool anyKey { get { return pressed.Count > 0; } }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+
+        // Holds the key down from the next frame on, for that many frames; it is let go on the frame after.
+        public static void Hold(KeyCode key, int frames) { held[key] = frames; }
+
+        // At the start of each frame: a key goes down on its first held frame and up on the frame after its last.
+        internal static void NextFrame()
+        {
+            down.Clear();
+            up.Clear();
+            foreach (var key in held.Keys.ToArray())
+            {
+                if (held[key]-- > 0) { if (pressed.Add(key)) down.Add(key); continue; }
+                held.Remove(key);
+                if (pressed.Remove(key)) up.Add(key);
+            }
+        }
+
+        internal static void Reset() { held.Clear(); pressed.Clear(); down.Clear(); up.Clear(); }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }

@@ -131,6 +131,7 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.Advance();
+            Input.NextFrame();
             foreach (var d in delayedDestroys.Where(d => d.Item2 <= Time.time).ToArray()) { delayedDestroys.Remove(d); Object.Destroy(d.Item1); }
             foreach (var mb in behaviours.ToArray())
                 if (!mb.started && Runs(mb))

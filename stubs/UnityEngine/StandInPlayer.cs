@@ -32,6 +32,7 @@ namespace UnityEngine
             AssetBundle.Clear();
             Application.ClearEvents();
             Time.Reset();
+            Input.Reset();
             QuitRequested = false;
         }
     }

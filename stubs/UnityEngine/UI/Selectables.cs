@@ -20,13 +20,16 @@ namespace UnityEngine.UI
         public void Select() { if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject; }
     }
 
-    public class Button : Selectable
+    // A tap on a button that is shown and interactable raises onClick.
+    public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable
+    // A tap turns the toggle over.
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool> { }
         bool m_IsOn;
@@ -51,6 +54,7 @@ namespace UnityEngine.UI
                 if (m_IsOn == value) onValueChanged.Invoke(m_IsOn);
             }
         }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
     }
 
     public class ToggleGroup : UIBehaviour
