@@ -33,9 +33,17 @@ public class GameServerTests
         UnityEngine.Object.DontDestroyOnLoad(managers);
         GameNetworkManager.port1 = server.LoginPort;
         GameNetworkManager.port2 = server.GamePort;
-        // The desktop player signs in through the platform SDK first; a test's own call stands for that sign-in.
-        GameGlobal.loginVerifyState = 1;
         return server;
+    }
+
+    // The server goes, and the client's ports and login state are as the start left them for the other tests.
+    static void Stop(GameServer server)
+    {
+        server.Stop();
+        GameNetworkManager.ResetConnection();
+        GameNetworkManager.port1 = 5000;
+        GameNetworkManager.port2 = 5001;
+        GameGlobal.ResetGlobalData();
     }
 
     static void LogIn(string user, string password)
@@ -72,7 +80,7 @@ public class GameServerTests
         }
         finally
         {
-            server.Stop();
+            Stop(server);
         }
     }
 
@@ -95,7 +103,7 @@ public class GameServerTests
         }
         finally
         {
-            server.Stop();
+            Stop(server);
         }
     }
 }
