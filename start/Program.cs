@@ -247,7 +247,7 @@ public static class Program
             foreach (Toggle toggle in t.GetComponents<Toggle>()) lines.Add("  " + name + ": toggle " + (toggle.isOn ? "on" : "off"));
             foreach (Slider slider in t.GetComponents<Slider>()) lines.Add("  " + name + ": slider " + slider.value);
             foreach (Dropdown dropdown in t.GetComponents<Dropdown>()) lines.Add("  " + name + ": dropdown " + dropdown.value + " of " + string.Join("|", dropdown.options.ConvertAll(o => o.text)));
-            if (t.GetComponents<Button>().Length + t.GetComponents<Toggle>().Length == 0 && t.GetComponents<IPointerClickHandler>().Length + t.GetComponents<IPointerDownHandler>().Length > 0)
+            if (t.GetComponents<Selectable>().Length == 0 && t.GetComponents<IPointerClickHandler>().Length + t.GetComponents<IPointerDownHandler>().Length > 0)
             {
                 lines.Add("  " + name + ": tap");
             }
@@ -385,6 +385,7 @@ public static class Program
     {
         GameObject ui = Root("UIRoot", true, typeof(Canvas), typeof(CanvasScaler), typeof(AudioSource), typeof(NotUnloadObject));
         ui.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1136f, 640f);
+        Node(ui.transform, "EventSystem", typeof(EventSystem));
         Transform uiCamera = Node(ui.transform, "UICamera", typeof(Camera)).transform;
         Node(uiCamera, "NormalRoot", typeof(UIRootLayerManager));
         foreach (string layer in new[] { "CoverRoot", "StoryRoot", "CGRoot", "MaskRoot" })
@@ -415,7 +416,7 @@ public static class Program
         GameObject data = Root("DataObject", false, typeof(NotUnloadObject));
         Node(data.transform, "BG_PBR", typeof(RenderEnvBG));
 
-        GameObject game = Root("TeldeRiaRoot", false, typeof(MainCamera), typeof(ServerListDataManager), typeof(MainGame));
+        GameObject game = Root("TeldeRiaRoot", false, typeof(MainCamera), typeof(ServerListDataManager), typeof(NoticeDataManager), typeof(MainGame));
         GameObject mainCamera = Node(game.transform, "MainCamera", typeof(Camera));
         mainCamera.tag = "MainCamera";
         MainGame main = game.GetComponent<MainGame>();

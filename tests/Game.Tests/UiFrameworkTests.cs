@@ -18,6 +18,8 @@ public class UiFrameworkTests
         ContextManager.Destroy();
         TeldeRia.Common.Resource.NKAssetBundleLoadMgr.Instance.OnClear();
         TeldeRia.Common.Resource.AssetbundleLoader.allRequests.Clear();
+        // The rising hints' slots belong to the hint view that the reset destroyed.
+        typeof(WindWord.WindWordMgr).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the

@@ -6,7 +6,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour
+    // A press on a control that takes input selects it in the event system.
+    public class Selectable : UIBehaviour, IPointerDownHandler
     {
         public Graphic targetGraphic { get; set; }
         public bool interactable { get; set; } = true;
@@ -18,6 +19,7 @@ namespace UnityEngine.UI
         }
         public virtual bool IsInteractable() { return interactable && GetComponentsInParent<CanvasGroup>().All(g => g.interactable); }
         public void Select() { if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject; }
+        public virtual void OnPointerDown(PointerEventData eventData) { if (IsInteractable()) Select(); }
     }
 
     // A tap on a button that is shown and interactable raises onClick.

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.IO;
+using ProtoBuf;
+using TeldeRia.Common.Data;
+using TeldeRia.Common.EvnetSystem;
+using TeldeRia.Network.EventSystem;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The jobs of the login view, role choice, the world, the main view, moving, the guide and the settings, run through the
+// start as a user would (typed commands), with the server's replies fed through NetworkEventSystem.
+public class LoginWorldJobsTests
+{
+    // The start up to its open login view; the lines it prints are kept.
+    static List<string> StartAtLogin()
+    {
+        UiFrameworkTests.ClearGameState();
+        Program.Setup(Path.Combine(Path.GetTempPath(), "jobs-tests", Path.GetRandomFileName()));
+        List<string> shown = new List<string>();
+        Program.Run(90, shown.Add);
+        Assert.Equal(UIFramework.UIType.Login, UISystem.GetCurrentView());
+        // With no notice service here, the notice manager's fetch ends in its network box: the user closes it.
+        Type(shown, "click MaskRoot/prefab_msgBox(Clone)/btn_close", "frames 2");
+        return shown;
+    }
+
+    // A server message as the receive thread hands it on.
+    static void Receive(GS2CPackType cmd, object reply)
+    {
+        MemoryStream body = new MemoryStream();
+        Serializer.NonGeneric.Serialize(body, reply);
+        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
+    }
+
+    static void Type(List<string> shown, params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Assert.True(Program.Command(command, shown.Add));
+        }
+    }
+
+    // The login queue: the server's waiting push opens the queue view with the place, the queue's length and the time
+    // left; leaving the queue asks first.
+    [Fact]
+    public void QueuePushOpensTheQueueViewAndLeavingAsks()
+    {
+        List<string> shown = StartAtLogin();
+        Receive(GS2CPackType.RESPONSECMD_SPR_LICENCE_NOTIFY, new WaitingClientData { waitingIndex = 5, waitingAllNum = 30, waitingLeftSecond = 125, waitingState = 1 });
+        Type(shown, "frames 10", "show", "click QueueLoginView/Button_ExitLogin", "frames 5", "show", "click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 5");
+        Assert.Contains(shown, line => line.Contains("QueueLoginView/Text_WaitingCurNumDes: \"目前排在第5名,\""));
+        Assert.Contains(shown, line => line.Contains("QueueLoginView/Text_WaitingAllNum: \"有30名玩家正在排队\""));
+        Assert.Contains(shown, line => line.Contains("QueueLoginView/Text_WaitingTime: \"2分5秒\""));
+        Assert.Contains(shown, line => line.Contains("txt_content: \"退出排队后再次进入将重新排位，是否确认？\""));
+        Assert.Equal(UIFramework.UIType.Login, UISystem.GetCurrentView());
+    }
+
+    // The server list, from the queue view's choice button (the development player's login view keeps its server box
+    // hidden): the list service's reply (none here) read as ServerListDataManager reads it picks the newest server;
+    // the list shows the zones' servers, and choosing another while queueing asks, then logs in to that server.
+    [Fact]
+    public void ServerListShowsTheZonesAndTheChosenServerIsLoggedInTo()
+    {
+        List<string> shown = StartAtLogin();
+        ServerListDataManager.serverListData = JsonUtility.FromJson<ServerListData>("{\"role\":[],\"zone\":[{\"id\":1,\"name\":\"一区\",\"server\":["
+            + "{\"sid\":11,\"name\":\"晨曦\",\"ip\":\"127.0.0.1\",\"port\":17001,\"gport\":17002,\"status\":1,\"up\":true},"
+            + "{\"sid\":12,\"name\":\"星辰\",\"ip\":\"127.0.0.1\",\"port\":17003,\"gport\":17004,\"status\":1,\"online\":350}]}]}");
+        LogicEvnetSystem.Publish(LogicEventType.Eve_SetDefaultServer);
+        LogicEvnetSystem.Publish(MonoEventTag.UpdataServerList, "ServerListView");
+        Receive(GS2CPackType.RESPONSECMD_SPR_LICENCE_NOTIFY, new WaitingClientData { waitingIndex = 5, waitingAllNum = 30, waitingLeftSecond = 125, waitingState = 1 });
+        Type(shown, "frames 10", "show", "click QueueLoginView/Button_Choice", "frames 10", "click ServerListView/Bg/LeftPanel/Viewport/Content/Toggle(Clone)", "show",
+            "click ServerListView/Bg/RightPanel/ServerListZone/Viewport/Content/ServerListItem(Clone)", "frames 5", "show", "click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 30", "show");
+        Assert.Contains(shown, line => line.Contains("QueueLoginView/Text_ServerList: \"晨曦\""));
+        Assert.Contains(shown, line => line.Contains("ServerListView/Bg/LeftPanel/Viewport/Content/Toggle(Clone)/Label: \"一区\""));
+        Assert.Contains(shown, line => line.Contains("ServerListItem(Clone)/DayOfWeek: \"晨曦\""));
+        Assert.Contains(shown, line => line.Contains("ServerListItem(Clone)/DayOfWeek: \"星辰\""));
+        Assert.Contains(shown, line => line.Contains("txt_content: \"更换服务器后，将取消本服的排队，是否确认？\""));
+        Assert.Equal("星辰", LoginView.instance_.transform.Find("Content/obj_sdk/ipf_server/serverName").GetComponent<Text>().text);
+        Assert.Equal(17003, GameNetworkManager.port1);
+        Assert.Contains(shown, line => line.EndsWith("hint 连接游戏用户服务器失败"));
+    }
+
+    // The notice button: with no notice fetched (no notice service here) it hints; with the service's reply, read as
+    // NoticeDataManager reads it, it opens the notice's title, body and closing line.
+    [Fact]
+    public void NoticeButtonHintsWithoutANoticeAndShowsOneThatCame()
+    {
+        List<string> shown = StartAtLogin();
+        Type(shown, "click LoginView/Content/obj_right/btn_Notice", "frames 5");
+        Assert.Contains(shown, line => line.EndsWith("hint 网络信号过差，请检查网络连接"));
+
+        typeof(NoticeDataManager).GetField("m_NoticeData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(NoticeDataManager.Instance, JsonUtility.FromJson<NoticeDataFormat>("{\"error_code\":\"0\",\"NoticeID\":\"7\",\"NoticeLists\":[\"开服公告\",\"今晚维护\",\"运营团队\"]}"));
+        Type(shown, "frames 30", "click LoginView/Content/obj_right/btn_Notice", "frames 10", "show");
+        Assert.Contains(shown, line => line.Contains("NoticeView/ScrollView/Viewport/Content/TextNotice: \"开服公告\n\""));
+        Assert.Contains(shown, line => line.Contains("NoticeView/ScrollView/Viewport/Content/TextNotice (1): \"今晚维护\""));
+        Assert.Equal("7", PlayerPrefs.GetString("m_NoticeIDKey"));
+    }
+}
