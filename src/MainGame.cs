@@ -57,6 +57,7 @@ public class MainGame : MonoBehaviour
 
     private int frames;
     private float frameTime;
+    private float pingTime;
 
     private void Awake()
     {
@@ -123,6 +124,13 @@ public class MainGame : MonoBehaviour
         if (PingTiemOutDelay > 0f)
         {
             PingTiemOutDelay -= Time.deltaTime;
+        }
+        // In the world the game server is pinged (SpriteCheck) as often as the role screens send their keep-alive.
+        pingTime += Time.deltaTime;
+        if (GameGlobal.Data != null && GameGlobal.Data.PlayGame && pingTime > RoleSelectorView.keepAliveInterval)
+        {
+            pingTime = 0f;
+            GameNetworkManager.SpriteCheck();
         }
     }
 

@@ -520,8 +520,6 @@ public class MainUIView : BaseView
 
         loseLight = this.transform.Find("LoseLight").gameObject;
         skillBox = this.transform.Find("SkillBox").GetComponent<MainUI_SkillBox>();
-        // The chat box makes itself MainUI_ChatBox.instance as it wakes; InitGame waits for it.
-        this.transform.Find("ChatBox").GetComponent<MainUI_ChatBox>();
 
         _changeTarget = this.transform.Find("btn_changeTarget").GetComponent<Button>();
         // The click sound plays on pointer down, before onClick fires on release.

@@ -19,8 +19,8 @@ public static class Program
     static string shownLoading, shownView;
     static Dictionary<Text, string> shownHints = new Dictionary<Text, string>();
 
-    // start [frames] [server-ip]: runs the given number of frames (or until the game quits), then the commands typed on
-    // standard input, one a line, until the end of input or quit.
+    // start [frames] [server-ip] [login-port game-port]: runs the given number of frames (or until the game quits), then
+    // the commands typed on standard input, one a line, until the end of input or quit.
     public static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : -1;
@@ -29,6 +29,11 @@ public static class Program
             ServerIp = args[1];
         }
         Setup(Path.Combine(Directory.GetCurrentDirectory(), "persistent"));
+        if (args.Length > 3)
+        {
+            GameNetworkManager.port1 = int.Parse(args[2]);
+            GameNetworkManager.port2 = int.Parse(args[3]);
+        }
         Run(frames, Console.WriteLine);
         string line;
         while (!StandInPlayer.QuitRequested && (line = Console.ReadLine()) != null && Command(line, Console.WriteLine))
@@ -46,6 +51,8 @@ public static class Program
         MainGame.S_IsDevelop = true;
         GameModule.UpdateGame.BuildPath._Instance.WebResourcesFolder = "http://" + ServerIp + "/update/";
         StandInPlayer.RegisterScene("MainScene", BuildMainScene);
+        StandInPlayer.RegisterScene("chuangjue", BuildRoleScene);
+        RegisterPrefabs();
         BuildFirstScene();
     }
 
@@ -399,7 +406,16 @@ public static class Program
         hint.transform.SetParent(uiCamera.Find("CoverRoot"), false);
         hint.transform.Find("prefab_flyMsg").localPosition = new Vector3(0f, -210f, 0f);
         hint.AddComponent<HintMsgView>();
-        Node(uiCamera, "HUD", typeof(CanvasGroup));
+        Transform hud = Node(uiCamera, "HUD", typeof(CanvasGroup)).transform;
+        foreach (string parent in new[] { "RoleInfoParent", "NpcInfoParent", "MonsterInfoParent", "BubbleParent" })
+        {
+            Node(hud, parent);
+        }
+        // The head texts' manager with its templates (a blank tree: the scene's art isn't here).
+        GameObject bubbles = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SpeechBubbleManager"));
+        bubbles.name = "SpeechBubbleManager";
+        bubbles.transform.SetParent(uiCamera, false);
+        bubbles.AddComponent<SpeechBubbleManager>();
         Node(uiCamera, "ScreenFade", typeof(Image), typeof(ScreenFade));
         Transform top = Node(uiCamera, "TopRoot").transform;
         Node(top, "____devideLine");
@@ -416,7 +432,7 @@ public static class Program
         GameObject data = Root("DataObject", false, typeof(NotUnloadObject));
         Node(data.transform, "BG_PBR", typeof(RenderEnvBG));
 
-        GameObject game = Root("TeldeRiaRoot", false, typeof(MainCamera), typeof(ServerListDataManager), typeof(NoticeDataManager), typeof(MainGame));
+        GameObject game = Root("TeldeRiaRoot", false, typeof(MainCamera), typeof(ServerListDataManager), typeof(NoticeDataManager), typeof(PlayCGManager), typeof(NpcCameraManage), typeof(TaskManager), typeof(MainGame));
         GameObject mainCamera = Node(game.transform, "MainCamera", typeof(Camera));
         mainCamera.tag = "MainCamera";
         MainGame main = game.GetComponent<MainGame>();
@@ -430,6 +446,27 @@ public static class Program
         {
             r.SetActive(true);
         }
+    }
+
+    // The scripts that the views' prefabs hold on their parts (the prefabs themselves aren't here: blank trees).
+    static void RegisterPrefabs()
+    {
+        StandInPlayer.RegisterPrefab("MainUIView", view =>
+        {
+            view.transform.Find("ChatBox").gameObject.AddComponent<MainUI_ChatBox>();
+            view.transform.Find("SideBox").gameObject.AddComponent<MainUI_SideBox>();
+        });
+    }
+
+    // The role scene, loaded over MainScene by ChuanJueLoad: RoleCreateManager with its camera, model and effect roots.
+    static void BuildRoleScene()
+    {
+        GameObject scene = Root("RoleCreate", false, typeof(RoleCreateManager));
+        RoleCreateManager manager = scene.GetComponent<RoleCreateManager>();
+        manager.artCamera = Node(scene.transform, "artCamera", typeof(Camera));
+        manager.artModel = Node(scene.transform, "artModel");
+        manager.effectParent = Node(scene.transform, "effectParent");
+        scene.SetActive(true);
     }
 
     // A root built inactive, so its components wake only once the whole tree stands.

@@ -18,8 +18,8 @@ namespace GameServerStandIn
     public class GameServer
     {
         // The client's request ids (GameNetworkManager: LoginToLoginServerWithUsrAndPwd, LoginToGameServerWithSession,
-        // RequireRoleSelectorData, CreateRole, RemoveRole, InitPlayGame, GetSYNCOnTime; TCPGameManager.StartPlayGame).
-        const int Login = 50, GameLogin = 110, RoleList = 111, CreateRole = 112, RemoveRole = 113, EnterGame = 114, SyncTime = 115, PlayGame = 116;
+        // RequireRoleSelectorData, CreateRole, RemoveRole, InitPlayGame, GetSYNCOnTime, SpriteCheck; TCPGameManager.StartPlayGame).
+        const int Login = 50, GameLogin = 110, RoleList = 111, CreateRole = 112, RemoveRole = 113, EnterGame = 114, SyncTime = 115, PlayGame = 116, Check = 621;
 
         readonly Database database;
         readonly Action<string> print;
@@ -194,13 +194,14 @@ namespace GameServerStandIn
                     return true;
                 case CreateRole:
                 {
-                    // userID:userName:sex:occupation:name:... -> the new role's id (RoleCreated), -1 for a name in use.
+                    // userID:userName:sex:occupation:name$tag:... -> the new role's id (RoleCreated), -1 for a name in use.
                     if (c.Account == null)
                     {
                         return false;
                     }
-                    Database.Role role = database.AddRole(c.Account, fields[4], int.Parse(fields[2]), int.Parse(fields[3]));
-                    print("[" + c.Name + "] create role " + fields[4] + (role == null ? ": name in use" : ": " + role.RoleID));
+                    string name = fields[4].Split('$')[0];
+                    Database.Role role = database.AddRole(c.Account, name, int.Parse(fields[2]), int.Parse(fields[3]));
+                    print("[" + c.Name + "] create role " + name + (role == null ? ": name in use" : ": " + role.RoleID));
                     c.Send((int)GS2CPackType.ROLECREATED, role == null ? "-1" : role.RoleID.ToString());
                     return true;
                 }
@@ -230,6 +231,11 @@ namespace GameServerStandIn
                 case SyncTime:
                     // roleID:clientTicks -> roleID:clientTicks:serverTicks (GetSYNCTime).
                     c.Send((int)GS2CPackType.RESPONSE_SYNCTIME, fields[0] + ":" + fields[1] + ":" + DateTime.Now.Ticks);
+                    return true;
+                case Check:
+                    // roleID:pingID -> pingID, on the id that OnCheck listens on.
+                    print("[" + c.Name + "] check " + fields[1]);
+                    c.Send((int)GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETDOWN, fields[1]);
                     return true;
                 case (int)CommandID.CMD_KEEP_ALIVE:
                     c.Send((int)GS2CPackType.CONNECTION, "1");

@@ -4,7 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using ProtoBuf;
 using TeldeRia.Common.Data;
 
 namespace GameServerStandIn
@@ -16,7 +18,7 @@ namespace GameServerStandIn
         public static RoleData NewRoleData(Database.Role role)
         {
             FindStart();
-            return new RoleData
+            return Filled(new RoleData
             {
                 RoleID = role.RoleID,
                 RoleName = role.Name,
@@ -30,9 +32,23 @@ namespace GameServerStandIn
                 YinLiang = role.YinLiang,
                 Gold = role.Gold,
                 UserMoney = role.UserMoney,
-                pkData = new PKData(),
                 GoodsDataList = role.Goods.Select((g, i) => new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i }).ToList(),
-            };
+            }, new HashSet<Type>());
+        }
+
+        // The rest empty: each message-typed field left unset gets an empty message (sent as one, so the client reads no null).
+        static T Filled<T>(T data, HashSet<Type> filling)
+        {
+            filling.Add(data.GetType());
+            foreach (FieldInfo field in data.GetType().GetFields())
+            {
+                if (field.GetValue(data) == null && !filling.Contains(field.FieldType) && field.FieldType.IsDefined(typeof(ProtoContractAttribute), false) && field.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    field.SetValue(data, Filled(Activator.CreateInstance(field.FieldType), filling));
+                }
+            }
+            filling.Remove(data.GetType());
+            return data;
         }
 
         static void FindStart()

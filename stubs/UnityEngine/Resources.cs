@@ -21,6 +21,8 @@ namespace UnityEngine
 
     internal static class Assets
     {
+        // What the start puts into a prefab that isn't here (its scripts on the children the code finds), by asset name.
+        internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
         static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt", ".lua", ".tsv", ".ini", ".cfg", ".dat", "" };
 
         // A file under root by a/b/c path, matched without case, the last part with or without its extension.
@@ -55,6 +57,7 @@ namespace UnityEngine
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(name, true, typeof(RectTransform)) { placeholder = true };
+                if (prefabs.TryGetValue(name, out var build)) build(go);
                 return type == typeof(Object) || type == typeof(GameObject) ? go : go.GetComponent(type);
             }
             if (type.IsAbstract || type.IsInterface)

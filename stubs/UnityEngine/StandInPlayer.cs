@@ -18,6 +18,9 @@ namespace UnityEngine
         // Scenes are built in this order of registration, which gives their build index.
         public static void RegisterScene(string name, Action build) { SceneManagement.SceneManager.registered.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build)); }
 
+        // A prefab that isn't here is a blank tree: build puts on it the scripts that the prefab holds, as a scene's are registered.
+        public static void RegisterPrefab(string name, Action<GameObject> build) { Assets.prefabs[name] = build; }
+
         // One frame: Start, Update, invokes, async operations, coroutines, LateUpdate, end-of-frame coroutines, then destroys.
         public static void Frame() { Engine.Frame(); }
         public static void Frames(int n) { for (int i = 0; i < n && !QuitRequested; i++) Engine.Frame(); }
@@ -27,6 +30,7 @@ namespace UnityEngine
         {
             Engine.Clear();
             SceneManagement.SceneManager.registered.Clear();
+            Assets.prefabs.Clear();
             SceneManagement.SceneManager.Reset();
             Resources.Clear();
             AssetBundle.Clear();

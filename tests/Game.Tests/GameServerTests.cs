@@ -1,43 +1,27 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using TeldeRia.Common.Data;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-[Collection("StandInPlayer")]
 public class GameServerTests
 {
-    // The start up to its login view, with the game server stand-in on free ports of this machine and a new database.
-    static GameServer StartWithServer(string database)
+    // The start up to its login view, pointed at the game server stand-in on free ports of this machine.
+    internal static GameServer StartWithServer(Database database, List<string> printed)
     {
         UiFrameworkTests.ClearGameState();
-        GameServer server = new GameServer(new Database(database), 0, 0, s => { });
+        GameServer server = new GameServer(database, 0, 0, line => { lock (printed) printed.Add(line); });
         server.Start();
         Program.Setup(Path.Combine(Path.GetTempPath(), "server-tests", Path.GetRandomFileName()));
-        // What the scenes hold that the start does not build yet: the role scene's RoleCreateManager and MainScene's managers.
-        StandInPlayer.RegisterScene("chuangjue", () =>
-        {
-            GameObject scene = new GameObject("RoleCreate");
-            scene.SetActive(false);
-            RoleCreateManager manager = scene.AddComponent<RoleCreateManager>();
-            manager.artCamera = new GameObject("artCamera", typeof(Camera));
-            manager.artModel = new GameObject("artModel");
-            manager.effectParent = new GameObject("effectParent");
-            scene.SetActive(true);
-        });
-        Program.Run(90, s => { });
-        GameObject managers = new GameObject("Managers", typeof(PlayCGManager), typeof(NpcCameraManage), typeof(SpeechBubbleManager));
-        UnityEngine.Object.DontDestroyOnLoad(managers);
         GameNetworkManager.port1 = server.LoginPort;
         GameNetworkManager.port2 = server.GamePort;
+        Program.Run(90, line => { });
         return server;
     }
 
-    // The server goes, and the client's ports and login state are as the start left them for the other tests.
-    static void Stop(GameServer server)
+    // The server goes, and the client is left logged out on the start's ports for the other tests.
+    internal static void Stop(GameServer server)
     {
         server.Stop();
         GameNetworkManager.ResetConnection();
@@ -46,37 +30,40 @@ public class GameServerTests
         GameGlobal.ResetGlobalData();
     }
 
-    static void LogIn(string user, string password)
+    // The commands a user types; what the start prints.
+    internal static List<string> Type(params string[] commands)
     {
-        Transform view = LoginView.instance_.transform;
-        view.Find("Content/obj_userPassword/ipf_usr").GetComponent<InputField>().text = user;
-        view.Find("Content/obj_userPassword/ipf_psw").GetComponent<InputField>().text = password;
-        view.Find("Content/btn_login").GetComponent<Button>().onClick.Invoke();
+        List<string> shown = new List<string>();
+        foreach (string command in commands)
+        {
+            Program.Command(command, shown.Add);
+        }
+        return shown;
     }
 
-    // A new user logs in, has no roles, so the role creator opens; the created role is stored and enters the world.
+    internal static List<string> LogIn(string user, string password)
+    {
+        return Type("set LoginView/Content/obj_userPassword/ipf_usr " + user, "set LoginView/Content/obj_userPassword/ipf_psw " + password, "click LoginView/Content/btn_login", "frames 300");
+    }
+
+    // A new user logs in and, having no roles, gets the role creator; the role made there is stored and enters the
+    // world, where the main view shows its name and level and the client keeps pinging the server.
     [Fact]
     public void NewUserCreatesARoleAndEntersTheWorld()
     {
         string database = Path.Combine(Path.GetTempPath(), "server-tests", Path.GetRandomFileName(), "database.json");
-        GameServer server = StartWithServer(database);
+        List<string> printed = new List<string>();
+        GameServer server = StartWithServer(new Database(database), printed);
         try
         {
-            LogIn("alice", "secret");
-            Program.Run(300, s => { });
-            Assert.Same(UIFramework.UIType.RoleCreator, UISystem.GetCurrentView());
+            Assert.Contains(LogIn("alice", "secret"), line => line.EndsWith("view RoleCreatorView"));
+            Assert.Contains(printed, line => line.EndsWith("role list: 0 roles"));
 
-            GameObject creator = UISystem.GetUIGameObject(UIFramework.UIType.RoleCreator);
-            creator.transform.Find("ipf_name").GetComponent<InputField>().text = "Hero";
-            creator.transform.Find("right/btn_create").GetComponent<Button>().onClick.Invoke();
-            Program.Run(400, s => { });
-
-            Database.Role role = new Database(database).FindAccount("alice").Roles.Single();
-            Assert.Equal("Hero$NK", role.Name);
-            Assert.Equal(role.RoleID, GameGlobal.Data.roleData.RoleID);
-            Assert.Equal("Hero$NK", GameGlobal.Data.roleData.RoleName);
-            Assert.Equal(1, GameGlobal.Data.roleData.Level);
-            Assert.True(GameGlobal.Data.PlayGame);
+            List<string> shown = Type("set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create", "frames 400", "show");
+            Assert.Equal("Hero", new Database(database).FindAccount("alice").Roles.Single().Name);
+            Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", shown.Last());
+            Assert.Contains("MainUIView/FacePlate/roleInfo/txt_level: \"" + GlobalMethod.GetRoleLevelStr(1, 0) + "\"", shown.Last());
+            Assert.Contains(printed, line => line.StartsWith("[game] check "));
         }
         finally
         {
@@ -84,21 +71,16 @@ public class GameServerTests
         }
     }
 
-    // A known name with another password is refused with the client's own hint, and no game login follows.
+    // A known name with another password is refused with the client's own hint, and the login view stays.
     [Fact]
     public void WrongPasswordShowsTheHint()
     {
-        string database = Path.Combine(Path.GetTempPath(), "server-tests", Path.GetRandomFileName(), "database.json");
-        new Database(database).AddAccount("bob", "right");
-        GameServer server = StartWithServer(database);
+        Database database = new Database(Path.Combine(Path.GetTempPath(), "server-tests", Path.GetRandomFileName(), "database.json"));
+        database.AddAccount("bob", "right");
+        GameServer server = StartWithServer(database, new List<string>());
         try
         {
-            // LoginServerVerifyHandler logs the hint's text as it shows it.
-            System.Collections.Generic.List<string> logged = new System.Collections.Generic.List<string>();
-            Application.logMessageReceived += (condition, stackTrace, type) => logged.Add(condition);
-            LogIn("bob", "wrong");
-            Program.Run(60, s => { });
-            Assert.Contains(logged, line => line.Contains("您输入的用户名或密码错误"));
+            Assert.Contains(LogIn("bob", "wrong"), line => line.EndsWith("hint 您输入的用户名或密码错误, 请重新输入后再试..."));
             Assert.Same(UIFramework.UIType.Login, UISystem.GetCurrentView());
         }
         finally

@@ -3,6 +3,7 @@ using ProtoBuf;
 
 namespace TeldeRia.Common.Data
 {
+    // The collections start empty: an empty one arrives as nothing in the message, and its readers walk it without a null check.
     [ProtoContract]
     public class RoleData
     {
@@ -15,15 +16,15 @@ namespace TeldeRia.Common.Data
         [ProtoMember(4)]
         public int RoleID;
         [ProtoMember(5)]
-        public Dictionary<int, ApplyFriendData> ApplyFriendDict;
+        public Dictionary<int, ApplyFriendData> ApplyFriendDict = new Dictionary<int, ApplyFriendData>();
         [ProtoMember(6)]
         public int BattleWhichSide;
         [ProtoMember(7)]
-        public List<GoodsData> GoodsDataList;
+        public List<GoodsData> GoodsDataList = new List<GoodsData>();
         [ProtoMember(8)]
         public int AncientIntegral;
         [ProtoMember(9)]
-        public Dictionary<int, int> SettingParmDict;
+        public Dictionary<int, int> SettingParmDict = new Dictionary<int, int>();
         [ProtoMember(10)]
         public int Occupation;
         [ProtoMember(11)]
@@ -63,9 +64,9 @@ namespace TeldeRia.Common.Data
         [ProtoMember(28)]
         public int UserMoney;
         [ProtoMember(29)]
-        public List<BufferData> BufferDataList;
+        public List<BufferData> BufferDataList = new List<BufferData>();
         [ProtoMember(30)]
-        public List<GoodsData> DressList;
+        public List<GoodsData> DressList = new List<GoodsData>();
         [ProtoMember(31)]
         public int DressAddPackage;
         [ProtoMember(32)]
@@ -77,13 +78,13 @@ namespace TeldeRia.Common.Data
         [ProtoMember(35)]
         public long GainPetTicks;
         [ProtoMember(36)]
-        public List<TaskData> TaskDataList;
+        public List<TaskData> TaskDataList = new List<TaskData>();
         [ProtoMember(37)]
         public ChannelComData ChannelComInfo;
         [ProtoMember(38)]
-        public List<GoodsData> BookPackList;
+        public List<GoodsData> BookPackList = new List<GoodsData>();
         [ProtoMember(39)]
-        public List<FundData> FundList;
+        public List<FundData> FundList = new List<FundData>();
         [ProtoMember(40)]
         public bool IsCoach;
         [ProtoMember(41)]
@@ -91,7 +92,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(42)]
         public int ArenaIntegral;
         [ProtoMember(43)]
-        public List<int> arenaSkill;
+        public List<int> arenaSkill = new List<int>();
         [ProtoMember(44)]
         public int MaxLifeV;
         [ProtoMember(45)]
@@ -101,7 +102,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(47)]
         public int BodyCode;
         [ProtoMember(48)]
-        public List<PetClientData> PetClientList;
+        public List<PetClientData> PetClientList = new List<PetClientData>();
         [ProtoMember(49)]
         public int Lang;
         [ProtoMember(50)]
@@ -111,7 +112,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(52)]
         public OnlineTimeClientData OnlineTime;
         [ProtoMember(53)]
-        public List<NPCRole> WealthBossInfor;
+        public List<NPCRole> WealthBossInfor = new List<NPCRole>();
         [ProtoMember(54)]
         public PKData pkData;
         [ProtoMember(55)]
@@ -119,13 +120,13 @@ namespace TeldeRia.Common.Data
         [ProtoMember(56)]
         public int DayOnlineSecond;
         [ProtoMember(57)]
-        public List<GoodsLimitData> GoodsLimitDataList;
+        public List<GoodsLimitData> GoodsLimitDataList = new List<GoodsLimitData>();
         [ProtoMember(58)]
         public int FabaoIndex;
         [ProtoMember(59)]
         public int HorseDbID;
         [ProtoMember(60)]
-        public Dictionary<int, SkillEquipData> skillEquipData;
+        public Dictionary<int, SkillEquipData> skillEquipData = new Dictionary<int, SkillEquipData>();
         [ProtoMember(61)]
         public int EngagedRoleID;
         [ProtoMember(62)]
@@ -135,11 +136,11 @@ namespace TeldeRia.Common.Data
         [ProtoMember(64)]
         public long Experience;
         [ProtoMember(65)]
-        public List<DailyTaskData> MyDailyTaskDataList;
+        public List<DailyTaskData> MyDailyTaskDataList = new List<DailyTaskData>();
         [ProtoMember(66)]
-        public List<int> RoleCommonUseIntPamams;
+        public List<int> RoleCommonUseIntPamams = new List<int>();
         [ProtoMember(67)]
-        public List<OldTaskData> OldTaskData;
+        public List<OldTaskData> OldTaskData = new List<OldTaskData>();
         [ProtoMember(68)]
         public int TransTruns;
         [ProtoMember(69)]
@@ -151,9 +152,9 @@ namespace TeldeRia.Common.Data
         [ProtoMember(72)]
         public int CZTaskID;
         [ProtoMember(73)]
-        public List<SkillData> SkillDataList;
+        public List<SkillData> SkillDataList = new List<SkillData>();
         [ProtoMember(74)]
-        public List<MountData> MountDataList;
+        public List<MountData> MountDataList = new List<MountData>();
         [ProtoMember(75)]
         public int LastHorseID;
         [ProtoMember(76)]
@@ -163,15 +164,15 @@ namespace TeldeRia.Common.Data
         [ProtoMember(78)]
         public int RedPackRMB;
         [ProtoMember(79)]
-        public List<PKResultData> ValuePKList;
+        public List<PKResultData> ValuePKList = new List<PKResultData>();
         [ProtoMember(80)]
-        public List<PKFinishData> ValuePKFinishList;
+        public List<PKFinishData> ValuePKFinishList = new List<PKFinishData>();
         [ProtoMember(81)]
         public int AllChargedMoney;
         [ProtoMember(82)]
         public int nCallSoulCount;
         [ProtoMember(83)]
-        public List<DayGiftPackData> DayGiftPackDataList;
+        public List<DayGiftPackData> DayGiftPackDataList = new List<DayGiftPackData>();
         [ProtoMember(84)]
         public long HeadOnExp;
         [ProtoMember(85)]
@@ -185,7 +186,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(89)]
         public int QuickUseDrug;
         [ProtoMember(90)]
-        public List<int> DressShowList;
+        public List<int> DressShowList = new List<int>();
         [ProtoMember(91)]
         public int BagNum;
         [ProtoMember(92)]
@@ -195,13 +196,13 @@ namespace TeldeRia.Common.Data
         [ProtoMember(94)]
         public WareHouseDetail WareHouse;
         [ProtoMember(95)]
-        public List<RoleBangHuiSkillItemData> BHSkillData;
+        public List<RoleBangHuiSkillItemData> BHSkillData = new List<RoleBangHuiSkillItemData>();
         [ProtoMember(96)]
         public int BangGong;
         [ProtoMember(97)]
         public string BHName;
         [ProtoMember(98)]
-        public List<RoleBanghuiShopItemData> BHGoodsData;
+        public List<RoleBanghuiShopItemData> BHGoodsData = new List<RoleBanghuiShopItemData>();
         [ProtoMember(99)]
         public int BangbangTang;
         [ProtoMember(100)]
@@ -211,7 +212,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(102)]
         public int VIPLevel;
         [ProtoMember(103)]
-        public List<int> newPlayerGuide;
+        public List<int> newPlayerGuide = new List<int>();
         [ProtoMember(104)]
         public int NPCLabaCount;
         [ProtoMember(105)]
@@ -219,7 +220,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(106)]
         public string FabaoSetAttr;
         [ProtoMember(107)]
-        public List<JDCardData> JDCardList;
+        public List<JDCardData> JDCardList = new List<JDCardData>();
         [ProtoMember(108)]
         public int GainPetID;
         [ProtoMember(109)]
@@ -227,7 +228,7 @@ namespace TeldeRia.Common.Data
         [ProtoMember(110)]
         public int OnClickTipShow;
         [ProtoMember(111)]
-        public List<int> FinishSceneTigger;
+        public List<int> FinishSceneTigger = new List<int>();
         [ProtoMember(112)]
         public int OnLineTotalTime;
         [ProtoMember(113)]
@@ -241,15 +242,15 @@ namespace TeldeRia.Common.Data
         [ProtoMember(117)]
         public int practiceValue;
         [ProtoMember(118)]
-        public List<LifeSkillData> LifeSkillDataList;
+        public List<LifeSkillData> LifeSkillDataList = new List<LifeSkillData>();
         [ProtoMember(119)]
         public ActionData RoleAction;
         [ProtoMember(120)]
-        public List<SkillsClientCDData> SkillsClientCDList;
+        public List<SkillsClientCDData> SkillsClientCDList = new List<SkillsClientCDData>();
         [ProtoMember(121)]
         public long RoleProperExp;
         [ProtoMember(122)]
-        public List<ShowSolicitudeClientData> ShowSolicitudeList;
+        public List<ShowSolicitudeClientData> ShowSolicitudeList = new List<ShowSolicitudeClientData>();
         [ProtoMember(123)]
         public string SwornBrotherName;
         [ProtoMember(124)]
