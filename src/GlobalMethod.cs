@@ -717,7 +717,8 @@ public static class GlobalMethod
         return true;
     }
 
-    // Sends the use of a good (by goods id: the first one held); bulk uses all of it.
+    // Sends the use of a good (by goods id: the first one held); a bulk use of more than one asks how many
+    // (BatchUseView).
     public static void ToUseGoods(int goodsId, bool hint)
     {
         GoodsData good = GameGlobal.GetGoodsDataByID(goodsId);
@@ -734,9 +735,17 @@ public static class GlobalMethod
 
     public static void ToUseGoods(GoodsData good, bool hint, bool bulk = false)
     {
-        if (CanUseGoods(good, true, hint))
+        if (!CanUseGoods(good, true, hint))
         {
-            GameNetworkManager.SpriteUseGoods(good.Id, good.GoodsID, bulk ? good.GCount : 1);
+            return;
+        }
+        if (bulk && good.GCount > 1)
+        {
+            UISystem.Push(new BatchUseContext(good));
+        }
+        else
+        {
+            GameNetworkManager.SpriteUseGoods(good.Id, good.GoodsID, 1);
         }
     }
 

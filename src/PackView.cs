@@ -1160,9 +1160,12 @@ public class PackView : BaseView
     {
         base.OnEnter(context);
         // Turning the coin bar off and on restarts its OnEnable logic on each entry; coin is set
-        // by an async callback and may still be null.
-        coin.gameObject.SetActive(false);
-        coin.gameObject.SetActive(true);
+        // by an async callback, and on the first entry it may still be loading (it wakes as it comes).
+        if (coin != null)
+        {
+            coin.gameObject.SetActive(false);
+            coin.gameObject.SetActive(true);
+        }
     }
 
     /// <summary>

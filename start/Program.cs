@@ -456,6 +456,35 @@ public static class Program
             view.transform.Find("ChatBox").gameObject.AddComponent<MainUI_ChatBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<MainUI_SideBox>();
         });
+        // The goods tips, on the UI layer as the prefab is.
+        StandInPlayer.RegisterPrefab("TipsView", view =>
+        {
+            view.layer = LayerMask.NameToLayer("UI");
+            view.AddComponent<TipsManager>();
+        });
+        // The bag's goods grids: rows of five cells, each list scrolling its content.
+        StandInPlayer.RegisterPrefab("PackView", view =>
+        {
+            foreach (string list in new[] { "UIBody/SpineInPackRoot/RightPack", "UIBody/Warehouse/WarehouseRight", "UIBody/RecyclePage/RecycleRight" })
+            {
+                ScrollRect scroll = ScrollList(view.transform.Find(list));
+                PackItemContentCom grid = scroll.content.gameObject.AddComponent<PackItemContentCom>();
+                UnityEngine.Object.DestroyImmediate(scroll.content.Find("m_ScrollView").gameObject);
+                grid.m_ScrollView = scroll;
+                grid.m_ConstraintCount = 5;
+                grid.m_fCellY = 80f;
+                grid.m_fSpacingY = 8f;
+            }
+        });
+    }
+
+    // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
+    static ScrollRect ScrollList(Transform list)
+    {
+        ScrollRect scroll = list.gameObject.AddComponent<ScrollRect>();
+        scroll.viewport = (RectTransform)list.Find("Viewport");
+        scroll.content = (RectTransform)list.Find("Viewport/Content");
+        return scroll;
     }
 
     // The role scene, loaded over MainScene by ChuanJueLoad: RoleCreateManager with its camera, model and effect roots.

@@ -1918,6 +1918,7 @@ namespace TeldeRia
 						return;
 					}
 					GameGlobal.Data.CurrentSession.PlayGame = true;
+					PackItemPool.Instance.InitPool();
 					WorldSystem.Instance.CtoSStartPlayGameIng = false;
 					LogicEvnetSystem.Publish("InitGame", "OnPlayGame");
                     GameGlobal.MainCamera.gameObject.SendMessage("OnPlayGame");

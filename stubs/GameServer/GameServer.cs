@@ -156,15 +156,75 @@ namespace GameServerStandIn
             return data;
         }
 
-        // A text body as its fields, else its size (a protobuf body).
+        // A text body as its fields, else a protobuf body as its fields by number, else its size.
         static string Describe(byte[] body)
         {
             string text = Encoding.UTF8.GetString(body);
             if (text.Any(ch => char.IsControl(ch) || ch == '\uFFFD'))
             {
-                return body.Length + " bytes";
+                return Fields(body) ?? body.Length + " bytes";
             }
             return string.Join(" | ", text.Split(':'));
+        }
+
+        // The fields of a protobuf message (number=value; text in quotes, a nested message in braces), or null for other bytes.
+        static string Fields(byte[] body)
+        {
+            List<string> fields = new List<string>();
+            try
+            {
+                for (int i = 0; i < body.Length; )
+                {
+                    ulong key = Varint(body, ref i);
+                    string value;
+                    switch (key & 7)
+                    {
+                        case 0:
+                            value = ((long)Varint(body, ref i)).ToString();
+                            break;
+                        case 1:
+                            value = BitConverter.ToInt64(body, (i += 8) - 8).ToString();
+                            break;
+                        case 5:
+                            value = BitConverter.ToInt32(body, (i += 4) - 4).ToString();
+                            break;
+                        case 2:
+                            int length = (int)Varint(body, ref i);
+                            byte[] part = new byte[length];
+                            Array.Copy(body, i, part, 0, length);
+                            i += length;
+                            string text = Encoding.UTF8.GetString(part);
+                            value = !text.Any(ch => char.IsControl(ch) || ch == '\uFFFD') ? "\"" + text + "\"" : "{" + (Fields(part) ?? part.Length + " bytes") + "}";
+                            break;
+                        default:
+                            return null;
+                    }
+                    fields.Add((key >> 3) + "=" + value);
+                }
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+            catch (IndexOutOfRangeException)
+            {
+                return null;
+            }
+            return string.Join(" ", fields);
+        }
+
+        static ulong Varint(byte[] body, ref int i)
+        {
+            ulong value = 0;
+            for (int shift = 0; ; shift += 7)
+            {
+                byte b = body[i++];
+                value |= (ulong)(b & 0x7f) << shift;
+                if (b < 0x80)
+                {
+                    return value;
+                }
+            }
         }
 
         // Answers the requests the client's handlers wait for; false for any other.

@@ -1012,7 +1012,7 @@ namespace TeldeRia.Common.Data
 
         // The suit level reached by the worn equipment: the highest suit (ForgeSuit ID 1, 2, ...)
         // whose EquipCount pieces have its ForgeLevel, the pieces still missing for the next one,
-        // and the reached suit's effect.
+        // and the reached suit's effect; -1 when none is reached.
         public static int GetCurrentTaoZhuangIndex(out int nextNotAchieveCount, out string effName, Dictionary<long, GoodsData> usingGoods, bool self, int occupation)
         {
             Dictionary<int, ForgeSuitNode> suits = DataTableManager.Get<ConfigForgeSuit>().ForgeSuitXmlDic;
@@ -1030,6 +1030,10 @@ namespace TeldeRia.Common.Data
                 }
                 index++;
                 effName = node.SetEffects;
+            }
+            if (index == 0)
+            {
+                index = -1;
             }
             if (self)
             {
