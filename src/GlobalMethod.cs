@@ -1847,14 +1847,14 @@ public static class GlobalMethod
         return info;
     }
 
-    // The buys left of a mall item: its BuyLimit (last number) less this week's; 0: no limit.
+    // The buys left of a mall item: its BuyLimit (last number) less this week's (0: sold out); -1: no limit.
     public static int GetMallQuotaCount(NodeMall node)
     {
         if (node == null || node.BuyLimit == null || node.BuyLimit.Length == 0 || node.BuyLimit[node.BuyLimit.Length - 1] <= 0)
         {
-            return 0;
+            return -1;
         }
-        return Math.Max(node.BuyLimit[node.BuyLimit.Length - 1] - WeekUsed(node.ID), -1);
+        return Math.Max(node.BuyLimit[node.BuyLimit.Length - 1] - WeekUsed(node.ID), 0);
     }
 
     public static int GetMallQuotaCountByOnlyId(int id)

@@ -666,6 +666,7 @@ public class WingView : BaseView
 			GlobalMethod.CreatePlayer3dModel(roleData.Occupation, roleData.RoleSex, roleData.RoleName, _RolePoint, roleData.GoodsDataList, null, null, 150f, delegate(GameObject go)
 			{
 				oldRole = go;
+				oldRole.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 				roleAnimCtl = oldRole.AddComponent<NPCDialogAnimCtl>();
 				GlobalMethod.AddWingOnPlayer(oldRole, SelectWingItem.WingID, true);
 			}, -1, NDKRoleSpore.AniControllerName.Skill);
@@ -673,9 +674,7 @@ public class WingView : BaseView
 		else
 		{
 			GlobalMethod.AddWingOnPlayer(oldRole, SelectWingItem.WingID, true);
+			oldRole.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 		}
-		// This runs right after the asynchronous create, so oldRole can still be null there on the
-		// first call.
-		oldRole.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 	}
 }

@@ -102,7 +102,7 @@ public static class Program
         }
     }
 
-    // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit); false on quit.
+    // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit; a clicked path may hold spaces); false on quit.
     public static bool Command(string line, Action<string> print)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -116,7 +116,7 @@ public static class Program
                     print(Show());
                     break;
                 case "click":
-                    Click(Find(words[1]));
+                    Click(Find(string.Join(" ", words, 1, words.Length - 1)));
                     break;
                 case "set":
                     Set(Find(words[1]), words.Length > 2 ? words[2] : "");
@@ -278,26 +278,22 @@ public static class Program
         throw new ArgumentException("nothing shown at " + path);
     }
 
-    // The shown child at a/b/c, looked up without making blank children in a placeholder tree.
+    // The shown child at a/b/c, looked up without making blank children in a placeholder tree; of children with one
+    // name, the last that holds the rest of the path.
     static Transform Child(Transform parent, string path)
     {
-        foreach (string part in path.Split('/'))
+        int slash = path.IndexOf('/');
+        string part = slash < 0 ? path : path.Substring(0, slash);
+        for (int i = parent.childCount - 1; i >= 0; i--)
         {
-            Transform next = null;
-            foreach (Transform t in parent)
+            Transform t = parent.GetChild(i);
+            Transform found = t.name != part || !t.gameObject.activeSelf ? null : slash < 0 ? t : Child(t, path.Substring(slash + 1));
+            if (found != null)
             {
-                if (t.name == part && t.gameObject.activeSelf)
-                {
-                    next = t;
-                }
+                return found;
             }
-            if (next == null)
-            {
-                return null;
-            }
-            parent = next;
         }
-        return parent;
+        return null;
     }
 
     // A tap, as the event system raises it: pointer down on the first object up the parent chain that takes it, pointer
@@ -467,7 +463,7 @@ public static class Program
         {
             foreach (string list in new[] { "UIBody/SpineInPackRoot/RightPack", "UIBody/Warehouse/WarehouseRight", "UIBody/RecyclePage/RecycleRight" })
             {
-                ScrollRect scroll = ScrollList(view.transform.Find(list));
+                ScrollRect scroll = view.transform.Find(list).gameObject.AddComponent<ScrollRect>();
                 PackItemContentCom grid = scroll.content.gameObject.AddComponent<PackItemContentCom>();
                 UnityEngine.Object.DestroyImmediate(scroll.content.Find("m_ScrollView").gameObject);
                 grid.m_ScrollView = scroll;
@@ -476,15 +472,6 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
-    }
-
-    // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
-    static ScrollRect ScrollList(Transform list)
-    {
-        ScrollRect scroll = list.gameObject.AddComponent<ScrollRect>();
-        scroll.viewport = (RectTransform)list.Find("Viewport");
-        scroll.content = (RectTransform)list.Find("Viewport/Content");
-        return scroll;
     }
 
     // The role scene, loaded over MainScene by ChuanJueLoad: RoleCreateManager with its camera, model and effect roots.

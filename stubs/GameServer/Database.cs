@@ -1,5 +1,6 @@
 // Stand-in for the game server's database: accounts and their roles in one plain JSON file, read at the start and
-// written whenever an account or a role is made or removed. A role's level, money and goods may be edited there by hand.
+// written whenever an account or a role is made or removed. A role's level, money, bag size and goods (worn or not) may
+// be edited there by hand.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,9 +12,10 @@ namespace GameServerStandIn
     {
         public class Goods
         {
-            // An item id of the data files (Goods.Xml) and how many.
+            // An item id of the data files (Goods.Xml), how many, and whether the role wears it (1).
             public int GoodsID { get; set; }
             public int Count { get; set; } = 1;
+            public int Using { get; set; }
         }
 
         public class Role
@@ -27,6 +29,9 @@ namespace GameServerStandIn
             public long YinLiang { get; set; }
             public int Gold { get; set; }
             public int UserMoney { get; set; }
+            // The bag's unlocked cells, and the wings' tier (0: none).
+            public int BagNum { get; set; } = 35;
+            public int WingID { get; set; }
             public List<Goods> Goods { get; set; } = new List<Goods>();
         }
 

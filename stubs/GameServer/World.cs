@@ -32,7 +32,9 @@ namespace GameServerStandIn
                 YinLiang = role.YinLiang,
                 Gold = role.Gold,
                 UserMoney = role.UserMoney,
-                GoodsDataList = role.Goods.Select((g, i) => new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i }).ToList(),
+                BagNum = role.BagNum,
+                MyWingData = new WingData { WingID = role.WingID },
+                GoodsDataList = role.Goods.Select((g, i) => new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i, Using = g.Using }).ToList(),
             }, new HashSet<Type>());
         }
 

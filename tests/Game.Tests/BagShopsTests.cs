@@ -21,6 +21,8 @@ public class BagShopsTests
         role.Money1 = 1000;
         role.YinLiang = 500;
         role.Gold = 100;
+        role.UserMoney = 50;
+        role.WingID = 1;
         for (int i = 0; i < goods.Length; i += 2)
         {
             role.Goods.Add(new Database.Goods { GoodsID = goods[i], Count = goods[i + 1] });
@@ -70,6 +72,55 @@ public class BagShopsTests
             GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/Btn_Recycle/Btn_Recycle", "frames 10",
                 "click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Recycle", "frames 10");
             Assert.Contains(printed, line => line.StartsWith("[game] request 20541: 1 | 1 | 1 "));
+        }
+        finally
+        {
+            GameServerTests.Stop(server);
+        }
+    }
+
+    // Equipment: the smithy lists the sword and refuses to strengthen it without forge stones; a hole that needs one
+    // leads to the quick purchase, which buys what the diamonds pay for and refuses more; the sword is worn (the
+    // server's reply puts it on the body); the wings rise a star with feathers; a hat from the bag goes into the
+    // wardrobe.
+    [Fact]
+    public void EquipmentIsWornStrengthenedAndDressed()
+    {
+        List<string> printed = new List<string>();
+        GameServer server = EnterWorld(printed, 10, 1, 1, 4, 1, 2016, 3);
+        try
+        {
+            List<string> lines = GameServerTests.Type("click MainUIView/RightIconBox/Box/Smithy", "frames 40", "show",
+                "click SmithyView/bg/right/SmithyView_Strengthen/strengthen_zbqh/btn_strengthen", "frames 20", "click SmithyStrNolView/bg/bg_full/right/btn_do", "frames 5");
+            Assert.Contains("SmithyView/bg/right/SmithyView_Strengthen/strengthen_zbqh/packItem/PackItem(Clone)/Name: \"Iron sword\"", lines[lines.Count - 3]);
+            Assert.Contains(lines, line => line.EndsWith("hint Forge stone数量不足，可勾选右侧自动商城购买"));
+
+            string hole = "SmithyView/bg/right/SmithyView_InlayGem/spine_InlayGem/3/smithyview_gemcell(Clone)/CreateHole";
+            string buy = "click QuickPurchaseView/Content/";
+            lines = GameServerTests.Type("click SmithyStrNolView/bg/btn_close", "frames 5", "set SmithyView/bg/tgl_group/tgl_InlayGem true", "frames 20", "click " + hole, "frames 20",
+                "click NeedGoodView/Box/ItemsRoot/PackItem(Clone)", "frames 30", "click GonglueGuideUIView/Panel/Scroll View/Viewport/Content/GonglueGuideItem(Clone)/Button", "frames 30",
+                buy + "AddBtn", buy + "AddBtn", "show", buy + "BuyBtn", "frames 5", buy + "AddBtn", buy + "AddBtn", buy + "AddBtn", buy + "BuyBtn", "frames 5");
+            Assert.Contains("QuickPurchaseView/Content/ResduceMoney/Text: \"30\"", lines.Single(line => line.Contains("view QuickPurchaseView (current)")));
+            Assert.Contains(printed, line => line.StartsWith("[game] request 176: 1 | 3 | 3 | 0 | 1 "));
+            Assert.Contains(lines, line => line.EndsWith("hint 钻石不足"));
+
+            string item = "PackView/UIBody/BodyPage/BodyContent/BodyItem2/Icon: hidden";
+            string shown = GameServerTests.Type("click QuickPurchaseView/TopObj/Btn_Close", "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last();
+            Assert.Contains(item, shown);
+            GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/0", "frames 30", "click TipsView/body/Content/TipRight/Top/Btn_Group/Btn_Wear", "frames 10");
+            Assert.Contains(printed, line => line.StartsWith("[game] request 168: 1 | 1 | 1 | 1 | 1 "));
+            Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 1, 1, 1, 0, 1, 0, 0);
+            Assert.DoesNotContain(item, GameServerTests.Type("show").Last());
+
+            GameServerTests.Type("click MainUIView/RightIconBox/Box/Wing", "frames 40", "click WingView/RightContent/btn_shengji", "frames 30", "click WingDetailView/BottomContent/TSPanel/NeedGoodBtn", "frames 5");
+            Assert.Contains(printed, line => line.StartsWith("[game] request 618: 1 | 0 "));
+
+            shown = GameServerTests.Type("click PackView/UIBody/BodyPage/btn_FashionDress", "frames 30",
+                "click DecorateView/FashionDressRoot/SpineInPackRoot/ClothesScrollView/Viewport/Content/FashionCell(Clone)/Empty/ButtonAdd", "frames 30", "show",
+                "click GetMoreFashionView/ItemContent/Scroll View/Viewport/Content/ItemCell(Clone)/ButtonOpenItemInfo", "frames 30",
+                "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Add", "frames 10").Single(line => line.Contains("view GetMoreFashionView (current)"));
+            Assert.Contains("ItemCell(Clone)/Content/TextName: \"Blue hat\"", shown);
+            Assert.Contains(printed, line => line.StartsWith("[game] request 168: 1 | 6 | 2 | 4 | 0 "));
         }
         finally
         {

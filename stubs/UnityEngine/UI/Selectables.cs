@@ -94,8 +94,10 @@ namespace UnityEngine.UI
         public enum MovementType { Unrestricted, Elastic, Clamped }
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         Vector2 m_Position = new Vector2(0f, 1f);
-        public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
+        RectTransform m_Content, m_Viewport;
+        // In a placeholder prefab the scroll view is laid out as Unity builds one: a Viewport child with the Content in it.
+        public RectTransform content { get { return m_Content != null || !gameObject.placeholder ? m_Content : (m_Content = transform.Find("Viewport/Content") as RectTransform); } set { m_Content = value; } }
+        public RectTransform viewport { get { return m_Viewport != null || !gameObject.placeholder ? m_Viewport : (m_Viewport = transform.Find("Viewport") as RectTransform); } set { m_Viewport = value; } }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public MovementType movementType { get; set; } = MovementType.Elastic;
