@@ -57,13 +57,14 @@ public class GameServerTests
         try
         {
             Assert.Contains(LogIn("alice", "secret"), line => line.EndsWith("view RoleCreatorView"));
-            Assert.Contains(printed, line => line.EndsWith("role list: 0 roles"));
+            lock (printed) Assert.Contains(printed, line => line.EndsWith("role list: 0 roles"));
 
             List<string> shown = Type("set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create", "frames 400", "show");
             Assert.Equal("Hero", new Database(database).FindAccount("alice").Roles.Single().Name);
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", shown.Last());
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_level: \"" + GlobalMethod.GetRoleLevelStr(1, 0) + "\"", shown.Last());
-            Assert.Contains(printed, line => line.StartsWith("[game] check "));
+            Type("frames 200");
+            lock (printed) Assert.Contains(printed, line => line.StartsWith("[game] check "));
         }
         finally
         {
