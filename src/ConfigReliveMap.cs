@@ -11,7 +11,7 @@ public class ConfigReliveMap : UnityEngine.ScriptableObject, INodeData<NodeReliv
     public string NK_CONFIG_RELIVEMAP_FILE = "Config/ReliveMap.Xml";
     public NodeReliveMap[] _NodeList = null;
 
-    public bool RuntimeInit { get { return false; } }
+    public bool RuntimeInit { get { return true; } }
     public NodeReliveMap[] NodeList { get { return _NodeList; } set { _NodeList = value; } }
     public string PathXML { get { return "Assets/assetsbundle/config/gameres/Config/ReliveMap.Xml"; } }
     [HideInInspector]

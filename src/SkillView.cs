@@ -8,6 +8,7 @@ using DG.Tweening;
 using TeldeRia.Common.EvnetSystem;
 using UIFramework;
 using TeldeRia.Network.EventSystem;
+using System.Collections.Generic;
 
 /// <summary>
 /// Opening data for SkillView: how it opens plus goods and item ids.
@@ -59,6 +60,12 @@ public class SkillView : BaseView
     private Toggle tgl_mainSkill, tgl_lifeSkill;
     private GameObject mainSkillPage, lifeSkillPage;
 
+    // The main page: the occupation's skills on the left, the chosen one on the right.
+    private SkillDoubleToggle skillToggles;
+    private List<SkillModel> mainSkills;
+    private SkillModel shownSkill;
+    private Text txt_skillName, txt_skillLevel, txt_skillDesc;
+
     private void Awake()
     {
         transform.Find("bg/btn_close").GetComponent<Button>().onClick.AddListener(() =>
@@ -72,6 +79,14 @@ public class SkillView : BaseView
         lifeSkillPage = transform.Find("LifeSkill").gameObject;
         tgl_mainSkill.onValueChanged.AddListener(b => { if (b) ShowPage(OpenType.MainSkill); });
         tgl_lifeSkill.onValueChanged.AddListener(b => { if (b) ShowPage(OpenType.LifeSkill); });
+        skillToggles = transform.Find("MainSkill/SkillToggles").GetComponent<SkillDoubleToggle>();
+        txt_skillName = transform.Find("MainSkill/Right/txt_name").GetComponent<Text>();
+        txt_skillLevel = transform.Find("MainSkill/Right/txt_level").GetComponent<Text>();
+        txt_skillDesc = transform.Find("MainSkill/Right/txt_desc").GetComponent<Text>();
+        transform.Find("MainSkill/Right/btn_upgrade").GetComponent<Button>().onClick.AddListener(OnClickUpgrade);
+        MonoEventManager.Subscribe(gameObject, LogicEventType.EVE_RefreshSkillRightPanel, (e, args) => ShowSkill(args[0] as SkillModel));
+        MonoEventManager.Subscribe(gameObject, "RefreshSkillPanel", "Skill", RefreshSkills);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)GS2CPackType.RESPONSE_CHANGE_SKILL, Response_ChangeSkill);
     }
 
     public override void OnEnter(BaseContext context)
@@ -87,6 +102,86 @@ public class SkillView : BaseView
         tgl_lifeSkill.isOn = type == OpenType.LifeSkill;
         mainSkillPage.SetActive(type == OpenType.MainSkill);
         lifeSkillPage.SetActive(type == OpenType.LifeSkill);
+        if (type == OpenType.MainSkill)
+        {
+            mainSkills = MainSkills();
+            skillToggles.SkillInit(mainSkills, true);
+        }
+    }
+
+    /// <summary>
+    /// The role's occupation's active skills from the skill table, each at the level the role holds (else its first
+    /// level), in the order of the levels they open at.
+    /// </summary>
+    private static List<SkillModel> MainSkills()
+    {
+        RoleData role = GameGlobal.Data.roleData;
+        Dictionary<int, SkillModel> skills = new Dictionary<int, SkillModel>();
+        foreach (SkillLogicData sld in DataTableManager.Get<ConfigSkill>().skillLogicDataMgr.Values)
+        {
+            SkillData learned = role.SkillDataList.Find(x => x.SkillID == sld.ResID);
+            if (sld.Occupation == role.Occupation && sld.SkillType == SkillType.MAIN && sld.SkillLevel == (learned != null ? learned.SkillLevel : 1))
+            {
+                skills[sld.ResID] = SkillModel.GetSkillModel(sld, learned != null ? learned.DbID : 0);
+            }
+        }
+        List<SkillModel> list = new List<SkillModel>(skills.Values);
+        list.Sort((x, y) => x.ActivateLevel.CompareTo(y.ActivateLevel));
+        return list;
+    }
+
+    /// <summary>The listed skills take the role's levels now (in place: the list's entries stay the same).</summary>
+    private void RefreshSkills()
+    {
+        foreach (SkillModel model in MainSkills())
+        {
+            SkillModel.CopySkillModel(mainSkills.Find(x => x.ResID == model.ResID), model);
+        }
+        skillToggles.RefreshCurrentSelectedToggle(mainSkills);
+    }
+
+    private void ShowSkill(SkillModel model)
+    {
+        shownSkill = model;
+        txt_skillName.text = GameGlobal.GetLang(model.ShowName);
+        txt_skillLevel.text = GetSkillLevelStr(model, true);
+        txt_skillDesc.text = GameGlobal.GetLang(model.ShowDescription);
+    }
+
+    private void OnClickUpgrade()
+    {
+        if (shownSkill != null)
+        {
+            UISystem.Push(new SkillUpgradeContext(Levels()));
+        }
+    }
+
+    /// <summary>The shown skill and its next level, when the table has one (what the upgrade view shows).</summary>
+    private List<SkillModel> Levels()
+    {
+        List<SkillModel> levels = new List<SkillModel> { shownSkill };
+        SkillLogicData next;
+        if (DataTableManager.Get<ConfigSkill>().skillLogicDataMgr.TryGetValue(shownSkill.SkillId + 1, out next))
+        {
+            levels.Add(SkillModel.GetSkillModel(next, shownSkill.DbID));
+        }
+        return levels;
+    }
+
+    /// <summary>
+    /// A skill's new level (roleID:dbID:skillID:level, the fields of the added-skill answer): the role's skill takes it,
+    /// the list and the upgrade view show it.
+    /// </summary>
+    private void Response_ChangeSkill(NetworkEventArgs e)
+    {
+        SkillData skill = GameGlobal.Data.roleData.SkillDataList.Find(x => x.DbID == int.Parse(e.fields[1]));
+        if (skill == null)
+        {
+            return;
+        }
+        skill.SkillLevel = int.Parse(e.fields[3]);
+        RefreshSkills();
+        LogicEvnetSystem.Publish("RefreshSkillUpgradePanel", "Skill", Levels());
     }
 
     /// <summary>The highest level among the skill table's rows of this skill (same ResID).</summary>

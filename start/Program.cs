@@ -455,6 +455,12 @@ public static class Program
         {
             view.transform.Find("ChatBox").gameObject.AddComponent<MainUI_ChatBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<MainUI_SideBox>();
+            view.transform.Find("SideBox").gameObject.AddComponent<TaskSectionManager>();
+            // The skill box's seven cells, seats 1 to 7.
+            for (int i = 0; i <= 6; i++)
+            {
+                view.transform.Find("SkillBox/root/Skill" + i + "/obj_skill_" + i).gameObject.AddComponent<SkillIconCell>().seat = i + 1;
+            }
         });
     }
 

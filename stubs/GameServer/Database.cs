@@ -16,6 +16,14 @@ namespace GameServerStandIn
             public int Count { get; set; } = 1;
         }
 
+        public class Skill
+        {
+            // A skill of the data files (SkillData.xml's ResID), its level and the skill box seat it stands in (0: none).
+            public int SkillID { get; set; }
+            public int Level { get; set; } = 1;
+            public int Seat { get; set; }
+        }
+
         public class Role
         {
             public int RoleID { get; set; }
@@ -23,11 +31,16 @@ namespace GameServerStandIn
             public int Sex { get; set; }
             public int Occupation { get; set; }
             public int Level { get; set; } = 1;
+            // The map the role stands on (0: the first map of the data files' Settings.xml), its life and magic (each full).
+            public int MapCode { get; set; }
+            public int LifeV { get; set; }
+            public int MagicV { get; set; }
             public long Money1 { get; set; }
             public long YinLiang { get; set; }
             public int Gold { get; set; }
             public int UserMoney { get; set; }
             public List<Goods> Goods { get; set; } = new List<Goods>();
+            public List<Skill> Skills { get; set; } = new List<Skill>();
         }
 
         public class Account

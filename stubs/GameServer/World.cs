@@ -1,5 +1,5 @@
 // Stand-in for the game server's world: the RoleData a stored role enters with, its map and position taken from the
-// client's own data files (data/assetsbundle/config/gameres/Config: Settings.xml's first map, ReliveMap.Xml's point on it).
+// client's own data files (data/assetsbundle/config/gameres/Config: the role's map, else Settings.xml's first, and ReliveMap.Xml's point on it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,11 +13,10 @@ namespace GameServerStandIn
 {
     public static class World
     {
-        static int mapCode = -1, posX, posY;
-
         public static RoleData NewRoleData(Database.Role role)
         {
-            FindStart();
+            int mapCode = role.MapCode > 0 ? role.MapCode : FirstMap(), posX = 0, posY = 0;
+            FindStart(mapCode, ref posX, ref posY);
             return Filled(new RoleData
             {
                 RoleID = role.RoleID,
@@ -28,11 +27,18 @@ namespace GameServerStandIn
                 MapCode = mapCode,
                 PosX = posX,
                 PosY = posY,
+                LifeV = role.LifeV,
+                MaxLifeV = role.LifeV,
+                MagicV = role.MagicV,
+                MaxMagicV = role.MagicV,
                 Money1 = role.Money1,
                 YinLiang = role.YinLiang,
                 Gold = role.Gold,
                 UserMoney = role.UserMoney,
                 GoodsDataList = role.Goods.Select((g, i) => new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i }).ToList(),
+                SkillDataList = role.Skills.Select((s, i) => new SkillData { DbID = i + 1, SkillID = s.SkillID, SkillLevel = s.Level }).ToList(),
+                // The skill box's page 1: the seats that hold a skill.
+                skillEquipData = new Dictionary<int, SkillEquipData> { { 1, new SkillEquipData { PageData = role.Skills.Where(s => s.Seat > 0).ToDictionary(s => s.Seat, s => new SkillEquipPageDataData { Seat = s.Seat, SkillId = s.SkillID, SearUnlock = 1 }) } } },
             }, new HashSet<Type>());
         }
 
@@ -51,15 +57,20 @@ namespace GameServerStandIn
             return data;
         }
 
-        static void FindStart()
+        static string Config()
         {
-            if (mapCode >= 0)
-            {
-                return;
-            }
-            string config = Path.Combine(DataFolder(), "assetsbundle", "config", "gameres", "Config");
-            mapCode = (int)XDocument.Load(Path.Combine(config, "Settings.xml")).Descendants("Map").First().Attribute("Code");
-            XElement relive = XDocument.Load(Path.Combine(config, "ReliveMap.Xml")).Descendants("Item").FirstOrDefault(i => (int)i.Attribute("ReliveMapCode") == mapCode);
+            return Path.Combine(DataFolder(), "assetsbundle", "config", "gameres", "Config");
+        }
+
+        static int FirstMap()
+        {
+            return (int)XDocument.Load(Path.Combine(Config(), "Settings.xml")).Descendants("Map").First().Attribute("Code");
+        }
+
+        // The map's revival point.
+        static void FindStart(int mapCode, ref int posX, ref int posY)
+        {
+            XElement relive = XDocument.Load(Path.Combine(Config(), "ReliveMap.Xml")).Descendants("Item").FirstOrDefault(i => (int)i.Attribute("ReliveMapCode") == mapCode);
             if (relive != null)
             {
                 posX = (int)relive.Attribute("RelivePosX");

@@ -136,6 +136,9 @@ namespace TeldeRia.Client.Skill
             Activate(node.SkillId);
             m_CurSkillNode = node;
             m_SkillSystem.StartSkill(m_Owner.Id, node, target);
+            // The player's own cast goes to the server, whose answer starts the cooldown.
+            if (m_Owner == WorldSystem.Instance.PlayerSelf)
+                TeldeRia.Client.Network.TCPGameManager.Instance.SyncPlayerSkill(m_Owner, node.SkillId, node.NeedTargrt, node.PriorTarget, target);
         }
 
         private void Activate(int skillId)
