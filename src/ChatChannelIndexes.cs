@@ -1,11 +1,12 @@
-// The chat channels; All is the combined view.
+// The chat view's channels; All is the combined view. ChatView.SetChannel sets the send mode of its guild tab to 2
+// and of its team tab to 3.
 public enum ChatChannelIndexes
 {
     Null = -1,
     All = 0,
     World,
-    Team,
     Faction,
+    Team,
     Private,
     System,
     Battle,

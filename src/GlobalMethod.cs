@@ -267,14 +267,14 @@ public static class GlobalMethod
 
     public static string GetChannelName(ChatTypeIndexes channel, int type = 0)
     {
-        switch ((ChatChannelIndexes)channel)
+        switch (channel)
         {
-            case ChatChannelIndexes.World: return GameGlobal.GetLang("世界");
-            case ChatChannelIndexes.Team: return GameGlobal.GetLang("队伍");
-            case ChatChannelIndexes.Faction: return GameGlobal.GetLang("帮会");
-            case ChatChannelIndexes.Private: return GameGlobal.GetLang("私聊");
-            case ChatChannelIndexes.System: return GameGlobal.GetLang("系统");
-            case ChatChannelIndexes.Battle: return GameGlobal.GetLang("战场");
+            case ChatTypeIndexes.World: return GameGlobal.GetLang("世界");
+            case ChatTypeIndexes.Team: return GameGlobal.GetLang("队伍");
+            case ChatTypeIndexes.Faction: return GameGlobal.GetLang("帮会");
+            case ChatTypeIndexes.Private: return GameGlobal.GetLang("私聊");
+            case ChatTypeIndexes.System: return GameGlobal.GetLang("系统");
+            case ChatTypeIndexes.Battle: return GameGlobal.GetLang("战场");
             default: return GameGlobal.GetLang("综合");
         }
     }
@@ -1866,12 +1866,12 @@ public static class GlobalMethod
     // Team and guild calls go to their chat channels.
     public static void SendMsgTeamInfo(string msg, UIType from, ChatType chatType)
     {
-        GameNetworkManager.SendChat((int)ChatChannelIndexes.Team, GameGlobal.Data.roleData.RoleName, string.Empty, msg, chatType);
+        GameNetworkManager.SendChat((int)ChatTypeIndexes.Team, GameGlobal.Data.roleData.RoleName, string.Empty, msg, chatType);
     }
 
     public static void SendMsgGuildInfo(string msg, UIType from, ChatType chatType)
     {
-        GameNetworkManager.SendChat((int)ChatChannelIndexes.Faction, GameGlobal.Data.roleData.RoleName, string.Empty, msg, chatType);
+        GameNetworkManager.SendChat((int)ChatTypeIndexes.Faction, GameGlobal.Data.roleData.RoleName, string.Empty, msg, chatType);
     }
 
     public static void ClearChatData()

@@ -162,9 +162,45 @@ namespace GameServerStandIn
             string text = Encoding.UTF8.GetString(body);
             if (text.Any(ch => char.IsControl(ch) || ch == '\uFFFD'))
             {
-                return body.Length + " bytes";
+                return Fields(body, 0, body.Length) ?? body.Length + " bytes";
             }
             return string.Join(" | ", text.Split(':'));
+        }
+
+        // A protobuf body (the requests the client serializes as objects) as its fields, number=value, texts quoted and
+        // messages in brackets; null when the bytes aren't one.
+        static string Fields(byte[] body, int at, int end)
+        {
+            List<string> fields = new List<string>();
+            while (at < end)
+            {
+                ulong key = Varint(body, ref at);
+                int size = (key & 7) == 1 ? 8 : (key & 7) == 5 ? 4 : (key & 7) == 2 ? (int)Varint(body, ref at) : 0;
+                if (key < 8 || (key & 7) > 5 || (key & 7) == 3 || (key & 7) == 4 || size < 0 || at + size > end)
+                {
+                    return null;
+                }
+                string text = Encoding.UTF8.GetString(body, at, size);
+                string value = (key & 7) == 0 ? ((long)Varint(body, ref at)).ToString() : (key & 7) != 2 ? BitConverter.ToString(body, at, size)
+                    : !text.Any(ch => char.IsControl(ch) || ch == '\uFFFD') ? "\"" + text + "\"" : "[" + (Fields(body, at, at + size) ?? size + " bytes") + "]";
+                at += (key & 7) == 0 ? 0 : size;
+                fields.Add((key >> 3) + "=" + value);
+            }
+            return string.Join(" | ", fields);
+        }
+
+        static ulong Varint(byte[] body, ref int at)
+        {
+            ulong value = 0;
+            for (int shift = 0; at < body.Length; shift += 7)
+            {
+                value |= (ulong)(body[at] & 0x7f) << shift;
+                if (body[at++] < 0x80)
+                {
+                    return value;
+                }
+            }
+            return ulong.MaxValue;
         }
 
         // Answers the requests the client's handlers wait for; false for any other.

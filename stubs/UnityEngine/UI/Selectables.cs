@@ -94,7 +94,7 @@ namespace UnityEngine.UI
         public enum MovementType { Unrestricted, Elastic, Clamped }
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         Vector2 m_Position = new Vector2(0f, 1f);
-        public RectTransform content { get; set; }
+        public RectTransform content;  // wired as a blank child in a placeholder prefab
         public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
@@ -140,7 +140,7 @@ namespace UnityEngine.UI
         public TouchScreenKeyboardType keyboardType { get; set; }
         public bool shouldHideMobileInput { get; set; }
         public Graphic placeholder { get; set; }
-        public Text textComponent { get; set; }
+        public Text textComponent;  // wired as a blank child in a placeholder prefab
         public bool isFocused { get { return EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject; } }
 
         // Cut to characterLimit, shown in textComponent, and reported to onValueChanged when it changed.

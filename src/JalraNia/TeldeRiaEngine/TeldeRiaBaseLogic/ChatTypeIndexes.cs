@@ -1,6 +1,6 @@
 namespace JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic
 {
-    // A chat message's channel, as sent to the server; the numbers match ChatChannelIndexes (GlobalMethod.GetChannelName).
+    // A chat message's channel, as sent to the server.
     public enum ChatTypeIndexes
     {
         Map = 0,

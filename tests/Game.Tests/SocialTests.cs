@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using ProtoBuf;
+using TeldeRia.Common.Data;
+using TeldeRia.Network.EventSystem;
+using Xunit;
+
+// The jobs of chat, friends, mail, the space, teams, guilds, marriage, the house and the rankings, run through the start
+// as a user would (typed commands) in one world entry, with the server's replies fed through NetworkEventSystem.
+public class SocialTests : IClassFixture<SocialTests.World>
+{
+    // One role in the world for all the tests of this class; each test leaves the main view as the only view.
+    public class World : IDisposable
+    {
+        public readonly List<string> Printed = new List<string>();
+        readonly GameServer server;
+
+        public World()
+        {
+            Database database = new Database(Path.Combine(Path.GetTempPath(), "social-tests", Path.GetRandomFileName(), "database.json"));
+            server = GameServerTests.StartWithServer(database, Printed);
+            GameServerTests.LogIn("alice", "secret");
+            GameServerTests.Type("set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create", "frames 400");
+            // A first start asks for the quality setting over the main view.
+            GameServerTests.Type("click SwitchQualityView/Button_Sure", "frames 5");
+        }
+
+        public void Dispose()
+        {
+            GameServerTests.Stop(server);
+        }
+    }
+
+    readonly World world;
+
+    public SocialTests(World world)
+    {
+        this.world = world;
+        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
+    }
+
+    // The requests of a command the server printed since the test began.
+    List<string> Requests(int cmd)
+    {
+        lock (world.Printed)
+        {
+            return world.Printed.Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
+        }
+    }
+
+    // A server message as the receive thread hands it on, then the frames that handle it.
+    static void Receive(GS2CPackType cmd, object reply)
+    {
+        MemoryStream body = new MemoryStream();
+        Serializer.NonGeneric.Serialize(body, reply);
+        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
+        GameServerTests.Type("frames 3");
+    }
+
+    // The typed commands, then what show prints.
+    static string Show(params string[] commands)
+    {
+        GameServerTests.Type(commands);
+        return GameServerTests.Type("show").Single();
+    }
+
+    // Chat: the main view's chat button opens the chat view; a line with an emoji sent on the current channel leaves
+    // with its text (an empty line sends nothing); the server's chat message shows in the chat view and in the main
+    // view's chat box.
+    [Fact]
+    public void ChatSendsALineAndShowsTheServersMessage()
+    {
+        string view = "ChatView/bg/obj_bottom/obj_text/";
+        string shown = Show("click MainUIView/ChatBox/chatBg/btn_chat", "frames 30", "click " + view + "btn_chatMode", "click ChatView/other/obj_modeChose/bg/btn_mode_1",
+            "click " + view + "btn_emoji", "set " + view + "ipf_textMsg hello there", "click ChatView/other/obj_emoji/bg/frame_bg/frame_1/prefabEmoji(Clone)");
+        Assert.Contains(view + "btn_chatMode: \"当前\"", shown);
+        Assert.Contains(view + "ipf_textMsg: input \"hello there[e12]\"", shown);
+        GameServerTests.Type("click " + view + "btn_send", "frames 10", "click " + view + "btn_send", "frames 10");
+        Assert.EndsWith(": 1=1 | 2=\"Hero\" | 4=\"\" | 6=\"hello there[e12]\" (no answer)", Requests(167).Single());
+
+        // The guild tab sends to the guild, which a role with none can't.
+        shown = Show("click ChatView/bg/toggleGroup/tgl_channel_2", "set " + view + "ipf_textMsg hello guild", "click " + view + "btn_send", "frames 3");
+        Assert.Contains(view + "btn_chatMode: \"公会\"", shown);
+        Assert.Contains("txt_msg: \"您没有公会\"", shown);
+
+        Receive(GS2CPackType.RESPONSECMD_SPR_CHAT, new ChatResData { RoleID = 7, RoleName = "Ann", ChatIndex = 0, TextMsg = "hi Hero", Level = 3 });
+        shown = Show("click ChatView/bg/toggleGroup/tgl_channel_5", "frames 5");
+        Assert.Contains("scl_chat/content/prefabChatItem(Clone)/normalPart/contentPart/headPart/txt_name: \"Ann  <color=#f4c552>lv.3</color>\"", shown);
+        Assert.Contains("scl_chat/content/prefabChatItem(Clone)/normalPart/contentPart/bg_text/txt_content: \"hi Hero\"", shown);
+        Assert.Contains("MainUIView/ChatBox/chatBg/scl_chat/content/prefabChatItem(Clone)/Text: \"<color=#B47bf4>[Ann]</color>hi Hero\"", shown);
+        GameServerTests.Type("click ChatView/bg/btn_close", "frames 5");
+    }
+}
