@@ -102,7 +102,8 @@ public static class Program
         }
     }
 
-    // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit; a clicked path may hold spaces); false on quit.
+    // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit; a path to click may hold
+    // spaces); false on quit.
     public static bool Command(string line, Action<string> print)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -451,6 +452,12 @@ public static class Program
         {
             view.transform.Find("ChatBox").gameObject.AddComponent<MainUI_ChatBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<MainUI_SideBox>();
+            view.transform.Find("SideBox").gameObject.AddComponent<TaskSectionManager>();
+            // The skill box's seven cells, seats 1 to 7.
+            for (int i = 0; i <= 6; i++)
+            {
+                view.transform.Find("SkillBox/root/Skill" + i + "/obj_skill_" + i).gameObject.AddComponent<SkillIconCell>().seat = i + 1;
+            }
         });
         // The goods tips, on the UI layer as the prefab is.
         StandInPlayer.RegisterPrefab("TipsView", view =>
@@ -463,7 +470,7 @@ public static class Program
         {
             foreach (string list in new[] { "UIBody/SpineInPackRoot/RightPack", "UIBody/Warehouse/WarehouseRight", "UIBody/RecyclePage/RecycleRight" })
             {
-                ScrollRect scroll = view.transform.Find(list).gameObject.AddComponent<ScrollRect>();
+                ScrollRect scroll = ScrollList(view.transform.Find(list));
                 PackItemContentCom grid = scroll.content.gameObject.AddComponent<PackItemContentCom>();
                 UnityEngine.Object.DestroyImmediate(scroll.content.Find("m_ScrollView").gameObject);
                 grid.m_ScrollView = scroll;
@@ -472,6 +479,15 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
+    }
+
+    // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
+    static ScrollRect ScrollList(Transform list)
+    {
+        ScrollRect scroll = list.gameObject.AddComponent<ScrollRect>();
+        scroll.viewport = (RectTransform)list.Find("Viewport");
+        scroll.content = (RectTransform)list.Find("Viewport/Content");
+        return scroll;
     }
 
     // The role scene, loaded over MainScene by ChuanJueLoad: RoleCreateManager with its camera, model and effect roots.

@@ -94,10 +94,8 @@ namespace UnityEngine.UI
         public enum MovementType { Unrestricted, Elastic, Clamped }
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         Vector2 m_Position = new Vector2(0f, 1f);
-        RectTransform m_Content, m_Viewport;
-        // In a placeholder prefab the scroll view is laid out as Unity builds one: a Viewport child with the Content in it.
-        public RectTransform content { get { return m_Content != null || !gameObject.placeholder ? m_Content : (m_Content = transform.Find("Viewport/Content") as RectTransform); } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport != null || !gameObject.placeholder ? m_Viewport : (m_Viewport = transform.Find("Viewport") as RectTransform); } set { m_Viewport = value; } }
+        public RectTransform content;  // wired as a blank child in a placeholder prefab
+        public RectTransform viewport;  // likewise
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public MovementType movementType { get; set; } = MovementType.Elastic;
@@ -142,7 +140,7 @@ namespace UnityEngine.UI
         public TouchScreenKeyboardType keyboardType { get; set; }
         public bool shouldHideMobileInput { get; set; }
         public Graphic placeholder { get; set; }
-        public Text textComponent { get; set; }
+        public Text textComponent;  // wired as a blank child in a placeholder prefab
         public bool isFocused { get { return EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject; } }
 
         // Cut to characterLimit, shown in textComponent, and reported to onValueChanged when it changed.
