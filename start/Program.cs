@@ -119,7 +119,8 @@ public static class Program
                     Click(Find(words[1]));
                     break;
                 case "set":
-                    Set(Find(words[1]), words.Length > 2 ? words[2] : "");
+                    GameObject field = Find(words[1]);
+                    Raise(() => Set(field, words.Length > 2 ? words[2] : ""));
                     break;
                 case "key":
                     int held = int.Parse(words[2]);
@@ -306,9 +307,22 @@ public static class Program
     {
         PointerEventData tap = new PointerEventData(EventSystem.current) { position = target.transform.position };
         GameObject pressed = Handler<IPointerDownHandler>(target);
-        foreach (IPointerDownHandler handler in Handlers<IPointerDownHandler>(pressed)) handler.OnPointerDown(tap);
-        foreach (IPointerUpHandler handler in Handlers<IPointerUpHandler>(pressed ?? Handler<IPointerUpHandler>(target))) handler.OnPointerUp(tap);
-        foreach (IPointerClickHandler handler in Handlers<IPointerClickHandler>(Handler<IPointerClickHandler>(target))) handler.OnPointerClick(tap);
+        foreach (IPointerDownHandler handler in Handlers<IPointerDownHandler>(pressed)) Raise(() => handler.OnPointerDown(tap));
+        foreach (IPointerUpHandler handler in Handlers<IPointerUpHandler>(pressed ?? Handler<IPointerUpHandler>(target))) Raise(() => handler.OnPointerUp(tap));
+        foreach (IPointerClickHandler handler in Handlers<IPointerClickHandler>(Handler<IPointerClickHandler>(target))) Raise(() => handler.OnPointerClick(tap));
+    }
+
+    // An exception in a handler is logged and the event goes on, as the event system does.
+    static void Raise(Action handler)
+    {
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            UnityEngine.Debug.LogException(e);
+        }
     }
 
     static GameObject Handler<T>(GameObject target)

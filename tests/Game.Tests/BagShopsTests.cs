@@ -7,29 +7,16 @@ using TeldeRia.Network.EventSystem;
 using Xunit;
 
 // The jobs of the bag, the equipment, the shops, recharge and welfare, the lucky games and the red packets, run through
-// the start as a user would (typed commands) against the server stand-in, with the server's replies fed through
-// NetworkEventSystem.
+// the start as a user would (typed commands) in the shared world (its role holds goods 1, 3 x5 and 1901 x4), with the
+// server's replies fed through NetworkEventSystem.
+[Collection(World.Name)]
 public class BagShopsTests
 {
-    // A role of the stand-in's database with the given goods (GoodsID, Count pairs) enters the world; what the server
-    // prints is kept in printed.
-    static GameServer EnterWorld(List<string> printed, int level, params int[] goods)
+    readonly World world;
+
+    public BagShopsTests(World world)
     {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "bag-tests", Path.GetRandomFileName(), "database.json"));
-        Database.Role role = database.AddRole(database.AddAccount("carol", "secret"), "Hero", 0, 0);
-        role.Level = level;
-        role.Money1 = 1000;
-        role.YinLiang = 500;
-        role.Gold = 100;
-        for (int i = 0; i < goods.Length; i += 2)
-        {
-            role.Goods.Add(new Database.Goods { GoodsID = goods[i], Count = goods[i + 1] });
-        }
-        GameServer server = GameServerTests.StartWithServer(database, printed);
-        GameServerTests.LogIn("carol", "secret");
-        GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 300");
-        Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", GameServerTests.Type("show").Last());
-        return server;
+        this.world = world;
     }
 
     // A server reply in the text form (fields joined by ':') as the receive thread hands it on, then a frame to run it.
@@ -46,34 +33,25 @@ public class BagShopsTests
     [Fact]
     public void BagShowsTheGoodsUsesSomeOfAStackAndSells()
     {
-        List<string> printed = new List<string>();
-        GameServer server = EnterWorld(printed, 1, 1, 1, 3, 5, 1901, 4);
-        try
-        {
-            string content = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/";
-            string shown = GameServerTests.Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last();
-            Assert.Contains(content + "1/Name: \"Small potion\"", shown);
-            Assert.Contains(content + "1/Count: \"5\"", shown);
-            Assert.Contains(content + "2/Name: \"Herb bundle\"", shown);
+        string content = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/";
+        string shown = GameServerTests.Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last();
+        Assert.Contains(content + "1/Name: \"Small potion\"", shown);
+        Assert.Contains(content + "1/Count: \"5\"", shown);
+        Assert.Contains(content + "2/Name: \"Herb bundle\"", shown);
 
-            List<string> lines = GameServerTests.Type("click " + content + "1", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 10");
-            Assert.Contains(lines, line => line.EndsWith("hint 您当前的状态无需使用生命药品"));
+        List<string> lines = GameServerTests.Type("click " + content + "1", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 10");
+        Assert.Contains(lines, line => line.EndsWith("hint 您当前的状态无需使用生命药品"));
 
-            shown = GameServerTests.Type("click " + content + "2", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30", "show").Last();
-            Assert.Contains("BatchUseView/body/BatchWin/InputNum/Text: \"4\"", shown);
-            GameServerTests.Type("click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/SendUse", "frames 30");
-            Assert.Contains(printed, line => line.StartsWith("[game] request 20576: 1=1 2=3 3=1901 4=2 "));
-            Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 3, 3, 0, 0, 2, 2, 0);
-            GameServerTests.Type("click TipsView/body/Close", "frames 10");
-            Assert.Contains(content + "2/Count: \"2\"", GameServerTests.Type("show").Last());
+        shown = GameServerTests.Type("click " + content + "2", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30", "show").Last();
+        Assert.Contains("BatchUseView/body/BatchWin/InputNum/Text: \"4\"", shown);
+        GameServerTests.Type("click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/SendUse", "frames 30");
+        Assert.Contains(world.Server(), line => line.StartsWith("[game] request 20576: 1=1 2=3 3=1901 4=2 "));
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 3, 3, 0, 0, 2, 2, 0);
+        GameServerTests.Type("click TipsView/body/Close", "frames 10");
+        Assert.Contains(content + "2/Count: \"2\"", GameServerTests.Type("show").Last());
 
-            GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/Btn_Recycle/Btn_Recycle", "frames 10",
-                "click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Recycle", "frames 10");
-            Assert.Contains(printed, line => line.StartsWith("[game] request 20541: 1 | 1 | 1 "));
-        }
-        finally
-        {
-            GameServerTests.Stop(server);
-        }
+        GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/Btn_Recycle/Btn_Recycle", "frames 10",
+            "click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Recycle", "frames 10");
+        Assert.Contains(world.Server(), line => line.StartsWith("[game] request 20541: 1 | 1 | 1 "));
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,11 +8,12 @@ using Xunit;
 
 public class GameServerTests
 {
-    // The start up to its login view, pointed at the game server stand-in on free ports of this machine.
-    internal static GameServer StartWithServer(Database database, List<string> printed)
+    // The start up to its login view, pointed at the game server stand-in on free ports of this machine; heard sees
+    // each line the server prints as it prints it.
+    internal static GameServer StartWithServer(Database database, List<string> printed, Action<string> heard = null)
     {
         UiFrameworkTests.ClearGameState();
-        GameServer server = new GameServer(database, 0, 0, line => { lock (printed) printed.Add(line); });
+        GameServer server = new GameServer(database, 0, 0, line => { heard?.Invoke(line); lock (printed) printed.Add(line); });
         server.Start();
         Program.Setup(Path.Combine(Path.GetTempPath(), "server-tests", Path.GetRandomFileName()));
         GameNetworkManager.port1 = server.LoginPort;
@@ -20,11 +22,12 @@ public class GameServerTests
         return server;
     }
 
-    // The server goes, and the client is left logged out on the start's ports for the other tests.
+    // The client leaves first (so no lost connection reaches the next test), the server goes, and the client is left
+    // logged out on the start's ports for the other tests.
     internal static void Stop(GameServer server)
     {
-        server.Stop();
         GameNetworkManager.ResetConnection();
+        server.Stop();
         GameNetworkManager.port1 = 5000;
         GameNetworkManager.port2 = 5001;
         GameGlobal.ResetGlobalData();
@@ -46,30 +49,15 @@ public class GameServerTests
         return Type("set LoginView/Content/obj_userPassword/ipf_usr " + user, "set LoginView/Content/obj_userPassword/ipf_psw " + password, "click LoginView/Content/btn_login", "frames 300");
     }
 
-    // A new user logs in and, having no roles, gets the role creator; the role made there is stored and enters the
-    // world, where the main view shows its name and level and the client keeps pinging the server.
-    [Fact]
-    public void NewUserCreatesARoleAndEntersTheWorld()
+    // Runs frames, 30 at a time, until done holds or the frames are spent; what the start printed.
+    internal static List<string> Until(Func<bool> done, int frames)
     {
-        string database = Path.Combine(Path.GetTempPath(), "server-tests", Path.GetRandomFileName(), "database.json");
-        List<string> printed = new List<string>();
-        GameServer server = StartWithServer(new Database(database), printed);
-        try
+        List<string> shown = new List<string>();
+        for (int i = 0; i < frames && !done(); i += 30)
         {
-            Assert.Contains(LogIn("alice", "secret"), line => line.EndsWith("view RoleCreatorView"));
-            lock (printed) Assert.Contains(printed, line => line.EndsWith("role list: 0 roles"));
-
-            List<string> shown = Type("set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create", "frames 400", "show");
-            Assert.Equal("Hero", new Database(database).FindAccount("alice").Roles.Single().Name);
-            Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", shown.Last());
-            Assert.Contains("MainUIView/FacePlate/roleInfo/txt_level: \"" + GlobalMethod.GetRoleLevelStr(1, 0) + "\"", shown.Last());
-            Type("frames 200");
-            lock (printed) Assert.Contains(printed, line => line.StartsWith("[game] check "));
+            shown.AddRange(Type("frames 30"));
         }
-        finally
-        {
-            Stop(server);
-        }
+        return shown;
     }
 
     // A known name with another password is refused with the client's own hint, and the login view stays.
@@ -88,5 +76,94 @@ public class GameServerTests
         {
             Stop(server);
         }
+    }
+}
+
+// The tests that play in the world share one: the game enters its world once in a process (what it does once stands
+// behind static flags), so the world collection runs after all the others (TestSettings) and enters once.
+[CollectionDefinition(World.Name)]
+public class WorldCollection : ICollectionFixture<World>
+{
+}
+
+// The world: the start with the game server stand-in on free ports and a new database; the new user alice logs in,
+// makes the role Hero (occupation 1, the creator's second hero) and enters the world. As the server stores the new role,
+// its database gets by hand what the world's tests need (map, life, money, goods, skills in the skill box), which the
+// role enters with. A test gives the role anything more through the server's messages (NetworkEventSystem) and leaves
+// the main view as it found it.
+public class World : IDisposable
+{
+    public const string Name = "World";
+    public readonly string DatabasePath = Path.Combine(Path.GetTempPath(), "world-tests", Path.GetRandomFileName(), "database.json");
+    public readonly List<string> Printed = new List<string>();
+    // What the start printed on the way: the login, the role creator, the world.
+    public readonly List<string> Entry;
+    readonly GameServer server;
+
+    public World()
+    {
+        Database database = new Database(DatabasePath);
+        server = GameServerTests.StartWithServer(database, Printed, line =>
+        {
+            if (line == "[game] create role Hero: 1")
+            {
+                Database.Role role = database.FindAccount("alice").Roles.Single();
+                role.MapCode = 2;
+                role.LifeV = 500;
+                role.MagicV = 100;
+                role.Money1 = 100;
+                role.Goods.AddRange(new[] { new Database.Goods { GoodsID = 1, Count = 1 }, new Database.Goods { GoodsID = 3, Count = 5 }, new Database.Goods { GoodsID = 1901, Count = 4 } });
+                role.Skills.AddRange(new[] { new Database.Skill { SkillID = 1101, Seat = 1 }, new Database.Skill { SkillID = 1102, Seat = 2 } });
+            }
+        });
+        Entry = GameServerTests.LogIn("alice", "secret");
+        Entry.AddRange(GameServerTests.Until(() => UISystem.GetCurrentView() == UIFramework.UIType.RoleCreator, 300));
+        Entry.AddRange(GameServerTests.Type("click RoleCreatorView/left/Mask/MoveImage/btn_magician", "set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create"));
+        Entry.AddRange(GameServerTests.Until(() => UISystem.IsUIOpen(UIFramework.UIType.MainUI, true) && !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 900));
+        // A first entry asks for the quality setting over the main view.
+        Entry.AddRange(GameServerTests.Type("click SwitchQualityView/Button_Sure", "frames 30"));
+    }
+
+    // The lines the server printed so far.
+    public List<string> Server()
+    {
+        lock (Printed)
+        {
+            return Printed.ToList();
+        }
+    }
+
+    public void Dispose()
+    {
+        GameServerTests.Stop(server);
+    }
+}
+
+[Collection(World.Name)]
+public class WorldEntryTests
+{
+    readonly World world;
+
+    public WorldEntryTests(World world)
+    {
+        this.world = world;
+    }
+
+    // A new user logs in and, having no roles, gets the role creator; the role made there is stored and enters the
+    // world, where the main view shows its name and level and the client keeps pinging the server.
+    [Fact]
+    public void NewUserCreatesARoleAndEntersTheWorld()
+    {
+        Assert.Contains(world.Entry, line => line.EndsWith("view RoleCreatorView"));
+        Assert.Contains(world.Server(), line => line.EndsWith("role list: 0 roles"));
+        Database.Role role = new Database(world.DatabasePath).FindAccount("alice").Roles.Single();
+        Assert.Equal("Hero", role.Name);
+        Assert.Equal(1, role.Occupation);
+
+        string shown = GameServerTests.Type("show").Last();
+        Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", shown);
+        Assert.Contains("MainUIView/FacePlate/roleInfo/txt_level: \"" + GlobalMethod.GetRoleLevelStr(1, 0) + "\"", shown);
+        GameServerTests.Until(() => world.Server().Any(line => line.StartsWith("[game] check ")), 300);
+        Assert.Contains(world.Server(), line => line.StartsWith("[game] check "));
     }
 }

@@ -9,31 +9,10 @@ using TeldeRia.Network.EventSystem;
 using Xunit;
 
 // The jobs of chat, friends, mail, the space, teams, guilds, marriage, the house and the rankings, run through the start
-// as a user would (typed commands) in one world entry, with the server's replies fed through NetworkEventSystem.
-public class SocialTests : IClassFixture<SocialTests.World>
+// as a user would (typed commands) in the shared world, with the server's replies fed through NetworkEventSystem.
+[Collection(World.Name)]
+public class SocialTests
 {
-    // One role in the world for all the tests of this class; each test leaves the main view as the only view.
-    public class World : IDisposable
-    {
-        public readonly List<string> Printed = new List<string>();
-        readonly GameServer server;
-
-        public World()
-        {
-            Database database = new Database(Path.Combine(Path.GetTempPath(), "social-tests", Path.GetRandomFileName(), "database.json"));
-            server = GameServerTests.StartWithServer(database, Printed);
-            GameServerTests.LogIn("alice", "secret");
-            GameServerTests.Type("set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create", "frames 400");
-            // A first start asks for the quality setting over the main view.
-            GameServerTests.Type("click SwitchQualityView/Button_Sure", "frames 5");
-        }
-
-        public void Dispose()
-        {
-            GameServerTests.Stop(server);
-        }
-    }
-
     readonly World world;
 
     public SocialTests(World world)
@@ -42,13 +21,10 @@ public class SocialTests : IClassFixture<SocialTests.World>
         Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
     }
 
-    // The requests of a command the server printed since the test began.
+    // The requests of a command the server printed.
     List<string> Requests(int cmd)
     {
-        lock (world.Printed)
-        {
-            return world.Printed.Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
-        }
+        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
     }
 
     // A server message as the receive thread hands it on, then the frames that handle it.
@@ -79,7 +55,7 @@ public class SocialTests : IClassFixture<SocialTests.World>
         Assert.Contains(view + "btn_chatMode: \"当前\"", shown);
         Assert.Contains(view + "ipf_textMsg: input \"hello there[e12]\"", shown);
         GameServerTests.Type("click " + view + "btn_send", "frames 10", "click " + view + "btn_send", "frames 10");
-        Assert.EndsWith(": 1=1 | 2=\"Hero\" | 4=\"\" | 6=\"hello there[e12]\" (no answer)", Requests(167).Single());
+        Assert.EndsWith(": 1=1 2=\"Hero\" 4=\"\" 6=\"hello there[e12]\" (no answer)", Requests(167).Single());
 
         // The guild tab sends to the guild, which a role with none can't.
         shown = Show("click ChatView/bg/toggleGroup/tgl_channel_2", "set " + view + "ipf_textMsg hello guild", "click " + view + "btn_send", "frames 3");

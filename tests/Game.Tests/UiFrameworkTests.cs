@@ -20,6 +20,12 @@ public class UiFrameworkTests
         TeldeRia.Common.Resource.AssetbundleLoader.allRequests.Clear();
         // The rising hints' slots belong to the hint view that the reset destroyed.
         typeof(WindWord.WindWordMgr).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        // Server messages still queued for the main thread belong to the last test's connection, and the listeners that
+        // the game registers as it starts (GameNetworkManager.Init) are registered again by the next start.
+        var networkEvents = typeof(TeldeRia.Network.EventSystem.NetworkEventSystem);
+        var queue = (System.Collections.Generic.Queue<System.Action>)networkEvents.GetField("mainThreadQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        lock (queue) queue.Clear();
+        ((System.Collections.IDictionary)networkEvents.GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
     }
 
     // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the
