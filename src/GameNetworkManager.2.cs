@@ -470,7 +470,7 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_WING_UPSTAR, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_WING_UPGRADE, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_WING_OFFON, typeof(WingToClientData));
-		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_WING_INFO, null);
+		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_WING_INFO, typeof(WingData));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_NEWTASK, typeof(TaskData));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_TASKUPDATE, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_TASK_LIMIT_KILLMONSTER, null);

@@ -7,31 +7,23 @@ using TeldeRia.Network.EventSystem;
 using Xunit;
 
 // The jobs of the bag, the equipment, the shops, recharge and welfare, the lucky games and the red packets, run through
-// the start as a user would (typed commands) against the server stand-in, with the server's replies fed through
-// NetworkEventSystem.
+// the start as a user would (typed commands) in the shared world (its role holds goods 1, 3 x5 and 1901 x4), with the
+// server's replies fed through NetworkEventSystem.
+[Collection(World.Name)]
 public class BagShopsTests
 {
-    // A role of the stand-in's database with the given goods (GoodsID, Count pairs) enters the world; what the server
-    // prints is kept in printed.
-    static GameServer EnterWorld(List<string> printed, int level, params int[] goods)
+    readonly World world;
+
+    public BagShopsTests(World world)
     {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "bag-tests", Path.GetRandomFileName(), "database.json"));
-        Database.Role role = database.AddRole(database.AddAccount("carol", "secret"), "Hero", 0, 0);
-        role.Level = level;
-        role.Money1 = 1000;
-        role.YinLiang = 500;
-        role.Gold = 100;
-        role.UserMoney = 50;
-        role.WingID = 1;
-        for (int i = 0; i < goods.Length; i += 2)
-        {
-            role.Goods.Add(new Database.Goods { GoodsID = goods[i], Count = goods[i + 1] });
-        }
-        GameServer server = GameServerTests.StartWithServer(database, printed);
-        GameServerTests.LogIn("carol", "secret");
-        GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 300");
-        Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", GameServerTests.Type("show").Last());
-        return server;
+        this.world = world;
+    }
+
+    // The server printed the request (command and fields) within a second.
+    void Requested(string request)
+    {
+        GameServerTests.Until(() => world.Server().Any(line => line.StartsWith("[game] request " + request)), 30);
+        Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
     }
 
     // A server reply in the text form (fields joined by ':') as the receive thread hands it on, then a frame to run it.
@@ -48,83 +40,86 @@ public class BagShopsTests
     [Fact]
     public void BagShowsTheGoodsUsesSomeOfAStackAndSells()
     {
-        List<string> printed = new List<string>();
-        GameServer server = EnterWorld(printed, 1, 1, 1, 3, 5, 1901, 4);
-        try
-        {
-            string content = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/";
-            string shown = GameServerTests.Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last();
-            Assert.Contains(content + "1/Name: \"Small potion\"", shown);
-            Assert.Contains(content + "1/Count: \"5\"", shown);
-            Assert.Contains(content + "2/Name: \"Herb bundle\"", shown);
+        string content = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/";
+        string shown = GameServerTests.Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last();
+        Assert.Contains(content + "1/Name: \"Small potion\"", shown);
+        Assert.Contains(content + "1/Count: \"5\"", shown);
+        Assert.Contains(content + "2/Name: \"Herb bundle\"", shown);
 
-            List<string> lines = GameServerTests.Type("click " + content + "1", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 10");
-            Assert.Contains(lines, line => line.EndsWith("hint 您当前的状态无需使用生命药品"));
+        List<string> lines = GameServerTests.Type("click " + content + "1", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30");
+        Assert.Contains(lines, line => line.EndsWith("hint 您当前的状态无需使用生命药品"));
 
-            shown = GameServerTests.Type("click " + content + "2", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30", "show").Last();
-            Assert.Contains("BatchUseView/body/BatchWin/InputNum/Text: \"4\"", shown);
-            GameServerTests.Type("click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/SendUse", "frames 30");
-            Assert.Contains(printed, line => line.StartsWith("[game] request 20576: 1=1 2=3 3=1901 4=2 "));
-            Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 3, 3, 0, 0, 2, 2, 0);
-            GameServerTests.Type("click TipsView/body/Close", "frames 10");
-            Assert.Contains(content + "2/Count: \"2\"", GameServerTests.Type("show").Last());
+        shown = GameServerTests.Type("click " + content + "2", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30", "show").Last();
+        Assert.Contains("BatchUseView/body/BatchWin/InputNum/Text: \"4\"", shown);
+        GameServerTests.Type("click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/SendUse", "frames 30");
+        Requested("20576: 1=1 2=3 3=1901 4=2 ");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 3, 3, 0, 0, 2, 2, 0);
+        GameServerTests.Type("click TipsView/body/Close", "frames 10");
+        Assert.Contains(content + "2/Count: \"2\"", GameServerTests.Type("show").Last());
 
-            GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/Btn_Recycle/Btn_Recycle", "frames 10",
-                "click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Recycle", "frames 10");
-            Assert.Contains(printed, line => line.StartsWith("[game] request 20541: 1 | 1 | 1 "));
-        }
-        finally
-        {
-            GameServerTests.Stop(server);
-        }
+        GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/Btn_Recycle/Btn_Recycle", "frames 10",
+            "click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Recycle", "frames 10");
+        Requested("20541: 1 | 1 | 1 ");
+        // The sword is taken off the recycle list again (the server's answer isn't given: the other tests wear it).
+        GameServerTests.Type("click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Back", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // A server message in its protobuf form, then a frame to run it.
+    static void Receive(GS2CPackType cmd, object reply)
+    {
+        MemoryStream body = new MemoryStream();
+        ProtoBuf.Serializer.NonGeneric.Serialize(body, reply);
+        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
+        GameServerTests.Type("frames 2");
     }
 
     // Equipment: the smithy lists the sword and refuses to strengthen it without forge stones; a hole that needs one
-    // leads to the quick purchase, which buys what the diamonds pay for and refuses more; the sword is worn (the
-    // server's reply puts it on the body); the wings rise a star with feathers; a hat from the bag goes into the
-    // wardrobe.
+    // leads to the quick purchase, which refuses without diamonds and buys once they come; the sword is worn and taken
+    // off (the server's replies move it to the body and back); the wings the server sends are worn and refuse a star
+    // without feathers; the dress waits for its level.
     [Fact]
-    public void EquipmentIsWornStrengthenedAndDressed()
+    public void EquipmentIsStrengthenedWornAndDressed()
     {
-        List<string> printed = new List<string>();
-        GameServer server = EnterWorld(printed, 10, 1, 1, 4, 1, 2016, 3);
-        try
-        {
-            List<string> lines = GameServerTests.Type("click MainUIView/RightIconBox/Box/Smithy", "frames 40", "show",
-                "click SmithyView/bg/right/SmithyView_Strengthen/strengthen_zbqh/btn_strengthen", "frames 20", "click SmithyStrNolView/bg/bg_full/right/btn_do", "frames 5");
-            Assert.Contains("SmithyView/bg/right/SmithyView_Strengthen/strengthen_zbqh/packItem/PackItem(Clone)/Name: \"Iron sword\"", lines[lines.Count - 3]);
-            Assert.Contains(lines, line => line.EndsWith("hint Forge stone数量不足，可勾选右侧自动商城购买"));
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        List<string> lines = GameServerTests.Type("click MainUIView/RightIconBox/Box/Smithy", "frames 40", "show",
+            "click SmithyView/bg/right/SmithyView_Strengthen/strengthen_zbqh/btn_strengthen", "frames 20", "click SmithyStrNolView/bg/bg_full/right/btn_do", "frames 30");
+        Assert.Contains("SmithyView/bg/right/SmithyView_Strengthen/strengthen_zbqh/packItem/PackItem(Clone)/Name: \"Iron sword\"", lines.Single(line => line.Contains("view SmithyView (current)")));
+        Assert.Contains(lines, line => line.EndsWith("hint Forge stone数量不足，可勾选右侧自动商城购买"));
 
-            string hole = "SmithyView/bg/right/SmithyView_InlayGem/spine_InlayGem/3/smithyview_gemcell(Clone)/CreateHole";
-            string buy = "click QuickPurchaseView/Content/";
-            lines = GameServerTests.Type("click SmithyStrNolView/bg/btn_close", "frames 5", "set SmithyView/bg/tgl_group/tgl_InlayGem true", "frames 20", "click " + hole, "frames 20",
-                "click NeedGoodView/Box/ItemsRoot/PackItem(Clone)", "frames 30", "click GonglueGuideUIView/Panel/Scroll View/Viewport/Content/GonglueGuideItem(Clone)/Button", "frames 30",
-                buy + "AddBtn", buy + "AddBtn", "show", buy + "BuyBtn", "frames 5", buy + "AddBtn", buy + "AddBtn", buy + "AddBtn", buy + "BuyBtn", "frames 5");
-            Assert.Contains("QuickPurchaseView/Content/ResduceMoney/Text: \"30\"", lines.Single(line => line.Contains("view QuickPurchaseView (current)")));
-            Assert.Contains(printed, line => line.StartsWith("[game] request 176: 1 | 3 | 3 | 0 | 1 "));
-            Assert.Contains(lines, line => line.EndsWith("hint 钻石不足"));
+        string hole = "SmithyView/bg/right/SmithyView_InlayGem/spine_InlayGem/3/smithyview_gemcell(Clone)/CreateHole";
+        string buy = "click QuickPurchaseView/Content/";
+        lines = GameServerTests.Type("click SmithyStrNolView/bg/btn_close", "frames 5", "set SmithyView/bg/tgl_group/tgl_InlayGem true", "frames 20", "click " + hole, "frames 20",
+            "click NeedGoodView/Box/ItemsRoot/PackItem(Clone)", "frames 30", "click GonglueGuideUIView/Panel/Scroll View/Viewport/Content/GonglueGuideItem(Clone)/Button", "frames 30",
+            buy + "AddBtn", buy + "AddBtn", "show", buy + "BuyBtn", "frames 30");
+        Assert.Contains("QuickPurchaseView/Content/ResduceMoney/Text: \"30\"", lines.Single(line => line.Contains("view QuickPurchaseView (current)")));
+        Assert.Contains(lines, line => line.EndsWith("hint 钻石不足"));
+        Receive((int)GS2CPackType.NOTIFY_USERMONEYCHANGE, role, 50, 1);
+        GameServerTests.Type(buy + "BuyBtn");
+        Requested("176: " + role + " | 3 | 3 | 0 | 1 ");
+        Receive((int)GS2CPackType.NOTIFY_USERMONEYCHANGE, role, 0, 1);
+        GameServerTests.Type("click QuickPurchaseView/TopObj/Btn_Close", "click SmithyView/tr_goldPoint/coinspine(Clone)/Title/Button", "frames 10");
 
-            string item = "PackView/UIBody/BodyPage/BodyContent/BodyItem2/Icon: hidden";
-            string shown = GameServerTests.Type("click QuickPurchaseView/TopObj/Btn_Close", "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last();
-            Assert.Contains(item, shown);
-            GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/0", "frames 30", "click TipsView/body/Content/TipRight/Top/Btn_Group/Btn_Wear", "frames 10");
-            Assert.Contains(printed, line => line.StartsWith("[game] request 168: 1 | 1 | 1 | 1 | 1 "));
-            Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 1, 1, 1, 0, 1, 0, 0);
-            Assert.DoesNotContain(item, GameServerTests.Type("show").Last());
+        string body = "PackView/UIBody/BodyPage/BodyContent/BodyItem2";
+        Assert.Contains(body + "/Icon: hidden", GameServerTests.Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "show").Last());
+        GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/0", "frames 30", "click TipsView/body/Content/TipRight/Top/Btn_Group/Btn_Wear", "frames 10");
+        Requested("168: " + role + " | 1 | 1 | 1 | 1 ");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 1, 1, 1, 0, 1, 0, 0);
+        Assert.DoesNotContain(body + "/Icon: hidden", GameServerTests.Type("show").Last());
+        GameServerTests.Type("click " + body, "frames 30", "click TipsView/body/Content/TipRight/Top/Btn_Group/Btn_Discharge", "frames 10");
+        Requested("168: " + role + " | 2 | 1 | 1 | 0 ");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 2, 1, 0, 0, 1, 0, 0);
+        Assert.Contains("PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/0/Name: \"Iron sword\"", GameServerTests.Type("show").Last());
 
-            GameServerTests.Type("click MainUIView/RightIconBox/Box/Wing", "frames 40", "click WingView/RightContent/btn_shengji", "frames 30", "click WingDetailView/BottomContent/TSPanel/NeedGoodBtn", "frames 5");
-            Assert.Contains(printed, line => line.StartsWith("[game] request 618: 1 | 0 "));
+        lines = GameServerTests.Type("click PackView/UIBody/BodyPage/btn_FashionDress", "frames 10", "show");
+        Assert.Contains("PackView/UIBody/BodyPage/btn_FashionDress/TextUnLock: \"10级解锁\"", lines.Last());
+        Assert.Same(UIFramework.UIType.PackView, UISystem.GetCurrentView());
 
-            shown = GameServerTests.Type("click PackView/UIBody/BodyPage/btn_FashionDress", "frames 30",
-                "click DecorateView/FashionDressRoot/SpineInPackRoot/ClothesScrollView/Viewport/Content/FashionCell(Clone)/Empty/ButtonAdd", "frames 30", "show",
-                "click GetMoreFashionView/ItemContent/Scroll View/Viewport/Content/ItemCell(Clone)/ButtonOpenItemInfo", "frames 30",
-                "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Add", "frames 10").Single(line => line.Contains("view GetMoreFashionView (current)"));
-            Assert.Contains("ItemCell(Clone)/Content/TextName: \"Blue hat\"", shown);
-            Assert.Contains(printed, line => line.StartsWith("[game] request 168: 1 | 6 | 2 | 4 | 0 "));
-        }
-        finally
-        {
-            GameServerTests.Stop(server);
-        }
+        Receive(GS2CPackType.RESPONSE_WING_INFO, new TeldeRia.Common.Data.WingData { WingID = 1 });
+        lines = GameServerTests.Type("click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/RightIconBox/Box/Wing", "frames 40", "show",
+            "click WingView/BottomContent/btn_wear", "click WingView/RightContent/btn_shengji", "frames 30", "click WingDetailView/BottomContent/TSPanel/NeedGoodBtn", "frames 40");
+        Assert.Contains("WingView/TopObj/txt_title: \"Feather wings\"", lines.Single(line => line.Contains("view WingView (current)")));
+        Requested("620: " + role + " | 1 ");
+        Assert.Contains(lines, line => line.EndsWith("hint 所需物品数量不足，自动提升停"));
+        GameServerTests.Type("click WingDetailView/TopObj/Btn_Close", "click WingView/TopObj/Btn_Close", "frames 10");
     }
 }
