@@ -32,6 +32,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,  TeldeR
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.ROLEPARAMSCHANGE, null);
 		//角色创建成功
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.ROLECREATED, null);
+		// The random name for the role creator ("id:name", RoleCreatorView.Res_RandomName).
+		NetworkEventSystem.RegisterServerMsgType(1133, null);
 		//角色列表
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_ROLELIST, typeof(List<RoleDataSelect>));
 

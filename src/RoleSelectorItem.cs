@@ -39,7 +39,7 @@ public class RoleSelectorItem : MonoBehaviour
 
     /// <summary>
     /// Looks up the child objects by name, so the prefab must keep these exact names under
-    /// normal_obj and the root.
+    /// normal_obj and the root. The buttons lose the listeners of an earlier showing of the list.
     /// </summary>
     private void Init()
     {
@@ -49,6 +49,9 @@ public class RoleSelectorItem : MonoBehaviour
         btn_add = transform.Find("btn_add").GetComponent<Button>();
         btn_chose = normal_obj.transform.Find("btn_chose").GetComponent<Button>();
         btn_choseIcon = normal_obj.transform.Find("btn_choseIcon").gameObject;
+        btn_delete.onClick.RemoveAllListeners();
+        btn_add.onClick.RemoveAllListeners();
+        btn_chose.onClick.RemoveAllListeners();
     }
 
     public void SetAdd()
@@ -56,8 +59,6 @@ public class RoleSelectorItem : MonoBehaviour
         Init();
         normal_obj.SetActive(false);
         btn_add.gameObject.SetActive(true);
-        // Listeners are added, never removed, so calling SetAdd more than once makes one click
-        // fire the callback several times.
         btn_add.onClick.AddListener(btnAddCallback);
     }
 
@@ -96,7 +97,6 @@ public class RoleSelectorItem : MonoBehaviour
         sexIndex = sexindex;
         MeltaZoLoadAysnMgr.Instance.OnLoadSprite(head, "SpineLogin", roleSpriteName[occ], false, false);
 
-        // Like SetAdd, repeated SetContent calls stack listeners on the same buttons.
         btn_delete.onClick.AddListener(delegate ()
         { GlobalMethod.PlayUISound("ui_14", "ui"); LogicEvnetSystem.Publish("OpenDeleteRoleWithRoldId", "RoleSelector", roleId); });
         btn_chose.onClick.AddListener(delegate () {

@@ -493,6 +493,29 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
+        // The role selector's four slots, hidden until the role list shows them.
+        StandInPlayer.RegisterPrefab("RoleSelectorView", view =>
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                view.transform.Find("RoleList/RoleItem" + i).gameObject.SetActive(false);
+            }
+        });
+        // The role creator: its hero buttons are the circles that MoveImage's move tool turns, and each hero has six voice
+        // clips (blank art).
+        StandInPlayer.RegisterPrefab("RoleCreatorView", view =>
+        {
+            Transform heroes = view.transform.Find("left/Mask/MoveImage");
+            UICreateRoleMoveTool2 tool = heroes.gameObject.AddComponent<UICreateRoleMoveTool2>();
+            foreach (string blank in new[] { "rcv", "malTog", "femalTog" })
+            {
+                UnityEngine.Object.DestroyImmediate(heroes.Find(blank).gameObject);
+            }
+            tool.rcv = null;
+            tool.circles = Array.ConvertAll(new[] { "btn_soldier", "btn_magician", "btn_lollita", "btn_off_1", "btn_off_2" }, hero => heroes.Find(hero).gameObject.AddComponent<UICreateRoleCircle2>());
+            RoleCreatorView creator = view.AddComponent<RoleCreatorView>();
+            creator.zsClip = creator.fsClip = creator.psClip = creator.zlClip = Array.ConvertAll(new int[6], i => new AudioClip());
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

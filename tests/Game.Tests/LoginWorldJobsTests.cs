@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
+using GameServerStandIn;
 using ProtoBuf;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
@@ -31,6 +34,13 @@ public class LoginWorldJobsTests
         MemoryStream body = new MemoryStream();
         Serializer.NonGeneric.Serialize(body, reply);
         Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
+    }
+
+    // The typed commands, then what show prints.
+    static string Show(params string[] commands)
+    {
+        GameServerTests.Type(commands);
+        return GameServerTests.Type("show").Single();
     }
 
     static void Type(List<string> shown, params string[] commands)
@@ -96,5 +106,45 @@ public class LoginWorldJobsTests
         Assert.Contains(shown, line => line.Contains("NoticeView/ScrollView/Viewport/Content/TextNotice: \"开服公告\n\""));
         Assert.Contains(shown, line => line.Contains("NoticeView/ScrollView/Viewport/Content/TextNotice (1): \"今晚维护\""));
         Assert.Equal("7", PlayerPrefs.GetString("m_NoticeIDKey"));
+    }
+
+    // Role choice: the role selector lists the account's role; its add slot opens the role creator, which refuses a taken
+    // name on the server's answer and an empty one before sending, and takes the server's random name; back at the list,
+    // a removal asks once, and the server's new list (no role) opens the creator. (Entering is the world's.)
+    [Fact]
+    public void RoleSelectorListsCreatorChecksNamesAndARoleIsRemoved()
+    {
+        Database database = new Database(Path.Combine(Path.GetTempPath(), "jobs-tests", Path.GetRandomFileName(), "database.json"));
+        database.AddRole(database.AddAccount("carol", "pw"), "Hero", 0, 1);
+        List<string> printed = new List<string>();
+        GameServer server = GameServerTests.StartWithServer(database, printed);
+        try
+        {
+            GameServerTests.LogIn("carol", "pw");
+            string list = Show();
+            string taken = Show("click RoleSelectorView/RoleList/RoleItem1/btn_add", "frames 100", "click RoleCreatorView/left/Mask/MoveImage/btn_lollita",
+                "set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create", "frames 30");
+            string empty = Show("click RoleCreatorView/EmptyTipsPanel/btnClose", "set RoleCreatorView/ipf_name", "click RoleCreatorView/right/btn_create", "frames 5");
+            GameServerTests.Type("click RoleCreatorView/EmptyTipsPanel/btnClose", "click RoleCreatorView/ipf_name/bottom/btn_sezi", "frames 10");
+            Assert.Contains("RoleSelectorView/RoleList/RoleItem0/normal_obj/name: \"Hero\"", list);
+            Assert.Contains("RoleCreatorView/EmptyTipsPanel/TipText: \"该名字已被使用，请道友重新输入。\"", taken);
+            Assert.Contains("RoleCreatorView/EmptyTipsPanel/TipText: \"取名须为2～7个字符", empty);
+            Assert.Single(printed, line => line.StartsWith("[game] create role"));
+            Assert.Contains("[game] create role Hero: name in use", printed);
+            Assert.Contains(printed, line => line.StartsWith("[game] request 1133: 2 | 0 | "));
+
+            byte[] name = Encoding.UTF8.GetBytes("0:Mingyue");
+            Assert.True(NetworkEventSystem.HandleMsg(1133, name, name.Length));
+            Assert.Contains("RoleCreatorView/ipf_name: input \"Mingyue\"", Show("frames 3"));
+            string asked = Show("click RoleCreatorView/left/btn_back", "frames 100", "click RoleSelectorView/RoleList/RoleItem0/normal_obj/btn_delete", "frames 5");
+            Assert.Single(asked.Split('\n'), line => line.Contains("txt_content: \"确定要删除该角色吗？\""));
+            Assert.Contains("view RoleCreatorView (current)", Show("click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 100"));
+            Assert.Contains("[game] remove role 1", printed);
+            Assert.Empty(database.FindAccount("carol").Roles);
+        }
+        finally
+        {
+            GameServerTests.Stop(server);
+        }
     }
 }
