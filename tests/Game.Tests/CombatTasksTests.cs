@@ -19,6 +19,20 @@ public class CombatTasksTests
     public CombatTasksTests(World world)
     {
         this.world = world;
+        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
+    }
+
+    // The requests of a command the server printed.
+    List<string> Requests(int cmd)
+    {
+        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
+    }
+
+    // The typed commands, then what show prints.
+    static string Show(params string[] commands)
+    {
+        GameServerTests.Type(commands);
+        return GameServerTests.Type("show").Single();
     }
 
     // A server message as the receive thread hands it on: a protobuf body, or text fields.
@@ -36,6 +50,7 @@ public class CombatTasksTests
             body = stream.ToArray();
         }
         Assert.True(NetworkEventSystem.HandleMsg(cmd, body, body.Length));
+        GameServerTests.Type("frames 3");
     }
 
     // The skill box casts the seat's skill (the request goes to the server, whose answer starts the cooldown) and
@@ -72,6 +87,7 @@ public class CombatTasksTests
         shown = GameServerTests.Type("frames 2", "show");
         Assert.Contains(shown, line => line.Contains("SkillView/MainSkill/Right/txt_level: \"Lvmax\""));
         Assert.Contains(shown, line => line.Contains("SkillUpgradeView/bg/lab_title: \"普攻  Lvmax\""));
+        GameServerTests.Type("click SkillUpgradeView/bg/btn_close", "frames 10", "click SkillView/bg/btn_close", "frames 10");
 
         Receive((int)GS2CPackType.NOTIFY_ROLE_DIE, "1:0:15:1:0::0");
         shown = GameServerTests.Type("frames 40", "show", "click DieView/btn_home", "frames 5");
@@ -81,5 +97,44 @@ public class CombatTasksTests
         Receive(129, new MonsterRealiveData { RoleID = 1, PosX = 2, PosY = 2 });
         GameServerTests.Type("frames 30");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.DieView));
+    }
+
+    // The NPC that the server adds stands in the world; the side box's cell of a task to talk to it paths there and asks
+    // the server to talk (a second tap at once is ignored); the server's answer opens the NPC's dialog with its name, its
+    // options from the data and the task, whose talk tells the server; the server's update has the task handed in, and
+    // its completion puts the next main task in the side box. The monster that the server adds stands in the world.
+    [Fact]
+    public void NpcTalkFromTheTaskCell()
+    {
+        Receive((int)GS2CPackType.NOTIFY_NEWNPC, new NPCRole { NpcID = 3, MapCode = 2, PosX = 1000, PosY = 1000 });
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_SHOWINFO, new MonsterData { RoleID = 900, ExtensionID = 1, LifeV = 300, MaxLifeV = 300, Level = 5, PosX = 3000, PosY = 3000, RoleName = "Grey wolf" });
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 100, DbID = 7 });
+        string cell = "MainUIView/SideBox/Component/Task/Scroll View/Viewport/Content/Cell(Clone)";
+        string shown = Show("frames 5");
+        Assert.Contains(cell + "/Title: \"[主线]Report to the captain\"", shown);
+        Assert.Contains(cell + "/Desc: \"Guard captain(0/1)\"", shown);
+        GameServerTests.Type("click " + cell, "click " + cell, "frames 30");
+        Assert.EndsWith("request 131: 1 | 2 | 1610612739 | 3 | 0 (no answer)", Requests(131).Single());
+
+        Receive((int)GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612739, ExtensionID = 3, OperationIDs = new List<int> { 100 } });
+        string dialog = "NPCDialogView/Common/Message/";
+        shown = Show("frames 30");
+        Assert.Contains(dialog + "Name/Name: \"Guard captain\"", shown);
+        Assert.Contains(dialog + "Name/Title: \"Captain of the guard\"", shown);
+        Assert.Contains(dialog + "Btns/Scroll View/Viewport/Content/Cell(Clone)/Text: \"Ask about the wolves\"", shown);
+        Assert.Contains(dialog + "Btns/Scroll View/Viewport/Content/Cell(Clone)/Text: \"[主线]Report to the captain\"", shown);
+        shown = Show("click " + dialog + "Btns/Scroll View/Viewport/Content/Cell(Clone)", "frames 40", "click NPCDialogView/Task/BtnNext", "frames 10");
+        Assert.Contains("NPCDialogView/Task/Message/Desc: \"Good, you came. Wolves were seen at the gate.\"", shown);
+        GameServerTests.Type("click NPCDialogView/Task/BtnNext", "frames 40");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView));
+        Assert.EndsWith("request 20628: 1 | 1610612739 | 3 | 100 (no answer)", Requests(20628).Single());
+
+        Receive((int)GS2CPackType.NOTIFY_TASKUPDATE, "7:100:1:0:0:0");
+        Assert.EndsWith("request 20568: 1 | 3 | 100 | 7 | 0 | 0 (no answer)", Requests(20568).Single());
+        Receive((int)GS2CPackType.RESPONSE_COMPLETETASK, "1:3:100:0");
+        shown = Show("frames 5");
+        Assert.Contains(cell + "/Title: \"[主线]Thin the wolves\"", shown);
+        Assert.Contains(cell + "/Desc: \"前往Wild field找Guard captain接取任务\"", shown);
+        Assert.Equal("Grey wolf", TeldeRia.Client.Scene.WorldSystem.Instance.GetNpcInfo(900).m_monsterNode.SName);
     }
 }

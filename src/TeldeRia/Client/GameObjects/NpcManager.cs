@@ -36,6 +36,8 @@ namespace TeldeRia.Client.GameObjects
             NpcInfo npc = NewNpcInfo(c_NpcIdBase + resId);
             npc.LoadNpcData(resId);
             npc.npcRole = npcRole;
+            // An NPC has no fight: it stands alive (the scene takes out a dead one).
+            npc.Hp = npc.HpMAX = 1;
             return Place(npc, pos, dir);
         }
 
