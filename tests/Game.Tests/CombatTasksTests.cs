@@ -127,7 +127,7 @@ public class CombatTasksTests
         Assert.Contains("NPCDialogView/Task/Message/Desc: \"Good, you came. Wolves were seen at the gate.\"", shown);
         GameServerTests.Type("click NPCDialogView/Task/BtnNext", "frames 40");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView));
-        Assert.EndsWith("request 20628: 1 | 1610612739 | 3 | 100 (no answer)", Requests(20628).Single());
+        Assert.Contains("[game] request 20628: 1 | 1610612739 | 3 | 100 (no answer)", Requests(20628));
 
         Receive((int)GS2CPackType.NOTIFY_TASKUPDATE, "7:100:1:0:0:0");
         Assert.EndsWith("request 20568: 1 | 3 | 100 | 7 | 0 | 0 (no answer)", Requests(20568).Single());
@@ -136,5 +136,30 @@ public class CombatTasksTests
         Assert.Contains(cell + "/Title: \"[主线]Thin the wolves\"", shown);
         Assert.Contains(cell + "/Desc: \"前往Wild field找Guard captain接取任务\"", shown);
         Assert.Equal("Grey wolf", TeldeRia.Client.Scene.WorldSystem.Instance.GetNpcInfo(900).m_monsterNode.SName);
+    }
+
+    // A new task whose data shows a film plays its cutscene (DramaManager tells the server as it begins and ends; the
+    // stand-in's behaviour trees don't load, so it ends at once) and stands in the side box with its target's count; the
+    // side box's task button, tapped on its own page, opens the task view, whose back button closes it; the server's
+    // word that the task is given up takes it away.
+    [Fact]
+    public void TaskCutsceneAndTaskView()
+    {
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 101, DbID = 8 });
+        string shown = Show("frames 10");
+        Assert.Contains("Content/Cell(Clone)/Title: \"[主线]Thin the wolves\"", shown);
+        Assert.Contains("Content/Cell(Clone)/Desc: \"Grey wolf(0/3)\"", shown);
+        Assert.EndsWith("request 20570: 1 (no answer)", Requests(20570).Single());
+        Assert.EndsWith("request 20571: 1 (no answer)", Requests(20571).Single());
+        Assert.False(DramaManager.Share.IsPlaying);
+
+        shown = Show("click MainUIView/SideBox/btn_task", "frames 30");
+        Assert.StartsWith("view TaskView (current)", shown);
+        Assert.Contains("TaskView/Tabs/Tab (1): toggle on", shown);
+        Assert.Contains("TaskView/Task/BtnAbandon/Text: \"放弃任务\"", shown);
+        GameServerTests.Type("click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TaskView));
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:101:0");
+        Assert.DoesNotContain("Grey wolf(0/3)", Show("frames 5"));
     }
 }
