@@ -493,6 +493,9 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
+        // The shop's goods panel and the recharge panel that the shop view loads into its tabs.
+        StandInPlayer.RegisterPrefab("ShopPanel", panel => panel.AddComponent<ShopPanel>());
+        StandInPlayer.RegisterPrefab("RechargePanel", panel => panel.AddComponent<RechargePanel>());
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
