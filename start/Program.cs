@@ -496,6 +496,25 @@ public static class Program
         // The shop's goods panel and the recharge panel that the shop view loads into its tabs.
         StandInPlayer.RegisterPrefab("ShopPanel", panel => panel.AddComponent<ShopPanel>());
         StandInPlayer.RegisterPrefab("RechargePanel", panel => panel.AddComponent<RechargePanel>());
+        // The welfare view's page buttons, in the order of the child indexes that its two halves show (two that no code
+        // finds stand at 12 and 13).
+        StandInPlayer.RegisterPrefab("WelfareView", view =>
+        {
+            Transform buttons = view.transform.Find("innerBg/LeftPage/Scroll View/Viewport/Content");
+            foreach (string button in new[] { "Btn_MouthCard", "Btn_RegisterRealName", "Btn_SignInEachDay", "Btn_LeveUpAward", "Btn_Fund1", "Btn_Fund2", "Btn_Fund3",
+                "Btn_OtherAward", "Btn_OnlineAward", "Btn_Consume", "Btn_Recharge", "Btn_BigGift", "Btn_12", "Btn_13", "Btn_OnWeekAward", "Btn_DiscountPack", "Btn_DoubleExp", "Btn_AllActive" })
+            {
+                buttons.Find(button);
+            }
+        });
+        // The red packet's message and passphrase fields show their hint text on a placeholder label.
+        StandInPlayer.RegisterPrefab("SendRedPacket", view =>
+        {
+            foreach (string field in new[] { "input_content", "input_contentPassword" })
+            {
+                view.transform.Find(field).gameObject.AddComponent<InputField>().placeholder = view.transform.Find(field + "/Placeholder").gameObject.AddComponent<Text>();
+            }
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
