@@ -122,4 +122,65 @@ public class BagShopsTests
         Assert.Contains(lines, line => line.EndsWith("hint 所需物品数量不足，自动提升停"));
         GameServerTests.Type("click WingDetailView/TopObj/Btn_Close", "click WingView/TopObj/Btn_Close", "frames 10");
     }
+
+    // The diamond shop lists its goods with the prices from the data; with no diamonds the count stays at one, with the
+    // diamonds the server gives, the goods chosen again rise to what they pay for, and the purchase leaves with that count.
+    [Fact]
+    public void ShopSellsItsGoodsForDiamonds()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        string panel = "ShopRechargeView/UIBody/ShopLingyu/shoppanel(Clone)/";
+        string shown = GameServerTests.Type("click MainUIView/TopIconBox/Box/ShopRecharge/ShopRecharge", "frames 60", "click " + panel + "RightPanel/DownContent/NumObj/Btn_Add", "show").Last();
+        Assert.Contains(panel + "LeftPanel/LeftPartScrollRect/Mask/BodyContent/ShopItem0/Body/Title: \"Small potion\"", shown);
+        Assert.Contains(panel + "LeftPanel/LeftPartScrollRect/Mask/BodyContent/ShopItem0/Body/Price: \"20\"", shown);
+        Assert.Contains(panel + "RightPanel/DownContent/PriceObj/AllPrice_Text: \"20\"", shown);
+
+        Receive((int)GS2CPackType.NOTIFY_USERMONEYCHANGE, role, 50, 1);
+        shown = GameServerTests.Type("click " + panel + "LeftPanel/LeftPartScrollRect/Mask/BodyContent/ShopItem0", "click " + panel + "RightPanel/DownContent/NumObj/Btn_Add",
+            "click " + panel + "RightPanel/DownContent/NumObj/Btn_Add", "show").Last();
+        Assert.Contains(panel + "RightPanel/DownContent/PriceObj/AllPrice_Text: \"40\"", shown);
+        GameServerTests.Type("click " + panel + "RightPanel/Btn_Buy");
+        Requested("176: " + role + " | 4 | 2 | 0 | 1 ");
+        Receive((int)GS2CPackType.NOTIFY_USERMONEYCHANGE, role, 0, 1);
+        GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // The recharge tab offers the desktop channel's top-up and the VIP level the server tells; a top-up tells the server
+    // and goes to the platform's payment, which pays nothing here: no diamonds come.
+    [Fact]
+    public void RechargeGoesToThePaymentAndBuysNothingUnpaid()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        string item = "ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Scroll View/Viewport/Content/RechargeItem(Clone)/";
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ShopRecharge/ShopRecharge", "frames 60", "set ShopRechargeView/UIBody/ShopRechargeTab/Btn_chongzhi true", "frames 30");
+        Receive((int)TCPServerCmds.CMD_SPR_GETVIPINFO, 0, 10);
+        string shown = GameServerTests.Type("show").Last();
+        Assert.Contains(item + "txt_name: \"60钻石\"", shown);
+        Assert.Contains(item + "btn_buy/Text: \"6元\"", shown);
+        Assert.Contains("ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Vip/txt_vip: \"VIP0/10\"", shown);
+
+        GameServerTests.Type("click " + item + "btn_buy", "frames 30");
+        Requested("20638: " + role + " ");
+        Assert.Equal(0, PlayerInfo.GetInt(PlayerInfo.Type.Money4));
+        GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // The welfare view opens on the daily sign-in and asks the server for it; the month the server tells is shown from
+    // the data, a make-up sign-in before today's is refused with a hint, and today's cell signs in.
+    [Fact]
+    public void WelfareSignsInForTheDay()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        string page = "WelfareView/innerBg/RightPage/WelfareView_SignInEachDay/";
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/WelfareRoot/WelfareBtns/Body/Welfare", "frames 60");
+        Requested("551: " + role + " ");
+        Receive(GS2CPackType.RESPONSE_DAILYSIGN_DATA, new TeldeRia.Common.Data.DailySignData { CurMonth = 1, CurDay = 1, TwoCurDay = 1 });
+        Assert.Contains(page + "DayIndex: \"本月累计签到<color=#fff43d><size=32>1</size></color>天\"", GameServerTests.Type("show").Last());
+
+        List<string> lines = GameServerTests.Type("click " + page + "ReSignin", "frames 5");
+        Assert.Contains(lines, line => line.EndsWith("hint 请先签到"));
+        GameServerTests.Type("click " + page + "Scroll View/Viewport/Content/EveryDay1(Clone)", "frames 5");
+        Requested("552: " + role + " ");
+        GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+    }
 }
