@@ -108,6 +108,10 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,  TeldeR
 			null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSECMD_SPR_DELMAIL,
 			null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETUSERMAILLIST, typeof(List<MailData>));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETUSERMAILDATA, typeof(MailData));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_FETCHMAILGOODS, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_DELETEUSERMAIL, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_SETSPRITEPK,
 			null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_MOVEGOODS,

@@ -1,9 +1,10 @@
-// The server's result for fetching a mail's attachments: 0 success, the failures negative.
+// The server's result for fetching a mail's attachments, the codes that FriendandEmailView's handler reads: 1 success,
+// the failures negative.
 public enum MailReturn
 {
-    Succeed = 0,
-    OtherFail = -1,
-    EmptyMail = -2,
-    NotEqual = -3,
-    TipsMsg = -4
+    Succeed = 1,
+    OtherFail = -121,
+    EmptyMail = -120,
+    NotEqual = -150,
+    TipsMsg = -125
 }

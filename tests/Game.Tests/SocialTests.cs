@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using GameServerStandIn;
 using ProtoBuf;
 using TeldeRia.Common.Data;
@@ -27,13 +28,28 @@ public class SocialTests
         return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
     }
 
-    // A server message as the receive thread hands it on, then the frames that handle it.
-    static void Receive(GS2CPackType cmd, object reply)
+    // The last request of a command that the server printed, waiting a second for it.
+    string Requested(int cmd)
+    {
+        GameServerTests.Until(() => Requests(cmd).Count > 0, 30);
+        return Requests(cmd).Last();
+    }
+
+    // A server message as the receive thread hands it on (text fields joined by ':', or a protobuf object), then the
+    // frames that handle it (the lines they print).
+    static List<string> Receive(int cmd, object reply)
     {
         MemoryStream body = new MemoryStream();
-        Serializer.NonGeneric.Serialize(body, reply);
-        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
-        GameServerTests.Type("frames 3");
+        if (reply is string text)
+        {
+            body.Write(Encoding.UTF8.GetBytes(text));
+        }
+        else
+        {
+            Serializer.NonGeneric.Serialize(body, reply);
+        }
+        Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
+        return GameServerTests.Type("frames 3");
     }
 
     // The typed commands, then what show prints.
@@ -62,11 +78,41 @@ public class SocialTests
         Assert.Contains(view + "btn_chatMode: \"公会\"", shown);
         Assert.Contains("txt_msg: \"您没有公会\"", shown);
 
-        Receive(GS2CPackType.RESPONSECMD_SPR_CHAT, new ChatResData { RoleID = 7, RoleName = "Ann", ChatIndex = 0, TextMsg = "hi Hero", Level = 3 });
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_CHAT, new ChatResData { RoleID = 7, RoleName = "Ann", ChatIndex = 0, TextMsg = "hi Hero", Level = 3 });
         shown = Show("click ChatView/bg/toggleGroup/tgl_channel_5", "frames 5");
         Assert.Contains("scl_chat/content/prefabChatItem(Clone)/normalPart/contentPart/headPart/txt_name: \"Ann  <color=#f4c552>lv.3</color>\"", shown);
         Assert.Contains("scl_chat/content/prefabChatItem(Clone)/normalPart/contentPart/bg_text/txt_content: \"hi Hero\"", shown);
         Assert.Contains("MainUIView/ChatBox/chatBg/scl_chat/content/prefabChatItem(Clone)/Text: \"<color=#B47bf4>[Ann]</color>hi Hero\"", shown);
         GameServerTests.Type("click ChatView/bg/btn_close", "frames 5");
+    }
+
+    // Mail: the main view's mail button opens the mail page, which asks for the list; the server's list shows the mail and
+    // opens the first, whose text and attachments show; taking them leaves with the mail's id, the server's answer is
+    // hinted and the list asked for again; an empty list shows the empty mailbox.
+    [Fact]
+    public void MailListsReadsAndTakesTheAttachments()
+    {
+        string page = "FriendandEmailView/PageContiner/EmailPanel/";
+        GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_email", "frames 30");
+        Assert.EndsWith(": 1 (no answer)", Requests(373).Last());
+        Receive(373, new List<MailData> { new MailData { MailID = 5, adjunctFlag = 1, overtime = DateTime.Now.AddDays(20).Ticks / 10000, Subject = "Gift", IsRead = 0 } });
+        Assert.EndsWith(": 1 | 5 (no answer)", Requested(374));
+        Receive(374, new MailData { MailID = 5, adjunctFlag = 1, Subject = "Gift", Content = "For you", SenderRName = "GM", SendTime = "today", Tongqian = 50,
+            GoodsList = new List<GoodsData> { new GoodsData { GoodsID = 3, GCount = 2 } } });
+        string shown = Show();
+        Assert.Contains(page + "RightPage/Title: \"Gift\"", shown);
+        Assert.Contains(page + "RightPage/ScrollView/Viewport/Content/content: \"For you\"", shown);
+        Assert.Contains(page + "RightPage/FuJian/M1: \"50\"", shown);
+        Assert.Contains(page + "RightPage/FuJian/Scroll View/Viewport/Content/PackItem(Clone)/Count: \"2\"", shown);
+
+        int lists = Requests(373).Count;
+        GameServerTests.Type("click " + page + "RightPage/GetButton", "frames 5");
+        Assert.EndsWith(": 1 | 5 (no answer)", Requested(375));
+        Assert.Contains(Receive(375, "1:5:3"), line => line.EndsWith("hint 邮件奖励领取成功！"));
+        GameServerTests.Until(() => Requests(373).Count > lists, 30);
+        Assert.Equal(lists + 1, Requests(373).Count);
+        Receive(373, new List<MailData>());
+        Assert.Contains(page + "LeftPage_Empty/Text: \"邮箱是空的!\"", Show());
+        GameServerTests.Type("click FriendandEmailView/BTNContiner/CloseBtn", "frames 10");
     }
 }
