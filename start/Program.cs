@@ -493,6 +493,8 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
+        // The coin bar that views put in their title, its script on its root (awake before a view parents it).
+        StandInPlayer.RegisterPrefab("coinspine", coins => coins.AddComponent<CoinSpine>());
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

@@ -35,8 +35,8 @@ public class SocialTests
         return Requests(cmd).Last();
     }
 
-    // A server message as the receive thread hands it on (text fields joined by ':', or a protobuf object), then the
-    // frames that handle it (the lines they print).
+    // A server message as the receive thread hands it on (text fields joined by ':', or a protobuf object), then a
+    // second of frames that handle it and show its hints (the lines they print).
     static List<string> Receive(int cmd, object reply)
     {
         MemoryStream body = new MemoryStream();
@@ -49,7 +49,7 @@ public class SocialTests
             Serializer.NonGeneric.Serialize(body, reply);
         }
         Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
-        return GameServerTests.Type("frames 3");
+        return GameServerTests.Type("frames 30");
     }
 
     // The typed commands, then what show prints.
@@ -114,5 +114,24 @@ public class SocialTests
         Receive(373, new List<MailData>());
         Assert.Contains(page + "LeftPage_Empty/Text: \"邮箱是空的!\"", Show());
         GameServerTests.Type("click FriendandEmailView/BTNContiner/CloseBtn", "frames 10");
+    }
+
+    // Guild: the main view's guild button opens the guild list of a role with none, which asks for the guilds; its create
+    // button opens the create page, which refuses a name too short and sends a good one; the server's refusal (money) is
+    // hinted; closing the create page and the list closes the guild view.
+    [Fact]
+    public void GuildCreatePageSendsANameAndShowsTheRefusal()
+    {
+        string page = "GuildView/UIBody/Root_2/guildcreatepage(Clone)/";
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Guild", "frames 30");
+        Assert.EndsWith(": 1 | 0 | 0 | 50 (no answer)", Requested(304));
+        string shown = Show("click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_CreateOrQuit", "frames 30");
+        Assert.Contains(page + "Conditions/Condition_1/Condition_Text: \"需要<color=#FFFFFF><color=#ed4343ff>500</color></color>金币\"", shown);
+        List<string> lines = GameServerTests.Type("set " + page + "GuildNameInputField ab", "click " + page + "Btn_CreateGuild", "frames 30");
+        Assert.Contains(lines, line => line.EndsWith("hint 公会名字长度在4~14个字或字符"));
+        GameServerTests.Type("set " + page + "GuildNameInputField Dragons", "click " + page + "Btn_CreateGuild", "frames 5");
+        Assert.EndsWith(": 1 | Dragons |  | 1 (no answer)", Requested(305));
+        Assert.Contains(Receive(305, "-10:1:0"), line => line.EndsWith("hint 需要500金币才能创建公会"));
+        GameServerTests.Type("click " + page + "btn_closeCreat", "frames 5", "click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
     }
 }
