@@ -538,6 +538,8 @@ public static class Program
                 view.transform.Find(field).gameObject.AddComponent<InputField>().placeholder = view.transform.Find(field + "/Placeholder").gameObject.AddComponent<Text>();
             }
         });
+        // The coin bar that views put in their title, its script on its root (awake before a view parents it).
+        StandInPlayer.RegisterPrefab("coinspine", coins => coins.AddComponent<CoinSpine>());
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
