@@ -1551,6 +1551,9 @@ null);
 		// Only the type is registered here. No listener for this code is added in this method.
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_M_PUSHTASK, typeof(ReqTigChannelCom));
 
+		//活动日程: the day's activities, which the open schedule view listens for
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, typeof(List<TodayCandoData>));
+
 		//品论推送
 		NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.RESPONSE_COMMENT_PUSH, RefreshUserComment);
 	}

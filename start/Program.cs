@@ -493,6 +493,18 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
+        // The activity week: the header's seven day toggles (biaoti/btZhou1..7) and a column for each day.
+        StandInPlayer.RegisterPrefab("ActivityScheduleWeek", week =>
+        {
+            ActivityScheduleWeek script = week.AddComponent<ActivityScheduleWeek>();
+            script.m_biaoti = week.transform.Find("biaoti");
+            script.scrollList = new List<Transform>();
+            for (int i = 1; i <= 7; i++)
+            {
+                script.m_biaoti.Find("btZhou" + i).gameObject.AddComponent<Toggle>();
+                script.scrollList.Add(week.transform.Find("Days/Day" + i));
+            }
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

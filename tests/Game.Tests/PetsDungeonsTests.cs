@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using GameServerStandIn;
+using ProtoBuf;
+using TeldeRia.Common.Data;
+using TeldeRia.Network.EventSystem;
+using Xunit;
+
+// The jobs of pets, magic weapons, dungeons and activities, arena and PK, exams and life skills, run through the start
+// as a user would (typed commands) in the shared world, with the server's replies fed through NetworkEventSystem.
+[Collection(World.Name)]
+public class PetsDungeonsTests
+{
+    readonly World world;
+
+    public PetsDungeonsTests(World world)
+    {
+        this.world = world;
+        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
+    }
+
+    // The server printed the request (command and fields) within a second.
+    void Requested(string request)
+    {
+        GameServerTests.Until(() => world.Server().Any(line => line.StartsWith("[game] request " + request)), 30);
+        Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
+    }
+
+    // A server message in its protobuf form, then the frames that handle it.
+    static void Receive(int cmd, object reply)
+    {
+        MemoryStream body = new MemoryStream();
+        Serializer.NonGeneric.Serialize(body, reply);
+        Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
+        GameServerTests.Type("frames 3");
+    }
+
+    // A server message in the text form (fields joined by ':'), then the frames that handle it.
+    static void Receive(int cmd, params object[] fields)
+    {
+        byte[] body = Encoding.UTF8.GetBytes(string.Join(":", fields));
+        Assert.True(NetworkEventSystem.HandleMsg(cmd, body, body.Length));
+        GameServerTests.Type("frames 3");
+    }
+
+    // The typed commands, then what show prints.
+    static string Show(params string[] commands)
+    {
+        GameServerTests.Type(commands);
+        return GameServerTests.Type("show").Single();
+    }
+
+    // The activity schedule asks the server for the day's activities and lists them with their hours from the data;
+    // the week's calendar shows the planned activities on their days.
+    [Fact]
+    public void ActivityScheduleListsTheDaysActivitiesAndTheWeek()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+        Requested("921: " + role + " ");
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 }, new TodayCandoData { ID = 12, MaxCount = 1 } });
+        string item = "ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/";
+        string shown = Show("frames 10");
+        Assert.Contains(item + "txt_name: \"Daily dungeon\"", shown);
+        Assert.Contains(item + "txt_time: \"12:00-13:00\"", shown);
+        Assert.Contains(item + "txt_times: \"0/1\"", shown);
+
+        string week = "ActivityScheduleView/ActivityScheduleWeek(Clone)/";
+        shown = Show("click ActivityScheduleView/m_BtnZhouli", "frames 30");
+        Assert.Contains(week + "biaoti/btZhou1/Label: \"周一\"", shown);
+        Assert.Contains(week + "Days/Day1/ActivityScheduleWeekItem(Clone)/m_lbName: \"World quiz\"", shown);
+        Assert.Contains(week + "Days/Day1/ActivityScheduleWeekItem(Clone)/m_lbTime: \"20:00\"", shown);
+        Assert.DoesNotContain(week + "Days/Day2/", shown);
+        GameServerTests.Type("click " + week + "m_CloseBtn", "click ActivityScheduleView/m_CloseBtn", "frames 10");
+    }
+
+    // PK modes: below the protection level every mode is refused with a hint; the protection page sends the chosen
+    // protections and shows the server's answer; the mode the server sets shows on the main view.
+    [Fact]
+    public void PkModesAreRefusedBelowTheLevelAndProtectionsAreSent()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        string modes = "ChooseModeView/Scroll View/Viewport/Content/";
+        List<string> lines = GameServerTests.Type("click MainUIView/FacePlate/cornerBg/btn_fightMode", "frames 30", "click " + modes + "Mode_Whole", "frames 10");
+        Assert.Contains(lines, line => line.EndsWith("hint 30级以下无法主动攻击其他玩家"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 159: "));
+
+        string shown = Show("click MainUIView/FacePlate/cornerBg/btn_fightMode", "frames 30", "click " + modes + "Mode_PKProtect", "frames 30");
+        Assert.Contains("PKProtectView/PageMode/PKSetting/MainPage/PKProtectItem/Toggle: toggle off", shown);
+        lines = GameServerTests.Type("set PKProtectView/PageMode/PKSetting/MainPage/PKProtectItem/Toggle true", "click PKProtectView/PageMode/PKSetting/Enter", "frames 10");
+        Requested("20581: " + role + " | 1 | 0 | 0 | ");
+        Receive((int)GS2CPackType.NOTIFY_PKMODE_CHANGE, 0, 1, 0, 0, 29);
+        Assert.Equal(1, GameGlobal.Data.roleData.pkData.TeamProtect);
+
+        Receive((int)GS2CPackType.RESPONSE_CHOOSE_MODE, role, 3);
+        Assert.Contains("MainUIView/FacePlate/corner/txt_fightMode: \"全体模式\"", Show());
+        Receive((int)GS2CPackType.RESPONSE_CHOOSE_MODE, role, 0);
+        Assert.Contains("MainUIView/FacePlate/corner/txt_fightMode: \"和平模式\"", Show());
+    }
+
+    // Magic weapons: the bag's button opens them on the wearing page, which says the bag holds none; the forging tab
+    // shows its own page.
+    [Fact]
+    public void MagicWeaponsOpenFromTheBagAndSwitchPages()
+    {
+        string body = "MagicWeaponView/UIBody/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40");
+        Assert.Contains(body + "PDPanel/RightPanel/NoItemTag: \"您的包裹里没有普通法宝哦\"", shown);
+        Assert.Contains(body + "TabSet/Btn_DZ/Label: \"<color=#FFFFFFFF>打造</color>\"", shown);
+        shown = Show("set " + body + "TabSet/Btn_DZ true", "frames 20");
+        Assert.Contains(body + "PDPanel: hidden", shown);
+        Assert.Contains(body + "DZPanel/btn_sets/ToggleCZ: toggle on", shown);
+        GameServerTests.Type("click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+}
