@@ -505,6 +505,17 @@ public static class Program
                 script.scrollList.Add(week.transform.Find("Days/Day" + i));
             }
         });
+        // The pets' view (PetView on NPetMainView) with its tabs: properties, breeding, training, skills.
+        StandInPlayer.RegisterPrefab("NPetMainView", view =>
+        {
+            PetView pets = view.AddComponent<PetView>();
+            pets.SwitchSets = new List<Toggle>();
+            foreach (string tab in new[] { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" })
+            {
+                pets.SwitchSets.Add(view.transform.Find("UIBody/TabSet/" + tab).gameObject.AddComponent<Toggle>());
+            }
+            pets.RolePetTrans = new List<Transform>();
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

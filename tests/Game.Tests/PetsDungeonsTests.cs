@@ -29,21 +29,21 @@ public class PetsDungeonsTests
         Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
     }
 
-    // A server message in its protobuf form, then the frames that handle it.
-    static void Receive(int cmd, object reply)
+    // A server message in its protobuf form, then the frames that handle it; what the start printed.
+    static List<string> Receive(int cmd, object reply)
     {
         MemoryStream body = new MemoryStream();
         Serializer.NonGeneric.Serialize(body, reply);
         Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
-        GameServerTests.Type("frames 3");
+        return GameServerTests.Type("frames 3");
     }
 
-    // A server message in the text form (fields joined by ':'), then the frames that handle it.
-    static void Receive(int cmd, params object[] fields)
+    // A server message in the text form (fields joined by ':'), then the frames that handle it; what the start printed.
+    static List<string> Receive(int cmd, params object[] fields)
     {
         byte[] body = Encoding.UTF8.GetBytes(string.Join(":", fields));
         Assert.True(NetworkEventSystem.HandleMsg(cmd, body, body.Length));
-        GameServerTests.Type("frames 3");
+        return GameServerTests.Type("frames 3");
     }
 
     // The typed commands, then what show prints.
@@ -90,9 +90,9 @@ public class PetsDungeonsTests
 
         string shown = Show("click MainUIView/FacePlate/cornerBg/btn_fightMode", "frames 30", "click " + modes + "Mode_PKProtect", "frames 30");
         Assert.Contains("PKProtectView/PageMode/PKSetting/MainPage/PKProtectItem/Toggle: toggle off", shown);
-        lines = GameServerTests.Type("set PKProtectView/PageMode/PKSetting/MainPage/PKProtectItem/Toggle true", "click PKProtectView/PageMode/PKSetting/Enter", "frames 10");
+        GameServerTests.Type("set PKProtectView/PageMode/PKSetting/MainPage/PKProtectItem/Toggle true", "click PKProtectView/PageMode/PKSetting/Enter", "frames 10");
         Requested("20581: " + role + " | 1 | 0 | 0 | ");
-        Receive((int)GS2CPackType.NOTIFY_PKMODE_CHANGE, 0, 1, 0, 0, 29);
+        Assert.Contains(Receive((int)GS2CPackType.NOTIFY_PKMODE_CHANGE, 0, 1, 0, 0, 29), line => line.EndsWith("hint 更改成功"));
         Assert.Equal(1, GameGlobal.Data.roleData.pkData.TeamProtect);
 
         Receive((int)GS2CPackType.RESPONSE_CHOOSE_MODE, role, 3);
@@ -114,5 +114,44 @@ public class PetsDungeonsTests
         Assert.Contains(body + "PDPanel: hidden", shown);
         Assert.Contains(body + "DZPanel/btn_sets/ToggleCZ: toggle on", shown);
         GameServerTests.Type("click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // Exams: the server's world question puts the quiz button on the chat box, which opens the question with its four
+    // answers; the answer picked leaves for the server and closes the view; an answer set twice is refused with the
+    // server's hint.
+    [Fact]
+    public void WorldQuizShowsTheQuestionAndSendsTheAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_GetWorldAnswerProblem, 3, 1, 30, role, "Hero", 60, 0);
+        string group = "WorldAnswerView/Panel/BG/answerGroup/";
+        string shown = Show("frames 30", "click MainUIView/ChatBox/chatBg/Answer/btn_WorldAnswer", "frames 30");
+        Assert.Contains("WorldAnswerView/Panel/BG/middlePanel/txt_content: \"Which colour do 您 like best?\"", shown);
+        Assert.Contains(group + "toggle_2/Text: \"<color=#FFFFFF>Blue</color>\"", shown);
+        GameServerTests.Type("set " + group + "toggle_2 true", "frames 10");
+        Requested("1416: " + role + " | 3 ");
+        Assert.DoesNotContain("view WorldAnswerView", Show());
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_SetWorldAnswer, -5, 1, 0), line => line.EndsWith("hint 已经设置过答案了"));
+        Receive((int)GS2CPackType.RESPONSE_SetWorldAnswer, 0, 1, 0);
+    }
+
+    // Pets: the pet the server sends is listed with its stage and level and its properties shown; experience pills
+    // are refused while the pet stands at the role's level, vitality food is given (the server's answer raises it).
+    [Fact]
+    public void PetsListThePetAndFeedIt()
+    {
+        Receive((int)GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1, vitality = 5, MaxVitality = 10 });
+        string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40");
+        Assert.Contains("NPetMainView/PetItemTransform/petitem(Clone)(Clone)/describe: \"一阶1级\"", shown);
+        Assert.Contains("NPetMainView/UIBody/SXPanel/PetName: \"Fluffy\"", shown);
+
+        string basic = "NPetMainView/UIBody/SXPanel/propertypanel/basic/";
+        string food = "click NPetMainView/PopPanel/PetShowApplyItem/ItemTrans/PetPropertyItem(Clone)";
+        List<string> lines = GameServerTests.Type("click " + basic + "Exp/btnPlus", "frames 20", food, "frames 10");
+        Assert.Contains(lines, line => line.EndsWith("hint 宠物已到当前最高等级"));
+        GameServerTests.Type("click NPetMainView/PopPanel/PetShowApplyItem/CloseBG", "click " + basic + "Tili/btnPlus", "frames 20", food, "frames 10");
+        Requested("20103: 3 | 1 | 1 ");
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_PET_ATTR_CHANGE, 1, 1, 8), line => line.EndsWith("hint 【Fluffy】活力增加3点"));
+        GameServerTests.Type("click NPetMainView/PopPanel/PetShowApplyItem/CloseBG", "click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
     }
 }
