@@ -154,4 +154,20 @@ public class PetsDungeonsTests
         Assert.Contains(Receive((int)GS2CPackType.RESPONSE_PET_ATTR_CHANGE, 1, 1, 8), line => line.EndsWith("hint 【Fluffy】活力增加3点"));
         GameServerTests.Type("click NPetMainView/PopPanel/PetShowApplyItem/CloseBG", "click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
     }
+
+    // Bosses: the server's fortune boss stays off the main view below the boss's level; the schedule's link opens the
+    // fortune boss view with the boss's map and count, whose button sets off for the boss and closes it.
+    [Fact]
+    public void FortuneBossOpensFromTheScheduleAndSetsOff()
+    {
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 1, NpcID = 1, MapCode = 2, PosX = 10, PosY = 10 } });
+        Assert.Contains("MainUIView/TopIconBox/Box2/WealthBoss: hidden", Show());
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 8, MaxCount = 1 } });
+        string shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+        Assert.Contains("CaiFuBossView/bg/Text: \"Fortune boss\"", shown);
+        Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
+        Assert.DoesNotContain("view ActivityScheduleView", shown);
+        Assert.StartsWith("view MainUIView", Show("click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos", "frames 20"));
+    }
 }
