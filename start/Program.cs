@@ -540,6 +540,29 @@ public static class Program
         });
         // The coin bar that views put in their title, its script on its root (awake before a view parents it).
         StandInPlayer.RegisterPrefab("coinspine", coins => coins.AddComponent<CoinSpine>());
+        // The activity week: the header's seven day toggles (biaoti/btZhou1..7) and a column for each day.
+        StandInPlayer.RegisterPrefab("ActivityScheduleWeek", week =>
+        {
+            ActivityScheduleWeek script = week.AddComponent<ActivityScheduleWeek>();
+            script.m_biaoti = week.transform.Find("biaoti");
+            script.scrollList = new List<Transform>();
+            for (int i = 1; i <= 7; i++)
+            {
+                script.m_biaoti.Find("btZhou" + i).gameObject.AddComponent<Toggle>();
+                script.scrollList.Add(week.transform.Find("Days/Day" + i));
+            }
+        });
+        // The pets' view (PetView on NPetMainView) with its tabs: properties, breeding, training, skills.
+        StandInPlayer.RegisterPrefab("NPetMainView", view =>
+        {
+            PetView pets = view.AddComponent<PetView>();
+            pets.SwitchSets = new List<Toggle>();
+            foreach (string tab in new[] { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" })
+            {
+                pets.SwitchSets.Add(view.transform.Find("UIBody/TabSet/" + tab).gameObject.AddComponent<Toggle>());
+            }
+            pets.RolePetTrans = new List<Transform>();
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
