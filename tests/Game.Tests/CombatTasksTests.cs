@@ -113,8 +113,9 @@ public class CombatTasksTests
         string shown = Show("frames 5");
         Assert.Contains(cell + "/Title: \"[主线]Report to the captain\"", shown);
         Assert.Contains(cell + "/Desc: \"Guard captain(0/1)\"", shown);
+        int talks = Requests(131).Count;
         GameServerTests.Type("click " + cell, "click " + cell, "frames 30");
-        Assert.EndsWith("request 131: 1 | 2 | 1610612739 | 3 | 0 (no answer)", Requests(131).Single());
+        Assert.EndsWith("request 131: 1 | 2 | 1610612739 | 3 | 0 (no answer)", Requests(131).Skip(talks).Single());
 
         Receive((int)GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612739, ExtensionID = 3, OperationIDs = new List<int> { 100 } });
         string dialog = "NPCDialogView/Common/Message/";
