@@ -140,8 +140,9 @@ public class CombatTasksTests
 
     // A new task whose data shows a film plays its cutscene (DramaManager tells the server as it begins and ends; the
     // stand-in's behaviour trees don't load, so it ends at once) and stands in the side box with its target's count; the
-    // side box's task button, tapped on its own page, opens the task view, whose back button closes it; the server's
-    // word that the task is given up takes it away.
+    // side box's task button, tapped on its own page, opens the task view, which lists it under its kinds from the data
+    // with its details (a main task can't be given up) and whose go button closes it and sets the route to the task's
+    // monster; the server's word that the task is given up takes it away.
     [Fact]
     public void TaskCutsceneAndTaskView()
     {
@@ -154,10 +155,14 @@ public class CombatTasksTests
         Assert.False(DramaManager.Share.IsPlaying);
 
         shown = Show("click MainUIView/SideBox/btn_task", "frames 30");
-        Assert.StartsWith("view TaskView (current)", shown);
-        Assert.Contains("TaskView/Tabs/Tab (1): toggle on", shown);
-        Assert.Contains("TaskView/Task/BtnAbandon/Text: \"放弃任务\"", shown);
-        GameServerTests.Type("click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30");
+        Assert.Contains("TaskView/Task/TaskViewDoubleToggle/MainCell(Clone)/Text: \"Main quests\"", shown);
+        Assert.Contains("TaskView/Task/TaskViewDoubleToggle/ViceCell(Clone)/Text: \"[Main]Thin the wolves\"", shown);
+        Assert.Contains("TaskView/Task/Title1: \"[主线]Thin the wolves\"", shown);
+        Assert.Contains("TaskView/Task/Desc1: \"Grey wolf(0/3)\"", shown);
+        Assert.Contains("TaskView/Task/BtnAbandon: hidden", shown);
+        GameServerTests.Type("click TaskView/Task/BtnGo", "frames 30");
+        Assert.Equal(TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_KILLMONSTER, TaskManager.taskInfo.actionType);
+        Assert.Equal(1, TaskManager.taskInfo.targetID);
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TaskView));
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:101:0");
         Assert.DoesNotContain("Grey wolf(0/3)", Show("frames 5"));
