@@ -167,4 +167,39 @@ public class CombatTasksTests
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:101:0");
         Assert.DoesNotContain("Grey wolf(0/3)", Show("frames 5"));
     }
+
+    // A freight task: the server's answer to taking it opens the freight view (a refusal only hints), which lists the
+    // orders with their goods and what the bag holds, and the rewards from the data; finishing before five orders are
+    // filled is refused; filling the chosen order from the bag goes to the server, whose update shows it filled; the
+    // view's close button closes it and the server's word that the task is given up takes it from the side box.
+    [Fact]
+    public void FreightTaskView()
+    {
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 102, DbID = 9, TaskOverTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000 });
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_FREIGHTTASK, new FreightTaskSaveClientData { ret = -6 });
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FreightTaskUIView));
+        CurrentOrderClientData order = new CurrentOrderClientData { ID = 1, goodsID = 3, needNumber = 3 };
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_FREIGHTTASK, new FreightTaskSaveClientData { ret = 0, frightID = 1, currentPresent = new List<CurrentOrderClientData> { order } });
+        string view = "FreightTaskUIView/", item = view + "LeftContent/UpScroll View/Viewport/Content/freighttaskitem(Clone)/";
+        string shown = Show("frames 10");
+        Assert.Contains("Cell(Clone)/Title: \"[货运]The guild freight\"", shown);
+        Assert.Contains(item + "Title: \"<color=#1DF26D>5/3</color>\"", shown);
+        Assert.Contains(view + "RightUPContent/GoodName: \"<color=#FFFFFF>Small potion</color>\"", shown);
+        Assert.Contains(view + "LeftContent/DownScroll View/Viewport/Content/PackItem(Clone)/Name: \"Iron sword\"", shown);
+        Assert.Contains(view + "RightUPContent/BuyLoadBtn/Text: \"装填\"", shown);
+
+        shown = Show("click " + view + "RightUPContent/FinishBtn", "frames 5", "click " + view + "RightUPContent/BuyLoadBtn", "frames 5");
+        Assert.DoesNotContain("hint MaskRoot/prefab_msgBox", shown);
+        Assert.EndsWith(": 1=1 2={1=1 2=1 3=1 4=1 5=102} (no answer)", Requests(20631).Single());
+        order.fillNumber = 3;
+        order.state = 1;
+        Receive((int)GS2CPackType.RESPONSE_UPDATE_FREIGHTDATA, new FreightTaskSaveClientData { ret = 0, frightID = 1, currentPresent = new List<CurrentOrderClientData> { order } });
+        shown = Show("frames 5");
+        Assert.Contains(item + "Title: \"<color=#00ff00>已装填</color>\"", shown);
+        Assert.Contains(view + "RightUPContent/BuyLoadBtn: hidden", shown);
+        GameServerTests.Type("click " + view + "Btn_Close", "frames 10");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FreightTaskUIView));
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:102:0");
+        Assert.DoesNotContain("The guild freight", Show("frames 5"));
+    }
 }
