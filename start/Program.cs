@@ -493,6 +493,16 @@ public static class Program
                 grid.m_fSpacingY = 8f;
             }
         });
+        // The soul task view's eight souls (its serialized array), each with a light that the draw flashes.
+        StandInPlayer.RegisterPrefab("SoulTaskView", view =>
+        {
+            GameObject[] souls = new GameObject[8];
+            for (int i = 0; i < souls.Length; i++)
+            {
+                souls[i] = view.transform.Find("BG/InnerBg/Bg/SoulArray/Soul" + i).gameObject;
+            }
+            typeof(SoulTaskView).GetField("SoulObjArrau", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(view.AddComponent<SoulTaskView>(), souls);
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

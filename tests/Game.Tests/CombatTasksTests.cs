@@ -88,6 +88,7 @@ public class CombatTasksTests
         Assert.Contains(shown, line => line.Contains("SkillView/MainSkill/Right/txt_level: \"Lvmax\""));
         Assert.Contains(shown, line => line.Contains("SkillUpgradeView/bg/lab_title: \"普攻  Lvmax\""));
         GameServerTests.Type("click SkillUpgradeView/bg/btn_close", "frames 10", "click SkillView/bg/btn_close", "frames 10");
+        Receive(148, "1:100:0:1");
 
         Receive((int)GS2CPackType.NOTIFY_ROLE_DIE, "1:0:15:1:0::0");
         shown = GameServerTests.Type("frames 40", "show", "click DieView/btn_home", "frames 5");
@@ -201,5 +202,36 @@ public class CombatTasksTests
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FreightTaskUIView));
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:102:0");
         Assert.DoesNotContain("The guild freight", Show("frames 5"));
+    }
+
+    // A soul task: its side box cell opens the soul view (blank bundle) with the task's count; drawing a new soul task
+    // asks to pay its price, which with too little money only hints; with the money (the server's money message) the
+    // draw flashes the souls and goes to the server; the view closes and the server's word that the task is given up
+    // takes it from the side box.
+    [Fact]
+    public void SoulTaskDraw()
+    {
+        Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:100:0:1");
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 103, DbID = 10 });
+        // The soul task's cell stands first in the side box (a tap on the path takes the last cell of that name).
+        UnityEngine.Object.FindObjectsOfType<MainUI_SideBox_TaskCell>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text.EndsWith("Souls of the north")).onClickTask();
+        string shown = Show("frames 30");
+        Assert.Contains("Cell(Clone)/Title: \"[招魂]Souls of the north\"", shown);
+        Assert.Contains("SoulTaskView/BG/InnerBg/TaskDes/Content: \"(0/5)\"", shown);
+        string box = "HintMsgView/obj_NeedCoinBox(Clone)/";
+        shown = Show("click SoulTaskView/BG/InnerBg/Bg/NormalBtn", "frames 10");
+        Assert.Contains(box + "cost/money: \"10000\"", shown);
+        Assert.Contains(box + "own/money: \"100\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + box + "btn_2", "frames 10"), line => line.EndsWith("hint 金币不足"));
+        Assert.Empty(Requests(20718));
+
+        Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:20000:0:1");
+        GameServerTests.Type("click SoulTaskView/BG/InnerBg/Bg/NormalBtn", "frames 10", "click " + box + "btn_2", "frames 90");
+        Assert.EndsWith("request 20718: 1 | 1 | 2 (no answer)", Requests(20718).Single());
+        Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:100:0:1");
+        GameServerTests.Type("click SoulTaskView/BG/Button_Close", "frames 10");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.SoulTaskView));
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:103:0");
+        Assert.DoesNotContain("Souls of the north", Show("frames 5"));
     }
 }
