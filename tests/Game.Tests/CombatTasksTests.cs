@@ -88,6 +88,7 @@ public class CombatTasksTests
         Assert.Contains(shown, line => line.Contains("SkillView/MainSkill/Right/txt_level: \"Lvmax\""));
         Assert.Contains(shown, line => line.Contains("SkillUpgradeView/bg/lab_title: \"普攻  Lvmax\""));
         GameServerTests.Type("click SkillUpgradeView/bg/btn_close", "frames 10", "click SkillView/bg/btn_close", "frames 10");
+        Receive(148, "1:100:0:1");
 
         Receive((int)GS2CPackType.NOTIFY_ROLE_DIE, "1:0:15:1:0::0");
         shown = GameServerTests.Type("frames 40", "show", "click DieView/btn_home", "frames 5");
@@ -141,8 +142,9 @@ public class CombatTasksTests
 
     // A new task whose data shows a film plays its cutscene (DramaManager tells the server as it begins and ends; the
     // stand-in's behaviour trees don't load, so it ends at once) and stands in the side box with its target's count; the
-    // side box's task button, tapped on its own page, opens the task view, whose back button closes it; the server's
-    // word that the task is given up takes it away.
+    // side box's task button, tapped on its own page, opens the task view, which lists it under its kinds from the data
+    // with its details (a main task can't be given up) and whose go button closes it and sets the route to the task's
+    // monster; the server's word that the task is given up takes it away.
     [Fact]
     public void TaskCutsceneAndTaskView()
     {
@@ -155,12 +157,82 @@ public class CombatTasksTests
         Assert.False(DramaManager.Share.IsPlaying);
 
         shown = Show("click MainUIView/SideBox/btn_task", "frames 30");
-        Assert.StartsWith("view TaskView (current)", shown);
-        Assert.Contains("TaskView/Tabs/Tab (1): toggle on", shown);
-        Assert.Contains("TaskView/Task/BtnAbandon/Text: \"放弃任务\"", shown);
-        GameServerTests.Type("click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30");
+        Assert.Contains("TaskView/Task/TaskViewDoubleToggle/MainCell(Clone)/Text: \"Main quests\"", shown);
+        Assert.Contains("TaskView/Task/TaskViewDoubleToggle/ViceCell(Clone)/Text: \"[Main]Thin the wolves\"", shown);
+        Assert.Contains("TaskView/Task/Title1: \"[主线]Thin the wolves\"", shown);
+        Assert.Contains("TaskView/Task/Desc1: \"Grey wolf(0/3)\"", shown);
+        Assert.Contains("TaskView/Task/BtnAbandon: hidden", shown);
+        GameServerTests.Type("click TaskView/Task/BtnGo", "frames 30");
+        Assert.Equal(TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_KILLMONSTER, TaskManager.taskInfo.actionType);
+        Assert.Equal(1, TaskManager.taskInfo.targetID);
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TaskView));
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:101:0");
         Assert.DoesNotContain("Grey wolf(0/3)", Show("frames 5"));
+    }
+
+    // A freight task: the server's answer to taking it opens the freight view (a refusal only hints), which lists the
+    // orders with their goods and what the bag holds, and the rewards from the data; finishing before five orders are
+    // filled is refused; filling the chosen order from the bag goes to the server, whose update shows it filled; the
+    // view's close button closes it and the server's word that the task is given up takes it from the side box.
+    [Fact]
+    public void FreightTaskView()
+    {
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 102, DbID = 9, TaskOverTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000 });
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_FREIGHTTASK, new FreightTaskSaveClientData { ret = -6 });
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FreightTaskUIView));
+        CurrentOrderClientData order = new CurrentOrderClientData { ID = 1, goodsID = 3, needNumber = 3 };
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_FREIGHTTASK, new FreightTaskSaveClientData { ret = 0, frightID = 1, currentPresent = new List<CurrentOrderClientData> { order } });
+        string view = "FreightTaskUIView/", item = view + "LeftContent/UpScroll View/Viewport/Content/freighttaskitem(Clone)/";
+        string shown = Show("frames 10");
+        Assert.Contains("Cell(Clone)/Title: \"[货运]The guild freight\"", shown);
+        Assert.Contains(item + "Title: \"<color=#1DF26D>5/3</color>\"", shown);
+        Assert.Contains(view + "RightUPContent/GoodName: \"<color=#FFFFFF>Small potion</color>\"", shown);
+        Assert.Contains(view + "LeftContent/DownScroll View/Viewport/Content/PackItem(Clone)/Name: \"Iron sword\"", shown);
+        Assert.Contains(view + "RightUPContent/BuyLoadBtn/Text: \"装填\"", shown);
+
+        shown = Show("click " + view + "RightUPContent/FinishBtn", "frames 5", "click " + view + "RightUPContent/BuyLoadBtn", "frames 5");
+        Assert.DoesNotContain("hint MaskRoot/prefab_msgBox", shown);
+        Assert.EndsWith(": 1=1 2={1=1 2=1 3=1 4=1 5=102} (no answer)", Requests(20631).Single());
+        order.fillNumber = 3;
+        order.state = 1;
+        Receive((int)GS2CPackType.RESPONSE_UPDATE_FREIGHTDATA, new FreightTaskSaveClientData { ret = 0, frightID = 1, currentPresent = new List<CurrentOrderClientData> { order } });
+        shown = Show("frames 5");
+        Assert.Contains(item + "Title: \"<color=#00ff00>已装填</color>\"", shown);
+        Assert.Contains(view + "RightUPContent/BuyLoadBtn: hidden", shown);
+        GameServerTests.Type("click " + view + "Btn_Close", "frames 10");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FreightTaskUIView));
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:102:0");
+        Assert.DoesNotContain("The guild freight", Show("frames 5"));
+    }
+
+    // A soul task: its side box cell opens the soul view (blank bundle) with the task's count; drawing a new soul task
+    // asks to pay its price, which with too little money only hints; with the money (the server's money message) the
+    // draw flashes the souls and goes to the server; the view closes and the server's word that the task is given up
+    // takes it from the side box.
+    [Fact]
+    public void SoulTaskDraw()
+    {
+        Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:100:0:1");
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 103, DbID = 10 });
+        // The soul task's cell stands first in the side box (a tap on the path takes the last cell of that name).
+        UnityEngine.Object.FindObjectsOfType<MainUI_SideBox_TaskCell>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("Title").GetComponent<UnityEngine.UI.Text>().text.EndsWith("Souls of the north")).onClickTask();
+        string shown = Show("frames 30");
+        Assert.Contains("Cell(Clone)/Title: \"[招魂]Souls of the north\"", shown);
+        Assert.Contains("SoulTaskView/BG/InnerBg/TaskDes/Content: \"(0/5)\"", shown);
+        string box = "HintMsgView/obj_NeedCoinBox(Clone)/";
+        shown = Show("click SoulTaskView/BG/InnerBg/Bg/NormalBtn", "frames 10");
+        Assert.Contains(box + "cost/money: \"10000\"", shown);
+        Assert.Contains(box + "own/money: \"100\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + box + "btn_2", "frames 10"), line => line.EndsWith("hint 金币不足"));
+        Assert.Empty(Requests(20718));
+
+        Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:20000:0:1");
+        GameServerTests.Type("click SoulTaskView/BG/InnerBg/Bg/NormalBtn", "frames 10", "click " + box + "btn_2", "frames 90");
+        Assert.EndsWith("request 20718: 1 | 1 | 2 (no answer)", Requests(20718).Single());
+        Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:100:0:1");
+        GameServerTests.Type("click SoulTaskView/BG/Button_Close", "frames 10");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.SoulTaskView));
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:103:0");
+        Assert.DoesNotContain("Souls of the north", Show("frames 5"));
     }
 }
