@@ -32,13 +32,16 @@ public class ReceiveInput : MonoBehaviour
             m_joyStickScript = joyStickScript;
             if (m_joyStickScript != null)
             {
-                // The handlers are assigned with =, which replaces any earlier ones. The joystick
-                // listeners, however, are added, so calling this again registers them twice.
+                // The handlers are assigned with =, which replaces any earlier ones; the joystick
+                // listeners of an earlier call are taken off before they are added again.
                 EventTriggerListener.Get(gameObject).onDownExt = onDownExt;
                 EventTriggerListener.Get(gameObject).onBeginDrag = onBeginDrag;
                 EventTriggerListener.Get(gameObject).onDrag = onDrag;
                 EventTriggerListener.Get(gameObject).onUpExt = onUpExt;
 
+                m_joyStickScript.onMoveStart.RemoveListener(On_JoystickMoveStart);
+                m_joyStickScript.onMove.RemoveListener(On_JoystickMove);
+                m_joyStickScript.onMoveEnd.RemoveListener(On_JoystickMoveEnd);
                 //监听摇杆启动
                 m_joyStickScript.onMoveStart.AddListener(On_JoystickMoveStart);
                 //监听摇杆移动值

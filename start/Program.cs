@@ -451,6 +451,8 @@ public static class Program
         main.UICamera = uiCamera.GetComponent<Camera>();
         main.ProgressBar = progressBar.GetComponent<TeldeRia.Client.Main.UISystem.MainUI_ProgressBar>();
         main.SectionBg = sectionBg.GetComponent<Image>();
+        // The main camera's post-processing profiles, by the maps' bloom settings (blank art).
+        main.MainCamPro = main.MainCamPro_IOS = new[] { ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>(), ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>() };
 
         // As a scene loads: every object and field is in place before the first Awake.
         foreach (GameObject r in new[] { ui, data, game })
@@ -467,6 +469,13 @@ public static class Program
             view.transform.Find("ChatBox").gameObject.AddComponent<MainUI_ChatBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<MainUI_SideBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<TaskSectionManager>();
+            view.transform.Find("RadarMap").gameObject.AddComponent<MainUI_RadarMap>();
+            view.transform.Find("ExpBar").gameObject.AddComponent<MainUI_ExpBar>();
+            // The joystick (its touches taken by ReceiveInput) over its ETCJoystick.
+            GameObject joyStick = view.transform.Find("JoyStick").gameObject;
+            joyStick.AddComponent<ReceiveInput>();
+            joyStick.AddComponent<JoyStickInput>();
+            joyStick.transform.Find("JoyStickInput").gameObject.AddComponent<ETCJoystick>();
             // The skill box's seven cells, seats 1 to 7.
             for (int i = 0; i <= 6; i++)
             {
@@ -515,6 +524,15 @@ public static class Program
             tool.circles = Array.ConvertAll(new[] { "btn_soldier", "btn_magician", "btn_lollita", "btn_off_1", "btn_off_2" }, hero => heroes.Find(hero).gameObject.AddComponent<UICreateRoleCircle2>());
             RoleCreatorView creator = view.AddComponent<RoleCreatorView>();
             creator.zsClip = creator.fsClip = creator.psClip = creator.zlClip = Array.ConvertAll(new int[6], i => new AudioClip());
+        });
+        // The system settings' quality toggles, one of the three on (their ToggleGroup).
+        StandInPlayer.RegisterPrefab("SystemSettingView", view =>
+        {
+            Transform group = view.transform.Find("LeftContent/content (5)/ToggleGroup");
+            foreach (string toggle in new[] { "Toggle (2)", "Toggle (3)", "Toggle (4)" })
+            {
+                group.Find(toggle).gameObject.AddComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
+            }
         });
     }
 

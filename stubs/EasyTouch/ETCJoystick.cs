@@ -1,4 +1,5 @@
-// Stand-in for EasyTouch Controls' joystick: dragging moves the thumb within the joystick's radius and reports the axis.
+// Stand-in for EasyTouch Controls' joystick: dragging moves the thumb within the joystick's radius and reports the axis;
+// the arrow keys held push it as its axes' keys do.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -14,7 +15,7 @@ public class ETCJoystick : MonoBehaviour, IPointerDownHandler, IBeginDragHandler
     public OnMoveHandler onMove = new OnMoveHandler();
     public OnMoveEndHandler onMoveEnd = new OnMoveEndHandler();
     Vector2 pressedAt;
-    bool moving;
+    bool moving, keyed;
 
     public void OnPointerDown(PointerEventData eventData) { pressedAt = eventData.position; }
 
@@ -40,5 +41,26 @@ public class ETCJoystick : MonoBehaviour, IPointerDownHandler, IBeginDragHandler
         if (!moving) return;
         moving = false;
         onMoveEnd.Invoke();
+    }
+
+    // Held arrow keys start the move, report the axis each frame and end it on release.
+    void Update()
+    {
+        Vector2 keys = new Vector2((Input.GetKey(KeyCode.RightArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.LeftArrow) ? 1f : 0f),
+            (Input.GetKey(KeyCode.UpArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.DownArrow) ? 1f : 0f));
+        if (keys != Vector2.zero)
+        {
+            if (!moving)
+            {
+                moving = keyed = true;
+                onMoveStart.Invoke();
+            }
+            onMove.Invoke(keys.normalized);
+        }
+        else if (keyed)
+        {
+            moving = keyed = false;
+            onMoveEnd.Invoke();
+        }
     }
 }

@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using GameServerStandIn;
+using JalraNia.TeldeRiaEngine.TeldeRiaUtils;
 using ProtoBuf;
+using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
 using TeldeRia.Network.EventSystem;
@@ -146,5 +149,107 @@ public class LoginWorldJobsTests
         {
             GameServerTests.Stop(server);
         }
+    }
+}
+
+// The jobs of the world, the main view, moving, the guide and the settings, in the shared world.
+[Collection(World.Name)]
+public class WorldJobsTests
+{
+    readonly World world;
+
+    public WorldJobsTests(World world)
+    {
+        this.world = world;
+        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
+    }
+
+    // The requests of a command the server printed.
+    List<string> Requests(int cmd)
+    {
+        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
+    }
+
+    // A server text message ("a:b:c") as the receive thread hands it on, then the frames that handle it.
+    static void Receive(GS2CPackType cmd, string fields)
+    {
+        byte[] body = Encoding.UTF8.GetBytes(fields);
+        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body, body.Length));
+        GameServerTests.Type("frames 3");
+    }
+
+    // The typed commands, then what show prints.
+    static string Show(params string[] commands)
+    {
+        GameServerTests.Type(commands);
+        return GameServerTests.Type("show").Single();
+    }
+
+    // The main view shows the role's data in its parts: the face plate's name, the radar map's map, the skill box's
+    // cells, and the exp bar, which takes the server's experience change.
+    [Fact]
+    public void MainViewPartsShowTheRolesData()
+    {
+        string shown = Show();
+        Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Hero\"", shown);
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", shown);
+        Assert.Contains("MainUIView/ExpBar/bg_left/txt_expPer: \"经验0%\"", shown);
+        Assert.Contains("MainUIView/SkillBox/root/Skill2/obj_skill_2/img_suo/Text: \"10级\"", shown);
+        Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":30:1:30:0:1:0:1:0");
+        shown = Show();
+        Assert.Contains("MainUIView/ExpBar/bg_left/txt_expPer: \"经验30%\"", shown);
+        Assert.Contains("MainUIView/ExpBar/txt_expValue: \"30/100\"", shown);
+    }
+
+    // The map change: the radar map opens the local map and from it the world map, whose maps a role below the
+    // new-player level can't go to: the hint says so and nothing is sent.
+    [Fact]
+    public void WorldMapRefusesARoleBelowTheNewPlayerLevel()
+    {
+        Assert.Contains("MapView/Panel2/Text_Tittle: \"Wild field\"", Show("click MainUIView/RadarMap/Map", "frames 30"));
+        Assert.Contains("MapView/Panel1/Maps/1/Name: \"Main city\"", Show("click MapView/Panel2/Button", "frames 10"));
+        Assert.Contains(GameServerTests.Type("click MapView/Panel1/Maps/1", "frames 5"), line => line.EndsWith("hint 等级达到10级时，才能离开Main city！"));
+        Assert.Empty(Requests(203));
+        GameServerTests.Type("click MapView/BtnClose", "frames 30");
+    }
+
+    // The settings: the main view's setting button opens the system settings with the quality the game runs at; the low
+    // quality hides the others' effects, and closing keeps the settings in the player preferences and sends the auto
+    // pick-up flags. The high quality and shown effects are set back.
+    [Fact]
+    public void SystemSettingsKeepTheQuality()
+    {
+        string quality = "SystemSettingView/LeftContent/content (5)/ToggleGroup/Toggle ";
+        string effects = "SystemSettingView/RightContent/Scroll View/Viewport/Content/Cell(2)/GameObject/Toggle (3)";
+        Assert.Contains(quality + "(4): toggle on", Show("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30"));
+        string shown = Show("click " + quality + "(2)");
+        Assert.Contains(quality + "(4): toggle off", shown);
+        Assert.Contains(effects + ": toggle on", shown);
+        int sent = Requests(20687).Count;
+        GameServerTests.Type("click SystemSettingView/TopObj/Btn_Close", "frames 10");
+        GameServerTests.Until(() => Requests(20687).Count > sent, 60);
+        Assert.EndsWith(": " + GameGlobal.Data.RoleID + " | 0|0|0|0|0|0|0 (no answer)", Requests(20687).Last());
+        Assert.Equal(PerformanceTypes.LowUsage, NKPerformanceControl.PerformanceType);
+        Assert.Equal(1, PlayerPrefs.GetInt("Setting_HideGameEffect"));
+
+        Assert.Contains(quality + "(2): toggle on", Show("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30"));
+        GameServerTests.Type("click " + quality + "(4)", "click " + effects, "click SystemSettingView/TopObj/Btn_Close", "frames 10");
+        Assert.Equal(PerformanceTypes.HiUsage, NKPerformanceControl.PerformanceType);
+        Assert.Equal(0, PlayerPrefs.GetInt("Setting_HideGameEffect"));
+    }
+
+    // Moving: the held up arrow pushes the main view's joystick, which walks the role ahead and sends each move (role,
+    // map, walking, then the points in thousandths); letting go stops it and sends the end once.
+    [Fact]
+    public void HeldKeysWalkTheRoleAndSendTheMove()
+    {
+        Transform role = WorldSystem.Instance.PlayerSelf.GameObj.transform;
+        Vector3 from = role.position;
+        int moves = Requests(117).Count, ends = Requests(118).Count;
+        GameServerTests.Type("key UpArrow 15", "frames 5");
+        GameServerTests.Until(() => Requests(118).Count > ends, 60);
+        Assert.True(role.position.z > from.z + 1f);
+        Assert.Contains(": 1=" + GameGlobal.Data.RoleID + " 2=" + GameGlobal.Data.roleData.MapCode + " 3=1 ", Requests(117).Skip(moves).First());
+        Assert.Equal(ends + 1, Requests(118).Count);
     }
 }

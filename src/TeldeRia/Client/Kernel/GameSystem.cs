@@ -317,7 +317,8 @@ namespace TeldeRia.Client.Kernel
             }
         }
 
-        // The joystick's input: a push walks the player toward its heading, a release (no move) stops it.
+        // The joystick's input: a push walks the player toward its heading, a release (no move) stops it; the server is
+        // told each move (from, to, walking) and its end, in thousandths of a unit.
         public void SetJoystickInfo(GestureArgs args)
         {
             GameObject player = PlayerSelf;
@@ -329,12 +330,19 @@ namespace TeldeRia.Client.Kernel
             if (args.airWelGamePosX == 0f && args.airWelGamePosY == 0f)
             {
                 agent.Stop(true, false);
+                TeldeRia.Client.Network.TCPGameManager.Instance.SpriteMoveEnd(ServerPoint(player.transform.position), (int)player.transform.eulerAngles.y);
                 return;
             }
             Vector3 step = new Vector3(Mathf.Sin(args.towards), 0f, Mathf.Cos(args.towards));
             Vector3 target = player.transform.position + step * new Vector2(args.airWelGamePosX, args.airWelGamePosY).magnitude;
             target.y = SampleTerrainHeight(target.x, target.z);
             agent.SetDestination(target);
+            TeldeRia.Client.Network.TCPGameManager.Instance.SpriteMoveTo(ServerPoint(player.transform.position), ServerPoint(target), (int)GPetActions.Walk, (int)ExtActionTypes.EXTACTION_NONE);
+        }
+
+        private static NKPoint ServerPoint(Vector3 position)
+        {
+            return new NKPoint((int)(position.x * 1000f), (int)(position.z * 1000f));
         }
 
         public static float RadianToDegree(float radian)
