@@ -451,6 +451,8 @@ public static class Program
         main.UICamera = uiCamera.GetComponent<Camera>();
         main.ProgressBar = progressBar.GetComponent<TeldeRia.Client.Main.UISystem.MainUI_ProgressBar>();
         main.SectionBg = sectionBg.GetComponent<Image>();
+        // The main camera's post-processing profiles, by the maps' bloom settings (blank art).
+        main.MainCamPro = main.MainCamPro_IOS = new[] { ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>(), ScriptableObject.CreateInstance<UnityEngine.PostProcessing.PostProcessingProfile>() };
 
         // As a scene loads: every object and field is in place before the first Awake.
         foreach (GameObject r in new[] { ui, data, game })
@@ -467,6 +469,13 @@ public static class Program
             view.transform.Find("ChatBox").gameObject.AddComponent<MainUI_ChatBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<MainUI_SideBox>();
             view.transform.Find("SideBox").gameObject.AddComponent<TaskSectionManager>();
+            view.transform.Find("RadarMap").gameObject.AddComponent<MainUI_RadarMap>();
+            view.transform.Find("ExpBar").gameObject.AddComponent<MainUI_ExpBar>();
+            // The joystick (its touches taken by ReceiveInput) over its ETCJoystick.
+            GameObject joyStick = view.transform.Find("JoyStick").gameObject;
+            joyStick.AddComponent<ReceiveInput>();
+            joyStick.AddComponent<JoyStickInput>();
+            joyStick.transform.Find("JoyStickInput").gameObject.AddComponent<ETCJoystick>();
             // The skill box's seven cells, seats 1 to 7.
             for (int i = 0; i <= 6; i++)
             {
@@ -572,6 +581,15 @@ public static class Program
                 souls[i] = view.transform.Find("BG/InnerBg/Bg/SoulArray/Soul" + i).gameObject;
             }
             typeof(SoulTaskView).GetField("SoulObjArrau", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(view.AddComponent<SoulTaskView>(), souls);
+        });
+        // The system settings' quality toggles, one of the three on (their ToggleGroup).
+        StandInPlayer.RegisterPrefab("SystemSettingView", view =>
+        {
+            Transform group = view.transform.Find("LeftContent/content (5)/ToggleGroup");
+            foreach (string toggle in new[] { "Toggle (2)", "Toggle (3)", "Toggle (4)" })
+            {
+                group.Find(toggle).gameObject.AddComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
+            }
         });
     }
 
