@@ -183,4 +183,42 @@ public class BagShopsTests
         Requested("552: " + role + " ");
         GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
     }
+
+    // The red packets open from the chat's emoji panel on the world's list; the guild's list is refused to a role with no
+    // guild, and a packet the server reports sent is listed with its sender and value.
+    [Fact]
+    public void RedPacketsListThePacketsSent()
+    {
+        string list = "RedPacketView/bg/ScrollView/Viewport/red_content/5/";
+        List<string> lines = GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
+            "set RedPacketView/bg/group_1/toggle_club true", "frames 5", "show");
+        Assert.Contains(lines, line => line.EndsWith("hint 请先加入公会！"));
+        Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", lines.Last());
+
+        Receive(GS2CPackType.RESPONSE_REDEXCHANGERESULT, new TeldeRia.Common.Data.RedPacketSendResult { result = 1, mainTypes = 1,
+            red = new TeldeRia.Common.Data.RedPacketBase { dbID = 5, state = 1, roleName = "Hero", content = "Good luck!", sumNum = 100 } });
+        string shown = GameServerTests.Type("show").Last();
+        Assert.Contains(list + "lab_sender: \"Hero\"", shown);
+        Assert.Contains(list + "lab_value: \"100\"", shown);
+        GameServerTests.Type("click RedPacketView/bg/btn_close", "frames 10", "click RedPacketView/bg/btn_close", "frames 10", "click ChatView/bg/btn_close", "frames 10");
+    }
+
+    // A trade the other role accepted opens with its name, level and occupation; locking with nothing chosen is refused
+    // with a hint, and a cancel tells the server and closes the trade when it answers.
+    [Fact]
+    public void DealOpensWithTheOtherRoleAndCancels()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_SWORNBROTHER, 7, "Bob", 10, 1, 0);
+        List<string> lines = GameServerTests.Type("frames 30", "show", "click DealView/Btn_Lock", "frames 5");
+        Assert.Contains("DealView/Bg/InnerBg/Other/RoleName: \"Bob\"", lines[lines.Count - 2]);
+        Assert.Contains("DealView/Bg/InnerBg/Other/LV: \"LV.10\"", lines[lines.Count - 2]);
+        Assert.Contains("DealView/Bg/InnerBg/Other/Occ: \"先天道体\"", lines[lines.Count - 2]);
+        Assert.Contains(lines, line => line.EndsWith("hint 尚未选择物体"));
+
+        GameServerTests.Type("click DealView/Btn_Cancel");
+        Requested("20659: " + role + " ");
+        Receive((int)GS2CPackType.RESPONSE_FINISH_SWORNBROTHER, 0);
+        Assert.DoesNotContain("view DealView", GameServerTests.Type("frames 10", "show").Last());
+    }
 }
