@@ -221,4 +221,27 @@ public class BagShopsTests
         Receive((int)GS2CPackType.RESPONSE_FINISH_SWORNBROTHER, 0);
         Assert.DoesNotContain("view DealView", GameServerTests.Type("frames 10", "show").Last());
     }
+
+    // The slot machine that the server starts (a trigger of type 18) opens ready to start; a start the server refuses
+    // leaves it so with a hint, the buff the server draws is rolled to and named, and the claim closes it.
+    [Fact]
+    public void SlotMachineRollsToTheBuffTheServerDraws()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        Receive((GS2CPackType)(int)ServerCode.LaBaFanPai, new TeldeRia.Common.Data.LaPaTrigger { TriggerType = 18, ZoneID = 3 });
+        Assert.Contains("LabaView/UIRoot/Start/TextStart: \"开始\"", GameServerTests.Type("frames 30", "show").Last());
+        GameServerTests.Type("click LabaView/UIRoot/Start");
+        Requested("20666: " + role + " ");
+        byte[] refused = Encoding.UTF8.GetBytes("-1");
+        Assert.True(NetworkEventSystem.HandleMsg((int)ServerCode.LaBaResult, refused, refused.Length));
+        Assert.Contains(GameServerTests.Type("frames 5"), line => line.EndsWith("hint 没有触发天机符令玩法"));
+
+        GameServerTests.Type("click LabaView/UIRoot/Start");
+        Receive((int)ServerCode.LaBaResult, 1, 3, 10, 2, 1, 0, 0);
+        Assert.Contains("LabaView/UIRoot/Title/BuffName: \"Swift wind\"", GameServerTests.Type("frames 200", "show").Last());
+        GameServerTests.Type("click LabaView/UIRoot/Get");
+        Requested("20667: " + role + " ");
+        Receive((int)ServerCode.LaBaGetResult, 0);
+        Assert.DoesNotContain("view LabaView", GameServerTests.Type("frames 10", "show").Last());
+    }
 }
