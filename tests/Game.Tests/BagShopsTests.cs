@@ -26,6 +26,18 @@ public class BagShopsTests
         Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
     }
 
+    // How many times the server printed the request; a request that left again is printed once more within a second.
+    int Requests(string request)
+    {
+        return world.Server().Count(line => line.StartsWith("[game] request " + request));
+    }
+
+    void RequestedAgain(string request, int before)
+    {
+        GameServerTests.Until(() => Requests(request) > before, 30);
+        Assert.Equal(before + 1, Requests(request));
+    }
+
     // A server reply in the text form (fields joined by ':') as the receive thread hands it on, then a frame to run it.
     static void Receive(int cmd, params object[] fields)
     {
@@ -151,6 +163,7 @@ public class BagShopsTests
     public void RechargeGoesToThePaymentAndBuysNothingUnpaid()
     {
         int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        int before = Requests("20638: " + role + " ");
         string item = "ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Scroll View/Viewport/Content/RechargeItem(Clone)/";
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ShopRecharge/ShopRecharge", "frames 60", "set ShopRechargeView/UIBody/ShopRechargeTab/Btn_chongzhi true", "frames 30");
         Receive((int)TCPServerCmds.CMD_SPR_GETVIPINFO, 0, 10);
@@ -160,7 +173,7 @@ public class BagShopsTests
         Assert.Contains("ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Vip/txt_vip: \"VIP0/10\"", shown);
 
         GameServerTests.Type("click " + item + "btn_buy", "frames 30");
-        Requested("20638: " + role + " ");
+        RequestedAgain("20638: " + role + " ", before);
         Assert.Equal(0, PlayerInfo.GetInt(PlayerInfo.Type.Money4));
         GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
@@ -243,5 +256,27 @@ public class BagShopsTests
         Requested("20667: " + role + " ");
         Receive((int)ServerCode.LaBaGetResult, 0);
         Assert.DoesNotContain("view LabaView", GameServerTests.Type("frames 10", "show").Last());
+    }
+
+    // A lucky pack the server offers opens with its goods and prices and shows its button on the main view; buying it
+    // tells the server and goes to the platform's payment, which pays nothing here: no diamonds come.
+    [Fact]
+    public void LuckyPackGoesToThePaymentAndBuysNothingUnpaid()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        int before = Requests("20638: " + role + " ");
+        TeldeRia.Common.Data.LuckPackData pack = new TeldeRia.Common.Data.LuckPackData { PackID = 1, EndTicks = TeldeRia.Util.TimeManager.GetCorrectLocalTimeTick() + 3600000,
+            LuckPackItemDataList = new List<TeldeRia.Common.Data.LuckPackItemData> { new TeldeRia.Common.Data.LuckPackItemData { GoodsID = 3, GCount = 5 } } };
+        Receive(GS2CPackType.RESPONSECMD_SPR_LUCKPACKDATA, new TeldeRia.Common.Data.LuckPackDataResponse { LuckPack = pack, OriginalPrice = 30, PresentPrice = 6, CurrencySymbol = "¥", RechargeID = 3 });
+        string shown = GameServerTests.Type("frames 30", "show").Last();
+        Assert.Contains("LuckPackView/GotoRecharge/OriginalPrice: \"¥30\"", shown);
+        Assert.Contains("LuckPackView/GotoRecharge/PresentPrice: \"¥6\"", shown);
+        Assert.Contains("LuckPackView/BG/ListObj/GoodIconItem(Clone)/Number: \"5\"", shown);
+        Assert.Contains("MainUIView/TopIconBox/Box2/LuckPack: button", shown);
+
+        GameServerTests.Type("click LuckPackView/GotoRecharge", "frames 10");
+        RequestedAgain("20638: " + role + " ", before);
+        Assert.Equal(0, PlayerInfo.GetInt(PlayerInfo.Type.Money4));
+        GameServerTests.Type("click LuckPackView/Btn_Close", "frames 10");
     }
 }
