@@ -26,6 +26,18 @@ public class BagShopsTests
         Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
     }
 
+    // How many times the server printed the request; a request that left again is printed once more within a second.
+    int Requests(string request)
+    {
+        return world.Server().Count(line => line.StartsWith("[game] request " + request));
+    }
+
+    void RequestedAgain(string request, int before)
+    {
+        GameServerTests.Until(() => Requests(request) > before, 30);
+        Assert.Equal(before + 1, Requests(request));
+    }
+
     // A server reply in the text form (fields joined by ':') as the receive thread hands it on, then a frame to run it.
     static void Receive(int cmd, params object[] fields)
     {
@@ -151,6 +163,7 @@ public class BagShopsTests
     public void RechargeGoesToThePaymentAndBuysNothingUnpaid()
     {
         int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        int before = Requests("20638: " + role + " ");
         string item = "ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Scroll View/Viewport/Content/RechargeItem(Clone)/";
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ShopRecharge/ShopRecharge", "frames 60", "set ShopRechargeView/UIBody/ShopRechargeTab/Btn_chongzhi true", "frames 30");
         Receive((int)TCPServerCmds.CMD_SPR_GETVIPINFO, 0, 10);
@@ -160,7 +173,7 @@ public class BagShopsTests
         Assert.Contains("ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Vip/txt_vip: \"VIP0/10\"", shown);
 
         GameServerTests.Type("click " + item + "btn_buy", "frames 30");
-        Requested("20638: " + role + " ");
+        RequestedAgain("20638: " + role + " ", before);
         Assert.Equal(0, PlayerInfo.GetInt(PlayerInfo.Type.Money4));
         GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
@@ -182,5 +195,88 @@ public class BagShopsTests
         GameServerTests.Type("click " + page + "Scroll View/Viewport/Content/EveryDay1(Clone)", "frames 5");
         Requested("552: " + role + " ");
         GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+    }
+
+    // The red packets open from the chat's emoji panel on the world's list; the guild's list is refused to a role with no
+    // guild, and a packet the server reports sent is listed with its sender and value.
+    [Fact]
+    public void RedPacketsListThePacketsSent()
+    {
+        string list = "RedPacketView/bg/ScrollView/Viewport/red_content/5/";
+        List<string> lines = GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
+            "set RedPacketView/bg/group_1/toggle_club true", "frames 5", "show");
+        Assert.Contains(lines, line => line.EndsWith("hint 请先加入公会！"));
+        Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", lines.Last());
+
+        Receive(GS2CPackType.RESPONSE_REDEXCHANGERESULT, new TeldeRia.Common.Data.RedPacketSendResult { result = 1, mainTypes = 1,
+            red = new TeldeRia.Common.Data.RedPacketBase { dbID = 5, state = 1, roleName = "Hero", content = "Good luck!", sumNum = 100 } });
+        string shown = GameServerTests.Type("show").Last();
+        Assert.Contains(list + "lab_sender: \"Hero\"", shown);
+        Assert.Contains(list + "lab_value: \"100\"", shown);
+        GameServerTests.Type("click RedPacketView/bg/btn_close", "frames 10", "click RedPacketView/bg/btn_close", "frames 10", "click ChatView/bg/btn_close", "frames 10");
+    }
+
+    // A trade the other role accepted opens with its name, level and occupation; locking with nothing chosen is refused
+    // with a hint, and a cancel tells the server and closes the trade when it answers.
+    [Fact]
+    public void DealOpensWithTheOtherRoleAndCancels()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_SWORNBROTHER, 7, "Bob", 10, 1, 0);
+        List<string> lines = GameServerTests.Type("frames 30", "show", "click DealView/Btn_Lock", "frames 5");
+        Assert.Contains("DealView/Bg/InnerBg/Other/RoleName: \"Bob\"", lines[lines.Count - 2]);
+        Assert.Contains("DealView/Bg/InnerBg/Other/LV: \"LV.10\"", lines[lines.Count - 2]);
+        Assert.Contains("DealView/Bg/InnerBg/Other/Occ: \"先天道体\"", lines[lines.Count - 2]);
+        Assert.Contains(lines, line => line.EndsWith("hint 尚未选择物体"));
+
+        GameServerTests.Type("click DealView/Btn_Cancel");
+        Requested("20659: " + role + " ");
+        Receive((int)GS2CPackType.RESPONSE_FINISH_SWORNBROTHER, 0);
+        Assert.DoesNotContain("view DealView", GameServerTests.Type("frames 10", "show").Last());
+    }
+
+    // The slot machine that the server starts (a trigger of type 18) opens ready to start; a start the server refuses
+    // leaves it so with a hint, the buff the server draws is rolled to and named, and the claim closes it.
+    [Fact]
+    public void SlotMachineRollsToTheBuffTheServerDraws()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        Receive((GS2CPackType)(int)ServerCode.LaBaFanPai, new TeldeRia.Common.Data.LaPaTrigger { TriggerType = 18, ZoneID = 3 });
+        Assert.Contains("LabaView/UIRoot/Start/TextStart: \"开始\"", GameServerTests.Type("frames 30", "show").Last());
+        GameServerTests.Type("click LabaView/UIRoot/Start");
+        Requested("20666: " + role + " ");
+        byte[] refused = Encoding.UTF8.GetBytes("-1");
+        Assert.True(NetworkEventSystem.HandleMsg((int)ServerCode.LaBaResult, refused, refused.Length));
+        Assert.Contains(GameServerTests.Type("frames 5"), line => line.EndsWith("hint 没有触发天机符令玩法"));
+
+        GameServerTests.Type("click LabaView/UIRoot/Start");
+        Receive((int)ServerCode.LaBaResult, 1, 3, 10, 2, 1, 0, 0);
+        Assert.Contains("LabaView/UIRoot/Title/BuffName: \"Swift wind\"", GameServerTests.Type("frames 200", "show").Last());
+        GameServerTests.Type("click LabaView/UIRoot/Get");
+        Requested("20667: " + role + " ");
+        Receive((int)ServerCode.LaBaGetResult, 0);
+        Assert.DoesNotContain("view LabaView", GameServerTests.Type("frames 10", "show").Last());
+    }
+
+    // A lucky pack the server offers opens with its goods and prices and shows its button on the main view; buying it
+    // tells the server and goes to the platform's payment, which pays nothing here: no diamonds come.
+    [Fact]
+    public void LuckyPackGoesToThePaymentAndBuysNothingUnpaid()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        int before = Requests("20638: " + role + " ");
+        TeldeRia.Common.Data.LuckPackData pack = new TeldeRia.Common.Data.LuckPackData { PackID = 1, EndTicks = TeldeRia.Util.TimeManager.GetCorrectLocalTimeTick() + 3600000,
+            LuckPackItemDataList = new List<TeldeRia.Common.Data.LuckPackItemData> { new TeldeRia.Common.Data.LuckPackItemData { GoodsID = 3, GCount = 5 } } };
+        Receive(GS2CPackType.RESPONSECMD_SPR_LUCKPACKDATA, new TeldeRia.Common.Data.LuckPackDataResponse { LuckPack = pack, OriginalPrice = 30, PresentPrice = 6, CurrencySymbol = "¥", RechargeID = 3 });
+        string shown = GameServerTests.Type("frames 30", "show").Last();
+        Assert.Contains("LuckPackView/GotoRecharge/OriginalPrice: \"¥30\"", shown);
+        Assert.Contains("LuckPackView/GotoRecharge/PresentPrice: \"¥6\"", shown);
+        Assert.Contains("LuckPackView/BG/ListObj/GoodIconItem(Clone)/Number: \"5\"", shown);
+        Assert.Contains("MainUIView/TopIconBox/Box2/LuckPack: button", shown);
+
+        GameServerTests.Type("click LuckPackView/GotoRecharge", "frames 10");
+        RequestedAgain("20638: " + role + " ", before);
+        Assert.Equal(0, PlayerInfo.GetInt(PlayerInfo.Type.Money4));
+        GameServerTests.Type("click LuckPackView/Btn_Close", "frames 10");
     }
 }
