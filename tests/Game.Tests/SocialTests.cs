@@ -134,4 +134,22 @@ public class SocialTests
         Assert.Contains(Receive(305, "-10:1:0"), line => line.EndsWith("hint 需要500金币才能创建公会"));
         GameServerTests.Type("click " + page + "btn_closeCreat", "frames 5", "click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
     }
+
+    // Team: the side box's team button opens the team list, whose create button asks for a team; the server's refusal is
+    // hinted; its team data and answer show the team with the role as its leader; the team's end leaves none.
+    [Fact]
+    public void TeamCreateShowsTheTeamFromTheServersData()
+    {
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30", "click TeamUIView/TeamList/CreateBtn", "frames 5");
+        Assert.EndsWith(": 1 | 1 | 1 | 0 | 0 | 1 | 100 (no answer)", Requested(186));
+        Assert.Contains(Receive(186, "-1:1:1:1:Hero:0:0:0:0:0:"), line => line.EndsWith("hint 您当前已在队伍中，无法创建队伍"));
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
+        string shown = Show();
+        Assert.Contains("TeamUIView/Team/MemberList/Cell(Clone)/Name: \"Hero\"", shown);
+        Assert.Contains("TeamUIView/Team/DissolveTeamButton/Text: \"解散队伍\"", shown);
+        Assert.Contains("MainUIView/SideBox/teamText: \"(1/5)\"", shown);
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
