@@ -152,4 +152,20 @@ public class SocialTests
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
         GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
+
+    // Role info: the face plate opens the role's info with its name and level; the detailed tab lists the attributes; a
+    // level-up with too little experience is refused with a hint; the server's experience shows on the bar.
+    [Fact]
+    public void RoleInfoShowsTheRoleAndItsExperience()
+    {
+        string right = "RoleInfoView/Attribute/Right/";
+        string shown = Show("click MainUIView/FacePlate/roleInfo", "frames 30", "click " + right + "Tabs/Tab (2)", "frames 5");
+        Assert.Contains("RoleInfoView/Attribute/Left/RoleName: \"Hero Lv.1级\"", shown);
+        Assert.Contains(right + "Detailed/Scroll View/Viewport/Content/Cells/TitleCell(Clone)/Grid/19: \"最大生命:\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + right + "Simple/Exp/Button", "frames 30"), line => line.EndsWith("hint 您当前经验不足，不能进行升级！"));
+        Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:1:1:1:0:1:0:1:0");
+        Assert.Contains(right + "Simple/Exp/Slider/Text: \"<color=#FFFFFFFF>1/</color><color=#FFFFFFFF>1</color>\"", Show());
+        Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:0:1:1:0:3:0:1:0");
+        GameServerTests.Type("click RoleInfoView/Main/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
