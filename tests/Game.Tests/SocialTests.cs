@@ -168,4 +168,22 @@ public class SocialTests
         Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:0:1:1:0:3:0:1:0");
         GameServerTests.Type("click RoleInfoView/Main/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
+
+    // Rankings: the main view's ranking button opens the boards; the server's board data shows its rows and the role's
+    // own place.
+    [Fact]
+    public void RankingsShowTheServersBoard()
+    {
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/PaiHangBang", "frames 30");
+        RankData hero = new RankData { RoleID = 1, RoleName = "Hero", rank = 2, Val1 = 1 };
+        Receive((int)GS2CPackType.NOTIFY_RANK_DATA, new RankDataMinInfor { roleID = 1, myself = hero, Val1 = new CHartsListValue { Val1 = new List<RankData> {
+            new RankData { RoleID = 7, RoleName = "Ann", rank = 1, Val1 = 30 }, hero } } });
+        string row = "PaiHangBangView/Right/Scroll View/Viewport/Content/paihangitem(Clone)/Grid/";
+        string shown = Show();
+        Assert.Contains(row + "name: \"Ann\"" + Environment.NewLine, shown);
+        Assert.Contains(row + "tihuan: \"30\"", shown);
+        Assert.Contains(row + "name: \"Hero\"", shown);
+        Assert.Contains("PaiHangBangView/Right/txt_myRank: \"2\"", shown);
+        GameServerTests.Type("click PaiHangBangView/bg/btn_close", "frames 10");
+    }
 }
