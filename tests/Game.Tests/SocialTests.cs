@@ -86,6 +86,18 @@ public class SocialTests
         GameServerTests.Type("click ChatView/bg/btn_close", "frames 5");
     }
 
+    // Voice: the chat view's voice button is refused with a hint on this desktop player (the Yunva stand-in has no
+    // service and there is no microphone), and the chat input stays.
+    [Fact]
+    public void VoiceIsRefusedOnTheDesktopPlayer()
+    {
+        string text = "ChatView/bg/obj_bottom/obj_text/";
+        List<string> lines = GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 30", "click " + text + "btn_voice", "frames 30");
+        Assert.Contains(lines, line => line.EndsWith("hint 桌面端暂未开放此功能，敬请期待"));
+        Assert.Contains(text + "ipf_textMsg: input", Show());
+        GameServerTests.Type("click ChatView/bg/btn_close", "frames 5");
+    }
+
     // Mail: the main view's mail button opens the mail page, which asks for the list; the server's list shows the mail and
     // opens the first, whose text and attachments show; taking them leaves with the mail's id, the server's answer is
     // hinted and the list asked for again; an empty list shows the empty mailbox.
