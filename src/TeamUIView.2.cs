@@ -1466,7 +1466,7 @@ public class TeamUIView : BaseView {
         if (item != null)
         {
             int type_id = item.Type;
-            GameNetworkManager.UpdateTeamListWithType(index, type_id);
+            GameNetworkManager.UpdateTeamListWithType(type_id, index);
         }
     }
 

@@ -147,13 +147,20 @@ public class SocialTests
         GameServerTests.Type("click " + page + "btn_closeCreat", "frames 5", "click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
     }
 
-    // Team: the side box's team button opens the team list, whose create button asks for a team; the server's refusal is
-    // hinted; its team data and answer show the team with the role as its leader; the team's end leaves none.
+    // Team: the side box's team button opens the team list; a target asks for its teams, which the server's list shows; the
+    // create button asks for a team of that target and the role's level range; the server's refusal is hinted; its team
+    // data and answer show the team with the role as its leader; the team's end leaves none.
     [Fact]
     public void TeamCreateShowsTheTeamFromTheServersData()
     {
-        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30", "click TeamUIView/TeamList/CreateBtn", "frames 5");
-        Assert.EndsWith(": 1 | 1 | 1 | 0 | 0 | 1 | 100 (no answer)", Requested(186));
+        string list = "TeamUIView/TeamList/";
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30", "click " + list + "Scroll View (1)/Viewport/Content/DoubleToggles/2", "frames 5");
+        Assert.EndsWith(": 1 | 2 | 20 | 0 (no answer)", Requested(916));
+        Receive((int)GS2CPackType.RESPONSE_SEARCH_TEAM, new SearchTeamData { MatchType = 2, TeamDataList = new List<TeamData> { new TeamData { TeamID = 4, LeaderRoleID = 7, MatchType = 2,
+            MatchMinLevel = 1, MatchMaxLevel = 10, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 7, RoleName = "Ann", Level = 3 } } } } });
+        Assert.Contains(list + "Scroll View/Viewport/Content/7/Name: \"Ann\"", Show());
+        GameServerTests.Type("click " + list + "CreateBtn", "frames 5");
+        Assert.EndsWith(": 1 | 1 | 1 | 2 | 0 | 1 | 11 (no answer)", Requested(186));
         Assert.Contains(Receive(186, "-1:1:1:1:Hero:0:0:0:0:0:"), line => line.EndsWith("hint 您当前已在队伍中，无法创建队伍"));
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
         Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
