@@ -495,6 +495,8 @@ public static class Program
         });
         // The coin bar that views put in their title, its script on its root (awake before a view parents it).
         StandInPlayer.RegisterPrefab("coinspine", coins => coins.AddComponent<CoinSpine>());
+        // The master view's apprentice row, its script on the template that the view copies five times.
+        StandInPlayer.RegisterPrefab("MasterView", view => view.transform.Find("MasterSystem/R/Cell").gameObject.AddComponent<MasterViewSystemCell>());
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
