@@ -591,6 +591,8 @@ public static class Program
                 group.Find(toggle).gameObject.AddComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
             }
         });
+        // The master view's apprentice row, its script on the template that the view copies five times.
+        StandInPlayer.RegisterPrefab("MasterView", view => view.transform.Find("MasterSystem/R/Cell").gameObject.AddComponent<MasterViewSystemCell>());
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

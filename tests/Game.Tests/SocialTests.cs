@@ -86,6 +86,18 @@ public class SocialTests
         GameServerTests.Type("click ChatView/bg/btn_close", "frames 5");
     }
 
+    // Voice: the chat view's voice button is refused with a hint on this desktop player (the Yunva stand-in has no
+    // service and there is no microphone), and the chat input stays.
+    [Fact]
+    public void VoiceIsRefusedOnTheDesktopPlayer()
+    {
+        string text = "ChatView/bg/obj_bottom/obj_text/";
+        List<string> lines = GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 30", "click " + text + "btn_voice", "frames 30");
+        Assert.Contains(lines, line => line.EndsWith("hint 桌面端暂未开放此功能，敬请期待"));
+        Assert.Contains(text + "ipf_textMsg: input", Show());
+        GameServerTests.Type("click ChatView/bg/btn_close", "frames 5");
+    }
+
     // Mail: the main view's mail button opens the mail page, which asks for the list; the server's list shows the mail and
     // opens the first, whose text and attachments show; taking them leaves with the mail's id, the server's answer is
     // hinted and the list asked for again; an empty list shows the empty mailbox.
@@ -133,5 +145,64 @@ public class SocialTests
         Assert.EndsWith(": 1 | Dragons |  | 1 (no answer)", Requested(305));
         Assert.Contains(Receive(305, "-10:1:0"), line => line.EndsWith("hint 需要500金币才能创建公会"));
         GameServerTests.Type("click " + page + "btn_closeCreat", "frames 5", "click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
+    }
+
+    // Team: the side box's team button opens the team list; a target asks for its teams, which the server's list shows; the
+    // create button asks for a team of that target and the role's level range; the server's refusal is hinted; its team
+    // data and answer show the team with the role as its leader; the team's end leaves none.
+    [Fact]
+    public void TeamCreateShowsTheTeamFromTheServersData()
+    {
+        string list = "TeamUIView/TeamList/";
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30", "click " + list + "Scroll View (1)/Viewport/Content/DoubleToggles/2", "frames 5");
+        Assert.EndsWith(": 1 | 2 | 20 | 0 (no answer)", Requested(916));
+        Receive((int)GS2CPackType.RESPONSE_SEARCH_TEAM, new SearchTeamData { MatchType = 2, TeamDataList = new List<TeamData> { new TeamData { TeamID = 4, LeaderRoleID = 7, MatchType = 2,
+            MatchMinLevel = 1, MatchMaxLevel = 10, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 7, RoleName = "Ann", Level = 3 } } } } });
+        Assert.Contains(list + "Scroll View/Viewport/Content/7/Name: \"Ann\"", Show());
+        GameServerTests.Type("click " + list + "CreateBtn", "frames 5");
+        Assert.EndsWith(": 1 | 1 | 1 | 2 | 0 | 1 | 11 (no answer)", Requested(186));
+        Assert.Contains(Receive(186, "-1:1:1:1:Hero:0:0:0:0:0:"), line => line.EndsWith("hint 您当前已在队伍中，无法创建队伍"));
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
+        string shown = Show();
+        Assert.Contains("TeamUIView/Team/MemberList/Cell(Clone)/Name: \"Hero\"", shown);
+        Assert.Contains("TeamUIView/Team/DissolveTeamButton/Text: \"解散队伍\"", shown);
+        Assert.Contains("MainUIView/SideBox/teamText: \"(1/5)\"", shown);
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // Role info: the face plate opens the role's info with its name and level; the detailed tab lists the attributes; a
+    // level-up with too little experience is refused with a hint; the server's experience shows on the bar.
+    [Fact]
+    public void RoleInfoShowsTheRoleAndItsExperience()
+    {
+        string right = "RoleInfoView/Attribute/Right/";
+        string shown = Show("click MainUIView/FacePlate/roleInfo", "frames 30", "click " + right + "Tabs/Tab (2)", "frames 5");
+        Assert.Contains("RoleInfoView/Attribute/Left/RoleName: \"Hero Lv.1级\"", shown);
+        Assert.Contains(right + "Detailed/Scroll View/Viewport/Content/Cells/TitleCell(Clone)/Grid/19: \"最大生命:\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + right + "Simple/Exp/Button", "frames 30"), line => line.EndsWith("hint 您当前经验不足，不能进行升级！"));
+        Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:1:1:1:0:1:0:1:0");
+        Assert.Contains(right + "Simple/Exp/Slider/Text: \"<color=#FFFFFFFF>1/</color><color=#FFFFFFFF>1</color>\"", Show());
+        Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:0:1:1:0:3:0:1:0");
+        GameServerTests.Type("click RoleInfoView/Main/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // Rankings: the main view's ranking button opens the boards; the server's board data shows its rows and the role's
+    // own place.
+    [Fact]
+    public void RankingsShowTheServersBoard()
+    {
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/PaiHangBang", "frames 30");
+        RankData hero = new RankData { RoleID = 1, RoleName = "Hero", rank = 2, Val1 = 1 };
+        Receive((int)GS2CPackType.NOTIFY_RANK_DATA, new RankDataMinInfor { roleID = 1, myself = hero, Val1 = new CHartsListValue { Val1 = new List<RankData> {
+            new RankData { RoleID = 7, RoleName = "Ann", rank = 1, Val1 = 30 }, hero } } });
+        string row = "PaiHangBangView/Right/Scroll View/Viewport/Content/paihangitem(Clone)/Grid/";
+        string shown = Show();
+        Assert.Contains(row + "name: \"Ann\"" + Environment.NewLine, shown);
+        Assert.Contains(row + "tihuan: \"30\"", shown);
+        Assert.Contains(row + "name: \"Hero\"", shown);
+        Assert.Contains("PaiHangBangView/Right/txt_myRank: \"2\"", shown);
+        GameServerTests.Type("click PaiHangBangView/bg/btn_close", "frames 10");
     }
 }
