@@ -107,6 +107,39 @@ public class SkillView : BaseView
             mainSkills = MainSkills();
             skillToggles.SkillInit(mainSkills, true);
         }
+        else
+        {
+            ShowLifeSkills();
+        }
+    }
+
+    /// <summary>
+    /// The life page: a cell for each life skill of each big category, tab by tab, named by its id; a tap opens the
+    /// skill's dialog (LifeSkillPopView).
+    /// </summary>
+    private void ShowLifeSkills()
+    {
+        Transform content = lifeSkillPage.transform.Find("SkillList/Viewport/Content");
+        if (content.childCount > 0)
+        {
+            return;
+        }
+        ConfigLifeSkill config = DataTableManager.Get<ConfigLifeSkill>();
+        foreach (LifeSkillCategory category in new[] { LifeSkillCategory.Gather, LifeSkillCategory.Fishing, LifeSkillCategory.Medicine, LifeSkillCategory.Cooking })
+        {
+            foreach (int tab in config.GetTabIDs((int)category))
+            {
+                foreach (LifeSkillsSmallCategory skill in config.GetSmallCategory((int)category, tab))
+                {
+                    LifeSkillSmallCell cell = GlobalMethod.NEW<LifeSkillSmallCell>(content);
+                    cell.name = skill.ID.ToString();
+                    cell.init();
+                    cell.RefeshData(skill.ID);
+                    cell.smallcellEvent = id => UISystem.Push(new LifeSkillPopContext(new LifeSkillPopData { lifeSkillID = id }), false);
+                    cell.GetComponent<Button>().onClick.AddListener(cell.clickSmallCell);
+                }
+            }
+        }
     }
 
     /// <summary>

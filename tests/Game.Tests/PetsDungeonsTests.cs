@@ -170,4 +170,18 @@ public class PetsDungeonsTests
         Assert.DoesNotContain("view ActivityScheduleView", shown);
         Assert.StartsWith("view MainUIView", Show("click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos", "frames 20"));
     }
+
+    // Life skills: the skill view's life page lists the life skills; a skill's dialog shows its cost in activity points
+    // and refuses without them; with the server's activity points the role sets off to gather, with no hint.
+    [Fact]
+    public void LifeSkillsAreListedAndWantActivityPoints()
+    {
+        string page = "SkillView/LifeSkill/SkillList/Viewport/Content/";
+        Assert.Contains(page + "3: button", Show("click MainUIView/RightIconBox/Box/Skill", "frames 30", "click SkillView/Tabs/tgl_lifeSkill", "frames 10"));
+        Assert.Contains("LifeSkillPopView/UINode/Coin (1)/Consume: \"2\"", Show("click " + page + "3", "frames 30"));
+        Assert.Contains(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.EndsWith("hint 活跃度不足"));
+        Receive((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, new object[] { 10 });
+        Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint "));
+        GameServerTests.Type("click LifeSkillPopView/UINode/Btn_Close", "click SkillView/bg/btn_close", "frames 10");
+    }
 }
