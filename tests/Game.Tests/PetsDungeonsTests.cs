@@ -184,4 +184,26 @@ public class PetsDungeonsTests
         Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint "));
         GameServerTests.Type("click LifeSkillPopView/UINode/Btn_Close", "click SkillView/bg/btn_close", "frames 10");
     }
+
+    // The seven days' gifts (OpenActivity): the main view's button asks the server for today's tasks, which show with
+    // their progress and reward; a finished one is claimed; a day not yet begun shows its tasks greyed, not to be had.
+    [Fact]
+    public void SevenDaysGiftsShowTodaysTasksAndClaimOne()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/TopIconBox/Box2/btnactive", "frames 40");
+        Requested("2404: " + role + " | 0 ");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_GET_MY_GAME_DATA_RET, new SelfActivityData { dayID = 1, CurrDayID = 1, SurplusTime = 86400, activityDataList = new List<ActivityData> { new ActivityData { CfgID = 3, ActivityValue = 5, CompleteState = 1 } } });
+        string task = "OpenActivity/innerBg/right/PartScrollRect/Mask/BodyContent/";
+        string shown = Show("frames 20");
+        Assert.Contains("OpenActivity/innerBg/LeftPage/ScrollView/Viewport/Content/1/txt_day: \"Day 1\"", shown);
+        Assert.Contains(task + "3/Level: \"Level:5/5\"", shown);
+        Assert.Contains(task + "3/ItemScrollRect/Mask/itemList/0/PackItem(Clone)(Clone)/Name: \"Small potion\"", shown);
+        GameServerTests.Type("click " + task + "3/btn_get", "frames 10");
+        Requested("2405: " + role + " | 3 ");
+
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_GET_MY_GAME_DATA_RET, new SelfActivityData { dayID = 2, CurrDayID = 1, SurplusTime = 86400, activityDataList = new List<ActivityData> { new ActivityData { CfgID = 2 } } });
+        Assert.Contains(task + "2/btn_get/Text: \"未开始\"", Show("frames 20"));
+        GameServerTests.Type("click OpenActivity/CoinPoint/coinspine(Clone)/Title/Button", "frames 30");
+    }
 }
