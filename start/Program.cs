@@ -516,6 +516,21 @@ public static class Program
             }
             pets.RolePetTrans = new List<Transform>();
         });
+        // The provincial exam's four answers: each a toggle with its text and its right or wrong mark.
+        StandInPlayer.RegisterPrefab("AnswerProvincialView", view =>
+        {
+            AnswerProvincialView exam = view.AddComponent<AnswerProvincialView>();
+            exam.toggleGroup = new Toggle[4];
+            exam.textGroup = new Text[4];
+            exam.imgResult = new Image[4];
+            for (int i = 0; i < 4; i++)
+            {
+                Transform answer = view.transform.Find("Panel/bg/answerGroup/toggle_" + i);
+                exam.toggleGroup[i] = answer.gameObject.AddComponent<Toggle>();
+                exam.textGroup[i] = answer.Find("Text").gameObject.AddComponent<Text>();
+                exam.imgResult[i] = answer.Find("imgResult").gameObject.AddComponent<Image>();
+            }
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

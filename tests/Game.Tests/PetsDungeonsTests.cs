@@ -206,4 +206,22 @@ public class PetsDungeonsTests
         Assert.Contains(task + "2/btn_get/Text: \"未开始\"", Show("frames 20"));
         GameServerTests.Type("click OpenActivity/CoinPoint/coinspine(Clone)/Title/Button", "frames 30");
     }
+
+    // Exams: the provincial exam the server starts opens on its question and four answers; a wrong pick is told wrong
+    // and shows the right one, and the answer leaves for the server.
+    [Fact]
+    public void ProvincialExamShowsTheQuestionAndSendsTheAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_EXAM_PROVINCIAL, new ExamProvincialData { Result = 0, QuestionList = new List<int> { 3 }, LeftTime = 600, CurrentNum = 1 });
+        string group = "AnswerProvincialView/Panel/bg/answerGroup/";
+        string shown = Show("frames 30");
+        Assert.Contains(group + "toggle_1/Text: \"Blue\"", shown);
+        Assert.Contains("1.Which colour is the sky on a clear day?", shown);
+        List<string> lines = GameServerTests.Type("set " + group + "toggle_0 true", "frames 10");
+        Assert.Contains(lines, line => line.EndsWith("hint 很遗憾，您答错了"));
+        Requested("20639: " + role + " | 3 | 1 ");
+        Assert.DoesNotContain(group + "toggle_1/imgResult: hidden", Show());
+        GameServerTests.Type("click AnswerProvincialView/Panel/bg/btn_close", "frames 20");
+    }
 }
