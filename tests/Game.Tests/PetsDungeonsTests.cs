@@ -170,4 +170,58 @@ public class PetsDungeonsTests
         Assert.DoesNotContain("view ActivityScheduleView", shown);
         Assert.StartsWith("view MainUIView", Show("click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos", "frames 20"));
     }
+
+    // Life skills: the skill view's life page lists the life skills; a skill's dialog shows its cost in activity points
+    // and refuses without them; with the server's activity points the role sets off to gather, with no hint.
+    [Fact]
+    public void LifeSkillsAreListedAndWantActivityPoints()
+    {
+        string page = "SkillView/LifeSkill/SkillList/Viewport/Content/";
+        Assert.Contains(page + "3: button", Show("click MainUIView/RightIconBox/Box/Skill", "frames 30", "click SkillView/Tabs/tgl_lifeSkill", "frames 10"));
+        Assert.Contains("LifeSkillPopView/UINode/Coin (1)/Consume: \"2\"", Show("click " + page + "3", "frames 30"));
+        Assert.Contains(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.EndsWith("hint 活跃度不足"));
+        Receive((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, new object[] { 10 });
+        Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint "));
+        GameServerTests.Type("click LifeSkillPopView/UINode/Btn_Close", "click SkillView/bg/btn_close", "frames 10");
+    }
+
+    // The seven days' gifts (OpenActivity): the main view's button asks the server for today's tasks, which show with
+    // their progress and reward; a finished one is claimed; a day not yet begun shows its tasks greyed, not to be had.
+    [Fact]
+    public void SevenDaysGiftsShowTodaysTasksAndClaimOne()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/TopIconBox/Box2/btnactive", "frames 40");
+        Requested("2404: " + role + " | 0 ");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_GET_MY_GAME_DATA_RET, new SelfActivityData { dayID = 1, CurrDayID = 1, SurplusTime = 86400, activityDataList = new List<ActivityData> { new ActivityData { CfgID = 3, ActivityValue = 5, CompleteState = 1 } } });
+        string task = "OpenActivity/innerBg/right/PartScrollRect/Mask/BodyContent/";
+        string shown = Show("frames 20");
+        Assert.Contains("OpenActivity/innerBg/LeftPage/ScrollView/Viewport/Content/1/txt_day: \"Day 1\"", shown);
+        Assert.Contains(task + "3/Level: \"Level:5/5\"", shown);
+        Assert.Contains(task + "3/ItemScrollRect/Mask/itemList/0/PackItem(Clone)(Clone)/Name: \"Small potion\"", shown);
+        GameServerTests.Type("click " + task + "3/btn_get", "frames 10");
+        Requested("2405: " + role + " | 3 ");
+
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_GET_MY_GAME_DATA_RET, new SelfActivityData { dayID = 2, CurrDayID = 1, SurplusTime = 86400, activityDataList = new List<ActivityData> { new ActivityData { CfgID = 2 } } });
+        Assert.Contains(task + "2/btn_get/Text: \"未开始\"", Show("frames 20"));
+        GameServerTests.Type("click OpenActivity/CoinPoint/coinspine(Clone)/Title/Button", "frames 30");
+    }
+
+    // Exams: the provincial exam the server starts opens on its question and four answers; a wrong pick is told wrong
+    // and shows the right one, and the answer leaves for the server.
+    [Fact]
+    public void ProvincialExamShowsTheQuestionAndSendsTheAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_EXAM_PROVINCIAL, new ExamProvincialData { Result = 0, QuestionList = new List<int> { 3 }, LeftTime = 600, CurrentNum = 1 });
+        string group = "AnswerProvincialView/Panel/bg/answerGroup/";
+        string shown = Show("frames 30");
+        Assert.Contains(group + "toggle_1/Text: \"Blue\"", shown);
+        Assert.Contains("1.Which colour is the sky on a clear day?", shown);
+        List<string> lines = GameServerTests.Type("set " + group + "toggle_0 true", "frames 10");
+        Assert.Contains(lines, line => line.EndsWith("hint 很遗憾，您答错了"));
+        Requested("20639: " + role + " | 3 | 1 ");
+        Assert.DoesNotContain(group + "toggle_1/imgResult: hidden", Show());
+        GameServerTests.Type("click AnswerProvincialView/Panel/bg/btn_close", "frames 20");
+    }
 }
