@@ -38,6 +38,17 @@ public class BagShopsTests
         Assert.Equal(before + 1, Requests(request));
     }
 
+    // The frames until the hint shows (the hints before it go first), up to ten seconds; what the start printed.
+    static List<string> FramesUntilHint(string hint)
+    {
+        List<string> lines = new List<string>();
+        for (int i = 0; i < 10 && !lines.Any(line => line.EndsWith("hint " + hint)); i++)
+        {
+            lines.AddRange(GameServerTests.Type("frames 30"));
+        }
+        return lines;
+    }
+
     // A server reply in the text form (fields joined by ':') as the receive thread hands it on, then a frame to run it.
     static void Receive(int cmd, params object[] fields)
     {
@@ -190,8 +201,8 @@ public class BagShopsTests
         Receive(GS2CPackType.RESPONSE_DAILYSIGN_DATA, new TeldeRia.Common.Data.DailySignData { CurMonth = 1, CurDay = 1, TwoCurDay = 1 });
         Assert.Contains(page + "DayIndex: \"本月累计签到<color=#fff43d><size=32>1</size></color>天\"", GameServerTests.Type("show").Last());
 
-        List<string> lines = GameServerTests.Type("click " + page + "ReSignin", "frames 5");
-        Assert.Contains(lines, line => line.EndsWith("hint 请先签到"));
+        GameServerTests.Type("click " + page + "ReSignin");
+        Assert.Contains(FramesUntilHint("请先签到"), line => line.EndsWith("hint 请先签到"));
         GameServerTests.Type("click " + page + "Scroll View/Viewport/Content/EveryDay1(Clone)", "frames 5");
         Requested("552: " + role + " ");
         GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
@@ -203,10 +214,10 @@ public class BagShopsTests
     public void RedPacketsListThePacketsSent()
     {
         string list = "RedPacketView/bg/ScrollView/Viewport/red_content/5/";
-        List<string> lines = GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
-            "set RedPacketView/bg/group_1/toggle_club true", "frames 5", "show");
-        Assert.Contains(lines, line => line.EndsWith("hint 请先加入公会！"));
-        Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", lines.Last());
+        GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
+            "set RedPacketView/bg/group_1/toggle_club true");
+        Assert.Contains(FramesUntilHint("请先加入公会！"), line => line.EndsWith("hint 请先加入公会！"));
+        Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", GameServerTests.Type("show").Last());
 
         Receive(GS2CPackType.RESPONSE_REDEXCHANGERESULT, new TeldeRia.Common.Data.RedPacketSendResult { result = 1, mainTypes = 1,
             red = new TeldeRia.Common.Data.RedPacketBase { dbID = 5, state = 1, roleName = "Hero", content = "Good luck!", sumNum = 100 } });
@@ -223,11 +234,12 @@ public class BagShopsTests
     {
         int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
         Receive((int)GS2CPackType.RESPONSE_RECEIVE_SWORNBROTHER, 7, "Bob", 10, 1, 0);
-        List<string> lines = GameServerTests.Type("frames 30", "show", "click DealView/Btn_Lock", "frames 5");
-        Assert.Contains("DealView/Bg/InnerBg/Other/RoleName: \"Bob\"", lines[lines.Count - 2]);
-        Assert.Contains("DealView/Bg/InnerBg/Other/LV: \"LV.10\"", lines[lines.Count - 2]);
-        Assert.Contains("DealView/Bg/InnerBg/Other/Occ: \"先天道体\"", lines[lines.Count - 2]);
-        Assert.Contains(lines, line => line.EndsWith("hint 尚未选择物体"));
+        string shown = GameServerTests.Type("frames 30", "show").Last();
+        Assert.Contains("DealView/Bg/InnerBg/Other/RoleName: \"Bob\"", shown);
+        Assert.Contains("DealView/Bg/InnerBg/Other/LV: \"LV.10\"", shown);
+        Assert.Contains("DealView/Bg/InnerBg/Other/Occ: \"先天道体\"", shown);
+        GameServerTests.Type("click DealView/Btn_Lock");
+        Assert.Contains(FramesUntilHint("尚未选择物体"), line => line.EndsWith("hint 尚未选择物体"));
 
         GameServerTests.Type("click DealView/Btn_Cancel");
         Requested("20659: " + role + " ");
@@ -247,7 +259,7 @@ public class BagShopsTests
         Requested("20666: " + role + " ");
         byte[] refused = Encoding.UTF8.GetBytes("-1");
         Assert.True(NetworkEventSystem.HandleMsg((int)ServerCode.LaBaResult, refused, refused.Length));
-        Assert.Contains(GameServerTests.Type("frames 5"), line => line.EndsWith("hint 没有触发天机符令玩法"));
+        Assert.Contains(FramesUntilHint("没有触发天机符令玩法"), line => line.EndsWith("hint 没有触发天机符令玩法"));
 
         GameServerTests.Type("click LabaView/UIRoot/Start");
         Receive((int)ServerCode.LaBaResult, 1, 3, 10, 2, 1, 0, 0);
