@@ -188,21 +188,35 @@ public class SocialTests
         GameServerTests.Type("click RoleInfoView/Main/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
 
-    // Rankings: the main view's ranking button opens the boards; the server's board data shows its rows and the role's
-    // own place.
+    // Rankings and other roles: the main view's ranking button opens the boards; the server's board data shows its rows
+    // and the role's own place.
     [Fact]
     public void RankingsShowTheServersBoard()
     {
         GameServerTests.Type("click MainUIView/RightIconBox/Box/PaiHangBang", "frames 30");
-        RankData hero = new RankData { RoleID = 1, RoleName = "Hero", rank = 2, Val1 = 1 };
+        RankData hero = new RankData { RoleID = 1, RoleName = "Hero", rank = 1, Val1 = 30 };
         Receive((int)GS2CPackType.NOTIFY_RANK_DATA, new RankDataMinInfor { roleID = 1, myself = hero, Val1 = new CHartsListValue { Val1 = new List<RankData> {
-            new RankData { RoleID = 7, RoleName = "Ann", rank = 1, Val1 = 30 }, hero } } });
+            hero, new RankData { RoleID = 7, RoleName = "Ann", rank = 2, Val1 = 1 } } } });
         string row = "PaiHangBangView/Right/Scroll View/Viewport/Content/paihangitem(Clone)/Grid/";
         string shown = Show();
         Assert.Contains(row + "name: \"Ann\"" + Environment.NewLine, shown);
         Assert.Contains(row + "tihuan: \"30\"", shown);
         Assert.Contains(row + "name: \"Hero\"", shown);
-        Assert.Contains("PaiHangBangView/Right/txt_myRank: \"2\"", shown);
-        GameServerTests.Type("click PaiHangBangView/bg/btn_close", "frames 10");
+        Assert.Contains("PaiHangBangView/Right/txt_myRank: \"1\"", shown);
+
+        // Another role's row asks for that role; the server's answer opens its card, whose details button asks for its
+        // details, which open the other role's info.
+        GameServerTests.Type("click PaiHangBangView/Right/Scroll View/Viewport/Content/paihangitem(Clone)", "frames 5");
+        Assert.EndsWith(": 1 | 7 | 9 (no answer)", Requested(1148));
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Ret = -1, Type = 9 }), line => line.EndsWith("hint 没有找到数据"));
+        Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Type = 9, olineData = new RoleOlineData { RoleID = 7, Name = "Ann", Level = 3 } });
+        Assert.Contains("RolePopView/bg/txt_name: \"Ann\"", Show());
+        GameServerTests.Type("click RolePopView/bg/btns/btn_ck", "frames 5");
+        Assert.EndsWith(": 1 | 7 | 0 (no answer)", Requested(1150));
+        Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFOIMPORT, new RoleDataSelect { RoleID = 7, RoleName = "Ann", Level = 3, Occupation = 1 });
+        shown = Show();
+        Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_title/Text: \"Ann\"", shown);
+        Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_Desc/Desc (1)/Level: \"3\"", shown);
+        GameServerTests.Type("click OtherRoleInfoView/UIBody/bg/btn_close", "frames 10", "click PaiHangBangView/bg/btn_close", "frames 10");
     }
 }
