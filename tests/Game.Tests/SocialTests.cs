@@ -178,6 +178,8 @@ public class SocialTests
     public void RoleInfoShowsTheRoleAndItsExperience()
     {
         string right = "RoleInfoView/Attribute/Right/";
+        // The face plate is inert in the client-side (novice) fight, which SkillTests leave on in this process.
+        NDKSporeMgr.Instance.m_bUseClientFight = false;
         string shown = Show("click MainUIView/FacePlate/roleInfo", "frames 30", "click " + right + "Tabs/Tab (2)", "frames 5");
         Assert.Contains("RoleInfoView/Attribute/Left/RoleName: \"Hero Lv.1级\"", shown);
         Assert.Contains(right + "Detailed/Scroll View/Viewport/Content/Cells/TitleCell(Clone)/Grid/19: \"最大生命:\"", shown);
