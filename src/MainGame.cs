@@ -65,8 +65,6 @@ public class MainGame : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         NKDateTime.Init();
         GameSystem.init();
-        // The cutscenes' root, kept across scenes.
-        DramaManager.InitShare();
         if (m_MainCamera == null)
         {
             m_MainCamera = Camera.main;

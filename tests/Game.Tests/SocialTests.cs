@@ -185,7 +185,7 @@ public class SocialTests
         Assert.Contains(right + "Detailed/Scroll View/Viewport/Content/Cells/TitleCell(Clone)/Grid/19: \"最大生命:\"", shown);
         Assert.Contains(GameServerTests.Type("click " + right + "Simple/Exp/Button", "frames 30"), line => line.EndsWith("hint 您当前经验不足，不能进行升级！"));
         Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:1:1:1:0:1:0:1:0");
-        Assert.Contains(right + "Simple/Exp/Slider/Text: \"<color=#FFFFFFFF>1/</color><color=#FFFFFFFF>1</color>\"", Show());
+        Assert.Contains(right + "Simple/Exp/Slider/Text: \"<color=#FFFFFFFF>1/</color><color=#FFFFFFFF>100</color>\"", Show());
         Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, "1:0:1:1:0:3:0:1:0");
         GameServerTests.Type("click RoleInfoView/Main/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
