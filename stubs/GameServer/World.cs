@@ -37,6 +37,10 @@ namespace GameServerStandIn
                 UserMoney = role.UserMoney,
                 BagNum = role.BagNum,
                 MyWingData = new WingData { WingID = role.WingID },
+                // The server's seal stage: the first of the data's (a new server's).
+                ServerSealID = (int)XDocument.Load(Path.Combine(Config(), "Player", "BreakLevel.xml")).Descendants("Break").First().Attribute("BreakID"),
+                // The role's saved counters (the client reads indexes up to 39), none counted yet.
+                RoleCommonUseIntPamams = new List<int>(new int[40]),
                 GoodsDataList = role.Goods.Select((g, i) => new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i, Using = g.Using }).ToList(),
                 SkillDataList = role.Skills.Select((s, i) => new SkillData { DbID = i + 1, SkillID = s.SkillID, SkillLevel = s.Level }).ToList(),
                 // The skill box's page 1: the seats that hold a skill.

@@ -227,7 +227,9 @@ public class CombatTasksTests
         Assert.Empty(Requests(20718));
 
         Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:20000:0:1");
-        GameServerTests.Type("click SoulTaskView/BG/InnerBg/Bg/NormalBtn", "frames 10", "click " + box + "btn_2", "frames 90");
+        // The souls flash a random number of steps before the draw goes.
+        GameServerTests.Type("click SoulTaskView/BG/InnerBg/Bg/NormalBtn", "frames 10", "click " + box + "btn_2");
+        GameServerTests.Until(() => Requests(20718).Any(), 300);
         Assert.EndsWith("request 20718: 1 | 1 | 2 (no answer)", Requests(20718).Single());
         Receive((int)GS2CPackType.NOTIFY_MONEY1CHANGE, "1:100:0:1");
         GameServerTests.Type("click SoulTaskView/BG/Button_Close", "frames 10");

@@ -169,7 +169,8 @@ public class SocialTests
         Assert.Contains("TeamUIView/Team/DissolveTeamButton/Text: \"解散队伍\"", shown);
         Assert.Contains("MainUIView/SideBox/teamText: \"(1/5)\"", shown);
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
-        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        // The side box goes back to its tasks.
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
     }
 
     // Role info: the face plate opens the role's info with its name and level; the detailed tab lists the attributes; a
