@@ -103,12 +103,13 @@ public class CombatTasksTests
     // The NPC that the server adds stands in the world; the side box's cell of a task to talk to it paths there and asks
     // the server to talk (a second tap at once is ignored); the server's answer opens the NPC's dialog with its name, its
     // options from the data and the task, whose talk tells the server; the server's update has the task handed in, and
-    // its completion puts the next main task in the side box. The monster that the server adds stands in the world.
+    // its completion puts the next main task in the side box. The monster that the server adds stands in the world (its
+    // model loaded), and the main view's target switch picks it and shows its name, level and life on its face plate.
     [Fact]
     public void NpcTalkFromTheTaskCell()
     {
         Receive((int)GS2CPackType.NOTIFY_NEWNPC, new NPCRole { NpcID = 3, MapCode = 2, PosX = 1000, PosY = 1000 });
-        Receive((int)GS2CPackType.RESPONSECMD_SPR_SHOWINFO, new MonsterData { RoleID = 900, ExtensionID = 1, LifeV = 300, MaxLifeV = 300, Level = 5, PosX = 3000, PosY = 3000, RoleName = "Grey wolf" });
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_SHOWINFO, new MonsterData { RoleID = 900, ExtensionID = 1, LifeV = 300, MaxLifeV = 300, MonsterLevel = 5, PosX = 3000, PosY = 3000, RoleName = "Grey wolf" });
         Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 100, DbID = 7 });
         string cell = "MainUIView/SideBox/Component/Task/Scroll View/Viewport/Content/Cell(Clone)";
         string shown = Show("frames 5");
@@ -137,7 +138,11 @@ public class CombatTasksTests
         shown = Show("frames 5");
         Assert.Contains(cell + "/Title: \"[主线]Thin the wolves\"", shown);
         Assert.Contains(cell + "/Desc: \"前往Wild field找Guard captain接取任务\"", shown);
-        Assert.Equal("Grey wolf", TeldeRia.Client.Scene.WorldSystem.Instance.GetNpcInfo(900).m_monsterNode.SName);
+        shown = Show("frames 5", "click MainUIView/btn_changeTarget", "frames 10");
+        Assert.Contains("MainUIView/MonsterFaceUI/monsterInfo/txt_name: \"Grey wolf\"", shown);
+        Assert.Contains("MainUIView/MonsterFaceUI/monsterInfo/txt_level: \"LV:5\"", shown);
+        Assert.Contains("MainUIView/MonsterFaceUI/monsterInfo/txt_hp: \"300/300\"", shown);
+        TeldeRia.Client.Scene.WorldSystem.Instance.ClearTargetCharInfo();
     }
 
     // A new task whose data shows a film plays its cutscene (DramaManager tells the server as it begins and ends; the

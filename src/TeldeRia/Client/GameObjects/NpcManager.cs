@@ -48,6 +48,7 @@ namespace TeldeRia.Client.GameObjects
             npc.Hp = (int)monsterData.LifeV;
             npc.HpMAX = (int)monsterData.MaxLifeV;
             npc.isNeedGuide = isNeedGuide;
+            npc.createTick = TeldeRia.Util.TimeManager.GetCorrectLocalTimeTick();
             return Place(npc, pos, 0);
         }
 

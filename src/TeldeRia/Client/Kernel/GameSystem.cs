@@ -69,6 +69,19 @@ namespace TeldeRia.Client.Kernel
         {
             info.m_ActorId = id;
             infos[id] = info;
+            NpcInfo npc = WorldSystem.Instance.GetNpcInfo(id);
+            if (npc != null && npc.m_monsterNode != null)
+            {
+                // A monster's model is its own bundle (Monster/ResName), placed where the monster stands.
+                TeldeRia.Common.Resource.NKAssetBundleLoadMgr.Instance.OnRegistCallBack(StringUtils.substitute("Monster/{0}.unity3d", model), req =>
+                {
+                    GameObject obj = UnityEngine.Object.Instantiate(req.m_loadObj) as GameObject;
+                    obj.transform.position = pos;
+                    obj.transform.rotation = Quaternion.Euler(0, RadianToDegree(dir), 0);
+                    Instance.RememberGameObject(id, obj, info);
+                });
+                return;
+            }
             NDKRoleSpore.Instance.OnCreateRoleSkeleton(id, model, info, pos, dir);
         }
 
