@@ -608,6 +608,16 @@ public static class Program
                 exam.imgResult[i] = answer.Find("imgResult").gameObject.AddComponent<Image>();
             }
         });
+        // The daily dungeon's tabs and its detail's two tiers, each pair one toggle group.
+        StandInPlayer.RegisterPrefab("DailyFuBenView", view =>
+        {
+            foreach (string path in new[] { "BtnContiner/group_toggle", "SmallFubenItem/group_toggle" })
+            {
+                Transform group = view.transform.Find(path);
+                group.Find("toggle_common").gameObject.AddComponent<Toggle>().group = group.gameObject.AddComponent<ToggleGroup>();
+                group.Find("toggle_hero").gameObject.AddComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
+            }
+        });
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

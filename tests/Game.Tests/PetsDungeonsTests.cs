@@ -224,4 +224,32 @@ public class PetsDungeonsTests
         Assert.DoesNotContain(group + "toggle_1/imgResult: hidden", Show());
         GameServerTests.Type("click AnswerProvincialView/Panel/bg/btn_close", "frames 20");
     }
+
+    // The daily dungeon: the schedule's link opens it with today's attempts and the dungeons of the data; a dungeon's
+    // normal tier above the role's level can't be fought, its hero tier can: with no attempts left the hint says no
+    // reward will come, and the entry with the chosen dungeon leaves for the server.
+    [Fact]
+    public void DailyDungeonShowsTheDungeonsAndSendsTheEntry()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 } });
+        string dungeon = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)";
+        string shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+        Assert.Contains("DailyFuBenView/BtnContiner/ResidueNum: \"今日剩余挑战次数：<color=#71D3AA>0</color>\"", shown);
+        Assert.Contains(dungeon + "/Body/Body/Name/Text: \"Wolf den\"", shown);
+        Assert.Contains(dungeon + "/Body/Body/Level/Value: \"<color=#F77676>10</color>\"", shown);
+
+        string detail = "DailyFuBenView/SmallFubenItem/";
+        shown = Show("click " + dungeon, "frames 20");
+        Assert.Contains(detail + "Fight: hidden", shown);
+        Assert.Contains(detail + "BossTitle: \"Grey wolf·普通副本\"", shown);
+        shown = Show("set " + detail + "group_toggle/toggle_hero true", "frames 5");
+        Assert.Contains(detail + "group_toggle/toggle_common: toggle off", shown);
+        Assert.Contains(detail + "Fight/Text: \"挑战\"", shown);
+        List<string> lines = GameServerTests.Type("click " + detail + "Fight", "frames 10");
+        Assert.Contains(lines, line => line.EndsWith("hint 当日荒古禁地次数已经用完，完成副本后不会获得任何奖励"));
+        Requested("20537: " + role + " | 2 |  | ");
+        Assert.DoesNotContain("view DailyFuBenView", Show("click DailyFuBenView/BtnContiner/Close", "frames 20"));
+    }
 }
