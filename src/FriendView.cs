@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic;
 using TeldeRia.Common.Data;
+using TeldeRia.Common.EvnetSystem;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,6 +56,8 @@ public class FriendView : BaseView
     private Toggle tgl_friend, tgl_mail, tgl_friendPage, tgl_latelyPage;
     private GameObject friendTabObj, mailTabObj;
     private MyDoubleToggle friendList;
+    private ScrollRect friendScroll;
+    private AddFriendPage addFriendPage;
     private InputField inputField;
 
     private void Awake()
@@ -71,7 +74,16 @@ public class FriendView : BaseView
         mailTabObj = transform.Find("MailTab").gameObject;
         tgl_friendPage = transform.Find("FriendTab/Pages/tgl_friend").GetComponent<Toggle>();
         tgl_latelyPage = transform.Find("FriendTab/Pages/tgl_lately").GetComponent<Toggle>();
-        friendList = transform.Find("FriendTab/FriendList").GetComponent<MyDoubleToggle>();
+        friendScroll = transform.Find("FriendTab/FriendList").GetComponent<ScrollRect>();
+        friendList = transform.Find("FriendTab/FriendList/Viewport/Content").GetComponent<MyDoubleToggle>();
+        addFriendPage = transform.Find("FriendTab/AddFriendPage").GetComponent<AddFriendPage>();
+        transform.Find("FriendTab/btn_addFriend").GetComponent<Button>().onClick.AddListener(() =>
+        {
+            addFriendPage.gameObject.SetActive(true);
+            addFriendPage.Init();
+        });
+        addFriendPage.gameObject.SetActive(false);
+        MonoEventManager.Subscribe(gameObject, LogicEventName.EVE_GetFriendGroupList, LogicEventName.GROUP_UI, RefreshFriendList);
         inputPart = transform.Find("FriendTab/inputPart").gameObject;
         inputField = transform.Find("FriendTab/inputPart/InputField").GetComponent<InputField>();
         tgl_friend.onValueChanged.AddListener(b => { if (b) ShowTab(FriendTabEnum.FriendTab); });
@@ -88,6 +100,7 @@ public class FriendView : BaseView
         {
             GameChatLogic.tempChatTurn.Insert(0, par.ChatData);
         }
+        GameNetworkManager.S_GetFriendsGroups();
         ShowTab(par.tabType);
         if (par.tabType != FriendTabEnum.FriendTab)
         {
@@ -164,6 +177,13 @@ public class FriendView : BaseView
         }
         string title;
         return swornTitles.TryGetValue(string.Empty + (other + 1) + (other < self ? 1 : 0) + sex, out title) ? GameGlobal.GetLang(title) : string.Empty;
+    }
+
+    /// <summary>Fills the friend list with the friend groups the server sent.</summary>
+    private void RefreshFriendList()
+    {
+        friendList.Clear();
+        friendList.Init(friendList.GetComponent<RectTransform>(), friendScroll, PlayerInfo.MyFriendGroupList, data => Select(data == null ? 0 : data.OtherRoleID));
     }
 
     private void ShowTab(FriendTabEnum tab)

@@ -128,6 +128,29 @@ public class SocialTests
         GameServerTests.Type("click FriendandEmailView/BTNContiner/CloseBtn", "frames 10");
     }
 
+    // Friends: the chat box's friend button opens the friend view, which asks for the friend groups; the server's groups
+    // show with their friends; the add page asks for recommended roles and refuses a search with an empty name.
+    [Fact]
+    public void FriendsListTheServersGroupsAndRefuseAnEmptySearch()
+    {
+        string tab = "FriendView/FriendTab/";
+        GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_friend", "frames 30");
+        Assert.EndsWith(": 1 (no answer)", Requested(1087));
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_UPDATE_CRLD, new List<FriendGroupingData> { new FriendGroupingData { GroupingID = 1, GroupingName = "好友",
+            friendDataList = new List<FriendData> { new FriendData { DbID = 3, OtherRoleID = 7, OtherRoleName = "Ann", OtherLevel = 3, OnlineState = 1, MutualFriend = 1 } } },
+            new FriendGroupingData { GroupingID = 2, GroupingName = "黑名单" } });
+        string shown = Show();
+        Assert.Contains(tab + "FriendList/Viewport/Content/MainToggle(Clone)/ViceToggles/7/Text: \"Ann\"", shown);
+        Assert.Contains(tab + "FriendList/Viewport/Content/MainToggle(Clone)/Num: \"1/1\"", shown);
+
+        string page = tab + "AddFriendPage/Add_Search/";
+        GameServerTests.Type("click " + tab + "btn_addFriend", "frames 5");
+        Assert.EndsWith(": 1 | 0 (no answer)", Requested(1079));
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_RECOMMONFRIEND, new RecommendFriendList { Index = 1 });
+        Assert.Contains(GameServerTests.Type("click " + page + "btn_Search", "frames 30"), line => line.EndsWith("hint 搜索内容不能为空"));
+        GameServerTests.Type("click " + page + "Btn_Close", "frames 5", "click FriendView/bg/btn_close", "frames 10");
+    }
+
     // Guild: the main view's guild button opens the guild list of a role with none, which asks for the guilds; its create
     // button opens the create page, which refuses a name too short and sends a good one; the server's refusal (money) is
     // hinted; closing the create page and the list closes the guild view.
