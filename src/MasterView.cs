@@ -581,7 +581,7 @@ public class MasterView : BaseView
 	public override void StartEx()
 	{
 		base.StartEx();
-		MonoEventManager.AddServerMsgListener(base.gameObject, 867, new Action<NetworkEventArgs>(this.Response_GetMasterAndPrenticData));
+		MonoEventManager.AddServerMsgListener(base.gameObject, (int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new Action<NetworkEventArgs>(this.Response_GetMasterAndPrenticData));
 	}
 
 	public override void OnEnter(BaseContext context)
@@ -598,7 +598,7 @@ public class MasterView : BaseView
 		// The toggle index is taken from the OpenType enum value, and the toggles list is filled
 		// in InitToggles order.
 		this.toggles[(int)this.type].isOn = true;
-		// The panels are drawn from cached data first. The server reply (message 867) triggers
+		// The panels are drawn from cached data first. The server reply (RESPONSECMD_SPR_M_PINIT) triggers
 		// Response_GetMasterAndPrenticData, which redraws them.
 		GameNetworkManager.Request_GetInitMasterAndPrentic();
 	}

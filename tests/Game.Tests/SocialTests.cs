@@ -151,6 +151,26 @@ public class SocialTests
         GameServerTests.Type("click " + page + "Btn_Close", "frames 5", "click FriendView/bg/btn_close", "frames 10");
     }
 
+    // Master view: with the server's master data (no apprentices), the main view's master button opens the master view on
+    // its system page, which asks for the data again; the server's answer with an apprentice shows the apprentice's row (the
+    // view listens for that answer).
+    [Fact]
+    public void MasterViewShowsTheServersApprentice()
+    {
+        string cell = "MasterView/MasterSystem/R/Cells/0/";
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1 });
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Master", "frames 30");
+        Assert.EndsWith(": 1 (no answer)", Requested(20610));
+        Assert.Contains(cell + "Null: \"暂无徒弟\"", Show());
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1, member = new List<MasterAndPrenticInforData> {
+            new MasterAndPrenticInforData { roleId = 7, name = "Ann", level = 1, isMater = 2 } } });
+        string shown = Show();
+        Assert.Contains("MasterView/Toggles/Toggle (1): toggle on", shown);
+        Assert.Contains(cell + "Parent/Text (1): \"Ann\"", shown);
+        GameServerTests.Type("click MasterView/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1 });
+    }
+
     // Guild: the main view's guild button opens the guild list of a role with none, which asks for the guilds; its create
     // button opens the create page, which refuses a name too short and sends a good one; the server's refusal (money) is
     // hinted; closing the create page and the list closes the guild view.
