@@ -115,6 +115,7 @@ public class MainGame : MonoBehaviour
         TimeManager.ExecuteTimers();
         GameSystem.Tick();
         NKSporeMgr.Instance.Update();
+        UIPopupQueueManager.Instance.Update();
         frames++;
         frameTime += Time.deltaTime;
         if (frameTime >= 1f)

@@ -190,6 +190,22 @@ public class BagShopsTests
         GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // The first charge opens from the main view's button (its turn comes in the pop-up queue) with the reward from the
+    // data; its top-up goes to the recharge tab (where a top-up pays nothing, see above) and closes it.
+    [Fact]
+    public void FirstChargeShowsItsRewardAndGoesToTheRecharge()
+    {
+        string reward = "ShouChongFirstView/RightPanel/Content/ListObj/ShouChongFirstItem(Clone)/GoodList/PackItem/";
+        string shown = GameServerTests.Type("click MainUIView/TopIconBox/Box2/ShouChong", "frames 30", "show").Last();
+        Assert.Contains(reward + "Name: \"Small potion\"", shown);
+        Assert.Contains(reward + "Count: \"10\"", shown);
+
+        shown = GameServerTests.Type("click ShouChongFirstView/RightPanel/Content/GotoRecharge", "frames 60", "show").Last();
+        Assert.Contains("ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Scroll View/Viewport/Content/RechargeItem(Clone)/txt_name: \"60钻石\"", shown);
+        Assert.DoesNotContain("view ShouChongFirstView", shown);
+        GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // The welfare view opens on the daily sign-in and asks the server for it; the month the server tells is shown from
     // the data, a make-up sign-in before today's is refused with a hint, and today's cell signs in.
     [Fact]
