@@ -189,6 +189,22 @@ public class BagShopsTests
         GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // The first charge opens from the main view's button (its turn comes in the pop-up queue) with the reward from the
+    // data; its top-up goes to the recharge tab (where a top-up pays nothing, see above) and closes it.
+    [Fact]
+    public void FirstChargeShowsItsRewardAndGoesToTheRecharge()
+    {
+        string reward = "ShouChongFirstView/RightPanel/Content/ListObj/ShouChongFirstItem(Clone)/GoodList/PackItem/";
+        string shown = GameServerTests.Type("click MainUIView/TopIconBox/Box2/ShouChong", "frames 30", "show").Last();
+        Assert.Contains(reward + "Name: \"Small potion\"", shown);
+        Assert.Contains(reward + "Count: \"10\"", shown);
+
+        shown = GameServerTests.Type("click ShouChongFirstView/RightPanel/Content/GotoRecharge", "frames 60", "show").Last();
+        Assert.Contains("ShopRechargeView/UIBody/RechargeRoot/rechargepanel(Clone)/Scroll View/Viewport/Content/RechargeItem(Clone)/txt_name: \"60钻石\"", shown);
+        Assert.DoesNotContain("view ShouChongFirstView", shown);
+        GameServerTests.Type("click ShopRechargeView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // The welfare view opens on the daily sign-in and asks the server for it; the month the server tells is shown from
     // the data, a make-up sign-in before today's is refused with a hint, and today's cell signs in.
     [Fact]
@@ -208,13 +224,13 @@ public class BagShopsTests
         GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
     }
 
-    // The red packets open from the chat's emoji panel on the world's list; the guild's list is refused to a role with no
-    // guild, and a packet the server reports sent is listed with its sender and value.
+    // The red packets open from the chat's emoji panel (its button opens it) on the world's list; the guild's list is
+    // refused to a role with no guild, and a packet the server reports sent is listed with its sender and value.
     [Fact]
     public void RedPacketsListThePacketsSent()
     {
         string list = "RedPacketView/bg/ScrollView/Viewport/red_content/5/";
-        GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
+        GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/bg/obj_bottom/obj_text/btn_emoji", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
             "set RedPacketView/bg/group_1/toggle_club true");
         Assert.Contains(FramesUntilHint("请先加入公会！"), line => line.EndsWith("hint 请先加入公会！"));
         Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", GameServerTests.Type("show").Last());
