@@ -94,9 +94,11 @@ namespace TeldeRia.Client.Kernel
             }
         }
 
+        // The player's own object stays over scene loads (WorldSystem.ClearScene keeps its view).
         public static void MarkPlayerSelf(int id)
         {
             playerSelfId = id;
+            UnityEngine.Object.DontDestroyOnLoad(Instance.PlayerSelf);
         }
 
         public static void DestroyGameObject(int id)
