@@ -585,11 +585,7 @@ public static class Program
         // The system settings' quality toggles, one of the three on (their ToggleGroup).
         StandInPlayer.RegisterPrefab("SystemSettingView", view =>
         {
-            Transform group = view.transform.Find("LeftContent/content (5)/ToggleGroup");
-            foreach (string toggle in new[] { "Toggle (2)", "Toggle (3)", "Toggle (4)" })
-            {
-                group.Find(toggle).gameObject.AddComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
-            }
+            ToggleGroup(view.transform.Find("LeftContent/content (5)/ToggleGroup"), "Toggle (2)", "Toggle (3)", "Toggle (4)");
         });
         // The master view's apprentice row, its script on the template that the view copies five times.
         StandInPlayer.RegisterPrefab("MasterView", view => view.transform.Find("MasterSystem/R/Cell").gameObject.AddComponent<MasterViewSystemCell>());
@@ -613,11 +609,19 @@ public static class Program
         {
             foreach (string path in new[] { "BtnContiner/group_toggle", "SmallFubenItem/group_toggle" })
             {
-                Transform group = view.transform.Find(path);
-                group.Find("toggle_common").gameObject.AddComponent<Toggle>().group = group.gameObject.AddComponent<ToggleGroup>();
-                group.Find("toggle_hero").gameObject.AddComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
+                ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
             }
         });
+    }
+
+    // Toggles of a prefab that its group turns one on at a time.
+    static void ToggleGroup(Transform group, params string[] toggles)
+    {
+        ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
+        foreach (string toggle in toggles)
+        {
+            group.Find(toggle).gameObject.AddComponent<Toggle>().group = toggleGroup;
+        }
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.
