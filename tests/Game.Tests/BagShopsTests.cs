@@ -5,25 +5,16 @@ using System.Text;
 using GameServerStandIn;
 using TeldeRia.Network.EventSystem;
 using Xunit;
+using static GameServerTests;
 
 // The jobs of the bag, the equipment, the shops, recharge and welfare, the lucky games and the red packets, run through
 // the start as a user would (typed commands) in the shared world (its role holds goods 1, 3 x5 and 1901 x4), with the
 // server's replies fed through NetworkEventSystem.
 [Collection(World.Name)]
-public class BagShopsTests
+public class BagShopsTests : InTheWorld
 {
-    readonly World world;
-
-    public BagShopsTests(World world)
+    public BagShopsTests(World world) : base(world)
     {
-        this.world = world;
-    }
-
-    // The server printed the request (command and fields) within a second.
-    void Requested(string request)
-    {
-        GameServerTests.Until(() => world.Server().Any(line => line.StartsWith("[game] request " + request)), 30);
-        Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
     }
 
     // How many times the server printed the request; a request that left again is printed once more within a second.
@@ -49,14 +40,6 @@ public class BagShopsTests
         return lines;
     }
 
-    // A server reply in the text form (fields joined by ':') as the receive thread hands it on, then a frame to run it.
-    static void Receive(int cmd, params object[] fields)
-    {
-        byte[] body = Encoding.UTF8.GetBytes(string.Join(":", fields));
-        Assert.True(NetworkEventSystem.HandleMsg(cmd, body, body.Length));
-        GameServerTests.Type("frames 2");
-    }
-
     // The bag shows the role's goods with their counts; a potion at full life is refused with a hint; a stack that is
     // used in bulk asks how many (BatchUseView), the use leaves with the count chosen, and the server's reply shows
     // what is left; goods picked on the recycle page are sold.
@@ -71,29 +54,25 @@ public class BagShopsTests
 
         List<string> lines = GameServerTests.Type("click " + content + "1", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30");
         Assert.Contains(lines, line => line.EndsWith("hint 您当前的状态无需使用生命药品"));
+        GameServerTests.Type("click TipsView/body/Close", "frames 10");
 
         shown = GameServerTests.Type("click " + content + "2", "frames 30", "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Use", "frames 30", "show").Last();
         Assert.Contains("BatchUseView/body/BatchWin/InputNum/Text: \"4\"", shown);
         GameServerTests.Type("click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/Minus", "click BatchUseView/body/BatchWin/SendUse", "frames 30");
         Requested("20576: 1=1 2=3 3=1901 4=2 ");
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 3, 3, 0, 0, 2, 2, 0);
-        GameServerTests.Type("click TipsView/body/Close", "frames 10");
         Assert.Contains(content + "2/Count: \"2\"", GameServerTests.Type("show").Last());
+        GameServerTests.Type("click TipsView/body/Close", "frames 10");
 
         GameServerTests.Type("click PackView/UIBody/SpineInPackRoot/Btn_Recycle/Btn_Recycle", "frames 10",
             "click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Recycle", "frames 10");
         Requested("20541: 1 | 1 | 1 ");
         // The sword is taken off the recycle list again (the server's answer isn't given: the other tests wear it).
         GameServerTests.Type("click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Back", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
-    }
-
-    // A server message in its protobuf form, then a frame to run it.
-    static void Receive(GS2CPackType cmd, object reply)
-    {
-        MemoryStream body = new MemoryStream();
-        ProtoBuf.Serializer.NonGeneric.Serialize(body, reply);
-        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
-        GameServerTests.Type("frames 2");
+        // Closing the bag goes back to the tips that the bulk use came from, shown without its close button: the tap
+        // beside it (which the blank prefab hasn't) closes it.
+        UISystem.Pop(UIFramework.UIType.TipsView);
+        GameServerTests.Type("frames 10");
     }
 
     // Equipment: the smithy lists the sword and refuses to strengthen it without forge stones; a hole that needs one

@@ -8,49 +8,15 @@ using ProtoBuf;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
 using Xunit;
+using static GameServerTests;
 
 // The jobs of combat and skills, NPCs and monsters, tasks and cutscenes, run through the start as a user would (typed
 // commands) against the game server stand-in, with the server's answers fed through NetworkEventSystem.
 [Collection(World.Name)]
-public class CombatTasksTests
+public class CombatTasksTests : InTheWorld
 {
-    readonly World world;
-
-    public CombatTasksTests(World world)
+    public CombatTasksTests(World world) : base(world)
     {
-        this.world = world;
-        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
-    }
-
-    // The requests of a command the server printed.
-    List<string> Requests(int cmd)
-    {
-        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
-    }
-
-    // The typed commands, then what show prints.
-    static string Show(params string[] commands)
-    {
-        GameServerTests.Type(commands);
-        return GameServerTests.Type("show").Single();
-    }
-
-    // A server message as the receive thread hands it on: a protobuf body, or text fields.
-    static void Receive(int cmd, object reply)
-    {
-        byte[] body;
-        if (reply is string text)
-        {
-            body = Encoding.UTF8.GetBytes(text);
-        }
-        else
-        {
-            MemoryStream stream = new MemoryStream();
-            Serializer.NonGeneric.Serialize(stream, reply);
-            body = stream.ToArray();
-        }
-        Assert.True(NetworkEventSystem.HandleMsg(cmd, body, body.Length));
-        GameServerTests.Type("frames 3");
     }
 
     // The skill box casts the seat's skill (the request goes to the server, whose answer starts the cooldown) and

@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using GameServerStandIn;
+using ProtoBuf;
 using TeldeRia.Common.Data;
+using TeldeRia.Network.EventSystem;
 using Xunit;
 
 public class GameServerTests
@@ -58,6 +61,35 @@ public class GameServerTests
             shown.AddRange(Type("frames 30"));
         }
         return shown;
+    }
+
+    // The typed commands, then what show prints.
+    internal static string Show(params string[] commands)
+    {
+        Type(commands);
+        return Type("show").Single();
+    }
+
+    // A server message as the receive thread hands it on: one protobuf object, or text fields joined by ':'; then the
+    // frames that handle it (what the start printed).
+    internal static List<string> Receive(int cmd, params object[] fields)
+    {
+        MemoryStream body = new MemoryStream();
+        if (fields.Length == 1 && !(fields[0] is string) && !fields[0].GetType().IsPrimitive)
+        {
+            Serializer.NonGeneric.Serialize(body, fields[0]);
+        }
+        else
+        {
+            body.Write(Encoding.UTF8.GetBytes(string.Join(":", fields)));
+        }
+        Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
+        return Type("frames 3");
+    }
+
+    internal static List<string> Receive(GS2CPackType cmd, params object[] fields)
+    {
+        return Receive((int)cmd, fields);
     }
 
     // A known name with another password is refused with the client's own hint, and the login view stays.
@@ -136,6 +168,38 @@ public class World : IDisposable
     public void Dispose()
     {
         GameServerTests.Stop(server);
+    }
+}
+
+// A test class of the shared world: each of its tests starts with the main view on top (and leaves it so).
+public abstract class InTheWorld
+{
+    protected readonly World world;
+
+    protected InTheWorld(World world)
+    {
+        this.world = world;
+        Assert.StartsWith("view MainUIView" + Environment.NewLine, GameServerTests.Show());
+    }
+
+    // The requests of a command the server printed.
+    protected List<string> Requests(int cmd)
+    {
+        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
+    }
+
+    // The last request of a command that the server printed, waiting a second for it.
+    protected string Requested(int cmd)
+    {
+        GameServerTests.Until(() => Requests(cmd).Count > 0, 30);
+        return Requests(cmd).Last();
+    }
+
+    // The server printed the request (command and fields) within a second.
+    protected void Requested(string request)
+    {
+        GameServerTests.Until(() => world.Server().Any(line => line.StartsWith("[game] request " + request)), 30);
+        Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
     }
 }
 

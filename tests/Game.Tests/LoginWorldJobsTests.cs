@@ -13,6 +13,7 @@ using TeldeRia.Network.EventSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameServerTests;
 
 // The jobs of the login view, role choice, the world, the main view, moving, the guide and the settings, run through the
 // start as a user would (typed commands), with the server's replies fed through NetworkEventSystem.
@@ -29,21 +30,6 @@ public class LoginWorldJobsTests
         // With no notice service here, the notice manager's fetch ends in its network box: the user closes it.
         Type(shown, "click MaskRoot/prefab_msgBox(Clone)/btn_close", "frames 2");
         return shown;
-    }
-
-    // A server message as the receive thread hands it on.
-    static void Receive(GS2CPackType cmd, object reply)
-    {
-        MemoryStream body = new MemoryStream();
-        Serializer.NonGeneric.Serialize(body, reply);
-        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body.ToArray(), (int)body.Length));
-    }
-
-    // The typed commands, then what show prints.
-    static string Show(params string[] commands)
-    {
-        GameServerTests.Type(commands);
-        return GameServerTests.Type("show").Single();
     }
 
     static void Type(List<string> shown, params string[] commands)
@@ -154,35 +140,10 @@ public class LoginWorldJobsTests
 
 // The jobs of the world, the main view, moving, the guide and the settings, in the shared world.
 [Collection(World.Name)]
-public class WorldJobsTests
+public class WorldJobsTests : InTheWorld
 {
-    readonly World world;
-
-    public WorldJobsTests(World world)
+    public WorldJobsTests(World world) : base(world)
     {
-        this.world = world;
-        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
-    }
-
-    // The requests of a command the server printed.
-    List<string> Requests(int cmd)
-    {
-        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
-    }
-
-    // A server text message ("a:b:c") as the receive thread hands it on, then the frames that handle it.
-    static void Receive(GS2CPackType cmd, string fields)
-    {
-        byte[] body = Encoding.UTF8.GetBytes(fields);
-        Assert.True(NetworkEventSystem.HandleMsg((int)cmd, body, body.Length));
-        GameServerTests.Type("frames 3");
-    }
-
-    // The typed commands, then what show prints.
-    static string Show(params string[] commands)
-    {
-        GameServerTests.Type(commands);
-        return GameServerTests.Type("show").Single();
     }
 
     // The main view shows the role's data in its parts: the face plate's name, the radar map's map, the skill box's

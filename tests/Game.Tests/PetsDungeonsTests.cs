@@ -8,49 +8,15 @@ using ProtoBuf;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
 using Xunit;
+using static GameServerTests;
 
 // The jobs of pets, magic weapons, dungeons and activities, arena and PK, exams and life skills, run through the start
 // as a user would (typed commands) in the shared world, with the server's replies fed through NetworkEventSystem.
 [Collection(World.Name)]
-public class PetsDungeonsTests
+public class PetsDungeonsTests : InTheWorld
 {
-    readonly World world;
-
-    public PetsDungeonsTests(World world)
+    public PetsDungeonsTests(World world) : base(world)
     {
-        this.world = world;
-        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
-    }
-
-    // The server printed the request (command and fields) within a second.
-    void Requested(string request)
-    {
-        GameServerTests.Until(() => world.Server().Any(line => line.StartsWith("[game] request " + request)), 30);
-        Assert.Contains(world.Server(), line => line.StartsWith("[game] request " + request));
-    }
-
-    // A server message in its protobuf form, then the frames that handle it; what the start printed.
-    static List<string> Receive(int cmd, object reply)
-    {
-        MemoryStream body = new MemoryStream();
-        Serializer.NonGeneric.Serialize(body, reply);
-        Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
-        return GameServerTests.Type("frames 3");
-    }
-
-    // A server message in the text form (fields joined by ':'), then the frames that handle it; what the start printed.
-    static List<string> Receive(int cmd, params object[] fields)
-    {
-        byte[] body = Encoding.UTF8.GetBytes(string.Join(":", fields));
-        Assert.True(NetworkEventSystem.HandleMsg(cmd, body, body.Length));
-        return GameServerTests.Type("frames 3");
-    }
-
-    // The typed commands, then what show prints.
-    static string Show(params string[] commands)
-    {
-        GameServerTests.Type(commands);
-        return GameServerTests.Type("show").Single();
     }
 
     // The activity schedule asks the server for the day's activities and lists them with their hours from the data;

@@ -8,55 +8,15 @@ using ProtoBuf;
 using TeldeRia.Common.Data;
 using TeldeRia.Network.EventSystem;
 using Xunit;
+using static GameServerTests;
 
 // The jobs of chat, friends, mail, the space, teams, guilds, marriage, the house and the rankings, run through the start
 // as a user would (typed commands) in the shared world, with the server's replies fed through NetworkEventSystem.
 [Collection(World.Name)]
-public class SocialTests
+public class SocialTests : InTheWorld
 {
-    readonly World world;
-
-    public SocialTests(World world)
+    public SocialTests(World world) : base(world)
     {
-        this.world = world;
-        Assert.StartsWith("view MainUIView" + Environment.NewLine, Show());
-    }
-
-    // The requests of a command the server printed.
-    List<string> Requests(int cmd)
-    {
-        return world.Server().Where(line => line.StartsWith("[game] request " + cmd + ": ")).ToList();
-    }
-
-    // The last request of a command that the server printed, waiting a second for it.
-    string Requested(int cmd)
-    {
-        GameServerTests.Until(() => Requests(cmd).Count > 0, 30);
-        return Requests(cmd).Last();
-    }
-
-    // A server message as the receive thread hands it on (text fields joined by ':', or a protobuf object), then a
-    // second of frames that handle it and show its hints (the lines they print).
-    static List<string> Receive(int cmd, object reply)
-    {
-        MemoryStream body = new MemoryStream();
-        if (reply is string text)
-        {
-            body.Write(Encoding.UTF8.GetBytes(text));
-        }
-        else
-        {
-            Serializer.NonGeneric.Serialize(body, reply);
-        }
-        Assert.True(NetworkEventSystem.HandleMsg(cmd, body.ToArray(), (int)body.Length));
-        return GameServerTests.Type("frames 30");
-    }
-
-    // The typed commands, then what show prints.
-    static string Show(params string[] commands)
-    {
-        GameServerTests.Type(commands);
-        return GameServerTests.Type("show").Single();
     }
 
     // Chat: the main view's chat button opens the chat view; a line with an emoji sent on the current channel leaves
@@ -256,11 +216,11 @@ public class SocialTests
         Assert.EndsWith(": 1 | 7 | 9 (no answer)", Requested(1148));
         Assert.Contains(Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Ret = -1, Type = 9 }), line => line.EndsWith("hint 没有找到数据"));
         Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Type = 9, olineData = new RoleOlineData { RoleID = 7, Name = "Ann", Level = 3 } });
-        Assert.Contains("RolePopView/bg/txt_name: \"Ann\"", Show());
+        Assert.Contains("RolePopView/bg/txt_name: \"Ann\"", Show("frames 30"));
         GameServerTests.Type("click RolePopView/bg/btns/btn_ck", "frames 5");
         Assert.EndsWith(": 1 | 7 | 0 (no answer)", Requested(1150));
         Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFOIMPORT, new RoleDataSelect { RoleID = 7, RoleName = "Ann", Level = 3, Occupation = 1 });
-        shown = Show();
+        shown = Show("frames 30");
         Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_title/Text: \"Ann\"", shown);
         Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_Desc/Desc (1)/Level: \"3\"", shown);
         GameServerTests.Type("click OtherRoleInfoView/UIBody/bg/btn_close", "frames 10", "click PaiHangBangView/bg/btn_close", "frames 10");
