@@ -139,6 +139,7 @@ public class AIStateMachine
     {
         if (_dicAIStates.ContainsKey(state) == false)
         {
+            statebase.m_AIState = state;
             _dicAIStates.Add(state, statebase);
         }
         else

@@ -242,4 +242,27 @@ public class CombatTasksTests
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:103:0");
         Assert.DoesNotContain("Souls of the north", Show("frames 5"));
     }
+
+    // The monsters' state machines run in the client-side fight (the beginner stage turns it on): a monster made there
+    // gets its machine; the grey wolf attacks first (its Initiative), so it turns to the role and fights at once; with
+    // the role beyond its seed range it goes back to patrol, and a hit that the skills report turns it to fight again.
+    [Fact]
+    public void ClientFightMonsterStateMachine()
+    {
+        NDKSporeMgr.Instance.m_bUseClientFight = true;
+        TeldeRia.Client.GameObjects.RoleInfo role = TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf;
+        UnityEngine.Vector3 at = role.GameObj.transform.position + new UnityEngine.Vector3(3, 0, 0);
+        int id = TeldeRia.Client.Scene.WorldSystem.Instance.CreateMonsterEntity(new MonsterData { RoleID = 951, ExtensionID = 1, LifeV = 300, MaxLifeV = 300, MonsterLevel = 5 }, at, false);
+        TeldeRia.Client.GameObjects.NpcInfo wolf = TeldeRia.Client.Scene.WorldSystem.Instance.NpcMgr.GetNpcInfo(id);
+        GameServerTests.Type("frames 30");
+        Assert.True(wolf.GameObj.transform.forward.x < -0.99f);
+        Assert.True(AIMonsterMachineMgr.Instance.IsOnAIState(wolf, AIState.Patrol));
+        AIMonsterMachineMgr.Instance.OnFightTarget(wolf, role);
+        Assert.True(AIMonsterMachineMgr.Instance.IsOnAIState(wolf, AIState.Fight));
+        NDKSporeMgr.Instance.m_bUseClientFight = false;
+        AIMonsterMachineMgr.Instance.Clear();
+        TeldeRia.Client.Scene.WorldSystem.Instance.NpcMgr.RemoveNpc(id);
+        TeldeRia.Client.Kernel.GameSystem.DestroyGameObject(id);
+    }
+
 }

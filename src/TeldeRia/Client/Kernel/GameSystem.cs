@@ -79,6 +79,11 @@ namespace TeldeRia.Client.Kernel
                     obj.transform.position = pos;
                     obj.transform.rotation = Quaternion.Euler(0, RadianToDegree(dir), 0);
                     Instance.RememberGameObject(id, obj, info);
+                    // In the client-side fight (the beginner stage) the client runs the monster's state machine.
+                    if (NDKSporeMgr.Instance.m_bUseClientFight)
+                    {
+                        AIMonsterMachineMgr.Instance.OnCreatMonsterStg(npc);
+                    }
                 });
                 return;
             }
