@@ -265,4 +265,26 @@ public class CombatTasksTests
         TeldeRia.Client.Kernel.GameSystem.DestroyGameObject(id);
     }
 
+    // The first map's CG (CG/Map01CG) plays over the story layer, and its cutscene's events call StartCG, StateChange and
+    // EndCG: its start opens the talking overlay, which shows what a step has the role say and hides it when the next
+    // step has nobody talk; the CG's end closes it.
+    [Fact]
+    public void CgTalkingOverlay()
+    {
+        UnityEngine.GameObject cg = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("CG/Map01CG"));
+        Map01CG map01 = cg.GetComponent<Map01CG>();
+        map01.PreShowTransform = new UnityEngine.GameObject("PreShow").transform;
+        map01.PlayCG();
+        map01.StartCG();
+        GameServerTests.Type("frames 5");
+        map01.StateChange(1);
+        string shown = Show("frames 2");
+        Assert.Contains("CGTalkingView/txt_roleTalking: \"多好的人类地盘啊!!!\"", shown);
+        map01.StateChange(2);
+        Assert.Contains("CGTalkingView/txt_roleTalking: hidden", Show("frames 2"));
+        map01.EndCG();
+        UnityEngine.Object.Destroy(map01.PreShowTransform.gameObject);
+        GameServerTests.Type("frames 5");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.CGTalkingView));
+    }
 }
