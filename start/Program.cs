@@ -612,6 +612,8 @@ public static class Program
                 ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
             }
         });
+        // The task view's two tabs, the tasks held and the tasks to take, one on at a time.
+        StandInPlayer.RegisterPrefab("TaskView", view => ToggleGroup(view.transform.Find("Tabs"), "Tab (1)", "Tab (2)"));
     }
 
     // Toggles of a prefab that its group turns one on at a time.

@@ -287,4 +287,28 @@ public class CombatTasksTests
         GameServerTests.Type("frames 5");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.CGTalkingView));
     }
+
+    // The task view's second tab lists the tasks to take from the server's count of the day (the answer to the entry's
+    // ask): a kind done fewer times than its day's number is offered with its round and count, one done up to it is
+    // not; the tab turns the first off, and its go button closes the view and sets the route to the kind's giver.
+    [Fact]
+    public void TaskViewTabsTasksToTake()
+    {
+        Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData> {
+            new DailyTaskViewData { TaskType = 25, MaxNum = 3, FinishNum = 1, RecNum = 1 }, new DailyTaskViewData { TaskType = 13, MaxNum = 1, FinishNum = 1 } } });
+        string meet = "TaskView/Meet/", cells = meet + "TaskViewDoubleToggle/";
+        string shown = Show("click MainUIView/SideBox/btn_task", "frames 30", "click TaskView/Tabs/Tab (2)", "frames 10");
+        Assert.Contains("TaskView/Tabs/Tab (1): toggle off", shown);
+        Assert.Contains(cells + "MainCell(Clone)/Text: \"Daily quests\"", shown);
+        // The daily kinds stand last, after the main task to take that the other tests may have left.
+        shown = Show("set " + cells + "MainCell(Clone) true", "frames 5", "set " + cells + "ViceCell(Clone) true", "frames 5");
+        Assert.Contains(cells + "ViceCell(Clone)/Text: \"[Treasure map]Treasure hunt\"", shown);
+        Assert.DoesNotContain(cells + "ViceCell(Clone)/Text: \"\"", shown);
+        Assert.Contains(meet + "Title1: \"[Treasure map]Treasure hunt\"", shown);
+        Assert.Contains(meet + "Desc2: \"<color=#00ff00>当前任务轮次: 第1轮 第2次</color>", shown);
+        GameServerTests.Type("click " + meet + "BtnGo", "frames 30");
+        Assert.Equal(110, TaskManager.taskInfo.targetID);
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TaskView));
+        Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData>() });
+    }
 }
