@@ -208,4 +208,73 @@ public class CombatTasksTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:103:0");
         Assert.DoesNotContain("Souls of the north", Show("frames 5"));
     }
+
+    // The monsters' state machines run in the client-side fight (the beginner stage turns it on): a monster made there
+    // gets its machine; the grey wolf attacks first (its Initiative), so it turns to the role and fights at once; with
+    // the role beyond its seed range it goes back to patrol, and a hit that the skills report turns it to fight again.
+    [Fact]
+    public void ClientFightMonsterStateMachine()
+    {
+        NDKSporeMgr.Instance.m_bUseClientFight = true;
+        TeldeRia.Client.GameObjects.RoleInfo role = TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf;
+        UnityEngine.Vector3 at = role.GameObj.transform.position + new UnityEngine.Vector3(3, 0, 0);
+        int id = TeldeRia.Client.Scene.WorldSystem.Instance.CreateMonsterEntity(new MonsterData { RoleID = 951, ExtensionID = 1, LifeV = 300, MaxLifeV = 300, MonsterLevel = 5 }, at, false);
+        TeldeRia.Client.GameObjects.NpcInfo wolf = TeldeRia.Client.Scene.WorldSystem.Instance.NpcMgr.GetNpcInfo(id);
+        GameServerTests.Type("frames 30");
+        Assert.True(wolf.GameObj.transform.forward.x < -0.99f);
+        Assert.True(AIMonsterMachineMgr.Instance.IsOnAIState(wolf, AIState.Patrol));
+        AIMonsterMachineMgr.Instance.OnFightTarget(wolf, role);
+        Assert.True(AIMonsterMachineMgr.Instance.IsOnAIState(wolf, AIState.Fight));
+        NDKSporeMgr.Instance.m_bUseClientFight = false;
+        AIMonsterMachineMgr.Instance.Clear();
+        TeldeRia.Client.Scene.WorldSystem.Instance.NpcMgr.RemoveNpc(id);
+        TeldeRia.Client.Kernel.GameSystem.DestroyGameObject(id);
+    }
+
+    // The first map's CG (CG/Map01CG) plays over the story layer, and its cutscene's events call StartCG, StateChange and
+    // EndCG: its start opens the talking overlay, which shows what a step has the role say and hides it when the next
+    // step has nobody talk; the CG's end closes it.
+    [Fact]
+    public void CgTalkingOverlay()
+    {
+        UnityEngine.GameObject cg = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("CG/Map01CG"));
+        Map01CG map01 = cg.GetComponent<Map01CG>();
+        map01.PreShowTransform = new UnityEngine.GameObject("PreShow").transform;
+        map01.PlayCG();
+        map01.StartCG();
+        GameServerTests.Type("frames 5");
+        map01.StateChange(1);
+        string shown = Show("frames 2");
+        Assert.Contains("CGTalkingView/txt_roleTalking: \"多好的人类地盘啊!!!\"", shown);
+        map01.StateChange(2);
+        Assert.Contains("CGTalkingView/txt_roleTalking: hidden", Show("frames 2"));
+        map01.EndCG();
+        UnityEngine.Object.Destroy(map01.PreShowTransform.gameObject);
+        GameServerTests.Type("frames 5");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.CGTalkingView));
+    }
+
+    // The task view's second tab lists the tasks to take from the server's count of the day (the answer to the entry's
+    // ask): a kind done fewer times than its day's number is offered with its round and count, one done up to it is
+    // not; the tab turns the first off, and its go button closes the view and sets the route to the kind's giver.
+    [Fact]
+    public void TaskViewTabsTasksToTake()
+    {
+        Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData> {
+            new DailyTaskViewData { TaskType = 25, MaxNum = 3, FinishNum = 1, RecNum = 1 }, new DailyTaskViewData { TaskType = 13, MaxNum = 1, FinishNum = 1 } } });
+        string meet = "TaskView/Meet/", cells = meet + "TaskViewDoubleToggle/";
+        string shown = Show("click MainUIView/SideBox/btn_task", "frames 30", "click TaskView/Tabs/Tab (2)", "frames 10");
+        Assert.Contains("TaskView/Tabs/Tab (1): toggle off", shown);
+        Assert.Contains(cells + "MainCell(Clone)/Text: \"Daily quests\"", shown);
+        // The daily kinds stand last, after the main task to take that the other tests may have left.
+        shown = Show("set " + cells + "MainCell(Clone) true", "frames 5", "set " + cells + "ViceCell(Clone) true", "frames 5");
+        Assert.Contains(cells + "ViceCell(Clone)/Text: \"[Treasure map]Treasure hunt\"", shown);
+        Assert.DoesNotContain(cells + "ViceCell(Clone)/Text: \"\"", shown);
+        Assert.Contains(meet + "Title1: \"[Treasure map]Treasure hunt\"", shown);
+        Assert.Contains(meet + "Desc2: \"<color=#00ff00>当前任务轮次: 第1轮 第2次</color>", shown);
+        GameServerTests.Type("click " + meet + "BtnGo", "frames 30");
+        Assert.Equal(110, TaskManager.taskInfo.targetID);
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TaskView));
+        Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData>() });
+    }
 }
