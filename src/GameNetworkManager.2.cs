@@ -462,6 +462,8 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_MALL_REFRESH, null);
 		// The VIP level and its top, which the recharge tab shows.
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETVIPINFO, null);
+		// The diamond market's answer to a purchase (its result code).
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_EQUIPSTRONG, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_TODAY_CANDO, typeof(List<TodayCandoData>));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, null);

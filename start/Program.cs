@@ -612,6 +612,20 @@ public static class Program
                 ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
             }
         });
+        // The trade house and its parts: the parts are loaded and joined by the code, their lists scroll their content
+        // (LANVAREX_ScrollRect), and the gold market's cash box is hidden until the shop's data opens it.
+        StandInPlayer.RegisterPrefab("JiaoYiSuoView", view => Unwire(view.AddComponent<JiaoYiSuoView>(), "m_DiamondTradeUIPart", "m_PlayerGoldTradeUI", "m_TradeNoticeGoodsUI"));
+        StandInPlayer.RegisterPrefab("DiamondTradeUI", part =>
+        {
+            TradeList(part.transform.Find("BuyPage/ItemPanel/Scroll View"));
+            Unwire(part.AddComponent<DiamondTradeUI>(), "JiaoYiSuo", "CurGoodButton");
+        });
+        StandInPlayer.RegisterPrefab("PlayerGoldTradeUI", part =>
+        {
+            TradeList(part.transform.Find("BuyPage/BtnPanel/Scroll View"));
+            part.transform.Find("ShopPage/Shop/TakeCash").gameObject.SetActive(false);
+            Unwire(part.AddComponent<PlayerGoldTradeUI>(), "TGoldUI", "PShopUI", "JiaoYiSuo", "ItemListPanel");
+        });
     }
 
     // Toggles of a prefab that its group turns one on at a time.
@@ -631,6 +645,22 @@ public static class Program
         scroll.viewport = (RectTransform)list.Find("Viewport");
         scroll.content = (RectTransform)list.Find("Viewport/Content");
         return scroll;
+    }
+
+    // A trade house list: its LANVAREX_ScrollRect over Viewport/Content.
+    static void TradeList(Transform list)
+    {
+        list.gameObject.AddComponent<LANVAREX_ScrollRect>().content = (RectTransform)list.Find("Viewport/Content");
+    }
+
+    // Fields that a script's code fills itself are empty in its prefab: the blank parts wired for them go again.
+    static void Unwire(Component script, params string[] fields)
+    {
+        foreach (string field in fields)
+        {
+            UnityEngine.Object.DestroyImmediate(script.transform.Find(field).gameObject);
+            script.GetType().GetField(field).SetValue(script, null);
+        }
     }
 
     // The role scene, loaded over MainScene by ChuanJueLoad: RoleCreateManager with its camera, model and effect roots.

@@ -307,4 +307,69 @@ public class BagShopsTests
         Assert.Equal(0, PlayerInfo.GetInt(PlayerInfo.Type.Money4));
         GameServerTests.Type("click LuckPackView/Btn_Close", "frames 10");
     }
+
+    // The trade house opens on the diamond market: its category from the data asks the server for its goods, which are
+    // listed with their prices; a purchase leaves with the price shown, and the server's answer of a purchase made is
+    // hinted and asks for the category's goods again.
+    [Fact]
+    public void TradeHouseListsTheDiamondMarketAndBuys()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        string buy = "JiaoYiSuoView/Pnl/diamondtradeui(Clone)/BuyPage/";
+        string list = "20515: " + role + " | 1 | 1 | -1 | 0 ";
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/TradeBank/TradeBank", "frames 60");
+        Requested(list);
+        Receive(GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETQUERYSAVE, new TeldeRia.Common.Data.DiamondMarketSaveClientData { diamondMarketData =
+            { new TeldeRia.Common.Data.DiamondMarketData { goodsID = 3, price = 20, buyNum = -1, surplus = -1, goodsType = 1 } } });
+        string shown = GameServerTests.Type("frames 30", "show").Last();
+        Assert.Contains(buy + "BtnPanel/Scroll View/Viewport/Content/bigbutton(Clone)/Text: \"Goods\"", shown);
+        Assert.Contains(buy + "ItemPanel/Scroll View/Viewport/Content/diamonditem(Clone)/name: \"<color=#FFFFFF>Small potion</color>\"", shown);
+        Assert.Contains(buy + "ItemPanel/Scroll View/Viewport/Content/diamonditem(Clone)/price: \"20\"", shown);
+
+        GameServerTests.Type("click " + buy + "Bottom/BuyBtn");
+        Requested("20526: " + role + " | 3 | 20 ");
+        int asked = Requests(list);
+        Receive((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, 0);
+        Assert.Contains(": \"物品购买成功!\"", GameServerTests.Type("show").Last());
+        RequestedAgain(list, asked);
+        GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // The smith that the server adds offers his shop in his dialog (an operation of his from the data); it opens the NPC
+    // shop on his sale list with its goods, and a purchase of the one chosen leaves with its count and the sale's type.
+    [Fact]
+    public void NpcShopOpensFromTheSmithsDialogAndBuys()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        Receive(GS2CPackType.NOTIFY_NEWNPC, new TeldeRia.Common.Data.NPCRole { NpcID = 2, MapCode = 2, PosX = 1200, PosY = 1000 });
+        Receive(GS2CPackType.RESPONSE_CLICKNPC, new TeldeRia.Common.Data.NPCData { NPCID = 1610612738, ExtensionID = 2, OperationIDs = new List<int> { 101 } });
+        string cell = "NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)";
+        Assert.Contains(cell + "/Text: \"Buy goods\"", GameServerTests.Type("frames 30", "show").Last());
+        string shown = GameServerTests.Type("click " + cell, "frames 40", "show").Last();
+        string goods = "CommonShopView/LeftPanel/LeftPartScrollRect/Mask/BodyContent/";
+        Assert.Contains("view CommonShopView (current)", shown);
+        Assert.Contains(goods + "1/Title: \"<color=#FFFFFF>Iron sword</color>\"", shown);
+        Assert.Contains(goods + "3/Title: \"<color=#FFFFFF>Small potion</color>\"", shown);
+
+        GameServerTests.Type("click CommonShopView/RightPanel/Btn_Buy", "frames 5");
+        Requested("138: " + role + " | 1 | 1 | 1 ");
+        GameServerTests.Type("click CommonShopView/btn_close", "frames 10");
+        Receive((int)GS2CPackType.NOTIFY_DELNPC, 2);
+    }
+
+    // A gift the server says another role offers waits its turn in the pop-up queue and opens the deal list with the
+    // role; accepting it tells the server and closes the list.
+    [Fact]
+    public void DealListOpensWithTheOfferAndAccepts()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_GRANT_SWORNBROTHER, 7, "Bob", 10, 1);
+        string shown = GameServerTests.Type("frames 30", "show").Last();
+        string row = "DealListView/Bg/InnerBg/Scroll View/Viewport/Content/ReqItem(Clone)/Background/";
+        Assert.Contains(row + "RoleName: \"Bob\"", shown);
+        Assert.Contains(row + "Occ: \"先天道体\"", shown);
+        GameServerTests.Type("click DealListView/Bg/Btn_Accept", "frames 10");
+        Requested("20656: " + role + " | 7 | 1 ");
+        Assert.DoesNotContain("view DealListView", GameServerTests.Type("show").Last());
+    }
 }
