@@ -372,4 +372,28 @@ public class BagShopsTests
         Requested("20656: " + role + " | 7 | 1 ");
         Assert.DoesNotContain("view DealListView", GameServerTests.Type("show").Last());
     }
+
+    // A dice task: its cell in the side box goes to the captain, where the dice open for the task against him; three
+    // throws tell the server the game is played and close the dice.
+    [Fact]
+    public void DiceOpenFromTheirTaskAndArePlayed()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        bool captain = TeldeRia.Client.Kernel.GameSystem.Instance.GetNPCInfo(1610612739) != null;
+        Receive(GS2CPackType.NOTIFY_NEWNPC, new TeldeRia.Common.Data.NPCRole { NpcID = 3, MapCode = 2, PosX = 1000, PosY = 1000 });
+        Receive(GS2CPackType.NOTIFY_NEWTASK, new TeldeRia.Common.Data.TaskData { DoingTaskID = 104, DbID = 11 });
+        string shown = GameServerTests.Type("frames 5", "click MainUIView/SideBox/Component/Task/Scroll View/Viewport/Content/Cell(Clone)", "frames 60", "show").Last();
+        Assert.Contains("view PlayDiceViewNew (current)", shown);
+        Assert.Contains("PlayDiceViewNew/NpcName: \"Guard captain\"", shown);
+        Assert.Contains("PlayDiceViewNew/Tip: \"本轮可投掷次数：3\"", shown);
+
+        GameServerTests.Type("click PlayDiceViewNew/BtnStart", "frames 40", "click PlayDiceViewNew/BtnStart", "frames 40", "click PlayDiceViewNew/BtnStart", "frames 40");
+        Requested("20606: " + role + " | 104 ");
+        Assert.DoesNotContain("view PlayDiceViewNew", GameServerTests.Type("frames 120", "show").Last());
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, role + ":0:104:0");
+        if (!captain)
+        {
+            Receive((int)GS2CPackType.NOTIFY_DELNPC, 3);
+        }
+    }
 }
