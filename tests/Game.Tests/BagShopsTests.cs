@@ -29,10 +29,11 @@ public class BagShopsTests : InTheWorld
         Assert.Equal(before + 1, Requests(request));
     }
 
-    // The frames until the hint shows (the hints before it go first), up to ten seconds; what the start printed.
-    static List<string> FramesUntilHint(string hint)
+    // The frames until the hint shows (the hints before it go first), up to ten seconds; what the start printed, after
+    // the lines already printed.
+    static List<string> FramesUntilHint(string hint, List<string> lines = null)
     {
-        List<string> lines = new List<string>();
+        lines = lines ?? new List<string>();
         for (int i = 0; i < 10 && !lines.Any(line => line.EndsWith("hint " + hint)); i++)
         {
             lines.AddRange(GameServerTests.Type("frames 30"));
@@ -311,6 +312,9 @@ public class BagShopsTests : InTheWorld
         Receive((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, 0);
         Assert.Contains(": \"物品购买成功!\"", GameServerTests.Type("show").Last());
         RequestedAgain(list, asked);
+        Receive((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, -4);
+        Assert.Contains("MaskRoot/prefab_msgBox(Clone)/txt_content: \"您的水晶不足，是否前往兑换\"", GameServerTests.Type("show").Last());
+        GameServerTests.Type("click MaskRoot/prefab_msgBox(Clone)/btn_1");
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
@@ -374,5 +378,23 @@ public class BagShopsTests : InTheWorld
         {
             Receive((int)GS2CPackType.NOTIFY_DELNPC, 3);
         }
+    }
+
+    // A red packet is sent from the list with its message, amount and count once the cost is confirmed; the server's
+    // refusal of an amount too small for the count is hinted.
+    [Fact]
+    public void RedPacketIsSentWithItsAmountAndCount()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        List<string> lines = GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/bg/obj_bottom/obj_text/btn_emoji", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
+            "click RedPacketView/bg/group_bottom/btn_send", "frames 60", "click SendRedPacket/group_vertical/group_3/btn_count_add", "set SendRedPacket/input_content Hi",
+            "click SendRedPacket/btn_send_red", "frames 30", "show");
+        Assert.Contains("SendRedPacket/group_vertical/group_3/img_text_bg/lab_red_count: \"11\"", lines.Last());
+        Assert.Contains(lines, line => line.EndsWith("hint 是否花费100金币发红包？"));
+        GameServerTests.Type("click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 30");
+        Requested("976: 1=1 2=" + role + " 3=\"Hi\" 4=11 5=100 6=100 7=-1 9=1 ");
+        lines = Receive(GS2CPackType.RESPONSE_REDEXCHANGERESULT, new TeldeRia.Common.Data.RedPacketSendResult { result = 4 });
+        Assert.Contains(FramesUntilHint("发送的钻石小于或者大于钻石数量", lines), line => line.EndsWith("hint 发送的钻石小于或者大于钻石数量"));
+        GameServerTests.Type("click RedPacketView/bg/btn_close", "frames 10", "click ChatView/bg/btn_close", "frames 10");
     }
 }

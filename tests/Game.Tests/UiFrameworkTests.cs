@@ -20,6 +20,8 @@ public class UiFrameworkTests
         TeldeRia.Common.Resource.AssetbundleLoader.allRequests.Clear();
         // The rising hints' slots belong to the hint view that the reset destroyed.
         typeof(WindWord.WindWordMgr).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        // So do the message boxes that the pool kept for use again.
+        typeof(MessageBoxObjectPoolManager).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         // Server messages still queued for the main thread belong to the last test's connection, and the listeners that
         // the game registers as it starts (GameNetworkManager.Init) are registered again by the next start.
         var networkEvents = typeof(TeldeRia.Network.EventSystem.NetworkEventSystem);
