@@ -33,7 +33,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static void Kill(this Tween t, bool complete = false) { DOTween.KillTween(t, complete); }
-        public static void Complete(this Tween t) { if (t.active && !t.complete && t.Loops >= 0) { t.delayElapsed = t.delay; t.Goto(t.FullDuration); t.playing = false; if (t.autoKill) t.Kill(); } }
+        public static void Complete(this Tween t) { if (t != null && t.active && !t.complete && t.Loops >= 0) { t.delayElapsed = t.delay; t.Goto(t.FullDuration); t.playing = false; if (t.autoKill) t.Kill(); } }
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
         public static T Play<T>(this T t) where T : Tween { t.playing = t.active; return t; }
         public static void PlayForward(this Tween t) { t.backwards = false; t.playing = t.active; }
