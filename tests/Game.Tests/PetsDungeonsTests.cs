@@ -252,4 +252,28 @@ public class PetsDungeonsTests
         Requested("20537: " + role + " | 2 |  | ");
         Assert.DoesNotContain("view DailyFuBenView", Show("click DailyFuBenView/BtnContiner/Close", "frames 20"));
     }
+
+    // The arena: its button asks the server for the role's details and the ranking, which show the rank, the
+    // challenges left, the challengers and the ranked rows; a fight asks for the challenge, and a refusal is hinted.
+    [Fact]
+    public void ArenaListsTheChallengersAndRequestsAFight()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Arena", "frames 30");
+        Requested("588: " + role + " | 0");
+        Requested("1052: ");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_JINGJIDETAIL, new JingJiDetailData { ranking = 12, freeChallengeNum = 0, beChallengerData = new List<ArenaRankData> { new ArenaRankData { RoleID = 77, RoleName = "Rival", level = 9, totalRank = 11 } } });
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_ARENA_BUYNYMBER, new ArenaRequestItem { rankList = new List<ArenaRankData> { new ArenaRankData { RoleName = "Champion", level = 50, totalRank = 1 }, new ArenaRankData { RoleName = "Rival", level = 9, totalRank = 4 } } });
+        string item = "ArenaView/Challengers/Viewport/Content/ChallengerItem(Clone)/";
+        string rank = "ArenaView/Rank/Scroll View/Viewport/Content/arenarankitem(Clone)/";
+        string shown = Show("frames 10");
+        Assert.Contains("ArenaView/Left/txt_times: \"今日剩余挑战次数：0\"", shown);
+        Assert.Contains(item + "name: \"Rival\"", shown);
+        Assert.Contains(rank + "name: \"Champion\"", shown);
+        Assert.Contains(rank + "zongpaiming: \"4\"", shown);
+        GameServerTests.Type("click " + item + "btn_fight", "frames 10");
+        Requested("589: " + role + " | 77 | 11 | 0");
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_JINGJISETREQUESTCHALLENGE, -3), line => line.EndsWith("hint 免费次数不足"));
+        Assert.StartsWith("view MainUIView", Show("click ArenaView/bg/btn_close", "frames 20"));
+    }
 }

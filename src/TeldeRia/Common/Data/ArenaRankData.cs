@@ -11,5 +11,7 @@ namespace TeldeRia.Common.Data
         public int level;
         [ProtoMember(3)]
         public string RoleName;
+        [ProtoMember(4)]
+        public int RoleID;
     }
 }
