@@ -612,6 +612,8 @@ public static class Program
                 ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
             }
         });
+        // The magic weapon view's four page tabs, one toggle group.
+        StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
     }
 
     // Toggles of a prefab that its group turns one on at a time.

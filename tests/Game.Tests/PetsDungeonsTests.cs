@@ -276,4 +276,34 @@ public class PetsDungeonsTests
         Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_JINGJISETREQUESTCHALLENGE, -3), line => line.EndsWith("hint 免费次数不足"));
         Assert.StartsWith("view MainUIView", Show("click ArenaView/bg/btn_close", "frames 20"));
     }
+
+    // Magic weapon recasting: a weapon the server gives (quality 3, with base properties) is listed on the forging
+    // page; its recast is refused without the forge stones it costs, and with them leaves for the server, whose new
+    // properties show beside the old.
+    [Fact]
+    public void MagicWeaponRecastWantsItsStonesAndShowsTheNewProperties()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Property props = new Property { online = new Dictionary<int, EquipProAgile> { { 1, new EquipProAgile { ID = 1, vale = new List<ProAgile> { new ProAgile { ID = 1, vale = 10 } } } } } };
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9001, roleID = role, goodsID = 3101, quality = 3, goodsNum = 1, FabaoProperty = props } });
+        string body = "MagicWeaponView/UIBody/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "set " + body + "TabSet/Btn_DZ true", "frames 20");
+        Assert.Contains(body + "DZPanel/ItemList/Viewport/Content/magicweaponitem(Clone)(Clone)/ItemName: \"<color=#A335EE>Jade seal</color>\"", shown);
+        Assert.Contains(body + "DZPanel/ShowPanel/RightInfo/PackItem(Clone)/Count: \"<color=#ff3d3d>0</color>/2\"", shown);
+
+        string recast = "MagicWeaponChongZhuView/bg/";
+        Assert.Contains(recast + "bg_full/left/txt_scoreOld: \"评分:10\"", Show("click " + body + "DZPanel/BtnCZ", "frames 30"));
+        Assert.Contains(GameServerTests.Type("click " + recast + "btn_do", "frames 10"), line => line.EndsWith("hint 物品数量不足"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2460: "));
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9002, roleID = role, goodsID = 1904, quality = 1, goodsNum = 2 } });
+        GameServerTests.Type("click " + recast + "btn_do", "frames 10");
+        Requested("2460: " + role + " | 9001 | 1904 | 0");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_MARTIAL_PROP_I, new EquipProAgileRenascence { roleID = role, ret = 1, dbID = 9001, pro = new List<EquipProAgile> { new EquipProAgile { ID = 1, vale = new List<ProAgile> { new ProAgile { ID = 1, vale = 25 } } } } });
+        Assert.Contains(recast + "bg_full/middle/txt_scoreNew: \"评分25\"", Show());
+
+        GameServerTests.Type("click " + recast + "btn_close", "set " + body + "TabSet/Btn_PD true", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9001, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9002, 0, 0, 0, 0, 0);
+        Assert.Null(GameGlobal.GetGoodsDataByDbID(9001));
+    }
 }
