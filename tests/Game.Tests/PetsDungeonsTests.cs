@@ -306,4 +306,25 @@ public class PetsDungeonsTests
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9002, 0, 0, 0, 0, 0);
         Assert.Null(GameGlobal.GetGoodsDataByDbID(9001));
     }
+
+    // The gold and experience bosses (levels 35 and 40) stay off the main view at the role's level; the schedule's links
+    // open each one's view with its own name and count from the server's bosses.
+    [Fact]
+    public void GoldAndExperienceBossesOpenFromTheSchedule()
+    {
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } });
+        string shown = Show("frames 10");
+        Assert.Contains("MainUIView/TopIconBox/Box2/GoldBoss: hidden", shown);
+        Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss: hidden", shown);
+        foreach (var boss in new[] { (9, "Gold boss"), (10, "Experience boss") })
+        {
+            GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+            Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = boss.Item1, MaxCount = 1 } });
+            shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+            Assert.Contains("CaiFuBossView/bg/Text: \"" + boss.Item2 + "\"", shown);
+            Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
+            GameServerTests.Type("click CaiFuBossView/Btn_Close", "frames 20");
+        }
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole>());
+    }
 }
