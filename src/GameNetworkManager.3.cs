@@ -224,7 +224,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         UIPopupQueueManager.UIPopupQueue queue =
                     new UIPopupQueueManager.UIPopupQueue(
-                        PopupUIType.PopupUIType_PKBegin, // 将要处理的弹窗类视图类型
+                        PopupUIType.ShowPKMessageBox, // 将要处理的弹窗类视图类型
                         UIPopupQueueManager.UIPopupStateEnum.Pending,
                         e,
                         cht ?? (cht = PKResultCallBck_Popup));

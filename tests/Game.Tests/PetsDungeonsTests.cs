@@ -327,4 +327,30 @@ public class PetsDungeonsTests
         }
         Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole>());
     }
+
+    // A PK event: the server's PK opens its confirmation, then the PK view with both sides; closed, it leaves the PK
+    // button on the main view with the time left, which opens the view again; the server's result ends the PK, takes
+    // the button away and shows the result, which closes by itself.
+    [Fact]
+    public void PkEventShowsItsViewAndItsButtonUntilTheResult()
+    {
+        Receive((int)GS2CPackType.RESPONSE_PKRESULT, new PKResultData { PKState = new PKResultState { DBID = 1, PKID = 1, LeftTime = 600, PKEndTick = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000 }, robotData = new PKRobotInfo { RoleName = "Bot", Occupation = 1 } });
+        Assert.Contains("ShowPKViewConfirmView/txt_title: \"Duel\"", Show("frames 30"));
+        string shown = Show("click ShowPKViewConfirmView/btn_1", "frames 60");
+        Assert.Contains("PKView/spinegameobj/lift_Name: \"Hero\"", shown);
+        Assert.Contains("PKView/spinegameobj/right_Name: \"Bot\"", shown);
+
+        string button = "MainUIView/TopIconBox/Box2/ImagePK/btnPK";
+        shown = Show("click PKView/close", "frames 60");
+        Assert.Contains(button + ": button", shown);
+        Assert.Contains(button + "/Text: \"09:5", shown);
+        Assert.Contains("view PKView", Show("click " + button, "frames 30"));
+        GameServerTests.Type("click PKView/close", "frames 30");
+
+        Receive((int)GS2CPackType.RESPONS_PKMODE, new PKResultState { DBID = 1, PKID = 1, PKResult = 1 });
+        shown = Show("frames 30");
+        Assert.Contains("PKView/pkEnd/pkEndText1: hidden", shown);
+        Assert.Contains("MainUIView/TopIconBox/Box2/ImagePK: hidden", shown);
+        Assert.StartsWith("view MainUIView", Show("frames 180"));
+    }
 }
