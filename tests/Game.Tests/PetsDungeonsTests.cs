@@ -337,8 +337,7 @@ public class PetsDungeonsTests
         Receive((int)GS2CPackType.RESPONSE_PKRESULT, new PKResultData { PKState = new PKResultState { DBID = 1, PKID = 1, LeftTime = 600, PKEndTick = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000 }, robotData = new PKRobotInfo { RoleName = "Bot", Occupation = 1 } });
         Assert.Contains("ShowPKViewConfirmView/txt_title: \"Duel\"", Show("frames 30"));
         string shown = Show("click ShowPKViewConfirmView/btn_1", "frames 60");
-        Assert.Contains("PKView/spinegameobj/lift_Name: \"Hero\"", shown);
-        Assert.Contains("PKView/spinegameobj/right_Name: \"Bot\"", shown);
+        Assert.All(new[] { "lift_Name: \"Hero\"", "right_Name: \"Bot\"" }, name => Assert.Contains("PKView/spinegameobj/" + name, shown));
 
         string button = "MainUIView/TopIconBox/Box2/ImagePK/btnPK";
         shown = Show("click PKView/close", "frames 60");
