@@ -614,6 +614,14 @@ public static class Program
         });
         // The magic weapon view's four page tabs, one toggle group.
         StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
+        // The palace exam's four answers: each a toggle with its right or wrong mark.
+        StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
+        {
+            Transform[] answers = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => view.transform.Find("Panel/bg/answerGroup/toggle_" + i));
+            AnswerPalacelView exam = view.AddComponent<AnswerPalacelView>();
+            exam.toggleGroup = Array.ConvertAll(answers, answer => answer.gameObject.AddComponent<Toggle>());
+            exam.imgGroup = Array.ConvertAll(answers, answer => answer.Find("imgResult").gameObject.AddComponent<Image>());
+        });
     }
 
     // Toggles of a prefab that its group turns one on at a time.

@@ -352,4 +352,21 @@ public class PetsDungeonsTests
         Assert.Contains("MainUIView/TopIconBox/Box2/ImagePK: hidden", shown);
         Assert.StartsWith("view MainUIView", Show("frames 180"));
     }
+
+    // Exams: the palace exam the server starts opens on its question and answers; the answer picked leaves for the
+    // server, and the server's end of the exam closes the view.
+    [Fact]
+    public void PalaceExamShowsTheQuestionAndSendsTheAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_EXAM_PALACE, new ExamNationalData { Result = 0, QuestionType = 1, QuestionList = new List<int> { 3 }, CurIndex = 0, LeftTime = 30 });
+        string group = "AnswerPalacelView/Panel/bg/answerGroup/";
+        string shown = Show("frames 30");
+        Assert.Contains(group + "toggle_1/Text: \"Blue\"", shown);
+        Assert.Contains("AnswerPalacelView/answerContentText: \"1.Which colour is the sky on a clear day?\"", shown);
+        GameServerTests.Type("set " + group + "toggle_1 true", "frames 10");
+        Requested("897: " + role + " | 3 | 2");
+        Receive((int)GS2CPackType.RESPONSE_EXAM_PALACE, new ExamNationalData { Result = -1, CurIndex = 20 });
+        Assert.StartsWith("view MainUIView", Show("frames 20"));
+    }
 }
