@@ -614,14 +614,25 @@ public static class Program
         });
         // The magic weapon view's four page tabs, one toggle group.
         StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
-        // The palace exam's four answers: each a toggle with its right or wrong mark.
+        // The palace and teacher exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
         {
-            Transform[] answers = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => view.transform.Find("Panel/bg/answerGroup/toggle_" + i));
             AnswerPalacelView exam = view.AddComponent<AnswerPalacelView>();
-            exam.toggleGroup = Array.ConvertAll(answers, answer => answer.gameObject.AddComponent<Toggle>());
-            exam.imgGroup = Array.ConvertAll(answers, answer => answer.Find("imgResult").gameObject.AddComponent<Image>());
+            Answers(view, out exam.toggleGroup, out exam.imgGroup);
         });
+        StandInPlayer.RegisterPrefab("AnswerTeacherView", view =>
+        {
+            AnswerTeacherView exam = view.AddComponent<AnswerTeacherView>();
+            Answers(view, out exam.toggleGroup, out exam.imgResult);
+        });
+    }
+
+    // An exam view's four answers under Panel/bg/answerGroup: their toggles and their marks.
+    static void Answers(GameObject view, out Toggle[] toggles, out Image[] marks)
+    {
+        Transform[] answers = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => view.transform.Find("Panel/bg/answerGroup/toggle_" + i));
+        toggles = Array.ConvertAll(answers, answer => answer.gameObject.AddComponent<Toggle>());
+        marks = Array.ConvertAll(answers, answer => answer.Find("imgResult").gameObject.AddComponent<Image>());
     }
 
     // Toggles of a prefab that its group turns one on at a time.

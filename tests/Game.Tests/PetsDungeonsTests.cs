@@ -369,4 +369,20 @@ public class PetsDungeonsTests
         Receive((int)GS2CPackType.RESPONSE_EXAM_PALACE, new ExamNationalData { Result = -1, CurIndex = 20 });
         Assert.StartsWith("view MainUIView", Show("frames 20"));
     }
+
+    // Exams: the teacher exam's question from the server opens with the apprentice's question and the four answers in
+    // any order; the answer picked leaves for the server.
+    [Fact]
+    public void TeacherExamShowsTheQuestionAndSendsTheAnswer()
+    {
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PQUESTION, 3, 0, 0, -1, 0);
+        string group = "AnswerTeacherView/Panel/bg/answerGroup/";
+        string shown = Show("frames 30");
+        Assert.Contains("AnswerTeacherView/answerContent: \"What does your master like best?\"", shown);
+        Assert.Contains("AnswerTeacherView/Panel/bg/txt_tip: \"对方尚未选择\"", shown);
+        Assert.Contains(group + "1/Text: \"Books\"", shown);
+        GameServerTests.Type("set " + group + "1 true", "frames 10");
+        Requested("20626: 1");
+        Assert.StartsWith("view MainUIView", Show("click AnswerTeacherView/Panel/bg/btn_close", "frames 20"));
+    }
 }
