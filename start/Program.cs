@@ -614,7 +614,7 @@ public static class Program
         });
         // The magic weapon view's four page tabs, one toggle group.
         StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
-        // The palace and teacher exams' four answers: each a toggle with its right or wrong mark.
+        // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
         {
             AnswerPalacelView exam = view.AddComponent<AnswerPalacelView>();
@@ -623,6 +623,11 @@ public static class Program
         StandInPlayer.RegisterPrefab("AnswerTeacherView", view =>
         {
             AnswerTeacherView exam = view.AddComponent<AnswerTeacherView>();
+            Answers(view, out exam.toggleGroup, out exam.imgResult);
+        });
+        StandInPlayer.RegisterPrefab("AnswerTeamView", view =>
+        {
+            AnswerTeamView exam = view.AddComponent<AnswerTeamView>();
             Answers(view, out exam.toggleGroup, out exam.imgResult);
         });
     }

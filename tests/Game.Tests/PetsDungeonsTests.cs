@@ -385,4 +385,20 @@ public class PetsDungeonsTests
         Requested("20626: 1");
         Assert.StartsWith("view MainUIView", Show("click AnswerTeacherView/Panel/bg/btn_close", "frames 20"));
     }
+
+    // Exams: the team exam the server gives the leader puts its button on the chat box, which opens the leader's
+    // question; the answer set leaves for the server, whose refusal (too few members) is hinted.
+    [Fact]
+    public void TeamExamOpensFromTheChatBoxAndSendsTheLeadersAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_EXAM_TEAMLEADER_NOTIFY, 3, 30, 30), line => line.EndsWith("hint 恭喜您，触发组队惊喜问答!"));
+        string shown = Show("frames 30", "click MainUIView/ChatBox/chatBg/Answer/btn_teamAnswer", "frames 30");
+        Assert.Contains("AnswerTeamView/answerContent: \"Which answer will your team pick?\"", shown);
+        Assert.Contains("AnswerTeamView/Panel/bg/answerGroup/toggle_2/Text: \"Swords\"", shown);
+        GameServerTests.Type("set AnswerTeamView/Panel/bg/answerGroup/toggle_2 true", "frames 10");
+        Requested("901: " + role + " | 3 | 3");
+        Assert.Contains(Receive(901, new object[] { -5 }), line => line.EndsWith("hint 队伍成员必须大于两人"));
+        Assert.StartsWith("view MainUIView", Show("click AnswerTeamView/Panel/bg/btn_close", "frames 20"));
+    }
 }
