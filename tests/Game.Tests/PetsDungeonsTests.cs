@@ -218,4 +218,153 @@ public class PetsDungeonsTests : InTheWorld
         Requested("20537: " + role + " | 2 |  | ");
         Assert.DoesNotContain("view DailyFuBenView", Show("click DailyFuBenView/BtnContiner/Close", "frames 20"));
     }
+
+    // The arena: its button asks the server for the role's details and the ranking, which show the rank, the
+    // challenges left, the challengers and the ranked rows; a fight asks for the challenge, and a refusal is hinted.
+    [Fact]
+    public void ArenaListsTheChallengersAndRequestsAFight()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Arena", "frames 30");
+        Requested("588: " + role + " | 0");
+        Requested("1052: ");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_JINGJIDETAIL, new JingJiDetailData { ranking = 12, freeChallengeNum = 0, beChallengerData = new List<ArenaRankData> { new ArenaRankData { RoleID = 77, RoleName = "Rival", level = 9, totalRank = 11 } } });
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_ARENA_BUYNYMBER, new ArenaRequestItem { rankList = new List<ArenaRankData> { new ArenaRankData { RoleName = "Champion", level = 50, totalRank = 1 }, new ArenaRankData { RoleName = "Rival", level = 9, totalRank = 4 } } });
+        string item = "ArenaView/Challengers/Viewport/Content/ChallengerItem(Clone)/";
+        string rank = "ArenaView/Rank/Scroll View/Viewport/Content/arenarankitem(Clone)/";
+        string shown = Show("frames 10");
+        Assert.Contains("ArenaView/Left/txt_times: \"今日剩余挑战次数：0\"", shown);
+        Assert.Contains(item + "name: \"Rival\"", shown);
+        Assert.Contains(rank + "name: \"Champion\"", shown);
+        Assert.Contains(rank + "zongpaiming: \"4\"", shown);
+        GameServerTests.Type("click " + item + "btn_fight", "frames 10");
+        Requested("589: " + role + " | 77 | 11 | 0");
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_JINGJISETREQUESTCHALLENGE, -3), line => line.EndsWith("hint 免费次数不足"));
+        Assert.StartsWith("view MainUIView", Show("click ArenaView/bg/btn_close", "frames 20"));
+    }
+
+    // Magic weapon recasting: a weapon the server gives (quality 3, with base properties) is listed on the forging
+    // page; its recast is refused without the forge stones it costs, and with them leaves for the server, whose new
+    // properties show beside the old.
+    [Fact]
+    public void MagicWeaponRecastWantsItsStonesAndShowsTheNewProperties()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Property props = new Property { online = new Dictionary<int, EquipProAgile> { { 1, new EquipProAgile { ID = 1, vale = new List<ProAgile> { new ProAgile { ID = 1, vale = 10 } } } } } };
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9001, roleID = role, goodsID = 3101, quality = 3, goodsNum = 1, FabaoProperty = props } });
+        string body = "MagicWeaponView/UIBody/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "set " + body + "TabSet/Btn_DZ true", "frames 20");
+        Assert.Contains(body + "DZPanel/ItemList/Viewport/Content/magicweaponitem(Clone)(Clone)/ItemName: \"<color=#A335EE>Jade seal</color>\"", shown);
+        Assert.Contains(body + "DZPanel/ShowPanel/RightInfo/PackItem(Clone)/Count: \"<color=#ff3d3d>0</color>/2\"", shown);
+
+        string recast = "MagicWeaponChongZhuView/bg/";
+        Assert.Contains(recast + "bg_full/left/txt_scoreOld: \"评分:10\"", Show("click " + body + "DZPanel/BtnCZ", "frames 30"));
+        Assert.Contains(GameServerTests.Type("click " + recast + "btn_do", "frames 10"), line => line.EndsWith("hint 物品数量不足"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2460: "));
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9002, roleID = role, goodsID = 1904, quality = 1, goodsNum = 2 } });
+        GameServerTests.Type("click " + recast + "btn_do", "frames 10");
+        Requested("2460: " + role + " | 9001 | 1904 | 0");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_MARTIAL_PROP_I, new EquipProAgileRenascence { roleID = role, ret = 1, dbID = 9001, pro = new List<EquipProAgile> { new EquipProAgile { ID = 1, vale = new List<ProAgile> { new ProAgile { ID = 1, vale = 25 } } } } });
+        Assert.Contains(recast + "bg_full/middle/txt_scoreNew: \"评分25\"", Show());
+
+        GameServerTests.Type("click " + recast + "btn_close", "set " + body + "TabSet/Btn_PD true", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9001, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9002, 0, 0, 0, 0, 0);
+        Assert.Null(GameGlobal.GetGoodsDataByDbID(9001));
+    }
+
+    // The gold and experience bosses (levels 35 and 40) stay off the main view at the role's level; the schedule's links
+    // open each one's view with its own name and count from the server's bosses.
+    [Fact]
+    public void GoldAndExperienceBossesOpenFromTheSchedule()
+    {
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } });
+        string shown = Show("frames 10");
+        Assert.Contains("MainUIView/TopIconBox/Box2/GoldBoss: hidden", shown);
+        Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss: hidden", shown);
+        foreach (var boss in new[] { (9, "Gold boss"), (10, "Experience boss") })
+        {
+            GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+            Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = boss.Item1, MaxCount = 1 } });
+            shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+            Assert.Contains("CaiFuBossView/bg/Text: \"" + boss.Item2 + "\"", shown);
+            Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
+            GameServerTests.Type("click CaiFuBossView/Btn_Close", "frames 20");
+        }
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole>());
+    }
+
+    // A PK event: the server's PK opens its confirmation, then the PK view with both sides; closed, it leaves the PK
+    // button on the main view with the time left, which opens the view again; the server's result ends the PK, takes
+    // the button away and shows the result, which closes by itself.
+    [Fact]
+    public void PkEventShowsItsViewAndItsButtonUntilTheResult()
+    {
+        Receive((int)GS2CPackType.RESPONSE_PKRESULT, new PKResultData { PKState = new PKResultState { DBID = 1, PKID = 1, LeftTime = 600, PKEndTick = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000 }, robotData = new PKRobotInfo { RoleName = "Bot", Occupation = 1 } });
+        Assert.Contains("ShowPKViewConfirmView/txt_title: \"Duel\"", Show("frames 30"));
+        string shown = Show("click ShowPKViewConfirmView/btn_1", "frames 60");
+        Assert.All(new[] { "lift_Name: \"Hero\"", "right_Name: \"Bot\"" }, name => Assert.Contains("PKView/spinegameobj/" + name, shown));
+
+        string button = "MainUIView/TopIconBox/Box2/ImagePK/btnPK";
+        shown = Show("click PKView/close", "frames 60");
+        Assert.Contains(button + ": button", shown);
+        Assert.Contains(button + "/Text: \"09:5", shown);
+        Assert.Contains("view PKView", Show("click " + button, "frames 30"));
+        GameServerTests.Type("click PKView/close", "frames 30");
+
+        Receive((int)GS2CPackType.RESPONS_PKMODE, new PKResultState { DBID = 1, PKID = 1, PKResult = 1 });
+        shown = Show("frames 30");
+        Assert.Contains("PKView/pkEnd/pkEndText1: hidden", shown);
+        Assert.Contains("MainUIView/TopIconBox/Box2/ImagePK: hidden", shown);
+        Assert.StartsWith("view MainUIView", Show("frames 180"));
+    }
+
+    // Exams: the palace exam the server starts opens on its question and answers; the answer picked leaves for the
+    // server, and the server's end of the exam closes the view.
+    [Fact]
+    public void PalaceExamShowsTheQuestionAndSendsTheAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.RESPONSE_EXAM_PALACE, new ExamNationalData { Result = 0, QuestionType = 1, QuestionList = new List<int> { 3 }, CurIndex = 0, LeftTime = 30 });
+        string group = "AnswerPalacelView/Panel/bg/answerGroup/";
+        string shown = Show("frames 30");
+        Assert.Contains(group + "toggle_1/Text: \"Blue\"", shown);
+        Assert.Contains("AnswerPalacelView/answerContentText: \"1.Which colour is the sky on a clear day?\"", shown);
+        GameServerTests.Type("set " + group + "toggle_1 true", "frames 10");
+        Requested("897: " + role + " | 3 | 2");
+        Receive((int)GS2CPackType.RESPONSE_EXAM_PALACE, new ExamNationalData { Result = -1, CurIndex = 20 });
+        Assert.StartsWith("view MainUIView", Show("frames 20"));
+    }
+
+    // Exams: the teacher exam's question from the server opens with the apprentice's question and the four answers in
+    // any order; the answer picked leaves for the server.
+    [Fact]
+    public void TeacherExamShowsTheQuestionAndSendsTheAnswer()
+    {
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PQUESTION, 3, 0, 0, -1, 0);
+        string group = "AnswerTeacherView/Panel/bg/answerGroup/";
+        string shown = Show("frames 30");
+        Assert.Contains("AnswerTeacherView/answerContent: \"What does your master like best?\"", shown);
+        Assert.Contains("AnswerTeacherView/Panel/bg/txt_tip: \"对方尚未选择\"", shown);
+        Assert.Contains(group + "1/Text: \"Books\"", shown);
+        GameServerTests.Type("set " + group + "1 true", "frames 10");
+        Requested("20626: 1");
+        Assert.StartsWith("view MainUIView", Show("click AnswerTeacherView/Panel/bg/btn_close", "frames 20"));
+    }
+
+    // Exams: the team exam the server gives the leader puts its button on the chat box, which opens the leader's
+    // question; the answer set leaves for the server, whose refusal (too few members) is hinted.
+    [Fact]
+    public void TeamExamOpensFromTheChatBoxAndSendsTheLeadersAnswer()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_EXAM_TEAMLEADER_NOTIFY, 3, 30, 30), line => line.EndsWith("hint 恭喜您，触发组队惊喜问答!"));
+        string shown = Show("frames 30", "click MainUIView/ChatBox/chatBg/Answer/btn_teamAnswer", "frames 30");
+        Assert.Contains("AnswerTeamView/answerContent: \"Which answer will your team pick?\"", shown);
+        Assert.Contains("AnswerTeamView/Panel/bg/answerGroup/toggle_2/Text: \"Swords\"", shown);
+        GameServerTests.Type("set AnswerTeamView/Panel/bg/answerGroup/toggle_2 true", "frames 10");
+        Requested("901: " + role + " | 3 | 3");
+        Assert.Contains(Receive(901, new object[] { -5 }), line => line.EndsWith("hint 队伍成员必须大于两人"));
+        Assert.StartsWith("view MainUIView", Show("click AnswerTeamView/Panel/bg/btn_close", "frames 20"));
+    }
 }
