@@ -70,14 +70,15 @@ public class GameServerTests
         return Type("show").Single();
     }
 
-    // A server message as the receive thread hands it on: one protobuf object, or text fields joined by ':'; then the
-    // frames that handle it (what the start printed).
+    // A server message as the receive thread hands it on: one object in protobuf form where the game registered the
+    // message with its type, else text fields joined by ':'; then the frames that handle it (what the start printed).
     internal static List<string> Receive(int cmd, params object[] fields)
     {
+        var types = (Dictionary<int, Type>)typeof(NetworkEventSystem).GetField("msgTypes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
         MemoryStream body = new MemoryStream();
-        if (fields.Length == 1 && !(fields[0] is string) && !fields[0].GetType().IsPrimitive)
+        if (types.GetValueOrDefault(cmd) != null)
         {
-            Serializer.NonGeneric.Serialize(body, fields[0]);
+            Serializer.NonGeneric.Serialize(body, fields.Single());
         }
         else
         {
