@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using TeldeRia.Common.Data;
+using TeldeRia.Common.EvnetSystem;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,10 +18,15 @@ public class GuildListPage : MonoBehaviour
     public Action createOrQuitGuild;
 
     private Text txtCreateOrQuit;
+    private GameObject _guildItem;
+    private readonly List<GameObject> _guildItems = new List<GameObject>();
 
     void Awake()
     {
         txtCreateOrQuit = transform.Find("Btn_CreateOrQuit/Text").GetComponent<Text>();
+        _guildItem = transform.Find("GuildListScroll/Viewport/Content/Item").gameObject;
+        _guildItem.SetActive(false);
+        MonoEventManager.Subscribe<BangHuiListData>(gameObject, LogicEventName.EVE_GetGuildList, LogicEventName.GROUP_UI, RefreshGuildList);
         transform.Find("Btn_Close").GetComponent<Button>().onClick.AddListener(() =>
         {
             GlobalMethod.PlayUISound("ui_8", "ui");
@@ -44,6 +51,31 @@ public class GuildListPage : MonoBehaviour
         if (request)
         {
             GameNetworkManager.SpriteGetBangHuiListData(0, 0, PageSize);
+        }
+    }
+
+    /// <summary>A row for each guild of the server's list: its name, leader and members, and its button applies to join it.</summary>
+    void RefreshGuildList(BangHuiListData data)
+    {
+        foreach (GameObject item in _guildItems) Destroy(item);
+        _guildItems.Clear();
+        if (data.BangHuiItemDataList == null)
+        {
+            return;
+        }
+        foreach (BangHuiItemData guild in data.BangHuiItemDataList)
+        {
+            GameObject newItem = UIUtility.AddCell(_guildItem, _guildItem.transform.parent);
+            newItem.SetActive(true);
+            _guildItems.Add(newItem);
+            newItem.transform.Find("GuildName").GetComponent<Text>().text = guild.BHName;
+            newItem.transform.Find("Leader").GetComponent<Text>().text = guild.BZRoleName;
+            newItem.transform.Find("Num").GetComponent<Text>().text = guild.TotalNum.ToString();
+            newItem.transform.Find("Btn_Apply").GetComponent<Button>().onClick.AddListener(() =>
+            {
+                GlobalMethod.PlayUISound("ui_5", "ui");
+                GameNetworkManager.SpriteApplyToBHMember(guild.BHID, guild.BHName);
+            });
         }
     }
 

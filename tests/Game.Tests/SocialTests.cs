@@ -265,4 +265,22 @@ public class SocialTests
         Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_Desc/Desc (1)/Level: \"3\"", shown);
         GameServerTests.Type("click OtherRoleInfoView/UIBody/bg/btn_close", "frames 10", "click PaiHangBangView/bg/btn_close", "frames 10");
     }
+    // Guild list: the server's guilds show as rows (name, leader, members); a row's button applies to join that guild, and
+    // the server's answer is shown.
+    [Fact]
+    public void GuildListShowsTheServersGuildsAndAppliesToOne()
+    {
+        string row = "GuildView/UIBody/Root_2/guildlistpage(Clone)/GuildListScroll/Viewport/Content/Item(Clone)/";
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Guild", "frames 30");
+        Receive((int)GS2CPackType.RESPONSE_BANGHUILIST, new BangHuiListData { TotalBangHuiItemNum = 1, BangHuiItemDataList = new List<BangHuiItemData> {
+            new BangHuiItemData { BHID = 12, BHName = "Wolves", BZRoleName = "Ann", TotalNum = 8 } } });
+        string shown = Show();
+        Assert.Contains(row + "GuildName: \"Wolves\"", shown);
+        Assert.Contains(row + "Leader: \"Ann\"", shown);
+        Assert.Contains(row + "Num: \"8\"", shown);
+        GameServerTests.Type("click " + row + "Btn_Apply", "frames 5");
+        Assert.EndsWith(": 1 | 12 | Wolves (no answer)", Requested(311));
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_APPLYTOBANGHUI, "1:-1"), line => line.EndsWith("hint 申请列表已满"));
+        GameServerTests.Type("click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
+    }
 }
