@@ -283,4 +283,26 @@ public class SocialTests
         Assert.Contains(Receive((int)GS2CPackType.RESPONSE_APPLYTOBANGHUI, "1:-1"), line => line.EndsWith("hint 申请列表已满"));
         GameServerTests.Type("click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
     }
+    // Finding a master: with the server's master data (its seal stage open), the master view's button opens the questions;
+    // the four answers are shown and sent; the server's matches are listed, and a match's button asks to become its
+    // apprentice, whose refusal is hinted.
+    [Fact]
+    public void MasterViewFindsAMasterFromTheServersMatches()
+    {
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1, SeverState = 1 });
+        string answers = "click MasterViewSubmit/SelectPanel/Btns/Button (";
+        string shown = Show("click MainUIView/RightIconBox/Box/Master", "frames 30", "click MasterView/MasterSystem/L/Null/ButtonApprentice", "frames 30",
+            answers + "2)", "frames 5", answers + "1)", "frames 5", answers + "1)", "frames 5", answers + "3)", "frames 5");
+        Assert.Contains("MasterViewSubmit/SumitPanel/Texts/Text (1)/Text: \"女\"", shown);
+        GameServerTests.Type("click MasterViewSubmit/SumitPanel/Button (2)", "frames 5");
+        Assert.EndsWith(": 1=1 2={1=2 2=1 3=1 4=3} (no answer)", Requested(20612));
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PLIST, new ReturnMathcInforData { success = 1, successNumber = 1, info = new List<SimpleRoleData> { new SimpleRoleData { roleId = 7, name = "Ann", level = 40 } } });
+        string row = "MasterViewList/Scroll View/Viewport/Content/Cell(Clone)/";
+        Assert.Contains(row + "Name/Text: \"Ann\"", Show());
+        GameServerTests.Type("click " + row + "Button", "frames 5");
+        Assert.EndsWith(": 7 (no answer)", Requested(20613));
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PSEARCH, "1:2:7"), line => line.EndsWith("hint 拜师失败"));
+        GameServerTests.Type("click MasterView/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1 });
+    }
 }
