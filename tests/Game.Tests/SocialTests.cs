@@ -305,4 +305,23 @@ public class SocialTests
         GameServerTests.Type("click MasterView/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
         Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1 });
     }
+    // Space: another role's card opens that role's space, which it asks the server for; the server's space data shows its
+    // name, level, signature and popularity, and its leave-message tab asks for the messages.
+    [Fact]
+    public void SpaceOpensAnotherRolesSpaceFromItsCard()
+    {
+        Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Type = 9, olineData = new RoleOlineData { RoleID = 7, Name = "Ann", Level = 3 } });
+        GameServerTests.Type("click RolePopView/bg/btns/btn_space", "frames 10");
+        Assert.EndsWith(": 1 | 7 | 3 (no answer)", Requested(20691));
+        Receive((int)GS2CPackType.RESPONECMD_SPR_RECENTVISITORS, new SpaceDataToClient { Type = 3, SpaceSafeClientData = new SpaceSafeClientData { RoleID = 7, Name = "Ann",
+            Level = 3, AutograPh = "hello", PopulariTy = 12, SetUp = new int[] { 0, 0, 0, 0 } } });
+        string left = "SpaceView/UIBody/group_left/";
+        string shown = Show();
+        Assert.Contains(left + "group_name/txt_name: \"Ann\"", shown);
+        Assert.Contains(left + "group_lvl/img_lvl/txt_lvl: \"Lv.3\"", shown);
+        Assert.Contains(left + "group_input/input_sign: input \"hello\"", shown);
+        Assert.Contains("space_leave_message(Clone)/main/group_top/btn_flower/txt_num: \"12\"", shown);
+        Assert.EndsWith(": 1 | 7 | 1 | -1 (no answer)", Requested(20699));
+        GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
