@@ -170,9 +170,9 @@ public class HouseView : BaseView
 
     private void Awake()
     {
-        MonoEventManager.AddServerMsgListener(base.gameObject, 1081, new Action<NetworkEventArgs>(this.CMD_SPR_GET_ROLEMOUNTLIST));
+        MonoEventManager.AddServerMsgListener(base.gameObject, (int)GS2CPackType.RESPONSECMD_SPR_MOUNTLIST, new Action<NetworkEventArgs>(this.CMD_SPR_GET_ROLEMOUNTLIST));
         MonoEventManager.Subscribe<NetworkEventArgs>(base.gameObject, LogicEventName.EVE_Zuoqi, LogicEventName.GROUP_UI, new LogicEvnetSystem.MyAction<NetworkEventArgs>(this.CMD_SPR_MOUNTRIDE));
-        MonoEventManager.AddServerMsgListener(base.gameObject, 1080, new Action<NetworkEventArgs>(this.CMD_SPR_MOUNTUNLOCK));
+        MonoEventManager.AddServerMsgListener(base.gameObject, (int)GS2CPackType.RESPONSE_GETMOUNTDATA, new Action<NetworkEventArgs>(this.CMD_SPR_MOUNTUNLOCK));
         this.scl_items = base.transform.Find("Scroll View").GetComponent<ScrollRect>();
         this.content = base.transform.Find("Scroll View/Viewport/Content").gameObject;
         this.zuoqipos = base.transform.Find("zuoqipos");

@@ -324,4 +324,19 @@ public class SocialTests
         Assert.EndsWith(": 1 | 7 | 1 | -1 (no answer)", Requested(20699));
         GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
+    // Mounts (the house view): the main view's mount button opens the mounts of the data, asking the server for the role's;
+    // the server's list selects the held mount with its name and speed; its ride button asks to ride it.
+    [Fact]
+    public void HouseViewShowsTheServersMountAndAsksToRideIt()
+    {
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Horse", "frames 30");
+        Assert.EndsWith(": 1 | 1 (no answer)", Requested(20585));
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MOUNTLIST, new MountListToClient { mountDataList = new List<MountData> { new MountData { DbID = 11, MountID = 2, unlockType = 999 } } });
+        string shown = Show();
+        Assert.Contains("HouseView/miaoshubg/name: \"<color=#65C2E9FF>黑马</color>\"", shown);
+        Assert.Contains("HouseView/miaoshubg/yidongzengjia: \"移动速度增加:130%\"", shown);
+        GameServerTests.Type("click HouseView/yongjiujiesuowuyongjiu/Youjiujiesuoqicheng", "frames 5");
+        Assert.EndsWith(": 1 | 11 | 1 | 0 (no answer)", Requested(20587));
+        GameServerTests.Type("click HouseView/subObj/GlodBannerPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
