@@ -339,4 +339,22 @@ public class SocialTests
         Assert.EndsWith(": 1 | 11 | 1 | 0 (no answer)", Requested(20587));
         GameServerTests.Type("click HouseView/subObj/GlodBannerPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
+    // Team target: in the role's own team (the server's data), the team page's write button opens the target and level
+    // choice, which lists the data's targets open at the role's level; its OK asks to match for the chosen target and levels.
+    [Fact]
+    public void TeamMatchViewSendsTheChosenTargetForMatching()
+    {
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30");
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
+        string shown = Show("click TeamUIView/Team/Top/WriteButton", "frames 30");
+        Assert.Contains("TeamMatchView/Scroll View/Viewport/Content/DoubleToggles/1/Text: \"组队副本\"", shown);
+        int asked = Requests(186).Count;
+        GameServerTests.Type("click TeamMatchView/BtnOK", "frames 10");
+        GameServerTests.Until(() => Requests(186).Count > asked, 30);
+        Assert.EndsWith(": 1 | 13 | 0 | 2 | 1 | 1 | 11 (no answer)", Requests(186).Last());
+        Assert.StartsWith("view TeamUIView (current)", Show());
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
+    }
 }
