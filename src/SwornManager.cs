@@ -39,6 +39,13 @@ public class SwornManager
     /// </summary>
     public static void AddServerMsgListener()
     {
+        foreach (int textCode in new int[] { 1151, 1152, 1153, 1154, 1155, 1156, 1157, 1159, 1162, 1410 })
+        {
+            NetworkEventSystem.RegisterServerMsgType(textCode);
+        }
+        NetworkEventSystem.RegisterServerMsgType(1158, typeof(SwornBrotherData));
+        NetworkEventSystem.RegisterServerMsgType(1160, typeof(SwornBrotherOnlineData));
+        NetworkEventSystem.RegisterServerMsgType(1161, typeof(SwornBrotherMemberNameData));
         int opCode1 = 1151;
         if (_Res_SwornStart == null)
         {

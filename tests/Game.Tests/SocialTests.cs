@@ -357,4 +357,18 @@ public class SocialTests
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
         GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
     }
+    // Sworn brothers: the server's ceremony data (the birthday stage, this role's birthday not given) opens the sworn view on
+    // its birthday page; its confirm sends the chosen birthday; the server's refusal and its end of the ceremony are hinted,
+    // and the end closes the view.
+    [Fact]
+    public void SwornViewSendsTheBirthdayAndClosesAtTheCeremonysEnd()
+    {
+        Receive(1158, new SwornBrotherData { State = 0, SwornBrotherMemberList = new List<SwornBrotherMemberData> { new SwornBrotherMemberData { RoleID = 1, RoleName = "Hero" },
+            new SwornBrotherMemberData { RoleID = 7, RoleName = "Ann" } } });
+        Assert.Contains("SwornView/BirthDayInputRoot/DateTree/TextYearNum: \"1990\"", Show());
+        GameServerTests.Type("click SwornView/FixedObj/BtnConfirm", "frames 10");
+        Assert.EndsWith(": 1 | 19900101 (no answer)", Requested(1152));
+        Assert.Contains(Receive(1152, "-3"), line => line.EndsWith("hint 生日格式不对,请重新输入"));
+        Assert.Contains(Receive(1159, "1"), line => line.EndsWith("hint 有人中断了结拜"));
+    }
 }
