@@ -371,18 +371,19 @@ public class SocialTests
         Assert.Contains(Receive(1152, "-3"), line => line.EndsWith("hint 生日格式不对,请重新输入"));
         Assert.Contains(Receive(1159, "1"), line => line.EndsWith("hint 有人中断了结拜"));
     }
+
     // Team work: in the role's team, the server's team-work reply opens the team-work view with its target and levels; its
-    // dissolve asks to confirm and then asks the server, whose answer closes the view.
+    // prepare button asks the members to get ready; the server's end of the team work closes the view.
     [Fact]
-    public void TeamWorkViewOpensFromTheServersTeamWorkAndDissolvesIt()
+    public void TeamWorkViewOpensFromTheServersTeamWorkAndAsksForReadiness()
     {
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
         Receive(2800, new TeamworkCreateReply { ErrorCode = 1, GameTeamworkData = new TeamworkData { TeamworkID = 3, TeamworkRoleID = 1, MinLimitLevel = 1, MaxLimitLevel = 50,
             TeamworkMemberDataDict = new Dictionary<int, TeamworkTeamData> { { 1, new TeamworkTeamData { TeamID = 9, GroupNum = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1 } } } } } } });
-        Assert.Contains("TeamWorkUIView/PanelTop/BtnTarget/chose: \"无目标 等级：1-50\"", Show());
-        GameServerTests.Type("click TeamWorkUIView/PanelBottom/BtnDissolve", "frames 5", "click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 5");
-        Assert.EndsWith(": 1=1 (no answer)", Requested(2801));
+        string shown = Show("click TeamWorkUIView/PanelBottom/BtnPrepare", "frames 5");
         Receive(2801, new TeamworkDestroyReply { ErrorCode = 1 });
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        Assert.Contains("TeamWorkUIView/PanelTop/BtnTarget/chose: \"无目标 等级：1-50\"", shown);
+        Assert.EndsWith(": 1=1 2=2 (no answer)", Requested(2810));
     }
 }
