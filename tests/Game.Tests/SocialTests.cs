@@ -265,6 +265,7 @@ public class SocialTests
         Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_Desc/Desc (1)/Level: \"3\"", shown);
         GameServerTests.Type("click OtherRoleInfoView/UIBody/bg/btn_close", "frames 10", "click PaiHangBangView/bg/btn_close", "frames 10");
     }
+
     // Guild list: the server's guilds show as rows (name, leader, members); a row's button applies to join that guild, and
     // the server's answer is shown.
     [Fact]
@@ -283,6 +284,7 @@ public class SocialTests
         Assert.Contains(Receive((int)GS2CPackType.RESPONSE_APPLYTOBANGHUI, "1:-1"), line => line.EndsWith("hint 申请列表已满"));
         GameServerTests.Type("click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
     }
+
     // Finding a master: with the server's master data (its seal stage open), the master view's button opens the questions;
     // the four answers are shown and sent; the server's matches are listed, and a match's button asks to become its
     // apprentice, whose refusal is hinted.
@@ -305,6 +307,7 @@ public class SocialTests
         GameServerTests.Type("click MasterView/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
         Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1 });
     }
+
     // Space: another role's card opens that role's space, which it asks the server for; the server's space data shows its
     // name, level, signature and popularity, and its leave-message tab asks for the messages.
     [Fact]
@@ -324,6 +327,7 @@ public class SocialTests
         Assert.EndsWith(": 1 | 7 | 1 | -1 (no answer)", Requested(20699));
         GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
+
     // Mounts (the house view): the main view's mount button opens the mounts of the data, asking the server for the role's;
     // the server's list selects the held mount with its name and speed; its ride button asks to ride it.
     [Fact]
@@ -339,6 +343,7 @@ public class SocialTests
         Assert.EndsWith(": 1 | 11 | 1 | 0 (no answer)", Requested(20587));
         GameServerTests.Type("click HouseView/subObj/GlodBannerPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
+
     // Team target: in the role's own team (the server's data), the team page's write button opens the target and level
     // choice, which lists the data's targets open at the role's level; its OK asks to match for the chosen target and levels.
     [Fact]
@@ -357,6 +362,7 @@ public class SocialTests
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
         GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
     }
+
     // Sworn brothers: the server's ceremony data (the birthday stage, this role's birthday not given) opens the sworn view on
     // its birthday page; its confirm sends the chosen birthday; the server's refusal and its end of the ceremony are hinted,
     // and the end closes the view.
