@@ -225,4 +225,131 @@ public class SocialTests : InTheWorld
         Assert.Contains("OtherRoleInfoView/UIBody/LeftRoleInfo/UpperObj/Txt_Desc/Desc (1)/Level: \"3\"", shown);
         GameServerTests.Type("click OtherRoleInfoView/UIBody/bg/btn_close", "frames 10", "click PaiHangBangView/bg/btn_close", "frames 10");
     }
+
+    // Guild list: the server's guilds show as rows (name, leader, members); a row's button applies to join that guild, and
+    // the server's answer is shown.
+    [Fact]
+    public void GuildListShowsTheServersGuildsAndAppliesToOne()
+    {
+        string row = "GuildView/UIBody/Root_2/guildlistpage(Clone)/GuildListScroll/Viewport/Content/Item(Clone)/";
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Guild", "frames 30");
+        Receive((int)GS2CPackType.RESPONSE_BANGHUILIST, new BangHuiListData { TotalBangHuiItemNum = 1, BangHuiItemDataList = new List<BangHuiItemData> {
+            new BangHuiItemData { BHID = 12, BHName = "Wolves", BZRoleName = "Ann", TotalNum = 8 } } });
+        string shown = Show();
+        Assert.Contains(row + "GuildName: \"Wolves\"", shown);
+        Assert.Contains(row + "Leader: \"Ann\"", shown);
+        Assert.Contains(row + "Num: \"8\"", shown);
+        GameServerTests.Type("click " + row + "Btn_Apply", "frames 5");
+        Assert.EndsWith(": 1 | 12 | Wolves (no answer)", Requested(311));
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_APPLYTOBANGHUI, "1:-1"), line => line.EndsWith("hint 申请列表已满"));
+        GameServerTests.Type("click GuildView/UIBody/Root_2/guildlistpage(Clone)/Btn_Close", "frames 10");
+    }
+
+    // Finding a master: with the server's master data (its seal stage open), the master view's button opens the questions;
+    // the four answers are shown and sent; the server's matches are listed, and a match's button asks to become its
+    // apprentice, whose refusal is hinted.
+    [Fact]
+    public void MasterViewFindsAMasterFromTheServersMatches()
+    {
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1, SeverState = 1 });
+        string answers = "click MasterViewSubmit/SelectPanel/Btns/Button (";
+        string shown = Show("click MainUIView/RightIconBox/Box/Master", "frames 30", "click MasterView/MasterSystem/L/Null/ButtonApprentice", "frames 30",
+            answers + "2)", "frames 5", answers + "1)", "frames 5", answers + "1)", "frames 5", answers + "3)", "frames 5");
+        Assert.Contains("MasterViewSubmit/SumitPanel/Texts/Text (1)/Text: \"女\"", shown);
+        GameServerTests.Type("click MasterViewSubmit/SumitPanel/Button (2)", "frames 5");
+        Assert.EndsWith(": 1=1 2={1=2 2=1 3=1 4=3} (no answer)", Requested(20612));
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PLIST, new ReturnMathcInforData { success = 1, successNumber = 1, info = new List<SimpleRoleData> { new SimpleRoleData { roleId = 7, name = "Ann", level = 40 } } });
+        string row = "MasterViewList/Scroll View/Viewport/Content/Cell(Clone)/";
+        Assert.Contains(row + "Name/Text: \"Ann\"", Show());
+        GameServerTests.Type("click " + row + "Button", "frames 5");
+        Assert.EndsWith(": 7 (no answer)", Requested(20613));
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PSEARCH, "1:2:7"), line => line.EndsWith("hint 拜师失败"));
+        GameServerTests.Type("click MasterView/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PINIT, new InitMasterAndPrenticData { roleId = 1 });
+    }
+
+    // Space: another role's card opens that role's space, which it asks the server for; the server's space data shows its
+    // name, level, signature and popularity, and its leave-message tab asks for the messages.
+    [Fact]
+    public void SpaceOpensAnotherRolesSpaceFromItsCard()
+    {
+        Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Type = 9, olineData = new RoleOlineData { RoleID = 7, Name = "Ann", Level = 3 } });
+        GameServerTests.Type("click RolePopView/bg/btns/btn_space", "frames 10");
+        Assert.EndsWith(": 1 | 7 | 3 (no answer)", Requested(20691));
+        Receive((int)GS2CPackType.RESPONECMD_SPR_RECENTVISITORS, new SpaceDataToClient { Type = 3, SpaceSafeClientData = new SpaceSafeClientData { RoleID = 7, Name = "Ann",
+            Level = 3, AutograPh = "hello", PopulariTy = 12, SetUp = new int[] { 0, 0, 0, 0 } } });
+        string left = "SpaceView/UIBody/group_left/";
+        string shown = Show();
+        Assert.Contains(left + "group_name/txt_name: \"Ann\"", shown);
+        Assert.Contains(left + "group_lvl/img_lvl/txt_lvl: \"Lv.3\"", shown);
+        Assert.Contains(left + "group_input/input_sign: input \"hello\"", shown);
+        Assert.Contains("space_leave_message(Clone)/main/group_top/btn_flower/txt_num: \"12\"", shown);
+        Assert.EndsWith(": 1 | 7 | 1 | -1 (no answer)", Requested(20699));
+        GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // Mounts (the house view): the main view's mount button opens the mounts of the data, asking the server for the role's;
+    // the server's list selects the held mount with its name and speed; its ride button asks to ride it.
+    [Fact]
+    public void HouseViewShowsTheServersMountAndAsksToRideIt()
+    {
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Horse", "frames 30");
+        Assert.EndsWith(": 1 | 1 (no answer)", Requested(20585));
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MOUNTLIST, new MountListToClient { mountDataList = new List<MountData> { new MountData { DbID = 11, MountID = 2, unlockType = 999 } } });
+        string shown = Show();
+        Assert.Contains("HouseView/miaoshubg/name: \"<color=#65C2E9FF>黑马</color>\"", shown);
+        Assert.Contains("HouseView/miaoshubg/yidongzengjia: \"移动速度增加:130%\"", shown);
+        GameServerTests.Type("click HouseView/yongjiujiesuowuyongjiu/Youjiujiesuoqicheng", "frames 5");
+        Assert.EndsWith(": 1 | 11 | 1 | 0 (no answer)", Requested(20587));
+        GameServerTests.Type("click HouseView/subObj/GlodBannerPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // Team target: in the role's own team (the server's data), the team page's write button opens the target and level
+    // choice, which lists the data's targets open at the role's level; its OK asks to match for the chosen target and levels.
+    [Fact]
+    public void TeamMatchViewSendsTheChosenTargetForMatching()
+    {
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30");
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
+        string shown = Show("click TeamUIView/Team/Top/WriteButton", "frames 30");
+        Assert.Contains("TeamMatchView/Scroll View/Viewport/Content/DoubleToggles/1/Text: \"组队副本\"", shown);
+        int asked = Requests(186).Count;
+        GameServerTests.Type("click TeamMatchView/BtnOK", "frames 10");
+        GameServerTests.Until(() => Requests(186).Count > asked, 30);
+        Assert.EndsWith(": 1 | 13 | 0 | 2 | 1 | 1 | 11 (no answer)", Requests(186).Last());
+        Assert.StartsWith("view TeamUIView (current)", Show());
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
+    }
+
+    // Sworn brothers: the server's ceremony data (the birthday stage, this role's birthday not given) opens the sworn view on
+    // its birthday page; its confirm sends the chosen birthday; the server's refusal and its end of the ceremony are hinted,
+    // and the end closes the view.
+    [Fact]
+    public void SwornViewSendsTheBirthdayAndClosesAtTheCeremonysEnd()
+    {
+        Receive(1158, new SwornBrotherData { State = 0, SwornBrotherMemberList = new List<SwornBrotherMemberData> { new SwornBrotherMemberData { RoleID = 1, RoleName = "Hero" },
+            new SwornBrotherMemberData { RoleID = 7, RoleName = "Ann" } } });
+        Assert.Contains("SwornView/BirthDayInputRoot/DateTree/TextYearNum: \"1990\"", Show());
+        GameServerTests.Type("click SwornView/FixedObj/BtnConfirm", "frames 10");
+        Assert.EndsWith(": 1 | 19900101 (no answer)", Requested(1152));
+        Assert.Contains(Receive(1152, "-3"), line => line.EndsWith("hint 生日格式不对,请重新输入"));
+        Assert.Contains(Receive(1159, "1"), line => line.EndsWith("hint 有人中断了结拜"));
+    }
+
+    // Team work: in the role's team, the server's team-work reply opens the team-work view with its target and levels; its
+    // prepare button asks the members to get ready; the server's end of the team work closes the view.
+    [Fact]
+    public void TeamWorkViewOpensFromTheServersTeamWorkAndAsksForReadiness()
+    {
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(2800, new TeamworkCreateReply { ErrorCode = 1, GameTeamworkData = new TeamworkData { TeamworkID = 3, TeamworkRoleID = 1, MinLimitLevel = 1, MaxLimitLevel = 50,
+            TeamworkMemberDataDict = new Dictionary<int, TeamworkTeamData> { { 1, new TeamworkTeamData { TeamID = 9, GroupNum = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1 } } } } } } });
+        string shown = Show("click TeamWorkUIView/PanelBottom/BtnPrepare", "frames 5");
+        Receive(2801, new TeamworkDestroyReply { ErrorCode = 1 });
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        Assert.Contains("TeamWorkUIView/PanelTop/BtnTarget/chose: \"无目标 等级：1-50\"", shown);
+        Assert.EndsWith(": 1=1 2=2 (no answer)", Requested(2810));
+    }
 }
