@@ -260,7 +260,7 @@ public class SocialTests : InTheWorld
         Assert.EndsWith(": 1=1 2={1=2 2=1 3=1 4=3} (no answer)", Requested(20612));
         Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PLIST, new ReturnMathcInforData { success = 1, successNumber = 1, info = new List<SimpleRoleData> { new SimpleRoleData { roleId = 7, name = "Ann", level = 40 } } });
         string row = "MasterViewList/Scroll View/Viewport/Content/Cell(Clone)/";
-        Assert.Contains(row + "Name/Text: \"Ann\"", Show());
+        Assert.Contains(row + "Name/Text: \"Ann\"", Show("frames 30"));
         GameServerTests.Type("click " + row + "Button", "frames 5");
         Assert.EndsWith(": 7 (no answer)", Requested(20613));
         Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_M_PSEARCH, "1:2:7"), line => line.EndsWith("hint 拜师失败"));
@@ -274,12 +274,12 @@ public class SocialTests : InTheWorld
     public void SpaceOpensAnotherRolesSpaceFromItsCard()
     {
         Receive((int)GS2CPackType.RESPONSE_OTHERROLEINFO, new StreamRoleDataToClient { Type = 9, olineData = new RoleOlineData { RoleID = 7, Name = "Ann", Level = 3 } });
-        GameServerTests.Type("click RolePopView/bg/btns/btn_space", "frames 10");
+        GameServerTests.Type("frames 30", "click RolePopView/bg/btns/btn_space", "frames 10");
         Assert.EndsWith(": 1 | 7 | 3 (no answer)", Requested(20691));
         Receive((int)GS2CPackType.RESPONECMD_SPR_RECENTVISITORS, new SpaceDataToClient { Type = 3, SpaceSafeClientData = new SpaceSafeClientData { RoleID = 7, Name = "Ann",
             Level = 3, AutograPh = "hello", PopulariTy = 12, SetUp = new int[] { 0, 0, 0, 0 } } });
         string left = "SpaceView/UIBody/group_left/";
-        string shown = Show();
+        string shown = Show("frames 30");
         Assert.Contains(left + "group_name/txt_name: \"Ann\"", shown);
         Assert.Contains(left + "group_lvl/img_lvl/txt_lvl: \"Lv.3\"", shown);
         Assert.Contains(left + "group_input/input_sign: input \"hello\"", shown);
@@ -296,7 +296,7 @@ public class SocialTests : InTheWorld
         GameServerTests.Type("click MainUIView/RightIconBox/Box/Horse", "frames 30");
         Assert.EndsWith(": 1 | 1 (no answer)", Requested(20585));
         Receive((int)GS2CPackType.RESPONSECMD_SPR_MOUNTLIST, new MountListToClient { mountDataList = new List<MountData> { new MountData { DbID = 11, MountID = 2, unlockType = 999 } } });
-        string shown = Show();
+        string shown = Show("frames 30");
         Assert.Contains("HouseView/miaoshubg/name: \"<color=#65C2E9FF>黑马</color>\"", shown);
         Assert.Contains("HouseView/miaoshubg/yidongzengjia: \"移动速度增加:130%\"", shown);
         GameServerTests.Type("click HouseView/yongjiujiesuowuyongjiu/Youjiujiesuoqicheng", "frames 5");
@@ -331,11 +331,11 @@ public class SocialTests : InTheWorld
     {
         Receive(1158, new SwornBrotherData { State = 0, SwornBrotherMemberList = new List<SwornBrotherMemberData> { new SwornBrotherMemberData { RoleID = 1, RoleName = "Hero" },
             new SwornBrotherMemberData { RoleID = 7, RoleName = "Ann" } } });
-        Assert.Contains("SwornView/BirthDayInputRoot/DateTree/TextYearNum: \"1990\"", Show());
+        Assert.Contains("SwornView/BirthDayInputRoot/DateTree/TextYearNum: \"1990\"", Show("frames 30"));
         GameServerTests.Type("click SwornView/FixedObj/BtnConfirm", "frames 10");
         Assert.EndsWith(": 1 | 19900101 (no answer)", Requested(1152));
-        Assert.Contains(Receive(1152, "-3"), line => line.EndsWith("hint 生日格式不对,请重新输入"));
-        Assert.Contains(Receive(1159, "1"), line => line.EndsWith("hint 有人中断了结拜"));
+        Assert.Contains(Receive(1152, "-3").Concat(GameServerTests.Type("frames 30")), line => line.EndsWith("hint 生日格式不对,请重新输入"));
+        Assert.Contains(Receive(1159, "1").Concat(GameServerTests.Type("frames 30")), line => line.EndsWith("hint 有人中断了结拜"));
     }
 
     // Team work: in the role's team, the server's team-work reply opens the team-work view with its target and levels; its
@@ -346,7 +346,7 @@ public class SocialTests : InTheWorld
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
         Receive(2800, new TeamworkCreateReply { ErrorCode = 1, GameTeamworkData = new TeamworkData { TeamworkID = 3, TeamworkRoleID = 1, MinLimitLevel = 1, MaxLimitLevel = 50,
             TeamworkMemberDataDict = new Dictionary<int, TeamworkTeamData> { { 1, new TeamworkTeamData { TeamID = 9, GroupNum = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1 } } } } } } });
-        string shown = Show("click TeamWorkUIView/PanelBottom/BtnPrepare", "frames 5");
+        string shown = Show("frames 30", "click TeamWorkUIView/PanelBottom/BtnPrepare", "frames 5");
         Receive(2801, new TeamworkDestroyReply { ErrorCode = 1 });
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
         Assert.Contains("TeamWorkUIView/PanelTop/BtnTarget/chose: \"无目标 等级：1-50\"", shown);
