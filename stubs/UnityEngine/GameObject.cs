@@ -172,9 +172,10 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
+            bool was = activeInHierarchy && !isAsset;
+            selfActive = false;  // as Unity does: the whole tree is disabled first (OnDisable), then destroyed (OnDestroy)
+            if (was) Engine.ActiveChanged(this, false);
             foreach (var child in tf.children.ToArray()) child.gameObject.DestroyNow();
-            if (activeInHierarchy && !isAsset) Engine.ActiveChanged(this, false);
-            selfActive = false;  // its components are not disabled again
             foreach (var c in components.ToArray()) c.DestroyNow();
             tf.SetParent(null, false);
             destroyed = tf.destroyed = true;
