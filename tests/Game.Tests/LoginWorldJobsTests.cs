@@ -252,4 +252,26 @@ public class WorldJobsTests
         Assert.Contains(": 1=" + GameGlobal.Data.RoleID + " 2=" + GameGlobal.Data.roleData.MapCode + " 3=1 ", Requests(117).Skip(moves).First());
         Assert.Equal(ends + 1, Requests(118).Count);
     }
+
+    // The server's map change loads the new map with the role kept: the loading view closes, the main view shows the new
+    // map and the guide leaves its loading; the change back puts the role where it stood on map 2.
+    [Fact]
+    public void ServersMapChangeLoadsTheMapAndClosesTheLoadingView()
+    {
+        Transform role = WorldSystem.Instance.PlayerSelf.GameObj.transform;
+        Vector3 at = role.position;
+        Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:1:5000:5000:0:0:0");
+        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        string shown = Show();
+        Assert.StartsWith("view MainUIView" + Environment.NewLine, shown);
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", shown);
+        Assert.False(UISystem.guideManager.IsInLoading);
+
+        Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:2:" + Mathf.RoundToInt(at.x * 1000) + ":" + Mathf.RoundToInt(at.z * 1000) + ":0:0:0");
+        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", Show());
+        Assert.Same(role, WorldSystem.Instance.PlayerSelf.GameObj.transform);
+        Assert.Equal(at.x, role.position.x, 2);
+        Assert.Equal(at.z, role.position.z, 2);
+    }
 }

@@ -74,10 +74,14 @@ namespace TeldeRia.Client.GameObjects
                 m_UnusedRoles.Enqueue(role);
         }
 
+        /// <summary>Clears the scene's roles; the player's own stays, as a map change keeps its view (WorldSystem.ClearScene).</summary>
         public void Reset()
         {
+            RoleInfo self = GetRoleInfo(TeldeRia.Common.Data.GameGlobal.Data.RoleID);
             m_Roles.Clear();
             m_UnusedRoles.Clear();
+            if (self != null)
+                m_Roles[self.Id] = self;
         }
     }
 }
