@@ -94,10 +94,11 @@ namespace UnityEngine
             finally { wiring = false; }
         }
 
-        // In a placeholder tree a component that isn't there is added on first ask.
+        // In a placeholder tree a component that isn't there is added on first ask (but a widget is one kind: a button is no input field).
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            if (placeholder && typeof(UI.Selectable).IsAssignableFrom(type) && components.Any(c => c is UI.Selectable && !c.destroyed)) return null;
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
             return null;
         }
