@@ -612,6 +612,14 @@ public static class Program
                 ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
             }
         });
+        // The roles' models (role/player<occupation>_<f|m>): each holds the key bindings, which act on the player's own role only.
+        for (int occupation = 1; occupation <= 5; occupation++)
+        {
+            foreach (string sex in new[] { "f", "m" })
+            {
+                StandInPlayer.RegisterPrefab("player" + occupation + "_" + sex, role => role.AddComponent<KeyboardInput>());
+            }
+        }
     }
 
     // Toggles of a prefab that its group turns one on at a time.

@@ -150,6 +150,7 @@ public class LoginWorldJobsTests
             GameServerTests.Stop(server);
         }
     }
+
 }
 
 // The jobs of the world, the main view, moving, the guide and the settings, in the shared world.
@@ -273,5 +274,14 @@ public class WorldJobsTests
         Assert.Same(role, WorldSystem.Instance.PlayerSelf.GameObj.transform);
         Assert.Equal(at.x, role.position.x, 2);
         Assert.Equal(at.z, role.position.z, 2);
+    }
+
+    // Keys: the role's key bindings (KeyboardInput, on the role's model) open the local map with M, and M closes it again.
+    [Fact]
+    public void MapKeyOpensAndClosesTheMap()
+    {
+        Assert.Contains("MapView/Panel2/Text_Tittle: \"Wild field\"", Show("key M 1", "frames 30"));
+        GameServerTests.Type("key M 1", "frames 30");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.MapView));
     }
 }
