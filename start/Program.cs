@@ -404,7 +404,7 @@ public static class Program
         GameObject ui = Root("UIRoot", true, typeof(Canvas), typeof(CanvasScaler), typeof(AudioSource), typeof(NotUnloadObject));
         ui.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1136f, 640f);
         Node(ui.transform, "EventSystem", typeof(EventSystem));
-        Transform uiCamera = Node(ui.transform, "UICamera", typeof(Camera)).transform;
+        Transform uiCamera = Node(ui.transform, "UICamera", typeof(Camera), typeof(UnityStandardAssets.ImageEffects.MotionBlur)).transform;
         Node(uiCamera, "NormalRoot", typeof(UIRootLayerManager));
         foreach (string layer in new[] { "CoverRoot", "StoryRoot", "CGRoot", "MaskRoot" })
         {

@@ -30,12 +30,13 @@ namespace TeldeRia.Common.Data
         public int GameServerID = 1;
 
         private int roleID = -1;
+        private RoleData roleDataBefore;  // the role data held when a role was chosen (an earlier role's)
 
-        // The role's id: that of roleData once the role data has come.
+        // The role's id: that of roleData once the chosen role's data has come.
         public int RoleID
         {
-            get { return roleData != null ? roleData.RoleID : roleID; }
-            set { roleID = value; }
+            get { return roleData != null && roleData != roleDataBefore ? roleData.RoleID : roleID; }
+            set { roleID = value; roleDataBefore = roleData; }
         }
         public string RoleName { get { return roleData != null ? roleData.RoleName : string.Empty; } }
         public int RoleSex { get { return roleData != null ? roleData.RoleSex : 0; } }
