@@ -404,7 +404,7 @@ public static class Program
         GameObject ui = Root("UIRoot", true, typeof(Canvas), typeof(CanvasScaler), typeof(AudioSource), typeof(NotUnloadObject));
         ui.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1136f, 640f);
         Node(ui.transform, "EventSystem", typeof(EventSystem));
-        Transform uiCamera = Node(ui.transform, "UICamera", typeof(Camera)).transform;
+        Transform uiCamera = Node(ui.transform, "UICamera", typeof(Camera), typeof(UnityStandardAssets.ImageEffects.MotionBlur)).transform;
         Node(uiCamera, "NormalRoot", typeof(UIRootLayerManager));
         foreach (string layer in new[] { "CoverRoot", "StoryRoot", "CGRoot", "MaskRoot" })
         {
@@ -646,6 +646,14 @@ public static class Program
             AnswerTeamView exam = view.AddComponent<AnswerTeamView>();
             Answers(view, out exam.toggleGroup, out exam.imgResult);
         });
+        // The roles' models (role/player<occupation>_<f|m>): each holds the key bindings, which act on the player's own role only.
+        for (int occupation = 1; occupation <= 5; occupation++)
+        {
+            foreach (string sex in new[] { "f", "m" })
+            {
+                StandInPlayer.RegisterPrefab("player" + occupation + "_" + sex, role => role.AddComponent<KeyboardInput>());
+            }
+        }
     }
 
     // An exam view's four answers under Panel/bg/answerGroup: their toggles and their marks.

@@ -94,10 +94,11 @@ namespace UnityEngine
             finally { wiring = false; }
         }
 
-        // In a placeholder tree a component that isn't there is added on first ask.
+        // In a placeholder tree a component that isn't there is added on first ask (but a widget is one kind: a button is no input field).
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            if (placeholder && typeof(UI.Selectable).IsAssignableFrom(type) && components.Any(c => c is UI.Selectable && !c.destroyed)) return null;
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
             return null;
         }
@@ -172,9 +173,10 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
+            bool was = activeInHierarchy && !isAsset;
+            selfActive = false;  // as Unity does: the whole tree is disabled first (OnDisable), then destroyed (OnDestroy)
+            if (was) Engine.ActiveChanged(this, false);
             foreach (var child in tf.children.ToArray()) child.gameObject.DestroyNow();
-            if (activeInHierarchy && !isAsset) Engine.ActiveChanged(this, false);
-            selfActive = false;  // its components are not disabled again
             foreach (var c in components.ToArray()) c.DestroyNow();
             tf.SetParent(null, false);
             destroyed = tf.destroyed = true;
