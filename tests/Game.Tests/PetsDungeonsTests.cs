@@ -367,4 +367,30 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains(Receive(901, new object[] { -5 }), line => line.EndsWith("hint 队伍成员必须大于两人"));
         Assert.StartsWith("view MainUIView", Show("click AnswerTeamView/Panel/bg/btn_close", "frames 20"));
     }
+
+    // Magic weapon upgrade: the upgrade tab lists the weapon with the one it becomes; without the two spare weapons it
+    // costs the upgrade is refused, with them picked it leaves for the server, whose success is hinted.
+    [Fact]
+    public void MagicWeaponUpgradeWantsTwoSpareWeapons()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<long> { 9011, 9012, 9013 }.ConvertAll(id => new AddGoodsData { id = id, roleID = role, goodsID = 3101, quality = 3, goodsNum = 1 }));
+        string body = "MagicWeaponView/UIBody/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "set " + body + "TabSet/Btn_SJ true", "frames 20");
+        string upgrade = body + "SJPanel/ShowPanel/";
+        Assert.Contains(upgrade + "TargetItem/Name: \"<color=#FF8000>Jade seal II</color>\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + upgrade + "BtnUpgrade", "frames 10"), line => line.EndsWith("hint 没有可以用于升阶的原料法宝"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2462: "));
+        string select = "click TipsView/body/Content/TipFabao/Top/Btn_Group/Btn_Select";
+        Assert.Contains(body + "SJPanel/CostItemPanel/ItemList/List/Viewport/Content/PackItem(Clone)/Name: \"Jade seal\"", Show("click " + upgrade + "CostItemLeft", "frames 20"));
+        GameServerTests.Type(select, "frames 10", "click " + upgrade + "CostItemRight", "frames 20", select, "frames 10", "click " + upgrade + "BtnUpgrade", "frames 10");
+        Requested("2462: 1=" + role + " 2=9011 3=9012 3=9013");
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_MARTIAL_PROP_B, new FabaoRefineDataRet { RoleId = role, Result = 0, goodsData = new GoodsData { Id = 9014, GoodsID = 3102, GCount = 1 } }), line => line.EndsWith("hint 升阶成功"));
+
+        GameServerTests.Type("set " + body + "TabSet/Btn_PD true", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        foreach (long id in new long[] { 9011, 9012, 9013 })
+        {
+            Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, id, 0, 0, 0, 0, 0);
+        }
+    }
 }
