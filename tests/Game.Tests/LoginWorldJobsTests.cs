@@ -137,6 +137,30 @@ public class LoginWorldJobsTests
         }
     }
 
+    // Switching account: the system settings' switch button leaves the world for the login view; another account logs in
+    // and makes its role, whose entry leaves for the server with the new role.
+    [Fact]
+    public void SwitchAccountFromTheSettingsEntersWithTheNewRole()
+    {
+        Database database = new Database(Path.Combine(Path.GetTempPath(), "jobs-tests", Path.GetRandomFileName(), "database.json"));
+        database.AddRole(database.AddAccount("dave", "pw"), "Hero", 0, 1);
+        List<string> printed = new List<string>();
+        GameServer server = GameServerTests.StartWithServer(database, printed);
+        try
+        {
+            GameServerTests.LogIn("dave", "pw");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30", "click MainUIView/RightIconBox/Box/SystemSetting", "frames 30");
+            Assert.StartsWith("view LoginView" + Environment.NewLine, Show("click SystemSettingView/BottomContent/Button", "frames 300"));
+            GameServerTests.LogIn("erin", "pw");
+            GameServerTests.Type("set RoleCreatorView/ipf_name Erin", "click RoleCreatorView/right/btn_create", "frames 400");
+            Assert.Contains("[game] enter game Erin", printed);
+            Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Erin\"", Show("frames 30"));
+        }
+        finally
+        {
+            GameServerTests.Stop(server);
+        }
+    }
 }
 
 // The jobs of the world, the main view, moving, the guide and the settings, in the shared world.

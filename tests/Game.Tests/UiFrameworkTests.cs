@@ -28,6 +28,8 @@ public class UiFrameworkTests
         var queue = (System.Collections.Generic.Queue<System.Action>)networkEvents.GetField("mainThreadQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
         lock (queue) queue.Clear();
         ((System.Collections.IDictionary)networkEvents.GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        // The main view that the last game built is gone: the next game's first entry builds it again.
+        MainUIView.created = false;
     }
 
     // The main scene's root and UI roots, which UIManager finds by path, the guide it loads, and the
