@@ -75,9 +75,11 @@ public class SystemUnlockDataItem
         Param = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xml, "Param");
         types = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xml, "types");
         btn = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "btn");
+        FlyPlace = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "FlyPlace");
         place = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xml, "place");
         IsShow = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xml, "IsShow");
         Pic = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "Pic");
+        Atlas = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "Atlas");
         Title = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "Title");
         Music = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "Music");
         // A non-numeric occupation makes int.Parse throw and abort the load of this row.

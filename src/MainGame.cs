@@ -97,6 +97,7 @@ public class MainGame : MonoBehaviour
         GameNetworkManager.Init();
         DramaManager.InitShare();
         TeldeRia.Client.Network.TCPGameManager.Instance.Init();
+        SystemOpenManager.Instance.Init();
         UISystem.SetUIConfig();
         UIInit();
         UISystem.Push(new LoginContext());
