@@ -352,4 +352,41 @@ public class SocialTests : InTheWorld
         Assert.Contains("TeamWorkUIView/PanelTop/BtnTarget/chose: \"无目标 等级：1-50\"", shown);
         Assert.EndsWith(": 1=1 2=2 (no answer)", Requested(2810));
     }
+
+    // Engagement: an NPC's engagement operation opens the hint with the engagement goods the role holds, which opens the
+    // engagement view; a proposal with no name is hinted, a named mutual friend is searched on the server, too little
+    // gold is hinted, and with the gold the proposal leaves with its fields; the server's acceptance closes the view.
+    [Fact]
+    public void EngagementFromTheNpcsDialogProposesToAFriend()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        long gold = GameGlobal.Data.roleData.YinLiang;
+        // The stand-in's role enters with an empty engagement apply; the server's refusal of it leaves the role single.
+        Receive(GS2CPackType.RESPONSE_SECONDEVELATION_MARRY, 1, 3, role, 0);
+        Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { NpcID = 2, MapCode = 2, PosX = 1200, PosY = 1000 });
+        Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612738, ExtensionID = 2, OperationIDs = new List<int> { 5001 } });
+        string shown = Show("frames 30", "click NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)", "frames 30");
+        Assert.Contains("EngagedHintView/titleTxt: \"订婚需要【Small potion】<color=#ffff00>(5/1)</color>\"", shown);
+        shown = Show("click EngagedHintView/btn2", "frames 30");
+        Assert.Contains("EngagedView/InputTxt2: input \"100\"", shown);
+        Assert.Contains("EngagedView/item0/count: \"2\"", shown);
+        Assert.Contains(GameServerTests.Type("click EngagedView/btn2", "frames 3"), line => line.EndsWith("hint 请输入您所需要订婚的对象名称"));
+
+        Receive(GS2CPackType.RESPONSE_GETFRIENDS, new List<FriendData> { new FriendData { DbID = 3, OtherRoleID = 7, OtherRoleName = "Ann", OtherLevel = 3, FriendValue = 20, MutualFriend = 1 } });
+        GameServerTests.Type("set EngagedView/InputTxt1 Ann", "click EngagedView/btn2", "frames 5");
+        Requested("1132: " + role + " | Ann | 7");
+        Assert.Contains(Receive(GS2CPackType.RESPONSE_FRIENDVALUE, 20).Concat(GameServerTests.Type("frames 30")), line => line.EndsWith("hint 金币不足，无法申请订婚"));
+        Receive(GS2CPackType.NOTIFY_MONEY2CHANGE, role, 500, 1);
+        GameServerTests.Type("click EngagedView/btn2", "frames 5");
+        Requested("1113: " + role + " | 1 | 7 | 100");
+        Receive(GS2CPackType.RESPONSE_SECONDEVELATION_MARRY, 1, 1, role, 7);
+        Assert.Equal(7, GameGlobal.Data.roleData.EngagedRoleID);
+        Assert.DoesNotContain("view EngagedView", Show("frames 30"));
+
+        Receive(GS2CPackType.RESPONSE_SECONDEVELATION_MARRY, 1, 4, role, 7);
+        Receive(GS2CPackType.NOTIFY_MONEY2CHANGE, role, gold, 1);
+        Receive(GS2CPackType.RESPONSE_GETFRIENDS, new List<FriendData>());
+        Receive((int)GS2CPackType.NOTIFY_DELNPC, 2);
+        GameServerTests.Type("frames 60");
+    }
 }
