@@ -17,7 +17,7 @@ namespace GameServerStandIn
         {
             int mapCode = role.MapCode > 0 ? role.MapCode : FirstMap(), posX = 0, posY = 0;
             FindStart(mapCode, ref posX, ref posY);
-            return Filled(new RoleData
+            RoleData data = Filled(new RoleData
             {
                 RoleID = role.RoleID,
                 RoleName = role.Name,
@@ -46,6 +46,9 @@ namespace GameServerStandIn
                 // The skill box's page 1: the seats that hold a skill.
                 skillEquipData = new Dictionary<int, SkillEquipData> { { 1, new SkillEquipData { PageData = role.Skills.Where(s => s.Seat > 0).ToDictionary(s => s.Seat, s => new SkillEquipPageDataData { Seat = s.Seat, SkillId = s.SkillID, SearUnlock = 1 }) } } },
             }, new HashSet<Type>());
+            // No one has proposed an engagement to the role (the client reads any apply as one waiting).
+            data.EngagedApply = null;
+            return data;
         }
 
         // The rest empty: each message-typed field left unset gets an empty message (sent as one, so the client reads no null).

@@ -361,8 +361,6 @@ public class SocialTests : InTheWorld
     {
         int role = GameGlobal.Data.roleData.RoleID;
         long gold = GameGlobal.Data.roleData.YinLiang;
-        // The stand-in's role enters with an empty engagement apply; the server's refusal of it leaves the role single.
-        Receive(GS2CPackType.RESPONSE_SECONDEVELATION_MARRY, 1, 3, role, 0);
         Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { NpcID = 2, MapCode = 2, PosX = 1200, PosY = 1000 });
         Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612738, ExtensionID = 2, OperationIDs = new List<int> { 5001 } });
         string shown = Show("frames 30", "click NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)", "frames 30");
