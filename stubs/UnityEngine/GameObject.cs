@@ -74,7 +74,8 @@ namespace UnityEngine
         }
 
         // A script on a placeholder gets, for each null serialized field of an object type, a blank child named like the field,
-        // as the missing prefab would have wired it (one level: the children's own scripts are not wired).
+        // as the missing prefab would have wired it (one level: the children's own scripts are not wired). A field hidden from
+        // the inspector is one no prefab sets: the script fills it itself.
         static bool wiring;
         void WireBlanks(Component c)
         {
@@ -84,7 +85,7 @@ namespace UnityEngine
             {
                 for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && f.GetValue(c) == null
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsDefined(typeof(HideInInspector), false) && f.GetValue(c) == null
                             && (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)))
                         {
                             var child = tf.Find(f.Name).gameObject;
