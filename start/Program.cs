@@ -616,17 +616,17 @@ public static class Program
         StandInPlayer.RegisterPrefab("TaskView", view => ToggleGroup(view.transform.Find("Tabs"), "Tab (1)", "Tab (2)"));
         // The trade house and its parts: the parts are loaded and joined by the code, their lists scroll their content
         // (LANVAREX_ScrollRect), and the gold market's cash box is hidden until the shop's data opens it.
-        StandInPlayer.RegisterPrefab("JiaoYiSuoView", view => Unwire(view.AddComponent<JiaoYiSuoView>(), "m_DiamondTradeUIPart", "m_PlayerGoldTradeUI", "m_TradeNoticeGoodsUI"));
+        StandInPlayer.RegisterPrefab("JiaoYiSuoView", view => view.AddComponent<JiaoYiSuoView>());
         StandInPlayer.RegisterPrefab("DiamondTradeUI", part =>
         {
             TradeList(part.transform.Find("BuyPage/ItemPanel/Scroll View"));
-            Unwire(part.AddComponent<DiamondTradeUI>(), "JiaoYiSuo", "CurGoodButton");
+            part.AddComponent<DiamondTradeUI>();
         });
         StandInPlayer.RegisterPrefab("PlayerGoldTradeUI", part =>
         {
             TradeList(part.transform.Find("BuyPage/BtnPanel/Scroll View"));
             part.transform.Find("ShopPage/Shop/TakeCash").gameObject.SetActive(false);
-            Unwire(part.AddComponent<PlayerGoldTradeUI>(), "TGoldUI", "PShopUI", "JiaoYiSuo", "ItemListPanel");
+            part.AddComponent<PlayerGoldTradeUI>();
         });
         // The magic weapon view's four page tabs, one toggle group.
         StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
@@ -687,16 +687,6 @@ public static class Program
     static void TradeList(Transform list)
     {
         list.gameObject.AddComponent<LANVAREX_ScrollRect>().content = (RectTransform)list.Find("Viewport/Content");
-    }
-
-    // Fields that a script's code fills itself are empty in its prefab: the blank parts wired for them go again.
-    static void Unwire(Component script, params string[] fields)
-    {
-        foreach (string field in fields)
-        {
-            UnityEngine.Object.DestroyImmediate(script.transform.Find(field).gameObject);
-            script.GetType().GetField(field).SetValue(script, null);
-        }
     }
 
     // The role scene, loaded over MainScene by ChuanJueLoad: RoleCreateManager with its camera, model and effect roots.
