@@ -35,4 +35,18 @@ public class UnityStandInTests
         Assert.Equal("attack", item.transform.Find("AttributeName").GetComponent<Text>().text);
         Assert.Equal("12", item.transform.Find("Attributelv").GetComponent<Text>().text);
     }
+
+    // A script on a placeholder prefab gets blank parts for its plain fields, but a field hidden from the inspector stays empty
+    // for the script to fill itself (a market panel's PlayerGoldUI is no new gold market of its own).
+    [Fact]
+    public void PlaceholderWiresPlainFieldsButNotHiddenOnes()
+    {
+        StandInPlayer.Reset();
+        var row = Object.Instantiate(Resources.Load<GameObject>("View/Engaged_ElementNameObj"));
+        var panel = row.GetComponent<PlayerTradeItemListPanel>();
+        row.GetComponent<Engaged_ElementNameObj>().setData(new TeldeRia.Common.Data.FriendData { OtherRoleName = "Bob" });
+
+        Assert.Null(panel.PlayerGoldUI);
+        Assert.Equal("Bob", row.transform.Find("nameTxt").GetComponent<Text>().text);
+    }
 }
