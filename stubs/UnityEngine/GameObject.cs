@@ -75,7 +75,7 @@ namespace UnityEngine
 
         // A script on a placeholder gets, for each null serialized field of an object type, a blank child named like the field,
         // as the missing prefab would have wired it (one level: the children's own scripts are not wired). A field hidden from
-        // the inspector is one no prefab sets: the script fills it itself.
+        // the inspector, or one that the script's own code stores into, is one no prefab sets: the script fills it itself.
         static bool wiring;
         void WireBlanks(Component c)
         {
@@ -85,7 +85,7 @@ namespace UnityEngine
             {
                 for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsDefined(typeof(HideInInspector), false) && f.GetValue(c) == null
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsDefined(typeof(HideInInspector), false) && f.GetValue(c) == null && !SetByCode(f)
                             && (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)))
                         {
                             var child = tf.Find(f.Name).gameObject;
@@ -93,6 +93,18 @@ namespace UnityEngine
                         }
             }
             finally { wiring = false; }
+        }
+
+        // Whether the script's own code stores into the field (an stfld of its token in one of its methods).
+        static bool SetByCode(System.Reflection.FieldInfo f)
+        {
+            var store = new byte[] { 0x7D }.Concat(BitConverter.GetBytes(f.MetadataToken)).ToArray();
+            foreach (var m in f.DeclaringType.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                for (int i = 0; i + store.Length <= il.Length; i++) if (il.AsSpan(i, store.Length).SequenceEqual(store)) return true;
+            }
+            return false;
         }
 
         // In a placeholder tree a component that isn't there is added on first ask (but a widget is one kind: a button is no input field).
