@@ -277,4 +277,34 @@ public class CombatTasksTests : InTheWorld
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TaskView));
         Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData>() });
     }
+
+    // The side box's cell of a task whose target is on another map asks, after the travel bar, to go to that map (203);
+    // the server's map change takes the role there, where the loaded maps' teleports give the route back, its first leg
+    // to the teleport; the server's change back and the task given up leave the world as found.
+    [Fact]
+    public void TaskOnAnotherMapGoesThere()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        UnityEngine.Vector3 at = TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf.GameObj.transform.position;
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 105, DbID = 12 });
+        string cell = "MainUIView/SideBox/Component/Task/Scroll View/Viewport/Content/Cell(Clone)";
+        string shown = Show("frames 5");
+        Assert.Contains(cell + "/Title: \"[主线]Word for the city\"", shown);
+        int gone = Requests(203).Count;
+        GameServerTests.Type("click " + cell, "frames 200");
+        Assert.EndsWith("request 203: 1 | 1 | 0 (no answer)", Requests(203).Skip(gone).Single());
+
+        Receive((int)GS2CPackType.NOTIFY_CHANGEMAP, role + ":0:1:5000:5000:0:0:0");
+        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", Show("frames 60"));
+        List<RoadItem> route = TeldeRia.Client.Scene.WorldSystem.FindAutoRoadItems(2, new TeldeRia.Util.NKPoint(1000, 1000));
+        Assert.Equal(new[] { 1, 2 }, route.Select(item => item.MapID));
+        Assert.Equal(8000, route[0].ToPos.X);
+        Assert.Equal(1, route[0].TeleportKey);
+
+        Receive((int)GS2CPackType.NOTIFY_CHANGEMAP, role + ":0:2:" + UnityEngine.Mathf.RoundToInt(at.x * 1000) + ":" + UnityEngine.Mathf.RoundToInt(at.z * 1000) + ":0:0:0");
+        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, role + ":0:105:0");
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", Show("frames 5"));
+    }
 }

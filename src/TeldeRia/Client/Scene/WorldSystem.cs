@@ -2874,6 +2874,12 @@ namespace TeldeRia.Client.Scene
             {
                 return;
             }
+            // Each loaded map's teleports join the route search's graph (FindAutoRoadItems).
+            if (null == GameGlobal.Data.MapTeleportsDict)
+            {
+                GameGlobal.Data.MapTeleportsDict = new Dictionary<int, MapTeleports>();
+            }
+            GameGlobal.Data.MapTeleportsDict[sceneID_] = InitMapTeleports(sceneID_);
             string fileName = StringUtils.substitute("teleports.xml");
             XElement mapSettingsXml = GameGlobal.GetGameMapSettingsXml(sceneID_, fileName);
             if (null == mapSettingsXml)
