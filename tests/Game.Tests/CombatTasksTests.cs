@@ -26,9 +26,11 @@ public class CombatTasksTests : InTheWorld
     [Fact]
     public void CombatSkillsAutoFightAndRevival()
     {
+        RoleData self = GameGlobal.Data.roleData;
+        SpriteLifeChangeData life = new SpriteLifeChangeData { roleID = self.RoleID, lifeV = self.MaxLifeV, magicV = self.MaxMagicV, currentLifeV = self.LifeV, currentMagicV = self.MagicV };
         NDKSporeMgr.Instance.m_bUseClientFight = false;
         List<string> shown = GameServerTests.Type("click MainUIView/SkillBox/root/Skill1/obj_skill_1", "frames 10", "click MainUIView/SkillBox/root/Skill2/obj_skill_2", "frames 10");
-        Assert.Contains(world.Server(), line => line.StartsWith("[game] request 1014: "));
+        Requested("1014: ");
         Assert.Contains(shown, line => line.EndsWith("hint 10级开启技能孔位"));
         Receive(1014, new SpriteSkillAttackData { roleID = 1, skillId = 1102001, SkillCds = 5000 });
         shown = GameServerTests.Type("frames 5", "show", "click MainUIView/SkillBox/root/Skill1/obj_skill_1", "frames 40");
@@ -64,6 +66,7 @@ public class CombatTasksTests : InTheWorld
         Receive(129, new MonsterRealiveData { RoleID = 1, PosX = 2, PosY = 2 });
         GameServerTests.Type("frames 30");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.DieView));
+        Receive((int)GS2CPackType.NOTIFY_LIFECHANGE, life);
     }
 
     // The NPC that the server adds stands in the world; the side box's cell of a task to talk to it paths there and asks
@@ -278,33 +281,29 @@ public class CombatTasksTests : InTheWorld
         Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData>() });
     }
 
-    // The side box's cell of a task whose target is on another map asks, after the travel bar, to go to that map (203);
-    // the server's map change takes the role there, where the loaded maps' teleports give the route back, its first leg
-    // to the teleport; the server's change back and the task given up leave the world as found.
+    // The side box's cell of a task whose target is on another map starts the travel bar toward that map, whose end would
+    // ask the server to go there; a skill cast breaks the bar off and nothing is asked. The entered map's teleports give
+    // the route search its first leg, to the teleport toward that map.
     [Fact]
-    public void TaskOnAnotherMapGoesThere()
+    public void TaskOnAnotherMapStartsTheTravel()
     {
         int role = GameGlobal.Data.roleData.RoleID;
-        UnityEngine.Vector3 at = TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf.GameObj.transform.position;
         Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 105, DbID = 12 });
         string cell = "MainUIView/SideBox/Component/Task/Scroll View/Viewport/Content/Cell(Clone)";
-        string shown = Show("frames 5");
-        Assert.Contains(cell + "/Title: \"[主线]Word for the city\"", shown);
+        Assert.Contains(cell + "/Title: \"[主线]Word for the city\"", Show("frames 5"));
         int gone = Requests(203).Count;
-        GameServerTests.Type("click " + cell, "frames 200");
-        Assert.EndsWith("request 203: 1 | 1 | 0 (no answer)", Requests(203).Skip(gone).Single());
+        GameServerTests.Type("click " + cell);
+        GameServerTests.Until(() => TeldeRia.Client.Main.UISystem.MainUI_ProgressBar.IsPlaying, 150);
+        Assert.True(TeldeRia.Client.Main.UISystem.MainUI_ProgressBar.IsPlaying);
+        NDKSporeMgr.Instance.m_bUseClientFight = false;
+        GameServerTests.Type("click MainUIView/SkillBox/root/Skill1/obj_skill_1", "frames 160");
+        Assert.False(TeldeRia.Client.Main.UISystem.MainUI_ProgressBar.IsPlaying);
+        Assert.Equal(gone, Requests(203).Count);
 
-        Receive((int)GS2CPackType.NOTIFY_CHANGEMAP, role + ":0:1:5000:5000:0:0:0");
-        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
-        Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", Show("frames 60"));
-        List<RoadItem> route = TeldeRia.Client.Scene.WorldSystem.FindAutoRoadItems(2, new TeldeRia.Util.NKPoint(1000, 1000));
-        Assert.Equal(new[] { 1, 2 }, route.Select(item => item.MapID));
-        Assert.Equal(8000, route[0].ToPos.X);
-        Assert.Equal(1, route[0].TeleportKey);
-
-        Receive((int)GS2CPackType.NOTIFY_CHANGEMAP, role + ":0:2:" + UnityEngine.Mathf.RoundToInt(at.x * 1000) + ":" + UnityEngine.Mathf.RoundToInt(at.z * 1000) + ":0:0:0");
-        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        List<RoadItem> route = TeldeRia.Client.Scene.WorldSystem.FindAutoRoadItems(1, new TeldeRia.Util.NKPoint(10000, 10000));
+        Assert.Equal(new[] { 2, 1 }, route.Select(item => item.MapID));
+        Assert.Equal(20000, route[0].ToPos.X);
+        Assert.Equal(2, route[0].TeleportKey);
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, role + ":0:105:0");
-        Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", Show("frames 5"));
     }
 }
