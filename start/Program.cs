@@ -593,16 +593,8 @@ public static class Program
         StandInPlayer.RegisterPrefab("AnswerProvincialView", view =>
         {
             AnswerProvincialView exam = view.AddComponent<AnswerProvincialView>();
-            exam.toggleGroup = new Toggle[4];
-            exam.textGroup = new Text[4];
-            exam.imgResult = new Image[4];
-            for (int i = 0; i < 4; i++)
-            {
-                Transform answer = view.transform.Find("Panel/bg/answerGroup/toggle_" + i);
-                exam.toggleGroup[i] = answer.gameObject.AddComponent<Toggle>();
-                exam.textGroup[i] = answer.Find("Text").gameObject.AddComponent<Text>();
-                exam.imgResult[i] = answer.Find("imgResult").gameObject.AddComponent<Image>();
-            }
+            Answers(view, out exam.toggleGroup, out exam.imgResult);
+            exam.textGroup = Array.ConvertAll(exam.toggleGroup, answer => answer.transform.Find("Text").gameObject.AddComponent<Text>());
         });
         // The daily dungeon's tabs and its detail's two tiers, each pair one toggle group.
         StandInPlayer.RegisterPrefab("DailyFuBenView", view =>
