@@ -238,9 +238,10 @@ public class MainUIView : BaseView
             MainGame.currentMainGame.m_MainCamera.enabled = true;
         }
 
-        // This block runs only on the first Show; created is set partway through, so a throw
-        // before that line lets the block run again next time.
-        if (!created)
+        // This block runs on the first Show and again after the way back to the login or role
+        // selector has cleared UIInitDone to initialise the UI anew; created is set partway
+        // through, so a throw before that line lets the block run again next time.
+        if (!created || !UIManager.Instance.UIInitDone)
         {
             LogicEvnetSystem.Publish("setShow", "MainUIView", true, UIType.MainUI);
             LogicEvnetSystem.Publish("TransReplaceSkill", "SkillIconCell", 1);

@@ -155,6 +155,8 @@ public class LoginWorldJobsTests
             GameServerTests.Type("set RoleCreatorView/ipf_name Erin", "click RoleCreatorView/right/btn_create", "frames 400");
             Assert.Contains("[game] enter game Erin", printed);
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Erin\"", Show("frames 30"));
+            // The new role's first entry asks for the quality; then the main view is on top, the role creator closed.
+            Assert.StartsWith("view MainUIView" + Environment.NewLine, Show("click SwitchQualityView/Button_Sure", "frames 30"));
         }
         finally
         {
