@@ -163,6 +163,31 @@ public class LoginWorldJobsTests
             GameServerTests.Stop(server);
         }
     }
+
+    // The function-open notice: a role one level below the data's first unlock (the mount, at level 2) takes the server's
+    // level-up; the notice opens with the mount's icon and, tapped, flies it to its button and closes.
+    [Fact]
+    public void LevelUpToAnUnlockOpensTheFunctionNotice()
+    {
+        Database database = new Database(Path.Combine(Path.GetTempPath(), "jobs-tests", Path.GetRandomFileName(), "database.json"));
+        database.AddRole(database.AddAccount("frank", "pw"), "Hero", 0, 1);
+        GameServer server = GameServerTests.StartWithServer(database, new List<string>());
+        try
+        {
+            GameServerTests.LogIn("frank", "pw");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+            Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":0:2:100:0:1:0:1:0");
+            Assert.StartsWith("view FunOpenView", Show("frames 30"));
+            Transform icon = UnityEngine.Object.FindObjectOfType<FunOpenView>().transform.Find("bg/skeleton/functionBg/functionIcon");
+            Assert.Equal("NZ_zq", icon.GetComponent<LocalizationSpriteInfo>().spriteName);
+            GameServerTests.Type("click FunOpenView/closeBtn", "frames 150");
+            Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FunOpenView));
+        }
+        finally
+        {
+            GameServerTests.Stop(server);
+        }
+    }
 }
 
 // The jobs of the world, the main view, moving, the guide and the settings, in the shared world.

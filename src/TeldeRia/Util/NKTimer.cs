@@ -5,7 +5,8 @@ namespace TeldeRia.Util
     /// <summary>
     /// Calls Tick every Interval while started (TimeManager.ExecuteTimers drives it). With Times above 0
     /// it stops after that many ticks and then calls EndCallBack; with Times -1 EndCallBack follows every
-    /// tick and the timer goes on; Times 0 only ticks. Either of the last two runs until stopped.
+    /// tick and the timer goes on; Times 0 only ticks. Either of the last two runs until stopped. Dispose ends a
+    /// running timer early: it calls EndCallBack once more, with CurrentTimes short of Times.
     /// </summary>
     public class NKTimer : IDisposable
     {
@@ -41,9 +42,15 @@ namespace TeldeRia.Util
 
         public void Dispose()
         {
+            bool running = IsStarted;
+            DispatcherTimerEventHandler end = EndCallBack;
             Stop();
             Tick = null;
             EndCallBack = null;
+            if (running && end != null)
+            {
+                end(this, Args ?? EventArgs.Empty);
+            }
         }
 
         // Runs the ticks that are due at nowTicks; returns false once the timer has ended.
