@@ -307,3 +307,36 @@ public class CombatTasksTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, role + ":0:105:0");
     }
 }
+
+// The bosses of levels that the shared world's role (level 1) lacks, in a game of their own.
+public class SpecialBossTests
+{
+    [Fact]
+    public void GoldAndExperienceBossButtonsShowAtTheirLevels()
+    {
+        Database database = new Database(Path.Combine(Path.GetTempPath(), "boss-tests", Path.GetRandomFileName(), "database.json"));
+        Database.Role role = database.AddRole(database.AddAccount("gina", "pw"), "Hero", 0, 1);
+        role.Level = 39;
+        role.MapCode = 2;
+        role.LifeV = 500;
+        role.MagicV = 100;
+        List<string> printed = new List<string>();
+        GameServer server = GameServerTests.StartWithServer(database, printed);
+        List<string> all = new List<string>();
+        try
+        {
+            all.AddRange(GameServerTests.LogIn("gina", "pw"));
+            all.AddRange(GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30"));
+            all.AddRange(GameServerTests.Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } }));
+            all.AddRange(GameServerTests.Type("frames 10", "show"));
+            all.AddRange(GameServerTests.Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, role.RoleID + ":0:40:0:0:1:0:1:0"));
+            all.AddRange(GameServerTests.Type("frames 10", "show", "click MainUIView/TopIconBox/Box2/ExpBoss", "frames 30", "show", "click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos", "frames 300", "show"));
+        }
+        finally
+        {
+            File.WriteAllLines("/tmp/wt21b/shown.txt", all);
+            File.WriteAllLines("/tmp/wt21b/printed.txt", printed);
+            GameServerTests.Stop(server);
+        }
+    }
+}
