@@ -341,6 +341,7 @@ public class SpecialBossManager : MonoBehaviour
     public static void SetNewCaiFuBoss(NPCRole npcRole)
     {
         NKDebugTool.Log(npcRole.NpcID.ToString() + "++++通知显示NPC++SetNewNpc++1+++" + (1610612736 + npcRole.NpcID));
+        keyIdBuffer[npcRole.keyID] = 1610612736 + npcRole.NpcID;
         NKRolesSpore.Instance.OnSaveNPCNetData(npcRole);
     }
 

@@ -308,9 +308,13 @@ public class CombatTasksTests : InTheWorld
     }
 }
 
-// The bosses of levels that the shared world's role (level 1) lacks, in a game of their own.
+// The bosses that want a level above the shared world's role (level 1), in a game of their own.
 public class SpecialBossTests
 {
+    // The gold and experience bosses' buttons on the main view show at their levels (35 and 40) with their counts: a
+    // role of level 39 sees the gold boss only, and the server's level-up brings the experience boss. Its button opens
+    // the boss view with its name and map; setting off clicks the boss, whose dialog offers the challenge; the server's
+    // answer tells of a missing team, or that the boss is called up.
     [Fact]
     public void GoldAndExperienceBossButtonsShowAtTheirLevels()
     {
@@ -318,24 +322,41 @@ public class SpecialBossTests
         Database.Role role = database.AddRole(database.AddAccount("gina", "pw"), "Hero", 0, 1);
         role.Level = 39;
         role.MapCode = 2;
-        role.LifeV = 500;
-        role.MagicV = 100;
         List<string> printed = new List<string>();
+        Func<string, bool> sent = request => { lock (printed) return printed.Contains("[game] request " + request + " (no answer)"); };
         GameServer server = GameServerTests.StartWithServer(database, printed);
-        List<string> all = new List<string>();
         try
         {
-            all.AddRange(GameServerTests.LogIn("gina", "pw"));
-            all.AddRange(GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30"));
-            all.AddRange(GameServerTests.Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } }));
-            all.AddRange(GameServerTests.Type("frames 10", "show"));
-            all.AddRange(GameServerTests.Receive((int)GS2CPackType.NOTIFY_EXPCHANGE, role.RoleID + ":0:40:0:0:1:0:1:0"));
-            all.AddRange(GameServerTests.Type("frames 10", "show", "click MainUIView/TopIconBox/Box2/ExpBoss", "frames 30", "show", "click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos", "frames 300", "show"));
+            GameServerTests.LogIn("gina", "pw");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+            Receive(GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } });
+            Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 });
+            string shown = Show("frames 5");
+            Assert.Contains("MainUIView/TopIconBox/Box2/GoldBoss/TextNum: \"1\"", shown);
+            Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss: hidden", shown);
+            Receive(GS2CPackType.NOTIFY_EXPCHANGE, role.RoleID + ":0:40:0:0:1:0:1:0");
+            Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss/TextNum: \"1\"", Show("frames 5"));
+
+            shown = Show("click MainUIView/TopIconBox/Box2/ExpBoss", "frames 30");
+            Assert.Contains("CaiFuBossView/bg/Text: \"Experience boss\"", shown);
+            Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/mapName: \"Wild field\"", shown);
+            GameServerTests.Type("click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos");
+            GameServerTests.Until(() => sent("131: 1 | 2 | 1610612737 | 1 | 0"), 300);
+            Assert.True(sent("131: 1 | 2 | 1610612737 | 1 | 0"));
+            Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612737, ExtensionID = 1, OperationIDs = new List<int> { 902 } });
+            string challenge = "NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)";
+            Assert.Contains(challenge + "/Text: \"Challenge the experience boss\"", Show("frames 30"));
+            GameServerTests.Type("click " + challenge);
+            GameServerTests.Until(() => sent("1096: 1 | 3"), 60);
+            lock (printed) Assert.Contains("[game] request 1096: 1 | 3 (no answer)", printed);
+            List<string> hints = Receive(GS2CPackType.RESPONSE_CAIFUBOSS_BACK, "4:0:0:0");
+            hints.AddRange(Receive(GS2CPackType.RESPONSE_CAIFUBOSS_BACK, "0:0:0:0"));
+            hints.AddRange(GameServerTests.Type("frames 60"));
+            Assert.Contains(hints, line => line.EndsWith("hint 您当前没有队伍，无法挑战Experience boss"));
+            Assert.Contains(hints, line => line.EndsWith("hint 您已成功激活Experience boss"));
         }
         finally
         {
-            File.WriteAllLines("/tmp/wt21b/shown.txt", all);
-            File.WriteAllLines("/tmp/wt21b/printed.txt", printed);
             GameServerTests.Stop(server);
         }
     }
