@@ -325,6 +325,8 @@ public class SpecialBossTests
         List<string> printed = new List<string>();
         Func<string, bool> sent = request => { lock (printed) return printed.Contains("[game] request " + request + " (no answer)"); };
         GameServer server = GameServerTests.StartWithServer(database, printed);
+        // A new game fights on the server (the skill tests leave the client-side fight on, which keeps the dialog shut).
+        NDKSporeMgr.Instance.m_bUseClientFight = false;
         try
         {
             GameServerTests.LogIn("gina", "pw");
