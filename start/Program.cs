@@ -117,7 +117,7 @@ public static class Program
                     print(Show());
                     break;
                 case "click":
-                    Click(Find(string.Join(" ", words, 1, words.Length - 1)));
+                    Click(Find(string.Join(" ", words, 1, words.Length - 1)), print);
                     break;
                 case "set":
                     GameObject field = Find(words[1]);
@@ -298,13 +298,17 @@ public static class Program
         return null;
     }
 
-    // A tap, as the event system raises it: pointer down on the first object up the parent chain that takes it, pointer
-    // up on that one, then the click on the first that takes a click.
-    static void Click(GameObject target)
+    // A tap, as the event system raises it: pointer down on the first object up the parent chain that takes it (the
+    // selection goes to the control pressed, else to none), the frame with the mouse button down, pointer up on that one,
+    // then the click on the first that takes a click.
+    static void Click(GameObject target, Action<string> print)
     {
         PointerEventData tap = new PointerEventData(EventSystem.current) { position = target.transform.position };
         GameObject pressed = Handler<IPointerDownHandler>(target);
+        EventSystem.current?.SetSelectedGameObject(null);
         foreach (IPointerDownHandler handler in Handlers<IPointerDownHandler>(pressed)) Raise(() => handler.OnPointerDown(tap));
+        Input.Hold(KeyCode.Mouse0, 1);
+        Run(1, print);
         foreach (IPointerUpHandler handler in Handlers<IPointerUpHandler>(pressed ?? Handler<IPointerUpHandler>(target))) Raise(() => handler.OnPointerUp(tap));
         foreach (IPointerClickHandler handler in Handlers<IPointerClickHandler>(Handler<IPointerClickHandler>(target))) Raise(() => handler.OnPointerClick(tap));
     }

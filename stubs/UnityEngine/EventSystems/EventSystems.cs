@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the UI event system; no input device, so nothing is under the pointer and raycasts find nothing.
+// Stand-in for the Unity engine: the UI event system; the pointer is over what a tap presses, and raycasts find nothing.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -45,8 +45,10 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject { get; internal set; }
 
         protected override void Awake() { if (last == null) last = this; }
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
+        // A tap lands on the UI object tapped, so the mouse pointer is over one while its button is down.
+        public bool IsPointerOverGameObject() { return Input.GetMouseButton(0); }
+        public bool IsPointerOverGameObject(int pointerId) { return pointerId == -1 && IsPointerOverGameObject(); }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
     }
 
