@@ -70,10 +70,7 @@ public class BagShopsTests : InTheWorld
         Requested("20541: 1 | 1 | 1 ");
         // The sword is taken off the recycle list again (the server's answer isn't given: the other tests wear it).
         GameServerTests.Type("click PackView/UIBody/RecyclePage/RecycleRight/Viewport/Content/0", "click PackView/UIBody/RecyclePage/Btn_Back", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
-        // Closing the bag goes back to the tips that the bulk use came from, shown without its close button: the tap
-        // beside it (which the blank prefab hasn't) closes it.
-        UISystem.Pop(UIFramework.UIType.TipsView);
-        GameServerTests.Type("frames 10");
+        Assert.StartsWith("view MainUIView" + System.Environment.NewLine, GameServerTests.Show());
     }
 
     // Equipment: the smithy lists the sword and refuses to strengthen it without forge stones; a hole that needs one
@@ -192,7 +189,7 @@ public class BagShopsTests : InTheWorld
     {
         int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
         string page = "WelfareView/innerBg/RightPage/WelfareView_SignInEachDay/";
-        GameServerTests.Type("click MainUIView/TopIconBox/Box/WelfareRoot/WelfareBtns/Body/Welfare", "frames 60");
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/WelfareRoot/Welfare", "frames 60");
         Requested("551: " + role + " ");
         Receive(GS2CPackType.RESPONSE_DAILYSIGN_DATA, new TeldeRia.Common.Data.DailySignData { CurMonth = 1, CurDay = 1, TwoCurDay = 1 });
         Assert.Contains(page + "DayIndex: \"本月累计签到<color=#fff43d><size=32>1</size></color>天\"", GameServerTests.Type("show").Last());
