@@ -393,4 +393,31 @@ public class PetsDungeonsTests : InTheWorld
             Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, id, 0, 0, 0, 0, 0);
         }
     }
+
+    // Magic weapon extract: the extract tab lists the occupation's set with its property; a refine is refused without
+    // the stone it costs, and with it leaves for the server, whose new property shows under the old.
+    [Fact]
+    public void MagicWeaponExtractWantsItsStoneAndShowsTheNewProperty()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9021, roleID = role, goodsID = 3101, quality = 3, goodsNum = 1 } });
+        string body = "MagicWeaponView/UIBody/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "set " + body + "TabSet/Btn_TL true", "frames 20");
+        string cell = body + "TLPanel/RightPanel/PropertyList/Viewport/Content/magicweaponsetpropertyitem(Clone)(Clone)/Label: ";
+        Assert.Contains(body + "TLPanel/RightPanel/Title/Text: \"Jade set\"", shown);
+        Assert.Contains(cell + "\"Attack +50\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + body + "TLPanel/RightPanel/BtnReplace", "frames 10"), line => line.EndsWith("hint Forge stone数量不足，可勾选下方自动商城购买"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2463: "));
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9022, roleID = role, goodsID = 1904, quality = 1, goodsNum = 1 } });
+        GameServerTests.Type("click " + body + "TLPanel/RightPanel/BtnReplace", "frames 10");
+        Requested("2463: 1=" + role + " 3=3 4=3 5=3 6=\"3,50;\"");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_CHANGE, new FabaoSetReplacePropResultData { RoleId = role, fabaoSetId = 3, OriginEffectId = 3, FabaoResultList = new List<FabaoSetResultData> { new FabaoSetResultData { OriginAttrId = 3, ResultAttrId = 4 } } });
+        Assert.Contains(cell + "\"<color=#787E84FF>Attack +50</color>\nDefence +40\"", Show());
+
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_CLEAR, new FabaoSetClearReplacePropData { RoleId = role, fabaoSetId = 3 });
+        GameServerTests.Type("set " + body + "TabSet/Btn_PD true", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9021, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9022, 0, 0, 0, 0, 0);
+        Assert.Empty(MagicWeaponManager.Instance.ReplaceSetDataList);
+    }
 }
