@@ -420,4 +420,25 @@ public class PetsDungeonsTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9022, 0, 0, 0, 0, 0);
         Assert.Empty(MagicWeaponManager.Instance.ReplaceSetDataList);
     }
+
+    // Magic weapon merge: the wearing page's merge view lists the weapon its stone makes for the role's occupation and
+    // refuses a merge with none chosen; the chosen one leaves for the server with the stone.
+    [Fact]
+    public void MagicWeaponMergeListsTheOccupationsWeaponAndSendsTheChosenOne()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9041, roleID = role, goodsID = 4500011, quality = 1, goodsNum = 2 } });
+        string body = "MagicWeaponView/UIBody/";
+        string merge = "MagicWeaponMergeView/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "click " + body + "PDPanel/RightPanel/BtnGroup/BtnMerge", "frames 30");
+        Assert.Contains(merge + "CostItem/Name: \"Magic weapon stone\"", shown);
+        Assert.Contains(merge + "ItemPanel/ItemList/Viewport/Content/magicweaponitem(Clone)(Clone)/ItemName: \"<color=#A335EE>Spirit seal</color>\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + merge + "BtnMerge", "frames 10"), line => line.EndsWith("hint 请选择要合成的法宝"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2467: "));
+        GameServerTests.Type("click " + merge + "TargetItem", "frames 10", "click " + merge + "ItemPanel/ItemList/Viewport/Content/magicweaponitem(Clone)(Clone)", "frames 10", "click " + merge + "BtnMerge", "frames 10");
+        Requested("2467: 1=" + role + " 2=4500011 3=3103");
+
+        GameServerTests.Type("click " + merge + "BtnClose", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9041, 0, 0, 0, 0, 0);
+    }
 }
