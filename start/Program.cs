@@ -571,6 +571,20 @@ public static class Program
                 pets.SwitchSets.Add(view.transform.Find("UIBody/TabSet/" + tab).gameObject.AddComponent<Toggle>());
             }
             pets.RolePetTrans = new List<Transform>();
+            // The training page's tabs (one toggle group) and its insight and cultivation part, whose own widgets are wired.
+            PetIntelligentManager insight = view.transform.Find("UIBody/PYPanel/PetWuxingManager").gameObject.AddComponent<PetIntelligentManager>();
+            string[] aptitudes = { "LLZZ", "ZLZZ", "MJZZ", "TLZZ" };
+            insight.ZZStar = new List<GameObject>(Array.ConvertAll(new[] { 1, 2, 3, 4, 5 }, i => insight.transform.Find("ui/currentpetinfo/ZZstar/star" + i).gameObject));
+            insight.ZZValue = new List<Text>(Array.ConvertAll(aptitudes, aptitude => insight.transform.Find("ui/currentpetinfo/" + aptitude + "/Value").GetComponent<Text>()));
+            insight.ZZChangeValue = new List<Text>(Array.ConvertAll(aptitudes, aptitude => insight.transform.Find("ui/currentpetinfo/" + aptitude + "/Change").GetComponent<Text>()));
+            PetTrainManager train = view.transform.Find("UIBody/PYPanel").gameObject.AddComponent<PetTrainManager>();
+            Transform trainTabs = view.transform.Find("UIBody/PYPanel/TabSet");
+            ToggleGroup(trainTabs, "xilian_btn", "xiuwei_btn", "wuxing_btn");
+            train.SwitchSets = new List<Toggle>();
+            foreach (string tab in new[] { "xilian_btn", "xiuwei_btn", "wuxing_btn" })
+            {
+                train.SwitchSets.Add(trainTabs.Find(tab).GetComponent<Toggle>());
+            }
         });
         // The soul task view's eight souls (its serialized array), each with a light that the draw flashes.
         StandInPlayer.RegisterPrefab("SoulTaskView", view =>

@@ -106,7 +106,7 @@ public class PetsDungeonsTests : InTheWorld
     [Fact]
     public void PetsListThePetAndFeedIt()
     {
-        Receive((int)GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1, vitality = 5, MaxVitality = 10 });
+        Pet();
         string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40");
         Assert.Contains("NPetMainView/PetItemTransform/petitem(Clone)(Clone)/describe: \"一阶1级\"", shown);
         Assert.Contains("NPetMainView/UIBody/SXPanel/PetName: \"Fluffy\"", shown);
@@ -440,5 +440,42 @@ public class PetsDungeonsTests : InTheWorld
 
         GameServerTests.Type("click " + merge + "BtnClose", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9041, 0, 0, 0, 0, 0);
+    }
+
+    // Pet training: the pets' training tab opens its insight page for the pet, which leads to the ways to get the pill
+    // it costs while the bag holds none; with the pill the insight leaves for the server, whose raised insight shows.
+    [Fact]
+    public void PetInsightWantsItsPillAndShowsTheRaisedInsight()
+    {
+        PetClientData pet = Pet();
+        string insight = "NPetMainView/UIBody/PYPanel/PetWuxingManager/ui/WXcostinfo/";
+        string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40", "set NPetMainView/UIBody/TabSet/Btn_PY true", "frames 30", "set NPetMainView/UIBody/PYPanel/TabSet/wuxing_btn true", "frames 30");
+        Assert.Contains(insight + "iconDI/name: \"Pet insight pill\"", shown);
+        Assert.Contains(insight + "currentvalue: \"当前悟性  0\"", shown);
+        Assert.Contains("GonglueGuideUIView/Panel/PackItem/Name: \"<color=#FFFFFF>Pet insight pill</color>\"", Show("click " + insight + "get_btn", "frames 30"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2281: "));
+        GameServerTests.Type("click GonglueGuideUIView/BlackBg/btn_close", "frames 10");
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9051, roleID = GameGlobal.Data.roleData.RoleID, goodsID = 1907, quality = 1, goodsNum = 1 } });
+        GameServerTests.Type("click " + insight + "get_btn", "frames 10");
+        Requested("2281: 1");
+        PetClientData raised = Serializer.DeepClone(pet);
+        raised.comprehend = 1;
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_PET_ADD_COMPREHEN, new PetAddCompreResponse { result = 0, petData = raised }), line => line.EndsWith("hint 宠物悟性增加1点"));
+        Assert.Contains(insight + "currentvalue: \"当前悟性  1\"", Show());
+
+        GameServerTests.Type("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9051, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_PET_ADD_COMPREHEN, new PetAddCompreResponse { result = 0, petData = pet });
+    }
+
+    // The role's pet Fluffy (1), which the server's pet message adds to the role once, as the pets' tests find it.
+    private PetClientData Pet()
+    {
+        List<PetClientData> pets = GameGlobal.Data.CurrentSession.roleData.PetClientList;
+        if (pets == null || !pets.Exists(pet => pet.DbID == 1))
+        {
+            Receive((int)GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1, vitality = 5, MaxVitality = 10 });
+        }
+        return GameGlobal.Data.CurrentSession.roleData.PetClientList.Find(pet => pet.DbID == 1);
     }
 }
