@@ -106,7 +106,7 @@ public class PetsDungeonsTests : InTheWorld
     [Fact]
     public void PetsListThePetAndFeedIt()
     {
-        Receive((int)GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1, vitality = 5, MaxVitality = 10 });
+        Pet();
         string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40");
         Assert.Contains("NPetMainView/PetItemTransform/petitem(Clone)(Clone)/describe: \"一阶1级\"", shown);
         Assert.Contains("NPetMainView/UIBody/SXPanel/PetName: \"Fluffy\"", shown);
@@ -392,5 +392,90 @@ public class PetsDungeonsTests : InTheWorld
         {
             Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, id, 0, 0, 0, 0, 0);
         }
+    }
+
+    // Magic weapon extract: the extract tab lists the occupation's set with its property; a refine is refused without
+    // the stone it costs, and with it leaves for the server, whose new property shows under the old.
+    [Fact]
+    public void MagicWeaponExtractWantsItsStoneAndShowsTheNewProperty()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9021, roleID = role, goodsID = 3101, quality = 3, goodsNum = 1 } });
+        string body = "MagicWeaponView/UIBody/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "set " + body + "TabSet/Btn_TL true", "frames 20");
+        string cell = body + "TLPanel/RightPanel/PropertyList/Viewport/Content/magicweaponsetpropertyitem(Clone)(Clone)/Label: ";
+        Assert.Contains(body + "TLPanel/RightPanel/Title/Text: \"Jade set\"", shown);
+        Assert.Contains(cell + "\"Attack +50\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + body + "TLPanel/RightPanel/BtnReplace", "frames 10"), line => line.EndsWith("hint Forge stone数量不足，可勾选下方自动商城购买"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2463: "));
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9022, roleID = role, goodsID = 1904, quality = 1, goodsNum = 1 } });
+        GameServerTests.Type("click " + body + "TLPanel/RightPanel/BtnReplace", "frames 10");
+        Requested("2463: 1=" + role + " 3=3 4=3 5=3 6=\"3,50;\"");
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_CHANGE, new FabaoSetReplacePropResultData { RoleId = role, fabaoSetId = 3, OriginEffectId = 3, FabaoResultList = new List<FabaoSetResultData> { new FabaoSetResultData { OriginAttrId = 3, ResultAttrId = 4 } } });
+        Assert.Contains(cell + "\"<color=#787E84FF>Attack +50</color>\nDefence +40\"", Show());
+
+        Receive((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_CLEAR, new FabaoSetClearReplacePropData { RoleId = role, fabaoSetId = 3 });
+        GameServerTests.Type("set " + body + "TabSet/Btn_PD true", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9021, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9022, 0, 0, 0, 0, 0);
+        Assert.Empty(MagicWeaponManager.Instance.ReplaceSetDataList);
+    }
+
+    // Magic weapon merge: the wearing page's merge view lists the weapon its stone makes for the role's occupation and
+    // refuses a merge with none chosen; the chosen one leaves for the server with the stone.
+    [Fact]
+    public void MagicWeaponMergeListsTheOccupationsWeaponAndSendsTheChosenOne()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9041, roleID = role, goodsID = 4500011, quality = 1, goodsNum = 2 } });
+        string body = "MagicWeaponView/UIBody/";
+        string merge = "MagicWeaponMergeView/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/BodyPage/btn_MagicWeapon", "frames 40", "click " + body + "PDPanel/RightPanel/BtnGroup/BtnMerge", "frames 30");
+        Assert.Contains(merge + "CostItem/Name: \"Magic weapon stone\"", shown);
+        Assert.Contains(merge + "ItemPanel/ItemList/Viewport/Content/magicweaponitem(Clone)(Clone)/ItemName: \"<color=#A335EE>Spirit seal</color>\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + merge + "BtnMerge", "frames 10"), line => line.EndsWith("hint 请选择要合成的法宝"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2467: "));
+        GameServerTests.Type("click " + merge + "TargetItem", "frames 10", "click " + merge + "ItemPanel/ItemList/Viewport/Content/magicweaponitem(Clone)(Clone)", "frames 10", "click " + merge + "BtnMerge", "frames 10");
+        Requested("2467: 1=" + role + " 2=4500011 3=3103");
+
+        GameServerTests.Type("click " + merge + "BtnClose", "frames 10", "click " + body + "CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9041, 0, 0, 0, 0, 0);
+    }
+
+    // Pet training: the pets' training tab opens its insight page for the pet, which leads to the ways to get the pill
+    // it costs while the bag holds none; with the pill the insight leaves for the server, whose raised insight shows.
+    [Fact]
+    public void PetInsightWantsItsPillAndShowsTheRaisedInsight()
+    {
+        PetClientData pet = Pet();
+        string insight = "NPetMainView/UIBody/PYPanel/PetWuxingManager/ui/WXcostinfo/";
+        string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40", "set NPetMainView/UIBody/TabSet/Btn_PY true", "frames 30", "set NPetMainView/UIBody/PYPanel/TabSet/wuxing_btn true", "frames 30");
+        Assert.Contains(insight + "iconDI/name: \"Pet insight pill\"", shown);
+        Assert.Contains(insight + "currentvalue: \"当前悟性  0\"", shown);
+        Assert.Contains("GonglueGuideUIView/Panel/PackItem/Name: \"<color=#FFFFFF>Pet insight pill</color>\"", Show("click " + insight + "get_btn", "frames 30"));
+        Assert.DoesNotContain(world.Server(), line => line.StartsWith("[game] request 2281: "));
+        GameServerTests.Type("click GonglueGuideUIView/BlackBg/btn_close", "frames 10");
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9051, roleID = GameGlobal.Data.roleData.RoleID, goodsID = 1907, quality = 1, goodsNum = 1 } });
+        GameServerTests.Type("click " + insight + "get_btn", "frames 10");
+        Requested("2281: 1");
+        PetClientData raised = Serializer.DeepClone(pet);
+        raised.comprehend = 1;
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_PET_ADD_COMPREHEN, new PetAddCompreResponse { result = 0, petData = raised }), line => line.EndsWith("hint 宠物悟性增加1点"));
+        Assert.Contains(insight + "currentvalue: \"当前悟性  1\"", Show());
+
+        GameServerTests.Type("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9051, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_PET_ADD_COMPREHEN, new PetAddCompreResponse { result = 0, petData = pet });
+    }
+
+    // The role's pet Fluffy (1), which the server's pet message adds to the role once, as the pets' tests find it.
+    private PetClientData Pet()
+    {
+        List<PetClientData> pets = GameGlobal.Data.CurrentSession.roleData.PetClientList;
+        if (pets == null || !pets.Exists(pet => pet.DbID == 1))
+        {
+            Receive((int)GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1, vitality = 5, MaxVitality = 10 });
+        }
+        return GameGlobal.Data.CurrentSession.roleData.PetClientList.Find(pet => pet.DbID == 1);
     }
 }
