@@ -589,6 +589,27 @@ public static class Program
             {
                 train.SwitchSets.Add(trainTabs.Find(tab).GetComponent<Toggle>());
             }
+            // The skills page, woken after the view has made the skill popup.
+            view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
+            // The breeding page's lists: an entry for each side (the role's pet left, the partner's right), and its two eggs.
+            PetSpringManager breeding = view.transform.Find("UIBody/SYPanel").gameObject.AddComponent<PetSpringManager>();
+            List<T> Sides<T>(string path) where T : Component => new List<T>(Array.ConvertAll(new[] { "leftpetpanel/", "rightpetpanel/" }, side => breeding.transform.Find(side + path).GetComponent<T>()));
+            List<GameObject> Stars(string side) => new List<GameObject>(Array.ConvertAll(new[] { 1, 2, 3, 4, 5 }, i => breeding.transform.Find(side + "/ZZstar/star" + i).gameObject));
+            breeding.ShenshouIcon = Sides<Image>("shenshou");
+            breeding.Name = Sides<Text>("lvframe/name");
+            breeding.Level = Sides<Text>("lvframe/level");
+            breeding.ConfirmIcon = Sides<Image>("confirmIcon");
+            breeding.PinjieIcon = Sides<Image>("pinjie/icon");
+            breeding.PinjiValue = Sides<Text>("pinjie/value");
+            breeding.SexIcon = Sides<Image>("sex");
+            breeding.FightValue = Sides<Text>("growth");
+            breeding.ZizhiStar0 = Stars("leftpetpanel");
+            breeding.ZizhiStar1 = Stars("rightpetpanel");
+            breeding.LLZZValue = Sides<Text>("LLZZ/Value");
+            breeding.ZLZZValue = Sides<Text>("ZLZZ/Value");
+            breeding.TLZZValue = Sides<Text>("TLZZ/Value");
+            breeding.MJZZValue = Sides<Text>("MJZZ/Value");
+            breeding.PetEgg = new List<Button>(Array.ConvertAll(new[] { 0, 1 }, i => breeding.transform.Find("SYFinishPanel/egg" + i).GetComponent<Button>()));
         });
         // The soul task view's eight souls (its serialized array), each with a light that the draw flashes.
         StandInPlayer.RegisterPrefab("SoulTaskView", view =>

@@ -469,6 +469,47 @@ public class PetsDungeonsTests : InTheWorld
     }
 
     // The role's pet Fluffy (1), which the server's pet message adds to the role once, as the pets' tests find it.
+    // Pet breeding: the pets' breeding tab opens its invite page; the pet tapped there is checked with the server, which
+    // lets it breed; the invite leaves with that pet, the server's refusal shows its reason and keeps the page open for
+    // another try, its acceptance has the page wait for the partner,
+    // and leaving then asks first.
+    [Fact]
+    public void PetBreedingSendsTheInviteWithThePet()
+    {
+        Pet();
+        string page = "NPetMainView/UIBody/SYPanel/";
+        Assert.Contains(page + "InviteButton: button", Show("click MainUIView/RightIconBox/Box/Pet", "frames 40", "set NPetMainView/UIBody/TabSet/Btn_SY true", "frames 30"));
+        GameServerTests.Type("click NPetMainView/PetItemTransform/petitem(Clone)(Clone)", "frames 10");
+        Requested("20558: 1");
+        Receive((int)GS2CPackType.RESPONSE_PET_CAN_SPRING, 0);
+        GameServerTests.Type("click " + page + "InviteButton", "frames 10");
+        Requested("20554: 1");
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_PET_SPRING_INVITE, 1, "队伍人数必须为2人"), line => line.EndsWith("hint 队伍人数必须为2人"));
+        Assert.Contains(page + "inviteTips: hidden", Show());
+        Receive((int)GS2CPackType.RESPONSE_PET_SPRING_INVITE, 0, "");
+        string shown = Show();
+        Assert.Contains(page + "inviteTips/inviteTips: \"请等待对方回复\"", shown);
+        Assert.Contains(page + "yaoqingPanel: hidden", shown);
+        shown = Show("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+        Assert.Contains("MaskRoot/prefab_msgBox(Clone)/txt_content: \"离开繁育界面，将终止宠物繁育，是否继续？\"", shown);
+        GameServerTests.Type("click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 20");
+    }
+
+    // Pet skills: the pets' skills tab shows the pet's skill page; the upgrade asks for a skill to be chosen first and
+    // sends nothing.
+    [Fact]
+    public void PetSkillsWantASkillChosenBeforeTheUpgrade()
+    {
+        Pet();
+        string page = "NPetMainView/UIBody/SKMainView/showpanel/";
+        string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40", "set NPetMainView/UIBody/TabSet/Btn_JN true", "frames 30");
+        Assert.Contains(page + "lvframe/Text_name: \"Fluffy\"", shown);
+        Assert.Contains(page + "lvframe/Text_level: \"LV.1\"", shown);
+        Assert.Contains(GameServerTests.Type("click " + page + "updatepanel/Button_UP_btn", "frames 10"), line => line.EndsWith("hint 请选择需要升级的技能"));
+        Assert.Empty(Requests(2291));
+        GameServerTests.Type("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+    }
+
     private PetClientData Pet()
     {
         List<PetClientData> pets = GameGlobal.Data.CurrentSession.roleData.PetClientList;
