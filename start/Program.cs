@@ -592,24 +592,24 @@ public static class Program
             // The skills page, woken after the view has made the skill popup.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
             // The breeding page's lists: an entry for each side (the role's pet left, the partner's right), and its two eggs.
-            PetSpringManager breeding = view.transform.Find("UIBody/SYPanel").gameObject.AddComponent<PetSpringManager>();
-            List<T> Sides<T>(string path) where T : Component => new List<T>(Array.ConvertAll(new[] { "leftpetpanel/", "rightpetpanel/" }, side => breeding.transform.Find(side + path).GetComponent<T>()));
-            List<GameObject> Stars(string side) => new List<GameObject>(Array.ConvertAll(new[] { 1, 2, 3, 4, 5 }, i => breeding.transform.Find(side + "/ZZstar/star" + i).gameObject));
-            breeding.ShenshouIcon = Sides<Image>("shenshou");
-            breeding.Name = Sides<Text>("lvframe/name");
-            breeding.Level = Sides<Text>("lvframe/level");
-            breeding.ConfirmIcon = Sides<Image>("confirmIcon");
-            breeding.PinjieIcon = Sides<Image>("pinjie/icon");
-            breeding.PinjiValue = Sides<Text>("pinjie/value");
-            breeding.SexIcon = Sides<Image>("sex");
-            breeding.FightValue = Sides<Text>("growth");
-            breeding.ZizhiStar0 = Stars("leftpetpanel");
-            breeding.ZizhiStar1 = Stars("rightpetpanel");
-            breeding.LLZZValue = Sides<Text>("LLZZ/Value");
-            breeding.ZLZZValue = Sides<Text>("ZLZZ/Value");
-            breeding.TLZZValue = Sides<Text>("TLZZ/Value");
-            breeding.MJZZValue = Sides<Text>("MJZZ/Value");
-            breeding.PetEgg = new List<Button>(Array.ConvertAll(new[] { 0, 1 }, i => breeding.transform.Find("SYFinishPanel/egg" + i).GetComponent<Button>()));
+            Transform breeding = view.transform.Find("UIBody/SYPanel");
+            PetSpringManager spring = breeding.gameObject.AddComponent<PetSpringManager>();
+            string side = "{0}petpanel/";
+            spring.ShenshouIcon = Each<Image>(breeding, side + "shenshou", "left", "right");
+            spring.Name = Each<Text>(breeding, side + "lvframe/name", "left", "right");
+            spring.Level = Each<Text>(breeding, side + "lvframe/level", "left", "right");
+            spring.ConfirmIcon = Each<Image>(breeding, side + "confirmIcon", "left", "right");
+            spring.PinjieIcon = Each<Image>(breeding, side + "pinjie/icon", "left", "right");
+            spring.PinjiValue = Each<Text>(breeding, side + "pinjie/value", "left", "right");
+            spring.SexIcon = Each<Image>(breeding, side + "sex", "left", "right");
+            spring.FightValue = Each<Text>(breeding, side + "growth", "left", "right");
+            spring.ZizhiStar0 = Each<Transform>(breeding, "leftpetpanel/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            spring.ZizhiStar1 = Each<Transform>(breeding, "rightpetpanel/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            spring.LLZZValue = Each<Text>(breeding, side + "LLZZ/Value", "left", "right");
+            spring.ZLZZValue = Each<Text>(breeding, side + "ZLZZ/Value", "left", "right");
+            spring.TLZZValue = Each<Text>(breeding, side + "TLZZ/Value", "left", "right");
+            spring.MJZZValue = Each<Text>(breeding, side + "MJZZ/Value", "left", "right");
+            spring.PetEgg = Each<Button>(breeding, "SYFinishPanel/egg{0}", 0, 1);
         });
         // The soul task view's eight souls (its serialized array), each with a light that the draw flashes.
         StandInPlayer.RegisterPrefab("SoulTaskView", view =>
@@ -685,6 +685,35 @@ public static class Program
                 StandInPlayer.RegisterPrefab("player" + occupation + "_" + sex, role => role.AddComponent<KeyboardInput>());
             }
         }
+        // The pet refine view (PetXilianManager on PetXiLianView) with its lists: the current values (0) and the refined ones (1).
+        StandInPlayer.RegisterPrefab("PetXiLianView", view =>
+        {
+            PetXilianManager refine = view.AddComponent<PetXilianManager>();
+            string side = "panel/{0}petvalue/";
+            refine.petParents = Each<Transform>(view.transform, side + "DZ", "current", "target");
+            refine.PetGrowth = Each<Text>(view.transform, side + "growth/Value", "current", "target");
+            refine.PetType = Each<Image>(view.transform, side + "shenshou", "current", "target");
+            refine.PetSex = Each<Image>(view.transform, side + "sex", "current", "target");
+            refine.PetPJ = Each<Image>(view.transform, side + "pinjie/icon", "current", "target");
+            refine.PetPJValue = Each<Text>(view.transform, side + "pinjie/value", "current", "target");
+            refine.ZizhiStar0 = Each<Transform>(view.transform, "panel/currentpetvalue/ZZstar0/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            refine.ZizhiStar1 = Each<Transform>(view.transform, "panel/targetpetvalue/ZZstar1/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            refine.LLZZValue = Each<Text>(view.transform, side + "LLZZ/Value", "current", "target");
+            refine.ZLZZValue = Each<Text>(view.transform, side + "ZLZZ/Value", "current", "target");
+            refine.TLZZValue = Each<Text>(view.transform, side + "TLZZ/Value", "current", "target");
+            refine.MJZZValue = Each<Text>(view.transform, side + "MJZZ/Value", "current", "target");
+            // The refined side's arrows: growth, fight, then the four aptitudes.
+            string[] values = { "growth", "fight", "LLZZ", "ZLZZ", "MJZZ", "TLZZ" };
+            refine.ArrowListUp = Each<Transform>(view.transform, "panel/targetpetvalue/{0}/up", values).ConvertAll(arrow => arrow.gameObject);
+            refine.ArrowListDown = Each<Transform>(view.transform, "panel/targetpetvalue/{0}/down", values).ConvertAll(arrow => arrow.gameObject);
+            refine._dragArea = Each<UiItemControl>(view.transform, side + "DragArea", "current", "target");
+        });
+    }
+
+    // The component T of each part that the path (a format) names, in order: a script's serialized list.
+    static List<T> Each<T>(Transform parent, string path, params object[] parts) where T : Component
+    {
+        return new List<T>(Array.ConvertAll(parts, part => parent.Find(string.Format(path, part)).GetComponent<T>()));
     }
 
     // An exam view's four answers under Panel/bg/answerGroup: their toggles and their marks.

@@ -471,8 +471,8 @@ public class PetsDungeonsTests : InTheWorld
     // The role's pet Fluffy (1), which the server's pet message adds to the role once, as the pets' tests find it.
     // Pet breeding: the pets' breeding tab opens its invite page; the pet tapped there is checked with the server, which
     // lets it breed; the invite leaves with that pet, the server's refusal shows its reason and keeps the page open for
-    // another try, its acceptance has the page wait for the partner,
-    // and leaving then asks first.
+    // another try, its acceptance has the page wait for the partner, and
+    // leaving then asks first.
     [Fact]
     public void PetBreedingSendsTheInviteWithThePet()
     {
@@ -508,6 +508,34 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains(GameServerTests.Type("click " + page + "updatepanel/Button_UP_btn", "frames 10"), line => line.EndsWith("hint 请选择需要升级的技能"));
         Assert.Empty(Requests(2291));
         GameServerTests.Type("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+    }
+
+    // Pet refine: the training page's refine button opens the refine view on the pet's values; without the growth pill
+    // the refine is refused with a hint and nothing is sent; with it the refine leaves for the server, whose new values
+    // show on the refined side with their arrows.
+    [Fact]
+    public void PetRefineWantsItsPillAndShowsTheNewValues()
+    {
+        PetClientData pet = Pet(), before = Serializer.DeepClone(pet);
+        string panel = "PetXiLianView/panel/";
+        string shown = Show("click MainUIView/RightIconBox/Box/Pet", "frames 40", "set NPetMainView/UIBody/TabSet/Btn_PY true", "frames 30", "set NPetMainView/UIBody/PYPanel/TabSet/xilian_btn true", "frames 30", "click NPetMainView/UIBody/PYPanel/XilianButton", "frames 30");
+        Assert.Contains(panel + "costtips/costitem/name: \"Pet growth pill\"", shown);
+        Assert.Contains(panel + "targetpetvalue/LLZZ/Value: hidden", shown);
+        Assert.Contains(GameServerTests.Type("click PetXiLianView/XilianStart", "frames 10"), line => line.EndsWith("hint 道具不足，可勾选钻石补充，自动商场购买"));
+        Assert.Empty(Requests(20578));
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9052, roleID = GameGlobal.Data.roleData.RoleID, goodsID = 1905, quality = 1, goodsNum = 1 } });
+        GameServerTests.Type("click PetXiLianView/XilianStart", "frames 30");
+        Requested("20578: 1");
+        PetClientData refined = Serializer.DeepClone(before);
+        refined.strength_aptitude = before.strength_aptitude + 100;
+        Assert.Contains(Receive((int)GS2CPackType.RESPONSE_PET_RESET_APT, new PetResetAptGrowthResponse { result = 0, aptResult = refined }), line => line.EndsWith("hint 启灵成功"));
+        shown = Show();
+        Assert.Contains(panel + "targetpetvalue/LLZZ/Value: \"" + (before.strength_aptitude + 100) + "\"", shown);
+        Assert.DoesNotContain(panel + "targetpetvalue/LLZZ/up: hidden", shown);
+
+        GameServerTests.Type("click PetXiLianView/closeBtn", "frames 10", "click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9052, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_PET_SET_APT, new PetSetAptGrowthResponse { result = 0, petData = before });
     }
 
     private PetClientData Pet()
