@@ -45,7 +45,7 @@ namespace UnityEngine
         B = 98, C = 99, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109, N = 110, O = 111, P = 112, R = 114, T = 116,
         V = 118, W = 119, X = 120, Y = 121, Z = 122, Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261,
         Keypad6 = 262, Keypad7 = 263, Keypad8 = 264, Keypad9 = 265, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, F8 = 289, LeftShift = 304,
-        LeftCommand = 310
+        LeftCommand = 310, Mouse0 = 323
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -140,6 +140,7 @@ namespace UnityEngine
                     if (Messages.Invoke(mb, "Start") is IEnumerator e) mb.StartCoroutine(e);
                 }
             Each("FixedUpdate");
+            Physics.Step();
             Each("Update");
             foreach (var p in invokes.Where(p => p.at <= Time.time).ToArray())
             {

@@ -1,10 +1,17 @@
 // Stand-in for the Unity engine: colliders and bodies hold their settings; there is no physics engine, so every cast and overlap finds nothing.
+// Triggers alone are delivered, in their plainest form: each frame, a trigger sphere whose object meets a moving body's
+// (a CharacterController's) position within its radius sends OnTriggerEnter(that collider) to its object's scripts,
+// once per entry, and OnTriggerExit when it is out again.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class Collider : Component
     {
+        internal static readonly List<Collider> all = new List<Collider>();
+        public Collider() { all.Add(this); }
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
     }
@@ -46,6 +53,23 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return new Collider[0]; }
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers) { return new Collider[0]; }
         public static Collider[] OverlapCapsule(Vector3 point0, Vector3 point1, float radius, int layerMask = DefaultRaycastLayers) { return new Collider[0]; }
+
+        static readonly HashSet<Tuple<Collider, Collider>> inside = new HashSet<Tuple<Collider, Collider>>();
+
+        internal static void Step()
+        {
+            Collider.all.RemoveAll(c => c.destroyed);
+            var live = Collider.all.Where(c => c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToArray();
+            var now = new HashSet<Tuple<Collider, Collider>>();
+            foreach (var trigger in live.OfType<SphereCollider>().Where(t => t.isTrigger))
+                foreach (var body in live.OfType<CharacterController>())
+                    if (body.gameObject != trigger.gameObject && Vector3.Distance(trigger.transform.position, body.transform.position) <= trigger.radius)
+                        now.Add(Tuple.Create((Collider)trigger, (Collider)body));
+            foreach (var pair in now.Where(p => !inside.Contains(p)).ToArray()) pair.Item1.gameObject.SendMessage("OnTriggerEnter", pair.Item2, SendMessageOptions.DontRequireReceiver);
+            foreach (var pair in inside.Where(p => !now.Contains(p) && !p.Item1.destroyed && !p.Item2.destroyed).ToArray()) pair.Item1.gameObject.SendMessage("OnTriggerExit", pair.Item2, SendMessageOptions.DontRequireReceiver);
+            inside.Clear();
+            inside.UnionWith(now);
+        }
     }
 
     // Unity's built-in layers, then the project's own layers (the names the code asks for) from 8 on.
