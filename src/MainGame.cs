@@ -89,15 +89,16 @@ public class MainGame : MonoBehaviour
         scaleFactor = Screen.width / screenW;
     }
 
-    // Once the scene stands: the server messages (the game's and the world's) are registered, the drama root (with the
-    // camera whose colour the scenes set) stands, the views get their table settings, and the login view opens (as
-    // GameSceneNode does when the player goes back to login).
+    // Once the scene stands: the server messages (the game's and the world's) and the world's events (a teleport's
+    // entry) are registered, the drama root (with the camera whose colour the scenes set) stands, the views get their
+    // table settings, and the login view opens (as GameSceneNode does when the player goes back to login).
     private void Start()
     {
         GameNetworkManager.Init();
         DramaManager.InitShare();
         TeldeRia.Client.Network.TCPGameManager.Instance.Init();
         SystemOpenManager.Instance.Init();
+        TeldeRia.Client.Scene.WorldSystem.Instance.Init();
         UISystem.SetUIConfig();
         UIInit();
         UISystem.Push(new LoginContext());

@@ -481,6 +481,8 @@ public static class Program
             {
                 view.transform.Find("SkillBox/root/Skill" + i + "/obj_skill_" + i).gameObject.AddComponent<SkillIconCell>().seat = i + 1;
             }
+            // The extra menu (chat, key settings, ...), a box of the main view as the others.
+            view.transform.Find("ExtraMenu").gameObject.AddComponent<MainUI_ExtraMenu>();
         });
         // The goods tips, on the UI layer as the prefab is.
         StandInPlayer.RegisterPrefab("TipsView", view =>
@@ -638,12 +640,17 @@ public static class Program
             AnswerTeamView exam = view.AddComponent<AnswerTeamView>();
             Answers(view, out exam.toggleGroup, out exam.imgResult);
         });
-        // The roles' models (role/player<occupation>_<f|m>): each holds the key bindings, which act on the player's own role only.
+        // The roles' models (role/player<occupation>_<f|m>): each holds the key bindings, which act on the player's own role only,
+        // and its body, a CharacterController, that walks into the map's triggers.
         for (int occupation = 1; occupation <= 5; occupation++)
         {
             foreach (string sex in new[] { "f", "m" })
             {
-                StandInPlayer.RegisterPrefab("player" + occupation + "_" + sex, role => role.AddComponent<KeyboardInput>());
+                StandInPlayer.RegisterPrefab("player" + occupation + "_" + sex, role =>
+                {
+                    role.AddComponent<KeyboardInput>();
+                    role.AddComponent<CharacterController>();
+                });
             }
         }
     }
