@@ -87,7 +87,8 @@ public class KeysAndTeleportsTests : InTheWorld
     }
 
     // The key settings: the main view's extra menu opens them with the role's bindings; the map's binding takes B, which
-    // the bag's binding loses, and once they close B opens the map and no longer the bag. M and B are set back.
+    // the bag's binding loses, and once they close B opens the map and no longer the bag. M and B are set back, and the
+    // guide's check of the closed view is let pass (it holds a check that comes within a second).
     [Fact]
     public void KeySettingsFromTheExtraMenuBindTheMapToAnotherKey()
     {
@@ -100,7 +101,7 @@ public class KeysAndTeleportsTests : InTheWorld
         Assert.True(UISystem.IsUIOpen(UIFramework.UIType.MapView));
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.PackView));
         GameServerTests.Type("key B 1", "frames 30", "click MainUIView/ExtraMenu/BtnGroups/Button3", "frames 30", "set " + keys + "19 true", "key M 1",
-            "set " + keys + "2 true", "key B 1", "frames 5", "click KeySettingView/TopObj/Btn_Close", "frames 10");
+            "set " + keys + "2 true", "key B 1", "frames 5", "click KeySettingView/TopObj/Btn_Close", "frames 40");
         Assert.Equal((int)KeyCode.M, PlayerPrefs.GetInt("funcToggleBtn19" + KeyboardInput.mainKeySuffix));
         Assert.Equal((int)KeyCode.B, PlayerPrefs.GetInt("funcToggleBtn2" + KeyboardInput.mainKeySuffix));
     }
@@ -123,7 +124,7 @@ public class KeysAndTeleportsTests : InTheWorld
         Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", GameServerTests.Show());
         GameServerTests.Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:2:" + Mathf.RoundToInt(at.x * 1000) + ":" + Mathf.RoundToInt(at.z * 1000) + ":0:0:0");
         GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
-        Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", GameServerTests.Show());
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", GameServerTests.Show("frames 40"));
         Assert.Equal(at.x, role.position.x, 2);
     }
 

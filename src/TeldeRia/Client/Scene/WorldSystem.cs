@@ -2372,6 +2372,13 @@ namespace TeldeRia.Client.Scene
             LogicEvnetSystem.AddSubScribe(LogicEventType.EVE_MOD_GOODSGROUP_LOBBY, ChangeRole);
         }
 
+        // The world's events leave with it.
+        private void OnDestroy()
+        {
+            LogicEvnetSystem.DeSubscribe<int>(LogicEventName.EVE_TELEPORT_MAP, LogicEventName.GROUP_LOBBY, MapConversionByTeleportCode);
+            LogicEvnetSystem.RemoveSubScribe(LogicEventType.EVE_MOD_GOODSGROUP_LOBBY, ChangeRole);
+        }
+
         public void LoadData()
         {
 
