@@ -63,6 +63,12 @@ public class NKRolesSpore
         return WorldSystem.Instance.PlayerSelf != null ? WorldSystem.Instance.PlayerSelf.GameObj : null;
     }
 
+    /// <summary>Where model stands in the world: for the player's model lent to a view, the place it left there.</summary>
+    public Vector3 GetWorldPosition(GameObject model)
+    {
+        return model == m_Leader ? m_WorldPosition : model.transform.position;
+    }
+
     /// <summary>Moves the player's model under the view's point on the UI layer, turned to rememberRotY (the turn the view remembers; rotY is its default).</summary>
     public GameObject OnCreate3DLeaderPlayer(Transform parent, float rotY = 180f, float rememberRotY = 180f, bool playIdle = false)
     {

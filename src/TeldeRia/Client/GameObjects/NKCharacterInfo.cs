@@ -144,14 +144,14 @@ namespace TeldeRia.Client.GameObjects
             get { return m_view != null ? m_view.ObjectInfo : null; }
         }
 
-        /// <summary>Where the scene object stands, or the logic position while there is none.</summary>
+        /// <summary>Where the scene object stands in the world (also while a view has it lent), or the logic position while there is none.</summary>
         public UnityEngine.Vector3 Pos
         {
             get
             {
                 GameObject obj = GameObj;
                 if (obj != null)
-                    return obj.transform.position;
+                    return NKRolesSpore.Instance.GetWorldPosition(obj);
                 ScriptRuntime.Vector3 pos = m_MovementStateInfo.GetPosition3D();
                 return new UnityEngine.Vector3(pos.X, pos.Y, pos.Z);
             }
