@@ -107,7 +107,8 @@ public class KeysAndTeleportsTests : InTheWorld
     }
 
     // A teleport: the role walks (held arrow keys) into map 2's teleport, whose trigger asks for its map and place (map 1
-    // at 8000, 8000); the server's map change takes the role there, and the change back puts it where it stood.
+    // at 10000, 10000, beside its teleport); the server's map change takes the role there, where nothing more is asked,
+    // and the change back puts it where it stood.
     [Fact]
     public void WalkingIntoTheTeleportAsksForItsMap()
     {
@@ -117,11 +118,12 @@ public class KeysAndTeleportsTests : InTheWorld
         Walk(() => 20f - role.position.z, "UpArrow", "DownArrow");
         Walk(() => 20f - role.position.x, "RightArrow", "LeftArrow");
         GameServerTests.Until(() => Requests(133).Count > sent, 30);
-        Assert.EndsWith(": " + GameGlobal.Data.RoleID + " | 2 | 1 | 8000 | 8000 | 0 (no answer)", Requests(133)[sent]);
+        Assert.EndsWith(": " + GameGlobal.Data.RoleID + " | 2 | 1 | 10000 | 10000 | 0 (no answer)", Requests(133)[sent]);
 
-        GameServerTests.Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:1:8000:8000:0:0:0");
+        GameServerTests.Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:1:10000:10000:0:0:0");
         GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
-        Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", GameServerTests.Show());
+        Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", GameServerTests.Show("frames 5"));
+        Assert.Equal(sent + 1, Requests(133).Count);
         GameServerTests.Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:2:" + Mathf.RoundToInt(at.x * 1000) + ":" + Mathf.RoundToInt(at.z * 1000) + ":0:0:0");
         GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
         Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", GameServerTests.Show("frames 40"));
