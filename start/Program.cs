@@ -580,17 +580,14 @@ public static class Program
             // The training page's tabs (one toggle group) and its insight and cultivation part, whose own widgets are wired.
             PetIntelligentManager insight = view.transform.Find("UIBody/PYPanel/PetWuxingManager").gameObject.AddComponent<PetIntelligentManager>();
             string[] aptitudes = { "LLZZ", "ZLZZ", "MJZZ", "TLZZ" };
-            insight.ZZStar = new List<GameObject>(Array.ConvertAll(new[] { 1, 2, 3, 4, 5 }, i => insight.transform.Find("ui/currentpetinfo/ZZstar/star" + i).gameObject));
-            insight.ZZValue = new List<Text>(Array.ConvertAll(aptitudes, aptitude => insight.transform.Find("ui/currentpetinfo/" + aptitude + "/Value").GetComponent<Text>()));
-            insight.ZZChangeValue = new List<Text>(Array.ConvertAll(aptitudes, aptitude => insight.transform.Find("ui/currentpetinfo/" + aptitude + "/Change").GetComponent<Text>()));
+            insight.ZZStar = Each<Transform>(insight.transform, "ui/currentpetinfo/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            insight.ZZValue = Each<Text>(insight.transform, "ui/currentpetinfo/{0}/Value", aptitudes);
+            insight.ZZChangeValue = Each<Text>(insight.transform, "ui/currentpetinfo/{0}/Change", aptitudes);
             PetTrainManager train = view.transform.Find("UIBody/PYPanel").gameObject.AddComponent<PetTrainManager>();
             Transform trainTabs = view.transform.Find("UIBody/PYPanel/TabSet");
-            ToggleGroup(trainTabs, "xilian_btn", "xiuwei_btn", "wuxing_btn");
-            train.SwitchSets = new List<Toggle>();
-            foreach (string tab in new[] { "xilian_btn", "xiuwei_btn", "wuxing_btn" })
-            {
-                train.SwitchSets.Add(trainTabs.Find(tab).GetComponent<Toggle>());
-            }
+            string[] tabs = { "xilian_btn", "xiuwei_btn", "wuxing_btn" };
+            ToggleGroup(trainTabs, tabs);
+            train.SwitchSets = Each<Toggle>(trainTabs, "{0}", tabs);
             // The skills page, woken after the view has made the skill popup.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
             // The breeding page's lists: an entry for each side (the role's pet left, the partner's right), and its two eggs.
