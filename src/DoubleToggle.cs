@@ -890,7 +890,7 @@ public class DoubleToggle : MonoBehaviour
 
         for (int i = 0; i < viceTags[index - 1].Count; i++)
         {
-            var item = viceTags[Type1 - 1][i];
+            var item = viceTags[index - 1][i];
             // Every sub-entry slides back to the first slot under its main entry and is hidden
             // once the move ends.
             var tween = viceTags[index - 1][i].GetComponent<RectTransform>().DOLocalMoveY(Spacing, AnimationDuration);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Linq;
 using TeldeRia.Common.Data;
 using UIFramework;
 using UIFramework.Core;
@@ -8,7 +9,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The ranking boards: a two-level board list on the left (DoubleToggle) and the chosen board's
 /// rows (PaiHangItem) with the player's own place, filled from the server's rank data
-/// ("PaiHangBangListData" / "PaiHangBangSelf"). Clicking a row selects it.
+/// ("PaiHangBangListData" / "PaiHangBangSelf"). The boards come from Config/PaiHangBang.xml; choosing one
+/// asks the server for its ranks. Clicking a row selects it.
 /// </summary>
 public class PaiHangBangView : BaseView
 {
@@ -25,6 +27,8 @@ public class PaiHangBangView : BaseView
     private GameObject guildPanel;
     private Text txtGuildName, txtMyRank;
     private readonly List<PaiHangItem> items = new List<PaiHangItem>();
+    // The board list as DoubleToggle takes it: "name|id" of each top board (ids 1, 2, ...) to its boards' "name|id".
+    private readonly Dictionary<string, string[]> boards = new Dictionary<string, string[]>();
     private PaiHangItem selected;
 
     private void Awake()
@@ -45,6 +49,18 @@ public class PaiHangBangView : BaseView
         transform.Find("GuildPanel/btn_close").GetComponent<Button>().onClick.AddListener(() => isShowGuild(false, null));
         MonoEventManager.Subscribe<RankDataMinInfor>(gameObject, "PaiHangBangListData", "PaiHangBang", ShowList);
         MonoEventManager.Subscribe<RankDataMinInfor>(gameObject, "PaiHangBangSelf", "PaiHangBang", ShowSelf);
+        foreach (XElement board in GameGlobal.GetXElementList(GameGlobal.GetGameResXml("Config/PaiHangBang.xml"), "PaiHang"))
+        {
+            boards[board.GetXElementAttributeStr("Name") + "|" + board.GetXElementAttributeInt("ID")] = GameGlobal.GetXElementList(board, "Type").ConvertAll(type => type.GetXElementAttributeStr("Name") + "|" + type.GetXElementAttributeInt("ID")).ToArray();
+        }
+        DoubleToggle.GetComponent<DoubleToggle>().Init(boards, AskRanks, 1, 1, true);
+    }
+
+    // The chosen board (the top board's id and the place of its own board under it) asks the server for its ranks.
+    private void AskRanks(int top, int place, string topName, string name)
+    {
+        int board = int.Parse(boards[topName + "|" + top][place - 1].Split('|')[1]);
+        GameNetworkManager.SpriteGetPullrankList(new RankDataMinInfor { roleID = GameGlobal.Data.RoleID, types = new baseTypeCharts { Maintypes = top, types = board } });
     }
 
     private void ShowList(RankDataMinInfor data)
