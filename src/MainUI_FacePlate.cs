@@ -260,7 +260,7 @@ public class MainUI_FacePlate : MonoBehaviour
 
     private void btnVipCallback()
     {
-        HintMsgView.Hint(GameGlobal.GetLang("vip点击"));
+        UISystem.Push(new VIPPrivilegeContent());
 
     }
 
