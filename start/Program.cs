@@ -610,6 +610,14 @@ public static class Program
             spring.MJZZValue = Each<Text>(breeding, side + "MJZZ/Value", "left", "right");
             spring.PetEgg = Each<Button>(breeding, "SYFinishPanel/egg{0}", 0, 1);
         });
+        // The pet handbook (PetManualManager on PetManualView, which the view's name does not attach) with its four stage
+        // toggles, one on at a time, each named by its stage.
+        StandInPlayer.RegisterPrefab("PetManualView", view =>
+        {
+            Transform stages = view.transform.Find("rightpanel/PetDetail/Stages");
+            ToggleGroup(stages, "1", "2", "3", "4");
+            view.AddComponent<PetManualManager>().PetPJScreen = Each<Toggle>(stages, "{0}", 1, 2, 3, 4);
+        });
         // The soul task view's eight souls (its serialized array), each with a light that the draw flashes.
         StandInPlayer.RegisterPrefab("SoulTaskView", view =>
         {
