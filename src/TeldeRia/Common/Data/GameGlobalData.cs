@@ -60,7 +60,7 @@ namespace TeldeRia.Common.Data
         public NPCData selectTargetNpcData;
         public int TargetNpcID = -1;
         public long TaskLeftTimer;
-        public InitMasterAndPrenticData masterData;
+        public InitMasterAndPrenticData masterData = new InitMasterAndPrenticData();  // the server's reply replaces it (closed, no relations till then)
         public FreightTaskSaveClientData freightTaskClientData;
         public FirmOrderClientData FirmOrderClientData;
         public SwornBrotherOnlineData CurrentSwornData;
