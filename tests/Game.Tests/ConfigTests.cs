@@ -7,7 +7,7 @@ using Xunit;
 [Collection("StandInPlayer")]
 public class ConfigTests
 {
-    static List<string> LoggedErrors(System.Action action)
+    internal static List<string> LoggedErrors(System.Action action)
     {
         var errors = new List<string>();
         Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
