@@ -103,7 +103,7 @@ public static class Program
     }
 
     // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit; a path to click may hold
-    // spaces); false on quit.
+    // spaces, and so may a path to set, whose value is the last word); false on quit.
     public static bool Command(string line, Action<string> print)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -120,8 +120,10 @@ public static class Program
                     Click(Find(string.Join(" ", words, 1, words.Length - 1)), print);
                     break;
                 case "set":
-                    GameObject field = Find(words[1]);
-                    Raise(() => Set(field, words.Length > 2 ? words[2] : ""));
+                    string set = string.Join(" ", words, 1, words.Length - 1);
+                    int last = set.LastIndexOf(' ');
+                    GameObject field = Find(last < 0 ? set : set.Substring(0, last));
+                    Raise(() => Set(field, last < 0 ? "" : set.Substring(last + 1)));
                     break;
                 case "key":
                     int held = int.Parse(words[2]);
