@@ -489,6 +489,8 @@ public static class Program
             }
             // The extra menu (chat, key settings, ...), a box of the main view as the others.
             view.transform.Find("ExtraMenu").gameObject.AddComponent<MainUI_ExtraMenu>();
+            // The chat box's voice buttons (record, and the channels it offers).
+            view.transform.Find("ChatBox/chatBg/mainVoice").gameObject.AddComponent<MainUIChatRecord2>();
         });
         // The goods tips, on the UI layer as the prefab is.
         StandInPlayer.RegisterPrefab("TipsView", view =>
