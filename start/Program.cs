@@ -575,11 +575,9 @@ public static class Program
         StandInPlayer.RegisterPrefab("NPetMainView", view =>
         {
             PetView pets = view.AddComponent<PetView>();
-            pets.SwitchSets = new List<Toggle>();
-            foreach (string tab in new[] { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" })
-            {
-                pets.SwitchSets.Add(view.transform.Find("UIBody/TabSet/" + tab).gameObject.AddComponent<Toggle>());
-            }
+            string[] petTabs = { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" };
+            ToggleGroup(view.transform.Find("UIBody/TabSet"), petTabs);
+            pets.SwitchSets = Each<Toggle>(view.transform, "UIBody/TabSet/{0}", petTabs);
             pets.RolePetTrans = new List<Transform>();
             // The training page's tabs (one toggle group) and its insight and cultivation part, whose own widgets are wired.
             PetIntelligentManager insight = view.transform.Find("UIBody/PYPanel/PetWuxingManager").gameObject.AddComponent<PetIntelligentManager>();
@@ -662,8 +660,14 @@ public static class Program
             part.transform.Find("ShopPage/Shop/TakeCash").gameObject.SetActive(false);
             part.AddComponent<PlayerGoldTradeUI>();
         });
-        // The magic weapon view's four page tabs, one toggle group.
-        StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
+        // The magic weapon view's four page tabs, one toggle group, and the wear page's three goods tabs, another.
+        StandInPlayer.RegisterPrefab("MagicWeaponView", view =>
+        {
+            ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL");
+            ToggleGroup(view.transform.Find("UIBody/PDPanel/RightPanel/TabSet"), "BtnCommon", "BtnAdvanced", "BtnSecret");
+        });
+        // The chat view's seven channel tabs, one toggle group.
+        StandInPlayer.RegisterPrefab("ChatView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6, 7 }, i => "tgl_channel_" + i)));
         // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
         {
