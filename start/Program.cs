@@ -103,7 +103,7 @@ public static class Program
     }
 
     // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit; a path to click may hold
-    // spaces, and so may a path to set, whose value is the last word); false on quit.
+    // spaces, and so may a path to set); false on quit.
     public static bool Command(string line, Action<string> print)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -120,10 +120,15 @@ public static class Program
                     Click(Find(string.Join(" ", words, 1, words.Length - 1)), print);
                     break;
                 case "set":
-                    string set = string.Join(" ", words, 1, words.Length - 1);
-                    int last = set.LastIndexOf(' ');
-                    GameObject field = Find(last < 0 ? set : set.Substring(0, last));
-                    Raise(() => Set(field, last < 0 ? "" : set.Substring(last + 1)));
+                    // The path is the longest start of the rest that is shown (it may hold spaces); the value follows it.
+                    string set = string.Join(" ", words, 1, words.Length - 1) + " ";
+                    int split = set.LastIndexOf(' ');
+                    while (split > set.IndexOf(' ') && Find(set.Substring(0, split), false) == null)
+                    {
+                        split = set.LastIndexOf(' ', split - 1);
+                    }
+                    GameObject field = Find(set.Substring(0, split));
+                    Raise(() => Set(field, set.Substring(split + 1).TrimEnd()));
                     break;
                 case "key":
                     int held = int.Parse(words[2]);
@@ -266,8 +271,8 @@ public static class Program
         }
     }
 
-    // The object at a path as show prints it: a view's or a hint's, then the path in it.
-    static GameObject Find(string path)
+    // The object at a path as show prints it: a view's or a hint's, then the path in it (none there: null if not required).
+    static GameObject Find(string path, bool required = true)
     {
         List<KeyValuePair<string, Transform>> shown = new List<KeyValuePair<string, Transform>>(OpenViews());
         shown.AddRange(Hints());
@@ -278,6 +283,10 @@ public static class Program
             {
                 return found.gameObject;
             }
+        }
+        if (!required)
+        {
+            return null;
         }
         throw new ArgumentException("nothing shown at " + path);
     }
