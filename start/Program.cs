@@ -103,7 +103,7 @@ public static class Program
     }
 
     // One typed command (show, click PATH, set PATH VALUE, key NAME FRAMES, frames N, quit; a path to click may hold
-    // spaces); false on quit.
+    // spaces, and so may a path to set); false on quit.
     public static bool Command(string line, Action<string> print)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -120,8 +120,15 @@ public static class Program
                     Click(Find(string.Join(" ", words, 1, words.Length - 1)), print);
                     break;
                 case "set":
-                    GameObject field = Find(words[1]);
-                    Raise(() => Set(field, words.Length > 2 ? words[2] : ""));
+                    // The path is the longest start of the rest that is shown (it may hold spaces); the value follows it.
+                    string set = string.Join(" ", words, 1, words.Length - 1) + " ";
+                    int split = set.LastIndexOf(' ');
+                    while (split > set.IndexOf(' ') && Find(set.Substring(0, split), false) == null)
+                    {
+                        split = set.LastIndexOf(' ', split - 1);
+                    }
+                    GameObject field = Find(set.Substring(0, split));
+                    Raise(() => Set(field, set.Substring(split + 1).TrimEnd()));
                     break;
                 case "key":
                     int held = int.Parse(words[2]);
@@ -264,8 +271,8 @@ public static class Program
         }
     }
 
-    // The object at a path as show prints it: a view's or a hint's, then the path in it.
-    static GameObject Find(string path)
+    // The object at a path as show prints it: a view's or a hint's, then the path in it (none there: null if not required).
+    static GameObject Find(string path, bool required = true)
     {
         List<KeyValuePair<string, Transform>> shown = new List<KeyValuePair<string, Transform>>(OpenViews());
         shown.AddRange(Hints());
@@ -276,6 +283,10 @@ public static class Program
             {
                 return found.gameObject;
             }
+        }
+        if (!required)
+        {
+            return null;
         }
         throw new ArgumentException("nothing shown at " + path);
     }
@@ -487,6 +498,8 @@ public static class Program
             }
             // The extra menu (chat, key settings, ...), a box of the main view as the others.
             view.transform.Find("ExtraMenu").gameObject.AddComponent<MainUI_ExtraMenu>();
+            // The chat box's voice buttons (record, and the channels it offers).
+            view.transform.Find("ChatBox/chatBg/mainVoice").gameObject.AddComponent<MainUIChatRecord2>();
         });
         // The goods tips, on the UI layer as the prefab is.
         StandInPlayer.RegisterPrefab("TipsView", view =>
@@ -571,11 +584,9 @@ public static class Program
         StandInPlayer.RegisterPrefab("NPetMainView", view =>
         {
             PetView pets = view.AddComponent<PetView>();
-            pets.SwitchSets = new List<Toggle>();
-            foreach (string tab in new[] { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" })
-            {
-                pets.SwitchSets.Add(view.transform.Find("UIBody/TabSet/" + tab).gameObject.AddComponent<Toggle>());
-            }
+            string[] petTabs = { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" };
+            ToggleGroup(view.transform.Find("UIBody/TabSet"), petTabs);
+            pets.SwitchSets = Each<Toggle>(view.transform, "UIBody/TabSet/{0}", petTabs);
             pets.RolePetTrans = new List<Transform>();
             // The training page's tabs (one toggle group) and its insight and cultivation part, whose own widgets are wired.
             PetIntelligentManager insight = view.transform.Find("UIBody/PYPanel/PetWuxingManager").gameObject.AddComponent<PetIntelligentManager>();
@@ -666,8 +677,14 @@ public static class Program
             part.transform.Find("ShopPage/Shop/TakeCash").gameObject.SetActive(false);
             part.AddComponent<PlayerGoldTradeUI>();
         });
-        // The magic weapon view's four page tabs, one toggle group.
-        StandInPlayer.RegisterPrefab("MagicWeaponView", view => ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL"));
+        // The magic weapon view's four page tabs, one toggle group, and the wear page's three goods tabs, another.
+        StandInPlayer.RegisterPrefab("MagicWeaponView", view =>
+        {
+            ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_PD", "Btn_DZ", "Btn_SJ", "Btn_TL");
+            ToggleGroup(view.transform.Find("UIBody/PDPanel/RightPanel/TabSet"), "BtnCommon", "BtnAdvanced", "BtnSecret");
+        });
+        // The chat view's seven channel tabs, one toggle group.
+        StandInPlayer.RegisterPrefab("ChatView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6, 7 }, i => "tgl_channel_" + i)));
         // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
         {
