@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using TeldeRia.Common.Data;
+using Xunit;
+using static GameServerTests;
+
+// The rows of the data that the jobs read: the goods types' tip buttons, in the shared world.
+[Collection(World.Name)]
+public class DataRowsTests : InTheWorld
+{
+    public DataRowsTests(World world) : base(world)
+    {
+    }
+
+    // A tip shows the buttons of its goods' type: the fashion's tip offers its use, which takes it to the wardrobe (below
+    // the level it wants, that level is hinted) and doesn't make it the quick cure (2511); a magic weapon's tip names its type.
+    [Fact]
+    public void TipsShowTheButtonsAndTypeOfTheirGoodsType()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9061, roleID = role, goodsID = 4, quality = 2, goodsNum = 1, bagIndex = 5 },
+            new AddGoodsData { id = 9062, roleID = role, goodsID = 3101, quality = 3, goodsNum = 1, bagIndex = 6 } });
+        string content = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/", buttons = "TipsView/body/Content/Tipgoods/Top/Btn_Group/";
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click " + content + "5", "frames 30");
+        Assert.Contains(buttons + "Btn_Use: button", shown);
+        Assert.Contains(buttons + "Btn_Wear: hidden", shown);
+        Assert.Contains(GameServerTests.Type("click " + buttons + "Btn_Use", "frames 10"), line => line.EndsWith("hint 10级才可以使用该时装"));
+        Assert.Empty(Requests(2511));
+
+        Assert.Contains("TipsView/body/Content/TipFabao/Top/Type: \"Magic weapon\"", Show("click " + content + "6", "frames 30"));
+        GameServerTests.Type("click TipsView/body/Close", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9061, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9062, 0, 0, 0, 0, 0);
+    }
+}
