@@ -238,6 +238,12 @@ public static class Program
                 }
             }
         }
+        // The guide's step, over the views while one plays and shows.
+        GuideManager guide = UnityEngine.Object.FindObjectOfType<GuideManager>();
+        if (guide != null && GuideManager.CurrentGuideId > 0 && guide.root.activeInHierarchy)
+        {
+            yield return new KeyValuePair<string, Transform>("GuideManager", guide.transform);
+        }
     }
 
     static void Describe(Transform parent, string path, List<string> lines)

@@ -6,7 +6,7 @@ namespace UnityEngine
     [Serializable]
     public struct Rect : IEquatable<Rect>
     {
-        float mx, my, mw, mh;
+        [SerializeField] float mx, my, mw, mh;  // kept when an asset is saved, as Unity keeps a Rect
         public Rect(float x, float y, float width, float height) { mx = x; my = y; mw = width; mh = height; }
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 

@@ -4,12 +4,26 @@ using TeldeRia.Common.Data;
 using Xunit;
 using static GameServerTests;
 
-// The rows of the data that the jobs read: the goods types' tip buttons, in the shared world.
+// The rows of the data that the jobs read: the guide's steps and the goods types' tip buttons, in the shared world.
 [Collection(World.Name)]
 public class DataRowsTests : InTheWorld
 {
     public DataRowsTests(World world) : base(world)
     {
+    }
+
+    // A new role's first entry (the world's) plays the guide's group: its first step shows over the main view, each tap
+    // goes on to the next step (the task button, the task list's close, the bag), and the last ends the guide: the group
+    // is kept and told to the server, and task routes are free again.
+    [Fact]
+    public void NewRolesGuideIsTappedThrough()
+    {
+        Assert.Contains(world.Entry, shown => shown.Contains("GuideManager/root/tr_textPart/txt_word: \"Tap the task button\""));
+        Assert.Contains(1, GameGlobal.Data.roleData.newPlayerGuide);
+        Assert.Equal(0, GuideManager.CurrentGuideId);
+        Assert.False(GuideManager.IsPlaying3());
+        Requested("20647: " + GameGlobal.Data.roleData.RoleID + " | 1 ");
+        Assert.DoesNotContain("hint GuideManager", GameServerTests.Type("show").Last());
     }
 
     // A tip shows the buttons of its goods' type: the fashion's tip offers its use, which takes it to the wardrobe (below

@@ -155,6 +155,10 @@ public class World : IDisposable
         Entry.AddRange(GameServerTests.Until(() => UISystem.IsUIOpen(UIFramework.UIType.MainUI, true) && !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 900));
         // A first entry asks for the quality setting over the main view.
         Entry.AddRange(GameServerTests.Type("click SwitchQualityView/Button_Sure", "frames 30"));
+        // Then the new role's guide shows; its steps are tapped (the task button, the task list's close, the bag) and the
+        // bag closed.
+        Entry.AddRange(GameServerTests.Type("show", "click MainUIView/SideBox/btn_task", "frames 30", "click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30",
+            "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 30"));
     }
 
     // The lines the server printed so far.
