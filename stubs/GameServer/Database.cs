@@ -26,6 +26,23 @@ namespace GameServerStandIn
             public int Seat { get; set; }
         }
 
+        public class Task
+        {
+            // A task the role holds (SystemTasks.Xml's ID) and its progress: the counts of its first and second target.
+            public int TaskID { get; set; }
+            public int Value1 { get; set; }
+            public int Value2 { get; set; }
+        }
+
+        public class Pet
+        {
+            // A pet of the data files' pet kinds (Pet/PetType.xml's PetID, at a stage it lists as MaxStage), its name and level.
+            public int PetTemplateID { get; set; }
+            public string Name { get; set; }
+            public int Level { get; set; } = 1;
+            public int Stage { get; set; } = 1;
+        }
+
         public class Role
         {
             public int RoleID { get; set; }
@@ -46,6 +63,8 @@ namespace GameServerStandIn
             public int WingID { get; set; }
             public List<Goods> Goods { get; set; } = new List<Goods>();
             public List<Skill> Skills { get; set; } = new List<Skill>();
+            public List<Task> Tasks { get; set; } = new List<Task>();
+            public List<Pet> Pets { get; set; } = new List<Pet>();
         }
 
         public class Account

@@ -3308,7 +3308,8 @@ namespace TeldeRia.Client.Scene
             GameGlobal.Data.AutoRoadPoint = pos;
 
             GameGlobalData.AutoFindRoadSetting.IsAutoFinding = true;
-            GameSystem.Instance.SetLeaderDestinationImpl(pos.x, pos.z);
+            // pos is in world units; the leader's destination is given in thousandths, as the NKPoint overload's map points.
+            GameSystem.Instance.SetLeaderDestinationImpl(pos.x * 1000f, pos.z * 1000f);
         }
 
         public void StopAutoFindRoad(bool bStopAction = true)
