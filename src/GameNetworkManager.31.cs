@@ -748,7 +748,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     public static int port1 = 5000;
     public static int port2 = 5001;
 
-    public static string m_NoticeIP = "https://cdn.game.example";
+    public static string m_NoticeIP = "https://notice-server.example";
 
     /// <summary>
     /// This is shared by all the static senders in this class and must be assigned before any

@@ -101,8 +101,8 @@ public class NoticeDataManager : MonoBehaviour
 
         // Built once here, so the language or platform must be final by Awake. A later language
         // change does not alter the request.
-        m_TargetNoticeUrl = string.Format("https://notice-server.example/game/get_announce?game_id={0}&channel_id={1}&version={2}&lang={3}",
-       GameNetworkManager.GameId, SDKManager.Platform, m_Version, currentLang);
+        m_TargetNoticeUrl = string.Format("{0}/game/get_announce?game_id={1}&channel_id={2}&version={3}&lang={4}",
+       GameNetworkManager.m_NoticeIP, GameNetworkManager.GameId, SDKManager.Platform, m_Version, currentLang);
 
         GetNoticeDataFromServer(false);
     }

@@ -12,6 +12,8 @@ public static class Program
 {
     // The game's servers (login, platform sign-in, payment, update files): this machine unless the command line names another.
     public static string ServerIp = "127.0.0.1";
+    // The notice service's port on that machine (the server stand-in's default).
+    public static int NoticePort = 5002;
 
     static Text updateText;
     static Slider updateSlider;
@@ -19,7 +21,7 @@ public static class Program
     static string shownLoading, shownView;
     static Dictionary<Text, string> shownHints = new Dictionary<Text, string>();
 
-    // start [frames] [server-ip] [login-port game-port]: runs the given number of frames (or until the game quits), then
+    // start [frames] [server-ip] [login-port game-port] [notice-port]: runs the given number of frames (or until the game quits), then
     // the commands typed on standard input, one a line, until the end of input or quit.
     public static int Main(string[] args)
     {
@@ -27,6 +29,10 @@ public static class Program
         if (args.Length > 1)
         {
             ServerIp = args[1];
+        }
+        if (args.Length > 4)
+        {
+            NoticePort = int.Parse(args[4]);
         }
         Setup(Path.Combine(Directory.GetCurrentDirectory(), "persistent"));
         if (args.Length > 3)
@@ -47,6 +53,7 @@ public static class Program
     {
         StandInPlayer.Setup(null, persistentDataPath);
         GameNetworkManager.ip = GameNetworkManager.sdkServerIP = GameNetworkManager.sdkPayServerIP = ServerIp;
+        GameNetworkManager.m_NoticeIP = "http://" + ServerIp + ":" + NoticePort;
         // A development player: the login view logs in with the typed user name and password, not through the PC SDK.
         MainGame.S_IsDevelop = true;
         GameModule.UpdateGame.BuildPath._Instance.WebResourcesFolder = "http://" + ServerIp + "/update/";
