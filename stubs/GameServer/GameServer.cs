@@ -26,6 +26,8 @@ namespace GameServerStandIn
         readonly TcpListener loginListener, gameListener;
         readonly Dictionary<int, string> tokens = new Dictionary<int, string>();
         readonly System.Random random = new System.Random();
+        // The game client that connected last, to which the console sends.
+        Connection game;
 
         public GameServer(Database database, int loginPort, int gamePort, Action<string> print)
         {
@@ -117,6 +119,10 @@ namespace GameServerStandIn
 
         void Serve(Connection c)
         {
+            if (c.Name == "game")
+            {
+                game = c;
+            }
             try
             {
                 while (true)
@@ -138,7 +144,23 @@ namespace GameServerStandIn
             catch (ObjectDisposedException)
             {
             }
+            if (game == c)
+            {
+                game = null;
+            }
             print("[" + c.Name + "] connection closed");
+        }
+
+        // Sends a message to the game client; false when none is connected.
+        public bool SendToGame(int cmd, byte[] body)
+        {
+            Connection c = game;
+            if (c == null)
+            {
+                return false;
+            }
+            c.Send(cmd, body);
+            return true;
         }
 
         static byte[] Read(Stream stream, int count)
