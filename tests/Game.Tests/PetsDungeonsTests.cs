@@ -138,7 +138,8 @@ public class PetsDungeonsTests : InTheWorld
     }
 
     // Life skills: the skill view's life page lists the life skills; a skill's dialog shows its cost in activity points
-    // and refuses without them; with the server's activity points the role sets off to gather, with no hint.
+    // and refuses without them; with the server's activity points the role sets off to gather, with no hint, and at the
+    // gathering place the gathering's dialog opens.
     [Fact]
     public void LifeSkillsAreListedAndWantActivityPoints()
     {
@@ -149,6 +150,9 @@ public class PetsDungeonsTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, new object[] { 10 });
         Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint "));
         GameServerTests.Type("click LifeSkillPopView/UINode/Btn_Close", "click SkillView/bg/btn_close", "frames 10");
+        GameServerTests.Until(() => UISystem.IsUIOpen(UIFramework.UIType.LifeSkillSmallPopView), 600);
+        Assert.True(UISystem.IsUIOpen(UIFramework.UIType.LifeSkillSmallPopView));
+        GameServerTests.Type("click LifeSkillSmallPopView/UINode/Btn_Close", "frames 10");
     }
 
     // The seven days' gifts (OpenActivity): the main view's button asks the server for today's tasks, which show with

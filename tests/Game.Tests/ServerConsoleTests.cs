@@ -87,6 +87,8 @@ public class ServerConsoleTests
             Assert.Equal("sent " + (int)GS2CPackType.NOTIFY_EXPCHANGE + ": " + id + " | 0 | 2 | 100 | 0 | 1 | 0 | 1 | 0", said.Last());
             Until(() => GameGlobal.Data.roleData.Level == 2, 60);
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_level: \"" + GlobalMethod.GetRoleLevelStr(2, 0) + "\"", Show("frames 5"));
+            // Level 2 opens the mount's function notice, which the user closes.
+            Type("click FunOpenView/closeBtn", "frames 150");
 
             console.Command("send RESPONSE_PET_LIST {\"DbID\": 5, \"PetTemplateID\": 1, \"stage\": 1, \"PetName\": \"Spot\", \"Level\": 1}");
             Assert.StartsWith("sent 20083 as PetClientData: ", said.Last());
