@@ -63,6 +63,11 @@ public class GameServerTests
         return shown;
     }
 
+    // A living role's first entry: the quality setting asked over the main view is kept, then the new role's guide shows;
+    // its steps are tapped (the task button, the task list's close, the bag) and the bag closed.
+    internal static readonly string[] FirstEntry = { "click SwitchQualityView/Button_Sure", "frames 30", "show", "click MainUIView/SideBox/btn_task", "frames 30",
+        "click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30", "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 30" };
+
     // The typed commands, then what show prints.
     internal static string Show(params string[] commands)
     {
@@ -153,12 +158,7 @@ public class World : IDisposable
         Entry.AddRange(GameServerTests.Until(() => UISystem.GetCurrentView() == UIFramework.UIType.RoleCreator, 300));
         Entry.AddRange(GameServerTests.Type("click RoleCreatorView/left/Mask/MoveImage/btn_magician", "set RoleCreatorView/ipf_name Hero", "click RoleCreatorView/right/btn_create"));
         Entry.AddRange(GameServerTests.Until(() => UISystem.IsUIOpen(UIFramework.UIType.MainUI, true) && !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 900));
-        // A first entry asks for the quality setting over the main view.
-        Entry.AddRange(GameServerTests.Type("click SwitchQualityView/Button_Sure", "frames 30"));
-        // Then the new role's guide shows; its steps are tapped (the task button, the task list's close, the bag) and the
-        // bag closed.
-        Entry.AddRange(GameServerTests.Type("show", "click MainUIView/SideBox/btn_task", "frames 30", "click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30",
-            "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 30"));
+        Entry.AddRange(GameServerTests.Type(GameServerTests.FirstEntry));
     }
 
     // The lines the server printed so far.

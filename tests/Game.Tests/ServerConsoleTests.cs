@@ -23,7 +23,8 @@ public class ServerConsoleTests
         write(role);
         GameServer server = StartWithServer(database, printed);
         LogIn("dave", "pw");
-        Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+        Type("click RoleSelectorView/btn_enter", "frames 400");
+        Type(FirstEntry);
         return server;
     }
 
