@@ -448,7 +448,8 @@ public static class Program
         Node(data.transform, "BG_PBR", typeof(RenderEnvBG));
 
         GameObject game = Root("TeldeRiaRoot", false, typeof(MainCamera), typeof(ServerListDataManager), typeof(NoticeDataManager), typeof(PlayCGManager), typeof(NpcCameraManage), typeof(TaskManager), typeof(MainGame));
-        GameObject mainCamera = Node(game.transform, "MainCamera", typeof(Camera));
+        // The main camera with the script that takes the messages the game sends it (OnPlayGame, OnDeepClearScene, ...).
+        GameObject mainCamera = Node(game.transform, "MainCamera", typeof(Camera), typeof(NKSporeGC));
         mainCamera.tag = "MainCamera";
         MainGame main = game.GetComponent<MainGame>();
         main.m_MainCamera = mainCamera.GetComponent<Camera>();
