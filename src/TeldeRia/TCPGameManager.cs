@@ -1919,6 +1919,7 @@ namespace TeldeRia
 					}
 					GameGlobal.Data.CurrentSession.PlayGame = true;
 					PackItemPool.Instance.InitPool();
+					DisplayPool.Instance.InitPool();
 					WorldSystem.Instance.CtoSStartPlayGameIng = false;
 					LogicEvnetSystem.Publish("InitGame", "OnPlayGame");
                     GameGlobal.MainCamera.gameObject.SendMessage("OnPlayGame");

@@ -31,12 +31,16 @@ namespace UnityEngine
         }
 
         // ---- lifecycle messages ----
+        // The script types whose Awake is running.
+        internal static readonly List<Type> awaking = new List<Type>();
+
         internal static void Awaken(Component c)
         {
             if (!(c is MonoBehaviour mb) || mb.awoken) return;
             mb.awoken = true;
             behaviours.Add(mb);
-            Messages.Invoke(mb, "Awake");
+            awaking.Add(mb.GetType());
+            try { Messages.Invoke(mb, "Awake"); } finally { awaking.Remove(mb.GetType()); }
             if (mb.enabled && mb.gameObject.activeInHierarchy && !mb.destroyed) Messages.Invoke(mb, "OnEnable");
         }
         internal static void Enable(Behaviour b) { if (b is MonoBehaviour mb) { if (!mb.awoken) Awaken(mb); else Messages.Invoke(mb, "OnEnable"); } }

@@ -107,12 +107,13 @@ namespace UnityEngine
             return false;
         }
 
-        // In a placeholder tree a component that isn't there is added on first ask (but a widget is one kind: a button is no input field).
+        // In a placeholder tree a component that isn't there is added on first ask (but a widget is one kind: a button is no input field,
+        // and a script waking up that asks for its own kind, as of a label it takes from a pool, finds none there).
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             if (placeholder && typeof(UI.Selectable).IsAssignableFrom(type) && components.Any(c => c is UI.Selectable && !c.destroyed)) return null;
-            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !Engine.awaking.Contains(type)) return AddComponent(type);
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
