@@ -17,6 +17,9 @@ namespace GameServerStandIn
         {
             int mapCode = role.MapCode > 0 ? role.MapCode : FirstMap(), posX = 0, posY = 0;
             FindStart(mapCode, ref posX, ref posY);
+            // Full life and magic: the role's own, else (a new role) what the data gives its occupation at its level.
+            XElement occupation = Occupation(role);
+            int life = role.LifeV > 0 ? role.LifeV : (int)occupation.Attribute("LifeV"), magic = role.MagicV > 0 ? role.MagicV : (int)occupation.Attribute("MagicV");
             RoleData data = Filled(new RoleData
             {
                 RoleID = role.RoleID,
@@ -27,10 +30,12 @@ namespace GameServerStandIn
                 MapCode = mapCode,
                 PosX = posX,
                 PosY = posY,
-                LifeV = role.LifeV,
-                MaxLifeV = role.LifeV,
-                MagicV = role.MagicV,
-                MaxMagicV = role.MagicV,
+                LifeV = life,
+                MaxLifeV = life,
+                MagicV = magic,
+                MaxMagicV = magic,
+                // The role's properties, which the client's maximum life and magic are read from.
+                roleProp = new EquipPropsData { MaxHP = life, MaxMP = magic },
                 Money1 = role.Money1,
                 YinLiang = role.YinLiang,
                 Gold = role.Gold,
@@ -74,6 +79,14 @@ namespace GameServerStandIn
         static int FirstMap()
         {
             return (int)XDocument.Load(Path.Combine(Config(), "Settings.xml")).Descendants("Map").First().Attribute("Code");
+        }
+
+        // The occupation's row of Player/PlayerOccupation.xml for the role's level: the first whose LevelMax reaches it, else the last.
+        static XElement Occupation(Database.Role role)
+        {
+            List<XElement> rows = XDocument.Load(Path.Combine(Config(), "Player", "PlayerOccupation.xml")).Descendants("Item")
+                .Where(i => (int)i.Attribute("Occupation") == role.Occupation).OrderBy(i => (int)i.Attribute("LevelMax")).ToList();
+            return rows.FirstOrDefault(i => (int)i.Attribute("LevelMax") >= role.Level) ?? rows.Last();
         }
 
         // The map's revival point.
