@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Linq;
 using TeldeRia.Common.Data;
 
 public class ConfigNewBeeFight
@@ -9,6 +10,21 @@ public class ConfigNewBeeFight
     public static int newBeeBirthPosX = 0;
     public static int newBeeBirthPosY = 0;
     public static int endEventId = 0;
+
+    /// <summary>
+    /// The file is read on first use: its waves by Id (Item rows) and the trigger event that ends the fight (EndEventId).
+    /// </summary>
+    static ConfigNewBeeFight()
+    {
+        XElement xml = GameGlobal.GetGameResXml(ConfigPath);
+        endEventId = GameGlobal.GetXElementAttributeInt(xml, "EndEventId", 0);
+        foreach (XElement item in GameGlobal.GetXElementList(xml, "Item"))
+        {
+            NewBeeFightNode node = new NewBeeFightNode();
+            node.CopyFrom(item);
+            MonstersDic[node.Id] = node;
+        }
+    }
 
     /// <summary>
     /// 获取新手玩家模型
@@ -65,6 +81,22 @@ public class NewBeeFightNode
     public int TimeDown = 1000;
     public int TargetEventId;
     public int AppearByLeader;
+
+    public void CopyFrom(XElement xml)
+    {
+        Id = GameGlobal.GetXElementAttributeInt(xml, "Id");
+        MapID = GameGlobal.GetXElementAttributeInt(xml, "MapID");
+        MonstersId = GameGlobal.GetXElementAttributeStr(xml, "MonstersId");
+        Pos_XZ = GameGlobal.GetXElementAttributeFloatArra(xml, "Pos_XZ", ',');
+        Radius = GameGlobal.GetXElementAttributeInt(xml, "Radius", 0);
+        PlayerSkills = GameGlobal.GetXElementAttributeStr(xml, "PlayerSkills");
+        PlayerSkills1 = GameGlobal.GetXElementAttributeStr(xml, "PlayerSkills1");
+        PlayerSkills2 = GameGlobal.GetXElementAttributeStr(xml, "PlayerSkills2");
+        CameraRoot = GameGlobal.GetXElementAttributeStr(xml, "CameraRoot");
+        TimeDown = GameGlobal.GetXElementAttributeInt(xml, "TimeDown", 1000);
+        TargetEventId = GameGlobal.GetXElementAttributeInt(xml, "TargetEventId", 0);
+        AppearByLeader = GameGlobal.GetXElementAttributeInt(xml, "AppearByLeader", 0);
+    }
 
     public string GetShowSkill()
     {
