@@ -985,8 +985,8 @@ public static class GlobalMethod
         return new Vector3(x, GameSystem.Instance.SampleTerrainHeight(x, z), z);
     }
 
-    // Whether the player stands within distance (world units) of pos, height ignored.
-    public static bool GetTargetDistance(Vector3 pos, float distance = 1f)
+    // Whether the player stands within distance (world units) of pos, height ignored (2 by default, see GameGlobal's).
+    public static bool GetTargetDistance(Vector3 pos, float distance = 2f)
     {
         return GameGlobal.GetTargetDistance(pos, distance);
     }

@@ -281,11 +281,21 @@ public static class Program
     }
 
     // The shown child at a/b/c, looked up without making blank children in a placeholder tree; of children with one
-    // name, the last that holds the rest of the path.
+    // name, the last that holds the rest of the path, or with NAME#N the N-th shown, in show's order.
     static Transform Child(Transform parent, string path)
     {
         int slash = path.IndexOf('/');
         string part = slash < 0 ? path : path.Substring(0, slash);
+        int hash = part.LastIndexOf('#'), nth;
+        if (hash > 0 && int.TryParse(part.Substring(hash + 1), out nth))
+        {
+            List<Transform> named = new List<Transform>();
+            foreach (Transform t in parent)
+            {
+                if (t.name == part.Substring(0, hash) && t.gameObject.activeSelf) named.Add(t);
+            }
+            return nth < 1 || nth > named.Count ? null : slash < 0 ? named[nth - 1] : Child(named[nth - 1], path.Substring(slash + 1));
+        }
         for (int i = parent.childCount - 1; i >= 0; i--)
         {
             Transform t = parent.GetChild(i);

@@ -35,6 +35,9 @@ namespace GameServerStandIn
             public int Level { get; set; } = 1;
             // The map the role stands on (0: the first map of the data files' Settings.xml), its life and magic (each full).
             public int MapCode { get; set; }
+            // The role's place on that map, where the last map change put it (both 0: the map's revival point).
+            public int PosX { get; set; }
+            public int PosY { get; set; }
             public int LifeV { get; set; }
             public int MagicV { get; set; }
             public long Money1 { get; set; }
@@ -120,6 +123,18 @@ namespace GameServerStandIn
                 bool removed = account.Roles.RemoveAll(r => r.RoleID == roleID) > 0;
                 Save();
                 return removed;
+            }
+        }
+
+        // A map change: the role's map and place on it.
+        public void MoveRole(Role role, int mapCode, int posX, int posY)
+        {
+            lock (this)
+            {
+                role.MapCode = mapCode;
+                role.PosX = posX;
+                role.PosY = posY;
+                Save();
             }
         }
 

@@ -20,6 +20,9 @@ namespace GameServerStandIn
         // The client's request ids (GameNetworkManager: LoginToLoginServerWithUsrAndPwd, LoginToGameServerWithSession,
         // RequireRoleSelectorData, CreateRole, RemoveRole, InitPlayGame, GetSYNCOnTime, SpriteCheck; TCPGameManager.StartPlayGame).
         const int Login = 50, GameLogin = 110, RoleList = 111, CreateRole = 112, RemoveRole = 113, EnterGame = 114, SyncTime = 115, PlayGame = 116, Check = 621;
+        // A click on an NPC and the map changes: the teleport's and the world map's (TCPGameManager.OnClickNPC,
+        // GameNetworkManager.SpriteMapConversion, Request_GotToMap).
+        const int ClickNpc = 131, ChangeMap = 133, GoToMap = 203;
 
         readonly Database database;
         readonly Action<string> print;
@@ -287,7 +290,34 @@ namespace GameServerStandIn
                     return true;
                 case PlayGame:
                     c.Send((int)GS2CPackType.RESPONSE_PLAYGAME, fields[0]);
+                    // The client plays on each map it loads (entering the world, a map change): the map's NPCs.
+                    if (c.Role != null)
+                    {
+                        World.Npcs(c.Role.MapCode > 0 ? c.Role.MapCode : World.FirstMap()).ForEach(npc => c.Send((int)GS2CPackType.NOTIFY_NEWNPC, npc));
+                    }
                     return true;
+                case ClickNpc:
+                {
+                    // roleID:mapCode:npcObjectID:npcID:type -> the NPC's NPCData, from its row on the map.
+                    NPCData npc = c.Role == null ? null : World.ClickedNpc(int.Parse(fields[1]), int.Parse(fields[2]), int.Parse(fields[3]));
+                    if (npc == null)
+                    {
+                        return false;
+                    }
+                    print("[" + c.Name + "] click npc " + npc.ExtensionID + ": operations " + string.Join(",", npc.OperationIDs));
+                    c.Send((int)GS2CPackType.RESPONSE_CLICKNPC, npc);
+                    return true;
+                }
+                case ChangeMap:
+                    // roleID:teleportID:map:x:y:direction -> the role there.
+                    return MoveRole(c, int.Parse(fields[2]), int.Parse(fields[3]), int.Parse(fields[4]), int.Parse(fields[5]));
+                case GoToMap:
+                {
+                    // roleID:map:... -> the role at the map's revival point.
+                    int map = int.Parse(fields[1]), x = 0, y = 0;
+                    World.FindStart(map, ref x, ref y);
+                    return MoveRole(c, map, x, y, 0);
+                }
                 case SyncTime:
                     // roleID:clientTicks -> roleID:clientTicks:serverTicks (GetSYNCTime).
                     c.Send((int)GS2CPackType.RESPONSE_SYNCTIME, fields[0] + ":" + fields[1] + ":" + DateTime.Now.Ticks);
@@ -303,6 +333,20 @@ namespace GameServerStandIn
                 default:
                     return false;
             }
+        }
+
+        // Stores the role's map and place and sends the change that the client loads the map on
+        // (roleID:0:map:x:y:direction:error:forced); false for a map that the data files don't have.
+        bool MoveRole(Connection c, int map, int x, int y, int direction)
+        {
+            if (c.Role == null || !World.HasMap(map))
+            {
+                return false;
+            }
+            database.MoveRole(c.Role, map, x, y);
+            print("[" + c.Name + "] change map " + map + " at " + x + "," + y);
+            c.Send((int)GS2CPackType.NOTIFY_CHANGEMAP, c.Role.RoleID + ":0:" + map + ":" + x + ":" + y + ":" + direction + ":0:0");
+            return true;
         }
 
         string LoginReply(string name, string password)

@@ -1,5 +1,6 @@
 // Stand-in for the game server's world: the RoleData a stored role enters with, its map and position taken from the
-// client's own data files (data/assetsbundle/config/gameres/Config: the role's map, else Settings.xml's first, and ReliveMap.Xml's point on it).
+// client's own data files (data/assetsbundle/config/gameres/Config: the role's map, else Settings.xml's first, and its
+// stored place, else ReliveMap.Xml's point on it), and each map's NPCs from the map's npcs.xml (data/StreamingAssets).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,8 +16,11 @@ namespace GameServerStandIn
     {
         public static RoleData NewRoleData(Database.Role role)
         {
-            int mapCode = role.MapCode > 0 ? role.MapCode : FirstMap(), posX = 0, posY = 0;
-            FindStart(mapCode, ref posX, ref posY);
+            int mapCode = role.MapCode > 0 ? role.MapCode : FirstMap(), posX = role.PosX, posY = role.PosY;
+            if (posX == 0 && posY == 0)
+            {
+                FindStart(mapCode, ref posX, ref posY);
+            }
             RoleData data = Filled(new RoleData
             {
                 RoleID = role.RoleID,
@@ -71,13 +75,13 @@ namespace GameServerStandIn
             return Path.Combine(DataFolder(), "assetsbundle", "config", "gameres", "Config");
         }
 
-        static int FirstMap()
+        public static int FirstMap()
         {
             return (int)XDocument.Load(Path.Combine(Config(), "Settings.xml")).Descendants("Map").First().Attribute("Code");
         }
 
         // The map's revival point.
-        static void FindStart(int mapCode, ref int posX, ref int posY)
+        public static void FindStart(int mapCode, ref int posX, ref int posY)
         {
             XElement relive = XDocument.Load(Path.Combine(Config(), "ReliveMap.Xml")).Descendants("Item").FirstOrDefault(i => (int)i.Attribute("ReliveMapCode") == mapCode);
             if (relive != null)
@@ -85,6 +89,31 @@ namespace GameServerStandIn
                 posX = (int)relive.Attribute("RelivePosX");
                 posY = (int)relive.Attribute("RelivePosY");
             }
+        }
+
+        // Whether the data files have the map (Settings.xml).
+        public static bool HasMap(int mapCode)
+        {
+            return XDocument.Load(Path.Combine(Config(), "Settings.xml")).Descendants("Map").Any(m => (int)m.Attribute("Code") == mapCode);
+        }
+
+        // The NPCs that stand on the map: the rows of its npcs.xml, the file the client reads (its map settings bundle).
+        public static List<NPCRole> Npcs(int mapCode)
+        {
+            return NpcRows(mapCode).Select(n => new NPCRole { NpcID = (int)n.Attribute("Code"), MapCode = mapCode, PosX = (int)n.Attribute("X"), PosY = (int)n.Attribute("Y") }).ToList();
+        }
+
+        // A clicked NPC's dialog: its object id, its id and the operations of its row on the map; null for an NPC not on it.
+        public static NPCData ClickedNpc(int mapCode, int objectID, int npcID)
+        {
+            XElement row = NpcRows(mapCode).FirstOrDefault(n => (int)n.Attribute("Code") == npcID);
+            return row == null ? null : new NPCData { NPCID = objectID, ExtensionID = npcID, OperationIDs = ((string)row.Attribute("Operations") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList() };
+        }
+
+        static IEnumerable<XElement> NpcRows(int mapCode)
+        {
+            string file = Path.Combine(DataFolder(), "StreamingAssets", "gamesite", "local", "map", mapCode + ".unity3d", "npcs.xml");
+            return File.Exists(file) ? XDocument.Load(file).Descendants("NPC") : Enumerable.Empty<XElement>();
         }
 
         // The repo's data/: the first folder up from the working directory, else from the program's own, that holds it beside src/.

@@ -315,28 +315,6 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
-    // The smith that the server adds offers his shop in his dialog (an operation of his from the data); it opens the NPC
-    // shop on his sale list with its goods, and a purchase of the one chosen leaves with its count and the sale's type.
-    [Fact]
-    public void NpcShopOpensFromTheSmithsDialogAndBuys()
-    {
-        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
-        Receive(GS2CPackType.NOTIFY_NEWNPC, new TeldeRia.Common.Data.NPCRole { NpcID = 2, MapCode = 2, PosX = 1200, PosY = 1000 });
-        Receive(GS2CPackType.RESPONSE_CLICKNPC, new TeldeRia.Common.Data.NPCData { NPCID = 1610612738, ExtensionID = 2, OperationIDs = new List<int> { 101 } });
-        string cell = "NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)";
-        Assert.Contains(cell + "/Text: \"Buy goods\"", GameServerTests.Type("frames 30", "show").Last());
-        string shown = GameServerTests.Type("click " + cell, "frames 40", "show").Last();
-        string goods = "CommonShopView/LeftPanel/LeftPartScrollRect/Mask/BodyContent/";
-        Assert.Contains("view CommonShopView (current)", shown);
-        Assert.Contains(goods + "1/Title: \"<color=#FFFFFF>Iron sword</color>\"", shown);
-        Assert.Contains(goods + "3/Title: \"<color=#FFFFFF>Small potion</color>\"", shown);
-
-        GameServerTests.Type("click CommonShopView/RightPanel/Btn_Buy", "frames 5");
-        Requested("138: " + role + " | 1 | 1 | 1 ");
-        GameServerTests.Type("click CommonShopView/btn_close", "frames 10");
-        Receive((int)GS2CPackType.NOTIFY_DELNPC, 2);
-    }
-
     // A gift the server says another role offers waits its turn in the pop-up queue and opens the deal list with the
     // role; accepting it tells the server and closes the list.
     [Fact]

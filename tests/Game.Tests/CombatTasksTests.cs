@@ -69,26 +69,26 @@ public class CombatTasksTests : InTheWorld
         Receive((int)GS2CPackType.NOTIFY_LIFECHANGE, life);
     }
 
-    // The NPC that the server adds stands in the world; the side box's cell of a task to talk to it paths there and asks
-    // the server to talk (a second tap at once is ignored); the server's answer opens the NPC's dialog with its name, its
-    // options from the data and the task, whose talk tells the server; the server's update has the task handed in, and
-    // its completion puts the next main task in the side box. The monster that the server adds stands in the world (its
+    // The NPC that the server puts on the map stands in the world; the side box's cell of a task to talk to it paths there
+    // and asks the server to talk (a second tap at once is ignored); the server's answer opens the NPC's dialog with its
+    // name, its options and the task, whose talk tells the server; the server's update has the task handed in, and its
+    // completion puts the next main task in the side box. The monster that the server adds stands in the world (its
     // model loaded), and the main view's target switch picks it and shows its name, level and life on its face plate.
     [Fact]
     public void NpcTalkFromTheTaskCell()
     {
-        Receive((int)GS2CPackType.NOTIFY_NEWNPC, new NPCRole { NpcID = 3, MapCode = 2, PosX = 1000, PosY = 1000 });
+        Assert.NotNull(TeldeRia.Client.Scene.WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612739));
         Receive((int)GS2CPackType.RESPONSECMD_SPR_SHOWINFO, new MonsterData { RoleID = 900, ExtensionID = 1, LifeV = 300, MaxLifeV = 300, MonsterLevel = 5, PosX = 3000, PosY = 3000, RoleName = "Grey wolf" });
         Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 100, DbID = 7 });
         string cell = "MainUIView/SideBox/Component/Task/Scroll View/Viewport/Content/Cell(Clone)";
         string shown = Show("frames 5");
         Assert.Contains(cell + "/Title: \"[主线]Report to the captain\"", shown);
         Assert.Contains(cell + "/Desc: \"Guard captain(0/1)\"", shown);
-        int talks = Requests(131).Count;
+        Func<int> talks = () => world.Server().Count(line => line == "[game] click npc 3: operations 100");
+        int talked = talks();
         GameServerTests.Type("click " + cell, "click " + cell, "frames 30");
-        Assert.EndsWith("request 131: 1 | 2 | 1610612739 | 3 | 0 (no answer)", Requests(131).Skip(talks).Single());
+        Assert.Equal(talked + 1, talks());
 
-        Receive((int)GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612739, ExtensionID = 3, OperationIDs = new List<int> { 100 } });
         string dialog = "NPCDialogView/Common/Message/";
         shown = Show("frames 30");
         Assert.Contains(dialog + "Name/Name: \"Guard captain\"", shown);
@@ -331,8 +331,8 @@ public class SpecialBossTests
         {
             GameServerTests.LogIn("gina", "pw");
             GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
-            Receive(GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } });
-            Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 });
+            Receive(GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 4, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 } });
+            Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 });
             string shown = Show("frames 5");
             Assert.Contains("MainUIView/TopIconBox/Box2/GoldBoss/TextNum: \"1\"", shown);
             Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss: hidden", shown);
@@ -343,9 +343,9 @@ public class SpecialBossTests
             Assert.Contains("CaiFuBossView/bg/Text: \"Experience boss\"", shown);
             Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/mapName: \"Wild field\"", shown);
             GameServerTests.Type("click CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/GoToBoos");
-            GameServerTests.Until(() => sent("131: 1 | 2 | 1610612737 | 1 | 0"), 300);
-            Assert.True(sent("131: 1 | 2 | 1610612737 | 1 | 0"));
-            Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612737, ExtensionID = 1, OperationIDs = new List<int> { 902 } });
+            GameServerTests.Until(() => sent("131: 1 | 2 | 1610612740 | 4 | 0"), 300);
+            Assert.True(sent("131: 1 | 2 | 1610612740 | 4 | 0"));
+            Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612740, ExtensionID = 4, OperationIDs = new List<int> { 902 } });
             string challenge = "NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)";
             Assert.Contains(challenge + "/Text: \"Challenge the experience boss\"", Show("frames 30"));
             GameServerTests.Type("click " + challenge);

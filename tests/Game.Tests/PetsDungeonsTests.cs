@@ -126,7 +126,7 @@ public class PetsDungeonsTests : InTheWorld
     [Fact]
     public void FortuneBossOpensFromTheScheduleAndSetsOff()
     {
-        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 1, NpcID = 1, MapCode = 2, PosX = 10, PosY = 10 } });
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 1, NpcID = 4, MapCode = 2, PosX = 10, PosY = 10 } });
         Assert.Contains("MainUIView/TopIconBox/Box2/WealthBoss: hidden", Show());
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
         Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 8, MaxCount = 1 } });
@@ -138,10 +138,12 @@ public class PetsDungeonsTests : InTheWorld
     }
 
     // Life skills: the skill view's life page lists the life skills; a skill's dialog shows its cost in activity points
-    // and refuses without them; with the server's activity points the role sets off to gather, with no hint.
+    // and refuses without them; with the server's activity points the role sets off to gather, with no hint, and at the
+    // skill's place the gathering dialog opens. The role walks back.
     [Fact]
     public void LifeSkillsAreListedAndWantActivityPoints()
     {
+        UnityEngine.Vector3 at = TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf.GameObj.transform.position;
         string page = "SkillView/LifeSkill/SkillList/Viewport/Content/";
         Assert.Contains(page + "3: button", Show("click MainUIView/RightIconBox/Box/Skill", "frames 30", "click SkillView/Tabs/tgl_lifeSkill", "frames 10"));
         Assert.Contains("LifeSkillPopView/UINode/Coin (1)/Consume: \"2\"", Show("click " + page + "3", "frames 30"));
@@ -149,6 +151,11 @@ public class PetsDungeonsTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, new object[] { 10 });
         Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint "));
         GameServerTests.Type("click LifeSkillPopView/UINode/Btn_Close", "click SkillView/bg/btn_close", "frames 10");
+        GameServerTests.Until(() => UISystem.IsUIOpen(UIFramework.UIType.LifeSkillSmallPopView), 300);
+        Assert.Equal(10f, TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, 0);
+        GameServerTests.Type("click LifeSkillSmallPopView/UINode/Btn_Close", "frames 5");
+        TeldeRia.Client.Kernel.GameSystem.Instance.SetLeaderDestinationImpl(at.x, at.z);
+        GameServerTests.Type("frames 150");
     }
 
     // The seven days' gifts (OpenActivity): the main view's button asks the server for today's tasks, which show with
@@ -278,7 +285,7 @@ public class PetsDungeonsTests : InTheWorld
     [Fact]
     public void GoldAndExperienceBossesOpenFromTheSchedule()
     {
-        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 1, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 1, MapCode = 2, PosX = 30, PosY = 30 } });
+        Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 4, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 } });
         string shown = Show("frames 10");
         Assert.Contains("MainUIView/TopIconBox/Box2/GoldBoss: hidden", shown);
         Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss: hidden", shown);

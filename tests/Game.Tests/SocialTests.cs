@@ -361,8 +361,7 @@ public class SocialTests : InTheWorld
     {
         int role = GameGlobal.Data.roleData.RoleID;
         long gold = GameGlobal.Data.roleData.YinLiang;
-        Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { NpcID = 2, MapCode = 2, PosX = 1200, PosY = 1000 });
-        Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612738, ExtensionID = 2, OperationIDs = new List<int> { 5001 } });
+        Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612739, ExtensionID = 3, OperationIDs = new List<int> { 5001 } });
         string shown = Show("frames 30", "click NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)", "frames 30");
         Assert.Contains("EngagedHintView/titleTxt: \"订婚需要【Small potion】<color=#ffff00>(5/1)</color>\"", shown);
         shown = Show("click EngagedHintView/btn2", "frames 30");
@@ -384,7 +383,6 @@ public class SocialTests : InTheWorld
         Receive(GS2CPackType.RESPONSE_SECONDEVELATION_MARRY, 1, 4, role, 7);
         Receive(GS2CPackType.NOTIFY_MONEY2CHANGE, role, gold, 1);
         Receive(GS2CPackType.RESPONSE_GETFRIENDS, new List<FriendData>());
-        Receive((int)GS2CPackType.NOTIFY_DELNPC, 2);
         GameServerTests.Type("frames 60");
     }
 }

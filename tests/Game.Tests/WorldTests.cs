@@ -107,27 +107,38 @@ public class KeysAndTeleportsTests : InTheWorld
     }
 
     // A teleport: the role walks (held arrow keys) into map 2's teleport, whose trigger asks for its map and place (map 1
-    // at 10000, 10000, beside its teleport); the server's map change takes the role there, where nothing more is asked,
-    // and the change back puts it where it stood.
+    // at 10000, 10000, beside its teleport); the server stores them and changes the map, where the server's NPCs of map 1
+    // stand (not map 2's captain) and nothing more is asked; the client's own change back (its teleport request) puts the
+    // role where it stood, by the captain again.
     [Fact]
-    public void WalkingIntoTheTeleportAsksForItsMap()
+    public void WalkingIntoTheTeleportChangesTheMap()
     {
         Transform role = WorldSystem.Instance.PlayerSelf.GameObj.transform;
         Vector3 at = role.position;
-        int sent = Requests(133).Count;
+        int changes = Changes().Count;
         Walk(() => 20f - role.position.z, "UpArrow", "DownArrow");
         Walk(() => 20f - role.position.x, "RightArrow", "LeftArrow");
-        GameServerTests.Until(() => Requests(133).Count > sent, 30);
-        Assert.EndsWith(": " + GameGlobal.Data.RoleID + " | 2 | 1 | 10000 | 10000 | 0 (no answer)", Requests(133)[sent]);
-
-        GameServerTests.Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:1:10000:10000:0:0:0");
-        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        GameServerTests.Until(() => Changes().Count > changes, 30);
+        Assert.Equal("[game] change map 1 at 10000,10000", Changes()[changes]);
+        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true) && WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612738) != null, 300);
         Assert.Contains("MainUIView/RadarMap/MapName: \"Main city\"", GameServerTests.Show("frames 5"));
-        Assert.Equal(sent + 1, Requests(133).Count);
-        GameServerTests.Receive(GS2CPackType.NOTIFY_CHANGEMAP, GameGlobal.Data.RoleID + ":0:2:" + Mathf.RoundToInt(at.x * 1000) + ":" + Mathf.RoundToInt(at.z * 1000) + ":0:0:0");
-        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true), 300);
+        Assert.NotNull(WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612737));
+        Assert.Null(WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612739));
+        GameServerStandIn.Database.Role stored = new GameServerStandIn.Database(world.DatabasePath).FindAccount("alice").Roles[0];
+        Assert.Equal(new[] { 1, 10000, 10000 }, new[] { stored.MapCode, stored.PosX, stored.PosY });
+        Assert.Equal(changes + 1, Changes().Count);
+
+        GameNetworkManager.SpriteMapConversion(-1, 2, Mathf.RoundToInt(at.x * 1000), Mathf.RoundToInt(at.z * 1000), 0);
+        GameServerTests.Until(() => Changes().Count > changes + 1, 30);
+        GameServerTests.Until(() => !UISystem.IsUIOpen(UIFramework.UIType.LoadingGame, true) && WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612739) != null, 300);
         Assert.Contains("MainUIView/RadarMap/MapName: \"Wild field\"", GameServerTests.Show("frames 40"));
         Assert.Equal(at.x, role.position.x, 2);
+    }
+
+    // The map changes the server printed.
+    System.Collections.Generic.List<string> Changes()
+    {
+        return world.Server().FindAll(line => line.StartsWith("[game] change map "));
     }
 
     // Holds the arrow toward the way left, a few frames at a time, until less than half a unit is left.

@@ -306,14 +306,20 @@ namespace TeldeRia.Client.Kernel
 
         #region Movement
 
-        // Walks the player to (x, z) in map units (1/1000).
+        // Walks the player to (x, y) in thousandths of a unit (a route's NKPoint).
+        public void SetLeaderDestinationImpl(int x, int y)
+        {
+            SetLeaderDestinationImpl(x * 0.001f, y * 0.001f);
+        }
+
+        // Walks the player to (x, z) in world units (a point's Vector3).
         public void SetLeaderDestinationImpl(float x, float z)
         {
             GameObject player = PlayerSelf;
             Agent agent = player == null ? null : player.GetComponent<Agent>();
             if (agent != null)
             {
-                agent.SetDestination(new Vector3(x * 0.001f, SampleTerrainHeight(x * 0.001f, z * 0.001f), z * 0.001f));
+                agent.SetDestination(new Vector3(x, SampleTerrainHeight(x, z), z));
             }
         }
 

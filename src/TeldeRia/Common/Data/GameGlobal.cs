@@ -521,8 +521,9 @@ namespace TeldeRia.Common.Data
             };
         }
 
-        // Whether the player's position is within distance (in map units of 1/1000) of pos.
-        public static bool GetTargetDistance(Vector3 pos, float distance = 1f)
+        // Whether the player's position is within distance (world units) of pos; by default the 2 units at which a walk
+        // to an NPC ends (AutoFindRoad's 2000), so the NPC's answer finds the player there.
+        public static bool GetTargetDistance(Vector3 pos, float distance = 2f)
         {
             if (WorldSystem.Instance == null || WorldSystem.Instance.PlayerSelf == null)
             {
