@@ -68,6 +68,8 @@ namespace GameServerStandIn
             public List<Skill> Skills { get; set; } = new List<Skill>();
             public List<Task> Tasks { get; set; } = new List<Task>();
             public List<Pet> Pets { get; set; } = new List<Pet>();
+            // The guide groups the role has finished (GuideConfig.xml's step id / 100), which it doesn't play again.
+            public List<int> Guides { get; set; } = new List<int>();
         }
 
         public class Account
@@ -153,6 +155,15 @@ namespace GameServerStandIn
                 role.MapCode = mapCode;
                 role.PosX = posX;
                 role.PosY = posY;
+                Save();
+            }
+        }
+
+        public void FinishGuide(Role role, int group)
+        {
+            lock (this)
+            {
+                role.Guides.Add(group);
                 Save();
             }
         }

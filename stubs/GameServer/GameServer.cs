@@ -23,6 +23,8 @@ namespace GameServerStandIn
         // A click on an NPC and the map changes: the teleport's and the world map's (TCPGameManager.OnClickNPC,
         // GameNetworkManager.SpriteMapConversion, Request_GotToMap).
         const int ClickNpc = 131, ChangeMap = 133, GoToMap = 203;
+        // A guide group the role has finished (GameNetworkManager.SaveGuideStepToServer).
+        const int GuideDone = (int)CommandID.CPP_SPRITE_GUIDE_STEP;
 
         readonly Database database;
         readonly Action<string> print;
@@ -340,6 +342,15 @@ namespace GameServerStandIn
                     World.FindStart(map, ref x, ref y);
                     return MoveRole(c, map, x, y, 0);
                 }
+                case GuideDone:
+                    // roleID:group -> kept, and sent with the role's data on its next entry.
+                    if (c.Role == null)
+                    {
+                        return false;
+                    }
+                    database.FinishGuide(c.Role, int.Parse(fields[1]));
+                    print("[" + c.Name + "] guide " + fields[1] + " done");
+                    return true;
                 case SyncTime:
                     // roleID:clientTicks -> roleID:clientTicks:serverTicks (GetSYNCTime).
                     c.Send((int)GS2CPackType.RESPONSE_SYNCTIME, fields[0] + ":" + fields[1] + ":" + DateTime.Now.Ticks);

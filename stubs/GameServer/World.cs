@@ -56,6 +56,7 @@ namespace GameServerStandIn
                 skillEquipData = new Dictionary<int, SkillEquipData> { { 1, new SkillEquipData { PageData = role.Skills.Where(s => s.Seat > 0).ToDictionary(s => s.Seat, s => new SkillEquipPageDataData { Seat = s.Seat, SkillId = s.SkillID, SearUnlock = 1 }) } } },
                 TaskDataList = role.Tasks.Select((t, i) => new TaskData { DbID = i + 1, DoingTaskID = t.TaskID, DoingTaskVal1 = t.Value1, DoingTaskVal2 = t.Value2 }).ToList(),
                 PetClientList = role.Pets.Select((p, i) => new PetClientData { DbID = i + 1, PetTemplateID = p.PetTemplateID, PetName = p.Name, Level = p.Level, stage = p.Stage }).ToList(),
+                newPlayerGuide = role.Guides.ToList(),
             }, new HashSet<Type>());
             // No one has proposed an engagement to the role (the client reads any apply as one waiting).
             data.EngagedApply = null;

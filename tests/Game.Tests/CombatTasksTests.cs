@@ -330,7 +330,8 @@ public class SpecialBossTests
         try
         {
             GameServerTests.LogIn("gina", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
+            GameServerTests.Type(GameServerTests.FirstEntry);
             Receive(GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 4, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 } });
             Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 });
             string shown = Show("frames 5");

@@ -14,7 +14,7 @@ public class DataRowsTests : InTheWorld
 
     // A new role's first entry (the world's) plays the guide's group: its first step shows over the main view, each tap
     // goes on to the next step (the task button, the task list's close, the bag), and the last ends the guide: the group
-    // is kept and told to the server, and task routes are free again.
+    // is kept and told to the server, which keeps it, and task routes are free again.
     [Fact]
     public void NewRolesGuideIsTappedThrough()
     {
@@ -22,7 +22,7 @@ public class DataRowsTests : InTheWorld
         Assert.Contains(1, GameGlobal.Data.roleData.newPlayerGuide);
         Assert.Equal(0, GuideManager.CurrentGuideId);
         Assert.False(GuideManager.IsPlaying3());
-        Requested("20647: " + GameGlobal.Data.roleData.RoleID + " | 1 ");
+        Assert.Contains("[game] guide 1 done", world.Server());
         Assert.DoesNotContain("hint GuideManager", GameServerTests.Type("show").Last());
     }
 

@@ -43,7 +43,8 @@ public class NewRoleLifeAndLevelTests
         try
         {
             LogIn("gina", "pw");
-            string shown = Show("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+            Type("click RoleSelectorView/btn_enter", "frames 400");
+            string shown = Show(FirstEntry);
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_hp: \"200/200\"", shown);
             Assert.Contains("MainUIView/ExpBar/txt_expValue: \"0/1450\"", shown);
             Application.logMessageReceived += log;

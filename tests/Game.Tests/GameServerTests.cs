@@ -63,10 +63,13 @@ public class GameServerTests
         return shown;
     }
 
-    // A living role's first entry: the quality setting asked over the main view is kept, then the new role's guide shows;
-    // its steps are tapped (the task button, the task list's close, the bag) and the bag closed.
-    internal static readonly string[] FirstEntry = { "click SwitchQualityView/Button_Sure", "frames 30", "show", "click MainUIView/SideBox/btn_task", "frames 30",
-        "click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30", "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 30" };
+    // A living new role's guide, which shows once the first entry's quality setting is kept: its steps are tapped (the task
+    // button, the task list's close, the bag) and the bag closed.
+    internal static readonly string[] GuideSteps = { "show", "click MainUIView/SideBox/btn_task", "frames 30", "click TaskView/CoinsPos/coinspine(Clone)/Title/Button", "frames 30",
+        "click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 30" };
+
+    // A living role's first entry: the quality setting asked over the main view is kept, then the guide tapped through.
+    internal static readonly string[] FirstEntry = new[] { "click SwitchQualityView/Button_Sure", "frames 30" }.Concat(GuideSteps).ToArray();
 
     // The typed commands, then what show prints.
     internal static string Show(params string[] commands)

@@ -149,7 +149,9 @@ public class LoginWorldJobsTests
         try
         {
             GameServerTests.LogIn("dave", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30", "click MainUIView/RightIconBox/Box/SystemSetting", "frames 30");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
+            GameServerTests.Type(GameServerTests.FirstEntry);
+            GameServerTests.Type("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30");
             Assert.StartsWith("view LoginView" + Environment.NewLine, Show("click SystemSettingView/BottomContent/Button", "frames 300"));
             GameServerTests.LogIn("erin", "pw");
             GameServerTests.Type("set RoleCreatorView/ipf_name Erin", "click RoleCreatorView/right/btn_create", "frames 400");
@@ -157,6 +159,7 @@ public class LoginWorldJobsTests
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_name: \"Erin\"", Show("frames 30"));
             // The new role's first entry asks for the quality; then the main view is on top, the role creator closed.
             Assert.StartsWith("view MainUIView" + Environment.NewLine, Show("click SwitchQualityView/Button_Sure", "frames 30"));
+            GameServerTests.Type(GameServerTests.GuideSteps);
         }
         finally
         {
@@ -175,7 +178,8 @@ public class LoginWorldJobsTests
         try
         {
             GameServerTests.LogIn("frank", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
+            GameServerTests.Type(GameServerTests.FirstEntry);
             Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":0:2:100:0:1:0:1:0");
             Assert.StartsWith("view FunOpenView", Show("frames 30"));
             Transform icon = UnityEngine.Object.FindObjectOfType<FunOpenView>().transform.Find("bg/skeleton/functionBg/functionIcon");

@@ -50,8 +50,8 @@ public class ServerConsoleTests
             shown = Show("click MainUIView/SideBox/btn_task", "frames 30");
             Assert.Contains("TaskView/Task/Title1: \"[主线]Report to the captain\"", shown);
             Type("click TaskView/Task/BtnGo");
-            Until(() => printed.ToList().Any(line => line.StartsWith("[game] request 131: ")), 300);
-            Assert.Contains("[game] request 131: " + GameGlobal.Data.RoleID + " | 2 | 1610612739 | 3 | 0 (no answer)", printed.ToList());
+            Until(() => printed.ToList().Contains("[game] click npc 3: operations 100"), 300);
+            Assert.Contains("[game] click npc 3: operations 100", printed.ToList());
             Vector3 npc = GlobalMethod.GetNPCPosByID(2, 3) * 0.001f, to = self.GetComponent<TeldeRia.Client.GameObjects.Agent>().agent.destination;
             Assert.True(Vector3.Distance(away, npc) > 3f);
             Assert.True(Vector3.Distance(new Vector3(to.x, 0, to.z), npc) < 1f);

@@ -24,7 +24,8 @@ public class ServerWorldTests
         try
         {
             GameServerTests.LogIn("nina", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400", "click SwitchQualityView/Button_Sure", "frames 30");
+            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
+            GameServerTests.Type(GameServerTests.FirstEntry);
             Assert.NotNull(WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612737));
             Assert.NotNull(WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612738));
 
