@@ -1,6 +1,6 @@
 // Stand-in for the game server's database: accounts and their roles in one plain JSON file, read at the start and
-// written whenever an account or a role is made or removed. A role's level, money, bag size and goods (worn or not) may
-// be edited there by hand.
+// written whenever an account or a role is made, removed or moved, or finishes a guide. A role's level, money, bag size,
+// goods (worn or not), tasks and pets may be edited there by hand.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,7 +1,8 @@
 // Stand-in for the game's login and game servers: listens on this machine on the client's two ports, reads the
 // client's packets (TCPSendPacket: size, command, check byte, time, body) and writes the ones TCPReceivePacket reads
 // (size, command, body). It answers the login, the role list, role creation and removal and entering the world from
-// its database, as the client's handlers read them, and prints every other request. It plays no game rules.
+// its database, as the client's handlers read them; it sends each map's NPCs and answers a click on one, moves the role
+// where a map change asks and keeps the guide groups finished, and prints every other request. It plays no game rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
