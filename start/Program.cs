@@ -608,9 +608,7 @@ public static class Program
         StandInPlayer.RegisterPrefab("NPetMainView", view =>
         {
             PetView pets = view.AddComponent<PetView>();
-            string[] petTabs = { "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN" };
-            ToggleGroup(view.transform.Find("UIBody/TabSet"), petTabs);
-            pets.SwitchSets = Each<Toggle>(view.transform, "UIBody/TabSet/{0}", petTabs);
+            pets.SwitchSets = ToggleGroup(view.transform.Find("UIBody/TabSet"), "Btn_SX", "Btn_SY", "Btn_PY", "Btn_JN");
             pets.RolePetTrans = new List<Transform>();
             // The training page's tabs (one toggle group) and its insight and cultivation part, whose own widgets are wired.
             PetIntelligentManager insight = view.transform.Find("UIBody/PYPanel/PetWuxingManager").gameObject.AddComponent<PetIntelligentManager>();
@@ -619,10 +617,7 @@ public static class Program
             insight.ZZValue = Each<Text>(insight.transform, "ui/currentpetinfo/{0}/Value", aptitudes);
             insight.ZZChangeValue = Each<Text>(insight.transform, "ui/currentpetinfo/{0}/Change", aptitudes);
             PetTrainManager train = view.transform.Find("UIBody/PYPanel").gameObject.AddComponent<PetTrainManager>();
-            Transform trainTabs = view.transform.Find("UIBody/PYPanel/TabSet");
-            string[] tabs = { "xilian_btn", "xiuwei_btn", "wuxing_btn" };
-            ToggleGroup(trainTabs, tabs);
-            train.SwitchSets = Each<Toggle>(trainTabs, "{0}", tabs);
+            train.SwitchSets = ToggleGroup(view.transform.Find("UIBody/PYPanel/TabSet"), "xilian_btn", "xiuwei_btn", "wuxing_btn");
             // The skills page, woken after the view has made the skill popup.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
             // The breeding page's lists: an entry for each side (the role's pet left, the partner's right), and its two eggs.
@@ -649,9 +644,7 @@ public static class Program
         // toggles, one on at a time, each named by its stage.
         StandInPlayer.RegisterPrefab("PetManualView", view =>
         {
-            Transform stages = view.transform.Find("rightpanel/PetDetail/Stages");
-            ToggleGroup(stages, "1", "2", "3", "4");
-            view.AddComponent<PetManualManager>().PetPJScreen = Each<Toggle>(stages, "{0}", 1, 2, 3, 4);
+            view.AddComponent<PetManualManager>().PetPJScreen = ToggleGroup(view.transform.Find("rightpanel/PetDetail/Stages"), "1", "2", "3", "4");
         });
         // The soul task view's eight souls (its serialized array), each with a light that the draw flashes.
         StandInPlayer.RegisterPrefab("SoulTaskView", view =>
@@ -777,14 +770,16 @@ public static class Program
         marks = Array.ConvertAll(answers, answer => answer.Find("imgResult").gameObject.AddComponent<Image>());
     }
 
-    // Toggles of a prefab that its group turns one on at a time.
-    static void ToggleGroup(Transform group, params string[] toggles)
+    // Toggles of a prefab that its group turns one on at a time, in the order named.
+    static List<Toggle> ToggleGroup(Transform group, params string[] toggles)
     {
         ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
-        foreach (string toggle in toggles)
+        return new List<Toggle>(Array.ConvertAll(toggles, toggle =>
         {
-            group.Find(toggle).gameObject.AddComponent<Toggle>().group = toggleGroup;
-        }
+            Toggle added = group.Find(toggle).gameObject.AddComponent<Toggle>();
+            added.group = toggleGroup;
+            return added;
+        }));
     }
 
     // A scrolled list of a prefab: its ScrollRect over Viewport/Content, as the prefab wires it.

@@ -185,7 +185,7 @@ namespace GameServerStandIn
         }
 
         // A text body as its fields, else a protobuf body as its fields by number, else its size.
-        static string Describe(byte[] body)
+        internal static string Describe(byte[] body)
         {
             string text = Encoding.UTF8.GetString(body);
             if (text.Any(ch => char.IsControl(ch) || ch == '\uFFFD'))
@@ -318,7 +318,7 @@ namespace GameServerStandIn
                     // The client plays on each map it loads (entering the world, a map change): the map's NPCs.
                     if (c.Role != null)
                     {
-                        World.Npcs(c.Role.MapCode > 0 ? c.Role.MapCode : World.FirstMap()).ForEach(npc => c.Send((int)GS2CPackType.NOTIFY_NEWNPC, npc));
+                        World.Npcs(World.MapOf(c.Role)).ForEach(npc => c.Send((int)GS2CPackType.NOTIFY_NEWNPC, npc));
                     }
                     return true;
                 case ClickNpc:

@@ -82,7 +82,7 @@ namespace GameServerStandIn
                 print("not sent: no game client is connected");
                 return;
             }
-            print("sent " + cmd + (type == null ? ": " + string.Join(" | ", text.Split(':')) : " as " + type.Name + ": " + text));
+            print("sent " + cmd + (type == null ? ": " + GameServer.Describe(body) : " as " + type.Name + ": " + text));
         }
 
         // The protobuf type the game registered for the message, null for text (the table is the game's own, filled as

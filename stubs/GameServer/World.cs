@@ -16,7 +16,7 @@ namespace GameServerStandIn
     {
         public static RoleData NewRoleData(Database.Role role)
         {
-            int mapCode = role.MapCode > 0 ? role.MapCode : FirstMap(), posX = role.PosX, posY = role.PosY;
+            int mapCode = MapOf(role), posX = role.PosX, posY = role.PosY;
             if (posX == 0 && posY == 0)
             {
                 FindStart(mapCode, ref posX, ref posY);
@@ -83,7 +83,13 @@ namespace GameServerStandIn
             return Path.Combine(DataFolder(), "assetsbundle", "config", "gameres", "Config");
         }
 
-        public static int FirstMap()
+        // The map the role stands on: its own, else (a new role) the first of the data files.
+        public static int MapOf(Database.Role role)
+        {
+            return role.MapCode > 0 ? role.MapCode : FirstMap();
+        }
+
+        static int FirstMap()
         {
             return (int)XDocument.Load(Path.Combine(Config(), "Settings.xml")).Descendants("Map").First().Attribute("Code");
         }
