@@ -16,7 +16,7 @@ public class ServerWorldTests
     public void ANewRoleTapsAnNpcOfItsMapAndTheDialogOffersItsOperations()
     {
         Database database = new Database(Path.Combine(Path.GetTempPath(), "npc-tests", Path.GetRandomFileName(), "database.json"));
-        database.AddRole(database.AddAccount("nina", "pw"), "Nina", 0, 1);
+        database.AddRole(database.AddAccount("nina", "pw"), "Nina", 0, 1).Money1 = 100;
         List<string> printed = new List<string>();
         GameServer server = GameServerTests.StartWithServer(database, printed);
         // A new game fights on the server (other tests leave the client-side fight on, which keeps the dialog shut).
