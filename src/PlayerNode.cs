@@ -75,6 +75,7 @@ public class PlayerNode
     {
         this.Id = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xml, "Id", -1, false);
         this.Name = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "Name", string.Empty, false);
+        this.BodyTypeName = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeStr(xml, "BodyTypeName", string.Empty, false);
         // The fallbacks here are 0, 10 and 1000, so InitConfigItem's -1 checks only catch an
         // explicit -1 in the data.
         this.Occupation = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xml, "Occupation", 0, false);
