@@ -196,7 +196,7 @@ public class BagShopsTests : InTheWorld
 
         GameServerTests.Type("click " + page + "ReSignin");
         Assert.Contains(FramesUntilHint("请先签到"), line => line.EndsWith("hint 请先签到"));
-        GameServerTests.Type("click " + page + "Scroll View/Viewport/Content/EveryDay1(Clone)", "frames 5");
+        GameServerTests.Type("click " + page + "Scroll View/Viewport/Content/EveryDay1(Clone)#1", "frames 5");
         Requested("552: " + role + " ");
         GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
     }

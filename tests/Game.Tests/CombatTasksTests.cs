@@ -62,7 +62,7 @@ public class CombatTasksTests : InTheWorld
         shown = GameServerTests.Type("frames 40", "show", "click DieView/btn_home", "frames 5");
         Assert.Contains(shown, line => line.Contains("DieView/txt_killer: \"你被Grey wolf击败了\""));
         Assert.Contains(shown, line => line.Contains("DieView/txt_time: \"14秒后回城复活\""));
-        Assert.Contains("[game] request 129: 1 | 2 | 2 | 0 (no answer)", world.Server());
+        Assert.Contains("[game] request 129: 1 | 2000 | 2000 | 0 (no answer)", world.Server());
         Receive(129, new MonsterRealiveData { RoleID = 1, PosX = 2, PosY = 2 });
         GameServerTests.Type("frames 30");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.DieView));
