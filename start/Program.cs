@@ -754,6 +754,28 @@ public static class Program
             refine.ArrowListDown = Each<Transform>(view.transform, "panel/targetpetvalue/{0}/down", values).ConvertAll(arrow => arrow.gameObject);
             refine._dragArea = Each<UiItemControl>(view.transform, side + "DragArea", "current", "target");
         });
+        // The quick potions' list scrolls its content, whose first row is the template that the view copies.
+        StandInPlayer.RegisterPrefab("QuickLiquidView", view => ScrollList(view.transform.Find("Body/Scroll View")));
+        // The relationship view's heads of classmates, sworn brothers and apprentices (its serialized arrays).
+        StandInPlayer.RegisterPrefab("RelationshipView", view =>
+        {
+            RelationshipView relations = view.AddComponent<RelationshipView>();
+            relations.classMateAry = Each<Transform>(view.transform, "BG/InnerBg/ClassMate/Head{0}", 0, 1, 2, 3).ConvertAll(head => head.gameObject).ToArray();
+            relations.swornBrotherAry = Each<Transform>(view.transform, "BG/InnerBg/SwornBrother/Head{0}", 0, 1, 2, 3).ConvertAll(head => head.gameObject).ToArray();
+            relations.apprenticeAry = Each<Transform>(view.transform, "BG/InnerBg/Apprentice/Head{0}", 0, 1, 2, 3, 4).ConvertAll(head => head.gameObject).ToArray();
+        });
+        // The QR code view's icon drawn over the code's middle (blank art).
+        StandInPlayer.RegisterPrefab("QRCodeLoginView", view => view.AddComponent<QRCodeLoginView>().Icon = new Texture2D(50, 50));
+        // The puzzle's five pieces, each dragged by its ptBlock, whose view the puzzle hands it as it opens.
+        StandInPlayer.RegisterPrefab("PintuView", view =>
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Transform piece = view.transform.Find("UIBody/block0" + i);
+                piece.gameObject.AddComponent<ptBlock>();
+                UnityEngine.Object.DestroyImmediate(piece.Find("parentView").gameObject);
+            }
+        });
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
