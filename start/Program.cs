@@ -754,6 +754,11 @@ public static class Program
             refine.ArrowListDown = Each<Transform>(view.transform, "panel/targetpetvalue/{0}/down", values).ConvertAll(arrow => arrow.gameObject);
             refine._dragArea = Each<UiItemControl>(view.transform, side + "DragArea", "current", "target");
         });
+        // The two-level lists' main entries (DoubleToggle copies its MainToggle), one on at a time: the team list's targets
+        // and the ranking boards; and the red packets' world and guild tabs.
+        StandInPlayer.RegisterPrefab("TeamUIView", view => ToggleGroup(view.transform.Find("TeamList/Scroll View (1)/Viewport/Content/DoubleToggles"), "MainToggle"));
+        StandInPlayer.RegisterPrefab("PaiHangBangView", view => ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle"));
+        StandInPlayer.RegisterPrefab("RedPacketView", view => ToggleGroup(view.transform.Find("bg/group_1"), "toggle_world", "toggle_club"));
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.

@@ -57,6 +57,8 @@ namespace UnityEngine.UI
             }
         }
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        // As Unity's toggle: an enabled toggle stands in its group, so a copy of a grouped toggle joins its group too.
+        void OnEnable() { group = m_Group; }
     }
 
     public class ToggleGroup : UIBehaviour
