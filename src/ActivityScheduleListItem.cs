@@ -25,7 +25,8 @@ public class ActivityScheduleListItem : MonoBehaviour
     /// <summary>Today's hours, "start;end" windows separated by '|'.</summary>
     public string StrTimes = string.Empty;
 
-    private Text txtName, txtTime, txtTimes, txtHuoyue, txtState;
+    // Serialized, so a copy of an awoken row has its own texts before its Awake runs (a hidden copy).
+    [SerializeField] private Text txtName, txtTime, txtTimes, txtHuoyue, txtState;
 
     public ActivityItemData itemData { get { return ActivityXml; } }
     public int[] Type2 { get { return ActivityXml.Type2; } }
