@@ -18,9 +18,9 @@ public class MainUI_FacePlate : MonoBehaviour
 {
     /// <summary>
     /// Indexed by roleData.PKMode and by the chooseMode event id, so the order must match those
-    /// ids; SetMode falls back to entry 0 for ids past the end.
+    /// ids (GPKModes); SetMode falls back to entry 0 for ids past the end.
     /// </summary>
-    private static string[] modeName = new string[5] { "和平模式", "组队模式", "公会模式", "全体模式", "善恶模式" };
+    private static string[] modeName = new string[5] { "和平模式", "全体模式", "公会模式", "组队模式", "善恶模式" };
 
     Text txt_time;
     Text txt_ping;
