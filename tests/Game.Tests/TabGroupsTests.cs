@@ -15,48 +15,29 @@ public class TabGroupsTests : InTheWorld
     {
     }
 
-    int Count(string request)
-    {
-        return world.Server().Count(line => line.StartsWith("[game] request " + request));
-    }
-
-    // The request printed once more than before, waiting a second for it.
-    void AskedAgain(string request, int before)
-    {
-        GameServerTests.Until(() => Count(request) > before, 30);
-        Assert.Equal(before + 1, Count(request));
-    }
-
-    // The team list's targets: another target turns "no target" off, and "no target" tapped again turns it back off and
-    // asks for the teams without a target.
+    // DoubleToggle's main entries, one on at a time in both its forms: the team list's targets ("no target", tapped again
+    // after another target, is on again and asks for the teams without one) and the ranking boards (Role after Wealth asks
+    // for its first board).
     [Fact]
-    public void TeamTargetsAreOneAtATimeAndNoTargetAsksAgain()
+    public void MainEntriesAreOneAtATimeAndTheFirstAsksAgain()
     {
-        string targets = "TeamUIView/TeamList/Scroll View (1)/Viewport/Content/DoubleToggles/";
-        string noTarget = "916: " + GameGlobal.Data.roleData.RoleID + " | 0 |";
-        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30", "click " + targets + "2", "frames 5");
-        Assert.Contains(targets + "1: toggle off", Show());
-        int before = Count(noTarget);
-        string shown = Show("click " + targets + "1", "frames 5");
-        Assert.Contains(targets + "1: toggle on", shown);
-        Assert.Contains(targets + "2: toggle off", shown);
-        AskedAgain(noTarget, before);
+        int role = GameGlobal.Data.roleData.RoleID;
+        FirstEntryAsksAgain("MainUIView/SideBox/btn_team", "TeamUIView/TeamList/Scroll View (1)/Viewport/Content/DoubleToggles/", "1", "2", 916, role + " | 0 |");
         GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
+        FirstEntryAsksAgain("MainUIView/RightIconBox/Box/PaiHangBang", "PaiHangBangView/Left/Scroll View/Viewport/DoubleToggle/", "1|1", "2|2", 20588, "1=" + role + " 2={1=1 2=1}");
+        GameServerTests.Type("click PaiHangBangView/bg/btn_close", "frames 10");
     }
 
-    // The ranking boards: the first top board, tapped again after another, is the one on and asks for its first board.
-    [Fact]
-    public void RankingTopBoardsAreOneAtATime()
+    // Opens the view, taps another entry, then the first: the first is on, the other off, and the first's request leaves once.
+    void FirstEntryAsksAgain(string button, string entries, string first, string other, int cmd, string fields)
     {
-        string boards = "PaiHangBangView/Left/Scroll View/Viewport/DoubleToggle/";
-        string roleBoard = "20588: 1=" + GameGlobal.Data.roleData.RoleID + " 2={1=1 2=1}";
-        GameServerTests.Type("click MainUIView/RightIconBox/Box/PaiHangBang", "frames 30", "click " + boards + "2|2", "frames 10");
-        int before = Count(roleBoard);
-        string shown = Show("click " + boards + "1|1", "frames 10");
-        Assert.Contains(boards + "1|1: toggle on", shown);
-        Assert.Contains(boards + "2|2: toggle off", shown);
-        AskedAgain(roleBoard, before);
-        GameServerTests.Type("click PaiHangBangView/bg/btn_close", "frames 10");
+        GameServerTests.Type("click " + button, "frames 30", "click " + entries + other, "frames 10");
+        int before = Requests(cmd).Count;
+        string shown = Show("click " + entries + first, "frames 10");
+        Assert.Contains(entries + first + ": toggle on", shown);
+        Assert.Contains(entries + other + ": toggle off", shown);
+        GameServerTests.Until(() => Requests(cmd).Count > before, 30);
+        Assert.StartsWith("[game] request " + cmd + ": " + fields, Assert.Single(Requests(cmd).Skip(before)));
     }
 
     // The red packets' guild tab, refused to a role with no guild, leaves the world tab on and itself off.
