@@ -202,7 +202,7 @@ public class BagShopsTests : InTheWorld
     }
 
     // The red packets open from the chat's emoji panel (its button opens it) on the world's list; the guild's list is
-    // refused to a role with no guild, and a packet the server reports sent is listed with its sender and value.
+    // refused to a role with no guild (the world's tab alone is on again), and a packet the server reports sent is listed with its sender and value.
     [Fact]
     public void RedPacketsListThePacketsSent()
     {
@@ -210,7 +210,9 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/bg/obj_bottom/obj_text/btn_emoji", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60",
             "set RedPacketView/bg/group_1/toggle_club true");
         Assert.Contains(FramesUntilHint("请先加入公会！"), line => line.EndsWith("hint 请先加入公会！"));
-        Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", GameServerTests.Type("show").Last());
+        string tabs = GameServerTests.Type("show").Last();
+        Assert.Contains("RedPacketView/bg/group_1/toggle_world: toggle on", tabs);
+        Assert.Contains("RedPacketView/bg/group_1/toggle_club: toggle off", tabs);
 
         Receive(GS2CPackType.RESPONSE_REDEXCHANGERESULT, new TeldeRia.Common.Data.RedPacketSendResult { result = 1, mainTypes = 1,
             red = new TeldeRia.Common.Data.RedPacketBase { dbID = 5, state = 1, roleName = "Hero", content = "Good luck!", sumNum = 100 } });

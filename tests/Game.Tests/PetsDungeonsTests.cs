@@ -61,7 +61,7 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains(Receive((int)GS2CPackType.NOTIFY_PKMODE_CHANGE, 0, 1, 0, 0, 29), line => line.EndsWith("hint 更改成功"));
         Assert.Equal(1, GameGlobal.Data.roleData.pkData.TeamProtect);
 
-        Receive((int)GS2CPackType.RESPONSE_CHOOSE_MODE, role, 3);
+        Receive((int)GS2CPackType.RESPONSE_CHOOSE_MODE, role, (int)TeldeRia.Common.Enum.GPKModes.Whole);
         Assert.Contains("MainUIView/FacePlate/corner/txt_fightMode: \"全体模式\"", Show());
         Receive((int)GS2CPackType.RESPONSE_CHOOSE_MODE, role, 0);
         Assert.Contains("MainUIView/FacePlate/corner/txt_fightMode: \"和平模式\"", Show());
