@@ -754,6 +754,15 @@ public static class Program
             refine.ArrowListDown = Each<Transform>(view.transform, "panel/targetpetvalue/{0}/down", values).ConvertAll(arrow => arrow.gameObject);
             refine._dragArea = Each<UiItemControl>(view.transform, side + "DragArea", "current", "target");
         });
+        // Another role's skills: the skill box's five slots, each a toggle over its checkmark.
+        StandInPlayer.RegisterPrefab("SkillSelectView", view =>
+        {
+            for (int i = 1; i <= 5; i++)
+            {
+                Transform slot = view.transform.Find("Bg/Panel3/horizontal_group/group_2/SkillBox/obj_skill_" + i);
+                slot.gameObject.AddComponent<Toggle>().graphic = slot.Find("Checkmark").gameObject.AddComponent<Image>();
+            }
+        });
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
