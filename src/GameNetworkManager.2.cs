@@ -464,6 +464,8 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETVIPINFO, null);
 		// The diamond market's answer to a purchase (its result code).
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, null);
+		// The diamond exchange's answer (its result code), which the exchange views listen for.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_EXCHANGE_DIAMONDSOR_ACER, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_EQUIPSTRONG, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_TODAY_CANDO, typeof(List<TodayCandoData>));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, null);
