@@ -466,6 +466,8 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, null);
 		// The diamond exchange's answer (its result code), which the exchange views listen for.
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_EXCHANGE_DIAMONDSOR_ACER, null);
+		// A team member's yes or no to entering the dungeon (role, yes, result, name), which the team's entry view listens for.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_STORY_REFUSE_ACCEPT, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_EQUIPSTRONG, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_TODAY_CANDO, typeof(List<TodayCandoData>));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, null);
