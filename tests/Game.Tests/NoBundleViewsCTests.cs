@@ -67,4 +67,21 @@ public class NoBundleViewsCTests : InTheWorld
         Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
         Type("click TeamApplyListView/Btn_Close", "frames 10", "click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
     }
+
+    // In a team of two, the server's entry into a dungeon opens the entry's confirmation with the leader counted; a
+    // member's yes is hinted and counted, and a member's no closes it for the team.
+    [Fact]
+    public void TeamDungeonEntryCountsTheYesesAndClosesOnANo()
+    {
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 },
+            new TeamMemberData { RoleID = 7, RoleName = "Ann", Level = 3 } } });
+        Receive(GS2CPackType.RESPONSE_ENTER_COPY, "1:101:1");
+        Assert.Contains("TeamJoinFuBenView/group_cd/SecCont: \"已确认1/2\"", Show("frames 30"));
+        Assert.Contains(Receive(923, "7:1:1:Ann"), line => line.EndsWith("hint [Ann]同意进入副本"));
+        Assert.Contains("TeamJoinFuBenView/group_cd/SecCont: \"已确认2/2\"", Show());
+        Receive(923, "7:0:1:Ann");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.TeamJoinFuBenView));
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        Type("frames 10");
+    }
 }
