@@ -781,6 +781,15 @@ public static class Program
         StandInPlayer.RegisterPrefab("TeamUIView", view => ToggleGroup(view.transform.Find("TeamList/Scroll View (1)/Viewport/Content/DoubleToggles"), "MainToggle"));
         StandInPlayer.RegisterPrefab("PaiHangBangView", view => ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle"));
         StandInPlayer.RegisterPrefab("RedPacketView", view => ToggleGroup(view.transform.Find("bg/group_1"), "toggle_world", "toggle_club"));
+        // Another role's skills: the skill box's five slots, each a toggle over its checkmark.
+        StandInPlayer.RegisterPrefab("SkillSelectView", view =>
+        {
+            for (int i = 1; i <= 5; i++)
+            {
+                Transform slot = view.transform.Find("Bg/Panel3/horizontal_group/group_2/SkillBox/obj_skill_" + i);
+                slot.gameObject.AddComponent<Toggle>().graphic = slot.Find("Checkmark").gameObject.AddComponent<Image>();
+            }
+        });
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
