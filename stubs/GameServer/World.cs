@@ -45,7 +45,6 @@ namespace GameServerStandIn
                 Gold = role.Gold,
                 UserMoney = role.UserMoney,
                 BagNum = role.BagNum,
-                MyWingData = new WingData { WingID = role.WingID },
                 // The server's seal stage: the first of the data's (a new server's).
                 ServerSealID = (int)XDocument.Load(Path.Combine(Config(), "Player", "BreakLevel.xml")).Descendants("Break").First().Attribute("BreakID"),
                 // The role's saved counters (the client reads indexes up to 39), none counted yet.
@@ -60,6 +59,8 @@ namespace GameServerStandIn
             }, new HashSet<Type>());
             // No one has proposed an engagement to the role (the client reads any apply as one waiting).
             data.EngagedApply = null;
+            // The role's wings, none for tier 0 (the client reads a role with no wings as no WingData).
+            data.MyWingData = role.WingID > 0 ? new WingData { WingID = role.WingID } : null;
             return data;
         }
 
