@@ -1,6 +1,6 @@
 // Stand-in for the game server's database: accounts and their roles in one plain JSON file, read at the start and
 // written whenever an account or a role is made, removed or moved, or finishes a guide. A role's level, money, bag size,
-// goods (worn or not), tasks and pets may be edited there by hand.
+// goods (worn or not), tasks, daily tasks' counts and pets may be edited there by hand.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -43,6 +43,18 @@ namespace GameServerStandIn
             public int Stage { get; set; } = 1;
         }
 
+        public class DailyTask
+        {
+            // A kind of daily task (the client's TaskClasses) and the role's count of the day: its round and the most rounds,
+            // the times taken and done, and the day's most.
+            public int TaskType { get; set; }
+            public int HuanID { get; set; }
+            public int MaxHuanNum { get; set; }
+            public int RecNum { get; set; }
+            public int FinishNum { get; set; }
+            public int MaxNum { get; set; }
+        }
+
         public class Role
         {
             public int RoleID { get; set; }
@@ -68,6 +80,8 @@ namespace GameServerStandIn
             public List<Skill> Skills { get; set; } = new List<Skill>();
             public List<Task> Tasks { get; set; } = new List<Task>();
             public List<Pet> Pets { get; set; } = new List<Pet>();
+            // The daily tasks' counts of the day, which the role's daily tasks' conditions are answered with (none held).
+            public List<DailyTask> DailyTasks { get; set; } = new List<DailyTask>();
             // The guide groups the role has finished (GuideConfig.xml's step id / 100), which it doesn't play again.
             public List<int> Guides { get; set; } = new List<int>();
         }

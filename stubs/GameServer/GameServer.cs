@@ -2,7 +2,8 @@
 // client's packets (TCPSendPacket: size, command, check byte, time, body) and writes the ones TCPReceivePacket reads
 // (size, command, body). It answers the login, the role list, role creation and removal and entering the world from
 // its database, as the client's handlers read them; it sends each map's NPCs and answers a click on one, moves the role
-// where a map change asks and keeps the guide groups finished, and prints every other request. It plays no game rules.
+// where a map change asks, keeps the guide groups finished, answers the daily tasks' conditions from the role's, and prints
+// every other request. It plays no game rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +27,8 @@ namespace GameServerStandIn
         const int ClickNpc = 131, ChangeMap = 133, GoToMap = 203;
         // A guide group the role has finished (GameNetworkManager.SaveGuideStepToServer).
         const int GuideDone = (int)CommandID.CPP_SPRITE_GUIDE_STEP;
+        // The daily tasks' conditions, which the client rebuilds its NPCs' task states on (GameNetworkManager.S_MeetTaskInfo).
+        const int DailyTasks = (int)TCPServerCmds.CMD_SPR_GETDAILYMISSEDTASK;
 
         readonly Database database;
         readonly Action<string> print;
@@ -351,6 +354,16 @@ namespace GameServerStandIn
                     }
                     database.FinishGuide(c.Role, int.Parse(fields[1]));
                     print("[" + c.Name + "] guide " + fields[1] + " done");
+                    return true;
+                case DailyTasks:
+                    // roleID -> the counts of the role's daily tasks (none held: an empty list).
+                    if (c.Role == null)
+                    {
+                        return false;
+                    }
+                    print("[" + c.Name + "] daily tasks: " + c.Role.DailyTasks.Count);
+                    c.Send((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = c.Role.DailyTasks.Select(d => new DailyTaskViewData
+                        { TaskType = d.TaskType, HuanID = d.HuanID, MaxHuanNum = d.MaxHuanNum, RecNum = d.RecNum, FinishNum = d.FinishNum, MaxNum = d.MaxNum }).ToList() });
                     return true;
                 case SyncTime:
                     // roleID:clientTicks -> roleID:clientTicks:serverTicks (GetSYNCTime).
