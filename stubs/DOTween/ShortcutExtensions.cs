@@ -113,14 +113,14 @@ namespace DG.Tweening
         {
             return DOTween.To(() => image.fillAmount, v => image.fillAmount = v, endValue, duration).SetTarget(image);
         }
-        // Writes endValue over the old text, letter by letter.
+        // Writes endValue over the old text, letter by letter, the old text's tail shrinking to endValue's length.
         public static Tweener DOText(this Text text, string endValue, float duration)
         {
             string start = "";
             return Tweener.Custom(text, duration, () => start = text.text ?? "", k =>
             {
-                int n = Mathf.RoundToInt(endValue.Length * k);
-                text.text = endValue.Substring(0, n) + (start.Length > n ? start.Substring(n) : "");
+                int n = Mathf.RoundToInt(endValue.Length * k), length = Mathf.Min(start.Length, Mathf.RoundToInt(Mathf.Lerp(start.Length, endValue.Length, k)));
+                text.text = endValue.Substring(0, n) + (length > n ? start.Substring(n, length - n) : "");
             });
         }
         public static Tweener DOValue(this Slider slider, float endValue, float duration, bool snapping = false)
