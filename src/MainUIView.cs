@@ -748,6 +748,7 @@ public class MainUIView : BaseView
         MonoEventManager.Subscribe<bool, UIType>(this.gameObject, "setShow", "MainUIView", setShow);
         NKMvEpisodeMsg.Instance.TryPlay();
         NKMvEpisodeMsg.Instance.CheckMainMapCG();
+        MonoEventManager.Subscribe(gameObject, LogicEventType.EVE_MIANTASKCOMPLETED, (e, t) => NKMvEpisodeMsg.Instance.PlayMainMapCG());
 
         InitNeedXmlParamInfo();
         LogicEvnetSystem.Publish(LogicEventType.EVE_SKILL_CheckUnActive);
