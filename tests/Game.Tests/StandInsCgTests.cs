@@ -74,7 +74,8 @@ public class StandInsCgTests : IClassFixture<StandInsCgWorld>
     public void TheTasksGoEndsInTheNpcsTaskTalk()
     {
         Type("click MainUIView/SideBox/btn_task", "frames 30", "click TaskView/Task/BtnGo");
-        Until(() => UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView), 300);
+        Until(() => world.Server().Contains("[game] click npc 3: operations 100") && UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView), 600);
+        Assert.Contains("[game] click npc 3: operations 100", world.Server());
         string option = "NPCDialogView/Common/Message/Btns/Scroll View/Viewport/Content/Cell(Clone)";
         Assert.Contains(option + "/Text: \"[主线]Report to the captain\"", Show("frames 30"));
         string shown = Show("click " + option, "frames 40", "click NPCDialogView/Task/BtnNext", "frames 10");
