@@ -25,6 +25,8 @@ public class StandInsCgWorld : IDisposable
         LogIn("erin", "pw");
         Type("click RoleSelectorView/btn_enter", "frames 400");
         Type(FirstEntry);
+        // The server's fight, not the client's (which a test before may have left on, and which drops an NPC's dialog).
+        NDKSporeMgr.Instance.m_bUseClientFight = false;
     }
 
     public List<string> Server()
