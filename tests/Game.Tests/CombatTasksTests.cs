@@ -264,8 +264,7 @@ public class CombatTasksTests : InTheWorld
     public void TaskViewTabsTasksToTake()
     {
         // The role's database holds the day's counts too, which the server answers the tab's ask with.
-        System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-        List<Database.DailyTask> daily = ((Database)typeof(GameServer).GetField("database", hidden).GetValue(typeof(World).GetField("server", hidden).GetValue(world))).FindAccount("alice").Roles.Single().DailyTasks;
+        List<Database.DailyTask> daily = world.Database.FindAccount("alice").Roles.Single().DailyTasks;
         daily.AddRange(new[] { new Database.DailyTask { TaskType = 25, MaxNum = 3, FinishNum = 1, RecNum = 1 }, new Database.DailyTask { TaskType = 13, MaxNum = 1, FinishNum = 1 } });
         Receive((int)GS2CPackType.CMD_SPR_DAILYTASK_MEET_CONDITION, new DailyTaskClientData { Ret = 0, data = new List<DailyTaskViewData> {
             new DailyTaskViewData { TaskType = 25, MaxNum = 3, FinishNum = 1, RecNum = 1 }, new DailyTaskViewData { TaskType = 13, MaxNum = 1, FinishNum = 1 } } });

@@ -139,11 +139,13 @@ public class World : IDisposable
     public readonly List<string> Printed = new List<string>();
     // What the start printed on the way: the login, the role creator, the world.
     public readonly List<string> Entry;
+    // The server's database, which a test may give the role more through.
+    public readonly Database Database;
     readonly GameServer server;
 
     public World()
     {
-        Database database = new Database(DatabasePath);
+        Database database = Database = new Database(DatabasePath);
         server = GameServerTests.StartWithServer(database, Printed, line =>
         {
             if (line == "[game] create role Hero: 1")
