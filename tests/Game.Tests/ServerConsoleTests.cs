@@ -14,7 +14,7 @@ using static GameServerTests;
 public class ServerConsoleTests
 {
     // A role of a new database, with what the test writes into it, entered into the world; the server's lines are kept.
-    static GameServer Enter(List<string> printed, Action<Database.Role> write)
+    internal static GameServer Enter(List<string> printed, Action<Database.Role> write)
     {
         Database database = new Database(Path.Combine(Path.GetTempPath(), "console-tests", Path.GetRandomFileName(), "database.json"));
         Database.Role role = database.AddRole(database.AddAccount("dave", "pw"), "Hero", 0, 1);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using TeldeRia.Common.Data;
@@ -17,14 +16,7 @@ public class StandInsCgWorld : IDisposable
 
     public StandInsCgWorld()
     {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "stand-in-tests", Path.GetRandomFileName(), "database.json"));
-        Database.Role role = database.AddRole(database.AddAccount("erin", "pw"), "Hero", 0, 1);
-        role.MapCode = 2;
-        role.Tasks.Add(new Database.Task { TaskID = 100 });
-        server = StartWithServer(database, Printed);
-        LogIn("erin", "pw");
-        Type("click RoleSelectorView/btn_enter", "frames 400");
-        Type(FirstEntry);
+        server = ServerConsoleTests.Enter(Printed, role => role.Tasks.Add(new Database.Task { TaskID = 100 }));
         // The server's fight, not the client's (which a test before may have left on, and which drops an NPC's dialog).
         NDKSporeMgr.Instance.m_bUseClientFight = false;
     }
