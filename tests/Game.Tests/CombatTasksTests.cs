@@ -322,20 +322,14 @@ public class SpecialBossTests
     [Fact]
     public void GoldAndExperienceBossButtonsShowAtTheirLevels()
     {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "boss-tests", Path.GetRandomFileName(), "database.json"));
-        Database.Role role = database.AddRole(database.AddAccount("gina", "pw"), "Hero", 0, 1);
-        role.Level = 39;
-        role.MapCode = 2;
+        Database.Role role = null;
         List<string> printed = new List<string>();
         Func<string, bool> sent = request => { lock (printed) return printed.Contains("[game] request " + request + " (no answer)"); };
-        GameServer server = GameServerTests.StartWithServer(database, printed);
+        GameServer server = ServerConsoleTests.Enter(printed, written => (role = written).Level = 39);
         // A new game fights on the server (the skill tests leave the client-side fight on, which keeps the dialog shut).
         NDKSporeMgr.Instance.m_bUseClientFight = false;
         try
         {
-            GameServerTests.LogIn("gina", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
-            GameServerTests.Type(GameServerTests.FirstEntry);
             Receive(GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 2, NpcID = 4, MapCode = 2, PosX = 20, PosY = 20 }, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 } });
             Receive(GS2CPackType.NOTIFY_NEWNPC, new NPCRole { keyID = 3, NpcID = 4, MapCode = 2, PosX = 30, PosY = 30 });
             string shown = Show("frames 5");

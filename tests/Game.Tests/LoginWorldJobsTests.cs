@@ -142,15 +142,10 @@ public class LoginWorldJobsTests
     [Fact]
     public void SwitchAccountFromTheSettingsEntersWithTheNewRole()
     {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "jobs-tests", Path.GetRandomFileName(), "database.json"));
-        database.AddRole(database.AddAccount("dave", "pw"), "Hero", 0, 1);
         List<string> printed = new List<string>();
-        GameServer server = GameServerTests.StartWithServer(database, printed);
+        GameServer server = ServerConsoleTests.Enter(printed, role => role.MapCode = 1);
         try
         {
-            GameServerTests.LogIn("dave", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
-            GameServerTests.Type(GameServerTests.FirstEntry);
             GameServerTests.Type("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30");
             Assert.StartsWith("view LoginView" + Environment.NewLine, Show("click SystemSettingView/BottomContent/Button", "frames 300"));
             GameServerTests.LogIn("erin", "pw");
@@ -160,32 +155,6 @@ public class LoginWorldJobsTests
             // The new role's first entry asks for the quality; then the main view is on top, the role creator closed.
             Assert.StartsWith("view MainUIView" + Environment.NewLine, Show("click SwitchQualityView/Button_Sure", "frames 30"));
             GameServerTests.Type(GameServerTests.GuideSteps);
-        }
-        finally
-        {
-            GameServerTests.Stop(server);
-        }
-    }
-
-    // The function-open notice: a role one level below the data's first unlock (the mount, at level 2) takes the server's
-    // level-up; the notice opens with the mount's icon and, tapped, flies it to its button and closes.
-    [Fact]
-    public void LevelUpToAnUnlockOpensTheFunctionNotice()
-    {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "jobs-tests", Path.GetRandomFileName(), "database.json"));
-        database.AddRole(database.AddAccount("frank", "pw"), "Hero", 0, 1);
-        GameServer server = GameServerTests.StartWithServer(database, new List<string>());
-        try
-        {
-            GameServerTests.LogIn("frank", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
-            GameServerTests.Type(GameServerTests.FirstEntry);
-            Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":0:2:100:0:1:0:1:0");
-            Assert.StartsWith("view FunOpenView", Show("frames 30"));
-            Transform icon = UnityEngine.Object.FindObjectOfType<FunOpenView>().transform.Find("bg/skeleton/functionBg/functionIcon");
-            Assert.Equal("NZ_zq", icon.GetComponent<LocalizationSpriteInfo>().spriteName);
-            GameServerTests.Type("click FunOpenView/closeBtn", "frames 150");
-            Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FunOpenView));
         }
         finally
         {

@@ -88,8 +88,10 @@ public class ServerConsoleTests
             Assert.Equal("sent " + (int)GS2CPackType.NOTIFY_EXPCHANGE + ": " + id + " | 0 | 2 | 100 | 0 | 1 | 0 | 1 | 0", said.Last());
             Until(() => GameGlobal.Data.roleData.Level == 2, 60);
             Assert.Contains("MainUIView/FacePlate/roleInfo/txt_level: \"" + GlobalMethod.GetRoleLevelStr(2, 0) + "\"", Show("frames 5"));
-            // Level 2 opens the mount's function notice, which the user closes.
+            // Level 2 opens the mount's function notice, with the mount's icon, which the user closes.
+            Assert.Equal("NZ_zq", UnityEngine.Object.FindObjectOfType<FunOpenView>().transform.Find("bg/skeleton/functionBg/functionIcon").GetComponent<LocalizationSpriteInfo>().spriteName);
             Type("click FunOpenView/closeBtn", "frames 150");
+            Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FunOpenView));
 
             console.Command("send RESPONSE_PET_LIST {\"DbID\": 5, \"PetTemplateID\": 1, \"stage\": 1, \"PetName\": \"Spot\", \"Level\": 1}");
             Assert.StartsWith("sent 20083 as PetClientData: ", said.Last());

@@ -15,17 +15,12 @@ public class ServerWorldTests
     [Fact]
     public void ANewRoleTapsAnNpcOfItsMapAndTheDialogOffersItsOperations()
     {
-        Database database = new Database(Path.Combine(Path.GetTempPath(), "npc-tests", Path.GetRandomFileName(), "database.json"));
-        database.AddRole(database.AddAccount("nina", "pw"), "Nina", 0, 1).Money1 = 100;
         List<string> printed = new List<string>();
-        GameServer server = GameServerTests.StartWithServer(database, printed);
+        GameServer server = ServerConsoleTests.Enter(printed, role => { role.MapCode = 1; role.Money1 = 100; });
         // A new game fights on the server (other tests leave the client-side fight on, which keeps the dialog shut).
         NDKSporeMgr.Instance.m_bUseClientFight = false;
         try
         {
-            GameServerTests.LogIn("nina", "pw");
-            GameServerTests.Type("click RoleSelectorView/btn_enter", "frames 400");
-            GameServerTests.Type(GameServerTests.FirstEntry);
             Assert.NotNull(WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612737));
             Assert.NotNull(WorldSystem.Instance.NpcMgr.GetNpcInfo(1610612738));
 
