@@ -462,6 +462,8 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_MALL_REFRESH, null);
 		// The VIP level and its top, which the recharge tab shows.
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETVIPINFO, null);
+		// The player shop's opening answer (its result code), which the trade house's shop page listens for.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_CREATEROLESTORE, null);
 		// The diamond market's answer to a purchase (its result code).
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_PURCHASE_DIAMONDMARKET, null);
 		// The diamond exchange's answer (its result code), which the exchange views listen for.
