@@ -256,7 +256,7 @@ public class FateWheelPopView : BaseView
 
         myzp1_huxi = transform.Find("UINode/myzp1_huxi").gameObject;
         myzp1_huxi.SetActive(false);
-        order = transform.Find("UINode/myzp1_huxi/myzp2").GetComponentInChildren<UIEffectOrder>();
+        order = transform.Find("UINode/myzp1_huxi/myzp2").GetComponentInChildren<UIEffectOrder>(true);
 
         m_XunBaoBtn.onClick.AddListener(XunBao);
         SetBtnGray(m_XunBaoBtn, true);

@@ -790,6 +790,20 @@ public static class Program
                 slot.gameObject.AddComponent<Toggle>().graphic = slot.Find("Checkmark").gameObject.AddComponent<Image>();
             }
         });
+        // One on at a time: the shop's tabs (ShopRechargeView), the welfare view's page buttons (WelfareView, in the order of
+        // the child indexes that its two halves show, two that no code finds at 12 and 13) and the local map's targets
+        // (MapView: MiDoubleToggle copies its ViceCell for each NPC, monster and teleport).
+        StandInPlayer.RegisterPrefab("ShopRechargeView", view => ToggleGroup(view.transform.Find("UIBody/ShopRechargeTab"), "Btn_lingyu", "Btn_yuanbao", "Btn_chongzhi"));
+        StandInPlayer.RegisterPrefab("WelfareView", view =>
+        {
+            Transform buttons = view.transform.Find("innerBg/LeftPage/Scroll View/Viewport/Content");
+            ToggleGroup(buttons, "Btn_MouthCard", "Btn_RegisterRealName", "Btn_SignInEachDay", "Btn_LeveUpAward", "Btn_Fund1", "Btn_Fund2", "Btn_Fund3",
+                "Btn_OtherAward", "Btn_OnlineAward", "Btn_Consume", "Btn_Recharge", "Btn_BigGift");
+            buttons.Find("Btn_12");
+            buttons.Find("Btn_13");
+            ToggleGroup(buttons, "Btn_OnWeekAward", "Btn_DiscountPack", "Btn_DoubleExp", "Btn_AllActive");
+        });
+        StandInPlayer.RegisterPrefab("MapView", view => ToggleGroup(view.transform.Find("Panel2/MapIndexToggles"), "ViceCell"));
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
