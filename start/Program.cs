@@ -571,16 +571,16 @@ public static class Program
         // The shop's goods panel and the recharge panel that the shop view loads into its tabs.
         StandInPlayer.RegisterPrefab("ShopPanel", panel => panel.AddComponent<ShopPanel>());
         StandInPlayer.RegisterPrefab("RechargePanel", panel => panel.AddComponent<RechargePanel>());
-        // The welfare view's page buttons, in the order of the child indexes that its two halves show (two that no code
-        // finds stand at 12 and 13).
+        // The welfare view's page buttons, one on at a time, in the order of the child indexes that its two halves show (two
+        // that no code finds stand at 12 and 13).
         StandInPlayer.RegisterPrefab("WelfareView", view =>
         {
             Transform buttons = view.transform.Find("innerBg/LeftPage/Scroll View/Viewport/Content");
-            foreach (string button in new[] { "Btn_MouthCard", "Btn_RegisterRealName", "Btn_SignInEachDay", "Btn_LeveUpAward", "Btn_Fund1", "Btn_Fund2", "Btn_Fund3",
-                "Btn_OtherAward", "Btn_OnlineAward", "Btn_Consume", "Btn_Recharge", "Btn_BigGift", "Btn_12", "Btn_13", "Btn_OnWeekAward", "Btn_DiscountPack", "Btn_DoubleExp", "Btn_AllActive" })
-            {
-                buttons.Find(button);
-            }
+            ToggleGroup(buttons, "Btn_MouthCard", "Btn_RegisterRealName", "Btn_SignInEachDay", "Btn_LeveUpAward", "Btn_Fund1", "Btn_Fund2", "Btn_Fund3",
+                "Btn_OtherAward", "Btn_OnlineAward", "Btn_Consume", "Btn_Recharge", "Btn_BigGift");
+            buttons.Find("Btn_12");
+            buttons.Find("Btn_13");
+            ToggleGroup(buttons, "Btn_OnWeekAward", "Btn_DiscountPack", "Btn_DoubleExp", "Btn_AllActive");
         });
         // The red packet's message and passphrase fields show their hint text on a placeholder label.
         StandInPlayer.RegisterPrefab("SendRedPacket", view =>
@@ -790,19 +790,9 @@ public static class Program
                 slot.gameObject.AddComponent<Toggle>().graphic = slot.Find("Checkmark").gameObject.AddComponent<Image>();
             }
         });
-        // One on at a time: the shop's tabs (ShopRechargeView), the welfare view's page buttons (WelfareView, in the order of
-        // the child indexes that its two halves show, two that no code finds at 12 and 13) and the local map's targets
-        // (MapView: MiDoubleToggle copies its ViceCell for each NPC, monster and teleport).
+        // One on at a time: the shop's tabs (ShopRechargeView) and the local map's targets (MapView: MiDoubleToggle copies
+        // its ViceCell for each NPC, monster and teleport).
         StandInPlayer.RegisterPrefab("ShopRechargeView", view => ToggleGroup(view.transform.Find("UIBody/ShopRechargeTab"), "Btn_lingyu", "Btn_yuanbao", "Btn_chongzhi"));
-        StandInPlayer.RegisterPrefab("WelfareView", view =>
-        {
-            Transform buttons = view.transform.Find("innerBg/LeftPage/Scroll View/Viewport/Content");
-            ToggleGroup(buttons, "Btn_MouthCard", "Btn_RegisterRealName", "Btn_SignInEachDay", "Btn_LeveUpAward", "Btn_Fund1", "Btn_Fund2", "Btn_Fund3",
-                "Btn_OtherAward", "Btn_OnlineAward", "Btn_Consume", "Btn_Recharge", "Btn_BigGift");
-            buttons.Find("Btn_12");
-            buttons.Find("Btn_13");
-            ToggleGroup(buttons, "Btn_OnWeekAward", "Btn_DiscountPack", "Btn_DoubleExp", "Btn_AllActive");
-        });
         StandInPlayer.RegisterPrefab("MapView", view => ToggleGroup(view.transform.Find("Panel2/MapIndexToggles"), "ViceCell"));
     }
 
