@@ -702,7 +702,6 @@ public class NPCDialogView : BaseView {
             if (npcName == null || npcTitle == null || npcDesc == null)
                 return;
             npcName.GetComponent<Text>().text = GameGlobal.GetLang(NpcNode.SName);
-            npcDesc.GetComponent<TypewriterEffect>().ReloadText();
             npcTitle.GetComponent<Text>().text = GameGlobal.GetLang(NpcNode.Function);
 
             if (selectOpIndex == -1) {
@@ -712,6 +711,7 @@ public class NPCDialogView : BaseView {
                     npcDesc.GetComponent<Text>().text = GameGlobal.GetLang(NpcNode.Talk2Dic[selectOpIndex]);
                 }
             }
+            npcDesc.GetComponent<TypewriterEffect>().ReloadText();
         }
         if (selectOpIndex == -1 && NpcNode != null) {
             NpcCameraManage.Instance.SetNpcCamById(NpcNode.ID);
