@@ -670,13 +670,12 @@ public static class Program
             Answers(view, out exam.toggleGroup, out exam.imgResult);
             exam.textGroup = Array.ConvertAll(exam.toggleGroup, answer => answer.transform.Find("Text").gameObject.AddComponent<Text>());
         });
-        // The daily dungeon's tabs and its detail's two tiers, each pair one toggle group.
+        // The daily dungeon's tabs and its detail's two tiers, each pair one toggle group. The tabs may be all off: the view
+        // turns both off as it closes, so that turning the common tab on as it opens refreshes it.
         StandInPlayer.RegisterPrefab("DailyFuBenView", view =>
         {
-            foreach (string path in new[] { "BtnContiner/group_toggle", "SmallFubenItem/group_toggle" })
-            {
-                ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
-            }
+            ToggleGroup(view.transform.Find("BtnContiner/group_toggle"), "toggle_common", "toggle_hero")[0].group.allowSwitchOff = true;
+            ToggleGroup(view.transform.Find("SmallFubenItem/group_toggle"), "toggle_common", "toggle_hero");
         });
         // The task view's two tabs, the tasks held and the tasks to take, one on at a time.
         StandInPlayer.RegisterPrefab("TaskView", view => ToggleGroup(view.transform.Find("Tabs"), "Tab (1)", "Tab (2)"));
