@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GameServerStandIn;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Enum;
 using Xunit;
@@ -53,5 +54,38 @@ public class TabGroupsTests : InTheWorld
         Assert.Contains(items + "ActivityScheduleListItem(Clone)(Clone)/txt_name: \"Fortune boss\"", shown);
         Assert.Contains("ActivityScheduleView/m_ListTabBtn/TabBtnLeft(Clone)/m_txt: \"Not open yet\"", shown);
         GameServerTests.Type("click ActivityScheduleView/m_CloseBtn", "frames 10");
+    }
+}
+
+// The daily dungeon in a world of its own (the shared world's tests read the role's level): the view turns both its tabs
+// off as it closes and the common tab on as it opens, which refreshes its cards.
+public class DailyDungeonTabsTests
+{
+    // Reopened after a level-up past the dungeon's level (10), the card's level is no longer shown locked (red).
+    [Fact]
+    public void DailyDungeonReopenedAfterALevelUpShowsTheNewLevel()
+    {
+        GameServer server = ServerConsoleTests.Enter(new List<string>(), role => { });
+        try
+        {
+            string level = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)/Body/Body/Level/Value: ";
+            Assert.Contains(level + "\"<color=#F77676>10</color>\"", OpenDailyDungeon());
+            GameServerTests.Type("click DailyFuBenView/BtnContiner/Close", "frames 20");
+            Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":0:32:100:0:1:0:1:0");
+            GameServerTests.Type("click FunOpenView/closeBtn", "frames 150");
+            Assert.Contains(level + "\"<color=#FFFFFFFF>10</color>\"", OpenDailyDungeon());
+        }
+        finally
+        {
+            Stop(server);
+        }
+    }
+
+    // The activity schedule's link to the daily dungeon, once the server has listed it among the day's activities.
+    static string OpenDailyDungeon()
+    {
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 } });
+        return Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
     }
 }
