@@ -789,6 +789,40 @@ public static class Program
                 slot.gameObject.AddComponent<Toggle>().graphic = slot.Find("Checkmark").gameObject.AddComponent<Image>();
             }
         });
+        // Tabs and lists whose code acts on the toggle turned on and leaves turning the others off to their group: the forge
+        // (SmithyView) and its parts' tabs, the seven days' and the server's opening days (OpenActivity, OpenAllActivity:
+        // copies of innerBg/Btn_Day), the common shop's tabs (CommonShopView: copies of GuildShopTabItem), the role's info
+        // (RoleInfoView), the settings (SettingView), the recharge instructions (RechargeInstructView), the space
+        // (SpaceView), the pet skill transfer's two sides (PetSkillTranferView), the guild practice's tabs and skills
+        // (GuildPracticePage: copies of TabItem and PracticeItem) and the first entry's quality (SwitchQualityView). The
+        // merge's categories and the recharge instructions' tabs may be all off: their code turns all off, then one on.
+        StandInPlayer.RegisterPrefab("SmithyView", view =>
+        {
+            ToggleGroup(view.transform.Find("bg/tgl_group"), "tgl_reproduce", "tgl_strengthen", "tgl_merge", "tgl_InlayGem");
+            ToggleGroup(view.transform.Find("bg/left/tgl_group_equip"), "tgl_equiped", "tgl_unequiped");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/tgl_group"), "tgl_ctxl", "tgl_jcxl", "tgl_ctzh");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/reproduce_ctzh/ShowMode"), "Show_Ctzh", "Show_Wzzh");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Strengthen/tgl_group"), "tgl_zbqh", "tgl_zbfm", "tgl_qhzy");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Merge/tgl_group"), "tgl_hc_1", "tgl_hc_2")[0].group.allowSwitchOff = true;
+        });
+        StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
+        StandInPlayer.RegisterPrefab("OpenAllActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
+        StandInPlayer.RegisterPrefab("CommonShopView", view => ToggleGroup(view.transform, "GuildShopTabItem"));
+        StandInPlayer.RegisterPrefab("RoleInfoView", view =>
+        {
+            ToggleGroup(view.transform.Find("Main/Tabs"), "Tab (1)", "Tab (2)", "Tab (4)");
+            ToggleGroup(view.transform.Find("Attribute/Right/Tabs"), "Tab (1)", "Tab (2)", "Tab (3)");
+        });
+        StandInPlayer.RegisterPrefab("SettingView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), "tgl_exit", "tgl_game", "tgl_music", "tgl_quality"));
+        StandInPlayer.RegisterPrefab("RechargeInstructView", view => ToggleGroup(view.transform.Find("TopObj/Toggles"), "Toggle (1)", "Toggle (2)")[0].group.allowSwitchOff = true);
+        StandInPlayer.RegisterPrefab("SpaceView", view => ToggleGroup(view.transform.Find("UIBody/Main/group_tabs"), "tog_space", "tog_leave_message", "tog_hot"));
+        StandInPlayer.RegisterPrefab("PetSkillTranferView", view => ToggleGroup(view.transform, "Toggle_Left", "Toggle_Right"));
+        StandInPlayer.RegisterPrefab("GuildPracticePage", view =>
+        {
+            ToggleGroup(view.transform.Find("BtnTopGrid"), "TabItem");
+            ToggleGroup(view.transform.Find("LeftPart/PracticeScroll/Viewport/Content"), "PracticeItem");
+        });
+        StandInPlayer.RegisterPrefab("SwitchQualityView", view => ToggleGroup(view.transform, "Toggle_Low", "Toggle_Middle", "Toggle_High"));
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
