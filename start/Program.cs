@@ -544,6 +544,8 @@ public static class Program
                 grid.m_fCellY = 80f;
                 grid.m_fSpacingY = 8f;
             }
+            // The unlock page's three choices (one cell, the row, all), one toggle group.
+            ToggleGroup(view.transform.Find("UIBody/PackUnlockPage/Group"), "Toggle_1", "Toggle_2", "Toggle_3");
         });
         // The role selector's four slots, hidden until the role list shows them.
         StandInPlayer.RegisterPrefab("RoleSelectorView", view =>
@@ -589,6 +591,12 @@ public static class Program
             {
                 view.transform.Find(field).gameObject.AddComponent<InputField>().placeholder = view.transform.Find(field + "/Placeholder").gameObject.AddComponent<Text>();
             }
+            // Its world and guild tabs, its diamond and gold tabs, and its normal and passphrase tabs (their group on the first).
+            ToggleGroup(view.transform, "toggle_world", "toggle_club");
+            ToggleGroup(view.transform.Find("group_vertical/group_1"), "toggle_1", "toggle_2");
+            Toggle normal = view.transform.Find("NormalRedpack").gameObject.AddComponent<Toggle>();
+            normal.group = normal.gameObject.AddComponent<ToggleGroup>();
+            view.transform.Find("PasswordRedpack").gameObject.AddComponent<Toggle>().group = normal.group;
         });
         // The coin bar that views put in their title, its script on its root (awake before a view parents it).
         StandInPlayer.RegisterPrefab("coinspine", coins => coins.AddComponent<CoinSpine>());
@@ -639,6 +647,8 @@ public static class Program
             spring.TLZZValue = Each<Text>(breeding, side + "TLZZ/Value", "left", "right");
             spring.MJZZValue = Each<Text>(breeding, side + "MJZZ/Value", "left", "right");
             spring.PetEgg = Each<Button>(breeding, "SYFinishPanel/egg{0}", 0, 1);
+            // The properties page's basic and detailed tabs (PetPropertyManager's Basic and Detail), one toggle group.
+            ToggleGroup(view.transform.Find("UIBody/SXPanel"), "Basic", "Detail");
         });
         // The pet handbook (PetManualManager on PetManualView, which the view's name does not attach) with its four stage
         // toggles, one on at a time, each named by its stage.
@@ -662,7 +672,12 @@ public static class Program
             ToggleGroup(view.transform.Find("LeftContent/content (5)/ToggleGroup"), "Toggle (2)", "Toggle (3)", "Toggle (4)");
         });
         // The master view's apprentice row, its script on the template that the view copies five times.
-        StandInPlayer.RegisterPrefab("MasterView", view => view.transform.Find("MasterSystem/R/Cell").gameObject.AddComponent<MasterViewSystemCell>());
+        StandInPlayer.RegisterPrefab("MasterView", view =>
+        {
+            view.transform.Find("MasterSystem/R/Cell").gameObject.AddComponent<MasterViewSystemCell>();
+            // Its four pages' tabs (system, shop, titles, messages), one toggle group.
+            ToggleGroup(view.transform.Find("Toggles"), "Toggle (1)", "Toggle (2)", "Toggle (3)", "Toggle (4)");
+        });
         // The provincial exam's four answers: each a toggle with its text and its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerProvincialView", view =>
         {
@@ -670,13 +685,12 @@ public static class Program
             Answers(view, out exam.toggleGroup, out exam.imgResult);
             exam.textGroup = Array.ConvertAll(exam.toggleGroup, answer => answer.transform.Find("Text").gameObject.AddComponent<Text>());
         });
-        // The daily dungeon's tabs and its detail's two tiers, each pair one toggle group.
+        // The daily dungeon's tabs and its detail's two tiers, each pair one toggle group. The tabs may be all off: the view
+        // turns both off as it closes, so that turning the common tab on as it opens refreshes it.
         StandInPlayer.RegisterPrefab("DailyFuBenView", view =>
         {
-            foreach (string path in new[] { "BtnContiner/group_toggle", "SmallFubenItem/group_toggle" })
-            {
-                ToggleGroup(view.transform.Find(path), "toggle_common", "toggle_hero");
-            }
+            ToggleGroup(view.transform.Find("BtnContiner/group_toggle"), "toggle_common", "toggle_hero")[0].group.allowSwitchOff = true;
+            ToggleGroup(view.transform.Find("SmallFubenItem/group_toggle"), "toggle_common", "toggle_hero");
         });
         // The task view's two tabs, the tasks held and the tasks to take, one on at a time.
         StandInPlayer.RegisterPrefab("TaskView", view => ToggleGroup(view.transform.Find("Tabs"), "Tab (1)", "Tab (2)"));
@@ -701,7 +715,12 @@ public static class Program
             ToggleGroup(view.transform.Find("UIBody/PDPanel/RightPanel/TabSet"), "BtnCommon", "BtnAdvanced", "BtnSecret");
         });
         // The chat view's seven channel tabs, one toggle group.
-        StandInPlayer.RegisterPrefab("ChatView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6, 7 }, i => "tgl_channel_" + i)));
+        StandInPlayer.RegisterPrefab("ChatView", view =>
+        {
+            ToggleGroup(view.transform.Find("bg/toggleGroup"), Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6, 7 }, i => "tgl_channel_" + i));
+            // The emoji box's emoji and goods tabs, another.
+            ToggleGroup(view.transform.Find("other/obj_emoji/bg"), "tgl_emoji", "tgl_goods");
+        });
         // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
         {
@@ -794,6 +813,40 @@ public static class Program
         // its ViceCell for each NPC, monster and teleport).
         StandInPlayer.RegisterPrefab("ShopRechargeView", view => ToggleGroup(view.transform.Find("UIBody/ShopRechargeTab"), "Btn_lingyu", "Btn_yuanbao", "Btn_chongzhi"));
         StandInPlayer.RegisterPrefab("MapView", view => ToggleGroup(view.transform.Find("Panel2/MapIndexToggles"), "ViceCell"));
+        // Tabs and lists whose code acts on the toggle turned on and leaves turning the others off to their group: the forge
+        // (SmithyView) and its parts' tabs, the seven days' and the server's opening days (OpenActivity, OpenAllActivity:
+        // copies of innerBg/Btn_Day), the common shop's tabs (CommonShopView: copies of GuildShopTabItem), the role's info
+        // (RoleInfoView), the settings (SettingView), the recharge instructions (RechargeInstructView), the space
+        // (SpaceView), the pet skill transfer's two sides (PetSkillTranferView), the guild practice's tabs and skills
+        // (GuildPracticePage: copies of TabItem and PracticeItem) and the first entry's quality (SwitchQualityView). The
+        // merge's categories and the recharge instructions' tabs may be all off: their code turns all off, then one on.
+        StandInPlayer.RegisterPrefab("SmithyView", view =>
+        {
+            ToggleGroup(view.transform.Find("bg/tgl_group"), "tgl_reproduce", "tgl_strengthen", "tgl_merge", "tgl_InlayGem");
+            ToggleGroup(view.transform.Find("bg/left/tgl_group_equip"), "tgl_equiped", "tgl_unequiped");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/tgl_group"), "tgl_ctxl", "tgl_jcxl", "tgl_ctzh");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/reproduce_ctzh/ShowMode"), "Show_Ctzh", "Show_Wzzh");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Strengthen/tgl_group"), "tgl_zbqh", "tgl_zbfm", "tgl_qhzy");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Merge/tgl_group"), "tgl_hc_1", "tgl_hc_2")[0].group.allowSwitchOff = true;
+        });
+        StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
+        StandInPlayer.RegisterPrefab("OpenAllActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
+        StandInPlayer.RegisterPrefab("CommonShopView", view => ToggleGroup(view.transform, "GuildShopTabItem"));
+        StandInPlayer.RegisterPrefab("RoleInfoView", view =>
+        {
+            ToggleGroup(view.transform.Find("Main/Tabs"), "Tab (1)", "Tab (2)", "Tab (4)");
+            ToggleGroup(view.transform.Find("Attribute/Right/Tabs"), "Tab (1)", "Tab (2)", "Tab (3)");
+        });
+        StandInPlayer.RegisterPrefab("SettingView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), "tgl_exit", "tgl_game", "tgl_music", "tgl_quality"));
+        StandInPlayer.RegisterPrefab("RechargeInstructView", view => ToggleGroup(view.transform.Find("TopObj/Toggles"), "Toggle (1)", "Toggle (2)")[0].group.allowSwitchOff = true);
+        StandInPlayer.RegisterPrefab("SpaceView", view => ToggleGroup(view.transform.Find("UIBody/Main/group_tabs"), "tog_space", "tog_leave_message", "tog_hot"));
+        StandInPlayer.RegisterPrefab("PetSkillTranferView", view => ToggleGroup(view.transform, "Toggle_Left", "Toggle_Right"));
+        StandInPlayer.RegisterPrefab("GuildPracticePage", view =>
+        {
+            ToggleGroup(view.transform.Find("BtnTopGrid"), "TabItem");
+            ToggleGroup(view.transform.Find("LeftPart/PracticeScroll/Viewport/Content"), "PracticeItem");
+        });
+        StandInPlayer.RegisterPrefab("SwitchQualityView", view => ToggleGroup(view.transform, "Toggle_Low", "Toggle_Middle", "Toggle_High"));
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
