@@ -790,6 +790,8 @@ public static class Program
                 slot.gameObject.AddComponent<Toggle>().graphic = slot.Find("Checkmark").gameObject.AddComponent<Image>();
             }
         });
+        // EraseView: its cover image's material, the scratch mask's shader (the view sets its _RendTex).
+        StandInPlayer.RegisterPrefab("EraseView", view => view.transform.Find("frt/Image").gameObject.AddComponent<Image>().material = new Material(Shader.Find("UI/Erase")));
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
