@@ -847,6 +847,8 @@ public static class Program
             ToggleGroup(view.transform.Find("LeftPart/PracticeScroll/Viewport/Content"), "PracticeItem");
         });
         StandInPlayer.RegisterPrefab("SwitchQualityView", view => ToggleGroup(view.transform, "Toggle_Low", "Toggle_Middle", "Toggle_High"));
+        // EraseView: its cover image's material, the scratch mask's shader (the view sets its _RendTex).
+        StandInPlayer.RegisterPrefab("EraseView", view => view.transform.Find("frt/Image").gameObject.AddComponent<Image>().material = new Material(Shader.Find("UI/Erase")));
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.

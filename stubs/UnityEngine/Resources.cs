@@ -43,11 +43,18 @@ namespace UnityEngine
 
         static bool IsText(string file) { return textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()); }
 
-        // The asset of the given type from a file (or none): text files give TextAssets, anything else a blank placeholder.
+        // The asset of the given type from a file (or none): text files give TextAssets, images (.png, .jpg) textures of
+        // their size, anything else a blank placeholder.
         internal static Object Load(string file, string name, Type type)
         {
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null && IsText(file)))
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+            if (type.IsAssignableFrom(typeof(Texture2D)) && file != null && new[] { ".png", ".jpg" }.Contains(Path.GetExtension(file).ToLowerInvariant()))
+            {
+                var texture = (Texture2D)Placeholder(name, typeof(Texture2D));
+                texture.LoadImage(File.ReadAllBytes(file));
+                return texture;
+            }
             return Placeholder(name, type);
         }
 
