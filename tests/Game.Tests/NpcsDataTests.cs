@@ -26,6 +26,6 @@ public class NpcsDataTests : InTheWorld
         GameServerTests.Type("click " + options + "#1", "frames 40");
         Requested("20592: " + TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID + " | 3");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView));
-        GameServerTests.Type("key M 1", "frames 30");
+        GameServerTests.Type("set " + npcs + "NPC false", "key M 1", "frames 30");
     }
 }
