@@ -23,6 +23,7 @@ namespace UnityEngine
     {
         // What the start puts into a prefab that isn't here (its scripts on the children the code finds), by asset name.
         internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
+        static readonly string[] imageExtensions = { ".png", ".jpg" };
         static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt", ".lua", ".tsv", ".ini", ".cfg", ".dat", "" };
 
         // A file under root by a/b/c path, matched without case, the last part with or without its extension.
@@ -42,6 +43,7 @@ namespace UnityEngine
         }
 
         static bool IsText(string file) { return textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()); }
+        static bool IsImage(string file) { return imageExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()); }
 
         // The asset of the given type from a file (or none): text files give TextAssets, images (.png, .jpg) textures of
         // their size, anything else a blank placeholder.
@@ -49,7 +51,7 @@ namespace UnityEngine
         {
             if (type == typeof(TextAsset) || (type == typeof(Object) && file != null && IsText(file)))
                 return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
-            if (type.IsAssignableFrom(typeof(Texture2D)) && file != null && new[] { ".png", ".jpg" }.Contains(Path.GetExtension(file).ToLowerInvariant()))
+            if (type.IsAssignableFrom(typeof(Texture2D)) && file != null && IsImage(file))
             {
                 var texture = (Texture2D)Placeholder(name, typeof(Texture2D));
                 texture.LoadImage(File.ReadAllBytes(file));
