@@ -151,7 +151,7 @@ public class CombatTasksTests : InTheWorld
     [Fact]
     public void FreightTaskView()
     {
-        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 102, DbID = 9, TaskOverTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000 });
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 102, DbID = 9, TaskOverTime = TeldeRia.Util.TimeManager.GetCorrectLocalTimeTick() + 3600000 });
         Receive((int)GS2CPackType.RESPONSE_RECEIVE_FREIGHTTASK, new FreightTaskSaveClientData { ret = -6 });
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.FreightTaskUIView));
         CurrentOrderClientData order = new CurrentOrderClientData { ID = 1, goodsID = 3, needNumber = 3 };

@@ -19,7 +19,8 @@ public class PetsDungeonsTests : InTheWorld
     {
     }
 
-    // The activity schedule asks the server for the day's activities and lists them with their hours from the data;
+    // The activity schedule asks the server for the day's activities and lists them with their hours from the data (the
+    // server's activities here are on, state 1, so the list doesn't turn on the hour the tests run at);
     // the week's calendar shows the planned activities on their days.
     [Fact]
     public void ActivityScheduleListsTheDaysActivitiesAndTheWeek()
@@ -27,7 +28,7 @@ public class PetsDungeonsTests : InTheWorld
         int role = GameGlobal.Data.roleData.RoleID;
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
         Requested("921: " + role + " ");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 }, new TodayCandoData { ID = 12, MaxCount = 1 } });
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1, state = 1 }, new TodayCandoData { ID = 12, MaxCount = 1, state = 1 } });
         string item = "ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/";
         string shown = Show("frames 10");
         Assert.Contains(item + "txt_name: \"Daily dungeon\"", shown);
@@ -129,7 +130,7 @@ public class PetsDungeonsTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 1, NpcID = 4, MapCode = 2, PosX = 10, PosY = 10 } });
         Assert.Contains("MainUIView/TopIconBox/Box2/WealthBoss: hidden", Show());
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 8, MaxCount = 1 } });
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 8, MaxCount = 1, state = 1 } });
         string shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
         Assert.Contains("CaiFuBossView/bg/Text: \"Fortune boss\"", shown);
         Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
@@ -206,7 +207,7 @@ public class PetsDungeonsTests : InTheWorld
     {
         int role = GameGlobal.Data.roleData.RoleID;
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 } });
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1, state = 1 } });
         string dungeon = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)";
         string shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
         Assert.Contains("DailyFuBenView/BtnContiner/ResidueNum: \"今日剩余挑战次数：<color=#71D3AA>0</color>\"", shown);
@@ -292,7 +293,7 @@ public class PetsDungeonsTests : InTheWorld
         foreach (var boss in new[] { (9, "Gold boss"), (10, "Experience boss") })
         {
             GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-            Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = boss.Item1, MaxCount = 1 } });
+            Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = boss.Item1, MaxCount = 1, state = 1 } });
             shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
             Assert.Contains("CaiFuBossView/bg/Text: \"" + boss.Item2 + "\"", shown);
             Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
@@ -307,7 +308,7 @@ public class PetsDungeonsTests : InTheWorld
     [Fact]
     public void PkEventShowsItsViewAndItsButtonUntilTheResult()
     {
-        Receive((int)GS2CPackType.RESPONSE_PKRESULT, new PKResultData { PKState = new PKResultState { DBID = 1, PKID = 1, LeftTime = 600, PKEndTick = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000 }, robotData = new PKRobotInfo { RoleName = "Bot", Occupation = 1 } });
+        Receive((int)GS2CPackType.RESPONSE_PKRESULT, new PKResultData { PKState = new PKResultState { DBID = 1, PKID = 1, LeftTime = 600, PKEndTick = TeldeRia.Util.TimeManager.GetCorrectLocalTimeTick() + 600000 }, robotData = new PKRobotInfo { RoleName = "Bot", Occupation = 1 } });
         Assert.Contains("ShowPKViewConfirmView/txt_title: \"Duel\"", Show("frames 30"));
         string shown = Show("click ShowPKViewConfirmView/btn_1", "frames 60");
         Assert.All(new[] { "lift_Name: \"Hero\"", "right_Name: \"Bot\"" }, name => Assert.Contains("PKView/spinegameobj/" + name, shown));

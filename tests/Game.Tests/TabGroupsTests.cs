@@ -47,7 +47,7 @@ public class TabGroupsTests : InTheWorld
     public void ActivitiesOfOneTabAreListedWithTheNotOpenTab()
     {
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 }, new TodayCandoData { ID = 8, MaxCount = 1 } });
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1, state = 1 }, new TodayCandoData { ID = 8, MaxCount = 1, state = 1 } });
         string items = "ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/";
         string shown = Show("frames 10");
         Assert.Contains(items + "ActivityScheduleListItem(Clone)/txt_name: \"Daily dungeon\"", shown);
@@ -85,7 +85,7 @@ public class DailyDungeonTabsTests
     static string OpenDailyDungeon()
     {
         GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1 } });
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1, state = 1 } });
         return Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
     }
 }
