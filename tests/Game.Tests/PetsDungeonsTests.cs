@@ -129,9 +129,7 @@ public class PetsDungeonsTests : InTheWorld
     {
         Receive((int)GS2CPackType.RESPONSE_CAIFUBOSS_DATA, new List<NPCRole> { new NPCRole { keyID = 1, NpcID = 4, MapCode = 2, PosX = 10, PosY = 10 } });
         Assert.Contains("MainUIView/TopIconBox/Box2/WealthBoss: hidden", Show());
-        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 8, MaxCount = 1, state = 1 } });
-        string shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+        string shown = GoFromTheSchedule(8);
         Assert.Contains("CaiFuBossView/bg/Text: \"Fortune boss\"", shown);
         Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
         Assert.DoesNotContain("view ActivityScheduleView", shown);
@@ -206,10 +204,8 @@ public class PetsDungeonsTests : InTheWorld
     public void DailyDungeonShowsTheDungeonsAndSendsTheEntry()
     {
         int role = GameGlobal.Data.roleData.RoleID;
-        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1, state = 1 } });
         string dungeon = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)";
-        string shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+        string shown = GoFromTheSchedule(2);
         Assert.Contains("DailyFuBenView/BtnContiner/ResidueNum: \"今日剩余挑战次数：<color=#71D3AA>0</color>\"", shown);
         Assert.Contains(dungeon + "/Body/Body/Name/Text: \"Wolf den\"", shown);
         Assert.Contains(dungeon + "/Body/Body/Level/Value: \"<color=#F77676>10</color>\"", shown);
@@ -292,9 +288,7 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains("MainUIView/TopIconBox/Box2/ExpBoss: hidden", shown);
         foreach (var boss in new[] { (9, "Gold boss"), (10, "Experience boss") })
         {
-            GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-            Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = boss.Item1, MaxCount = 1, state = 1 } });
-            shown = Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
+            shown = GoFromTheSchedule(boss.Item1);
             Assert.Contains("CaiFuBossView/bg/Text: \"" + boss.Item2 + "\"", shown);
             Assert.Contains("CaiFuBossView/Scroll View/Viewport/Content/CaifubossItem/RemainCount: \"剩余:1\"", shown);
             GameServerTests.Type("click CaiFuBossView/Btn_Close", "frames 20");
@@ -544,6 +538,15 @@ public class PetsDungeonsTests : InTheWorld
         GameServerTests.Type("click PetXiLianView/closeBtn", "frames 10", "click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9052, 0, 0, 0, 0, 0);
         Receive((int)GS2CPackType.RESPONSE_PET_SET_APT, new PetSetAptGrowthResponse { result = 0, petData = before });
+    }
+
+    // The activity schedule's link to an activity, once the server has listed it among the day's activities (on, state 1,
+    // so the list doesn't turn on the hour the tests run at).
+    internal static string GoFromTheSchedule(int activity)
+    {
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = activity, MaxCount = 1, state = 1 } });
+        return Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
     }
 
     private PetClientData Pet()

@@ -69,23 +69,15 @@ public class DailyDungeonTabsTests
         try
         {
             string level = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)/Body/Body/Level/Value: ";
-            Assert.Contains(level + "\"<color=#F77676>10</color>\"", OpenDailyDungeon());
+            Assert.Contains(level + "\"<color=#F77676>10</color>\"", PetsDungeonsTests.GoFromTheSchedule(2));
             GameServerTests.Type("click DailyFuBenView/BtnContiner/Close", "frames 20");
             Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":0:32:100:0:1:0:1:0");
             GameServerTests.Type("click FunOpenView/closeBtn", "frames 150");
-            Assert.Contains(level + "\"<color=#FFFFFFFF>10</color>\"", OpenDailyDungeon());
+            Assert.Contains(level + "\"<color=#FFFFFFFF>10</color>\"", PetsDungeonsTests.GoFromTheSchedule(2));
         }
         finally
         {
             Stop(server);
         }
-    }
-
-    // The activity schedule's link to the daily dungeon, once the server has listed it among the day's activities.
-    static string OpenDailyDungeon()
-    {
-        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
-        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 2, MaxCount = 1, state = 1 } });
-        return Show("click ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/ActivityScheduleListItem(Clone)/btn_go", "frames 40");
     }
 }
