@@ -411,9 +411,9 @@ public class SmithyView_Merge : MonoBehaviour
 
     void DisposeNum(ref int maxbindMerge,ref int maxNobindMerge)
     {
-        // Both material lists must hold at least one entry, otherwise the bound and unbound counts
-        // stay at zero.
-        if (currentItem.mergeNode.OrigGoodsIDsList.Length < 1 || currentItem.mergeNode.matGoodsId2.Length < 1)
+        // With neither material listed, the bound and unbound counts stay at zero; a recipe of one
+        // material is counted on it alone below.
+        if (currentItem.mergeNode.OrigGoodsIDsList.Length < 1 && currentItem.mergeNode.matGoodsId2.Length < 1)
             return;
         if (packItemLeftCount == 2)
         {
