@@ -80,8 +80,8 @@ public class SmallFubenItem : MonoBehaviour
         // Switch-off is turned off before forcing the normal toggle on, so the group always keeps
         // one tier selected while shown. hide turns it back on so both toggles can be cleared.
         _tg.allowSwitchOff = false;
-        // Setting isOn fires setCommon, which loads the normal data and fills the texts. If the
-        // toggle was already on, no event fires and the texts keep whatever was last shown.
+        // Setting isOn fires setCommon, which loads the normal data and fills the texts. hide, which
+        // the view also calls as it opens, clears both tiers, so the toggle is off here.
         _com.isOn = true;
 
         playAnimation();

@@ -135,6 +135,11 @@ public static class Program
                         split = set.LastIndexOf(' ', split - 1);
                     }
                     GameObject field = Find(set.Substring(0, split));
+                    if (field.GetComponents<ScrollRect>().Length > 0)
+                    {
+                        Scroll(field.GetComponent<ScrollRect>(), float.Parse(set.Substring(split + 1).TrimEnd()), print);
+                        break;
+                    }
                     Raise(() => Set(field, set.Substring(split + 1).TrimEnd()));
                     break;
                 case "key":
@@ -415,6 +420,19 @@ public static class Program
         }
     }
 
+    // A user's drag of a scroll list to the position given (how far its content is moved from the start: up for a vertical
+    // list, left for a horizontal one), as the event system raises it on the list: the drag's start, its move there, a
+    // frame with the list moving, then the drag's end.
+    static void Scroll(ScrollRect list, float to, Action<string> print)
+    {
+        Vector3 at = list.content.localPosition;
+        PointerEventData drag = new PointerEventData(EventSystem.current) { position = list.transform.position, delta = list.vertical ? new Vector2(0f, to - at.y) : new Vector2(-to - at.x, 0f) };
+        foreach (IBeginDragHandler handler in Handlers<IBeginDragHandler>(list.gameObject)) Raise(() => handler.OnBeginDrag(drag));
+        foreach (IDragHandler handler in Handlers<IDragHandler>(list.gameObject)) Raise(() => handler.OnDrag(drag));
+        Run(1, print);
+        foreach (IEndDragHandler handler in Handlers<IEndDragHandler>(list.gameObject)) Raise(() => handler.OnEndDrag(drag));
+    }
+
     // The first scene: its root carries HotUpdateManager over the update loading screen.
     static void BuildFirstScene()
     {
@@ -544,7 +562,9 @@ public static class Program
                 grid.m_fCellY = 80f;
                 grid.m_fSpacingY = 8f;
             }
-            // The unlock page's three choices (one cell, the row, all), one toggle group.
+            // The unlock page, hidden until a locked cell's tap shows it (ShowUnlockPackWin), and its three choices (one cell,
+            // the row, all), one toggle group.
+            view.transform.Find("UIBody/PackUnlockPage").gameObject.SetActive(false);
             ToggleGroup(view.transform.Find("UIBody/PackUnlockPage/Group"), "Toggle_1", "Toggle_2", "Toggle_3");
         });
         // The role selector's four slots, hidden until the role list shows them.
@@ -647,8 +667,12 @@ public static class Program
             spring.TLZZValue = Each<Text>(breeding, side + "TLZZ/Value", "left", "right");
             spring.MJZZValue = Each<Text>(breeding, side + "MJZZ/Value", "left", "right");
             spring.PetEgg = Each<Button>(breeding, "SYFinishPanel/egg{0}", 0, 1);
-            // The properties page's basic and detailed tabs (PetPropertyManager's Basic and Detail), one toggle group.
+            // The properties page's basic and detailed tabs (PetPropertyManager's Basic and Detail), one toggle group, and the
+            // pages they switch (its PropertyPanel: the basic one, then the detail, hidden until its tab shows it).
             ToggleGroup(view.transform.Find("UIBody/SXPanel"), "Basic", "Detail");
+            PetPropertyManager properties = view.transform.Find("UIBody/SXPanel").gameObject.AddComponent<PetPropertyManager>();
+            properties.PropertyPanel = Each<Transform>(properties.transform, "propertypanel/{0}", "basic", "Detail").ConvertAll(panel => panel.gameObject);
+            properties.PropertyPanel[1].SetActive(false);
         });
         // The pet handbook (PetManualManager on PetManualView, which the view's name does not attach) with its four stage
         // toggles, one on at a time, each named by its stage.
@@ -828,6 +852,14 @@ public static class Program
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/reproduce_ctzh/ShowMode"), "Show_Ctzh", "Show_Wzzh");
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Strengthen/tgl_group"), "tgl_zbqh", "tgl_zbfm", "tgl_qhzy");
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Merge/tgl_group"), "tgl_hc_1", "tgl_hc_2")[0].group.allowSwitchOff = true;
+            // Its parts, hidden until their tab shows them (mainMenuChosed), the recasting part's first page alone shown, the
+            // help hidden until asked for (SetSmithyComonTips), and the worn side of the worn/unworn filter on.
+            foreach (string part in new[] { "right/SmithyView_Reproduce", "right/SmithyView_Reproduce/reproduce_jcxl", "right/SmithyView_Reproduce/reproduce_ctzh",
+                "right/SmithyView_Strengthen", "right/SmithyView_Merge", "right/SmithyView_InlayGem", "btn_helpAndClose" })
+            {
+                view.transform.Find("bg/" + part).gameObject.SetActive(false);
+            }
+            view.transform.Find("bg/left/tgl_group_equip/tgl_equiped").GetComponent<Toggle>().isOn = true;
         });
         StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
         StandInPlayer.RegisterPrefab("OpenAllActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));

@@ -309,7 +309,7 @@ namespace nfg
             tog_common.isOn = true;
 
             //隐藏
-            _copyer.gameObject.SetActive(false);
+            _copyer.hide();
             _btnCloseSmallFuben.gameObject.SetActive(false);
             decPage.gameObject.SetActive(false);
         }

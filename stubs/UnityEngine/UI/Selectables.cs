@@ -90,7 +90,9 @@ namespace UnityEngine.UI
         public float value { get { return m_Value; } set { float v = Mathf.Clamp01(value); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); } }
     }
 
-    // Scroll position is held as a normalized position (0..1 on each axis, starting at the top); no content moves.
+    // Scroll position is held as a normalized position (0..1 on each axis, starting at the top); setting it moves no content.
+    // A drag moves the content by the pointer's move on the list's axes, at the speed of that move in a frame, and the
+    // position follows where the content is the larger; the list stops where the drag lets it go (no inertia).
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
@@ -123,8 +125,19 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get { return m_Position.y; } set { normalizedPosition = new Vector2(m_Position.x, value); } }
         public void StopMovement() { velocity = Vector2.zero; }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (content == null) return;
+            var move = new Vector2(horizontal ? eventData.delta.x : 0f, vertical ? eventData.delta.y : 0f);
+            content.localPosition += (Vector3)move;
+            velocity = move / Time.Step;
+            RectTransform view = viewport != null ? viewport : transform as RectTransform;
+            Vector2 room = view == null ? Vector2.zero : content.rect.size - view.rect.size, at = m_Position;
+            if (room.x > 0f) at.x = Mathf.Clamp01(-content.localPosition.x / room.x);
+            if (room.y > 0f) at.y = Mathf.Clamp01(1f - content.localPosition.y / room.y);
+            normalizedPosition = at;
+        }
+        public virtual void OnEndDrag(PointerEventData eventData) { velocity = Vector2.zero; }
     }
 
     public class InputField : Selectable
