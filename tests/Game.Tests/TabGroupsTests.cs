@@ -58,22 +58,27 @@ public class TabGroupsTests : InTheWorld
 }
 
 // The daily dungeon in a world of its own (the shared world's tests read the role's level): the view turns both its tabs
-// off as it closes and the common tab on as it opens, which refreshes its cards.
+// off as it closes and the common tab on as it opens, which refreshes its cards, and hides the card's detail, which
+// clears its tiers.
 public class DailyDungeonTabsTests
 {
-    // Reopened after a level-up past the dungeon's level (10), the card's level is no longer shown locked (red).
+    // Reopened after a level-up past the dungeon's level (10), the card's level is no longer shown locked (red), and the
+    // card's detail, left open as the view closed, shows the common tier's fight.
     [Fact]
     public void DailyDungeonReopenedAfterALevelUpShowsTheNewLevel()
     {
         GameServer server = ServerConsoleTests.Enter(new List<string>(), role => { });
         try
         {
-            string level = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)/Body/Body/Level/Value: ";
+            string card = "DailyFuBenView/ItemContinerCommon/Scroll View/content/fubenitem(Clone)(Clone)";
+            string level = card + "/Body/Body/Level/Value: ";
             Assert.Contains(level + "\"<color=#F77676>10</color>\"", PetsDungeonsTests.GoFromTheSchedule(2));
+            Assert.Contains("DailyFuBenView/SmallFubenItem/Fight: hidden", Show("click " + card, "frames 20"));
             GameServerTests.Type("click DailyFuBenView/BtnContiner/Close", "frames 20");
             Receive(GS2CPackType.NOTIFY_EXPCHANGE, GameGlobal.Data.RoleID + ":0:32:100:0:1:0:1:0");
             GameServerTests.Type("click FunOpenView/closeBtn", "frames 150");
             Assert.Contains(level + "\"<color=#FFFFFFFF>10</color>\"", PetsDungeonsTests.GoFromTheSchedule(2));
+            Assert.Contains("DailyFuBenView/SmallFubenItem/Fight: button", Show("click " + card, "frames 20"));
         }
         finally
         {
