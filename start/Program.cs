@@ -673,6 +673,9 @@ public static class Program
             PetPropertyManager properties = view.transform.Find("UIBody/SXPanel").gameObject.AddComponent<PetPropertyManager>();
             properties.PropertyPanel = Each<Transform>(properties.transform, "propertypanel/{0}", "basic", "Detail").ConvertAll(panel => panel.gameObject);
             properties.PropertyPanel[1].SetActive(false);
+            // The pet's aptitude stars on each page (ZizhiStar, detailStar).
+            properties.ZizhiStar = Each<Transform>(properties.transform, "propertypanel/basic/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            properties.detailStar = Each<Transform>(properties.transform, "propertypanel/Detail/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
         });
         // The pet handbook (PetManualManager on PetManualView, which the view's name does not attach) with its four stage
         // toggles, one on at a time, each named by its stage.
@@ -694,6 +697,11 @@ public static class Program
         StandInPlayer.RegisterPrefab("SystemSettingView", view =>
         {
             ToggleGroup(view.transform.Find("LeftContent/content (5)/ToggleGroup"), "Toggle (2)", "Toggle (3)", "Toggle (4)");
+            // The right side's three sections, folded until their buttons open one.
+            foreach (string cell in new[] { "Cell", "Cell(1)", "Cell(2)" })
+            {
+                view.transform.Find("RightContent/Scroll View/Viewport/Content/" + cell + "/GameObject").gameObject.SetActive(false);
+            }
         });
         // The master view's apprentice row, its script on the template that the view copies five times.
         StandInPlayer.RegisterPrefab("MasterView", view =>
@@ -744,6 +752,11 @@ public static class Program
             ToggleGroup(view.transform.Find("bg/toggleGroup"), Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6, 7 }, i => "tgl_channel_" + i));
             // The emoji box's emoji and goods tabs, another.
             ToggleGroup(view.transform.Find("other/obj_emoji/bg"), "tgl_emoji", "tgl_goods");
+            // The emoji box, the history and the voice input, hidden until their buttons show them.
+            foreach (string part in new[] { "other/obj_emoji", "other/obj_history", "bg/obj_bottom/obj_voice" })
+            {
+                view.transform.Find(part).gameObject.SetActive(false);
+            }
         });
         // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
@@ -822,7 +835,12 @@ public static class Program
         // The two-level lists' main entries (DoubleToggle copies its MainToggle), one on at a time: the team list's targets
         // and the ranking boards; and the red packets' world and guild tabs.
         StandInPlayer.RegisterPrefab("TeamUIView", view => ToggleGroup(view.transform.Find("TeamList/Scroll View (1)/Viewport/Content/DoubleToggles"), "MainToggle"));
-        StandInPlayer.RegisterPrefab("PaiHangBangView", view => ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle"));
+        StandInPlayer.RegisterPrefab("PaiHangBangView", view =>
+        {
+            ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle");
+            // A row's guild, hidden until the row shows it (isShowGuild).
+            view.transform.Find("GuildPanel").gameObject.SetActive(false);
+        });
         StandInPlayer.RegisterPrefab("RedPacketView", view => ToggleGroup(view.transform.Find("bg/group_1"), "toggle_world", "toggle_club"));
         // Another role's skills: the skill box's five slots, each a toggle over its checkmark.
         StandInPlayer.RegisterPrefab("SkillSelectView", view =>
