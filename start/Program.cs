@@ -648,6 +648,9 @@ public static class Program
             train.SwitchSets = ToggleGroup(view.transform.Find("UIBody/PYPanel/TabSet"), "xilian_btn", "xiuwei_btn", "wuxing_btn");
             // The skills page, woken after the view has made the skill popup.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
+            // The training's insight part and the skills' study page, hidden until their tab or button shows them.
+            insight.gameObject.SetActive(false);
+            view.transform.Find("UIBody/SKMainView/Stady").gameObject.SetActive(false);
             // The breeding page's lists: an entry for each side (the role's pet left, the partner's right), and its two eggs.
             Transform breeding = view.transform.Find("UIBody/SYPanel");
             PetSpringManager spring = breeding.gameObject.AddComponent<PetSpringManager>();
