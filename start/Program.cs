@@ -893,7 +893,12 @@ public static class Program
         StandInPlayer.RegisterPrefab("SettingView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), "tgl_exit", "tgl_game", "tgl_music", "tgl_quality"));
         StandInPlayer.RegisterPrefab("RechargeInstructView", view => ToggleGroup(view.transform.Find("TopObj/Toggles"), "Toggle (1)", "Toggle (2)")[0].group.allowSwitchOff = true);
         StandInPlayer.RegisterPrefab("SpaceView", view => ToggleGroup(view.transform.Find("UIBody/Main/group_tabs"), "tog_space", "tog_leave_message", "tog_hot"));
-        StandInPlayer.RegisterPrefab("PetSkillTranferView", view => ToggleGroup(view.transform, "Toggle_Left", "Toggle_Right"));
+        StandInPlayer.RegisterPrefab("PetSkillTranferView", view =>
+        {
+            ToggleGroup(view.transform, "Toggle_Left", "Toggle_Right");
+            // A skill's description, hidden until its slot shows it (ShowPopDec).
+            view.transform.Find("PopupDec").gameObject.SetActive(false);
+        });
         StandInPlayer.RegisterPrefab("GuildPracticePage", view =>
         {
             ToggleGroup(view.transform.Find("BtnTopGrid"), "TabItem");
