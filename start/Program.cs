@@ -135,6 +135,11 @@ public static class Program
                         split = set.LastIndexOf(' ', split - 1);
                     }
                     GameObject field = Find(set.Substring(0, split));
+                    if (field.GetComponents<ScrollRect>().Length > 0)
+                    {
+                        Scroll(field.GetComponent<ScrollRect>(), float.Parse(set.Substring(split + 1).TrimEnd()), print);
+                        break;
+                    }
                     Raise(() => Set(field, set.Substring(split + 1).TrimEnd()));
                     break;
                 case "key":
@@ -415,6 +420,19 @@ public static class Program
         }
     }
 
+    // A user's drag of a scroll list to the position given (how far its content is moved from the start: up for a vertical
+    // list, left for a horizontal one), as the event system raises it on the list: the drag's start, its move there, a
+    // frame with the list moving, then the drag's end.
+    static void Scroll(ScrollRect list, float to, Action<string> print)
+    {
+        Vector3 at = list.content.localPosition;
+        PointerEventData drag = new PointerEventData(EventSystem.current) { position = list.transform.position, delta = list.vertical ? new Vector2(0f, to - at.y) : new Vector2(-to - at.x, 0f) };
+        foreach (IBeginDragHandler handler in Handlers<IBeginDragHandler>(list.gameObject)) Raise(() => handler.OnBeginDrag(drag));
+        foreach (IDragHandler handler in Handlers<IDragHandler>(list.gameObject)) Raise(() => handler.OnDrag(drag));
+        Run(1, print);
+        foreach (IEndDragHandler handler in Handlers<IEndDragHandler>(list.gameObject)) Raise(() => handler.OnEndDrag(drag));
+    }
+
     // The first scene: its root carries HotUpdateManager over the update loading screen.
     static void BuildFirstScene()
     {
@@ -544,7 +562,9 @@ public static class Program
                 grid.m_fCellY = 80f;
                 grid.m_fSpacingY = 8f;
             }
-            // The unlock page's three choices (one cell, the row, all), one toggle group.
+            // The unlock page, hidden until a locked cell's tap shows it (ShowUnlockPackWin), and its three choices (one cell,
+            // the row, all), one toggle group.
+            view.transform.Find("UIBody/PackUnlockPage").gameObject.SetActive(false);
             ToggleGroup(view.transform.Find("UIBody/PackUnlockPage/Group"), "Toggle_1", "Toggle_2", "Toggle_3");
         });
         // The role selector's four slots, hidden until the role list shows them.
@@ -628,6 +648,9 @@ public static class Program
             train.SwitchSets = ToggleGroup(view.transform.Find("UIBody/PYPanel/TabSet"), "xilian_btn", "xiuwei_btn", "wuxing_btn");
             // The skills page, woken after the view has made the skill popup.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
+            // The training's insight part and the skills' study page, hidden until their tab or button shows them.
+            insight.gameObject.SetActive(false);
+            view.transform.Find("UIBody/SKMainView/Stady").gameObject.SetActive(false);
             // The breeding page's lists: an entry for each side (the role's pet left, the partner's right), and its two eggs.
             Transform breeding = view.transform.Find("UIBody/SYPanel");
             PetSpringManager spring = breeding.gameObject.AddComponent<PetSpringManager>();
@@ -647,8 +670,15 @@ public static class Program
             spring.TLZZValue = Each<Text>(breeding, side + "TLZZ/Value", "left", "right");
             spring.MJZZValue = Each<Text>(breeding, side + "MJZZ/Value", "left", "right");
             spring.PetEgg = Each<Button>(breeding, "SYFinishPanel/egg{0}", 0, 1);
-            // The properties page's basic and detailed tabs (PetPropertyManager's Basic and Detail), one toggle group.
+            // The properties page's basic and detailed tabs (PetPropertyManager's Basic and Detail), one toggle group, and the
+            // pages they switch (its PropertyPanel: the basic one, then the detail, hidden until its tab shows it).
             ToggleGroup(view.transform.Find("UIBody/SXPanel"), "Basic", "Detail");
+            PetPropertyManager properties = view.transform.Find("UIBody/SXPanel").gameObject.AddComponent<PetPropertyManager>();
+            properties.PropertyPanel = Each<Transform>(properties.transform, "propertypanel/{0}", "basic", "Detail").ConvertAll(panel => panel.gameObject);
+            properties.PropertyPanel[1].SetActive(false);
+            // The pet's aptitude stars on each page (ZizhiStar, detailStar).
+            properties.ZizhiStar = Each<Transform>(properties.transform, "propertypanel/basic/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
+            properties.detailStar = Each<Transform>(properties.transform, "propertypanel/Detail/ZZstar/star{0}", 1, 2, 3, 4, 5).ConvertAll(star => star.gameObject);
         });
         // The pet handbook (PetManualManager on PetManualView, which the view's name does not attach) with its four stage
         // toggles, one on at a time, each named by its stage.
@@ -670,6 +700,11 @@ public static class Program
         StandInPlayer.RegisterPrefab("SystemSettingView", view =>
         {
             ToggleGroup(view.transform.Find("LeftContent/content (5)/ToggleGroup"), "Toggle (2)", "Toggle (3)", "Toggle (4)");
+            // The right side's three sections, folded until their buttons open one.
+            foreach (string cell in new[] { "Cell", "Cell(1)", "Cell(2)" })
+            {
+                view.transform.Find("RightContent/Scroll View/Viewport/Content/" + cell + "/GameObject").gameObject.SetActive(false);
+            }
         });
         // The master view's apprentice row, its script on the template that the view copies five times.
         StandInPlayer.RegisterPrefab("MasterView", view =>
@@ -720,6 +755,11 @@ public static class Program
             ToggleGroup(view.transform.Find("bg/toggleGroup"), Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6, 7 }, i => "tgl_channel_" + i));
             // The emoji box's emoji and goods tabs, another.
             ToggleGroup(view.transform.Find("other/obj_emoji/bg"), "tgl_emoji", "tgl_goods");
+            // The emoji box, the history and the voice input, hidden until their buttons show them.
+            foreach (string part in new[] { "other/obj_emoji", "other/obj_history", "bg/obj_bottom/obj_voice" })
+            {
+                view.transform.Find(part).gameObject.SetActive(false);
+            }
         });
         // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
@@ -798,7 +838,12 @@ public static class Program
         // The two-level lists' main entries (DoubleToggle copies its MainToggle), one on at a time: the team list's targets
         // and the ranking boards; and the red packets' world and guild tabs.
         StandInPlayer.RegisterPrefab("TeamUIView", view => ToggleGroup(view.transform.Find("TeamList/Scroll View (1)/Viewport/Content/DoubleToggles"), "MainToggle"));
-        StandInPlayer.RegisterPrefab("PaiHangBangView", view => ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle"));
+        StandInPlayer.RegisterPrefab("PaiHangBangView", view =>
+        {
+            ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle");
+            // A row's guild, hidden until the row shows it (isShowGuild).
+            view.transform.Find("GuildPanel").gameObject.SetActive(false);
+        });
         StandInPlayer.RegisterPrefab("RedPacketView", view => ToggleGroup(view.transform.Find("bg/group_1"), "toggle_world", "toggle_club"));
         // Another role's skills: the skill box's five slots, each a toggle over its checkmark.
         StandInPlayer.RegisterPrefab("SkillSelectView", view =>
@@ -828,6 +873,14 @@ public static class Program
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/reproduce_ctzh/ShowMode"), "Show_Ctzh", "Show_Wzzh");
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Strengthen/tgl_group"), "tgl_zbqh", "tgl_zbfm", "tgl_qhzy");
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Merge/tgl_group"), "tgl_hc_1", "tgl_hc_2")[0].group.allowSwitchOff = true;
+            // Its parts, hidden until their tab shows them (mainMenuChosed), the recasting part's first page alone shown, the
+            // help hidden until asked for (SetSmithyComonTips), and the worn side of the worn/unworn filter on.
+            foreach (string part in new[] { "right/SmithyView_Reproduce", "right/SmithyView_Reproduce/reproduce_jcxl", "right/SmithyView_Reproduce/reproduce_ctzh",
+                "right/SmithyView_Strengthen", "right/SmithyView_Merge", "right/SmithyView_InlayGem", "btn_helpAndClose" })
+            {
+                view.transform.Find("bg/" + part).gameObject.SetActive(false);
+            }
+            view.transform.Find("bg/left/tgl_group_equip/tgl_equiped").GetComponent<Toggle>().isOn = true;
         });
         StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
         StandInPlayer.RegisterPrefab("OpenAllActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
@@ -840,7 +893,12 @@ public static class Program
         StandInPlayer.RegisterPrefab("SettingView", view => ToggleGroup(view.transform.Find("bg/toggleGroup"), "tgl_exit", "tgl_game", "tgl_music", "tgl_quality"));
         StandInPlayer.RegisterPrefab("RechargeInstructView", view => ToggleGroup(view.transform.Find("TopObj/Toggles"), "Toggle (1)", "Toggle (2)")[0].group.allowSwitchOff = true);
         StandInPlayer.RegisterPrefab("SpaceView", view => ToggleGroup(view.transform.Find("UIBody/Main/group_tabs"), "tog_space", "tog_leave_message", "tog_hot"));
-        StandInPlayer.RegisterPrefab("PetSkillTranferView", view => ToggleGroup(view.transform, "Toggle_Left", "Toggle_Right"));
+        StandInPlayer.RegisterPrefab("PetSkillTranferView", view =>
+        {
+            ToggleGroup(view.transform, "Toggle_Left", "Toggle_Right");
+            // A skill's description, hidden until its slot shows it (ShowPopDec).
+            view.transform.Find("PopupDec").gameObject.SetActive(false);
+        });
         StandInPlayer.RegisterPrefab("GuildPracticePage", view =>
         {
             ToggleGroup(view.transform.Find("BtnTopGrid"), "TabItem");
