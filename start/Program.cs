@@ -761,7 +761,7 @@ public static class Program
                 view.transform.Find(part).gameObject.SetActive(false);
             }
         });
-        // The palace, teacher and team exams' four answers: each a toggle with its right or wrong mark.
+        // The palace, teacher, team and item exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
         {
             AnswerPalacelView exam = view.AddComponent<AnswerPalacelView>();
@@ -775,6 +775,11 @@ public static class Program
         StandInPlayer.RegisterPrefab("AnswerTeamView", view =>
         {
             AnswerTeamView exam = view.AddComponent<AnswerTeamView>();
+            Answers(view, out exam.toggleGroup, out exam.imgResult);
+        });
+        StandInPlayer.RegisterPrefab("AnswerItemView", view =>
+        {
+            AnswerItemView exam = view.AddComponent<AnswerItemView>();
             Answers(view, out exam.toggleGroup, out exam.imgResult);
         });
         // The roles' models (role/player<occupation>_<f|m>): each holds the key bindings, which act on the player's own role only,

@@ -207,7 +207,8 @@ public class WorldJobsTests : InTheWorld
     {
         string quality = "SystemSettingView/LeftContent/content (5)/ToggleGroup/Toggle ";
         string effects = "SystemSettingView/RightContent/Scroll View/Viewport/Content/Cell(2)/GameObject/Toggle (3)";
-        Assert.Contains(quality + "(4): toggle on", Show("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30"));
+        string game = "click SystemSettingView/RightContent/Scroll View/Viewport/Content/Cell(2)/button";
+        Assert.Contains(quality + "(4): toggle on", Show("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30", game));
         string shown = Show("click " + quality + "(2)");
         Assert.Contains(quality + "(4): toggle off", shown);
         Assert.Contains(effects + ": toggle on", shown);
@@ -218,7 +219,7 @@ public class WorldJobsTests : InTheWorld
         Assert.Equal(PerformanceTypes.LowUsage, NKPerformanceControl.PerformanceType);
         Assert.Equal(1, PlayerPrefs.GetInt("Setting_HideGameEffect"));
 
-        Assert.Contains(quality + "(2): toggle on", Show("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30"));
+        Assert.Contains(quality + "(2): toggle on", Show("click MainUIView/RightIconBox/Box/SystemSetting", "frames 30", game));
         GameServerTests.Type("click " + quality + "(4)", "click " + effects, "click SystemSettingView/TopObj/Btn_Close", "frames 10");
         Assert.Equal(PerformanceTypes.HiUsage, NKPerformanceControl.PerformanceType);
         Assert.Equal(0, PlayerPrefs.GetInt("Setting_HideGameEffect"));
