@@ -687,6 +687,15 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONECMD_SPR_MODIFYACTSTATUS_PUSH, null);//接收别人修改出行状态
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONECMD_SPR_SPACENEWS, typeof(SpaceNewsClientData));//推送资讯
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONECMD_SPR_DATESTATUSREQUEST, null);
+		// The space's other answers, which the space view listens for: result codes and ids as text fields, the hot spots a mood list.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_REMOVEMOOD, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_REMOVECOMMENT, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_PLACEMENTGIFT, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_REMOVELEAVINGMESSAGE, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_FABULOUS, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_REMOVEFABULOUS, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETSPACE_HOTSPOT, typeof(SpaceMoodListToClient));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SPACE_REMOVESHOWSOLICITUDE, null);
 		
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_RELATIONSHIP, typeof(RelationshipRetData));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_APPLY_ENGAGED, null);
@@ -804,6 +813,16 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_FABAO_MARKET_GOODS, typeof(List<MarketGoodsData>));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_FABAO_MARKET_SHOP, typeof(List<ShopGoods>));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_FABAO_MARKET_QUERY, typeof(List<MarketGoodsData>));
+		// The gold market's other answers, which its trade, notice and sell pages listen for: result codes and pages as text fields, goods lists.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SELL_DIAMONDMARKET, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_MARKETCONCERNSGOODS, typeof(List<GoodsData>));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GOLDMARKETGOODSNUM, typeof(List<ShopGoods>));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GOLDMARKETGOODSDATA, typeof(List<MarketGoodsData>));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GOLDMARKETBUY, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GOLDMARKET_INDEX, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GET_PUBLICCITY_GOODSDATA, typeof(List<MarketGoodsData>));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GOLDMARKETGOODSNUM_NEW, typeof(List<ShopGoods>));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GET_MARKET_GOODS_CITIAO, typeof(List<MarketGoodsData>));
 
 		//法宝
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_MARTIAL_PROP_I, typeof(EquipProAgileRenascence));
