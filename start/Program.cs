@@ -263,6 +263,12 @@ public static class Program
         {
             yield return new KeyValuePair<string, Transform>("GuideManager", guide.transform);
         }
+        // The walking badge, over the role's head (out of the main view) while the role walks to a target.
+        Showxunlu badge = UnityEngine.Object.FindObjectOfType<Showxunlu>();
+        if (badge != null && badge.gameObject.activeInHierarchy && !new List<GameObject>(views).Exists(view => badge.transform.IsChildOf(view.transform)))
+        {
+            yield return new KeyValuePair<string, Transform>("Showxunlu", badge.transform);
+        }
     }
 
     static void Describe(Transform parent, string path, List<string> lines)
@@ -542,6 +548,8 @@ public static class Program
             view.transform.Find("ExtraMenu").gameObject.AddComponent<MainUI_ExtraMenu>();
             // The chat box's voice buttons (record, and the channels it offers).
             view.transform.Find("ChatBox/chatBg/mainVoice").gameObject.AddComponent<MainUIChatRecord2>();
+            // The walking badge (its text bg/Des and its animation Donghua), shown while the role walks to a target.
+            view.transform.Find("Showxunlu").gameObject.AddComponent<Showxunlu>();
         });
         // The goods tips, on the UI layer as the prefab is.
         StandInPlayer.RegisterPrefab("TipsView", view =>
@@ -603,6 +611,14 @@ public static class Program
             buttons.Find("Btn_12");
             buttons.Find("Btn_13");
             ToggleGroup(buttons, "Btn_OnWeekAward", "Btn_DiscountPack", "Btn_DoubleExp", "Btn_AllActive");
+        });
+        // The online rewards' row: its four goods slots (Icon, Count, WelfareIconClick), copied with the row.
+        StandInPlayer.RegisterPrefab("WelfareView_OnlineAward", page =>
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                page.transform.Find("Scroll View/Viewport/Content/LeveUpItem/Goods/Goods" + i);
+            }
         });
         // The red packet's message and passphrase fields show their hint text on a placeholder label.
         StandInPlayer.RegisterPrefab("SendRedPacket", view =>

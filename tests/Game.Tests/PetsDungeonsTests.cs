@@ -137,8 +137,8 @@ public class PetsDungeonsTests : InTheWorld
     }
 
     // Life skills: the skill view's life page lists the life skills; a skill's dialog shows its cost in activity points
-    // and refuses without them; with the server's activity points the role sets off to gather, with no hint, and at the
-    // skill's place the gathering dialog opens. The role walks back.
+    // and refuses without them; with the server's activity points the role sets off to gather, with no hint but the
+    // walking badge's name, and at the skill's place the gathering dialog opens. The role walks back.
     [Fact]
     public void LifeSkillsAreListedAndWantActivityPoints()
     {
@@ -148,7 +148,7 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains("LifeSkillPopView/UINode/Coin (1)/Consume: \"2\"", Show("click " + page + "3", "frames 30"));
         Assert.Contains(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.EndsWith("hint 活跃度不足"));
         Receive((int)GS2CPackType.RESPONSE_ACTIVE_VALUE, new object[] { 10 });
-        Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint "));
+        Assert.DoesNotContain(GameServerTests.Type("click LifeSkillPopView/UINode/BtnOK", "frames 10"), line => line.Contains("hint ") && !line.EndsWith("hint Herb gathering"));
         GameServerTests.Type("click LifeSkillPopView/UINode/Btn_Close", "click SkillView/bg/btn_close", "frames 10");
         GameServerTests.Until(() => UISystem.IsUIOpen(UIFramework.UIType.LifeSkillSmallPopView), 300);
         Assert.Equal(10f, TeldeRia.Client.Scene.WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, 0);
