@@ -387,6 +387,10 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSECMD_SPR_M_PSELECT, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_M_PTASKSTATE, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSECMD_SPR_M_PSEARCH, null);
+		// The master view's shop purchase and release answers (text fields) and the shop's bought counts by goods.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_MA_SHOP_BUY, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_MASTERSYS_RELIEVENOTICE, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GET_MASTERMALLLIMITBUY, typeof(Dictionary<int, int>));
 
 		
 		#endregion
@@ -462,6 +466,11 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_MALL_REFRESH, null);
 		// The VIP level and its top, which the recharge tab shows.
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GETVIPINFO, null);
+		// The shop's purchase, gift count and gift answers and the VIP level-up (text fields), which the shop view listens for.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_MALLZHENQIBUY, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GIVENUMBER, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_ROLEGIVE, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_VIPLEVELUP, null);
 		// The player shop's opening answer (its result code), which the trade house's shop page listens for.
 		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_CREATEROLESTORE, null);
 		// The diamond market's answer to a purchase (its result code).
@@ -535,6 +544,8 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_PROPERTY_EQUIP_REPLACE, typeof(EquipProAgileReplace));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_PROPERTY_EQUIP_CLEAR, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.NOTIFY_EQUIP_CHANGE, typeof(List<GoodsData>));
+		// The forge's strengthen swap answer (text fields), which its swap page listens for.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_EQUIPMENT_TRANSFROM, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_EQUIP_FORGE, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_EQUIP_PRICE, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_EQUIP_ZHUIJIA, null);
@@ -763,6 +774,9 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_BLACK_DRAGON_INFO, typeof(PalaeoidBattleFieldInfor));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_END_BLACK_DRAGON, typeof(PalaeoidBattleFieldInfor));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_BLACK_DRAGON_LEAVE, null);
+		// The ancient battle's sign-up and double reward answers (text fields), which its views listen for.
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_PALAEOID_APPLY_GOPALAEOID, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_PALAEOID_DOUBLEGIFT, null);
 
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSECMD_SPR_NOTIFYSHOW, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_SHARED, null);
