@@ -415,6 +415,15 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_NOTIFY_TEAMROLEINFO, typeof(TeamMemberData));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_TEAM_REFRESH, typeof(List<TeamDataRefresh>));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_REFRESH_REQUEST_TEAM, typeof(RefreshRequestTeam));
+		// TeamManager's text replies, and those whose handlers read nothing.
+		NetworkEventSystem.RegisterServerMsgType(ProtoIndex.TEAM_ROLE_STATE, null);
+		NetworkEventSystem.RegisterServerMsgType(ProtoIndex.ROLEINFORESPONSE, null);
+		NetworkEventSystem.RegisterServerMsgType(ProtoIndex.NC_CopyTeamMemberChange, null);
+		NetworkEventSystem.RegisterServerMsgType(ProtoIndex.NC_TeamListSynchInfo, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_TEAM_FALLOW, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_GET_ROLE_POS, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_TEAM_FALLOW_STATE, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_TEAM_FOLLOWSTATESINGLE, null);
 		// The team work manager registers its own message types at this point, after the team
 		// types above. Its listeners are added separately further down.
 		TeamWorkManager.RegisterServerMsg();
@@ -499,6 +508,7 @@ null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_FREIGHTTASK_FINISH, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_FREIGHT_HELP, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_UPDATE_FREIGHTDATA, typeof(FreightTaskSaveClientData));
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_FREIGHTTASK_ABANDON, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_GET_YTLTASK, null);
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_YTLTASK_INFO, typeof(TransTaskData));
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_YTL_ENTERCOPY, null);

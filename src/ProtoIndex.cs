@@ -5,7 +5,7 @@ public static class ProtoIndex
 {
     public const int TEAM_INFORESPONSE = 186;
     public const int TEAM_DATA = 187;
-    public const int TEAM_ROLE_STATE = 20664;
+    public const int TEAM_ROLE_STATE = 188;
     public const int NC_CopyTeam = 631;
     public const int NC_CopyTeamData = 632;
     public const int NC_CopyTeamMemberChange = 633;
