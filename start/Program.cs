@@ -776,6 +776,13 @@ public static class Program
             {
                 view.transform.Find(part).gameObject.SetActive(false);
             }
+            // A row's texts laid out from their top left, where a tap falls on their first word (a link).
+            foreach (string text in new[] { "systemPart/txt_content", "normalPart/contentPart/bg_text/txt_content" })
+            {
+                Transform row = view.transform.Find("other/prefabChatItem/" + text);
+                row.GetComponent<RectTransform>().pivot = new Vector2(0f, 1f);
+                row.gameObject.AddComponent<LocalizationInfo>().fontSize = 14;
+            }
         });
         // The palace, teacher, team and item exams' four answers: each a toggle with its right or wrong mark.
         StandInPlayer.RegisterPrefab("AnswerPalacelView", view =>
@@ -858,7 +865,12 @@ public static class Program
         });
         // The two-level lists' main entries (DoubleToggle copies its MainToggle), one on at a time: the team list's targets
         // and the ranking boards; and the red packets' world and guild tabs.
-        StandInPlayer.RegisterPrefab("TeamUIView", view => ToggleGroup(view.transform.Find("TeamList/Scroll View (1)/Viewport/Content/DoubleToggles"), "MainToggle"));
+        StandInPlayer.RegisterPrefab("TeamUIView", view =>
+        {
+            ToggleGroup(view.transform.Find("TeamList/Scroll View (1)/Viewport/Content/DoubleToggles"), "MainToggle");
+            // The applicants' cell that the view copies.
+            view.transform.Find("Cell").gameObject.AddComponent<TeamUIViewCell>();
+        });
         StandInPlayer.RegisterPrefab("PaiHangBangView", view =>
         {
             ToggleGroup(view.transform.Find("Left/Scroll View/Viewport/DoubleToggle"), "MainToggle");

@@ -334,6 +334,8 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains("AnswerPalacelView/answerContentText: \"1.Which colour is the sky on a clear day?\"", shown);
         GameServerTests.Type("set " + group + "toggle_1 true", "frames 10");
         Requested("897: " + role + " | 3 | 2");
+        Receive(898, new ExamNationalAnswerData { RightAnswer = 2 });
+        GameServerTests.Type("frames 70");
         Receive((int)GS2CPackType.RESPONSE_EXAM_PALACE, new ExamNationalData { Result = -1, CurIndex = 20 });
         Assert.StartsWith("view MainUIView", Show("frames 20"));
     }
