@@ -781,10 +781,6 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         {
             successNumberHours = 1;
         }
-        // Both table lookups run for every code with successNumber as the id, although only code 2
-        // uses the results.
-        int sealServerRank = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(successNumber, MasterApprenticeType.ServerRank);
-        int sealLevelAverage = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(successNumber, MasterApprenticeType.AverageLevel);
         switch (success)
         {
             case 1://成功
@@ -794,6 +790,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 UISystem.Push(new MasterViewListContext(friendContext));
                 break;
             case 2://未解锁X阶封印
+                // Only here is successNumber a seal stage, the id of its row.
+                int sealServerRank = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(successNumber, MasterApprenticeType.ServerRank);
+                int sealLevelAverage = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(successNumber, MasterApprenticeType.AverageLevel);
                 HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前未解锁{0}阶封印，无法收徒/拜师（{1}阶封印解锁需要服务器内排名前{2}的角色达到{3}级）"), successNumber, successNumber, sealServerRank, sealLevelAverage));
                 break;
             case 3://当前为一阶解封，等级小于XX可申请

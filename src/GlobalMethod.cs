@@ -1196,13 +1196,13 @@ public static class GlobalMethod
         return desc.Length == 0;
     }
 
-    // The tip's jump: its kind (the first number of Link) and the rest of the link.
+    // The tip's jump, as the NPC dialog's guide links read a row: a filled GoTo ("npc,index") walks to an NPC (kind 1),
+    // else Link is the function that opens (kind 0, an AutoFindFuncType).
     public static int ParseAction(NodeCheats data, out string action)
     {
-        action = data.GoTo ?? string.Empty;
-        int kind;
-        string[] link = (data.Link ?? string.Empty).Split('_');
-        return int.TryParse(link[0], out kind) ? kind : -1;
+        bool walk = !string.IsNullOrEmpty(data.GoTo) && data.GoTo != "0";
+        action = (walk ? data.GoTo : data.Link) ?? string.Empty;
+        return walk ? 1 : 0;
     }
 
     #endregion
@@ -1863,13 +1863,14 @@ public static class GlobalMethod
         return DataTableManager.Get<ConfigMall>().MallXmlNodeDictByID.TryGetValue(id, out node) ? GetMallQuotaCount(node) : -1;
     }
 
-    // Opens the trade bank on a goods (0: none) and path "tab_sub_x_y", mode -1 keeping the last.
+    // Opens the trade bank on a goods (0: none) and path "tab_market_page_x" (market 1 the diamonds', page 1 the sale);
+    // mode -1 follows the path's page, which the trade bank's opening reads from the mode (not -1: the sale).
     public static void SetTradeBankMode(bool isSearch, int goodsId, string path = "0_0_0_0", int mode = -1)
     {
         IsSetSearch = isSearch;
         TradeGoodsid = goodsId;
         TradePath = path;
-        TradeModel = mode;
+        TradeModel = mode == -1 && path.Split('_')[2] != "0" ? 1 : mode;
     }
 
     // Team and guild calls go to their chat channels.
