@@ -646,8 +646,14 @@ public static class Program
             insight.ZZChangeValue = Each<Text>(insight.transform, "ui/currentpetinfo/{0}/Change", aptitudes);
             PetTrainManager train = view.transform.Find("UIBody/PYPanel").gameObject.AddComponent<PetTrainManager>();
             train.SwitchSets = ToggleGroup(view.transform.Find("UIBody/PYPanel/TabSet"), "xilian_btn", "xiuwei_btn", "wuxing_btn");
-            // The skills page, woken after the view has made the skill popup.
+            // Its refine page, the part that its Awake finds by its path (PetXiLianUI).
+            train.PetXilianUI = train.transform.Find("PetXiLianUI");
+            // The skills page, woken after the view has made the skill popup, with a slot for each slot function (PetFunc 7 to
+            // 14) on its main page (toggles, one on at a time) and its study page.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
+            string[] slots = { "Skill0", "Skill1", "Skill2", "Skill3", "Skill4", "Skill5", "Skill6", "Skill7" };
+            ToggleGroup(view.transform.Find("UIBody/SKMainView/showpanel/updatepanel/SkillPanel"), slots);
+            Array.ForEach(slots, slot => view.transform.Find("UIBody/SKMainView/Stady/SkillLockPanel/PecialSkill/" + slot));
             // The training's insight part and the skills' study page, hidden until their tab or button shows them.
             insight.gameObject.SetActive(false);
             view.transform.Find("UIBody/SKMainView/Stady").gameObject.SetActive(false);
