@@ -16,10 +16,11 @@ public class PetSkillStudyTests : InTheWorld
     [Fact]
     public void AHeldBookIsStudiedIntoItsSlot()
     {
+        // The role's pet Fluffy as the pets' tests have the server send it (PetsDungeonsTests).
         List<PetClientData> pets = GameGlobal.Data.CurrentSession.roleData.PetClientList;
         if (pets == null || !pets.Exists(pet => pet.DbID == 1))
         {
-            Receive(GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1 });
+            Receive(GS2CPackType.RESPONSE_PET_LIST, new PetClientData { DbID = 1, PetTemplateID = 1, stage = 1, PetName = "Fluffy", Level = 1, vitality = 5, MaxVitality = 10 });
         }
         Receive(GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9071, roleID = GameGlobal.Data.roleData.RoleID, goodsID = 1909, quality = 1, goodsNum = 1 } });
         string study = "NPetMainView/UIBody/SKMainView/Stady/";
