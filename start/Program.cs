@@ -664,6 +664,8 @@ public static class Program
             train.SwitchSets = ToggleGroup(view.transform.Find("UIBody/PYPanel/TabSet"), "xilian_btn", "xiuwei_btn", "wuxing_btn");
             // Its refine page, the part that its Awake finds by its path (PetXiLianUI).
             train.PetXilianUI = train.transform.Find("PetXiLianUI");
+            // The study page's book template, whose copies (PetSkillStudy.initSkillItem) are one toggle group too.
+            ToggleGroup(view.transform.Find("UIBody/SKMainView/Stady/SkillBookPanel/bookview"), "Item");
             // The skills page, woken after the view has made the skill popup, with a slot for each slot function (PetFunc 7 to
             // 14) on its main page (toggles, one on at a time) and its study page.
             view.transform.Find("UIBody/SKMainView").gameObject.AddComponent<PetSkillMainManager>();
