@@ -107,7 +107,7 @@ namespace TeldeRia.Common.Data
         public int shareDoneRoleId = -1;
         public bool isSaveQuickUseDrug;
         public bool IsCustomerService;
-        public bool IsAutocheckBox;
+        public bool IsAutocheckBox = true;  // the server's master suggestions show; the popup's own check box turns them off (MainGame.noShowBaishiPop)
         public bool ClearBaoTuNpc;
         public long AutoUserBaotuID;
         public long equipLoadId;
