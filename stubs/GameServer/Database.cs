@@ -1,6 +1,6 @@
 // Stand-in for the game server's database: accounts and their roles in one plain JSON file, read at the start and
 // written whenever an account or a role is made, removed or moved, or finishes a guide. A role's level, money, bag size,
-// goods (worn or not), tasks, daily tasks' counts and pets may be edited there by hand.
+// goods (worn or not), tasks, daily tasks' counts, pets and shop may be edited there by hand.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -76,6 +76,8 @@ namespace GameServerStandIn
             // The bag's unlocked cells, and the wings' tier (0: none).
             public int BagNum { get; set; } = 35;
             public int WingID { get; set; }
+            // The name of the role's shop in the gold market (none: no shop opened).
+            public string ShopName { get; set; }
             public List<Goods> Goods { get; set; } = new List<Goods>();
             public List<Skill> Skills { get; set; } = new List<Skill>();
             public List<Task> Tasks { get; set; } = new List<Task>();

@@ -61,6 +61,8 @@ namespace GameServerStandIn
             data.EngagedApply = null;
             // The role's wings, none for tier 0 (the client reads a role with no wings as no WingData).
             data.MyWingData = role.WingID > 0 ? new WingData { WingID = role.WingID } : null;
+            // The role's shop in the gold market, none unless it has one (the client reads any GoldMarket as a shop opened).
+            data.GoldMarket = role.ShopName != null ? new GoldMarketData { ShopName = role.ShopName } : null;
             return data;
         }
 
