@@ -1795,11 +1795,12 @@ public static class GlobalMethod
         return buildings == null ? 0 : buildings.Sum(b => config.GetBuildingConsum(b));
     }
 
-    // The building row at the level; a BuildingID of 0 means there is none.
+    // The building row at the level; an ID of -1 means there is none.
     public static BuildLevelup BuildDataByBuildLevel(int buildingId, int level)
     {
         List<BuildLevelup> rows = DataTableManager.Get<ConfigGuild>().buildLevelup;
-        return rows == null ? default(BuildLevelup) : rows.Find(b => b.BuildingID == buildingId && b.BuildingLevel == level);
+        int index = rows == null ? -1 : rows.FindIndex(b => b.BuildingID == buildingId && b.BuildingLevel == level);
+        return index == -1 ? new BuildLevelup { ID = -1 } : rows[index];
     }
 
     public static ShopItemSellInfo GetArenaShopItemInfo(int id)
