@@ -908,12 +908,13 @@ public static class Program
         {
             ToggleGroup(view.transform.Find("bg/tgl_group"), "tgl_reproduce", "tgl_strengthen", "tgl_merge", "tgl_InlayGem");
             ToggleGroup(view.transform.Find("bg/left/tgl_group_equip"), "tgl_equiped", "tgl_unequiped");
-            ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/tgl_group"), "tgl_ctxl", "tgl_jcxl", "tgl_ctzh");
+            ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/tgl_group"), "tgl_ctxl", "tgl_jcxl", "tgl_ctzh")[0].isOn = true;
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Reproduce/reproduce_ctzh/ShowMode"), "Show_Ctzh", "Show_Wzzh");
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Strengthen/tgl_group"), "tgl_zbqh", "tgl_zbfm", "tgl_qhzy");
             ToggleGroup(view.transform.Find("bg/right/SmithyView_Merge/tgl_group"), "tgl_hc_1", "tgl_hc_2")[0].group.allowSwitchOff = true;
-            // Its parts, hidden until their tab shows them (mainMenuChosed), the recasting part's first page alone shown, the
-            // help hidden until asked for (SetSmithyComonTips), and the worn side of the worn/unworn filter on.
+            // Its parts, hidden until their tab shows them (mainMenuChosed), the recasting part's first page alone shown (its tab
+            // on, which SetPage takes as chosen), the help hidden until asked for (SetSmithyComonTips), and the worn side of the
+            // worn/unworn filter on.
             foreach (string part in new[] { "right/SmithyView_Reproduce", "right/SmithyView_Reproduce/reproduce_jcxl", "right/SmithyView_Reproduce/reproduce_ctzh",
                 "right/SmithyView_Strengthen", "right/SmithyView_Merge", "right/SmithyView_InlayGem", "btn_helpAndClose" })
             {
