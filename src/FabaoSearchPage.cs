@@ -372,7 +372,7 @@ using UnityEngine.UI;
                     {
                         continue;
                     }
-                    color = i;
+                    color = CDList[i].id;
                     break;
                 }
                 this.m_mark2 = color;
