@@ -68,7 +68,7 @@ public class AncientBattleStartPopupUIView : PopupUIBaseView
         string[] str = new string[2];
         str[0] = GameGlobal.GetLang("取消");
         str[1] = GameGlobal.GetLang("确定");
-        // The cancel button counts down for 15 seconds; when it ends, onBtn2 runs as if cancel
+        // The confirm button counts down for 15 seconds; when it ends, onBtn2 runs as if confirm
         // were pressed.
         ShowMessageBox(GameGlobal.GetLang("仙域战场"), GameGlobal.GetLang("仙域战场开启, 是否马上进入?"), str, BtnCallBack, "ancientBattleEnterNotify", false, 0, 15, true, true);
         if (this.roleTran == null)
@@ -82,10 +82,10 @@ public class AncientBattleStartPopupUIView : PopupUIBaseView
     private void BtnCallBack(int index)
     {
         // Every button (1, 2 and close=4) closes the popup and releases the popup queue; only
-        // index 1 joins.
+        // index 2, the confirm, joins.
         UISystem.Pop(UIType.AncientBattleStartPopupUIView, true);
         UIPopupQueueManager.Instance.SetPopUpFinish(PopupUIType.AncientBattleStartPopupUIView);
-        if (index == 1)
+        if (index == 2)
         {
             GameNetworkManager.ApplyAncientBattle(2, key);
         }

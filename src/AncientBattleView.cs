@@ -160,6 +160,7 @@ public class AncientBattleView : BaseView
     void refreshContent(TeldeRia.Network.EventSystem.NetworkEventArgs e)
     {
         List<PalaeoidApplyNotify> lst = e.protoObj as List<PalaeoidApplyNotify>;
+        lst.Sort(SortApplyInfo);
 
         for (int i = 0; i < lst.Count; i++)
         {

@@ -17,10 +17,11 @@ public enum PopupUIType
     WorldAnswerView,
     WorldBossNotifyView,
     WorldBossStartView,
-    AncientBattleStartApply,
-    AncientBattleStart,
     AncientBattlePopupUIView,
     AncientBattleStartPopupUIView,
+    // The server's sign-up and start notices queue their popups under these names.
+    AncientBattleStartApply = AncientBattlePopupUIView,
+    AncientBattleStart = AncientBattleStartPopupUIView,
     LabaPopView,
     LabaTipsView,
     LabaShowExpView,
