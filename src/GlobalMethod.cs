@@ -1444,7 +1444,7 @@ public static class GlobalMethod
         }
         MonsterNode node = DataTableManager.Get<ConfigMonsters>().GetMonsterXmlNodeByID(modelId);
         GameObject holder = new GameObject("Pet_" + modelId);
-        GameUtility.LoadNPC(holder, node == null ? modelId.ToString() : node.ResName, LayerMask.NameToLayer("UI"), (loader, go) => PlacePet(holder, parent, scale, iRat, callBack));
+        GameUtility.LoadNPC(holder, "Monster/" + (node == null ? modelId.ToString() : node.ResName) + ".unity3d", LayerMask.NameToLayer("UI"), (loader, go) => PlacePet(holder, parent, scale, iRat, callBack));
     }
 
     private static void PlacePet(GameObject pet, Transform parent, float scale, Vector3 rot, Action<GameObject> callBack)
