@@ -859,6 +859,8 @@ public static class Program
         });
         // The QR code view's icon drawn over the code's middle (blank art).
         StandInPlayer.RegisterPrefab("QRCodeLoginView", view => view.AddComponent<QRCodeLoginView>().Icon = new Texture2D(50, 50));
+        // The share view's QR code and its icon (blank art).
+        StandInPlayer.RegisterPrefab("ShareView", view => view.AddComponent<ShareView>().Icon = new Texture2D(50, 50));
         // The puzzle's five pieces, each dragged by its ptBlock, whose view the puzzle hands it as it opens.
         StandInPlayer.RegisterPrefab("PintuView", view =>
         {
