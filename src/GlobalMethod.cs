@@ -1409,19 +1409,21 @@ public static class GlobalMethod
         root.transform.SetParent(parent, false);
         root.transform.localRotation = Quaternion.Euler(0, rotY, 0);
         RoleModelProfile profile = RoleModelProfileExtract.GetRoleModelProfile(occupation, sex, goods, null, null);
-        RoleFactory.Instance.CreateModel(profile, layer >= 0 ? layer : LayerMask.NameToLayer("UI"), (GameObject go) =>
+        // The skeleton is there at once (as the leader's normal look in RoleFactory.RoleLoader): the views use the model
+        // right after this call; the parts merge into it as they load.
+        GameObject go = RoleFactory.GetRoleSkeleton(RoleFactory.GetRoleSkeletonPath(occupation, sex));
+        profile.m_Root = go;
+        GameUtility.AddChild(root, go);
+        NDKRoleSpore.Instance.SetAnimator(go, occupation, sex, aniController);
+        if (wing != null)
         {
-            GameUtility.AddChild(root, go);
-            NDKRoleSpore.Instance.SetAnimator(go, occupation, sex, aniController);
-            if (wing != null)
-            {
-                AddWingOnPlayer(go, wing.Using, true);
-            }
-            if (complete != null)
-            {
-                complete(go);
-            }
-        }, false);
+            AddWingOnPlayer(go, wing.Using, true);
+        }
+        RoleFactory.Instance.CreateModel(profile, layer >= 0 ? layer : LayerMask.NameToLayer("UI"), (System.Action<GameObject>)null, false);
+        if (complete != null)
+        {
+            complete(go);
+        }
         return root;
     }
 
