@@ -924,7 +924,12 @@ public static class Program
             view.transform.Find("bg/left/tgl_group_equip/tgl_equiped").GetComponent<Toggle>().isOn = true;
         });
         StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
-        StandInPlayer.RegisterPrefab("OpenAllActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
+        StandInPlayer.RegisterPrefab("OpenAllActivity", view =>
+        {
+            ToggleGroup(view.transform.Find("innerBg"), "Btn_Day");
+            // The slots of the day's rewards (its serialized imgList).
+            view.AddComponent<OpenAllActivity>().imgList = Each<Transform>(view.transform, "innerBg/center/Reward{0}", 0, 1, 2);
+        });
         StandInPlayer.RegisterPrefab("CommonShopView", view => ToggleGroup(view.transform, "GuildShopTabItem"));
         StandInPlayer.RegisterPrefab("RoleInfoView", view =>
         {
