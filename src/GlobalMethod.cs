@@ -1409,19 +1409,21 @@ public static class GlobalMethod
         root.transform.SetParent(parent, false);
         root.transform.localRotation = Quaternion.Euler(0, rotY, 0);
         RoleModelProfile profile = RoleModelProfileExtract.GetRoleModelProfile(occupation, sex, goods, null, null);
-        RoleFactory.Instance.CreateModel(profile, layer >= 0 ? layer : LayerMask.NameToLayer("UI"), (GameObject go) =>
+        // The skeleton is there at once (as the leader's normal look in RoleFactory.RoleLoader): the views use the model
+        // right after this call; the parts merge into it as they load.
+        GameObject go = RoleFactory.GetRoleSkeleton(RoleFactory.GetRoleSkeletonPath(occupation, sex));
+        profile.m_Root = go;
+        GameUtility.AddChild(root, go);
+        NDKRoleSpore.Instance.SetAnimator(go, occupation, sex, aniController);
+        if (wing != null)
         {
-            GameUtility.AddChild(root, go);
-            NDKRoleSpore.Instance.SetAnimator(go, occupation, sex, aniController);
-            if (wing != null)
-            {
-                AddWingOnPlayer(go, wing.Using, true);
-            }
-            if (complete != null)
-            {
-                complete(go);
-            }
-        }, false);
+            AddWingOnPlayer(go, wing.Using, true);
+        }
+        RoleFactory.Instance.CreateModel(profile, layer >= 0 ? layer : LayerMask.NameToLayer("UI"), (System.Action<GameObject>)null, false);
+        if (complete != null)
+        {
+            complete(go);
+        }
         return root;
     }
 
@@ -1444,7 +1446,7 @@ public static class GlobalMethod
         }
         MonsterNode node = DataTableManager.Get<ConfigMonsters>().GetMonsterXmlNodeByID(modelId);
         GameObject holder = new GameObject("Pet_" + modelId);
-        GameUtility.LoadNPC(holder, node == null ? modelId.ToString() : node.ResName, LayerMask.NameToLayer("UI"), (loader, go) => PlacePet(holder, parent, scale, iRat, callBack));
+        GameUtility.LoadNPC(holder, "Monster/" + (node == null ? modelId.ToString() : node.ResName) + ".unity3d", LayerMask.NameToLayer("UI"), (loader, go) => PlacePet(holder, parent, scale, iRat, callBack));
     }
 
     private static void PlacePet(GameObject pet, Transform parent, float scale, Vector3 rot, Action<GameObject> callBack)

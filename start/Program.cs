@@ -861,6 +861,8 @@ public static class Program
         });
         // The QR code view's icon drawn over the code's middle (blank art).
         StandInPlayer.RegisterPrefab("QRCodeLoginView", view => view.AddComponent<QRCodeLoginView>().Icon = new Texture2D(50, 50));
+        // The share view's QR code and its icon (blank art).
+        StandInPlayer.RegisterPrefab("ShareView", view => view.AddComponent<ShareView>().Icon = new Texture2D(50, 50));
         // The puzzle's five pieces, each dragged by its ptBlock, whose view the puzzle hands it as it opens.
         StandInPlayer.RegisterPrefab("PintuView", view =>
         {
@@ -925,7 +927,12 @@ public static class Program
             view.transform.Find("bg/left/tgl_group_equip/tgl_equiped").GetComponent<Toggle>().isOn = true;
         });
         StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
-        StandInPlayer.RegisterPrefab("OpenAllActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
+        StandInPlayer.RegisterPrefab("OpenAllActivity", view =>
+        {
+            ToggleGroup(view.transform.Find("innerBg"), "Btn_Day");
+            // The slots of the day's rewards (its serialized imgList).
+            view.AddComponent<OpenAllActivity>().imgList = Each<Transform>(view.transform, "innerBg/center/Reward{0}", 0, 1, 2);
+        });
         StandInPlayer.RegisterPrefab("CommonShopView", view => ToggleGroup(view.transform, "GuildShopTabItem"));
         StandInPlayer.RegisterPrefab("RoleInfoView", view =>
         {
