@@ -1408,7 +1408,7 @@ public static class GlobalMethod
         GameObject root = new GameObject(name);
         root.transform.SetParent(parent, false);
         root.transform.localRotation = Quaternion.Euler(0, rotY, 0);
-        RoleModelProfile profile = RoleModelProfileExtract.GetRoleModelProfile(occupation, sex, goods, null, null);
+        RoleModelProfile profile = RoleModelProfileExtract.GetRoleModelProfile(occupation, sex, goods, clothes);
         // The skeleton is there at once (as the leader's normal look in RoleFactory.RoleLoader): the views use the model
         // right after this call; the parts merge into it as they load.
         GameObject go = RoleFactory.GetRoleSkeleton(RoleFactory.GetRoleSkeletonPath(occupation, sex));
@@ -1446,7 +1446,13 @@ public static class GlobalMethod
         }
         MonsterNode node = DataTableManager.Get<ConfigMonsters>().GetMonsterXmlNodeByID(modelId);
         GameObject holder = new GameObject("Pet_" + modelId);
-        GameUtility.LoadNPC(holder, "Monster/" + (node == null ? modelId.ToString() : node.ResName) + ".unity3d", LayerMask.NameToLayer("UI"), (loader, go) => PlacePet(holder, parent, scale, iRat, callBack));
+        // The loaded model takes the holder's place and name (by which it is recycled): the callers read its Animator.
+        GameUtility.LoadNPC(holder, "Monster/" + (node == null ? modelId.ToString() : node.ResName) + ".unity3d", LayerMask.NameToLayer("UI"), (loader, go) =>
+        {
+            go.name = holder.name;
+            UnityEngine.Object.Destroy(holder);
+            PlacePet(go, parent, scale, iRat, callBack);
+        });
     }
 
     private static void PlacePet(GameObject pet, Transform parent, float scale, Vector3 rot, Action<GameObject> callBack)
