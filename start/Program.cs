@@ -765,6 +765,8 @@ public static class Program
         {
             TradeList(part.transform.Find("BuyPage/BtnPanel/Scroll View"));
             part.transform.Find("ShopPage/Shop/TakeCash").gameObject.SetActive(false);
+            // The buy page's catalogue, awake with the part (a category's tap sets its tips before showing it).
+            part.transform.Find("BuyPage/ShowCataloguePage").gameObject.AddComponent<ShowCataloguePage>();
             part.AddComponent<PlayerGoldTradeUI>();
         });
         // The magic weapon view's four page tabs, one toggle group, and the wear page's three goods tabs, another.
@@ -956,6 +958,15 @@ public static class Program
         StandInPlayer.RegisterPrefab("SwitchQualityView", view => ToggleGroup(view.transform, "Toggle_Low", "Toggle_Middle", "Toggle_High"));
         // EraseView: its cover image's material, the scratch mask's shader (the view sets its _RendTex).
         StandInPlayer.RegisterPrefab("EraseView", view => view.transform.Find("frt/Image").gameObject.AddComponent<Image>().material = new Material(Shader.Find("UI/Erase")));
+        // The market's category buttons: a big button's small buttons folded until its tap unfolds them (BtnOnClick).
+        StandInPlayer.RegisterPrefab("BigButton", button => button.transform.Find("Content").gameObject.SetActive(false));
+        // The market notice page: its buy page holds no market page (TradeGoldUI) of its own, so its searches (EquipSearchPage,
+        // FabaoSearchPage) find none there and go through the notice page (TradeNotice); its big button's template is folded too.
+        StandInPlayer.RegisterPrefab("TradeNoticeUI", view =>
+        {
+            StandInPlayer.HoldsNone(view.transform.Find("BuyPage").gameObject, typeof(TradeGoldUI));
+            view.transform.Find("BigButton/Content").gameObject.SetActive(false);
+        });
     }
 
     // The component T of each part that the path (a format) names, in order: a script's serialized list.
