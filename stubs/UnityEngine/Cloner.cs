@@ -40,7 +40,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
             var g = new GameObject(src.name, true, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes)
-            { selfActive = src.selfActive, layer = src.layer, tag = src.tag, placeholder = src.placeholder, hideFlags = src.hideFlags };
+            { selfActive = src.selfActive, layer = src.layer, tag = src.tag, placeholder = src.placeholder, lacking = src.lacking, hideFlags = src.hideFlags };
             map[src] = g;
             map[src.transform] = g.transform;
             g.transform.CopyPlace(src.transform);

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool selfActive = true, keptOnLoad;
         internal bool isAsset;      // a loaded prefab: outside the scene, no messages
         internal bool placeholder;  // a blank stand-in for a missing prefab (see Transform.Find, GetComponent)
+        internal Type[] lacking = Type.EmptyTypes;  // scripts that the missing prefab's part holds none of (StandInPlayer.HoldsNone)
         Transform tf;
 
         public GameObject() : this("New Game Object") { }
@@ -108,12 +109,13 @@ namespace UnityEngine
         }
 
         // In a placeholder tree a component that isn't there is added on first ask (but a widget is one kind: a button is no input field,
-        // and a script waking up that asks for its own kind, as of a label it takes from a pool, finds none there).
+        // and a script waking up that asks for its own kind, as of a label it takes from a pool, finds none there; nor does a script
+        // that the start says the part holds none of).
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             if (placeholder && typeof(UI.Selectable).IsAssignableFrom(type) && components.Any(c => c is UI.Selectable && !c.destroyed)) return null;
-            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !Engine.awaking.Contains(type)) return AddComponent(type);
+            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !Engine.awaking.Contains(type) && !lacking.Contains(type)) return AddComponent(type);
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

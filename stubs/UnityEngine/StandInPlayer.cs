@@ -21,6 +21,9 @@ namespace UnityEngine
         // A prefab that isn't here is a blank tree: build puts on it the scripts that the prefab holds, as a scene's are registered.
         public static void RegisterPrefab(string name, Action<GameObject> build) { Assets.prefabs[name] = build; }
 
+        // A part of such a prefab that holds none of these scripts: its blank tree adds none on ask, and GetComponent answers null.
+        public static void HoldsNone(GameObject part, params Type[] scripts) { part.lacking = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(part.lacking, scripts)); }
+
         // One frame: Start, Update, invokes, async operations, coroutines, LateUpdate, end-of-frame coroutines, then destroys.
         public static void Frame() { Engine.Frame(); }
         public static void Frames(int n) { for (int i = 0; i < n && !QuitRequested; i++) Engine.Frame(); }
