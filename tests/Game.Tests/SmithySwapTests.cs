@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using TeldeRia.Common.Data;
+using Xunit;
+using static GameServerTests;
+
+// The forge's strengthen swap, in the shared world.
+[Collection(World.Name)]
+public class SmithySwapTests : InTheWorld
+{
+    public SmithySwapTests(World world) : base(world)
+    {
+    }
+
+    // The swap's cost is the forge table's row for the pair's higher forge level and the append table's for its higher
+    // append level (Config/Chuancheng.xml): a sword at forge 2 and one at append 1 cost 20 + 10 crystals.
+    [Fact]
+    public void SwapCostsThePairsHigherLevels()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9201, roleID = role, goodsID = 1, goodsNum = 1, forgeLevel = 2, bagIndex = 20 },
+            new AddGoodsData { id = 9202, roleID = role, goodsID = 1, goodsNum = 1, forgeLevel = 1, nAppendPropLev = 1, bagIndex = 21 } });
+        string item = "click SmithyView/bg/left/scl_equip/content/prefabSmithyItem(Clone)#{0}/btn_self";
+        string shown = Show("click MainUIView/RightIconBox/Box/Smithy", "frames 30", "set SmithyView/bg/right/SmithyView_Strengthen/tgl_group/tgl_qhzy true", "frames 10",
+            "set SmithyView/bg/left/tgl_group_equip/tgl_unequiped true", "frames 10", string.Format(item, 1), "frames 5", string.Format(item, 2), "frames 5");
+        Assert.Contains("strengthen_qhzy/cryif_need/bg_right/txt_count: \"30\"", shown);
+        GameServerTests.Type("set SmithyView/bg/right/SmithyView_Strengthen/tgl_group/tgl_zbqh true", "click SmithyView/tr_goldPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9201, 0, 0, 0, 0, 0);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9202, 0, 0, 0, 0, 0);
+    }
+}
