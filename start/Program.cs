@@ -927,6 +927,10 @@ public static class Program
                 view.transform.Find("bg/" + part).gameObject.SetActive(false);
             }
             view.transform.Find("bg/left/tgl_group_equip/tgl_equiped").GetComponent<Toggle>().isOn = true;
+            // The strengthen swap's balance: the role's crystals (Money3), which its cost is checked against.
+            CurrencyInfo crystals = view.transform.Find("bg/right/SmithyView_Strengthen/strengthen_qhzy/cryif_have").gameObject.AddComponent<CurrencyInfo>();
+            crystals.infoType = CurrencyInfo.currencyInfoType.have;
+            crystals.currencytype = PlayerInfo.Type.Money3;
         });
         StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
         StandInPlayer.RegisterPrefab("OpenAllActivity", view =>
