@@ -550,6 +550,11 @@ public static class Program
             view.transform.Find("ChatBox/chatBg/mainVoice").gameObject.AddComponent<MainUIChatRecord2>();
             // The walking badge (its text bg/Des and its animation Donghua), shown while the role walks to a target.
             view.transform.Find("Showxunlu").gameObject.AddComponent<Showxunlu>();
+            // The top bar's first-pet eggs (FirstPet0 the look of pet 11500, FirstPet1 the others'), each counting down to its tap.
+            foreach (string egg in new[] { "FirstPet0", "FirstPet1" })
+            {
+                view.transform.Find("TopIconBox/Box2/FirstPetParent/" + egg).gameObject.AddComponent<FirstPetEgg>();
+            }
         });
         // The goods tips, on the UI layer as the prefab is.
         StandInPlayer.RegisterPrefab("TipsView", view =>

@@ -78,6 +78,9 @@ namespace GameServerStandIn
             public int WingID { get; set; }
             // The name of the role's shop in the gold market (none: no shop opened).
             public string ShopName { get; set; }
+            // When the first pet's egg hatches (milliseconds since 1970; 0: no egg) and the pet it holds (11500: the first egg's look).
+            public long GainPetTicks { get; set; }
+            public int GainPetID { get; set; }
             public List<Goods> Goods { get; set; } = new List<Goods>();
             public List<Skill> Skills { get; set; } = new List<Skill>();
             public List<Task> Tasks { get; set; } = new List<Task>();

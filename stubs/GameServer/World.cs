@@ -45,6 +45,8 @@ namespace GameServerStandIn
                 Gold = role.Gold,
                 UserMoney = role.UserMoney,
                 BagNum = role.BagNum,
+                GainPetTicks = role.GainPetTicks,
+                GainPetID = role.GainPetID,
                 // The server's seal stage: the first of the data's (a new server's).
                 ServerSealID = (int)XDocument.Load(Path.Combine(Config(), "Player", "BreakLevel.xml")).Descendants("Break").First().Attribute("BreakID"),
                 // The role's saved counters (the client reads indexes up to 39), none counted yet.
