@@ -1439,10 +1439,15 @@ public static class GlobalMethod
     public static void CreatPet3dModel(int modelId, Transform parent, float scale = 100f, Vector3 iRat = default(Vector3), Action<GameObject> callBack = null)
     {
         Stack<GameObject> pool;
-        if (petModels.TryGetValue(modelId, out pool) && pool.Count > 0)
+        // A recycled model that a scene load has destroyed since is dropped.
+        while (petModels.TryGetValue(modelId, out pool) && pool.Count > 0)
         {
-            PlacePet(pool.Pop(), parent, scale, iRat, callBack);
-            return;
+            GameObject pet = pool.Pop();
+            if (pet != null)
+            {
+                PlacePet(pet, parent, scale, iRat, callBack);
+                return;
+            }
         }
         MonsterNode node = DataTableManager.Get<ConfigMonsters>().GetMonsterXmlNodeByID(modelId);
         GameObject holder = new GameObject("Pet_" + modelId);

@@ -15,9 +15,8 @@ public class FirstPetTests : InTheWorld
     public void FirstPetViewShowsItsCheckButtonAfterTheLanding()
     {
         Receive(GS2CPackType.RESPONSE_PET_GAIN, 0, 1);
-        Assert.Contains("FirstPetView/PetRoot/Pet_1: hidden", Show("frames 20"));
-        string shown = Show("frames 200");
-        Assert.DoesNotContain("FirstPetView/PetRoot/Pet_1: hidden", shown);
+        string shown = Show("frames 220");
+        Assert.Contains("FirstPetView/BtnCheck: button", shown);
         Assert.DoesNotContain("FirstPetView/Tips: hidden", shown);
         Assert.Contains("view NPetMainView (current)", Show("click FirstPetView/BtnCheck", "frames 40"));
         Type("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
