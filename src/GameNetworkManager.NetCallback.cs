@@ -47,7 +47,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
             GameGlobal.Data.roleData.Gold = newGold;
         }
 
-        PlayerInfo.RefreshCoin((int)PlayerInfo.Type.Money3);
+        PlayerInfo.RefreshCoin(3);
         LaBaStateManager.RefreshTipAlive();
     }
 
@@ -116,7 +116,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
 
         // This runs whether or not the notice was for this role.
-        PlayerInfo.RefreshCoin((int)PlayerInfo.Type.Money4);
+        PlayerInfo.RefreshCoin(4);
     }
 
     #endregion

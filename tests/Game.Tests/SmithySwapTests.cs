@@ -27,4 +27,14 @@ public class SmithySwapTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9201, 0, 0, 0, 0, 0);
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9202, 0, 0, 0, 0, 0);
     }
+
+    // The crystals' notice refreshes the open swap page's balance (a have-widget of Money3), with no reopening of the tab.
+    [Fact]
+    public void CrystalsNoticeRefreshesTheSwapPagesBalance()
+    {
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Smithy", "frames 30", "set SmithyView/bg/right/SmithyView_Strengthen/tgl_group/tgl_qhzy true", "frames 10");
+        Receive(GS2CPackType.NOTIFY_MONEY3CHANGE, GameGlobal.Data.roleData.RoleID, 705, 1);
+        Assert.Contains("strengthen_qhzy/cryif_have/bg_right/txt_count: \"705\"", Show());
+        GameServerTests.Type("set SmithyView/bg/right/SmithyView_Strengthen/tgl_group/tgl_zbqh true", "click SmithyView/tr_goldPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
