@@ -936,7 +936,14 @@ public static class Program
             CurrencyInfo crystals = view.transform.Find("bg/right/SmithyView_Strengthen/strengthen_qhzy/cryif_have").gameObject.AddComponent<CurrencyInfo>();
             crystals.infoType = CurrencyInfo.currencyInfoType.have;
             crystals.currencytype = PlayerInfo.Type.Money3;
+            // The base property recast's balance: the role's gold (Money2), which its cost is checked against.
+            CurrencyInfo gold = view.transform.Find("bg/right/SmithyView_Reproduce/reproduce_jcxl/cryif_have").gameObject.AddComponent<CurrencyInfo>();
+            gold.infoType = CurrencyInfo.currencyInfoType.have;
+            gold.currencytype = PlayerInfo.Type.Money2;
         });
+        // The new affix's balance: the role's money in its cost's currency (SetTypeAndIfCost), which its cost is checked against.
+        StandInPlayer.RegisterPrefab("SmithyRepSpeView", view =>
+            view.transform.Find("bg/bg_full/right/cryif_MoneyHave").gameObject.AddComponent<CurrencyInfo>().infoType = CurrencyInfo.currencyInfoType.have);
         StandInPlayer.RegisterPrefab("OpenActivity", view => ToggleGroup(view.transform.Find("innerBg"), "Btn_Day"));
         StandInPlayer.RegisterPrefab("OpenAllActivity", view =>
         {
