@@ -259,8 +259,7 @@ public class PetItem : MonoBehaviour
 	{
 		BasicData = basic;
 		Icon.LoadSprite("pet", basic.PetIcon);
-		// The name field shows the carry level for a pet type, not a name.
-		petname.text = BasicData.CarryLev.ToString();
+		petname.text = GameGlobal.GetLang(BasicData.PetName);
 
 	}
 	
