@@ -60,7 +60,7 @@ namespace UnityEngine.EventSystems
         public class TriggerEvent : UnityEvent<BaseEventData> { }
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerEnter;
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
             public TriggerEvent callback = new TriggerEvent();
         }
 
