@@ -12,10 +12,11 @@ namespace GameServerStandIn
     {
         public class Goods
         {
-            // An item id of the data files (Goods.Xml), how many, and whether the role wears it (1).
+            // An item id of the data files (Goods.Xml), how many, whether the role wears it (1), and its quality.
             public int GoodsID { get; set; }
             public int Count { get; set; } = 1;
             public int Using { get; set; }
+            public int Quality { get; set; }
         }
 
         public class Skill

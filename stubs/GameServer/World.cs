@@ -51,7 +51,7 @@ namespace GameServerStandIn
                 ServerSealID = (int)XDocument.Load(Path.Combine(Config(), "Player", "BreakLevel.xml")).Descendants("Break").First().Attribute("BreakID"),
                 // The role's saved counters (the client reads indexes up to 39), none counted yet.
                 RoleCommonUseIntPamams = new List<int>(new int[40]),
-                GoodsDataList = role.Goods.Select((g, i) => Filled(new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i, Using = g.Using }, new HashSet<Type>())).ToList(),
+                GoodsDataList = role.Goods.Select((g, i) => Filled(new GoodsData { Id = i + 1, GoodsID = g.GoodsID, GCount = g.Count, BagIndex = i, Using = g.Using, Quality = g.Quality }, new HashSet<Type>())).ToList(),
                 SkillDataList = role.Skills.Select((s, i) => new SkillData { DbID = i + 1, SkillID = s.SkillID, SkillLevel = s.Level }).ToList(),
                 // The skill box's page 1: the seats that hold a skill.
                 skillEquipData = new Dictionary<int, SkillEquipData> { { 1, new SkillEquipData { PageData = role.Skills.Where(s => s.Seat > 0).ToDictionary(s => s.Seat, s => new SkillEquipPageDataData { Seat = s.Seat, SkillId = s.SkillID, SearUnlock = 1 }) } } },
