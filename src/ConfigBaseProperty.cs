@@ -78,9 +78,9 @@ public class ConfigBaseProperty : ScriptableObject, INodeData<BasePropertyConfig
             for (int i = 0; i < _NodeList.Length; i++)
             {
                 node = _NodeList[i];
-                // Rows whose ID or QualityID is not positive, including -1 defaults, are skipped
-                // here but not in PreCacheBase.
-                if (node.ID > 0 && node.QualityID > 0)
+                // Rows whose ID is not positive or whose QualityID is negative are skipped here but
+                // not in PreCacheBase; quality 0 is the plain one.
+                if (node.ID > 0 && node.QualityID >= 0)
                 {
                     List<BasePropertyConfigNode> templst = null;
                     if (configNodes.TryGetValue(node.QualityID, out templst))
