@@ -8,8 +8,8 @@ using Xunit;
 using static GameServerTests;
 
 // The jobs of the bag, the equipment, the shops, recharge and welfare, the lucky games and the red packets, run through
-// the start as a user would (typed commands) in the shared world (its role holds goods 1, 3 x5 and 1901 x4), with the
-// server's replies fed through NetworkEventSystem.
+// the start as a user would (typed commands) in the shared world (its role holds goods 1, 3 x5 and 1901 x4 of
+// quality 1), with the server's replies fed through NetworkEventSystem.
 [Collection(World.Name)]
 public class BagShopsTests : InTheWorld
 {
@@ -315,6 +315,41 @@ public class BagShopsTests : InTheWorld
         Assert.Contains("MaskRoot/prefab_msgBox(Clone)/txt_content: \"您的水晶不足，是否前往兑换\"", GameServerTests.Type("show").Last());
         GameServerTests.Type("click MaskRoot/prefab_msgBox(Clone)/btn_1");
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
+    // At level 40 with a shop, the herb bundle's Sell opens the role's shop, which lists it; put on the shelf, its fee
+    // (GoodsType.xml's cap, GoldShopParam.xml's ratio) grows with the count, and the shelf request carries both.
+    [Fact]
+    public void ShopPutsTheHerbOnItsShelfForAFee()
+    {
+        TeldeRia.Common.Data.RoleData roleData = TeldeRia.Common.Data.GameGlobal.Data.roleData;
+        int level = roleData.Level;
+        TeldeRia.Common.Data.GoldMarketData market = roleData.GoldMarket;
+        try
+        {
+            roleData.Level = 40;
+            roleData.GoldMarket = new TeldeRia.Common.Data.GoldMarketData { ShopName = "Hero's shop" };
+            GameServerTests.Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/2", "frames 30",
+                "click TipsView/body/Content/Tipgoods/Top/Btn_Group/Btn_Sell", "frames 60");
+            Receive((int)GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETPUBLISHCALLBACK, new TeldeRia.Common.Data.ClientGoldMarket { GoldMarket = new TeldeRia.Common.Data.GoldMarketData { Close = 1, OperateGold = 5000, ShopName = "Hero's shop" } });
+            string shop = "JiaoYiSuoView/Pnl/playergoldtradeui(Clone)/ShopPage/Shop/";
+            GameServerTests.Type("frames 30", "click " + shop + "SellPanel/Scroll View/Viewport/Content/sellitem(Clone)(Clone)", "frames 30");
+            Requested("20518: " + roleData.RoleID + " | 1901 ");
+            Receive((int)GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETQUERYGOODSDATA, new List<TeldeRia.Common.Data.MarketGoodsData> { new TeldeRia.Common.Data.MarketGoodsData { RoleID = -1, referencePrice = 10 } });
+            string page = shop + "shangjiapanel(Clone)/GoodsInfoPage/";
+            Assert.Contains(page + "Fee/Text: \"1\"", GameServerTests.Type("frames 30", "show").Last());
+            Assert.Contains(page + "Fee/Text: \"2\"", GameServerTests.Type("click " + page + "Num/PlusBtn", "frames 5", "show").Last());
+            GameServerTests.Type("click " + page + "OKBtn", "frames 30");
+            Requested("20524: " + roleData.RoleID + " | 1 | 3 | 2 | 10 | 0");
+        }
+        finally
+        {
+            roleData.Level = level;
+            roleData.GoldMarket = market;
+        }
+        // The trade house opens on the market used last: the diamond market again for the other tests.
+        GameServerTests.Type("click JiaoYiSuoView/JiaoYiSuoTab/BtnDianmond", "frames 10", "click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Assert.StartsWith("view MainUIView" + System.Environment.NewLine, GameServerTests.Show());
     }
 
     // A gift the server says another role offers waits its turn in the pop-up queue and opens the deal list with the

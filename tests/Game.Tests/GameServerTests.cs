@@ -155,7 +155,7 @@ public class World : IDisposable
                 role.LifeV = 500;
                 role.MagicV = 100;
                 role.Money1 = 100;
-                role.Goods.AddRange(new[] { new Database.Goods { GoodsID = 1, Count = 1 }, new Database.Goods { GoodsID = 3, Count = 5 }, new Database.Goods { GoodsID = 1901, Count = 4 } });
+                role.Goods.AddRange(new[] { new Database.Goods { GoodsID = 1, Count = 1 }, new Database.Goods { GoodsID = 3, Count = 5 }, new Database.Goods { GoodsID = 1901, Count = 4, Quality = 1 } });
                 role.Skills.AddRange(new[] { new Database.Skill { SkillID = 1101, Seat = 1 }, new Database.Skill { SkillID = 1102, Seat = 2 } });
             }
         });
