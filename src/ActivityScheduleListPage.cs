@@ -172,14 +172,13 @@ public class ActivityScheduleListPage : MonoBehaviour
                         )
                 {
                     ActivityScheduleListItem item;
-                    // Existing pooled items are reused by the source index i, not by cnt. If i
-                    // passes the pool size, the method returns early, which skips the refresh, the
-                    // sort and the WaitTime coroutine.
+                    // Existing pooled items are reused by the match count cnt, so each item lines
+                    // up with its entry in tempDataList.
                     if (cnt < m_ItemList.Count)
                     {
-                        if (i <= m_ItemList.Count - 1)
+                        if (cnt <= m_ItemList.Count - 1)
                         {
-                            item = m_ItemList[i];
+                            item = m_ItemList[cnt];
                         }
                         else
                         {
@@ -223,12 +222,16 @@ public class ActivityScheduleListPage : MonoBehaviour
                     }
                 }
             }
-            // Items are refreshed by pool index, so tempDataList needs at least as many entries as
-            // m_ItemList. A pool left larger by an earlier, longer list makes the index go out of
-            // range.
-            for (int k = 0; k < m_ItemList.Count; k++)
+            // Items are refreshed by pool index, one for each entry in tempDataList. Pooled items
+            // beyond that count still hold an earlier list's entries, so they are removed.
+            for (int k = 0; k < tempDataList.Count; k++)
             {
                 m_ItemList[k].RefreshByID(tempDataList[k]);
+            }
+            for (int k = m_ItemList.Count - 1; k >= tempDataList.Count; k--)
+            {
+                Destroy(m_ItemList[k].gameObject);
+                m_ItemList.RemoveAt(k);
             }
             tempDataList.Clear();
         }
@@ -378,9 +381,9 @@ public class ActivityScheduleListPage : MonoBehaviour
         Sequence clickSequence = DOTween.Sequence();
         for (int i = 0; i < needShowItems.Count; i++)
         {
-            // Items come from m_ItemList by index, so the pool must hold at least as many items as
-            // needShowItems. This method never creates items.
-            ActivityScheduleListItem item = m_ItemList[i];
+            // Items come from m_ItemList by index. Missing items are created and added to the
+            // pool.
+            ActivityScheduleListItem item = i < m_ItemList.Count ? m_ItemList[i] : CreatePooledItem();
             item.transform.SetParent(m_Items.transform, false);
             // Each item starts flattened to zero Y scale and grows to full size after a 0.03 s
             // step per item, giving a staggered reveal.
@@ -429,7 +432,7 @@ public class ActivityScheduleListPage : MonoBehaviour
                 if (itemData.Type1.Contains(m_ActivityMainType)
                         )
                 {
-                    ActivityScheduleListItem item = m_ItemList[cnt];
+                    ActivityScheduleListItem item = cnt < m_ItemList.Count ? m_ItemList[cnt] : CreatePooledItem();
                     item.transform.SetParent(m_Items.transform, false);
                     item.transform.localScale = new Vector3(1, 0f, 1);
                     clickSequence.AppendInterval(0.03f);
@@ -452,13 +455,30 @@ public class ActivityScheduleListPage : MonoBehaviour
         StartCoroutine(WaitTime(isShow));
     }
 
+    private ActivityScheduleListItem CreatePooledItem()
+    {
+        ActivityScheduleListItem item;
+        if (prefab == null)
+        {
+            prefab = GlobalMethod.NEW<ActivityScheduleListItem>(null);
+            item = prefab;
+            item.transform.SetParent(m_Items.transform, false);
+        }
+        else
+        {
+            item = Instantiate(prefab.gameObject, m_Items.transform).GetComponent<ActivityScheduleListItem>();
+        }
+        m_ItemList.Add(item);
+        return item;
+    }
+
     /// <summary>
     /// 初始化标签
     /// </summary>
     private void InitTabBtn()
     {
         // Reuses existing tab buttons by index and creates only the missing ones. Surplus buttons
-        // from a longer earlier tab set stay in place.
+        // from a longer earlier tab set stay in place but are hidden.
         for (int i = 0, imax = TabTypeList.Count; i < imax; i++)
         {
             TabBtnTop _itemScript = null;
@@ -478,6 +498,11 @@ public class ActivityScheduleListPage : MonoBehaviour
             _itemScript.m_ActivityViceType = activityViceType;
             _itemScript.m_txt.text = GameGlobal.GetLang(key);
             EventTriggerListener.Get(_itemScript.gameObject).onClick = this.TabBtnSelectChange;
+            _itemScript.gameObject.SetActive(true);
+        }
+        for (int i = TabTypeList.Count; i < n_TabItemList.Count; i++)
+        {
+            n_TabItemList[i].gameObject.SetActive(false);
         }
     }
 
@@ -656,6 +681,20 @@ public class ActivityScheduleListPage : MonoBehaviour
         StopTimer();
     }
 
+    public static string GetNextStartTime(string now, string[] windows)
+    {
+        string next = null;
+        for (int i = 0; i < windows.Length; i++)
+        {
+            string[] window = windows[i].Split(';');
+            if (window.Length == 2 && now.CompareTo(window[0]) < 0 && (next == null || window[0].CompareTo(next) < 0))
+            {
+                next = window[0];
+            }
+        }
+        return next;
+    }
+
     /// <summary>
     /// 获取活动项状态
     /// </summary>
@@ -747,8 +786,8 @@ public class ActivityScheduleListPage : MonoBehaviour
                     if (firstTime.Length == 2 && lastTime.Length == 2)
                     {
                         // If the first window starts before the last one ends, all windows fall
-                        // within one day. Before the first start the state is Unstart, and after
-                        // it the state is UsedUp.
+                        // within one day. Before the start of a window still to come the state is
+                        // Unstart, and after the last start the state is UsedUp.
                         if (firstTime[0].CompareTo(lastTime[1]) < 0)
                         {
                             //非跨越第二天
@@ -761,9 +800,9 @@ public class ActivityScheduleListPage : MonoBehaviour
                             }
                             else
                             {
-                                //已经结束
-                                leftTime = null;
-                                isInOpenDay = false;
+                                //等待下一时段或已经结束
+                                leftTime = GetNextStartTime(n, str_split);
+                                isInOpenDay = leftTime != null;
                             }
                         }
                         else
