@@ -90,11 +90,10 @@ public class AncientBattleInfo : MonoBehaviour
 
                 int iSecond;
                 System.DateTime dt = TimeManager.GetCorrectDateTime();
-                // Seconds and minutes are cut from the default DateTime string, split on the space
-                // and then on ':'. This depends on the current culture's format.
-                iSecond = int.Parse(dt.ToString().Split(' ')[1].Split(':')[2]);
+                // Seconds and minutes are read from the corrected DateTime.
+                iSecond = dt.Second;
 
-                int iMinute = int.Parse(TimeManager.GetCorrectDateTime().ToString().Split(' ')[1].Split(':')[1]);
+                int iMinute = dt.Minute;
                 // Start countdown counts to minute 30 plus 175 seconds. At xx:31:10 it gives 175 -
                 // 70 = 105 seconds. It is shown only when more than 15 remain.
                 this.m_iStartCD = 175 - ((iMinute - 30) * 60 + iSecond);
