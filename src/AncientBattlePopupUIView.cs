@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using TeldeRia.Common.Manager;
@@ -32,15 +33,15 @@ public class AncientBattlePopupUIView : PopupUIBaseView
         ani1 = param[1];
         ani2 = param[2];
         
-        float posX = float.Parse(param[3]);
-        float posY = float.Parse(param[4]);
-        float posZ = float.Parse(param[5]);
+        float posX = float.Parse(param[3], CultureInfo.InvariantCulture);
+        float posY = float.Parse(param[4], CultureInfo.InvariantCulture);
+        float posZ = float.Parse(param[5], CultureInfo.InvariantCulture);
 
-        float rotaX = float.Parse(param[6]);
-        float rotaY = float.Parse(param[7]);
-        float rotaZ = float.Parse(param[8]);
+        float rotaX = float.Parse(param[6], CultureInfo.InvariantCulture);
+        float rotaY = float.Parse(param[7], CultureInfo.InvariantCulture);
+        float rotaZ = float.Parse(param[8], CultureInfo.InvariantCulture);
 
-        float scaleN = float.Parse(param[9]);
+        float scaleN = float.Parse(param[9], CultureInfo.InvariantCulture);
 
         pos = new Vector3(posX, posY, posZ);
         rota = new Vector3(rotaX, rotaY, rotaZ);
@@ -119,8 +120,8 @@ public class AncientBattlePopupUIView : PopupUIBaseView
         go.transform.Find("txt_content").GetComponent<Text>().text = GameGlobal.GetLang(content);
         Button closebutton = go.transform.Find("btn_close").GetComponent<Button>();
         closebutton.gameObject.SetActive(isShowClose);
-        // AddListener without clearing first, so each call stacks another close handler and
-        // callback(4) can fire more than once.
+        // Clearing first keeps a single close handler, so callback(4) fires once per click.
+        closebutton.onClick.RemoveAllListeners();
         closebutton.onClick.AddListener(delegate
         {
             if (callback != null)
