@@ -389,6 +389,7 @@ public class AncientBattleShopView : BaseView
             {
                 saleTxt.text = string.Empty;
                 _buyLimitBg.SetActive(false);
+                saleOutBg.SetActive(false);
             }
 
             _itemDic[t.gameObject] = yuanbaoInfo;
