@@ -104,16 +104,19 @@ class AutoUserDrugsUIView : GenAutoUserDrugsUIView
             }
         }, false);
 
+        btn_close.onClick.RemoveListener(CloseView);
         btn_close.onClick.AddListener(CloseView);
         EventTriggerListener.Get(btn_close.gameObject).onDown = (obj) =>
         {
             GlobalMethod.PlayUISound("ui_8", "ui");
         };
+        btn_close2.onClick.RemoveListener(CloseLeftView);
         btn_close2.onClick.AddListener(CloseLeftView);
         EventTriggerListener.Get(btn_close2.gameObject).onDown = (obj) =>
         {
             GlobalMethod.PlayUISound("ui_8", "ui");
         };
+        btn_leftCloseButton.onClick.RemoveListener(CloseLeft);
         btn_leftCloseButton.onClick.AddListener(CloseLeft);
 
         UIEventListener.Get(btn_BloodBtn.gameObject).OnClick = OpenLeft;
@@ -121,9 +124,13 @@ class AutoUserDrugsUIView : GenAutoUserDrugsUIView
         UIEventListener.Get(btn_BloodBtn.gameObject).OnDown = OpenLeftDown;
         UIEventListener.Get(btn_MagicBtn.gameObject).OnDown = OpenLeftDown;
 
+        slider_autoBlood.onValueChanged.RemoveListener(OnSliderChange);
         slider_autoBlood.onValueChanged.AddListener(OnSliderChange);
+        slider_autoMagic.onValueChanged.RemoveListener(OnSliderChange);
         slider_autoMagic.onValueChanged.AddListener(OnSliderChange);
+        toggle_blood.onValueChanged.RemoveListener(OnBloodToggleChanged);
         toggle_blood.onValueChanged.AddListener(OnBloodToggleChanged);
+        toggle_magic.onValueChanged.RemoveListener(OnMagicToggleChanged);
         toggle_magic.onValueChanged.AddListener(OnMagicToggleChanged);
         //初始化设置
         InitAutoSetting();
