@@ -17,6 +17,8 @@ public class BeStiffRenderer : MonoBehaviour
 
     private DissolutionEffectType effectType;
 
+    private DissolutionEffectType beStiffType;
+
     void Awake()
     {
         if (gameObject == null)
@@ -83,17 +85,18 @@ public class BeStiffRenderer : MonoBehaviour
         {
             // Light keeps the original materials and only plays the hit effect.
             ResetAtlas();
+            isplay = true;
         }
         else
         {
-            if (beStiffMeshDic == null)
+            if (beStiffMeshDic == null || beStiffType != effectType)
             {
                 LoadMaterial();
             }
             else
             {
-                // Cached dissolve materials are reused; they were built from whichever type loaded
-                // first, not the current effectType.
+                // Cached dissolve materials are reused when they were built for the current
+                // effectType.
                 for (int i = 0; i < this.orignalMeshDic.Count; i++)
                 {
                     this.MeshRenderers[i].materials = this.beStiffMeshDic[this.MeshRenderers[i]];
@@ -226,6 +229,7 @@ public class BeStiffRenderer : MonoBehaviour
             return;
         }
         this.beStiffMeshDic = new Dictionary<SkinnedMeshRenderer, Material[]>();
+        this.beStiffType = this.effectType;
         for (int i = 0; i < this.MeshRenderers.Length; i++)
         {
             Material[] mats = new Material[this.MeshRenderers[i].materials.Length];
