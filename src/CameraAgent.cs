@@ -47,7 +47,7 @@ public class CameraAgent : behaviac.Agent
                     mIsFollowTarget = true;
                     // The offset is captured once, when the target is locked. Update reapplies it
                     // every frame, so the camera keeps this fixed spacing while the target moves.
-                    mFollowOffset = mTarget.position - mCamera.position;
+                    mFollowOffset = mCamera.position - mTarget.position;
                 }
                 else
                 {
@@ -189,7 +189,7 @@ public class CameraAgent : behaviac.Agent
             Vector2 vt = Bezier.Calculate(Vector2.zero, new Vector2(0.1f, 1.5f), Vector2.right, t);
             curRange = vt.y * range;
             deltaPos = Random.insideUnitCircle * curRange * Mathf.Sin(pilen * t);
-            mCamera.localPosition = savePosition + deltaPos;
+            mCamera.position = savePosition + deltaPos;
             yield return 0;
         }
         // Puts back the position saved before the shake, dropping the last random offset.
