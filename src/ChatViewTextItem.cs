@@ -732,6 +732,11 @@ public class ChatViewTextItem : MonoBehaviour
                 this.txt_name.text = string.Format("{0}", cti.FromRoleName);
                 this.btn_head.onClick.RemoveAllListeners();
             }
+            else
+            {
+                this.btn_head.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.btnHeadCallback));
+                this.btn_head.onClick.AddListener(new UnityEngine.Events.UnityAction(this.btnHeadCallback));
+            }
             if (null != base.transform.Find("normalPart/contentPart/bg_text/LeftPack"))
             {
                 base.transform.Find("normalPart/contentPart/bg_text/LeftPack").gameObject.SetActive(false);
