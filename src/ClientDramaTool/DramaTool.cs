@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace ClientDramaTool
@@ -25,9 +26,9 @@ namespace ClientDramaTool
 				return Vector3.zero;
 			}
 			
-			float x = float.Parse(strs[0]);
-			float y = float.Parse(strs[1]);
-			float z = float.Parse(strs[2]);
+			float x = float.Parse(strs[0], CultureInfo.InvariantCulture);
+			float y = float.Parse(strs[1], CultureInfo.InvariantCulture);
+			float z = float.Parse(strs[2], CultureInfo.InvariantCulture);
 			
 			toReturn = new Vector3(x,y,z);
 			return toReturn;
