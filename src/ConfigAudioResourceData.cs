@@ -22,8 +22,8 @@ public class ConfigAudioResourceData : ScriptableObject, INodeData<ConfigPublicI
     /// <summary> 音频生命周期类型转换 </summary>
     private AudioLifeTimeType ConvertConfigToCode(int holdeTimeType)
     {
-        // Every known value, -1, 0 and 1, maps to WithScene, so Once and Dontdestroy are never
-        // returned. An unknown value is logged and also gives WithScene.
+        // The known values map as -1 to WithScene, 0 to Once and 1 to Dontdestroy.
+        // An unknown value is logged and gives WithScene.
         AudioLifeTimeType type = AudioLifeTimeType.WithScene;
         if (holdeTimeType == -1)
         {
@@ -31,11 +31,11 @@ public class ConfigAudioResourceData : ScriptableObject, INodeData<ConfigPublicI
         }
         else if (holdeTimeType == 0)
         {
-            type = AudioLifeTimeType.WithScene;
+            type = AudioLifeTimeType.Once;
         }
         else if (holdeTimeType == 1)
         {
-            type = AudioLifeTimeType.WithScene;
+            type = AudioLifeTimeType.Dontdestroy;
         }
         else
         {
