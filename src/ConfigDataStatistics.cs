@@ -62,9 +62,12 @@ public class ConfigDataStatistics : ScriptableObject, INodeData<NodeSystemParams
         }
         else
         {
-            // Runs only outside play mode, so uploadIDList is filled when the asset is built. At
-            // that point Dict has not been filled by this method and must already hold entries for
-            // the lookup to find anything.
+            // Runs only outside play mode, so uploadIDList is filled when the asset is built. Dict
+            // is filled from NodeList first so the lookup can find the parameter.
+            for (int i = 0; i < NodeList.Length; i++)
+            {
+                Dict[NodeList[i].Name] = NodeList[i];
+            }
             PreGuideUploadIDs();
         }
     }
