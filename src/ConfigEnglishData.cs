@@ -39,9 +39,8 @@ public class ConfigEnglishData : ScriptableObject, INodeData<NodeOtherLangData>,
         if (Application.isPlaying == true)
         {
             // A count equal to the node array length is taken as already built. After the first
-            // build NodeList is nulled, so a second call with differing counts would reach a null
-            // array.
-            if (Datas.Count == _NodeList.Length)
+            // build NodeList is nulled, so a null array is also taken as already built.
+            if (_NodeList == null || Datas.Count == _NodeList.Length)
                 return;
 
             NodeOtherLangData data = null;
