@@ -102,6 +102,8 @@ public class ConfigEntryDescribe : ScriptableObject, INodeData<EntryDescribeNode
             return null;
 
         EntryDescribeNode node = null;
+        if (EntryDescribeNodeDict == null)
+            EntryDescribeNodeDict = new Dictionary<int, EntryDescribeNode>();
         if (EntryDescribeNodeDict.Count <= 0)
             PreCacheXmlNodes();
 
@@ -117,7 +119,7 @@ public class ConfigEntryDescribe : ScriptableObject, INodeData<EntryDescribeNode
     public string GetExcellencePorpType(int id)
     {
         EntryDescribeNode node = null;
-        if (EntryDescribeNodeDict.TryGetValue(id, out node))
+        if (EntryDescribeNodeDict != null && EntryDescribeNodeDict.TryGetValue(id, out node))
             return node.NameString;
 
         return "NONE"; 
