@@ -35,9 +35,8 @@ public class ConfigFashion : ScriptableObject, INodeData<NodeFashionData>, IConf
         if (Application.isPlaying)
         {
             // Guards against a second call appending the rows again. Because NodeList is then set
-            // to null, calling this again after the first run would throw on _NodeList.Length
-            // unless the counts happened to match first.
-            if (Datas.Count == _NodeList.Length) { return; }
+            // to null, calling this again after the first run returns once the array is gone.
+            if (_NodeList == null || Datas.Count == _NodeList.Length) { return; }
             NodeFashionData node = null;
 
             for (int i = 0; i < _NodeList.Length; ++i)
