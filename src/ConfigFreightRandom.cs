@@ -139,9 +139,10 @@ public class ConfigFreightRandom : ScriptableObject, INodeData<ConfigPublicItem>
 
         for (int i = 0; i < groupIDArr.Length; i++)
         {
-            // ToDictionary throws when two groups share a GoodsID. A group ID that is missing from
+            // When two groups share a GoodsID, the later group's entry wins. A group ID that is missing from
             // FreightRandomDict throws KeyNotFoundException.
-            returnDict = returnDict.Concat(FreightRandomDict[groupIDArr[i]].ItemDict).ToDictionary(k => k.Key, v => v.Value);
+            foreach (var kv in FreightRandomDict[groupIDArr[i]].ItemDict)
+                returnDict[kv.Key] = kv.Value;
         }
 
         return returnDict;
