@@ -64,7 +64,7 @@ public class ConfigFuBen : ScriptableObject, INodeData<DailyFuBenData>, IConfigB
 	
 	/// <summary>
 	/// Builds the runtime indexes from the serialized node list, and only while playing. Every node
-	/// goes into DailyFBAll_Dic by MapCode. Only tab 1 and tab 2 nodes are counted and indexed by
+	/// with a new MapCode goes into DailyFBAll_Dic by MapCode. Only tab 1 and tab 2 nodes are counted and indexed by
 	/// ID.
 	/// </summary>
 	public void InitConfigData()
@@ -81,9 +81,10 @@ public class ConfigFuBen : ScriptableObject, INodeData<DailyFuBenData>, IConfigB
                 tempKey = node.MapCode;
                 if (DailyFBAll_Dic.ContainsKey(tempKey))
                 {
-                    // This only logs. The Add below still throws on a duplicate MapCode, so one
-                    // repeated map code in the data stops the whole load.
+                    // A repeated map code is logged and that node is skipped, so the first node
+                    // with the map code is kept and the rest of the load goes on.
                     NKDebugTool.LogError("存在相同键值，key:" + tempKey);
+                    continue;
                 }
                 DailyFBAll_Dic.Add(tempKey, node);
                 tabId = node.TabID;
