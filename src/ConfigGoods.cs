@@ -270,13 +270,13 @@ public class ConfigGoods : ScriptableObject,INodeData<GoodNode>, IConfigBaseData
 			}
 			
 		}
-		// The comparer dereferences the item rows, so every weapon here must have a row; it never
-		// returns 0, so equal categories give an unstable order.
-		unwearedWeapons.Sort((gd1, gd2) => { return (GetGoodsXmlNodeByID(gd1.GoodsID).Categoriy <= GetGoodsXmlNodeByID(gd2.GoodsID).Categoriy) ? -1 : 1; });
+		// The comparer dereferences the item rows, so every weapon here must have a row; equal
+		// categories compare as equal, and their relative order is not kept.
+		unwearedWeapons.Sort((gd1, gd2) => { return GetGoodsXmlNodeByID(gd1.GoodsID).Categoriy.CompareTo(GetGoodsXmlNodeByID(gd2.GoodsID).Categoriy); });
 
-		unwearedMagicWeapons.Sort((gd1, gd2) => { return (GetGoodsXmlNodeByID(gd1.GoodsID).Categoriy <= GetGoodsXmlNodeByID(gd2.GoodsID).Categoriy) ? -1 : 1; });
+		unwearedMagicWeapons.Sort((gd1, gd2) => { return GetGoodsXmlNodeByID(gd1.GoodsID).Categoriy.CompareTo(GetGoodsXmlNodeByID(gd2.GoodsID).Categoriy); });
 
-		itemsList.Sort((gd1, gd2) => { return (gd1.BagIndex <= gd2.BagIndex) ? -1 : 1; });
+		itemsList.Sort((gd1, gd2) => { return gd1.BagIndex.CompareTo(gd2.BagIndex); });
 
 		myGoodsList.AddRange(unwearedWeapons);
 		myGoodsList.AddRange(unwearedMagicWeapons);
