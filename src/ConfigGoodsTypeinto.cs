@@ -46,7 +46,7 @@ public class ConfigGoodsTypeinto : ScriptableObject,INodeData<ConfigPublicItem>,
 	/// </summary>
 	public void PreCacheXmlNodes()
 	{
-		if (GoodsTypeintoXmlNodeDict.Count > 0)
+		if (GoodsTypeintoXmlList.Count > 0)
 			return;
 		float realtimeSinceStartup = Time.realtimeSinceStartup;
 		NKLog.Debug("PreCacheGoodsTypeintoXmlNodes start...");
