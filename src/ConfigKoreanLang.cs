@@ -41,7 +41,7 @@ public class ConfigKoreanLang : ScriptableObject
         {
             // Skips a second call once every row is indexed; repeated Chinese keys make Count
             // smaller than Length, so indexing then runs again.
-            if (Datas.Count == NodeList.Length)
+            if (NodeList == null || Datas.Count == NodeList.Length)
                return;
             NodeOtherLangData nodeSynbol = null;
             for (int i = 0; i < NodeList.Length; i++)
