@@ -23,7 +23,9 @@ public class NodeMailData
 [Serializable]
 public class BaseItemData
 {
+    [SerializeField]
     private int m_ID;               //道具id
+    [SerializeField]
     private int m_Count;            //道具使用数量
     public BaseItemData(int ID, int count)
     {
@@ -80,6 +82,7 @@ public class ConfigMailData : ScriptableObject, INodeData<ConfigPublicItem>, ICo
     [HideInInspector]
     public string _pathAsset = null;
 
+    [SerializeField, HideInInspector]
     private List<NodeMailData> dataList = new List<NodeMailData>();
 
     private Dictionary<int, NodeMailData> Datas = new Dictionary<int, NodeMailData>(); //key = ID
