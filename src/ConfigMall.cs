@@ -85,8 +85,8 @@ public class ConfigMall : ScriptableObject, INodeData<NodeMall>, IConfigBaseData
                 // Groups nodes by GoodsID and then by node ID, so one goods can be sold through
                 // several entries.
                 AddDataForGoodsIDKeyDic(mallNode.GoodsID, mallNode);
-                // Add throws if two nodes share a GoodsID under the same FirstTabID.
-                dic.Add(mallNode.GoodsID, mallNode);
+                // If two nodes share a GoodsID under the same FirstTabID, the later node overwrites the earlier one.
+                dic[mallNode.GoodsID] = mallNode;
             }
             NodeList = null;
         }
