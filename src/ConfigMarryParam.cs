@@ -75,9 +75,9 @@ public class ConfigMarryParam : ScriptableObject, INodeData<MarryParamItem>, ICo
                 if (paramDict.ContainsKey(key))
                 {
                     NKDebugTool.LogError("存在相同键值，key:" + key);
+                    continue;
                 }
-                // Add runs after the log, so a duplicate Name still throws. A null Name throws
-                // too.
+                // A duplicate Name is logged and skipped; a null Name throws.
                 paramDict.Add(key, node.Value);
             }
             NodeList = null;
