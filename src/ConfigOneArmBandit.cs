@@ -411,6 +411,10 @@ public class ConfigOneArmBandit : ScriptableObject, INodeData<LaBaData>, IConfig
     /// </summary>
     public List<int> GetLaPaRewardSpend()
     {
+        if (labaRewardSpendList.Count == 0)
+        {
+            PreLaPaRewardSpend();
+        }
         return labaRewardSpendList;
     }
 
