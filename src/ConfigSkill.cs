@@ -78,11 +78,15 @@ public class ConfigSkill : ScriptableObject,INodeData<SkillLogicData>,IConfigBas
             for (int i = 0; i < _NodeList.Length; i++)
             {
                 SkillLogicData node = _NodeList[i];
-                // A repeated SkillId keeps the first node. This path fills only skillLogicDataMgr,
-                // so GetSkillByResID finds nothing after it.
+                // A repeated SkillId or ResID keeps the first node. This path fills both
+                // skillLogicDataMgr and skillLogicDataList.
                 if (!skillLogicDataMgr.ContainsKey(node.SkillId))
                 {
                     skillLogicDataMgr.Add(node.SkillId, node);
+                }
+                if (!skillLogicDataList.ContainsKey(node.ResID))
+                {
+                    skillLogicDataList.Add(node.ResID, node);
                 }
             }
             // After this, _NodeList is null, so a second play-mode call would fail on
@@ -355,7 +359,7 @@ public class ConfigSkill : ScriptableObject,INodeData<SkillLogicData>,IConfigBas
     public SkillLogicData GetSkillByResID(int resID)
     {
         SkillLogicData ret = null;
-        // Filled only by the XML and binary loaders, not by InitConfigData.
+        // Filled by the XML and binary loaders and by InitConfigData in play mode.
         skillLogicDataList.TryGetValue(resID, out ret);
 
         return ret;
