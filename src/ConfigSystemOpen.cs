@@ -338,8 +338,7 @@ public class ConfigSystemOpen : ScriptableObject, INodeData<GongnengNoticeItemDa
 
 
     /// <summary>
-    /// LoadListByXml is an iterator, so calling it without StartCoroutine runs none of its body and
-    /// the lists are not reloaded.
+    /// LoadListByXml is an iterator, so it is stepped to its end here to reload the lists at once.
     /// </summary>
     public void RefreshAllIcons(bool reload = false)
     {
@@ -347,7 +346,8 @@ public class ConfigSystemOpen : ScriptableObject, INodeData<GongnengNoticeItemDa
         {
             IconsOpenDict.Clear();
             IconsOpenDictReal.Clear();
-            LoadListByXml();
+            IEnumerator loader = LoadListByXml();
+            while (loader.MoveNext()) { }
         }
         UpdateIcons(true);
     }
