@@ -115,8 +115,8 @@ public class ConfigSystemParams : ScriptableObject, INodeData<NodeSystemParams>,
         if (s_AutoAddMagicVGoodsIDs == null)
         {
             s_AutoAddMagicVGoodsIDs = new List<int>();
-            // A missing key returns an empty string, and int.Parse("") throws; unlike
-            // ForceBlockSkillIDs, no empty entries are skipped here.
+            // A missing key returns an empty string; as in ForceBlockSkillIDs, empty entries
+            // are skipped here.
             string rawValue = GetValueByName("AutoAddMagicVGoodsIDs");
             string[] IDs = rawValue.Split(new char[]
             {
@@ -124,7 +124,10 @@ public class ConfigSystemParams : ScriptableObject, INodeData<NodeSystemParams>,
             });
             foreach (string id in IDs)
             {
-                s_AutoAddMagicVGoodsIDs.Add(int.Parse(id));
+                if (!string.IsNullOrEmpty(id))
+                {
+                    s_AutoAddMagicVGoodsIDs.Add(int.Parse(id));
+                }
             }
         }
         return s_AutoAddMagicVGoodsIDs;
@@ -176,6 +179,10 @@ public class ConfigSystemParams : ScriptableObject, INodeData<NodeSystemParams>,
             string[] parseRes = rawValue.Split(',');
             foreach (string id in parseRes)
             {
+                if (string.IsNullOrEmpty(id))
+                {
+                    continue;
+                }
                 var realID = int.Parse(id);
                 s_AutoAddLifeVGoodsIDs.Add(realID);
             }
