@@ -62,6 +62,8 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
                 item.InitConfigItem();
                 // Add throws on a duplicate ID, and this runs in play mode only.
                 TaskXmlNodeDict.Add(item.ID, item);
+                if (item.TaskClass == (int)TaskClasses.SideTask)
+                    SideTaskNodeDic[item.ID] = item;
             }
 
         }
@@ -223,6 +225,10 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
                 taskVO.TaskZhangJieID = taskZhangJieNode.ID;
             }
             TaskXmlNodeDict[taskVO.ID] = taskVO;
+            if (taskVO.TaskClass == (int)TaskClasses.SideTask)
+            {
+                SideTaskNodeDic[taskVO.ID] = taskVO;
+            }
         }
 
         NKDebugTool.Log("PreCacheTaskXmlNodes end, used: " + (Time.realtimeSinceStartup - startTime) + ", Item count=" + xmlNodeList.Count);
@@ -291,13 +297,22 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
         return vo;
     }
 
+    private static void RunToEnd(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+            IEnumerator nested = routine.Current as IEnumerator;
+            if (nested != null)
+                RunToEnd(nested);
+        }
+    }
+
     //获取配置表中 某个类型的任务
     public TaskNode FindTaskXmlNodeByTaskClass(int taskClass)
     {
-        // Calling the coroutine without iterating it runs none of its body, so this fill does
-        // nothing.
+        // The coroutine is run to its end here, so the fill completes before the lookup.
         if (TaskXmlNodeDict.Count <= 0)
-            PreCacheTaskXmlNodesEx();
+            RunToEnd(PreCacheTaskXmlNodesEx());
         TaskNode node = null;
         foreach (KeyValuePair<int, TaskNode> pair in TaskXmlNodeDict)
         {
@@ -314,7 +329,7 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
     public List<TaskNode> FindTaskXmlNodeByTaskClass(int taskClass, int SourceNpcID)
     {
         if (TaskXmlNodeDict.Count <= 0)
-            PreCacheTaskXmlNodesEx();
+            RunToEnd(PreCacheTaskXmlNodesEx());
         List<TaskNode> tempList = new List<TaskNode>();
         foreach (KeyValuePair<int, TaskNode> pair in TaskXmlNodeDict)
         {
