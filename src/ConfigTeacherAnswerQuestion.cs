@@ -52,8 +52,9 @@ public class ConfigTeacherAnswerQuestion : ScriptableObject, INodeData<TeacherAn
                 if (TeacherAnswerXmlNodeDict.ContainsKey(id))
                 {
                     NKDebugTool.LogError("存在相同键值，key:" + id);
+                    continue;
                 }
-                // Add throws on a repeat ID right after the log, so the rest of the table is not
+                // A repeat ID is logged and skipped, so the rest of the table is still
                 // loaded.
                 TeacherAnswerXmlNodeDict.Add(id, item);
             }
