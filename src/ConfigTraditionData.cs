@@ -64,7 +64,7 @@ public class ConfigTraditionData : ScriptableObject,INodeData<NodeOtherLangData>
         if (Application.isPlaying)
         {
             //黄页数据量较多，泛型字典效率最高，ConfigSimpleData类不再使用
-            if (Datas.Count == this._NodeList.Length)
+            if (this._NodeList == null || Datas.Count == this._NodeList.Length)
             {
                 return;
             }
@@ -79,8 +79,7 @@ public class ConfigTraditionData : ScriptableObject,INodeData<NodeOtherLangData>
                 Datas[key] = node.OtherLang; //防止有重复的键值对
             }
 
-            // After this, a second call would fail on _NodeList.Length unless the count check
-            // returns first.
+            // After this, a second call returns at the null check above.
             NodeList = null;
         }
     }
