@@ -57,7 +57,7 @@ public class TreasureAgileNode
 
     private void InitQualityNumCache(XElement xml)
     {
-        // This XML path reads only quality and count, not the total.
+        // Each entry is "quality,count,total", as in InitQualityNumCache().
         string[] qualityNumArr = GameGlobal.GetXElementAttributeStrArray(xml, "QualityNum", "*", '|');
         if (qualityNumArr != null)
         {
@@ -68,6 +68,7 @@ public class TreasureAgileNode
                 QualityNumCache[arr[0]] = arr[1];
                 if (!ConfigTreasureAgile.qualitys.Contains(arr[0]))
                     ConfigTreasureAgile.qualitys.Add(arr[0]);
+                TotalNumCache[arr[0]] = arr[2];
             }
         }
     }
@@ -208,8 +209,6 @@ public class ConfigTreasureAgile : ScriptableObject, INodeData<TreasureAgileNode
         //这里假定QualityNum中已经将品质从小到大配好
         if (node.QualityNumCache.TryGetValue(good.Quality, out num))//如果有这个品质
         {
-            // A direct index, so it throws when the node came from XML, which leaves TotalNumCache
-            // empty.
             if (node.TotalNumCache[good.Quality] > good.EpicPro.online.Count)//要求的总孔数大于宝器在线孔数
                 return false;
             int internalCount = 0;//与该敏捷ID相同的孔数
