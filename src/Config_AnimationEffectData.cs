@@ -47,8 +47,8 @@ public class Config_AnimationEffectDataItem : ScriptableObject, INodeData<Animat
     //使用直接加载scriptable dictionary 不会预先生成，需要时手动调用init
    public Dictionary<int, AnimationEffectDataItem> _Dict = new Dictionary<int, AnimationEffectDataItem>();
    /// <summary>
-   /// Keyed by Dec. Rows without Dec all get string.Empty as their key, so only one such row can
-   /// exist.
+   /// Keyed by Dec. Rows without Dec all get string.Empty as their key, so only one such row is
+   /// kept.
    /// </summary>
    public Dictionary<string, AnimationEffectDataItem> AnimationNameKeyDic = new Dictionary<string, AnimationEffectDataItem>();
 #region INodeData
@@ -81,10 +81,9 @@ public class Config_AnimationEffectDataItem : ScriptableObject, INodeData<Animat
 	        {
 	            item = NodeList[i];
 	            int key = item.ID;
-	            _Dict.Add(key, item);
-	            // Throws on a duplicate Dec even when the IDs differ, and on a repeated call,
-	            // because neither dictionary is cleared.
-	            AnimationNameKeyDic.Add(item.Dec, item);
+	            _Dict[key] = item;
+	            // A later row with the same ID or Dec replaces the earlier one.
+	            AnimationNameKeyDic[item.Dec] = item;
 	        }
 	    }
 	}
@@ -111,9 +110,8 @@ public class Config_AnimationEffectDataItem : ScriptableObject, INodeData<Animat
 	        item = new AnimationEffectDataItem();
 	        item.CopyFrom(elementList[index]);
 	        _Dict[item.ID] = item;
-	        // Unlike the ID indexer above, Add throws on a duplicate Dec. One bad row stops the
-	        // load with the earlier rows already inserted.
-	        AnimationNameKeyDic.Add(item.Dec, item);
+	        // Like the ID indexer above, a later row with the same Dec replaces the earlier one.
+	        AnimationNameKeyDic[item.Dec] = item;
 	    }
 	}
 	#endregion
