@@ -241,8 +241,8 @@ public class Config_AE_AnimationQueueDataItem : ScriptableObject, INodeData<AE_A
     public void InitConfigData()
     {
         AE_AnimationQueueDataItem node = null;
-        // The editor branch appends to _PauseFrame and _AnimationPlayTime without clearing them,
-        // so running it twice doubles those lists. Unlike CopyFrom, it skips malformed segments
+        // The editor branch clears _PauseFrame and _AnimationPlayTime before refilling them,
+        // so running it twice does not double those lists. Unlike CopyFrom, it skips malformed segments
         // without logging them.
         for (int i = 0; i < this.NodeList.Length; i++)
         {
@@ -257,6 +257,8 @@ public class Config_AE_AnimationQueueDataItem : ScriptableObject, INodeData<AE_A
                     node._AnimationQueue = arr;
                 }
                 
+                node._PauseFrame.Clear();
+                node._AnimationPlayTime.Clear();
                 string[] arrPauseFrames = node.PauseFrame.Split('|');
                 if (arrPauseFrames != null && arrPauseFrames.Length > 0)
                 {
