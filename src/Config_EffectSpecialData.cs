@@ -40,7 +40,7 @@ public class Config_EffectSpecialDataItem : ScriptableObject, INodeData<EffectSp
    public Dictionary<int, EffectSpecialDataItem> _Dict = new Dictionary<int, EffectSpecialDataItem>();
    /// <summary>
    /// The name lookup is keyed by Dec. A missing Dec becomes string.Empty, so only one unnamed row
-   /// is allowed.
+   /// is kept.
    /// </summary>
    public Dictionary<string, EffectSpecialDataItem> EffectSpecialNameKeyDic = new Dictionary<string, EffectSpecialDataItem>();
 #region INodeData
@@ -74,8 +74,9 @@ public class Config_EffectSpecialDataItem : ScriptableObject, INodeData<EffectSp
 	            item = NodeList[i];
 	            int key = item.ID;
 	            _Dict.Add(key, item);
-	            // Throws on a duplicate Dec or on a repeated call.
-	            EffectSpecialNameKeyDic.Add(item.Dec, item);
+	            // Throws on a duplicate ID or on a repeated call; a duplicate Dec is overwritten by
+	            // the later row.
+	            EffectSpecialNameKeyDic[item.Dec] = item;
 	        }
 	    }
 	}
@@ -101,8 +102,8 @@ public class Config_EffectSpecialDataItem : ScriptableObject, INodeData<EffectSp
 	        item = new EffectSpecialDataItem();
 	        item.CopyFrom(elementList[index]);
 	        _Dict[item.ID] = item;
-	        // Add throws on a duplicate Dec, while a duplicate ID is only overwritten.
-	        EffectSpecialNameKeyDic.Add(item.Dec, item);
+	        // A duplicate Dec, like a duplicate ID, is overwritten by the later row.
+	        EffectSpecialNameKeyDic[item.Dec] = item;
 	    }
 	}
 	#endregion
