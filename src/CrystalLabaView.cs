@@ -268,6 +268,7 @@ public class CrystalLabaView : BaseView
             case RollState.None:
                 //先发送服务器请求  请求到消息才开始滚动动画，否则消息发出并且未收到回复时 不允许进行下一次操作
                 LaBaStateManager.RequestRewardInfo();
+                _startRollTime = Time.time;
                 break;
             case RollState.Roll:
                 SkipToTarget();
@@ -352,6 +353,7 @@ public class CrystalLabaView : BaseView
         }
 
         _curRollState = RollState.Roll;
+        _startRollTime = Time.time;
         _textStart.text = GameGlobal.GetLang("跳过");
         GlobalMethod.PlayUISound("neon_reel_start", "effect");
     }
