@@ -9,6 +9,10 @@ public class CubeSelect : MonoBehaviour {
         EasyTouch.On_SimpleTap += On_SimpleTap;
     }
 
+    void OnDisable() {
+        EasyTouch.On_SimpleTap -= On_SimpleTap;
+    }
+
     void OnDestroy() {
         EasyTouch.On_SimpleTap -= On_SimpleTap;
     }
