@@ -54,6 +54,10 @@ public class DBBufferBoxItem :NKMonoBehaviour
 
             if (node.duration == -1 || bufferSecs == -1)
             {
+                if (tw != null) {
+                    tw.Pause();
+                    tw.Kill(false);
+                }
                 txt_cd.text = string.Empty;
                 gameObject.SetActive(true);
                 return;
