@@ -173,5 +173,9 @@ public class DTSBDayBookView : BaseView
                 go.SetActive(true);
             });
         }
+        for (int i = openBookData.GoodsIDs.Count; i < listsObj.Count; i++)
+        {
+            listsObj[i].SetActive(false);
+        }
     }
 }
