@@ -42,11 +42,18 @@ public class DiamondPackView : BaseView
     public override void OnEnter(BaseContext context)
     {
         string diamond = DataTableManager.Get<ConfigSystemParams>().GetValueByName("ZuanShiLiBaoDis");
-        // Every lowercase 'n' in the localized text is replaced, not only escape sequences.
-        labDes.text = GameGlobal.GetLang(diamond).Replace('n', '\n');
+        // Escaped newline sequences in the localized text become line breaks.
+        labDes.text = GameGlobal.GetLang(diamond).Replace("\\n", "\n");
         labelActive.text = string.Empty;
         // Rebuilt on each entry; keyed by login day so RefreshDiamondUI can find a cell from a
         // server day list.
+        if (dayObject != null)
+        {
+            foreach (GameObject oldObj in dayObject.Values)
+            {
+                Destroy(oldObj);
+            }
+        }
         dayObject = new Dictionary<int, GameObject>();
         base.OnEnter(context);
         // Only a DiamondPrizeInfoResData is handled; any other Data gives null and the next line
