@@ -317,7 +317,9 @@ public class DiamondTradeUI : MonoBehaviour
 				_scroll.verticalScrollbar = sb.GetComponent<Scrollbar>();
 			}
 		}
-		Scrollbar _scrollbar = scrolRoot.Find("spce_scrollBar").GetComponent<Scrollbar>();
+		Transform sbTrans = scrolRoot.Find("spce_scrollBar");
+		if (sbTrans == null) sbTrans = scrolRoot.Find("Scrollbar");
+		Scrollbar _scrollbar = sbTrans.GetComponent<Scrollbar>();
 		_scroll.onValueChanged2.RemoveAllListeners();
 		_scroll.onValueChanged2.AddListener(vct =>
 		{
@@ -598,6 +600,7 @@ public class DiamondTradeUI : MonoBehaviour
 			DiamondItem DI = obj.GetComponent<DiamondItem>();
 			bool isSelectStat = DI.SelectStat;
             SetGoodUi(DI, DMDataList[i], i);
+			DI.SetGoodsId(DMDataList[i].goodsID);
 
 
 			// Type 3 shows sold-out only when the purchase limit is used up and the stock is gone.
