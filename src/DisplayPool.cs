@@ -101,19 +101,19 @@ public class DisplayPool
 
     public void Destroy()
     {
-        if (_resNpcInfo == null)
+        if (_resNpcInfo != null)
         {
             Resources.UnloadAsset(_resNpcInfo);
         }
-        if (_resRoleInfo == null)
+        if (_resRoleInfo != null)
         {
             Resources.UnloadAsset(_resRoleInfo);
         }
-        if (_resPetInfo == null)
+        if (_resPetInfo != null)
         {
             Resources.UnloadAsset(_resPetInfo);
         }
-        if (_resMonsterInfo == null)
+        if (_resMonsterInfo != null)
         {
             Resources.UnloadAsset(_resMonsterInfo);
         }
