@@ -45,7 +45,7 @@ public class DownLoadFileManager
     }
 
     /// <summary>
-    /// Stops pooled requests and drops the instance, so the next Instance access builds empty
+    /// Stops pooled and running requests and drops the instance, so the next Instance access builds empty
     /// lists.
     /// </summary>
     public static void Destory()
@@ -115,6 +115,13 @@ public class DownLoadFileManager
                 item.Stop();
             }
         }
+        if (_RuningRequest != null && _RuningRequest.Count > 0)
+        {
+            foreach (WWWUpdateRequest item in _RuningRequest)
+            {
+                item.Stop();
+            }
+        }
     }
 
     /// <summary>
@@ -131,6 +138,7 @@ public class DownLoadFileManager
         // The callback is registered before StartLoad so it is in place before the polling timer's
         // first tick.
         temp.RegisterCallBack(DownmLoadUpdateRequest);
+        _RuningRequest.Add(temp);
         temp.StartLoad();
     }
 
@@ -147,23 +155,30 @@ public class DownLoadFileManager
             {
                 _UpdateFailRequest = new List<WWWUpdateRequest>();
             }
-            _RuningRequest.Add(req);
+            if (!_RuningRequest.Contains(req))
+            {
+                _RuningRequest.Add(req);
+            }
             _UpdateFailRequest.Add(req);
         }
         else
         {
+            _RuningRequest.Remove(req);
             // Removing first keeps a request from appearing twice in the pool.
             if (_UpdateRequeset.Contains(req))
             {
                 _UpdateRequeset.Remove(req);
             }
-            Recycle(req);
         }
-        // The caller's callback runs after the request is already back in the pool, so a DownLoad
-        // started from inside it can receive this same instance.
+        // The caller's callback runs before the request goes back to the pool, so a DownLoad
+        // started from inside it gets a different instance.
         if (req.LoadDoneEvent != null)
         {
             req.LoadDoneEvent(req);
+        }
+        if (string.IsNullOrEmpty(req.m_WWWError))
+        {
+            Recycle(req);
         }
     }
 
