@@ -66,7 +66,7 @@ public class DownMgr : MonoBehaviour
 
         // DownTime and LastDownTime are both in seconds. The speed sample is taken once at least 1
         // s has passed. For example, 512000 new bytes in a window gives 500 KB/s.
-        if (DownTime - LastDownTime >= 1)
+        if (handler != null && DownTime - LastDownTime >= 1)
         {
             long increase = handler.DownedLength - LastDownedLength;
             if (increase > 0)
@@ -117,7 +117,7 @@ public class DownMgr : MonoBehaviour
         // Both memory branches currently do the same thing.
         if (SystemInfo.systemMemorySize < 1100)
         {
-            if (LastNetVelocity > 0)
+            if (handler != null && LastNetVelocity > 0)
             {
                 updateView = HotUpdateManager.Instance.GetUpdateView();
                 if(Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
@@ -135,7 +135,7 @@ public class DownMgr : MonoBehaviour
         }
         else
         {
-            if (LastNetVelocity > 0)
+            if (handler != null && LastNetVelocity > 0)
             {
                 updateView = HotUpdateManager.Instance.GetUpdateView();
                 if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
@@ -306,9 +306,9 @@ public class DownMgr : MonoBehaviour
                             downObj.StopDownload(m_srcUrl);
                             DestroyImmediate(downObj);
                         }
-                        // The file deleted here ends in ".tem", not the ".temp" used in the dialog
+                        // The file deleted here ends in ".temp", the same as in the dialog
                         // branch.
-                        string url = this.filePath.Replace('\\', '/') + ".tem";
+                        string url = this.filePath.Replace('\\', '/') + ".temp";
                         if (File.Exists(url))
                         {
                             File.Delete(url);
