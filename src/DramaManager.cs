@@ -272,8 +272,8 @@ public class DramaManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Every queued callback runs once in insertion order, then the list is emptied; null callbacks
-    /// are skipped.
+    /// Every queued callback runs once in insertion order; the list is emptied before they run, so
+    /// callbacks queued meanwhile wait for the next call. Null callbacks are skipped.
     /// </summary>
     public void InvokeCallBack()
     {
@@ -281,14 +281,15 @@ public class DramaManager : MonoBehaviour
         {
             return;
         }
-        for (int i = 0; i < callBackHandleList.Count; i++)
+        List<CallBackHandle> handles = new List<CallBackHandle>(callBackHandleList);
+        callBackHandleList.Clear();
+        for (int i = 0; i < handles.Count; i++)
         {
-            if (callBackHandleList[i].callBack != null)
+            if (handles[i].callBack != null)
             {
-                callBackHandleList[i].callBack(callBackHandleList[i].args);
+                handles[i].callBack(handles[i].args);
             }
         }
-        callBackHandleList.Clear();
     }
     void destroyDrama()
     {
