@@ -87,9 +87,9 @@ public class DramaObj
 				if (go == null) {
 					return;
 				}
-				// An id longer than "player" (seven characters) shows the weapon, for example
+				// An id longer than "player" (six characters) shows the weapon, for example
 				// "player1"; the bare id hides it.
-				if (id.Length > 7) {
+				if (id.Length > 6) {
 					GlobalMethod.ShowWuqi(go);
 				}else{
 					GlobalMethod.HideWuqi(go);
@@ -193,6 +193,14 @@ public class DramaObj
 				setMountObj(k.m_mountObj,k.m_position,k.m_rotation,k.m_scale,k.m_parentPath);
 			}
 		}
+
+		if(obj != null)
+		{
+			foreach(var k in effectDic.Values)
+			{
+				setEffectObj(k.m_mountObj, k.m_position, k.m_rotation, k.m_scale, k.m_parentPath, k.m_delayShow);
+			}
+		}
 	}
 
 	//创建挂载物体
@@ -290,8 +298,7 @@ public class DramaObj
 		{
 			data.m_mountObj.SetActive(false);
 		}
-		// Unlike mounts, effects loaded before the model are never attached later, because
-		// LoadComplete only replays mounts.
+		// Effects loaded before the model are attached later, when LoadComplete replays them.
 		if(obj != null)
 		{
 			setEffectObj(data.m_mountObj, data.m_position, data.m_rotation, data.m_scale, data.m_parentPath ,data.m_delayShow);
