@@ -155,6 +155,10 @@ public class DramaUnit : MonoBehaviour
         // duration: a 2 s clip with animTime 4 plays at speed 0.5.
         WrapMode wm = animTime < 0 ? WrapMode.ClampForever : (animTime == 0 ? WrapMode.Loop : WrapMode.Once);
         AnimationState aniState = mAnimation.PlayQueued(animName, QueueMode.PlayNow);
+        if (aniState == null)
+        {
+            return false;
+        }
         if (animTime > 0)
         {
             aniState.speed = aniState.length / animTime;
