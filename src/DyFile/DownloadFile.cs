@@ -192,7 +192,7 @@ namespace DyFile
                                 h.error = true;
                                 done.Add(url);
                                 OnError(req, url);
-                                haveError = false;
+                                haveError |= false;
                                 if (DyResDownloader.hitpoint != null)
                                 {
                                     DyResDownloader.hitpoint("dyfileProgressNOchange10S", "url", url);
@@ -204,7 +204,7 @@ namespace DyFile
                             h.error = true;
                             done.Add(url);
                             OnError(req, url);
-                            haveError = false;
+                            haveError |= false;
                             ///发恰SDK报告test.zip下载卡死了
                             if (DyResDownloader.hitpoint != null)
                             {
@@ -230,7 +230,7 @@ namespace DyFile
                         }
                         if (url.Contains("test.zip") || url.Contains("dyfile") || DyResDownloader.loading == 2)
                         {
-                            haveError = false;
+                            haveError |= false;
                             OnError(req, url);
                         }
                         else
