@@ -72,19 +72,22 @@ namespace DyFile
         /// <param name="path"></param>
         protected void OnDyFileDone(string path)
         {
-            if (remoteMD != null && remoteMD.ContainsKey(path))
+            lock (localMDLock)
             {
-                if (localMD.ContainsKey(path))
+                if (remoteMD != null && remoteMD.ContainsKey(path))
                 {
-                    localMD[path] = remoteMD[path];
+                    if (localMD.ContainsKey(path))
+                    {
+                        localMD[path] = remoteMD[path];
+                    }
+                    else
+                    {
+                        localMD.Add(path, remoteMD[path]);
+                    }
                 }
                 else
-                {
-                    localMD.Add(path, remoteMD[path]);
-                }
+                    DyFileLog.Log("remote file not contains " + path);
             }
-            else
-                DyFileLog.Log("remote file not contains " + path);
 
             if (workingDyFiles != null && workingDyFiles.Contains(path))
                 workingDyFiles.Remove(path);
@@ -339,6 +342,7 @@ namespace DyFile
         protected float lastDownloadTime = -1;
 
         private Thread aThread;
+        private readonly object localMDLock = new object();
         private float nextUpdateTime;
 
         private void LocalFileTimer()
@@ -556,7 +560,10 @@ namespace DyFile
 
         private void WriteLocalFile()
         {
-            DyFileRW.Write(localDyFilePath, localMD);
+            lock (localMDLock)
+            {
+                DyFileRW.Write(localDyFilePath, localMD);
+            }
             if(aThread!=null)
             {
                 aThread.Abort();
@@ -764,7 +771,7 @@ namespace DyFile
             {
                 get
                 {
-                    return Application.persistentDataPath + "\\" + path;
+                    return Application.persistentDataPath + "/" + path;
                 }
             }
 
