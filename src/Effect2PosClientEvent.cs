@@ -1,6 +1,7 @@
 using TeldeRia.Common;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -31,9 +32,9 @@ public class Effect2PosClientEvent : ClientEvent
         // targetValue must be "name,x,y,z"; fewer parts or a bad number throws at construction.
         string[] temp = data.targetValue.Split(',');
         _resName = temp[0];
-        float x = float.Parse(temp[1]);
-        float y = float.Parse(temp[2]);
-        float z = float.Parse(temp[3]);
+        float x = float.Parse(temp[1], CultureInfo.InvariantCulture);
+        float y = float.Parse(temp[2], CultureInfo.InvariantCulture);
+        float z = float.Parse(temp[3], CultureInfo.InvariantCulture);
         _pos = new Vector3(x, y, z);
     }
 
