@@ -187,14 +187,11 @@ public class EngagedHintView : BaseView
 
         long MyMoney = GlobalMethod.StrToLong(PlayerInfo.GetStr(PlayerInfo.Type.Money4));
         mycostTxt.text = PlayerInfo.GetStr(PlayerInfo.Type.Money4);
-        // canEngaged is only ever set to false here and starts as true, so once the player is
-        // short it stays false for later openings of this view instance.
-        if (MyMoney < costnum)
-        {
-            canEngaged = false;
-        }
-        // Listeners are added on every OnEnter, so repeated openings stack the same handler. The
+        // canEngaged is recomputed from the current balance on every opening of this view instance.
+        canEngaged = MyMoney >= costnum;
+        // Listeners are cleared and re-added on every OnEnter, so repeated openings keep one handler. The
         // same applies to the icon button in SetItem.
+        btnPlus.onClick.RemoveAllListeners();
         btnPlus.onClick.AddListener(() => { UISystem.Pop(null, true); UISystem.Push(new ShopRechargeContext(ShopTabType.chongzhi), false); });
     }
 
@@ -228,6 +225,7 @@ public class EngagedHintView : BaseView
 
         //tips响应
         Button iconButton = propItem.transform.GetComponent<Button>();
+        iconButton.onClick.RemoveAllListeners();
         iconButton.onClick.AddListener(() =>
         {
             GoodsData temgood = GameGlobal.GetDummyGoodsData(node.ID);
