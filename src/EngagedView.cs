@@ -108,14 +108,13 @@ public class EngagedView : BaseView {
         orderBangdImg.SetActive(itemData[ 2 ] == ("1"));
 
         Button showTips = item.transform.GetComponent<Button>();
-        // This listener is added once per field of the entry, so a three-field entry opens the tip
-        // three times per click.
+        // This listener is added once per entry, so one click opens the tip once.
         showTips.onClick.AddListener(() => {
           GoodsData data = GameGlobal.GetDummyGoodsData(
             node.ID);
           UISystem.Push(new TipsContext(new TipsData(data, TipsSender.CommonNoBtn)));
         });
-        ++i;
+        break;
       }
     }
     EventTriggerListener.Get(cancelBtn.gameObject).onDown = delegate
