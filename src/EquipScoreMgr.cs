@@ -180,11 +180,13 @@ public class EquipScoreMgr
         GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(gd.GoodsID);
         if (goodNode == null)
         {
+            bUseSubstitute = false;
             return 0;
         }
         // Items whose Strong has reached MaxStrong score 0 as a fallback.
         if (gd.Strong >= goodNode.MaxStrong)
         {
+            bUseSubstitute = false;
             return 0; //保底计算 （评分异常）
         }
 
