@@ -1390,7 +1390,7 @@ public class EquipSearchPage : MonoBehaviour
             }
             else
             {
-                BuyPageUI.OtherSellEquipCiTiaoRequest(1, PropTab2, mark[2], mark[0], mark[1], mark[3], 1, mark[5], 1, AttributeValue, 1);
+                GameNetworkManager.OtherPlayerSellingEquipCiTiaoRequest(1, PropTab2, mark[2], mark[0], mark[1], mark[3], 1, mark[5], 1, AttributeValue, 1);
             }
 		}
 		else
