@@ -379,7 +379,7 @@ public class EquipTipsView : MonoBehaviour
 	{
 		List<int> list = new List<int>();
         SmithyView_InlayGem.GetIndexList(allHoles, ref list);
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._textGemBox);
+		GameObject gameObject;
 		gameObject = UIUtility.AddCell(this._textGemBox, this._textContainer);
 		this._tempObjList.Add(gameObject);
 		UnityEngine.UI.Text boxText = gameObject.transform.Find("Box").GetComponent<UnityEngine.UI.Text>();
@@ -415,7 +415,7 @@ public class EquipTipsView : MonoBehaviour
     /// 获取装备套装属性框
     /// </summary>
     private void GetEquipSetWithPic(List<int> allEquipSetIndex, List<int> equipSetIndex) {
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._textEquipSetBox);
+        GameObject gameObject;
         gameObject = UIUtility.AddCell(this._textEquipSetBox, this._textContainer);
         this._tempObjList.Add(gameObject);
         int childCount = gameObject.transform.childCount;
