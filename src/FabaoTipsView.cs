@@ -433,7 +433,7 @@ public class FabaoTipsView : MonoBehaviour
         List<int> indexList = new List<int>();
         // indexList gives the display order of the holes. Slot i shows allHoles[indexList[i]].
         SmithyView_InlayGem.GetIndexList(allHoles, ref indexList);
-        GameObject gameObject = Instantiate(_textGemBox);
+        GameObject gameObject;
         gameObject = UIUtility.AddCell(_textGemBox, _textContainer);
         _tempObjList.Add(gameObject);
         Text boxText = gameObject.transform.Find("Box").GetComponent<Text>();
@@ -925,7 +925,7 @@ public class FabaoTipsView : MonoBehaviour
                             int num5 = 0;
                             foreach (FabaoAttrDataItem fabaoAttrDataItem in replaceSetAttrData)
                             {
-                                if (fabaoAttrDataItem.AttrNum.Length > fabaoSetDataItemById.RefineLevel)
+                                if (fabaoAttrDataItem.AttrNum.Length >= fabaoSetDataItemById.RefineLevel)
                                 {
                                     if (text2 != string.Empty)
                                     {
