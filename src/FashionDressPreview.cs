@@ -357,7 +357,10 @@ public class FashionDressPreview : BaseView
     private void OnClickBtnDefaultView()
     {
         GlobalMethod.PlayUISound("ui_5");
-        m_OldRole.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        if (null != m_OldRole)
+        {
+            m_OldRole.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        }
     }
 
     private void OnClickDirOnLongPressBegin(GameObject go)
