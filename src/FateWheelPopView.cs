@@ -513,16 +513,16 @@ public class FateWheelPopView : BaseView
         List<ConfigShanHeTu.zhuanpanShowlimit> c_zhuanpanShowlimit = DataTableManager.Get<ConfigShanHeTu>().GetzhuanpanShowlimit();
 
         // Draws a random count for each of the 11 filler cells from the "min,max" text in the
-        // count config. Rows 0 to 10 must exist.
+        // count config (a lone number is both). Rows 0 to 10 must exist.
         List<int> allNum = new List<int>();
         for (int i = 0; i < CellCount-1; i++)
         {
             string num = c_ConfigShanHeTuNum[i].goodIDNum;
             string str1 = num.Split(',')[0];
             int goodsNum1 = System.Convert.ToInt16(str1);
-            string str2 = num.Split(',')[0];
+            string str2 = num.Substring(num.LastIndexOf(',') + 1);
             int goodsNum2 = System.Convert.ToInt16(str2);
-            int goodsNum = Random.Range(goodsNum1, goodsNum2);
+            int goodsNum = Random.Range(goodsNum1, goodsNum2 + 1);
             allNum.Add(goodsNum);
         }
         // This early return fires only after the count table has been read, so an empty reward
