@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Linq;
+using System.Globalization;
 using UnityEngine;
 using TeldeRia.Common.Data;
 
@@ -24,7 +25,7 @@ public class FightingmarkNode
                 _dValueArr = new double[szs_v.Length];
                 for (int i = 0; i < szs_v.Length; ++i )
                 {
-                    _dValueArr[i] = double.Parse(szs_v[i]);
+                    _dValueArr[i] = double.Parse(szs_v[i], CultureInfo.InvariantCulture);
                 }
             }
             return _dValueArr; 
@@ -42,9 +43,9 @@ public class FightingmarkNode
                 {
                     this.value += ',';
                 }
-                // Each double is turned into text with the current culture, which may use a comma
-                // as the decimal mark and break the split on read.
-                this.value += value[i];
+                // Each double is turned into text with the invariant culture, so the decimal mark
+                // is always a dot and never clashes with the comma separator.
+                this.value += value[i].ToString(CultureInfo.InvariantCulture);
             }
         }
     }
