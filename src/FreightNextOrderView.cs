@@ -44,7 +44,7 @@ public class FreightNextOrderView : BaseView
     public void SetItemsInfo()
     {
         currentTaskData = GameGlobal.Data.freightTaskClientData;
-        currentOrder = GameGlobal.Data.freightTaskClientData.@currentOrder;
+        currentOrder = currentTaskData != null ? currentTaskData.@currentOrder : null;
         if (currentTaskData != null && currentOrder != null)
         {
             // Clearing first keeps repeated calls from stacking duplicate icons.
