@@ -276,15 +276,22 @@ public class FreightTaskItem : NKMonoBehaviour, IPointerClickHandler
     /// </summary>
     private void SetItemCount()
     {
+        bool keepTitle = currentOrderSave.signHelp == 1 || currentOrderSave.state == 1;
         if (FreightTaskUIView.GetTotalBookNumber(MallGoodsID) >= currentOrderSave.needNumber)
         {
             BagIsSure = true;
-            SetCellTitle = string.Format("<color=#{0}>{1}/{2}</color>", "1DF26D", FreightTaskUIView.GetTotalBookNumber(MallGoodsID), currentOrderSave.needNumber);
+            if (!keepTitle)
+            {
+                SetCellTitle = string.Format("<color=#{0}>{1}/{2}</color>", "1DF26D", FreightTaskUIView.GetTotalBookNumber(MallGoodsID), currentOrderSave.needNumber);
+            }
         }
         else
         {
             BagIsSure = false;
-            SetCellTitle = string.Format("<color=#{0}>{1}/{2}</color>", "ff0000", FreightTaskUIView.GetTotalBookNumber(MallGoodsID), currentOrderSave.needNumber);
+            if (!keepTitle)
+            {
+                SetCellTitle = string.Format("<color=#{0}>{1}/{2}</color>", "ff0000", FreightTaskUIView.GetTotalBookNumber(MallGoodsID), currentOrderSave.needNumber);
+            }
         }
         //更新自己选中状态下的物品物理量
         if (ClickItem != null)
