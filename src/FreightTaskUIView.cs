@@ -884,16 +884,17 @@ public class FreightTaskUIView : BaseView {
     /// <param name="e"></param>
     public void Response_FreightTaskFill(NetworkEventArgs e) {
         var data = e.protoObj as FirmOrderClientData;
-        // The reply replaces the global order data before ret is checked. Only code 1 refreshes
-        // the helper view.
+        // The reply replaces the global order data before ret is checked. Code 0 refreshes the
+        // helper view and code 1 refreshes the own view.
         GameGlobal.Data.FirmOrderClientData = data;
         var errorCode = data.ret;
         var toastStr = string.Empty;
         switch (errorCode) {
             case 0:             //帮助装填成功
+                RefreshSetOtherItem();
                 break;
             case 1:             //装填成功
-                RefreshSetOtherItem();
+                RefreshSetItem();
                 break;
             case 2:             //当前物品已填充（有多个订单相同物品）
                 break;
