@@ -126,6 +126,9 @@ public class FubenScrollHelper : MonoBehaviour ,IDragHandler, IBeginDragHandler,
         // Slot position. Index 2 with width 246 and m_halfView 539 gives -(492 - 539) = 47.
         float targetX = -(index * m_Width - m_halfView);
         _targetX = targetX;
+        // With no drag yet and none set by the caller, the distance sets the glide speed.
+        if (_dragLength == 0)
+            _dragLength = Mathf.Abs(_scrollRect.content.localPosition.x - targetX);
         _isMove = true;
     }
 
