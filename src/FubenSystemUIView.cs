@@ -431,8 +431,8 @@ public class FubenSystemUIView : MonoBehaviour
                     //暂时处理传送点关闭
                     for (int index = 0; index < monsterList.Count; index++)
                     {
-                        // Unlike FubenStart, null entries are not skipped here.
-                        if (monsterList[index].Name.Contains("Teleport") && null != monsterList[index].The3DGameObject)
+                        // As in FubenStart, null entries are skipped.
+                        if (monsterList[index] != null && monsterList[index].Name.Contains("Teleport") && null != monsterList[index].The3DGameObject)
                         {
                             monsterList[index].The3DGameObject.SetActive(true);
                         }
