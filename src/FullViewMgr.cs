@@ -270,6 +270,9 @@ public class FullViewMgr
 
     private bool HitAdjust()
     {
+        if (WorldSystem.Instance.PlayerSelf == null)
+            return false;
+
         mainCameraPos = MainGame.currentMainGame.m_MainCamera.transform.position;
         // The ray starts 1.5 units above the player's pivot, as head height.
         playerHeadPos = new Vector3(WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, WorldSystem.Instance.PlayerSelf.GameObj.transform.position.y + 1.5f, WorldSystem.Instance.PlayerSelf.GameObj.transform.position.z);
