@@ -97,8 +97,8 @@ public class Fund : MonoBehaviour
         }
     }
     /// <summary>
-    /// Child i of the Content is used for item i, so the Content must have at least as many
-    /// children as currFundItemList.
+    /// Child i of the Content is used for item i; missing children are added and children past
+    /// the end of currFundItemList are hidden.
     /// </summary>
     private void ShowItem(bool isRefresh)
     {
@@ -106,6 +106,13 @@ public class Fund : MonoBehaviour
         Sequence seq = DOTween.Sequence();
         for (int i = 0; i < currFundItemList.Count; i++)
         {
+            if (i >= scrollview.childCount)
+            {
+                GameObject go = Instantiate<GameObject>(scrollview.GetChild(0).gameObject);
+                go.transform.SetParent(scrollview);
+                go.transform.localPosition = Vector3.zero;
+                go.transform.localScale = new Vector3(1, 1, 1);
+            }
             Transform item = scrollview.GetChild(i);
             item.gameObject.SetActive(true);
             FundItem fi = currFundItemList[i];
@@ -176,6 +183,10 @@ public class Fund : MonoBehaviour
                 seq.AppendInterval(0.03f * i);
                 seq.AppendCallback(() => { item.gameObject.transform.DOScale(new Vector3(1, 1, 1), 0.3f); });
             }
+        }
+        for (int i = currFundItemList.Count; i < scrollview.childCount; i++)
+        {
+            scrollview.GetChild(i).gameObject.SetActive(false);
         }
     }
 
