@@ -853,10 +853,11 @@ namespace GameModule.Skill
                             }
                         }
                     }
-                    // This runs for every checked skill, blocked or not, so the caster's agent is
-                    // sent toward the selected target as a side effect. The path goes to the
-                    // world's selected target, not to the target of the cast.
-                    agent.SetDestination(targetInfo.Pos);
+                    // This runs for every checked skill with a selected target, blocked or not, so
+                    // the caster's agent is sent toward the selected target as a side effect. The
+                    // path goes to the world's selected target, not to the target of the cast.
+                    if (agent != null && targetInfo != null)
+                        agent.SetDestination(targetInfo.Pos);
                 }
             }
             return bRes;
