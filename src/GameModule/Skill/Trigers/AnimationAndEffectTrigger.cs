@@ -213,11 +213,11 @@ namespace GameModule.Skill.Trigers
                     // Only the local player and the local player's own pet resolve every hit area.
                     // For anyone else, only items with TakeEffectToPlayer set to 1 are evaluated,
                     // and the rest are discarded without firing.
-                    if (info.IsPet&&info.OwnerId==WorldSystem.Instance.PlayerSelfId)
+                    if (info != null && info.IsPet&&info.OwnerId==WorldSystem.Instance.PlayerSelfId)
                     {
                         isPet = true;
                     }
-                    if (info.Id == WorldSystem.Instance.PlayerSelfId||isPet)
+                    if ((info != null && info.Id == WorldSystem.Instance.PlayerSelfId)||isPet)
                     {
                         for (int index = mAE_HitDataItemList.Count - 1; index > -1; index--)
                         {
@@ -900,7 +900,7 @@ namespace GameModule.Skill.Trigers
                             Vector3 center1 = _gameObject.transform.TransformPoint(new Vector3(hitDataItem.Center[0], hitDataItem.Center[1], hitDataItem.Center[2]));
                             // Box[0] and Box[2] set the footprint, with a fixed half-height of 2.
                             // The editor drawing uses Box[1] for depth.
-                            hits = Physics.BoxCastAll(center1 - Vector3.up * 50, new Vector3(hitDataItem.Box[0] / 2f, 2, hitDataItem.Box[2] / 2f), Vector3.up, Quaternion.identity, 100, layerMask1);
+                            hits = Physics.BoxCastAll(center1 - Vector3.up * 50, new Vector3(hitDataItem.Box[0] / 2f, 2, hitDataItem.Box[2] / 2f), Vector3.up, _gameObject.transform.rotation, 100, layerMask1);
 
                             if (Application.platform == RuntimePlatform.WindowsEditor)
                             {
@@ -1023,7 +1023,7 @@ namespace GameModule.Skill.Trigers
                             NKSporePhysical.Instance.OnCheckClickGround();
                             int layerMask1 = 1 << LayerMask.NameToLayer("Player") | 1 << LayerMask.NameToLayer("Monster");
                             Vector3 center1 = _gameObject.transform.TransformPoint(new Vector3(hitDataItem.Center[0], hitDataItem.Center[1], hitDataItem.Center[2]));
-                            hits = Physics.BoxCastAll(center1 - Vector3.up * 50, new Vector3(hitDataItem.Box[0] / 2f, 2, hitDataItem.Box[2] / 2f), Vector3.up, Quaternion.identity, 100, layerMask1);
+                            hits = Physics.BoxCastAll(center1 - Vector3.up * 50, new Vector3(hitDataItem.Box[0] / 2f, 2, hitDataItem.Box[2] / 2f), Vector3.up, _gameObject.transform.rotation, 100, layerMask1);
                         }
                         break;
                     case HitRangeType.DanTi:
@@ -1333,7 +1333,7 @@ namespace GameModule.Skill.Trigers
             {
                 // A character cannot attack its own pets. Other pets are judged by their owner's
                 // PK rules.
-                if(target.OwnerId == selfInfo.Id)
+                if(selfInfo != null && target.OwnerId == selfInfo.Id)
                 {
                     return false;
                 }
