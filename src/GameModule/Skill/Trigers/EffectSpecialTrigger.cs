@@ -690,8 +690,12 @@ namespace GameModule.Skill.Trigers {
                     }
                 }
             }
-                // One effect prefab is picked at random. An empty _Effect array makes Range(0,0)
-                // return 0, so the index below would be out of range.
+                // One effect prefab is picked at random. An empty _Effect array spawns no
+                // effect.
+                if (hitDataItem._Effect.Length == 0)
+                {
+                    return;
+                }
                 int randomNum = UnityEngine.Random.Range(0, hitDataItem._Effect.Length);
                 GameObject effect = NKEffectLoadMgr.Instance.OnCreateEffectFromPool("HitEffect", hitDataItem._Effect[randomNum], hitDataItem.EffectRcycleTime, true, NKPoolObject.PoolHideType.disable,null) as GameObject;
                 
