@@ -128,6 +128,15 @@ namespace GameModule.Skill.Trigers
             }
             else if(curSectionTime > m_StartTime + m_RemainTime)
             {
+                if (m_TriggerOwner != null)
+                {
+                    SharedGameObjectInfo ownerInfo = GameSystem.Instance.GetSharedGameObjectInfo(m_TriggerOwner);
+                    if (ownerInfo != null)
+                    {
+                        ownerInfo.HandleEventCheckHitCanRelease = null;
+                    }
+                    m_TriggerOwner = null;
+                }
                 return false;
             }
 
