@@ -13,7 +13,7 @@ namespace GameModule.Skill.Trigers
 {
     /// <summary>
     /// Pulls nothing itself: on the first call at or after the start time it marks every matching
-    /// target as under impact move control and not pushable, then finishes.
+    /// target as under impact move control and not pushable, then restores them once the duration has passed.
     /// </summary>
     public class PullTargetsTrigger : AbstractSkillTriger
     {
@@ -29,6 +29,9 @@ namespace GameModule.Skill.Trigers
         private bool m_IsFiltSupperArmer = false;
         // 关系
         TeldeRia.Common.Enum.CharacterRelation m_Relation;
+        // Restore actions for the marked targets
+        private List<Action> m_EndActions = new List<Action>();
+        private bool m_IsApplied = false;
 
         public PullTargetsTrigger()
         {  
@@ -50,6 +53,15 @@ namespace GameModule.Skill.Trigers
             return newTrigger;
         }
 
+        // A skill that stops or is reused before the duration has passed restores the targets too.
+        public override void Reset()
+        {
+            foreach (var endAction in m_EndActions)
+                endAction();
+            m_EndActions.Clear();
+            m_IsApplied = false;
+        }
+
         /// <summary>
         /// Returning true keeps the trigger being called; false means it is finished.
         /// </summary>
@@ -57,6 +69,14 @@ namespace GameModule.Skill.Trigers
         {
             if (curSectionTime < m_StartTime)
                 return true;
+
+            if (m_IsApplied)
+            {
+                if (curSectionTime < m_StartTime + m_Duration)
+                    return true;
+                Reset();
+                return false;
+            }
 
             var go = sender as GameObject;
             if (go == null)
@@ -86,10 +106,12 @@ namespace GameModule.Skill.Trigers
                     charInfo.ObjInfo.m_CanPush = true;
                     charInfo.View.CharacterAnimationInfo.IsMoving = false;
                 };
+                m_EndActions.Add(endSetImpact);
             }
 
-            // 已经完成，直接返回
-            return false;
+            // Keep running until the duration has passed, then restore the targets.
+            m_IsApplied = true;
+            return true;
         }
 
         protected override void Load(CallData callData)
