@@ -137,11 +137,15 @@ namespace GameModule.Skill.Trigers
                             var atk = WorldSystem.Instance.GetCharInfoByObj(gameObj);
                             if (next != null)
                             {
-                                // A dead target ends the pass at once. Later colliders are not
-                                // handled and "oncollide" is not sent.
+                                // A dead target takes no further damage. It is recorded like any
+                                // other hit and the pass moves on to the next collider.
                                 if (next.IsDead())
                                 {
-                                    return true;
+                                    if (!m_IsClearWhenFinish)
+                                    {
+                                        dmgm.AddDamagedObject(attackedGo);
+                                    }
+                                    continue;
                                 }
                                 setDemage(next, atk, instance.SkillId);
                                 if (atk != null && atk.Id == WorldSystem.Instance.PlayerSelfId)
