@@ -109,15 +109,15 @@ namespace GameModule.Skill.Trigers
                 }
 
                 // The selected target is preferred. The search is used only when nothing is
-                // selected, and its result is dereferenced without a null check.
+                // selected.
                 NKCharacterInfo tciClient = WorldSystem.Instance.TragetCharInfo;
                 if (null == tciClient)
                 {
                     tciClient = WorldSystem.Instance.FindTargetCharInfo(self, true);
                 }
-                // A target without a scene object skips this pass but keeps the trigger running,
-                // so the check repeats on the next frame.
-                if (null == tciClient.GameObj)
+                // A missing target or one without a scene object skips this pass but keeps the
+                // trigger running, so the check repeats on the next frame.
+                if (null == tciClient || null == tciClient.GameObj)
                 {
                     return true;
                 }
