@@ -372,7 +372,6 @@ namespace GameModule.Skill.Trigers
                 }
                 else
                 {
-                    effectObj = null;
                     isBlur = false;
                 }
             }
