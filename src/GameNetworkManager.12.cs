@@ -181,9 +181,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 				foreach (TaskData td in GameGlobal.Data.roleData.TaskDataList)
 				{
 					TaskNode tn = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(td.DoingTaskID);
-					// GetTaskXmlNodeByID may return null, and this line does not check for it
+					// GetTaskXmlNodeByID may return null, and such tasks are skipped
 					// before reading TaskClass.
-					if (tn.TaskClass == 28)
+					if (tn == null || tn.TaskClass == 28)
 					{
 						continue;
 					}
