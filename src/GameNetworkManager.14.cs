@@ -136,9 +136,8 @@ using UnityEngine;
                     GlobalMethod.DelayAct(2.5f, () =>
                     {
                         // This is checked again after the 2.5s delay because the session may have
-                        // left play in the meantime. The role id is not checked again, though, so
-                        // the indexer throws if the role was removed from OtherRoles.
-                        if (GameGlobal.Data.PlayGame)
+                        // left play in the meantime, and the role may have left OtherRoles.
+                        if (GameGlobal.Data.PlayGame && GameGlobal.Data.OtherRoles.ContainsKey(roleId))
                         {
                             WorldSystem.Instance.ReCreateOther(GameGlobal.Data.OtherRoles[roleId]);
                         }
@@ -322,12 +321,15 @@ using UnityEngine;
                 // skipping it if it is gone or dead.
                 GlobalMethod.DelayAct((float)node.WaitTime, () =>
                 {
-                    GameGlobal.AddEffectToMonstePos(monsterInfo.GameObj, node.EffectTo, node.EffectLifeTime);
+                    if (monsterInfo.GameObj != null)
+                        GameGlobal.AddEffectToMonstePos(monsterInfo.GameObj, node.EffectTo, node.EffectLifeTime);
                     if (!string.IsNullOrEmpty(node.AudioTo)) GlobalMethod.PlayUISound(node.AudioTo, "effect");
-                    // Nothing checks that the object still exists or has an Animator after the
-                    // wait.
+                    // The object may be gone or lack an Animator after the wait.
+                    if (monsterInfo.GameObj == null)
+                        return;
                     Animator animator = monsterInfo.GameObj.GetComponent<Animator>();
-                    animator.CrossFade(node.AnimName, 0.1f);
+                    if (animator != null)
+                        animator.CrossFade(node.AnimName, 0.1f);
                 });
 
                 GlobalMethod.DelayAct((float)node.WaitTime, () =>
