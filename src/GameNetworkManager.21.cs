@@ -210,10 +210,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             // 获取到每日任务后，如果存在每日任务2 以及是成就剧情的完成一次的任务,自动开启每日任务
             if (taskVO.TaskClass == (int)TaskClasses.TeacherTask && TaskManager.shared.MeetTaskData != null)
             {
-                // Find returns null when no entry matches, and the next line reads curData without
-                // checking for that.
+                // Find returns null when no entry matches, so curData is checked before it is read.
                 DailyTaskViewData curData = TaskManager.shared.MeetTaskData.Find(p => p.TaskType == (int)TaskClasses.TeacherTask);
-                if (curData.FinishNum > 0)
+                if (curData != null && curData.FinishNum > 0)
                 {
                     TaskData data = TaskManager.GetTaskData(TaskClasses.Main, 0);
                     if (data != null)
