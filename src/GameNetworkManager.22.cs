@@ -224,7 +224,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             }
 
             // 后继任务
-            string[] arrNextTask = currentTaskNode.NextTask.Split(',');
+            string[] arrNextTask = currentTaskNode.NextTask.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             // For this one task id, the hand-in NPC plays a skill animation with two effects.
             // Control and the UI root are switched off for 3.4 s, and the camera stops rotating at
             // 1.65 s.
@@ -501,9 +501,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 			}
 		}
 
-		// The same comma-list rules as in R_CompleteTask apply. An empty NextTask makes int.Parse
-		// throw.
-		var arrNextTask = curTask.NextTask.Split(',');
+		// The same comma-list rules as in R_CompleteTask apply.
+		var arrNextTask = curTask.NextTask.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		if (arrNextTask != null && arrNextTask.Length > 0)
 		{
 			int acceptSoon = curTask.AcceptSoon;
