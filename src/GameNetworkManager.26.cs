@@ -623,9 +623,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         else
         {
-            // Deletions for roles not in the dictionary are ignored, including clearing
-            // EngagedApply.
-            if (GameGlobal.Data.CurrentSession.roleData.ApplyFriendDict.ContainsKey(data.ApplyData.OtherRoleID))
+            // Deletions of non-engaged applies for roles not in the dictionary are ignored; an
+            // engaged deletion always clears EngagedApply.
+            if (data.ApplyData.isEngaged == 1 || GameGlobal.Data.CurrentSession.roleData.ApplyFriendDict.ContainsKey(data.ApplyData.OtherRoleID))
             {
                 if (data.ApplyData.isEngaged != 1)
                 {
