@@ -954,6 +954,12 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
     }
 
+    private static int ToMinuteOfDay(string hourMinute)
+    {
+        string[] parts = hourMinute.Split('&');
+        return int.Parse(parts[0]) * 60 + int.Parse(parts[1]);
+    }
+
     public static void response_SignWorldBoss(NetworkEventArgs e)
     {
         if (e.fields == null)
@@ -973,15 +979,15 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 int openDayNumber = Convert.ToInt32(e.fields[6]);
                 if (!UISystem.IsUIOpen(UIType.WorldBossNotifyView, true))
                 {
-                    // Takes the minute part of the corrected local time string, the second
-                    // colon-separated piece after the space.
-                    int currentTimeNumber = int.Parse(TimeManager.GetCorrectDateTime().ToString().Split(' ')[1].Split(':')[1]);
+                    // Takes the hour and minute of the corrected local time as minutes of the day.
+                    DateTime now = TimeManager.GetCorrectDateTime();
+                    int currentTimeNumber = now.Hour * 60 + now.Minute;
                     // startTimeData is split on '-' into start and end parts, and each part's
-                    // value after '&' is read as a number. For example, "20&00-20&30" gives end
-                    // 30, so a current minute above 33 refuses entry.
+                    // hour and minute around '&' are read as minutes of the day. For example,
+                    // "20&00-20&30" gives end 20:30, so a current time after 20:33 refuses entry.
                     string[] compareTimeString = startTimeData.Split('-');
-                    int startTimeNumber = int.Parse(compareTimeString[0].Split('&')[1]);
-                    int endTimeNumber = int.Parse(compareTimeString[1].Split('&')[1]);
+                    int startTimeNumber = ToMinuteOfDay(compareTimeString[0]);
+                    int endTimeNumber = ToMinuteOfDay(compareTimeString[1]);
                     // Three minutes of grace after the end value before entry is refused.
                     int temporary = endTimeNumber + 3;
                     if (currentTimeNumber > temporary)
