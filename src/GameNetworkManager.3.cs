@@ -640,9 +640,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         // The third field is always 0 and the flag is sent as 0 or 1. Because fields are
-        // colon-separated, the chat text should be the last-risk field; a ':' inside it splits it
-        // for the server.
-        content = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}", GameGlobal.Data.CurrentSession.RoleID, fromRoleName, 0, toRoleId, index, text, (int)chatType, System.Convert.ToInt32(ignoreReality));
+        // colon-separated, a ':' inside the chat text is sent as a full-width colon so that it
+        // stays one field for the server.
+        content = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}", GameGlobal.Data.CurrentSession.RoleID, fromRoleName, 0, toRoleId, index, (text ?? string.Empty).Replace(":", "："), (int)chatType, System.Convert.ToInt32(ignoreReality));
         tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1101));
     }
 
