@@ -342,7 +342,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager> , IGameN
 				int addCount = clientGoodsData.GCount - oldGoodsCount;
 				if (addCount > 0)
 				{
-					string titleName = string.Format("<color=#" + goodNode.GoodsColor + ">" + GameGlobal.GetLang(goodNode.Title) + "</color>");
+					string titleName = "<color=#" + goodNode.GoodsColor + ">" + GameGlobal.GetLang(goodNode.Title) + "</color>";
 					if (oldGoodBindIndex > 0)
 					{
 						string message = string.Format(GameGlobal.GetLang("您获得{0}x{1}"), titleName, addCount);
