@@ -103,7 +103,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                     string namedHint = GameGlobal.GetLang("只能向好友送礼物，是否立即添加") + targetRoleName + GameGlobal.GetLang("为好友");
                     HintMsgView.ShowMakeFriendConfirm(targetID, targetRoleName, namedHint, GameGlobal.GetLang("提示"), (int j) =>
                     {
-                        if (i == (int)MessageConfirm.OK)
+                        if (j == (int)MessageConfirm.OK)
                         {
                             GameGlobal.HasGotSoloReward.Add(itemDBID);
                             SendSoloGiftBackCallBack(targetID, itemID, DBUID, itemDBID);
