@@ -537,8 +537,11 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         // The buildings loop breaks right after Remove, so the enumerator is never advanced after
         // the list changes; removing without the break would throw on the next step. This handler
-        // reads PlayerInfo.MyGuildDetailData without a null check, so it relies on guild details
-        // having been loaded first.
+        // does nothing when guild details have not been loaded.
+        if (PlayerInfo.MyGuildDetailData == null)
+        {
+            return;
+        }
         foreach (var item in PlayerInfo.MyGuildDetailData.Buildings)
         {
             if (item.BuildingId == buildingID)
@@ -653,8 +656,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
 
         // When the leaving role is our own, all local guild state is cleared and the handler
-        // returns early, because the code further down dereferences MyGuildDetailData, which has
-        // just been set to null.
+        // returns early, because the code further down walks MyGuildMemberList, which has just
+        // been set to null.
         if (BHMemberUpdateData.State == (int)BangHuiStates.QUITFROMBH
             && BHMemberUpdateData.Member.RoleID == GameGlobal.Data.CurrentSession.roleData.RoleID)
         {
@@ -669,9 +672,10 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         if (BHMemberUpdateData.State == (int)BangHuiStates.ADDTOBH)
         {
             PlayerInfo.MyGuildMemberList.Add(BHMemberUpdateData.Member);
-            // The join branch increments TotalNum on MyGuildDetailData, which the guard above does
-            // not check for null; a join arriving before the details have loaded would fail here.
-            ++PlayerInfo.MyGuildDetailData.TotalNum;
+            // The join branch increments TotalNum on MyGuildDetailData only when the details have
+            // been loaded.
+            if (PlayerInfo.MyGuildDetailData != null)
+                ++PlayerInfo.MyGuildDetailData.TotalNum;
         }
         else if (BHMemberUpdateData.State == (int)BangHuiStates.QUITFROMBH)
         {
@@ -684,7 +688,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 if (item.RoleID == BHMemberUpdateData.Member.RoleID)
                 {
                     PlayerInfo.MyGuildMemberList.Remove(item);
-                    --PlayerInfo.MyGuildDetailData.TotalNum;
+                    if (PlayerInfo.MyGuildDetailData != null)
+                        --PlayerInfo.MyGuildDetailData.TotalNum;
                     break;
                 }
             }
@@ -708,7 +713,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         // Every accepted update also carries the guild's total combat force, which overwrites the
         // cached value whatever the State is.
-        PlayerInfo.MyGuildDetailData.totalcombatforce = BHMemberUpdateData.CombatForce;
+        if (PlayerInfo.MyGuildDetailData != null)
+            PlayerInfo.MyGuildDetailData.totalcombatforce = BHMemberUpdateData.CombatForce;
 
         // 公会总战斗力
         LogicEvnetSystem.Publish(LogicEventName.EVE_MemberUpdate, LogicEventName.GROUP_UI, BHMemberUpdateData);
@@ -726,13 +732,13 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         // The change is measured against the value before it is overwritten, so the delta has to
         // be taken first. For example, 120 received while 100 is stored gives +20 and the hint
-        // "got 20". The stored value is overwritten even when roleid is another role's.
+        // "got 20". The stored value is overwritten only when roleid is our own.
         int change = banggong - GameGlobal.Data.roleData.BangGong;
-
-        GameGlobal.Data.roleData.BangGong = banggong;
 
         if (roleid == GameGlobal.Data.roleData.RoleID)
         {
+            GameGlobal.Data.roleData.BangGong = banggong;
+
             string message = string.Empty;
 
             if (change > 0)
@@ -805,9 +811,13 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         int roleid = Convert.ToInt32(e.fields[1]);
         int bhid = Convert.ToInt32(e.fields[2]);
 
-        // Errors are shown only to the creator. When a result is at least 0, or when another
-        // role's result arrives, the success path runs and overwrites our Faction with bhid.
-        if (GameGlobal.Data.roleData.RoleID == roleid && result < 0)
+        // Replies about another role are ignored. Errors are shown to the creator; when a result
+        // is at least 0, the success path runs and sets our Faction to bhid.
+        if (GameGlobal.Data.roleData.RoleID != roleid)
+        {
+            return;
+        }
+        if (result < 0)
         {
             if (result == -2)
             {
