@@ -140,11 +140,10 @@ public class GameSceneNode : MonoBehaviour
                             {
                                 HintMsgView.Hint(tFirst[0].Split(',')[1]);
                             }
-                            // Reads tFirst[1] while the guard only checks Length > 0. If the
-                            // setting holds a single entry with no '|', the index throws.
-                            if (mapCode == Convert.ToInt32(tFirst[1].Split(',')[0]))
+                            // Reads tFirst[1] only when the setting holds a second entry.
+                            if (tFirst.Length > 1 && mapCode == Convert.ToInt32(tFirst[1].Split(',')[0]))
                             {
-                                HintMsgView.Hint(tFirst[1].Split(',')[0]);
+                                HintMsgView.Hint(tFirst[1].Split(',')[1]);
                             }
                         }
                     }
@@ -676,10 +675,9 @@ public class GameSceneNode : MonoBehaviour
                 if (times > 0 && GameGlobal.Data.bAutoOpenAnswer)
                 {
                     TimeSpan timeDiff = GameGlobal.Data.ExamLeftTime - GameGlobal.GetCorrectDateTime();
-                    // TimeSpan.Seconds is only the seconds component, in the range -59 to 59, not
-                    // the total. A gap of 2 minutes 5 seconds yields 5, so the timer fires after 5
-                    // seconds.
-                    int tick = timeDiff.Seconds;
+                    // TimeSpan.TotalSeconds covers the whole gap. A gap of 2 minutes 5 seconds
+                    // yields 125, so the timer fires after 125 seconds.
+                    int tick = (int)timeDiff.TotalSeconds;
                     if (examType == 0)
                     {
                         new NKTimer("ShowProvincialExamUI")
