@@ -180,9 +180,10 @@ public class GetMoreFashionView : UIFramework.BaseView
     {
         InitBgClick();
         btnOpenStore.onClick.AddListener(OnclickBtnGetMoreClothesCallBack);
-		// The close button listener does nothing; closing from it comes from the Update check,
-		// which lets presses on the button through.
+		// The close button listener closes the view; the Update check leaves presses on the
+		// button to it.
 		btnClose.onClick.AddListener(() => {
+            CloseView();
         });
     }
     /// <summary>
