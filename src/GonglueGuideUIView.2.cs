@@ -375,6 +375,9 @@ public class GonglueGuideUIView : BaseView
 		if (baodianlistDict == null || baodianlistDict.Count <= 0) {
 			baodianlistDict = DataTableManager.Get<ConfigCheatsList> ().GetGoodsList ();
 		}
+		if (baodianPromptDict == null || baodianPromptDict.Count <= 0) {
+			baodianPromptDict = DataTableManager.Get <ConfigCheats> ().GetBaoDianList ();
+		}
 		NodeCheatsList node = null;
 		baodianlistDict.TryGetValue(goodsID, out node);
 		if (node == null) {
