@@ -406,9 +406,9 @@ public class GoodsTips : MonoBehaviour
             // _down.sizeDelta, so this has to be set before SetHeight runs.
             this._down.sizeDelta = new Vector2(297f, 110f);
             this.goodsName.text = GameGlobal.GetLang(goodsXmlNodeByID.Title);
-            long ticks = good.jail_end_time * 10000000L;
-            DateTime dateTime = new DateTime(ticks);
-            DateTime now = DateTime.Now;
+            long ticks = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).Ticks + good.jail_end_time * 10000000L;
+            DateTime dateTime = new DateTime(ticks, DateTimeKind.Utc).ToLocalTime();
+            DateTime now = DateTime.UtcNow;
             if (now.Ticks <= ticks)
             {
                 this.endTime.text = GameGlobal.GetLang("有效期:") + dateTime.ToString("yyyy-MM-dd hh:mm:ss");
