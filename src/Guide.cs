@@ -118,10 +118,10 @@ public class Guide
                         bool canUseYuputi = GlobalMethod.HaveUseCount(1119);  //是否还能使用玉菩提
                         bool canUseJinfoliang = GlobalMethod.HaveUseCount(3000001);  //是否能使用金佛莲
 
-                        // The item checked by canUseJinfoliang takes priority. If it is usable,
-                        // the player sees its tips or the diamond shop, and the other branch is
-                        // skipped.
-                        if (canUseJinfoliang)
+                        // When the item checked by canUseYuputi is used up and the one checked by
+                        // canUseJinfoliang is usable, the player sees the latter's tips or the
+                        // diamond shop, and the other branch is skipped.
+                        if (!canUseYuputi && canUseJinfoliang)
                         {
                             if (jinfoliang > 0)
                             {
@@ -132,6 +132,9 @@ public class Guide
                             {
                                 UISystem.Push(new ShopRechargeContext(ShopTabType.diamond, 10006));
                             }
+                            // This hint is shown whenever the first branch runs, whether or not
+                            // the pack or shop screen opened.
+                            HintMsgView.Hint(GameGlobal.GetLang("今日玉菩提使用次数已用完，可使用金佛莲增加使用次数上限"));  
                         }
 
                         else if (canUseYuputi)
@@ -145,9 +148,6 @@ public class Guide
                             {
                                 UISystem.Push(new AncientBattleShopContext(30001));
                             }
-                            // This hint is shown whenever the second branch runs, whether or not
-                            // the pack or shop screen opened.
-                            HintMsgView.Hint(GameGlobal.GetLang("今日玉菩提使用次数已用完，可使用金佛莲增加使用次数上限"));  
                         }
 
                         break;
