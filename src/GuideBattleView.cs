@@ -44,6 +44,13 @@ public class GuideBattleView : MonoBehaviour {
 
     }
 
+    void OnDestroy() {
+        ETCJoystick joystick = JoyStickInput.joyStickScript;
+        if (joystick != null) {
+            joystick.onMove.RemoveListener(On_JoystickMove);
+        }
+    }
+
     /// <summary>
     /// Only one direction is armed by Show; the threshold -0.01 means any slight move left, or
     /// down, ends the guide.
