@@ -138,6 +138,10 @@ public class GuideClientEvent : ClientEvent
         //关闭特效
         if (effect != null)
         {
+            if (_showeffectTime > 0)
+            {
+                GameGlobal.Data.m_GuideNow = false;
+            }
             GameObject.Destroy(effect);
         }
     }
@@ -190,6 +194,11 @@ public class GuideClientEvent : ClientEvent
                 false, true,
                 (TeldeRia.Common.ABLoaderData ab, GameObject g) =>
                 {
+                    if (this.state == ClientTriggerState.END)
+                    {
+                        GameObject.Destroy(g);
+                        return;
+                    }
                     g.transform.position = _pos;
                     g.transform.localScale = Vector3.one;
                     g.transform.rotation = Quaternion.identity;
