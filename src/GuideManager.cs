@@ -199,7 +199,8 @@ public class GuideManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Disabling the object always ends the active guide.
+    /// The object is already inactive here, so StartAGuide returns at once: a running guide is
+    /// kept, and OnEnable takes it up again.
     /// </summary>
     void OnDisable()
     {
@@ -390,7 +391,8 @@ public class GuideManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loading ends any active guide. IsInLoading then blocks new starts until cleared.
+    /// IsInLoading blocks new starts until cleared. It is set first, so the StartAGuide(-1) here
+    /// returns at that check and a running guide goes on after loading.
     /// </summary>
     public void IsInLoad(bool load)
     {
@@ -430,7 +432,7 @@ public class GuideManager : MonoBehaviour
 
             if (groupGuideID == 145 || groupGuideID == 146)
             {//夜天来
-                CheckSaveYTLTeamguide(ytlLeaderGuidID14601);//夜天来
+                CheckSaveYTLTeamguide(ytlLeaderGuidID14601 / 100);//夜天来
                 checkGuidDone14512 = 0;
             }
         }
