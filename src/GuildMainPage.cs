@@ -138,9 +138,8 @@ public class GuildMainPage : MonoBehaviour
 
     private void EndEdit()
     {
-        // Copies back what the child Text component shows, so the field and its visible text agree
-        // once editing ends.
-        _bulletinEditField.text = _bulletinFieldText.text;
+        // Filters the whole field text once editing ends.
+        InputChange();
         SetEditWinText();
     }
 
