@@ -674,40 +674,19 @@ public class GuildMemberPage : MonoBehaviour
                     GuildMembersInfo.OrderBy(info => info.BHZhiwu).ToList();
                 break;
         }
-        //按在线状态和职务等级排序
+        //按在线状态排序，同一状态内保持所选的排序顺序
+        var chosenOrder = new List<BangHuiMemberData>(re);
         re.Sort(new Comparison<BangHuiMemberData>((a, b) =>
         {
             // An OnlineState other than 0 or 1 paired with a 0 or 1 lands in the mixed branch and
             // is ranked by raw numeric value, so a higher state sorts earlier.
             if (a.OnlineState == 0 && b.OnlineState == 0)
             {
-                if (a.BHZhiwu > b.BHZhiwu)
-                {
-                    return 1;
-                }
-                else if (a.BHZhiwu < b.BHZhiwu)
-                {
-                    return -1;
-                }
-                else if (a.BHZhiwu == b.BHZhiwu)
-                {
-                    return 0;
-                }
+                return chosenOrder.IndexOf(a).CompareTo(chosenOrder.IndexOf(b));
             }
             else if (a.OnlineState == 1 && b.OnlineState == 1)
             {
-                if (a.BHZhiwu > b.BHZhiwu)
-                {
-                    return 1;
-                }
-                else if (a.BHZhiwu < b.BHZhiwu)
-                {
-                    return -1;
-                }
-                else if (a.BHZhiwu == b.BHZhiwu)
-                {
-                    return 0;
-                }
+                return chosenOrder.IndexOf(a).CompareTo(chosenOrder.IndexOf(b));
             }
             else
             {
@@ -721,7 +700,7 @@ public class GuildMemberPage : MonoBehaviour
                 }
             }
 
-            return 0;
+            return chosenOrder.IndexOf(a).CompareTo(chosenOrder.IndexOf(b));
         }));
 
         return re;
