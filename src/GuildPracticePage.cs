@@ -107,6 +107,11 @@ public class GuildPracticePage : MonoBehaviour
     private void TrySendOnKeyPractice()
     {
         GlobalMethod.PlayUISound("ui_5", "ui");
+        if (this.IsSkillAtTopLevel())
+        {
+            HintMsgView.Hint(GameGlobal.GetLang("已满级"));
+            return;
+        }
         // BufferLimit is read as '|'-separated fields: index 0 is the contribution cost per
         // training, index 1 the coin cost per training, index 2 the experience gained per
         // training. Fewer than three fields makes the indexing below throw.
@@ -280,6 +285,11 @@ public class GuildPracticePage : MonoBehaviour
     private void SendPracticeOnce()
     {
         GlobalMethod.PlayUISound("ui_5", "ui");
+        if (this.IsSkillAtTopLevel())
+        {
+            HintMsgView.Hint(GameGlobal.GetLang("已满级"));
+            return;
+        }
         // The checks run in a fixed order (contribution, coins, hall level, character level,
         // class) so that only the first failing reason is shown.
         if (!this.CheckZhanGong())
@@ -752,6 +762,12 @@ public class GuildPracticePage : MonoBehaviour
             '|'
         });
         return GameGlobal.Data.roleData.BangGong >= int.Parse(array[0]);
+    }
+
+    private bool IsSkillAtTopLevel()
+    {
+        RoleBangHuiSkillItemData skillDataByID = this.GetSkillDataByID();
+        return !DataTableManager.Get<ConfigGuild>().familyBuffers[skillDataByID.SkillId].ContainsKey(skillDataByID.SkillLevel + 1);
     }
 
     private bool CheckBuildingLevel()
