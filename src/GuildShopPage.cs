@@ -352,6 +352,11 @@ public class GuildShopPage : MonoBehaviour
             }
         }
 
+        for (int i = showList.Count; i < _guildItemPool.Count; i++)
+        {
+            _guildItemPool[i].gameObject.SetActive(false);
+        }
+
         // The requested goods ID is used once only, so later tab switches do not jump back to it.
         _selectedGoodsID = -1;
     }
