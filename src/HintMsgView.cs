@@ -519,6 +519,8 @@ public class HintMsgView : BaseView
             if (Time.fixedTime - CountDownStartTime < CountDownSecond + 0.6f)//0.6的延迟，保证正数增加
             {
                 
+                if (CountDownElapse == 0)
+                    isPauseTime = 0;
                 CountDownElapse++;
                 // isPauseTime subtracts whole seconds spent in the background. Example: start
                 // 10.0, 5 s countdown, now 12.0, paused 1 s: round(10 + 5 - 12 - 1) = 2.
