@@ -1086,6 +1086,10 @@ public class HouseView : BaseView
             switch (md.unlockType)
             {
                 case -1:
+                    if (this.timer != null)
+                    {
+                        this.timer.Dispose();
+                    }
                     this.RefWeijiesuo(hd, md);
                     break;
                 case 3:
@@ -1457,6 +1461,7 @@ public class HouseView : BaseView
         // counting below zero.
         if (num3 <= 0L)
         {
+            this.timer.Dispose();
             this.RefWeijiesuo(this.currentHouse, mountData);
             return;
         }
