@@ -60,6 +60,7 @@ public class IconFlyView : BaseView
     FlyIconItem m_FlyItem = null;
     GameObject m_FlyObj = null;
     IconFlyViewContext.FlyEndCallBack FlyEndCallBack;
+    Sequence m_FlySeq = null;
 
     Button btnClose;
 
@@ -68,7 +69,7 @@ public class IconFlyView : BaseView
         btnClose = transform.Find("Btn_Close").GetComponent<Button>();
         Center = transform.Find("CenterPoint").transform;
 
-        btnClose.onClick.AddListener(() => { CloseView(); });
+        btnClose.onClick.AddListener(() => { if (m_FlySeq != null) { m_FlySeq.Kill(); m_FlySeq = null; } EndFly(); });
     }
 
     private void RoleLoaderComplete(MonsterNpcLoader loader, GameObject go, Action<GameObject> action = null)
@@ -125,6 +126,7 @@ public class IconFlyView : BaseView
         // The move is started from a callback, and the interval of the same Duartion, default 2.5
         // seconds, then holds EndFly until the move has had time to finish.
         Sequence seq = DOTween.Sequence();
+        m_FlySeq = seq;
         seq.AppendCallback(() =>
         {
             //飞动播放       
