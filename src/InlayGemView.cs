@@ -75,11 +75,15 @@ public class InlayGemView : BaseView
 
 	void Update()
 	{
-		// A press over UI whose selected object lies outside this view's children closes the view;
+		// A press over UI whose topmost object under the pointer lies outside this view's children closes the view;
 		// presses over its own children are ignored.
 		if (Input.GetMouseButtonDown(0) && EventSystem.current.IsPointerOverGameObject() || Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
 		{
-			GameObject go = EventSystem.current.currentSelectedGameObject;
+			PointerEventData eventData = new PointerEventData(EventSystem.current);
+			eventData.position = Input.touchCount > 0 ? (Vector2)Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+			List<RaycastResult> results = new List<RaycastResult>();
+			EventSystem.current.RaycastAll(eventData, results);
+			GameObject go = results.Count > 0 ? results[0].gameObject : null;
 			allChild = GetComponentsInChildren<Transform>();
 			for (int i = 0; i < allChild.Length; i++)
 			{
