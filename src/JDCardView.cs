@@ -61,8 +61,8 @@ public class JDCardView : BaseView
                             m_NodeGoods = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(m_GoodsData.GoodsID);
                             m_NodeJDCard = DataTableManager.Get<ConfigJDCard>().GetNode(m_GoodsData.GoodsID);
                             // With no gift-card config node the view closes, but the setter still
-                            // goes on to build m_JDCardData; the code after OnEnter still runs
-                            // with m_NodeJDCard null.
+                            // goes on to build m_JDCardData; OnEnter then stops early when
+                            // m_NodeJDCard is null.
                             if (m_NodeJDCard == null) {
                                     CloseView();
                                     HintMsgView.Hint("Jingdongka.xml 中找不到" + m_NodeGoods.ID);
@@ -262,8 +262,8 @@ public class JDCardView : BaseView
         int loginDayOfYear = new DateTime(mutableLoginTime * 10000).DayOfYear;
         int receivedDayOfYear = new DateTime(m_GoodsData.gainTime * 10000).DayOfYear;
 
-        // DayOfYear difference, so a streak or gain that spans a new year gives a wrong sign.
-        int deltaDays = loginDayOfYear - new DateTime(m_GoodsData.gainTime * 10000).DayOfYear;
+        // Whole calendar-day difference between the streak start date and the gain date.
+        int deltaDays = (new DateTime(mutableLoginTime * 10000).Date - new DateTime(m_GoodsData.gainTime * 10000).Date).Days;
 
         if(deltaDays>=0)
         {
@@ -547,6 +547,10 @@ public class JDCardView : BaseView
         // The context is cast with as and used without a null check, so a context of another type
         // fails here.
         goodsData = tempContext.goodsData;  
+        if (m_NodeJDCard == null)
+        {
+            return;
+        }
         RefreshRewardGoodsPack();
         SetUpTittle();
 
@@ -633,9 +637,8 @@ public class JDCardView : BaseView
         {
             return;
         }
-        // Only the in-memory cache is checked, and it may not be loaded yet, so stored IDs are not
-        // read here. Saving before GetOldJDCards overwrites the stored list with just the new ID.
-        if (localCardsCache != null && localCardsCache.Contains(newCard.JDCardId))
+        // The cache is loaded from PlayerPrefs first if needed, so stored IDs are kept.
+        if (GetOldJDCards().Contains(newCard.JDCardId))
         {
             //已经保存过了
             return;
