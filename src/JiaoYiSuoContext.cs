@@ -42,8 +42,8 @@ public class JiaoYiSuoContext : BaseContext
     {
         goodid = id;
         isQuickBuy = quickBuy;
-        // Goods with a ConfigGoodsType node open the GongXunPlayerShop type; all others open Sell.
-        Type = DataTableManager.Get<ConfigGoodsType>().GetNodeByGoodsID(id) == null ? JiaoyisuoType.Sell : JiaoyisuoType.GongXunPlayerShop;
+        // Goods with a ConfigGoodsType node open the GongXunPlayerShop type; all others open JinbiPlayerShop.
+        Type = DataTableManager.Get<ConfigGoodsType>().GetNodeByGoodsID(id) == null ? JiaoyisuoType.JinbiPlayerShop : JiaoyisuoType.GongXunPlayerShop;
         pageType = JiaoyisuoType.Buy;
         needCount = 1;
     }
