@@ -888,7 +888,7 @@ public class TaskNeedGoods
         }
         // The goods lookup is rebuilt only when the freight id changes. Orders that change under
         // the same id are not added to dict2. A goods id that appears twice in currentPresent
-        // makes Add throw.
+        // is stored once.
         if (curfrightID != ts.frightID)
         {
             dict = DataTableManager.Get<ConfigFreightRandom>().GetItemDictByFreightID(ts.frightID);
@@ -900,7 +900,7 @@ public class TaskNeedGoods
             dict2.Clear();
             for (int i = 0; i < ts.currentPresent.Count; i++)
             {
-                dict2.Add(ts.currentPresent[i].goodsID, 1);
+                dict2[ts.currentPresent[i].goodsID] = 1;
             }
         }
 
