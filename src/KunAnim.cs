@@ -64,12 +64,16 @@ public class KunAnim : MonoBehaviour {
                 if (KunActionNum == 2)
                 {
                     // This runs every frame while waiting. The children stay hidden until
-                    // spaceTimer passes 5 s, then they are shown again and the attack restarts.
+                    // spaceTimer passes 5 s, then they are shown again on the high-usage setting
+                    // and the attack restarts.
                     KGFUtility.SetChildrenActiveRecursively(this.transform.gameObject, false);
                     spaceTimer += Time.deltaTime;
                     if (spaceTimer > 5.0f)
                     {
-                        KGFUtility.SetChildrenActiveRecursively(this.transform.gameObject, true);
+                        if (NKPerformanceControl.PerformanceType == PerformanceTypes.HiUsage)
+                        {
+                            KGFUtility.SetChildrenActiveRecursively(this.transform.gameObject, true);
+                        }
                         spaceTimer = 0f;
                         anim.Play("Attack", -1, 0f);
                         if (NKPerformanceControl.PerformanceType == PerformanceTypes.HiUsage)
