@@ -97,9 +97,10 @@ public class KunFishToFlyEvent : MonoBehaviour
         else
         {
             //y
-            float bb = -m_fAngleY * Mathf.Min(0.08f, (Vector3.Distance(transform.position, tarPos) / this._speedAll));
-            // The yaw step is at most 0.08 * m_fAngleY degrees per frame, to the left, and is not
-            // based on where the target lies.
+            Vector3 toTar = tarPos - transform.position;
+            toTar.y = 0;
+            float bb = Vector3.SignedAngle(transform.forward, toTar, Vector3.up);
+            // The yaw step turns toward the target, at most 90 degrees per frame.
             transform.rotation = transform.rotation * Quaternion.Euler(0, Mathf.Clamp(bb, -90, 90), 0);
             //z
             float cc = 0.15f;
