@@ -145,7 +145,8 @@ public class LANVAREX_ScrollRect : ScrollRect
         }
         else
         {
-            // DetachChildren only unparents the children; they are not destroyed.
+            // The children are destroyed at the end of the frame; DetachChildren empties the content now.
+            destroyAllChilds(this.content);
             this.content.DetachChildren();
         }
     }
