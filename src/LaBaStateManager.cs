@@ -381,6 +381,7 @@ public class LaBaStateManager
         if (int.TryParse(e.fields[0], out spendNum))
         {
             int leftGift = int.Parse(e.fields[1]);
+            spendCount = spendNum;
             LogicEvnetSystem.Publish(LogicEventType.EVE_RefrshCrystalLabaData, spendNum, leftGift);
             LogicEvnetSystem.Publish("ShowBigGiftBtn", "mainui", spendNum != -1 ? true : false);
             ShowCrystalLabaBtn = spendNum != -1 ? true : false;
@@ -538,7 +539,7 @@ public class LaBaStateManager
             HintMsgView.Hint(string.Format(GameGlobal.GetLang("领取 {0} 成功"), GameGlobal.GetLang(resitem.Name)));
             LogicEvnetSystem.Publish("viewUpdateLaBaBuff", "Team", null);
             // This buff ID only gets the success hint and no tips view.
-            if (item.BuffID != 8000072) {
+            if (item.BuffID != 8000072 && e.fields.Length > 2) {
                 LabaTipsContext context = new LabaTipsContext(new LabaTipsViewData(item.BuffID, e.fields[2]));
                 UISystem.Push(context, false);
             }
