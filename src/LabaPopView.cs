@@ -5,6 +5,7 @@ using UIFramework;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Manager;
 using Spine;
+using System.Globalization;
 using TeldeRia.Common.EvnetSystem;
 
 public class LabaPopView : PopupUIBaseView
@@ -40,19 +41,19 @@ public class LabaPopView : PopupUIBaseView
 
         // LaBaConfig must be a comma list of at least ten fields: npc id, two animation names,
         // position xyz, rotation xyz and one uniform scale. Fewer fields throw on indexing.
-        // float.Parse follows the current culture.
+        // float.Parse reads the values with the invariant culture.
         string lababaozhaxinnpc = DataTableManager.Get<ConfigSystemParams>().Dict["LaBaConfig"].Value;
         var lababaozhaxinnpcs = lababaozhaxinnpc.Split(',');
         npcId = int.Parse(lababaozhaxinnpcs[0]);
         ani1 = lababaozhaxinnpcs[1];
         ani2 = lababaozhaxinnpcs[2];
-        float x = float.Parse( lababaozhaxinnpcs[3]);
-        float y = float.Parse(lababaozhaxinnpcs[4]);
-        float z = float.Parse(lababaozhaxinnpcs[5]);
-        float rx = float.Parse(lababaozhaxinnpcs[6]);
-        float ry = float.Parse(lababaozhaxinnpcs[7]);
-        float rz = float.Parse(lababaozhaxinnpcs[8]);
-        float scale1 = float.Parse(lababaozhaxinnpcs[9]);
+        float x = float.Parse( lababaozhaxinnpcs[3], CultureInfo.InvariantCulture);
+        float y = float.Parse(lababaozhaxinnpcs[4], CultureInfo.InvariantCulture);
+        float z = float.Parse(lababaozhaxinnpcs[5], CultureInfo.InvariantCulture);
+        float rx = float.Parse(lababaozhaxinnpcs[6], CultureInfo.InvariantCulture);
+        float ry = float.Parse(lababaozhaxinnpcs[7], CultureInfo.InvariantCulture);
+        float rz = float.Parse(lababaozhaxinnpcs[8], CultureInfo.InvariantCulture);
+        float scale1 = float.Parse(lababaozhaxinnpcs[9], CultureInfo.InvariantCulture);
         pos = new Vector3(x, y,z);
         rota = new Vector3(rx, ry,rz);
         scale = Vector3.one * scale1;
