@@ -196,6 +196,11 @@ public class LabaReel : MonoBehaviour
         m_curfiles = files;
 
         // A full load rebuilds every slot in order, so symbol indices match file indices.
+        for (int i = 0; i < symbols.Count; i++)
+        {
+            if (symbols[i] != null)
+                Destroy(symbols[i]);
+        }
         symbols.Clear();
         //2d modle
         for (int i = 0; i < files.Count; i++)
