@@ -65,7 +65,7 @@ public class LabaShowExpView : UIFramework.BaseView
             // Each slot starts its animation only after the previous one completes, so slots
             // appear one at a time in order. The totals are shown only after the last slot
             // finishes.
-            if (playItemIndex < expItem.Count - 1)
+            if (playItemIndex < m_LaPaExpData.LaPaAddExpTypeList.Count - 1)
             {
                 playItemIndex++;
                 playItemList();
