@@ -241,6 +241,7 @@ public class LollipopShopView : BaseView
         if (null != toggle)
         {
             toggle.isOn = true;
+            UIState = m_ShopTabToggle.Keys.First();
         }
     }
     #endregion
@@ -427,8 +428,9 @@ public class LollipopShopView : BaseView
             txtHasNum.text = GlobalMethod.ChangeNumColor((long)num);
         }
         // Needs a selected item. When called from OnEnter before the list has selected one,
-        // m_CurTreasureShopItem is still null here.
-        txtHasNum.text = (m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum <= num) ? GlobalMethod.ChangeNumColor((long)num) : GlobalMethod.ChangeStrColor(PlayerInfo.GetStr(PlayerInfo.Type.Lolipop), "ff0000");
+        // m_CurTreasureShopItem is still null and this line is skipped.
+        if (null != m_CurTreasureShopItem)
+            txtHasNum.text = (m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum <= num) ? GlobalMethod.ChangeNumColor((long)num) : GlobalMethod.ChangeStrColor(PlayerInfo.GetStr(PlayerInfo.Type.Lolipop), "ff0000");
     }
     #region 事件
     private void SelectItem(TreasureShopItem item)
@@ -532,8 +534,11 @@ public class LollipopShopView : BaseView
         // The preselection is stored before UIState is set, because setting it rebuilds the list
         // and reselects this ID.
         this.m_CurSelectID = callinfo.ID;
-        // A ToPage of 0 or below leaves the state unchanged at 0, so no tab is opened here.
-        this.UIState = callinfo.ToPage;
+        // A ToPage of 0 or below opens the first tab. The same page as before is rebuilt directly.
+        if (this.UIState == callinfo.ToPage)
+            SetUpUIState(callinfo.ToPage);
+        else
+            this.UIState = callinfo.ToPage;
         UpdatePebbleNum(0x65);
 
         commonobj.dragHelper.Refresh();
