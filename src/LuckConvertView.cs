@@ -297,12 +297,21 @@ public class LuckPackView : BaseView
      }
 
      /// <summary>
-     /// Refreshes only the labels from PlayerInfo; the values passed in are not read here.
+     /// Refreshes the labels and the crystal cap from PlayerInfo, which the reply handler has
+     /// already updated; the values passed in are not read here.
      /// </summary>
      private void R_Lucky(int has, int today)
      {
          hasTxt.text = GameGlobal.GetLang("当前已兑换幸运") + (PlayerInfo.HasLuckyValue / 1000f).ToString("#0.000");
          todayTxt.text = GameGlobal.GetLang("今日还可兑换") + (PlayerInfo.TodayCanLuckyValue / 1000f).ToString("#0.000") + GameGlobal.GetLang("点幸运");
+         if (curluckType == LuckType.RedCrystal)
+         {
+             setRedCrystal();
+         }
+         else if (curluckType == LuckType.PurpleCrystal)
+         {
+             setPurpleCrystal();
+         }
      }
 
      #endregion
