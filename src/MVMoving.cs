@@ -106,6 +106,7 @@ public class MVMoving : MonoBehaviour
     private void OnResetFactor()
     {
         _fCurTime = 0.0f;
+        proAngle = 0.0f;
         m_MvState = MOVESTATE.IDLE;
         _speedAll = m_fSpeed;
         // Both root and self are snapped back to readOnly_localPos/readOnly_localRot in world
@@ -218,7 +219,7 @@ public class MVMoving : MonoBehaviour
 
     private void updateCircle()
     {
-        if (m_MvState == MOVESTATE.RUN)
+        if (m_MvState == MOVESTATE.RUN && targetAngle >= 0.0f)
         {
             float fCurAngle = getCurAngle();
             if (fCurAngle < targetAngle)
