@@ -312,8 +312,8 @@ public class MagicWeaponCastManager : MonoBehaviour
         MagicWeaponManager.Instance.CurrentSelectItemDbId = item.ItemData.Id;
         item.Selected = true;
 
-        // Each call adds a new icon under LeftInfo. A refresh destroys them, but repeated clicks
-        // between refreshes stack icons.
+        // Each call replaces the icon under LeftInfo with a new one.
+        _currentSelectItemContent.DestroyChildren();
         PackItem selectItem = PackItem.CreateFabaoIcon(_currentSelectItemContent, TipsSender.FabaoNoButton, PackItemType.MagicWeaponItem);
         selectItem.GoodInfo = item.ItemData;
 		selectItem.ClickItem = delegate(PackItem e) { selectItem.ShowTips(); };
