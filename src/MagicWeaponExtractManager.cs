@@ -318,9 +318,9 @@ public class MagicWeaponExtractManager : MonoBehaviour
                 SwitchSelectProperty(isOn, item);
             });
             _propertyList.Add(item);
-            // Uses the list index i, not the cell count, so if entry 0 was skipped for having no
-            // attributes, no cell is selected and _currentSelectProperty keeps its old value.
-            if (i == 0)
+            // Uses the cell count, so the first cell created is selected even when earlier entries
+            // were skipped for having no attributes.
+            if (_propertyList.Count == 1)
             {
                 item.SetToggleIsOn(true);
                 _currentSelectProperty = item;
