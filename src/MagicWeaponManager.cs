@@ -406,7 +406,17 @@ class MagicWeaponManager
             }
         }
 
-        Dictionary<string,List<List<long>>> tempSetDic= GetActivceSetFromItems(tempDic);
+        Dictionary<string,List<List<long>>> tempSetDic;
+        int savedLanIndex = CurrentSelectFabaoLanIndex;
+        CurrentSelectFabaoLanIndex = otherRoleData.FabaoIndex;
+        try
+        {
+            tempSetDic = GetActivceSetFromItems(tempDic);
+        }
+        finally
+        {
+            CurrentSelectFabaoLanIndex = savedLanIndex;
+        }
         foreach (KeyValuePair<string, List<List<long>>> pair in tempSetDic)
         {
             foreach (List<long> list in pair.Value)
