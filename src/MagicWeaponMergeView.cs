@@ -211,11 +211,11 @@ public class MagicWeaponMergeView : BaseView
     /// </summary>
     private void OnComposeFabao(int result)
     {
-        // 0 is success and closes MagicWeaponLianHuaView. Any other code is passed on for an error
+        // 0 is success and closes MagicWeaponMergeView. Any other code is passed on for an error
         // message.
         if (result == 0)
         {
-            UISystem.Pop(UIType.MagicWeaponLianHuaView);
+            UISystem.Pop(UIType.MagicWeaponMergeView);
         }
         else
         {
