@@ -886,6 +886,10 @@ public class MainCityFlower : MonoBehaviour
     //特殊
     private void OnBeforeSaHua(LogicEventType e, object[] t)
     {
+        if (_flowerAnimationTask == null)
+        {
+            return;
+        }
         switch (_flowerAnimationTask.m_CurAnimTaskNode.m_AnimationName)
         {
             case "Stand01":
@@ -909,6 +913,10 @@ public class MainCityFlower : MonoBehaviour
 
     private void OnStartSaHua(LogicEventType e, object[] t)
     {
+        if (_flowerAnimationTask == null)
+        {
+            return;
+        }
         switch (_flowerAnimationTask.m_CurAnimTaskNode.m_AnimationName)
         {
             case "Stand01":
