@@ -163,6 +163,7 @@ public class MainUIChatRecord : MonoBehaviour
         // still gets handled as a release by onUp, which StopRecord then turns into a too-short
         // hint.
         isStart = true;
+        isCancel = false;
         NKDebugTool.Log( @"++++StartRecord+++000+++");
         if (!SDKManager.IsAudioPermission())
         {
@@ -223,10 +224,17 @@ public class MainUIChatRecord : MonoBehaviour
     {
         isStart = false;
         NKDebugTool.Log("+++++stopRecord++++++++");
+        bool recording = IsInvoking("RecordTimeCount");
         CancelInvoke("RecordTimeCount");
         obj_recording.SetActive(false);
-        // Clips shorter than one second end here before RecordStopRequest is called, as do
-        // cancelled clips after the length check, so no SDK stop is sent for them on this path.
+        // Clips shorter than one second and cancelled clips stop the SDK recording without
+        // sending anything, and restore music and audio.
+        if (recording && (recordSeconds_ < 1 || isCancel))
+        {
+            MonoSingleton<YunVaImSDK>.instance.RecordStopRequest(delegate(ImRecordStopResp r) { },
+                delegate(ImUploadFileResp u) { }, delegate(ImSpeechStopResp s) { });
+            ChatView.ResetMusicAndAudio();
+        }
         if (recordSeconds_ < 1)
         {
             HintMsgView.Hint( GameGlobal.GetLang( "您说话时间过短"));
@@ -307,6 +315,7 @@ public class MainUIChatRecord : MonoBehaviour
         {
             case (int)ChatType.World:
                 channel = (int)TeldeRiaBaseLogic.ChatTypeIndexes.World;
+                lastVoiceTime = Time.realtimeSinceStartup;
                 break;
             case (int)ChatType.Team:
                 channel = (int)TeldeRiaBaseLogic.ChatTypeIndexes.Team;
