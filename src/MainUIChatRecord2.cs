@@ -128,6 +128,7 @@ public class MainUIChatRecord2 : MonoBehaviour
         {
             if (isCDtimeRecordIng)
             {
+                isStartPress = false;
                 return;
             }
 
