@@ -1125,7 +1125,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 
 			string s0 = display;
 			GlobalMethod.ReplaceDirtyWord (display, ref s0);
-			m += display;
+			m += s0;
 		}else if (cti.ChatType == ChatType.FreightHelp)
 		{
 			string[] _arr = cti.TextMsg.Split('|');
@@ -1336,17 +1336,17 @@ public class MainUI_ChatBox : MonoBehaviour {
 			float allTime = teamData.allTime;
 			float cd = teamData.leftTime;
 			float last_time = teamData.leftTime;
-			tw = DOTween.To (() => { return cd; }, (x) => {
+			tween = DOTween.To (() => { return cd; }, (x) => {
                 cd = x;
             }, 0f, cd);
-			tw.OnComplete (() => {
+			tween.OnComplete (() => {
 				CloseTeamAnswerIcon();
 				if(UISystem.IsUIOpen(UIType.AnswerTeamView))
 				{
 					UISystem.Pop(UIType.AnswerTeamView);
 				}
 			});
-			tw.OnUpdate (()=>{
+			tween.OnUpdate (()=>{
 				if (last_time < 0) {
 					CloseTeamAnswerIcon ();
 					if (UISystem.IsUIOpen (UIType.AnswerTeamView)) {
