@@ -180,7 +180,8 @@ public class MainUI_SideBox : MonoBehaviour
 
         TaskAwake();
         TeamAwake();
-        // The team cells are built here and again in Start, so both calls add cells under Members.
+        // The team cells are built here and again in Start; AddCells clears Members first, so the
+        // second build replaces the first.
         TeamOnEnter();
 
         GameActivityTipsManager.RegActivityTipItem(7000, (s, e) =>
@@ -387,7 +388,8 @@ public class MainUI_SideBox : MonoBehaviour
             {
                 TaskData tempMainTask = new TaskData();
                 tempMainTask.DoingTaskID = -1;
-                TaskManager.tempAllTasks.Add(tempMainTask);
+                if (TaskManager.tempAllTasks != null)
+                    TaskManager.tempAllTasks.Add(tempMainTask);
                 // A newly added placeholder sets the index to 0, so the next main task is drawn at
                 // the top, just under the call soul task.
                 hasTaskClassMainIndex = 0;
