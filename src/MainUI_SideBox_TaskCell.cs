@@ -354,10 +354,12 @@ public class MainUI_SideBox_TaskCell : MonoBehaviour
 	void Refresh ()
 	{
         // Below level 30 the side-task highlight image pulses without end. Each Refresh call
-        // starts a new sequence on the same image.
+        // replaces the earlier sequence on the same image.
         if (taskNode.TaskClass == (int)TaskClasses.SideTask&& GameGlobal.Data.roleData.Level < 30)
         {
-            Sequence rippleAni = DOTween.Sequence();
+            Image rippleImg = transform.Find("Image").GetComponent<Image>();
+            rippleImg.DOKill();
+            Sequence rippleAni = DOTween.Sequence().SetTarget(rippleImg);
             rippleAni.Append(transform.Find("Image").GetComponent<Image>().DOFade(0f, 0.8f)).Append(transform.Find("Image").GetComponent<Image>().DOFade(1f, 0.8f)).SetLoops(-1);
         }
         else
@@ -735,7 +737,7 @@ public class MainUI_SideBox_TaskCell : MonoBehaviour
                             }
                         }
                         //回归本服
-                        else if (GameGlobal.GetMapSceneUIClass(mapID) == SceneUIClasses.WorldBossMini)
+                        else if (GameGlobal.GetMapSceneUIClass(mapID) != SceneUIClasses.WorldBossMini)
                         {
                             HintMsgView.Countdown(10, (s0, e0) => {
                                 GameNetworkManager.SpriteRunNPCScript(1000000, 1);
