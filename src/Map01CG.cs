@@ -205,7 +205,8 @@ public class Map01CG : CGBase
             // Park the smoke effect back under PreShowTransform before the boss is destroyed. The
             // effect is parented inside the boss hierarchy, so it would be destroyed with it.
             // Parking it also lets steps 6 and 12 find it again by name.
-            yanwuEffectobj.transform.SetParent(PreShowTransform);
+            if (yanwuEffectobj != null)
+                yanwuEffectobj.transform.SetParent(PreShowTransform);
 
             DestoryObj(BossTransform);
 
@@ -325,7 +326,8 @@ public class Map01CG : CGBase
 
             // Park the smoke effect again. Step 6 attached it to Monster_303's bone, and step 12
             // needs to look it up by name.
-            yanwuEffectobj.transform.SetParent(PreShowTransform);
+            if (yanwuEffectobj != null)
+                yanwuEffectobj.transform.SetParent(PreShowTransform);
 
             QitiaoEffctobj = ShowEffect(DH_MODEL_TYPE.QiTiao, PrinceTransform, Vector3.zero, Quaternion.Euler(Vector3.zero), Vector3.one);
             PMPlayAni("Hit", PrinceTransform);
@@ -473,6 +475,9 @@ public class Map01CG : CGBase
 
     IEnumerator PrePlayCGModel(System.Action callBack)
     {
+        PreLoadAllModels();
+        PreLoadAllEffects();
+
         // Wait for the end of the frame, so objects parented during this frame are in the pool
         // before the callback plays the CG.
         yield return new WaitForEndOfFrame();
