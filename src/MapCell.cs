@@ -59,8 +59,10 @@ public class MapCell : MonoBehaviour
             return;
         }
 
-        // Any type returns early while the marker sits exactly on WaitMoveT.
-        if (gameObject.transform.localPosition.x == WaitMoveT.x &&
+        // Npc, Teleport and None markers return early while the marker sits exactly on WaitMoveT.
+        if ((type == MapView.SelectType.Npc || type == MapView.SelectType.Teleport ||
+             type == MapView.SelectType.None) &&
+            gameObject.transform.localPosition.x == WaitMoveT.x &&
             gameObject.transform.localPosition.y == WaitMoveT.y)
         {
             return;
