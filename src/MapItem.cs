@@ -29,8 +29,8 @@ public class MapItem : BaseView
 
     public string NameText
     {
-        get { return showText.text; }
-        set { showText.text = value; }
+        get { if (showText == null) showText = transform.Find("ShowText").GetComponent<Text>(); return showText.text; }
+        set { if (showText == null) showText = transform.Find("ShowText").GetComponent<Text>(); showText.text = value; }
     }
 
     private string _tag;
