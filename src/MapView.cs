@@ -307,8 +307,8 @@ public class MapView : BaseView {
 
     List<string> GetMonsterName() {
         // Only the first monster of each ID is listed, but its index still points at its own row,
-        // so SelectTarget walks to that first spawn. Indices match monsterList only while no
-        // monster was skipped in InitMonsterInfos.
+        // so SelectTarget walks to that first spawn. The index is the row's position in
+        // monsterList, even when monsters were skipped in InitMonsterInfos.
         string nameTemplate = "{0},1,{1}";
         List<string> infos = new List<string>();
         // A list is used for duplicate checks, which is linear per lookup; it is fine for the
@@ -323,7 +323,7 @@ public class MapView : BaseView {
                 }
                 alreadyAddIds.Add(id);
 
-                string txt = string.Format(nameTemplate, GameGlobal.GetLang(_curMapMonsters[i].SName), i);
+                string txt = string.Format(nameTemplate, GameGlobal.GetLang(_curMapMonsters[i].SName), monsterList.FindIndex(e => GameGlobal.GetXElementAttributeInt(e, "Code") == id));
                 infos.Add(txt);
             }
         }
