@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using TeldeRia.Common.Data;
 using UIFramework;
 using System;
+using System.Globalization;
 
 public class MasterPopupUIContext : UIFramework.BaseContext
 {
@@ -25,19 +26,19 @@ public class MasterPopupUIView : PopupUIBaseView
     {
         // BaiShiConfig must hold at least 10 comma-separated fields: npc id, two animation names,
         // position xyz, rotation xyz and a uniform scale. Fewer or malformed fields throw here.
-        // float.Parse follows the current culture's decimal separator.
+        // Floats are parsed with the invariant culture, so '.' is the decimal separator.
         string str = DataTableManager.Get<ConfigSystemParams>().Dict["BaiShiConfig"].Value;
         string[] strs = str.Split(',');
         this.npcId = int.Parse(strs[0]);
         this.ani1 = strs[1];
         this.ani2 = strs[2];
-        float x = float.Parse(strs[3]);
-        float y = float.Parse(strs[4]);
-        float z = float.Parse(strs[5]);
-        float rx = float.Parse(strs[6]);
-        float ry = float.Parse(strs[7]);
-        float rz = float.Parse(strs[8]);
-        float sl = float.Parse(strs[9]);
+        float x = float.Parse(strs[3], CultureInfo.InvariantCulture);
+        float y = float.Parse(strs[4], CultureInfo.InvariantCulture);
+        float z = float.Parse(strs[5], CultureInfo.InvariantCulture);
+        float rx = float.Parse(strs[6], CultureInfo.InvariantCulture);
+        float ry = float.Parse(strs[7], CultureInfo.InvariantCulture);
+        float rz = float.Parse(strs[8], CultureInfo.InvariantCulture);
+        float sl = float.Parse(strs[9], CultureInfo.InvariantCulture);
         this.pos = new Vector3(x, y, z);
         this.rota = new Vector3(rx, ry, rz);
         this.scale = Vector3.one * sl;
@@ -89,6 +90,7 @@ public class MasterPopupUIView : PopupUIBaseView
         box.transform.Find("txt_content").GetComponent<Text>().text = GameGlobal.GetLang(content);
         Button btnClose = box.transform.Find("btn_close").GetComponent<Button>();
         btnClose.gameObject.SetActive(isShowClose);
+        btnClose.onClick.RemoveAllListeners();
         btnClose.onClick.AddListener(() =>
         {
             if (callback != null)
