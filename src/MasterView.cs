@@ -595,9 +595,9 @@ public class MasterView : BaseView
 		this.par = (MasterView.Par)this.UItype.Data;
 		this.Type = this.par.Type;
 		this.SystemOnEnter();
-		// The toggle index is taken from the OpenType enum value, and the toggles list is filled
-		// in InitToggles order.
-		this.toggles[(int)this.type].isOn = true;
+		// The toggle index follows the OpenType enum value, except Message, whose toggle comes
+		// after Title in InitToggles order.
+		this.toggles[(this.type == MasterView.OpenType.Message) ? 3 : (int)this.type].isOn = true;
 		// The panels are drawn from cached data first. The server reply (RESPONSECMD_SPR_M_PINIT) triggers
 		// Response_GetMasterAndPrenticData, which redraws them.
 		GameNetworkManager.Request_GetInitMasterAndPrentic();
@@ -1172,9 +1172,9 @@ public class MasterView : BaseView
 	public void Response_MasterShopLimitInfo(NetworkEventArgs e)
 	{
 		// The static table is replaced by the server's dictionary, so clearing only affects the
-		// old instance. A reply of another type leaves LimitData null.
+		// old instance. A reply of another type leaves LimitData empty.
 		MasterView.LimitData.Clear();
-		MasterView.LimitData = (e.protoObj as Dictionary<int, int>);
+		MasterView.LimitData = (e.protoObj as Dictionary<int, int>) ?? new Dictionary<int, int>();
 		if (MasterView.LimitData == null || MasterView.LimitData.Count == 0)
 		{
 			return;
@@ -1350,6 +1350,7 @@ public class MasterView : BaseView
 			}
 			return;
 		}
+		this.RefreshSystemLeftPanel(null);
 		int j = 0;
 		int num2 = 0;
 		// Members fill the five slots in order, but the mentor entry goes to the left panel.
