@@ -75,6 +75,15 @@ public class MeltaZoLoadAysnReq
 				m_loadObj = tempObj;
 				DoFunc();
 			}
+			else if (!MeltaZoLoadAysnMgr.Instance.IsLoadingAssetObject(m_path))
+			{
+				// The other load ended without sharing the asset, so load it here and finish.
+				if (this.m_sysUser != null && this.m_sysUser.Equals("Font"))
+					m_loadObj = Resources.Load<Font>(m_path);
+				else
+					m_loadObj = Resources.Load(m_path);
+				DoFunc();
+			}
 		}
 	}
 	
