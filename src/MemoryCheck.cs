@@ -28,7 +28,7 @@ public class MemoryCheck : MonoBehaviour
 	/// <summary>
 	/// A high starting value lets the first reading become the minimum.
 	/// </summary>
-	private long minAvaliabMb = 10000;
+	private long minAvaliabMb = long.MaxValue;
 	private long maxAvaliabMb;
 	void Awake()
 	{
