@@ -147,10 +147,11 @@ namespace MimeRio.ResKernel
         /// </summary>
         public void DestroyObj()
         {
-            // Zeroes the count and unloads the asset whatever the count was. ReleaseRes calls this
-            // once the count is zero or less.
+            // Zeroes the count and unloads the asset whatever the count was; a GameObject is only
+            // dropped. ReleaseRes calls this once the count is zero or less.
             ResetRefCount();
-            Resources.UnloadAsset(m_ResObj);
+            if (!(m_ResObj is GameObject))
+                Resources.UnloadAsset(m_ResObj);
             m_ResObj = null;
         }
     }
@@ -347,6 +348,7 @@ namespace MimeRio.ResKernel
             if (TryLoadFromCache(path,out refObj))
             {
                 // A cache hit completes synchronously, before LoadAsync returns.
+                refObj.Retain();
                 if (complete != null)
                 {
                     complete(refObj.m_ResObj as T);
@@ -362,9 +364,17 @@ namespace MimeRio.ResKernel
 
                 refObj.LoadAsync(path, (T Obj)=>
                 {
-                    refObj.m_ResObj = Obj;
-                    //代表这个资源可以缓存/
-                    _cachedResPool[path] = refObj;
+                    ResRefObject cached = null;
+                    if (TryLoadFromCache(path, out cached))
+                    {
+                        cached.Retain();
+                    }
+                    else
+                    {
+                        refObj.m_ResObj = Obj;
+                        //代表这个资源可以缓存/
+                        _cachedResPool[path] = refObj;
+                    }
                     if (complete != null)
                     {
                         complete(Obj);
