@@ -156,13 +156,14 @@ public class MonsterInfoDisplay : MonoBehaviour
 				// animates only the latest loss; changeHp is used once and then cleared.
 				if (!sld_blood.gameObject.activeInHierarchy)
 				{
-					// For example, Hp 40, changeHp 10 and HpMAX 100 give 0.3 before the tween
+					// For example, Hp 40, changeHp 10 and HpMAX 100 give 0.5 before the tween
 					// moves the bar to 0.4.
-					sld_blood.value = (info.Hp - changeHp) / info.HpMAX;
+					sld_blood.value = (info.Hp + changeHp) / info.HpMAX;
 					changeHp = 0;
 				}
 
 				sld_blood.gameObject.SetActive(true);
+				txt_monsterName.gameObject.SetActive(true);
 				MonsterId = info.Id;
 				_npcinfo = info;
 				MonsterName = info.Name;
