@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using System.Globalization;
 using TeldeRia.Common.Data;
 using TeldeRia.Common;
 
@@ -191,9 +192,9 @@ public class MonsterNode
         if (CollideStr.Length == 2)
         {
             string[] pos = CollideStr[0].Split(',');
-            CollideCenter = new Vector3(Convert.ToSingle(pos[0]), Convert.ToSingle(pos[1]), Convert.ToSingle(pos[2]));
+            CollideCenter = new Vector3(Convert.ToSingle(pos[0], CultureInfo.InvariantCulture), Convert.ToSingle(pos[1], CultureInfo.InvariantCulture), Convert.ToSingle(pos[2], CultureInfo.InvariantCulture));
             pos = CollideStr[1].Split(',');
-            CollideSize = new Vector3(Convert.ToSingle(pos[0]), Convert.ToSingle(pos[1]), Convert.ToSingle(pos[2]));
+            CollideSize = new Vector3(Convert.ToSingle(pos[0], CultureInfo.InvariantCulture), Convert.ToSingle(pos[1], CultureInfo.InvariantCulture), Convert.ToSingle(pos[2], CultureInfo.InvariantCulture));
             IsCollide = true;
         }
         NpcType = xml.GetXElementAttributeInt("NpcType", 0);
@@ -225,6 +226,7 @@ public class MonsterNode
         MonsterSpeed = xml.GetXElementAttributeFloat("MonsterSpeed",1);
         Initiative = xml.GetXElementAttributeInt("Initiative", 0);
         AttackRange = xml.GetXElementAttributeInt("AttackRange", 1);
+        Camp = xml.GetXElementAttributeInt("Camp", 0);
         HitFirst = xml.GetXElementAttributeInt("HitFirst", 0);
         TransferDissolveID = xml.GetXElementAttributeInt("TransferDissolveID", 0);
     }
