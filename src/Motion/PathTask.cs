@@ -47,6 +47,8 @@ namespace Motion
             timelen = _timelen;
             ct = _t;
             passtime = 0;
+            lst.Clear();
+            Xishu = 0;
             // Each entry is "pointIndex,factor"; the index is divided by the point count, e.g.
             // "3,0.5" on 6 points gives breakpoint 0.5 with factor 0.5. A repeated index keeps the
             // last factor.
@@ -91,7 +93,7 @@ namespace Motion
                     }
                 }
                 // The factor adds extra time on top of deltaTime, so factor 0 means normal speed
-                // and 1 doubles it. Before the first breakpoint Xishu keeps its previous value.
+                // and 1 doubles it. Before the first breakpoint Xishu is 0, as Init leaves it.
                 passtime += deltaTime * Xishu;
                 passecent = passtime / timelen;
             }
