@@ -68,7 +68,7 @@ public class MyDoubleToggle : MonoBehaviour
             }
             if (isInited)
             {
-                if (this.viceTags[this.Type1].Count > 0)
+                if (this.Type1 != null && this.viceTags[this.Type1].Count > 0)
                 {
                     if (value != null)
                     {
@@ -746,7 +746,7 @@ public class MyDoubleToggle : MonoBehaviour
 
     private void scrollGoToPos()
     {
-        float h = -(mainTags.Count * Spacing + viceTags[Type1].Count * Spacing2);
+        float h = -(mainTags.Count * Spacing + (Type1 != null ? viceTags[Type1].Count : 0) * Spacing2);
         float realHeight;
         var size = _scrollRect.transform.Find("Viewport").GetComponent<RectTransform>().sizeDelta;
         realHeight = size.y;//viewport的高度
@@ -809,7 +809,7 @@ public class MyDoubleToggle : MonoBehaviour
         {
             return;
         }
-        GameObject syscell = friendId2Obj.First(q => q.Key < 0).Value;
+        GameObject syscell = friendId2Obj.FirstOrDefault(q => q.Key < 0).Value;
         Transform ftans = firstObj.transform.parent;
         List<GameObject> friendObjs = new List<GameObject>();
         for (int i = 0; i < ftans.childCount; i++)
