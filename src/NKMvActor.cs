@@ -45,6 +45,11 @@ public class NKMvActor : MonoBehaviour
         if (this._gameObj == null)
         {
             _gameObj = NKMvResMgr.Instance.OnGetCachActorObj(this);
+            if (_gameObj != null)
+            {
+                _animator = _gameObj.GetComponent<Animator>();
+                _resetActions();
+            }
             if (_gameObj == null)
             {
                 // The load is asynchronous; the actions are restarted in the callback once the
@@ -66,6 +71,11 @@ public class NKMvActor : MonoBehaviour
         if (this._gameObj == null)
         {
             _gameObj = NKMvResMgr.Instance.OnGetCachActorObj(this);
+            if (_gameObj != null)
+            {
+                _animator = _gameObj.GetComponent<Animator>();
+                _resetActions();
+            }
             if (_gameObj == null)
             {
                 CreateRoleModel(this.gameObject.name, delegate(GameObject go)
