@@ -76,10 +76,10 @@ public class NKMvRandMoveForward : MonoBehaviour
 		enabled = true;
 		for (int i = 0; i < m_nStepCount; i++)
 		{
-			// Waypoint i sits i/n of the way along the start forward direction: with n = 4 and
-			// distance 10 the points are 0, 2.5, 5 and 7.5 ahead, so the first target is the start
-			// position itself.
-			float fDis = (float)i/(float)m_nStepCount* m_fDistance;
+			// Waypoint i sits (i+1)/n of the way along the start forward direction: with n = 4 and
+			// distance 10 the points are 2.5, 5, 7.5 and 10 ahead, so the last target is the full
+			// distance.
+			float fDis = (float)(i + 1)/(float)m_nStepCount* m_fDistance;
 			Vector3 vPos = transform.position+ transform.forward* fDis;
 			_lstDisPos.Add(vPos);
 		}
@@ -132,6 +132,7 @@ public class NKMvRandMoveForward : MonoBehaviour
 		
 		//===== 随机移动速度：
 		_fAddSpeed = UnityEngine.Random.Range(-m_fAddSpeed, m_fAddSpeed);
+		_speedAll *= (1 + _fAddSpeed);
 		
 		//===== 随机移动方向：
 		if (_fAngleX < 0)
@@ -249,8 +250,7 @@ public class NKMvRandMoveForward : MonoBehaviour
 
 
 
-		// The speed change is applied every frame, so the speed compounds over the run.
-		_speedAll *= (1 + _fAddSpeed);
+		// The speed change is applied once per direction change, when the step is reset.
 		// The move is capped at the remaining distance, so one frame never carries past the
 		// target.
 		trans.Translate(Vector3.forward * Mathf.Min(_speedAll * Time.deltaTime, distance));
