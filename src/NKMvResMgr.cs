@@ -168,11 +168,8 @@ public class NKMvResMgr
 		}
 		_dicCachObjs.Clear();
 		
-		foreach(GameObject obj in _dicResObjs.Values)
-		{
-			Resources.UnloadAsset(obj);
-		}
 		_dicResObjs.Clear();
         _dicObjPaths.Clear();
+		Resources.UnloadUnusedAssets();
 	}
 }
