@@ -955,8 +955,7 @@ public class NKUpdateGame : MonoBehaviour
         downloadBytes = 0;
         _tryDownloadNums = 0;
         total = FileUpdateInfoManager.Instance.GetUpdateInfoDic().Count;
-        updateFilesList = GetUpdateFile();
-        isNeedUpdate = false;//判断是否再次下载资源
+        updateFilesList = GetUpdateFile();//判断是否再次下载资源
         if (isNeedUpdate == true && updateFilesList != null && updateFilesList.Count > 0)
         {
             _lastDownloadSuccessIndex = total - updateFilesList.Count;
