@@ -693,8 +693,8 @@ public class NPCDialogView : BaseView {
         if (NpcNode != null) {
             GlobalMethod.showNpcAudio(NpcNode.ID);
             // Lowers background music to 40% of the player's stored volume while the NPC talks.
-            // For example, 0.5 becomes 0.2. CommonClose and TaskClose divide by the same
-            // NpcBGMVolume.
+            // For example, 0.5 becomes 0.2. CommonClose and TaskClose set the stored volume
+            // back.
             GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume") * NpcBGMVolume);
             Transform npcName = Common.Find("Message/Name/Name");
             Transform npcTitle = Common.Find("Message/Name/Title");
@@ -1179,7 +1179,7 @@ public class NPCDialogView : BaseView {
             }
         }
         if (GameGlobal.BackgroundAudio43D != null && PlayerPrefs.HasKey("BGMVolume"))
-            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume") / NpcBGMVolume);
+            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume"));
         StopCoroutine("enterYTL");
         GuideManager.ConditionChanged(GuideCondition.npcDialog, 0);
         if (null != btnCommonNext) { btnCommonNext.interactable = false; }
@@ -2424,7 +2424,7 @@ public class NPCDialogView : BaseView {
     // 任务关闭
     private void TaskClose() {
         if (GameGlobal.BackgroundAudio43D != null && PlayerPrefs.HasKey("BGMVolume"))
-            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume") / NpcBGMVolume);
+            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume"));
         if (btnTaskNext != null) {
             btnTaskNext.interactable = false;
         }
@@ -2528,7 +2528,7 @@ public class NPCDialogView : BaseView {
             return false;
         }
         if (TaskManager.GetTaskCompleteSecond(taskNode, taskData)) {
-            return (taskNode.TargetType2 == (int)TaskTargets.None || taskNode.TargetType1 == (int)TaskTargets.Oration) && taskNode.TargetNPC2 == npcID;
+            return (taskNode.TargetType2 == (int)TaskTargets.None || taskNode.TargetType2 == (int)TaskTargets.Oration) && taskNode.TargetNPC2 == npcID;
         } else {
             return (taskNode.TargetType1 == (int)TaskTargets.None || taskNode.TargetType1 == (int)TaskTargets.Oration) && taskNode.TargetNPC1 == npcID;
         }
