@@ -299,9 +299,12 @@ public class NPCInfoDisplay : MonoBehaviour
 		}
 		// The icon is shrunk before recycling so the pooled object is not reused still showing
 		// this character's icon.
+		StopAllCoroutines();
 		DisplayPool.Instance.RecycleNPCDisplay(NGUIChildObject);
 		NGUIChildObject = null;
 		NPCName = null;
+		taskHeadAnim = null;
+		followTarget = null;
 	}
 
 	public void ForceDestroy()
