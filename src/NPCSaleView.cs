@@ -260,13 +260,14 @@ public class NPCSaleView : BaseView
                         }
                     }
                     // This sorts the whole accumulated TaskGoods, including entries added by
-                    // earlier tasks, and then reinserts all of them at the front. An item taken by
-                    // an earlier task can therefore appear twice in goodInfos.
+                    // earlier tasks, and then moves all of them to the front. Each item is removed
+                    // before it is reinserted, so it appears only once in goodInfos.
                     TaskGoods = TaskGoods.OrderBy(x => x.NpcSaleId).ToList();
                     for (int i = TaskGoods.Count - 1; i >= 0; i--)
                     {
                         // Inserting from last to first at index 0 leaves the goods in ascending
                         // NpcSaleId order at the head of the list.
+                        saleData.goodInfos.Remove(TaskGoods[i]);
                         saleData.goodInfos.Insert(0, TaskGoods[i]);
                     }
                 }
