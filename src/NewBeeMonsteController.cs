@@ -69,8 +69,9 @@ public class NewBeeMonsteController {
             createMonster(monsters);
             return;
         }
-        // A later wave waits in the queue while any spawned monster is still alive.
-        if (_dbIds.Count > 0)
+        // A later wave waits in the queue while any spawned monster is still alive or an earlier
+        // wave is still queued.
+        if (_dbIds.Count > 0 || _waitList.Count > 0)
         {
             _waitList.Add(monsters);
             return;
@@ -146,5 +147,10 @@ public class NewBeeMonsteController {
             _monstersList[i].Reset();
         }
         _monstersList.Clear();
+        for (int i = 0; i < _waitList.Count; i++)
+        {
+            _waitList[i].Reset();
+        }
+        _waitList.Clear();
     }
 }
