@@ -51,9 +51,8 @@ public class NodeBuff
         duration = xml.GetXElementAttributeLong("duration");
         intervalTime = xml.GetXElementAttributeLong("intervalTime");
         valueType = xml.GetXElementAttributeInt("valueType");
-        // value is read with the int helper, so fractional text in the row is not kept as a
-        // fraction in this float field.
-        value = xml.GetXElementAttributeInt("value");
+        // value is read with the float helper, so fractional text in the row is kept.
+        value = xml.GetXElementAttributeFloat("value");
         getRemove = xml.GetXElementAttributeStr("getRemove");
         // getNotExist is read as a ","-separated integer list and replaces the initial empty list.
         getNotExist = xml.GetXElementAttributeStrToList("getNotExist", ",");
