@@ -155,7 +155,10 @@ public class NpcCameraManage : MonoBehaviour
             if (npcobj != null)
             {
                 TeldeRia.Client.GameObjects.NpcInfo n = WorldSystem.Instance.GetCharInfoByObj(npcobj) as TeldeRia.Client.GameObjects.NpcInfo;
-                NKDebugTool.LogError("npcinfo为空时拿到了obj，对应npcinfo的id为:" + n.Id);
+                if (n != null)
+                {
+                    NKDebugTool.LogError("npcinfo为空时拿到了obj，对应npcinfo的id为:" + n.Id);
+                }
             }
             else
             {
@@ -165,6 +168,7 @@ public class NpcCameraManage : MonoBehaviour
 
             // When the NPC object is not found, CheckNpcObj polls up to 200 times, once per
             // frame-length interval.
+            timer.Dispose();
             timer = new NKTimer("WaitNpc");
             timer.Times = 200;
             timer.Interval = TimeSpan.FromSeconds(Time.deltaTime);
