@@ -566,8 +566,8 @@ public class ActivityScheduleView : BaseView
                     if (firstStamps.Length == 2 && lastStamps.Length == 2)
                     {
                         // The windows don't wrap past midnight. Before the first start, such as
-                        // 08:30 against 11:00, the activity is upcoming. After that it is treated
-                        // as over for the day.
+                        // 08:30 against 11:00, the activity is upcoming. After that it is upcoming
+                        // until the last window's start, then treated as over for the day.
                         if (firstStamps[0].CompareTo(lastStamps[1]) < 0)
                         {
                             //11:00  当前时间 08:30 返回开启时间
@@ -578,9 +578,9 @@ public class ActivityScheduleView : BaseView
                             }
                             else
                             {
-                                //当前时间大于结束时间 15：40
-                                nextOpenTime = null;
-                                IsOpen = false;
+                                //等待下一时段或当前时间大于结束时间 15：40
+                                nextOpenTime = ActivityScheduleListPage.GetNextStartTime(curTimeStr, stampList);
+                                IsOpen = nextOpenTime != null;
                             }
                         }
                         else
