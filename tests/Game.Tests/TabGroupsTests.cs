@@ -55,6 +55,22 @@ public class TabGroupsTests : InTheWorld
         Assert.Contains("ActivityScheduleView/m_ListTabBtn/TabBtnLeft(Clone)/m_txt: \"Not open yet\"", shown);
         GameServerTests.Type("click ActivityScheduleView/m_CloseBtn", "frames 10");
     }
+
+    // An activity list whose first tab is a plain list (the server's first activity, the quiz, is of tab 2 only) lists its
+    // two activities; the tab of the list with tabs then lists only its own one, once.
+    [Fact]
+    public void APlainFirstTabListsItsActivitiesAndTheTabbedListOnlyItsOwn()
+    {
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/ActivitySchedule/ActivitySchedule", "frames 30");
+        Receive((int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY, new List<TodayCandoData> { new TodayCandoData { ID = 12, MaxCount = 1, state = 1 }, new TodayCandoData { ID = 13, MaxCount = 1, state = 1 } });
+        string items = "ActivityScheduleView/m_Pnl/ActivityScheduleListPage(Clone)/m_Items/";
+        string shown = Show("frames 10");
+        Assert.Contains(items + "ActivityScheduleListItem(Clone)/txt_name: \"World quiz\"", shown);
+        Assert.Contains(items + "ActivityScheduleListItem(Clone)(Clone)/txt_name: \"Ancient battle\"", shown);
+        shown = Show("click ActivityScheduleView/m_ListTabBtn/TabBtnLeft(Clone)#2", "frames 10");
+        Assert.Single(shown.Split('\n'), line => line.Contains(items) && line.EndsWith("txt_name: \"Ancient battle\""));
+        GameServerTests.Type("click ActivityScheduleView/m_CloseBtn", "frames 10");
+    }
 }
 
 // The daily dungeon in a world of its own (the shared world's tests read the role's level): the view turns both its tabs
