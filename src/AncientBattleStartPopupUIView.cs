@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -39,13 +40,13 @@ public class AncientBattleStartPopupUIView : PopupUIBaseView
         this.npcId = int.Parse(strs[0]);
         this.ani1 = strs[1];
         this.ani2 = strs[2];
-        var px = float.Parse(strs[3]);
-        var py = float.Parse(strs[4]);
-        var pz = float.Parse(strs[5]);
-        var rotax = float.Parse(strs[6]);
-        var rotay = float.Parse(strs[7]);
-        var rotaz = float.Parse(strs[8]);
-        var size = float.Parse(strs[9]);
+        var px = float.Parse(strs[3], CultureInfo.InvariantCulture);
+        var py = float.Parse(strs[4], CultureInfo.InvariantCulture);
+        var pz = float.Parse(strs[5], CultureInfo.InvariantCulture);
+        var rotax = float.Parse(strs[6], CultureInfo.InvariantCulture);
+        var rotay = float.Parse(strs[7], CultureInfo.InvariantCulture);
+        var rotaz = float.Parse(strs[8], CultureInfo.InvariantCulture);
+        var size = float.Parse(strs[9], CultureInfo.InvariantCulture);
 
         this.pos = new Vector3(px, py, pz);
         this.rota = new Vector3(rotax, rotay, rotaz);
@@ -99,8 +100,8 @@ public class AncientBattleStartPopupUIView : PopupUIBaseView
 
         Button btnClose = box.transform.Find("btn_close").GetComponent<Button>();
         btnClose.gameObject.SetActive(isShowClose);
-        // Listeners on the close button are never removed, so each ShowMessageBox call adds
-        // another.
+        // Clearing first keeps a single close handler, so callback(4) fires once per click.
+        btnClose.onClick.RemoveAllListeners();
         btnClose.onClick.AddListener(() =>
         {
             if (callback != null)
