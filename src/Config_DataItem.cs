@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;
 using UnityEngine;
@@ -148,9 +149,9 @@ public class AE_AnimationQueueDataItem
                 if (arrPauseFrame.Length == 3)
                 {
                     float[] arr0 = new float[3];
-                    arr0[0] = float.Parse(arrPauseFrame[0]);
-                    arr0[1] = float.Parse(arrPauseFrame[1]);
-                    arr0[2] = float.Parse(arrPauseFrame[2]);
+                    arr0[0] = float.Parse(arrPauseFrame[0], CultureInfo.InvariantCulture);
+                    arr0[1] = float.Parse(arrPauseFrame[1], CultureInfo.InvariantCulture);
+                    arr0[2] = float.Parse(arrPauseFrame[2], CultureInfo.InvariantCulture);
                     PauseFrameData dataItem = new PauseFrameData();
                     dataItem.arr = arr0;
                     _PauseFrame.Add(dataItem);
@@ -268,9 +269,9 @@ public class Config_AE_AnimationQueueDataItem : ScriptableObject, INodeData<AE_A
                         if (arrPauseFrame.Length == 3)
                         {
                             float[] arr0 = new float[3];
-                            arr0[0] = float.Parse(arrPauseFrame[0]);
-                            arr0[1] = float.Parse(arrPauseFrame[1]);
-                            arr0[2] = float.Parse(arrPauseFrame[2]);
+                            arr0[0] = float.Parse(arrPauseFrame[0], CultureInfo.InvariantCulture);
+                            arr0[1] = float.Parse(arrPauseFrame[1], CultureInfo.InvariantCulture);
+                            arr0[2] = float.Parse(arrPauseFrame[2], CultureInfo.InvariantCulture);
                             PauseFrameData dataItem = new PauseFrameData();
                             dataItem.arr = arr0;
                             node._PauseFrame.Add(dataItem);
