@@ -77,4 +77,23 @@ public class ViewsTests
         Assert.Equal("10/10", item.transform.Find("txt_huoyue").GetComponent<Text>().text);
         Assert.Equal("3/5", item.transform.Find("txt_times").GetComponent<Text>().text);
     }
+
+    // Between two of the day's open windows (a row open at 00:00 and again at 23:58, every day) an activity is still to
+    // start, not over.
+    [Fact]
+    public void AnActivityBetweenTwoWindowsOfTheDayIsStillToStart()
+    {
+        StandInPlayer.Reset();
+        string hours = "00:00;00:01|23:58;23:59";
+        DataTableManager.Get<ConfigActivity>().dict[99] = new ActivityItemData { Id = 99, Mon = hours, Tue = hours, Wed = hours, Thu = hours, Fri = hours, Sat = hours, Sun = hours };
+        try
+        {
+            var page = GlobalMethod.NEW<ActivityScheduleListPage>(null);
+            Assert.Equal((int)ActivityState.Unstart, page.GetActivityItemState(new TodayCandoData { ID = 99 }));
+        }
+        finally
+        {
+            DataTableManager.Get<ConfigActivity>().dict.Remove(99);
+        }
+    }
 }
