@@ -317,6 +317,26 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // Goods that come back as many as those shown are shown in place: a tap on an item's icon gives the tips of the
+    // goods now shown there.
+    [Fact]
+    public void TradeHouseTipsTheGoodsItShowsInPlace()
+    {
+        string item = "JiaoYiSuoView/Pnl/diamondtradeui(Clone)/BuyPage/ItemPanel/Scroll View/Viewport/Content/diamonditem(Clone)/";
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/TradeBank/TradeBank", "frames 60");
+        foreach (int goods in new[] { 3, 1901 })
+        {
+            Receive(GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETQUERYSAVE, new TeldeRia.Common.Data.DiamondMarketSaveClientData { diamondMarketData =
+                { new TeldeRia.Common.Data.DiamondMarketData { goodsID = goods, price = 20, buyNum = -1, surplus = -1, goodsType = 1 } } });
+            GameServerTests.Type("frames 30");
+        }
+        string shown = GameServerTests.Type("click " + item + "goodsIcon", "frames 30", "show").Last();
+        Assert.Contains(item + "name: \"<color=#FFFFFF>Herb bundle</color>\"", shown);
+        Assert.Contains("TipsView/body/Content/Tipgoods/Top/Name: \"<color=#FFFFFF>Herb bundle</color>\"", shown);
+        GameServerTests.Type("click TipsView/body/Close", "frames 10");
+        GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // At level 40 with a shop, the herb bundle's Sell opens the role's shop, which lists it; put on the shelf, its fee
     // (GoodsType.xml's cap, GoldShopParam.xml's ratio) grows with the count, and the shelf request carries both.
     [Fact]
