@@ -337,6 +337,20 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // A diamond pack's reply lists its reward days (DiamondPack.xml); a reply again while it is open lists them once.
+    [Fact]
+    public void DiamondPackListsEachRewardDayOnce()
+    {
+        long uid = TeldeRia.Common.Data.GameGlobal.Data.roleData.GoodsDataList.Find(g => g.GoodsID == 1).Id;
+        var reply = new TeldeRia.Common.Data.DiamondPrizeInfoResData { result = 0, goodsUid = uid, loginDayNum = 1 };
+        Receive(GS2CPackType.RESPONSE_DIAMOND_PRIZE_INFO, reply);
+        GameServerTests.Type("frames 10");
+        Receive(GS2CPackType.RESPONSE_DIAMOND_PRIZE_INFO, reply);
+        string shown = GameServerTests.Type("frames 10", "show").Last();
+        Assert.Single(shown.Split('\n'), line => line.Contains("DiamondPackView/ScrollList/Viewport/Content/itemcell(Clone)/txtDay: \"第1天\""));
+        GameServerTests.Type("click DiamondPackView/Bg/btnClose", "frames 30");
+    }
+
     // At level 40 with a shop, the herb bundle's Sell opens the role's shop, which lists it; put on the shelf, its fee
     // (GoodsType.xml's cap, GoldShopParam.xml's ratio) grows with the count, and the shelf request carries both.
     [Fact]
