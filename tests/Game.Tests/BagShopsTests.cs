@@ -351,6 +351,24 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click DiamondPackView/Bg/btnClose", "frames 30");
     }
 
+    // The crystal slot machine's Start asks the server for a roll (its cost from the server's reply); tapped again before
+    // the server answers, it asks no more.
+    [Fact]
+    public void CrystalSlotMachineAsksOnceForARoll()
+    {
+        int role = TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID;
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/WelfareRoot/Welfare", "frames 60");
+        Receive((int)ServerCode.RewardSpend, 10, 1);
+        GameServerTests.Type("set WelfareView/innerBg/LeftPage/Scroll View/Viewport/Content/Btn_BigGift true", "frames 30");
+        Receive((int)ServerCode.RewardSpend, 10, 1);
+        Assert.Contains("CrystalLabaView/UIRoot/CrystalNum/Cost/Num: \"10\"", GameServerTests.Type("show").Last());
+        int before = Requests("20669: " + role + " ");
+        GameServerTests.Type("click CrystalLabaView/UIRoot/Start", "click CrystalLabaView/UIRoot/Start");
+        RequestedAgain("20669: " + role + " ", before);
+        GameServerTests.Type("frames 30", "click CrystalLabaView/UIRoot/BtnClose", "frames 30");
+        GameServerTests.Type("click WelfareView/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+    }
+
     // At level 40 with a shop, the herb bundle's Sell opens the role's shop, which lists it; put on the shelf, its fee
     // (GoodsType.xml's cap, GoldShopParam.xml's ratio) grows with the count, and the shelf request carries both.
     [Fact]
