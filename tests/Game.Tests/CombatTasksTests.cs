@@ -179,6 +179,24 @@ public class CombatTasksTests : InTheWorld
         Assert.DoesNotContain("The guild freight", Show("frames 5"));
     }
 
+    // A filled order stays shown as filled when the bag's count of its goods changes.
+    [Fact]
+    public void FreightOrderStaysFilledWhenTheBagChanges()
+    {
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 102, DbID = 9, TaskOverTime = TeldeRia.Util.TimeManager.GetCorrectLocalTimeTick() + 3600000 });
+        CurrentOrderClientData order = new CurrentOrderClientData { ID = 1, goodsID = 3, needNumber = 3, fillNumber = 3, state = 1 };
+        Receive((int)GS2CPackType.RESPONSE_RECEIVE_FREIGHTTASK, new FreightTaskSaveClientData { ret = 0, frightID = 1, currentPresent = new List<CurrentOrderClientData> { order } });
+        string title = "FreightTaskUIView/LeftContent/UpScroll View/Viewport/Content/freighttaskitem(Clone)/Title: \"<color=#00ff00>已装填</color>\"";
+        Assert.Contains(title, Show("frames 10"));
+        GoodsData potion = GameGlobal.Data.roleData.GoodsDataList.First(goods => goods.GoodsID == 3);
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 9, potion.Id, potion.Using, potion.Site, potion.GCount + 1, potion.BagIndex, 0);
+        Assert.Contains(title, Show("frames 5"));
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 9, potion.Id, potion.Using, potion.Site, potion.GCount - 1, potion.BagIndex, 0);
+        GameServerTests.Type("click FreightTaskUIView/Btn_Close", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:102:0");
+        Assert.DoesNotContain("The guild freight", Show("frames 5"));
+    }
+
     // A soul task: its side box cell opens the soul view (blank bundle) with the task's count; drawing a new soul task
     // asks to pay its price, which with too little money only hints; with the money (the server's money message) the
     // draw flashes the souls and goes to the server; the view closes and the server's word that the task is given up
