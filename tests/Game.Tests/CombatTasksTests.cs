@@ -144,6 +144,19 @@ public class CombatTasksTests : InTheWorld
         Assert.DoesNotContain("Grey wolf(0/3)", Show("frames 5"));
     }
 
+    // Cutscenes that each start from the end of the one before (a chain of drama events) each end in turn.
+    [Fact]
+    public void CutscenesStartedFromTheEndOfOneBeforeEachEnd()
+    {
+        List<string> ended = new List<string>();
+        DramaManager.FinishCallback third = args => ended.Add("third");
+        DramaManager.FinishCallback second = args => { ended.Add("second"); DramaManager.Share.StartPlay(new ClientDrama(), false, null, "Drama101", null, third); };
+        DramaManager.Share.StartPlay(new ClientDrama(), false, null, "Drama101", null, args => { ended.Add("first"); DramaManager.Share.StartPlay(new ClientDrama(), false, null, "Drama101", null, second); });
+        GameServerTests.Type("frames 10");
+        Assert.Equal(new[] { "first", "second", "third" }, ended);
+        Assert.False(DramaManager.Share.IsPlaying);
+    }
+
     // A freight task: the server's answer to taking it opens the freight view (a refusal only hints), which lists the
     // orders with their goods and what the bag holds, and the rewards from the data; finishing before five orders are
     // filled is refused; filling the chosen order from the bag goes to the server, whose update shows it filled; the
