@@ -461,4 +461,20 @@ public class BagShopsTests : InTheWorld
         Assert.Contains(FramesUntilHint("发送的钻石小于或者大于钻石数量", lines), line => line.EndsWith("hint 发送的钻石小于或者大于钻石数量"));
         GameServerTests.Type("click RedPacketView/bg/btn_close", "frames 10", "click ChatView/bg/btn_close", "frames 10");
     }
+
+    // A sealed book opened again while its view shows an earlier opening lists the new opening's rewards alone: the
+    // cells of the earlier, longer list are hidden.
+    [Fact]
+    public void SealedBookShowsTheNewOpeningsRewardsAlone()
+    {
+        string name = "DTSBDayBookView/BG/Scroll View/Viewport/Content/PackItem(Clone)/Name: ";
+        Receive(GS2CPackType.GET_SEALED_BOOK_LIST_DONE, new TeldeRia.Common.Data.OpenSealedBookData { BookGoodID = 3, GoodsIDs = new List<int> { 1901, 1902, 1904 } });
+        Assert.Contains(name + "\"<color=#FFFFFF>Forge stone</color>\"", Show("frames 40"));
+        Receive(GS2CPackType.GET_SEALED_BOOK_LIST_DONE, new TeldeRia.Common.Data.OpenSealedBookData { BookGoodID = 3, GoodsIDs = new List<int> { 1902 } });
+        string shown = Show("frames 40");
+        Assert.Contains(name + "\"<color=#FFFFFF>Small mana potion</color>\"", shown);
+        Assert.DoesNotContain(name + "\"<color=#FFFFFF>Forge stone</color>\"", shown);
+        GameServerTests.Type("click DTSBDayBookView/BG/btn_close", "frames 10");
+        Assert.DoesNotContain("view DTSBDayBookView", Show());
+    }
 }
