@@ -432,11 +432,9 @@ namespace GameModule.Skill.Trigers {
                             int layer = (1 << LayerMask.NameToLayer("Player")) | (1 << LayerMask.NameToLayer("Monster"));
                             Vector3 c=curGameObj.transform.TransformPoint(new Vector3(hitDataItem.Center[0], hitDataItem.Center[1], hitDataItem.Center[2]));
                             // The half-extents take Box[0] and Box[2] as width and depth, with a
-                            // fixed half-height of 2. The box is axis-aligned
-                            // (Quaternion.identity), so it does not turn with the sender. The
-                            // debug rectangle uses Box[1] and follows the sender's rotation, so it
-                            // may not match the tested area.
-                            relativeArr=Physics.BoxCastAll(c-Vector3.up*50,new Vector3(hitDataItem.Box[0]/2,2,hitDataItem.Box[2] / 2),Vector3.up,Quaternion.identity,100,layer);
+                            // fixed half-height of 2, and the box turns with the sender. The debug
+                            // rectangle uses Box[1], so it may not match the tested area.
+                            relativeArr=Physics.BoxCastAll(c-Vector3.up*50,new Vector3(hitDataItem.Box[0]/2,2,hitDataItem.Box[2] / 2),Vector3.up,curGameObj.transform.rotation,100,layer);
 
                             if (Application.platform == RuntimePlatform.WindowsEditor)
                             {
