@@ -117,21 +117,17 @@ public class WorldBossNotifyView : PopupUIBaseView
 
         int min = 0;
         DateTime now = TimeManager.GetCorrectDateTime();
-        // The minute is read by splitting the string form of the corrected time: the part after
-        // the space, then the second ':' piece. This only works while DateTime.ToString gives
-        // "date time" with h:mm in the time.
-        string[] sArray = now.ToString().Split(' ');
-        string[] sArray2 = sArray[1].Split(':');
-        min = int.Parse(sArray2[1]);
+        min = now.Hour * 60 + now.Minute;
 
-        // strContent1 has the form "x&sign-x&enter", and only the part after each '&' is used as a
-        // minute. For "20&10-20&20": sign = 10, enter = 20, enter end = 23.
+        // strContent1 has the form "h&sign-h&enter", each "hour&minute" read as minutes of the
+        // day like the current time. For "20&10-20&20": sign = 20:10, enter = 20:20, enter end = 20:23.
         string[] strTime = currentContext.strContent1.Split('-');
-        m_iSignTime = int.Parse(strTime[0].Split('&')[1]);
-        m_iEnterTime = int.Parse(strTime[1].Split('&')[1]);
+        string[] sign = strTime[0].Split('&'), enter = strTime[1].Split('&');
+        m_iSignTime = int.Parse(sign[0]) * 60 + int.Parse(sign[1]);
+        m_iEnterTime = int.Parse(enter[0]) * 60 + int.Parse(enter[1]);
         m_iEnterEndTime = m_iEnterTime + 3;
-        // With sign 10, enter 20, end 23: minute 15 is sign-up, 20–23 (both ends included) is
-        // entry, and 24+ is ended. Before minute 10 all three flags stay false.
+        // With sign 20:10, enter 20:20, end 20:23: 20:15 is sign-up, 20:20–20:23 (both ends
+        // included) is entry, and 20:24+ is ended. Before 20:10 all three flags stay false.
         if (min >= m_iSignTime && min < m_iEnterTime)
         {
             m_bSign = true;
