@@ -159,8 +159,9 @@ public class CombatTasksTests : InTheWorld
 
     // A freight task: the server's answer to taking it opens the freight view (a refusal only hints), which lists the
     // orders with their goods and what the bag holds, and the rewards from the data; finishing before five orders are
-    // filled is refused; filling the chosen order from the bag goes to the server, whose update shows it filled; the
-    // view's close button closes it and the server's word that the task is given up takes it from the side box.
+    // filled is refused; filling the chosen order from the bag goes to the server, whose fill answer keeps the view the
+    // role's own (with the task's time left) and whose update shows it filled; the view's close button closes it and the
+    // server's word that the task is given up takes it from the side box.
     [Fact]
     public void FreightTaskView()
     {
@@ -180,6 +181,8 @@ public class CombatTasksTests : InTheWorld
         shown = Show("click " + view + "RightUPContent/FinishBtn", "frames 5", "click " + view + "RightUPContent/BuyLoadBtn", "frames 5");
         Assert.DoesNotContain("hint MaskRoot/prefab_msgBox", shown);
         Assert.EndsWith(": 1=1 2={1=1 2=1 3=1 4=1 5=102} (no answer)", Requests(20631).Single());
+        Receive((int)GS2CPackType.RESPONSE_FREIGHT_ORDER, new FirmOrderClientData { ret = 1, freightID = 1, goodsID = 3, currentPresent = new List<CurrentOrderClientData> { order } });
+        Assert.Contains(view + "DownContent/leftTime: \"任务剩余时间", Show("frames 5"));
         order.fillNumber = 3;
         order.state = 1;
         Receive((int)GS2CPackType.RESPONSE_UPDATE_FREIGHTDATA, new FreightTaskSaveClientData { ret = 0, frightID = 1, currentPresent = new List<CurrentOrderClientData> { order } });
