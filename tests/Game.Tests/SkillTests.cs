@@ -72,6 +72,28 @@ public class SkillTests
         Assert.Equal(470, target.Hp);       // the skill is over, nothing hits twice
     }
 
+    // A pull (data/assetsbundle/config/gameres/skill9003) holds the enemies around the caster, not to be moved or pushed,
+    // for its duration, then lets them go.
+    [Fact]
+    public void APullHoldsItsTargetsForItsDurationOnly()
+    {
+        StandInPlayer.Reset();
+        SetupSkill();
+        DataTableManager.Get<ConfigSkill>().skillLogicDataMgr[9003001] = new SkillLogicData { SkillId = 9003001, ResID = 1, LogicDataFile = "SkillDsl/skill9003.txt" };
+        RoleInfo caster = WorldSystem.Instance.CreatePlayerSelf(1, 0, 1);
+        EntityManager.Instance.CreateRoleView(caster.Id);
+        Loaded(caster);
+        NpcInfo target = SpawnMonster(1001, 500);
+
+        GameSkillSystem.Instance.StartSkill(caster.Id, 9003001, target);
+        RunFrames(3);
+        Assert.True(target.ObjInfo.IsImpactGameMoveControl);
+        Assert.False(target.ObjInfo.m_CanPush);
+        RunFrames(10);
+        Assert.False(target.ObjInfo.IsImpactGameMoveControl);
+        Assert.True(target.ObjInfo.m_CanPush);
+    }
+
     // A trigger's parameters come from its script call: a malformed start time fails the load.
     [Fact]
     public void ATriggerWithAMalformedParameterFailsTheSkillLoad()
