@@ -193,9 +193,9 @@ public partial class TaskManager : MonoBehaviour
                 if (aTask != null && aTask.NextTask != null)
                 {
                     string[] nextTaksIDs = aTask.NextTask.Split(',');
-                    // A first next-task entry of "-1" marks the end of the main line, and null is
-                    // returned.
-                    if (nextTaksIDs[0] == "-1")
+                    // A first next-task entry of "-1", or none, marks the end of the main line, and
+                    // null is returned.
+                    if (nextTaksIDs[0] == "-1" || nextTaksIDs[0] == string.Empty)
                     {
                         nextMainTaskNode = null;
                     }
