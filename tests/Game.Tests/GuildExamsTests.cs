@@ -31,6 +31,18 @@ public class GuildExamsTests : InTheWorld
         Receive(GS2CPackType.RESPONSE_CHGBANGHUIINFO, role, 0, "", 0);
     }
 
+    // The guild's news about another role leaves the own role as it is: another's merit change keeps the own merit, and
+    // another's new guild neither hints success nor makes the own role its member.
+    [Fact]
+    public void AnotherRolesMeritAndNewGuildLeaveTheOwnRole()
+    {
+        int role = GameGlobal.Data.roleData.RoleID, merit = GameGlobal.Data.roleData.BangGong, guild = GameGlobal.Data.roleData.Faction;
+        Receive(GS2CPackType.RESPONSE_BANGGONGCHANGE, role + 1, merit + 50);
+        Assert.Equal(merit, GameGlobal.Data.roleData.BangGong);
+        Assert.DoesNotContain(Receive(GS2CPackType.RESPONSE_CREATEBANGHUI, 0, role + 1, 13), line => line.EndsWith("hint 公会创建成功！"));
+        Assert.Equal(guild, GameGlobal.Data.roleData.Faction);
+    }
+
     static BangHuiDetailData Guild(int hallLevel)
     {
         return new BangHuiDetailData { BHID = 12, BHName = "Dragons", BZRoleName = "Hero", TotalNum = 2,
