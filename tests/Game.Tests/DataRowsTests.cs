@@ -46,4 +46,19 @@ public class DataRowsTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9061, 0, 0, 0, 0, 0);
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9062, 0, 0, 0, 0, 0);
     }
+
+    // An impounded goods' tip (its end time in seconds since 1970, a day ahead) shows the time it is held until, not that
+    // it has expired.
+    [Fact]
+    public void ImpoundedGoodsTipShowsItsEndTime()
+    {
+        long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400;
+        Receive((int)GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9064, roleID = GameGlobal.Data.roleData.RoleID,
+            goodsID = 4, goodsNum = 1, bagIndex = 7, jail_goods_id = 1, jail_end_time = end, jail_role_name = "Bob" } });
+        string shown = Show("click MainUIView/RightIconBox/btn_rolePack", "frames 30", "click PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/7", "frames 30");
+        string held = System.DateTimeOffset.FromUnixTimeSeconds(end).LocalDateTime.ToString("yyyy-MM-dd hh:mm:ss");
+        Assert.Contains("TipsView/body/Content/Tipgoods/Down/endTime: \"有效期:" + held + "\"", shown);
+        GameServerTests.Type("click TipsView/body/Close", "frames 10", "click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9064, 0, 0, 0, 0, 0);
+    }
 }
