@@ -3,6 +3,7 @@ using TeldeRia.Common.Data;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
@@ -71,13 +72,13 @@ public class TaskGoShopPopView : PopupUIBaseView {
         npcId = int.Parse(sValue[0]);
         ani1 = sValue[1];
         ani2 = sValue[2];
-        var posX = float.Parse(sValue[3]);
-        var posY = float.Parse(sValue[4]);
-        var posZ = float.Parse(sValue[5]);
-        var rotaX = float.Parse(sValue[6]);
-        var rotaY = float.Parse(sValue[7]);
-        var rotaZ = float.Parse(sValue[8]);
-        var _scale = float.Parse(sValue[9]);
+        var posX = float.Parse(sValue[3], CultureInfo.InvariantCulture);
+        var posY = float.Parse(sValue[4], CultureInfo.InvariantCulture);
+        var posZ = float.Parse(sValue[5], CultureInfo.InvariantCulture);
+        var rotaX = float.Parse(sValue[6], CultureInfo.InvariantCulture);
+        var rotaY = float.Parse(sValue[7], CultureInfo.InvariantCulture);
+        var rotaZ = float.Parse(sValue[8], CultureInfo.InvariantCulture);
+        var _scale = float.Parse(sValue[9], CultureInfo.InvariantCulture);
         pos = new Vector3(posX, posY, posZ);
         rota = new Vector3(rotaX, rotaY, rotaZ);
         // A single scale value is applied to all axes, e.g. 1.5 gives (1.5, 1.5, 1.5).
