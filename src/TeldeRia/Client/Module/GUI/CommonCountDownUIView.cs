@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,13 +50,13 @@ namespace TeldeRia.Client.Module.GUI
             npcId = int.Parse(c[0]);
             ani1 = c[1];
             ani2 = c[2];
-            float x = float.Parse(c[3]);
-            float y = float.Parse(c[4]);
-            float z = float.Parse(c[5]);
-            float rx = float.Parse(c[6]);
-            float ry = float.Parse(c[7]);
-            float rz = float.Parse(c[8]);
-            float s = float.Parse(c[9]);
+            float x = float.Parse(c[3], CultureInfo.InvariantCulture);
+            float y = float.Parse(c[4], CultureInfo.InvariantCulture);
+            float z = float.Parse(c[5], CultureInfo.InvariantCulture);
+            float rx = float.Parse(c[6], CultureInfo.InvariantCulture);
+            float ry = float.Parse(c[7], CultureInfo.InvariantCulture);
+            float rz = float.Parse(c[8], CultureInfo.InvariantCulture);
+            float s = float.Parse(c[9], CultureInfo.InvariantCulture);
             pos = new Vector3(x, y, z);
             rota = new Vector3(rx, ry, rz);
             scale = Vector3.one * s;
