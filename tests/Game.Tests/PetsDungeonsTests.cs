@@ -446,6 +446,18 @@ public class PetsDungeonsTests : InTheWorld
         Receive((int)GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9041, 0, 0, 0, 0, 0);
     }
 
+    // The merge view closes itself on the server's word that the weapon was made.
+    [Fact]
+    public void MagicWeaponMergeClosesOnTheServersSuccess()
+    {
+        UISystem.Push(new MagicWeaponMergeContext(), false);
+        Until(() => UISystem.IsUIOpen(UIFramework.UIType.MagicWeaponMergeView), 60);
+        Assert.True(UISystem.IsUIOpen(UIFramework.UIType.MagicWeaponMergeView));
+        Receive(GS2CPackType.RESPONSECMD_SPR_MAKE_REPLACESKILL_CJJN, 0);
+        GameServerTests.Type("frames 10");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.MagicWeaponMergeView));
+    }
+
     // Pet training: the pets' training tab opens its insight page for the pet, which leads to the ways to get the pill
     // it costs while the bag holds none; with the pill the insight leaves for the server, whose raised insight shows.
     [Fact]
