@@ -105,4 +105,20 @@ public class StandInsCgTests : IClassFixture<StandInsCgWorld>
         Type("frames 5");
         GameGlobal.Data.roleData.CompletedMainTaskID = completed;
     }
+
+    // A step of the CG whose smoke never came (the boss's bone or the smoke missing from the pool) goes on: with an
+    // empty pool, the third step still turns the villagers toward their run.
+    [Fact]
+    public void CgStepGoesOnWithoutItsSmoke()
+    {
+        GameObject cg = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("CG/Map01CG"));
+        Map01CG map01 = cg.GetComponent<Map01CG>();
+        map01.PreShowTransform = new GameObject("PreShow").transform;
+        map01.CameraChange(1);
+        map01.CameraChange(3);
+        Assert.Equal(60f, map01.PM_00_Transform.localEulerAngles.y, 1);
+        UnityEngine.Object.Destroy(map01.PreShowTransform.gameObject);
+        UnityEngine.Object.Destroy(cg);
+        Type("frames 5");
+    }
 }
