@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using TeldeRia.Common.Data;
 using Xunit;
 using static GameServerTests;
 
@@ -27,5 +29,20 @@ public class NpcsDataTests : InTheWorld
         Requested("20592: " + TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID + " | 3");
         Assert.False(UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView));
         GameServerTests.Type("set " + npcs + "NPC false", "key M 1", "frames 30");
+    }
+
+    // The dialog lowers the music to 40% of the player's stored volume while the NPC talks; closing it gives the
+    // stored volume back.
+    [Fact]
+    public void ClosingTheDialogGivesTheMusicItsStoredVolumeBack()
+    {
+        UnityEngine.PlayerPrefs.SetFloat("BGMVolume", 0.5f);
+        UnityEngine.AudioSource music = GameGlobal.BackgroundAudio43D._AudioSource;
+        Receive(GS2CPackType.RESPONSE_CLICKNPC, new NPCData { NPCID = 1610612739, ExtensionID = 3, OperationIDs = new List<int> { 100 } });
+        GameServerTests.Type("frames 120");
+        Assert.Equal(0.2f, music.volume, 3);
+        GameServerTests.Type("click NPCDialogView/Common/BtnNext", "frames 40");
+        Assert.False(UISystem.IsUIOpen(UIFramework.UIType.NPCDialogView));
+        Assert.Equal(0.5f, music.volume, 3);
     }
 }
