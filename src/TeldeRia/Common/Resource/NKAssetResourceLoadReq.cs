@@ -57,7 +57,7 @@ namespace TeldeRia.Common.Resource
             else
             {
                 // Avoids a second LoadAsync for a path that is already loading. This request then
-                // checks the cache each frame until the object appears.
+                // checks the cache each frame until the object appears or that load ends.
                 if(NKAssetResourceLoadMgr.Instance.IsLoadingAssetObject(m_path) == true)
                 {
                     m_AsynState = AsynState.WaitLoading;
@@ -93,6 +93,13 @@ namespace TeldeRia.Common.Resource
                 if (loadObj != null)
                 {
                     m_loadObj = loadObj;
+                    DoFunc();
+                }
+                else if (!NKAssetResourceLoadMgr.Instance.IsLoadingAssetObject(m_path))
+                {
+                    // The other load ended without putting the asset where this request looks, so
+                    // load it here and finish.
+                    m_loadObj = Resources.Load(m_path);
                     DoFunc();
                 }
             }
