@@ -1166,11 +1166,9 @@ public class EquipTipsView : MonoBehaviour
 			// this height, so it must be set before SetHeight runs.
 			this._down.sizeDelta = new Vector2(297f, 110f);
 			this.SoulState.text = GameGlobal.GetLang("失魂状态(装备属性失效)");
-			// jail_end_time is in seconds; one second is 10,000,000 DateTime ticks. The DateTime
-			// is built from ticks since year 1, so the stored seconds must count from that same
-			// epoch for the shown date to be right.
-			long ticks = good.jail_end_time * 10000000L;
-			System.DateTime dateTime = new System.DateTime(ticks);
+			// jail_end_time is in seconds since 1970 (UTC); one second is 10,000,000 DateTime ticks.
+			long ticks = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).Ticks + good.jail_end_time * 10000000L;
+			System.DateTime dateTime = new System.DateTime(ticks, System.DateTimeKind.Utc).ToLocalTime();
 			this.StateTime.text = GameGlobal.GetLang("失魂截止至:") + dateTime.ToString("yyyy-MM-dd hh:mm:ss");
 			int burdenRate = Convert.ToInt32(GameGlobal.GetSystemParamByName("Burdenrateforequipmentrepair"));
 			int repairPrice = goodNode.RepairPrice;
