@@ -1,3 +1,4 @@
+using System.Globalization;
 using TeldeRia.Common;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.EvnetSystem;
@@ -36,9 +37,9 @@ public class GuideClientEvent : ClientEvent
         {
             string[] temp = data.GuideEffect.Split(',');
             _resName = temp[0];
-            float x = float.Parse(temp[1]);
-            float y = float.Parse(temp[2]);
-            float z = float.Parse(temp[3]);
+            float x = float.Parse(temp[1], CultureInfo.InvariantCulture);
+            float y = float.Parse(temp[2], CultureInfo.InvariantCulture);
+            float z = float.Parse(temp[3], CultureInfo.InvariantCulture);
             _pos = new Vector3(x, y, z);
         }
     }
