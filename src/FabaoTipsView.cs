@@ -846,9 +846,15 @@ public class FabaoTipsView : MonoBehaviour
             int num2 = 0;
             // With another role given, pieces are counted from that role's equipped items.
             // Otherwise the local player's magic weapons are used.
+            // The set filter reads the manager's loadout index, so another role's index stands in
+            // for the local player's while its pieces are counted.
             Dictionary<long, GoodsData> magicweaponDic = GetMagicweaponDic(otherRoleData);
+            int savedLanIndex = MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex;
+            if (otherRoleData != null)
+                MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex = otherRoleData.FabaoIndex;
             Dictionary<string, List<List<long>>> dictionary =
                 MagicWeaponManager.Instance.GetActivceSetFromItems(magicweaponDic);
+            MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex = savedLanIndex;
             // num2 stays 0 when the set is not active or this item is in none of its groups, so
             // the header reads 0/total.
             if (dictionary.ContainsKey(text))
