@@ -171,36 +171,9 @@ public class ActivityScheduleListPage : MonoBehaviour
                 if (itemData.Type1.Contains(m_ActivityMainType)
                         )
                 {
-                    ActivityScheduleListItem item;
                     // Existing pooled items are reused by the match count cnt, so each item lines
                     // up with its entry in tempDataList.
-                    if (cnt < m_ItemList.Count)
-                    {
-                        if (cnt <= m_ItemList.Count - 1)
-                        {
-                            item = m_ItemList[cnt];
-                        }
-                        else
-                        {
-                            return;
-                        }
-                    }
-                    else
-                    {
-                        if (prefab == null)
-                        {
-                            // The first item created becomes the template that later items are
-                            // cloned from.
-                            prefab = GlobalMethod.NEW<ActivityScheduleListItem>(null);
-                            item = prefab;
-                            item.transform.SetParent(m_Items.transform, false);
-                        }
-                        else
-                        {
-                            item = Instantiate(prefab.gameObject, m_Items.transform).GetComponent<ActivityScheduleListItem>();
-                        }
-                        m_ItemList.Add(item);
-                    }
+                    ActivityScheduleListItem item = cnt < m_ItemList.Count ? m_ItemList[cnt] : CreatePooledItem();
                     item.transform.localPosition = Vector2.zero;
                     item.transform.localScale = new Vector3(1, 1, 1);
                     item.gameObject.SetActive(false);
@@ -460,6 +433,7 @@ public class ActivityScheduleListPage : MonoBehaviour
         ActivityScheduleListItem item;
         if (prefab == null)
         {
+            // The first item created becomes the template that later items are cloned from.
             prefab = GlobalMethod.NEW<ActivityScheduleListItem>(null);
             item = prefab;
             item.transform.SetParent(m_Items.transform, false);
