@@ -216,8 +216,8 @@ public class NumberKeyboardUI : MonoBehaviour
             {
                 int start, index;
                 start = value.IndexOf('>');
-                index = value.IndexOf('<');
-                value = value.Remove(start + 1, index - start);
+                index = value.IndexOf('<', start);
+                value = value.Substring(start + 1, index - start - 1);
             }
             long temp = long.Parse(value);
             curCallBack(temp <= 1000000000 ? int.Parse(value) : 1000000000);
