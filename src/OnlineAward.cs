@@ -187,7 +187,7 @@ public class OnlineAward:MonoBehaviour
             GameObject countdown = getReward.transform.Find("CountDown").gameObject;
             // While waiting, the countdown gets the stage's remaining time, and the grey button
             // only plays a sound.
-            countdown.GetComponent<WelfardCountDown>().totalMin = OnlineTimeItem.SurpTime;
+            countdown.GetComponent<WelfardCountDown>().totalMin = tickSTart - tickNow;
             countdown.SetActive(true);
             getReward.transform.Find("CouldGet").gameObject.SetActive(false);
             getReward.transform.Find("ActivityTipIcon").gameObject.SetActive(false);
