@@ -857,6 +857,13 @@ public class OpenActivity : BaseView
                 SetBtnGray(btn_get, false);
                     if (node.CompleteState == 0)
                     {
+                        tx.text = GameGlobal.GetLang("前往");
+                        imgGet.LoadSprite("spineCommon", "Nbuttn_blue");
+                        btn_get.onClick.RemoveAllListeners();
+                        btn_get.onClick.AddListener(delegate()
+                        {
+                            GoToTarget(node);
+                        });
                     }
                     else if (node.CompleteState == 1)
                     {
@@ -1082,6 +1089,10 @@ public class OpenActivity : BaseView
                 }
             }
             SetRewardData(cellTrans, rewardList[i]);
+        }
+        for (int i = Mathf.Min(rewardList_Length, 4); i < itemList.childCount; i++)
+        {
+            itemList.GetChild(i).gameObject.SetActive(false);
         }
         yield return null;
     }
