@@ -318,20 +318,21 @@ public class OtherRoleInfoView : BaseView
         foreach (GoodsData data in goodsDicOnBody.Values)
         {
             GoodNode node = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(data.GoodsID);
+            var categoriy = node.Categoriy;
             // Categories 11 to 21 all share one slot, keyed 11.
-            if (node.Categoriy >= 11 && node.Categoriy < 22)
+            if (categoriy >= 11 && categoriy < 22)
             {
-                node.Categoriy = 11;
+                categoriy = 11;
             }
-            if (!m_BodyItemDic.ContainsKey(node.Categoriy))
+            if (!m_BodyItemDic.ContainsKey(categoriy))
                 continue;
-            if (m_BodyItemDic[node.Categoriy].GoodInfo == null)
-                m_BodyItemDic[node.Categoriy].GoodInfo = data;
+            if (m_BodyItemDic[categoriy].GoodInfo == null)
+                m_BodyItemDic[categoriy].GoodInfo = data;
             else
             {
                 // A second item of category 6 goes to the left secondary ring slot; for other
                 // categories later duplicates are dropped.
-                if (node.Categoriy == 6)
+                if (categoriy == 6)
                 {
                     m_BodyItemDic[(int)OccuTypeEnums.View_Part.secondringleft].GoodInfo = data;
                 }
