@@ -243,6 +243,10 @@ public class PKModeManager
             // AttackBackDict values are in seconds and ticks are in milliseconds. For example, 30
             // s left at tick 1,000,000 expires at 1,030,000.
             long nextKey = item.Value * 1000 + tick;
+            while (attackBackTime.ContainsKey(nextKey))
+            {
+                nextKey++;
+            }
             attackBackTime.Add(nextKey, item.Key);
             RoleInfo roleinfo =WorldSystem.Instance.GetRoleInfo(item.Key);
 
@@ -272,9 +276,13 @@ public class PKModeManager
         RoleInfo roleinfo = WorldSystem.Instance.GetRoleInfo(roleid);
         LogicEvnetSystem.Publish(LogicEventName.EVE_REFRESHATTACKBACK, LogicEventName.GROUP_UI,roleinfo,1);
 
-        // The same seconds-to-milliseconds conversion as in InitAttackInfo. Add throws if another
-        // role already expires at exactly this tick.
+        // The same seconds-to-milliseconds conversion as in InitAttackInfo; a tick another role
+        // already expires at is moved on by a millisecond.
         long nextKey = timer * 1000 + tick;
+        while (attackBackTime.ContainsKey(nextKey))
+        {
+            nextKey++;
+        }
         attackBackTime.Add(nextKey, roleid);
     }
     int roleidInLJAB = 0;

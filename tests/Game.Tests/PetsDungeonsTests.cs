@@ -68,6 +68,18 @@ public class PetsDungeonsTests : InTheWorld
         Assert.Contains("MainUIView/FacePlate/corner/txt_fightMode: \"和平模式\"", Show());
     }
 
+    // PK revenge: two roles that struck the role with the same time left both stand on the revenge list that entering
+    // the world builds, and both leave it once their time is out.
+    [Fact]
+    public void RevengeOfTwoRolesWithTheSameTimeLeftBothStand()
+    {
+        Receive((int)GS2CPackType.NOTIFY_ATTACKBACK_CHANGE, 7, 30);
+        Receive((int)GS2CPackType.NOTIFY_ATTACKBACK_CHANGE, 8, 30);
+        PKModeManager.Instance.InitAttackInfo();
+        PKModeManager.Instance.LoopJuageAttackBack(long.MaxValue);
+        Assert.Empty(GameGlobal.Data.roleData.pkData.AttackBackDict);
+    }
+
     // Magic weapons: the bag's button opens them on the wearing page, which says the bag holds none; the forging tab
     // shows its own page.
     [Fact]
