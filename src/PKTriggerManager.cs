@@ -494,8 +494,8 @@ public class PKTriggerManager : MonoBehaviour
 
     private void PKEnd()
     {
-        // Only this event clears m_IsPkUnderWay. Until EVE_PK_END arrives, both UpdateAll and
-        // TryTrigger keep every further node waiting in the queue.
+        // Besides TriggerPKNode's early returns, only this event clears m_IsPkUnderWay. Until then,
+        // both UpdateAll and TryTrigger keep every further node waiting in the queue.
         m_IsPkUnderWay = false;
         IsComplete = true;
     }
@@ -548,13 +548,17 @@ public class PKTriggerManager : MonoBehaviour
     {
         if (false == GameGlobal.Data.PlayGame)
         {
+            m_WillTrigger.Enqueue(m_UnderWayPKNode);
+            m_IsPkUnderWay = false;
             return;
         }
 
-        // If the guide check or PlayGame returns early here, m_IsPkUnderWay stays true until
-        // EVE_PK_END.
+        // If the guide check or PlayGame returns early here, the node goes back to the queue and
+        // m_IsPkUnderWay is cleared so a later pass can try it again.
         if (UISystem.guideManager.IsPlaying5())
         {
+            m_WillTrigger.Enqueue(m_UnderWayPKNode);
+            m_IsPkUnderWay = false;
             return;
         }
 
