@@ -90,6 +90,7 @@ public class PackItemPool
     {
         if (IsFull)
         {
+            for (int i = 0; i < cells.Count; i++) Object.Destroy(cells[i].gameObject);
             return;
         }
 
@@ -128,6 +129,6 @@ public class PackItemPool
 
     public void Destroy()
     {
-        Resources.UnloadAsset(_resItemObj.gameObject);
+        if (_resItemObj != null) Object.Destroy(_resItemObj.gameObject);
     }
 }
