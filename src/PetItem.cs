@@ -151,6 +151,7 @@ public class PetItem : MonoBehaviour
 		}, false);
 		petname.text = GameGlobal.GetLang(CuPetData.ClientPetData.PetName);
         des.text = GameGlobal.GetLang(PetManager.GetPetPinJieInfo(CuPetData.ClientPetData.stage)) + string.Format(GameGlobal.GetLang("{0}级"), CuPetData.ClientPetData.Level);
+		SetCurrnentPetFightStation(2);
 		//战斗出战宠物状态
 		if(CuPetData.ClientPetData.DbID == GameGlobal.Data.CurrentSession.roleData.PetDbID)
 		{
