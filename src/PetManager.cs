@@ -1112,10 +1112,8 @@ public static class PetManager
                         List<PetClientData> petList = GameGlobal.Data.CurrentSession.roleData.PetClientList;
                         foreach (var petData in petList)
                         {
-                            // The session entry is matched by CurrentActionPet, not by
-                            // response.petData.DbID, so this assumes the response is for the
-                            // current pet.
-                            if (petData.DbID == PetManager.CurrentActionPet.ClientPetData.DbID)
+                            // The session entry is matched by response.petData.DbID.
+                            if (petData.DbID == response.petData.DbID)
                             {
                                 petList[petList.IndexOf(petData)] = response.petData;
                                 break;
@@ -1207,7 +1205,7 @@ public static class PetManager
                         List<PetClientData> petList = GameGlobal.Data.CurrentSession.roleData.PetClientList;
                         foreach (var petData in petList)
                         {
-                            if (petData.DbID == PetManager.CurrentActionPet.ClientPetData.DbID)
+                            if (petData.DbID == response.petData.DbID)
                             {
                                 petList[petList.IndexOf(petData)] = response.petData;
                                 break;
