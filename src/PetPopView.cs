@@ -131,8 +131,9 @@ public class PetPopView : BaseView {
 
     void setViewInitialStation() {
         close_btn = transform.Find("close_btn").GetComponent<Button>();
-        // Runs on every pre-enter, so the close listener is added once per opening and Pop can be
-        // called several times per click.
+        // Runs on every pre-enter, so the close listener is removed before being added to keep a
+        // single Pop per click.
+        close_btn.onClick.RemoveListener(BtnCloseCallBack);
         close_btn.onClick.AddListener(BtnCloseCallBack);
         Transform petitem = transform.Find("bg/PetItem").transform;
         petIcon = petitem.Find("icon").GetComponent<Image>();
