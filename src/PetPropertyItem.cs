@@ -39,8 +39,7 @@ public class PetPropertyItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// A count of zero shows the mask and "Text" overlays; nothing here hides them again when the
-    /// count goes back above zero.
+    /// A count of zero shows the mask and "Text" overlays; a count above zero hides them again.
     /// </summary>
     public void UpdateCurrentItemNum(int num) {
         ItmeData.ItemNum = num;
@@ -50,6 +49,9 @@ public class PetPropertyItem : MonoBehaviour {
             transform.Find("Text").gameObject.SetActive(true);
             ItmeData.ItemNum = 0;
             ItemNum.text = ItmeData.ItemNum.ToString();
+        } else {
+            transform.Find("mask").gameObject.SetActive(false);
+            transform.Find("Text").gameObject.SetActive(false);
         }
     }
 
