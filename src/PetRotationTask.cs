@@ -29,9 +29,8 @@ public class PetRotationTask
 		bool flag = this._rotationTargetList.Count > 0;
 		if (flag)
 		{
-			// This is the step per call, worked out by dividing by the duration. Because Update
-			// adds it once per frame rather than scaling by deltaTime, the real speed depends on
-			// frame rate. A zero duration gives infinite or NaN values.
+			// This is the step per second, worked out by dividing by the duration. Update scales
+			// it by deltaTime each frame. A zero duration gives infinite or NaN values.
 			this._rotPerSecond.x = (this._rotationTargetList[0].x - this.m_petObj.transform.rotation.x) / this._durationList[0];
 			this._rotPerSecond.y = (this._rotationTargetList[0].y - this.m_petObj.transform.rotation.y) / this._durationList[0];
 			this._rotPerSecond.z = (this._rotationTargetList[0].z - this.m_petObj.transform.rotation.z) / this._durationList[0];
@@ -59,7 +58,7 @@ public class PetRotationTask
 					this._curDuration += Time.deltaTime;
 					// The added delta is applied before the duration check, so the final frame of
 					// each segment still adds one more step.
-					this.m_petObj.transform.rotation = new Quaternion(this.m_petObj.transform.rotation.x + this._rotPerSecond.x, this.m_petObj.transform.rotation.y + this._rotPerSecond.y, this.m_petObj.transform.rotation.z + this._rotPerSecond.z, 1f);
+					this.m_petObj.transform.rotation = new Quaternion(this.m_petObj.transform.rotation.x + this._rotPerSecond.x * Time.deltaTime, this.m_petObj.transform.rotation.y + this._rotPerSecond.y * Time.deltaTime, this.m_petObj.transform.rotation.z + this._rotPerSecond.z * Time.deltaTime, 1f);
 					bool flag4 = this._curDuration >= this._durationList[this._curIndex];
 					if (flag4)
 					{
