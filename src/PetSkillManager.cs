@@ -136,19 +136,23 @@ public class PetSkillManager : MonoBehaviour {
         PetFightValue.text = GameGlobal.GetLang("总战力")+":"+PetManager.CurrentActionPet.ClientPetData.totalcombatforce.ToString();
         petCharacterInfo.text = PetManager.GetPetCharacterDest(PetManager.CurrentActionPet.ClientPetData.charactertype)+"  "+PetManager.GetCurrentPetTypeValue(PetManager.CurrentActionPet.ClientPetData.PetType);
 
-        // Assumes PetSkillList has at least as many items as the pet has skills; extra items keep
-        // their previous content and listeners.
+        // Assumes PetSkillList has at least as many items as the pet has skills; extra items are
+        // hidden.
         for (int i = 0; i < PetManager.CurrentActionPet.ClientPetData.skills.Count; i++){
             int skillid = PetManager.CurrentActionPet.ClientPetData.skills[i];
             SkillLogicData skillData = DataTableManager.Get<ConfigSkill>().skillLogicDataMgr[skillid];
             PetSkillList[i].SetPetSkillInfo(skillData);
             GameObject skilobj = PetSkillList[i].gameObject;
+            skilobj.SetActive(true);
             // Old listeners are removed first, since each refresh would otherwise add another
             // handler to the same button.
             skilobj.GetComponent<Button>().onClick.RemoveAllListeners();
             // skilobj is declared inside the loop, so each lambda captures its own item rather
             // than the last one.
             skilobj.gameObject.GetComponent<Button>().onClick.AddListener(()=> { SetCurrentSkillSelectStation(skilobj); });
+        }
+        for (int i = PetManager.CurrentActionPet.ClientPetData.skills.Count; i < PetSkillList.Count; i++){
+            PetSkillList[i].gameObject.SetActive(false);
         }
         allSkillNum= PetManager.CurrentActionPet.ClientPetData.skills.Count;
     }
@@ -268,8 +272,9 @@ public class PetSkillManager : MonoBehaviour {
         cuPetObj = null;
         GlobalMethod.CreatPet3dModel(PetManager.CurrentActionPet.ClientPetData.ModelID, PetTrans, 100f, new Vector3(0, -105, -170), (go)=> {cuPetObj = go; });
         _dragArea = PetTrans.parent.Find("DragArea").GetComponent<UiItemControl>();
-        // The handlers are added each time the show panel is refreshed and never removed, so after
-        // n refreshes one drag event runs DragModel n times.
+        // The handlers are removed before being added, so each refresh keeps exactly one of each.
+        _dragArea.ItemDragBegin -= DragModelBegin;
+        _dragArea.ItemDrag -= DragModel;
         _dragArea.ItemDragBegin += DragModelBegin;
         _dragArea.ItemDrag += DragModel;
     }
