@@ -898,9 +898,9 @@ public class PetSkillStudy : PetSkillVeiw
         {
             for (int i = 1; i < skills.Count; i++)
             {
-                tmpSkillIDs[i - 1] = -1;
                 if ((i - 1) < tmpSkillIDs.Length)
                 {
+                    tmpSkillIDs[i - 1] = -1;
                     tmpSkillIDs[i - 1] = skills[i];
                 }
             }
@@ -1219,6 +1219,7 @@ public class PetSkillStudy : PetSkillVeiw
         else
         {
             skillMask.SetActive(true);
+            btnSkillPay.onClick.RemoveListener(onClick_SkillPay);
             btnSkillPay.onClick.AddListener(onClick_SkillPay);
         }
     }
