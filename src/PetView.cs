@@ -515,6 +515,7 @@ public class PetView : BaseView
                         trainManager.SwitchPanel(m_SubState);
                         break;
                     case ("Btn_JN"):
+                        clearSpringPanel = true;
                         petSkillMainManager.ShowPanel(true, SkillPanelType.MainPanel);
                         currenPanel = petSkillMainManager.gameObject;
                         PetCuState = PetState.Skill;
@@ -910,8 +911,8 @@ public class PetView : BaseView
                             // clickInviteButton is cleared before SwitchPanel is called again, so
                             // the leave-breeding prompt is not raised a second time.
                             springManager.clickInviteButton = false;
-                            // clearSpringPanel false keeps the breeding panel state; the property
-                            // and train tabs set it back to true.
+                            // clearSpringPanel false keeps the breeding panel state; the property,
+                            // train and skill tabs set it back to true.
                             clearSpringPanel = false;
                             GameNetworkManager.StopCurrentSpringAction();
                             springManager.SetRightSpringInitialStation();
@@ -1379,9 +1380,9 @@ public class PetView : BaseView
         }
         else
         {//如果进入的话需要默认点击宠物
+            setRolePetData = petContext.PetRolePetData;
             setPetViewInitialStation();
             resetCurrentPetView();
-            setRolePetData = petContext.PetRolePetData;
         }
         toggleView(petContext.State);
     }

@@ -523,6 +523,23 @@ public class PetsDungeonsTests : InTheWorld
         GameServerTests.Type("click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 20");
     }
 
+    // Leaving a sent breeding invite for the skills tab (the prompt confirmed), the breeding tab shows the breeding page
+    // again, not the skills page.
+    [Fact]
+    public void PetBreedingShowsItsPageAgainAfterTheSkills()
+    {
+        Pet();
+        string page = "NPetMainView/UIBody/SYPanel/";
+        GameServerTests.Type("click MainUIView/RightIconBox/Box/Pet", "frames 40", "set NPetMainView/UIBody/TabSet/Btn_SY true", "frames 30");
+        Receive((int)GS2CPackType.RESPONSE_PET_SPRING_INVITE, 0, "");
+        GameServerTests.Type("set NPetMainView/UIBody/TabSet/Btn_JN true", "frames 10", "click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 10");
+        string shown = Show("set NPetMainView/UIBody/TabSet/Btn_SY true", "frames 20");
+        Assert.Contains(page + "InviteButton: button", shown);
+        Assert.DoesNotContain("NPetMainView/UIBody/SKMainView/showpanel/lvframe/Text_name", shown);
+        GameServerTests.Type("click NPetMainView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 20");
+        Assert.StartsWith("view MainUIView" + System.Environment.NewLine, GameServerTests.Show());
+    }
+
     // Pet skills: the pets' skills tab shows the pet's skill page; the upgrade asks for a skill to be chosen first and
     // sends nothing.
     [Fact]
