@@ -17,15 +17,17 @@ class PlayCGView : BaseView
 
     public static Action PlayEndCallBack;
 
+    private static bool s_IsShowSkipBtn = true;
+
     public PlayCGView()
     {
     }
 
     public static void Open(bool isShowSkipBtn, bool isLoop = false)
     {
-        // Cleared before the timer shows the view, so OnEnable afterwards always shows the skip
-        // button.
+        // Cleared before the timer shows the view, so OnEnable reads the skip flag kept here.
         MainGame.S_IsFirstCreateRole = false;
+        s_IsShowSkipBtn = isShowSkipBtn;
         PlayCGManager.Instance.PlayCG(isLoop);
         var timer = new TeldeRia.Util.NKTimer("playCG");
         timer.Interval = TimeSpan.FromSeconds(0.1f);
@@ -55,7 +57,7 @@ class PlayCGView : BaseView
         if (null != _Button_Close)
         {
             //第一次捏脸时不提供跳过播放按钮。
-            _Button_Close.gameObject.SetActive(!MainGame.S_IsFirstCreateRole);
+            _Button_Close.gameObject.SetActive(s_IsShowSkipBtn);
         }
     }
 
@@ -71,8 +73,8 @@ class PlayCGView : BaseView
         base.OnPreEnter(context);
         PlayCGViewContext context1 = context as PlayCGViewContext;
         // The context's flag overrides what OnEnable set; a context that is not PlayCGViewContext
-        // makes context1 null and throws here.
-        _Button_Close.gameObject.SetActive(context1.m_IsShowSkipButton);
+        // falls back to the flag passed to Open.
+        _Button_Close.gameObject.SetActive(context1 != null ? context1.m_IsShowSkipButton : s_IsShowSkipBtn);
     }
 
     void Close()
