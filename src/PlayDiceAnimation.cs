@@ -54,6 +54,7 @@ public class PlayDiceAnimation : MonoBehaviour {
                 // up one of moveTimes.
                 dir *= -1;
                 moveTimes--;
+                currDis = 0;
             }
             else {
                 currDis += len;
