@@ -66,8 +66,8 @@ public class PlayerGoldTradeUI : MonoBehaviour {
 			arrow.gameObject.SetActive(false);
             scroll = transform.Find("BuyPage/BtnPanel/Scroll View").GetComponent<LANVAREX_ScrollRect>();
 			Transform parent = scroll.content.parent;
-			// Adds a scrollbar prefab only when the content parent has none; the lookup below then
-			// expects it under the name "spce_scrollBar".
+			// Adds a scrollbar prefab, named "spce_scrollBar", only when the content parent has none;
+			// the lookup below takes that one, else the parent's own "Scrollbar".
 			if(parent.Find("Scrollbar") == null){
 				GameObject spObj = UIManager.Instance.LoadUiGameObject("View/Space_scrollbar", null, false);
 				if(spObj!=null){
@@ -76,7 +76,9 @@ public class PlayerGoldTradeUI : MonoBehaviour {
 					scroll.verticalScrollbar = spObj.GetComponent<Scrollbar>();
 				}
 			}
-			Scrollbar _scrollbar = parent.Find("spce_scrollBar").GetComponent<Scrollbar>();
+			Transform _scrollbarTrans = parent.Find("spce_scrollBar");
+			if (_scrollbarTrans == null) _scrollbarTrans = parent.Find("Scrollbar");
+			Scrollbar _scrollbar = _scrollbarTrans != null ? _scrollbarTrans.GetComponent<Scrollbar>() : null;
 			scroll.onValueChanged2.RemoveAllListeners();
             scroll.onValueChanged2.AddListener((vct) =>
             {
@@ -87,6 +89,7 @@ public class PlayerGoldTradeUI : MonoBehaviour {
                     arrow.gameObject.SetActive(false);
                     return;
                 }
+                if (_scrollbar == null) return;
                 float _value = _scrollbar.value;
                 // The arrow is hidden only at scrollbar value 0, which marks one end of the list.
                 arrow.gameObject.SetActive(_value != 0);
