@@ -774,6 +774,8 @@ public static class PlayerInfo
 
             case Type.Exp:
             case Type.MaxExp:
+                return PlayerInfo.GetLong(type).ToString();
+
             case Type.Lolipop:
             case Type.BangGong:
             case Type.ArenaIntegral:
@@ -1623,15 +1625,13 @@ public static class PlayerInfo
         if (OtherRole != null)
         {
             RoleOccupation = OtherRole.Occupation;
-            RoleLevel = OtherRole.Level;
+            RoleLevel = OtherRole.Level + OtherRole.ChangeLifeCount * 100;
             ReincarnationCount = OtherRole.ChangeLifeCount;
         }
         else
         {
             RoleOccupation = GetInt(Type.Occupation);
-            // For the local role, the level here already includes RebirthCount*100. For OtherRole,
-            // only the raw Level is used. So the same role scores differently depending on which
-            // path it takes.
+            // For the local role and for OtherRole alike, the level here includes RebirthCount*100.
             RoleLevel = GetInt(Type.Level) + GetInt(Type.RebirthCount) * 100;
             ReincarnationCount = GetInt(Type.RebirthCount);
         }
@@ -1799,7 +1799,7 @@ public static class PlayerInfo
                 retPoint += EquipScoreMgr.Share.GetGemScoreFormGood(good);
 
                 //镶嵌宝石的星级组合战力
-                if (good.GemCombinationEff != null && good.GemCombinationEff.GemConId <= 0)
+                if (good.GemCombinationEff != null && good.GemCombinationEff.GemConId > 0)
                 {
                     retPoint += EquipScoreMgr.Share.GetGemCombinationFormGood(good);
                 }
@@ -2294,14 +2294,14 @@ public static class PlayerInfo
         return GetMyFriendGroup(0);
     }
     /// <summary>
-    /// A group is returned only when the list holds more than groupID+1 groups. Otherwise null is
+    /// A group is returned only when the list holds more than groupID groups. Otherwise null is
     /// returned.
     /// </summary>
     public static List<FriendData> GetMyFriendGroup(int groupID)
     {
         if (myFriendGroupList != null)
         {
-            if (myFriendGroupList.Count > groupID + 1)
+            if (myFriendGroupList.Count > groupID)
                 return myFriendGroupList[groupID].friendDataList;
         }
         return null;
