@@ -57,6 +57,7 @@ public class PlayerOccupationNode
         this.MagicSkillIncreasePercent = GameGlobal.GetXElementAttributeInt(xml, "MagicSkillIncreasePercent", -1, false);
         this.AttackSpeed = GameGlobal.GetXElementAttributeInt(xml, "AttackSpeed", -1, false);
         this.MGHitV = GameGlobal.GetXElementAttributeInt(xml, "MGHitV", -1, false);
+        this.MGDodgeV = GameGlobal.GetXElementAttributeInt(xml, "MGDodgeV", -1, false);
         // These two percents are floats, while PhySkillIncreasePercent and
         // MagicSkillIncreasePercent are ints. Only these two keep fractional values, such as 2.5
         // rather than 2.
