@@ -1,3 +1,4 @@
+using System.Globalization;
 using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
@@ -33,6 +34,7 @@ public class PlayerSlide : MonoBehaviour
     private float currentTime;
     private float speed = 1f;
     MoveState moveState = MoveState.Normal;
+    private ETCJoystick m_slideJoyStick;
 
     public void SetData(ClientEvent clientEvent, int slideId)
     {
@@ -47,10 +49,10 @@ public class PlayerSlide : MonoBehaviour
         paths = new Vector3[arr.Length];
         for (int i = 0; i < arr.Length; i++)
         {
-            float x = float.Parse(arr[i].Split(',')[0]);
+            float x = float.Parse(arr[i].Split(',')[0], CultureInfo.InvariantCulture);
 
-            float y = float.Parse(arr[i].Split(',')[1]);
-            float z = float.Parse(arr[i].Split(',')[2]);
+            float y = float.Parse(arr[i].Split(',')[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(arr[i].Split(',')[2], CultureInfo.InvariantCulture);
             Vector3 Vector3 = new Vector3(x, y, z);
             paths[i] = Vector3;
             if (i != 0)
@@ -184,6 +186,10 @@ public class PlayerSlide : MonoBehaviour
         joyStickScript.onMoveStart.RemoveListener(On_JoystickMoveStart);
         joyStickScript.onMove.RemoveListener(On_JoystickMove);
         joyStickScript.onMoveEnd.RemoveListener(On_JoystickMoveEnd);
+        EventTriggerListener.Get(gameObject).onDownExt -= OnSlidePointerDown;
+        EventTriggerListener.Get(gameObject).onBeginDrag -= OnSlideBeginDrag;
+        EventTriggerListener.Get(gameObject).onDrag -= OnSlideDrag;
+        EventTriggerListener.Get(gameObject).onUpExt -= OnSlidePointerUp;
 
         if (clientEvent != null)
         {
@@ -200,24 +206,12 @@ public class PlayerSlide : MonoBehaviour
 			ETCJoystick m_joyStickScript = JoyStickInput.joyStickScript;
 			if (m_joyStickScript != null)
 			{
-				// The handlers are added with +=, and SlideEnd never removes them, so they stay on
-				// this object after the slide ends.
-				EventTriggerListener.Get(gameObject).onDownExt += delegate (GameObject o, PointerEventData e) {
-					
-					m_joyStickScript.transform.localPosition = e.position / MainGame.scaleFactor;
-					m_joyStickScript.OnPointerDown (e);
-
-				};
-				EventTriggerListener.Get(gameObject).onBeginDrag += delegate(GameObject o, PointerEventData e) {
-					m_joyStickScript.OnBeginDrag (e);
-				};
-				EventTriggerListener.Get(gameObject).onDrag += delegate(GameObject o, PointerEventData e) {
-					m_joyStickScript.OnDrag (e);
-				};
-				EventTriggerListener.Get(gameObject).onUpExt += delegate(GameObject o, PointerEventData e) {
-					m_joyStickScript.OnPointerUp (e);
-
-				};
+				// The handlers are added with +=, and SlideEnd removes them when the slide ends.
+				m_slideJoyStick = m_joyStickScript;
+				EventTriggerListener.Get(gameObject).onDownExt += OnSlidePointerDown;
+				EventTriggerListener.Get(gameObject).onBeginDrag += OnSlideBeginDrag;
+				EventTriggerListener.Get(gameObject).onDrag += OnSlideDrag;
+				EventTriggerListener.Get(gameObject).onUpExt += OnSlidePointerUp;
 				//监听摇杆启动
 				m_joyStickScript.onMoveStart.AddListener (On_JoystickMoveStart);
 				//监听摇杆移动值
@@ -231,6 +225,27 @@ public class PlayerSlide : MonoBehaviour
         {
             GameSystem.LogicErrorLog("Exception {0}\n{1}", e.Message, e.StackTrace);
         }
+    }
+
+    private void OnSlidePointerDown(GameObject o, PointerEventData e)
+    {
+        m_slideJoyStick.transform.localPosition = e.position / MainGame.scaleFactor;
+        m_slideJoyStick.OnPointerDown(e);
+    }
+
+    private void OnSlideBeginDrag(GameObject o, PointerEventData e)
+    {
+        m_slideJoyStick.OnBeginDrag(e);
+    }
+
+    private void OnSlideDrag(GameObject o, PointerEventData e)
+    {
+        m_slideJoyStick.OnDrag(e);
+    }
+
+    private void OnSlidePointerUp(GameObject o, PointerEventData e)
+    {
+        m_slideJoyStick.OnPointerUp(e);
     }
 
     void On_JoystickMoveStart()
