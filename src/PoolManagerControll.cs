@@ -54,7 +54,6 @@ public class PoolManagerControll : Singleton<PoolManagerControll>{
 		prefabPool.cullMaxPerPass = 5;			//一次剔除次数
 
 		spawnPool._perPrefabPoolOptions.Add(prefabPool);
-		spawnPool.CreatePrefabPool(spawnPool._perPrefabPoolOptions[0]);
 		spawnPool.CreatePrefabPool(prefabPool);
 		
 		return prefabPool;
