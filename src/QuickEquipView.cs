@@ -147,6 +147,10 @@ public class QuickEquipView : MonoBehaviour
             if (_goodData == null || !this.enabled)
             {
                 CyteRio.CyteRioTool.LogError("+++++++++【快捷装备】获取物品为空");
+                if (!gameObject.activeInHierarchy)
+                {
+                    QuickEquipList.Remove(_CurOperateID);
+                }
                 CloseThisPage();
                 return;
             }
