@@ -62,13 +62,13 @@ public class RechargePanelItem : MonoBehaviour{
         PanelGoods.gameObject.SetActive(false);
         string price = String.Empty;
         // costNum is stored in the smallest unit, and rate units make one display unit. With rate
-        // 100, 1234 shows as "12.34", but 1205 shows as "12.5" because the remainder is printed
-        // without zero padding.
+        // 100, 1234 shows as "12.34" and 1205 shows as "12.05" because the remainder is zero
+        // padded.
         if(itemData.costNum % rate == 0) {
             int temp = itemData.costNum / rate;
             price = temp.ToString();
         } else {
-            price = string.Format("{0}.{1}", itemData.costNum / rate, (itemData.costNum % rate));
+            price = string.Format("{0}.{1}", itemData.costNum / rate, (itemData.costNum % rate).ToString().PadLeft((rate - 1).ToString().Length, '0'));
         }
        
         TxtValue.text = string.Format(GameGlobal.GetLang("<color=#FFFFFF>今日充值</color><color=#FFF06E>{0}{1}</color>"), itemData.CurrencySymbol, price);
@@ -122,7 +122,7 @@ public class RechargePanelItem : MonoBehaviour{
         if (tempValue % rate == 0) {
             num = (tempValue / rate).ToString();
         } else {
-            num = string.Format("{0}.{1}", tempValue / rate,  (tempValue % rate));
+            num = string.Format("{0}.{1}", tempValue / rate,  (tempValue % rate).ToString().PadLeft((rate - 1).ToString().Length, '0'));
         }
         TxtDiamond.text = GameGlobal.GetLang(string.Format("{0}{1}", itemData.CurrencySymbol, num));
         TxtBtn.text = text;
