@@ -82,9 +82,8 @@ public class RedPacketRecord : BaseView
             ob.gameObject.SetActive(true);
             ob.transform.Find("lab_name").GetComponent<Text>().text = data.redList[i].name;
             Text num = ob.transform.Find("lab_time").GetComponent<Text>();
-            // sec is taken as seconds and scaled to ticks (1 s = 10,000,000 ticks) from DateTime's
-            // year-1 origin, not the Unix epoch; e.g. sec = 1 gives 0001-01-01 00:00:01.
-            DateTime dt = new DateTime(data.redList[i].sec * 1000L * 10000L);
+            // sec is taken as seconds since the Unix epoch (UTC) and shown in local time.
+            DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(data.redList[i].sec).ToLocalTime();
             num.text = dt.ToString("yyyy-MM-dd HH:mm:ss");
             ob.transform.Find("lab_cost").GetComponent<Text>().text = data.redList[i].num.ToString();
             All_obj.Add(ob);
