@@ -194,6 +194,8 @@ public class RedPacketView : BaseView
             if ((int)cur_type != mainT) return;
         }
         
+        if (first && all_obj.Exists(o => o.name == data.dbID + string.Empty)) return;
+
         GameObject buttonObject;
         // At the configured limit the last item is reused for the new packet instead of creating
         // one, so the list never grows past that count. The world limit is used for both channels.
@@ -356,9 +358,8 @@ public class RedPacketView : BaseView
         if (first)
         {
             bool have_red = false;
-            // A new packet goes to the top. If an item with the same dbID is already listed, the
-            // copy is hidden and not tracked, which stops duplicates when the server sends the
-            // same packet again.
+            // A new packet goes to the top. A packet already listed has returned above, before an
+            // item was taken or made, so the server sending the same packet again lists it once.
             buttonObject.transform.SetAsFirstSibling();
             for (int i = 0; i < all_obj.Count; i++)
             {

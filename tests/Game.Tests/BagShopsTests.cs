@@ -222,6 +222,28 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click RedPacketView/bg/btn_close", "frames 10", "click RedPacketView/bg/btn_close", "frames 10", "click ChatView/bg/btn_close", "frames 10");
     }
 
+    // At the list's limit (RedPacketConfig.Xml's ShowNumDayWorld: 10), the server announcing a packet that is listed
+    // again leaves every listed packet shown.
+    [Fact]
+    public void RedPacketsAtTheLimitStayListedWhenAListedOneComesAgain()
+    {
+        string list = "RedPacketView/bg/ScrollView/Viewport/red_content/";
+        var packets = new TeldeRia.Common.Data.RedPacket { mainTypes = 1, sign = 1 };
+        for (int id = 101; id <= 110; id++)
+        {
+            packets.red.Add(new TeldeRia.Common.Data.RedPacketBase { dbID = id, state = 1, roleName = "Hero", content = "Good luck!", sumNum = id });
+        }
+        Receive(GS2CPackType.RESPONSE_REDUPDATE, packets);
+        GameServerTests.Type("click MainUIView/ChatBox/chatBg/btn_chat", "frames 40", "click ChatView/bg/obj_bottom/obj_text/btn_emoji", "click ChatView/other/obj_emoji/bg/btn_redpack", "frames 60");
+        Receive(GS2CPackType.RESPONSE_REDONLINE, new TeldeRia.Common.Data.RedPacketOnce { mainTypes = 1, red = packets.red[9] });
+        string shown = GameServerTests.Type("frames 5", "show").Last();
+        Assert.Contains(list + "101/lab_value: \"101\"", shown);
+        Assert.Contains(list + "110/lab_value: \"110\"", shown);
+        Receive(GS2CPackType.RESPONSE_REDUPDATE, new TeldeRia.Common.Data.RedPacket { mainTypes = 1, sign = 1 });
+        GameServerTests.Type("click RedPacketView/bg/btn_close", "frames 10", "click ChatView/bg/btn_close", "frames 10");
+        Assert.StartsWith("view MainUIView" + System.Environment.NewLine, GameServerTests.Show());
+    }
+
     // A trade the other role accepted opens with its name, level and occupation; locking with nothing chosen is refused
     // with a hint, and a cancel tells the server and closes the trade when it answers.
     [Fact]
