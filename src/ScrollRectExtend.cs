@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// Adds a hand-rolled mouse drag and a coasting phase to ScrollRect, running only while the
 /// built-in drag is inactive.
 /// </summary>
-public class ScrollRectExtend : ScrollRect
+public class ScrollRectExtend : ScrollRect, IPointerDownHandler, IPointerUpHandler
 {
     public float dalte = 0.5f;
     public bool isDrog = false;
@@ -263,7 +263,7 @@ public class ScrollRectExtend : ScrollRect
 
     }
 
-    private void OnPointerUp(PointerEventData eventData)
+    public void OnPointerUp(PointerEventData eventData)
     {
         isClickDown = false;
     }
