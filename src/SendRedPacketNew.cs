@@ -22,7 +22,7 @@ public class SendRedPacketNew : MonoBehaviour
     /// </summary>
     void OnClickShow()
     {
-        ShowOld(NewRedPackObjs[0].activeSelf);
+        ShowOld(!NewRedPackObjs[0].activeSelf);
         GlobalMethod.PlayUISound("ui_3", "ui");
     }
 
