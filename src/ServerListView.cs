@@ -257,9 +257,9 @@ public class ServerListView : UIFramework.BaseView
         JudageRoleValid();
         if (serverData.role != null && serverData.role.Count > 0)
         {
-            // When no server is flagged up, no toggles are built or hidden; old toggles keep stale
+            // When no server is known, no toggles are built or hidden; old toggles keep stale
             // listeners and data.
-            if (recommend_servers.Count > 0)
+            if (all_Servers.Count > 0)
             {
                 //将所有需要的预制生成出来,此处存在不同情况，有角色信息，和没有角色信息
                 int len = serverData.zone.Count + 2;   //已有角色的区，和推荐的两个固定区
@@ -308,7 +308,7 @@ public class ServerListView : UIFramework.BaseView
         }
         else
         {
-            if (recommend_servers.Count > 0)  //没有玩家数据
+            if (all_Servers.Count > 0)  //没有玩家数据
             {
                 //将所有需要的预制生成出来
                 int len = serverData.zone.Count + 1;   //推荐区和各个大区
@@ -660,7 +660,7 @@ public class ServerListView : UIFramework.BaseView
     public role ServerZoneRoleIcon(int serverNum)
     {
         role roleIcon = null;
-        Dictionary<int, role> roleInfo = GetShowRoleInfo();
+        Dictionary<int, role> roleInfo = serverData.role != null ? GetShowRoleInfo() : null;
         if (roleInfo != null)
         {
             if (roleInfo.TryGetValue(serverNum, out roleIcon))

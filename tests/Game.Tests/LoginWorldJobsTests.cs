@@ -80,6 +80,21 @@ public class LoginWorldJobsTests
         Assert.Contains(shown, line => line.EndsWith("hint 连接游戏用户服务器失败"));
     }
 
+    // A list with no server flagged up (none recommended) still shows its zones, so a server can be chosen.
+    [Fact]
+    public void ServerListWithNoRecommendedServerShowsTheZones()
+    {
+        List<string> shown = StartAtLogin();
+        ServerListDataManager.serverListData = JsonUtility.FromJson<ServerListData>("{\"role\":[],\"zone\":[{\"id\":1,\"name\":\"一区\",\"server\":["
+            + "{\"sid\":12,\"name\":\"星辰\",\"ip\":\"127.0.0.1\",\"port\":17003,\"gport\":17004,\"status\":1}]}]}");
+        LogicEvnetSystem.Publish(LogicEventType.Eve_SetDefaultServer);
+        LogicEvnetSystem.Publish(MonoEventTag.UpdataServerList, "ServerListView");
+        Receive(GS2CPackType.RESPONSECMD_SPR_LICENCE_NOTIFY, new WaitingClientData { waitingIndex = 5, waitingAllNum = 30, waitingLeftSecond = 125, waitingState = 1 });
+        Type(shown, "frames 10", "click QueueLoginView/Button_Choice", "frames 10", "click ServerListView/Bg/LeftPanel/Viewport/Content/Toggle(Clone)", "show");
+        Assert.Contains(shown, line => line.Contains("ServerListView/Bg/LeftPanel/Viewport/Content/Toggle(Clone)/Label: \"一区\""));
+        Assert.Contains(shown, line => line.Contains("ServerListItem(Clone)/DayOfWeek: \"星辰\""));
+    }
+
     // The notice button: with no notice fetched (no notice service here) it hints; with the service's reply, read as
     // NoticeDataManager reads it, it opens the notice's title, body and closing line.
     [Fact]
