@@ -755,7 +755,7 @@ public class ShangJiaPanel : MonoBehaviour
             {
                 if (temp_price + ChangePrice > MaxPriceNum)
                 {
-                    temp_price = MaxPriceNum;
+                    temp_price = Math.Min(MaxPriceNum, MaxUPPrice);
                 }
                 else
                 {
@@ -790,7 +790,7 @@ public class ShangJiaPanel : MonoBehaviour
             {
                 if (temp_price - ChangePrice < MinPriceNum)
                 {
-                    temp_price = MinPriceNum;
+                    temp_price = Math.Max(MinPriceNum, MaxDownPrice);
                 }
                 else
                 {
