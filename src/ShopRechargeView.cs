@@ -587,7 +587,10 @@ public class ShopRechargeView : BaseView
         switch (result)
         {
             case 1:
-                shopPanel.showHIntSwitch = true;
+                if (shopPanel != null)
+                {
+                    shopPanel.showHIntSwitch = true;
+                }
                 if (shopPanel != null && shopPanel.shopPresentView != null)
                 {
                     shopPanel.shopPresentView.RefreshSurplusNum();
