@@ -195,7 +195,7 @@ public class ShopSonPage : MonoBehaviour
             if (sellItemObj == null)
             {
                 sellItemObj = UIManager.Instance.LoadUiGameObject("View/SellItem", transform);
-                sellItemObj.gameObject.SetActive(true);
+                sellItemObj.gameObject.SetActive(false);
             }
 
             return sellItemObj;
