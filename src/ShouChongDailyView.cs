@@ -210,17 +210,17 @@ public class ShouChongDailyView : BaseView
         txt_Desc4.gameObject.SetActive(true);
         txt_Desc5.gameObject.SetActive(true);
         txt_Desc6.gameObject.SetActive(true);
-        // Indexing throws if ids 1, 2 or 3 were not configured for this platform.
-        if (destList[1] != null)
+        // Ids 1, 2 or 3 not configured for this platform are skipped.
+        if (destList.ContainsKey(1) && destList[1] != null)
         {
             txt_Desc4.text = GameGlobal.GetLang(destList[1]);
         }
-        if (destList[2] != null)
+        if (destList.ContainsKey(2) && destList[2] != null)
         {
             // Config stores line breaks as the literal backslash n.
             txt_Desc5.text = GameGlobal.GetLang(destList[2].Replace("\\n", "\n"));
         }
-        if (destList[3] != null)
+        if (destList.ContainsKey(3) && destList[3] != null)
         {
             txt_Desc6.text = GameGlobal.GetLang(destList[3]);
         }
