@@ -91,9 +91,13 @@ public class ShowCataloguePage : MonoBehaviour
                 }
             }
             
-            // Found by the name given above, so the lookup depends on that renaming having been
-            // done on this or an earlier load.
-            Scrollbar _scrollbar = content.Find("spce_scrollBar").GetComponent<Scrollbar>();
+            // Found by the name given above, or by the existing child's name when none was loaded.
+            Transform barTrans = content.Find("spce_scrollBar");
+            if (barTrans == null)
+            {
+                barTrans = content.Find("Scrollbar");
+            }
+            Scrollbar _scrollbar = barTrans.GetComponent<Scrollbar>();
             scroll.onValueChanged2.RemoveAllListeners();
             // With 8 or fewer goods everything fits in view and the arrow stays hidden. Otherwise
             // the arrow is hidden only when the scrollbar value is exactly 0.
