@@ -100,8 +100,8 @@ public class Showxunlu : MonoBehaviour
 
     public void Hide()
     {
-        // While the badge is in point mode, Hide returns at once, so no hide request clears it,
-        // including language changes and the checks in Update.
+        // While the badge is in point mode, Hide returns at once, so hide requests such as
+        // language changes leave it; only the skill and pathing check in Update clears point mode.
         if (this.Ispoint)
         {
             return;
@@ -157,6 +157,7 @@ public class Showxunlu : MonoBehaviour
                 {
                     if (this.Ispoint)
                     {
+                        this.Ispoint = false;
                         Hide();
                     }
                    
