@@ -116,8 +116,16 @@ public class SkillDoubleToggle : MonoBehaviour {
 		this._isInited = false;
 		this._skillModeList = null;
 		if (null != this._mainTogTrans) {
+			foreach (Transform item in this._mainTogTrans) {
+				if (null != item) {
+					GameObject.Destroy (item.gameObject);
+				}
+			}
 			this._mainTogTrans.Clear ();
 		}
+		this._viceTogTrans.Clear ();
+		this._SelectMainTogKey = -1;
+		this._isMainTogOpen = false;
 	}
 
 	/// <summary>
@@ -562,10 +570,12 @@ public class SkillDoubleToggle : MonoBehaviour {
 			// open state the setter just computed.
 			if (this.SelectMainTogKey == index && this._isMainTogOpen) {
 				// 激活第一个二级菜单.
+				List<Transform> firstViceTogs = null;
 				if (this._isDefaultSelectFirst) {
-					// Requires a sub-skill list with at least one entry for this main entry, or
-					// the lookup throws.
-					this._viceTogTrans [this.SelectMainTogKey] [0].GetComponent<Toggle> ().isOn = true;
+					// Selects the first sub-skill row when this main entry has any.
+					if (this._viceTogTrans.TryGetValue (this.SelectMainTogKey, out firstViceTogs) && null != firstViceTogs && firstViceTogs.Count > 0) {
+						firstViceTogs [0].GetComponent<Toggle> ().isOn = true;
+					}
 				} else {
 					// 取消所有二级分页的选中.
 					if (this._viceTogTrans.ContainsKey (this.SelectMainTogKey)) {
