@@ -597,7 +597,10 @@ public class SkillIconCell : MonoBehaviour
                             SkillInfo orgSkillInfo = WorldSystem.Instance.PlayerSelf.SkillStateInfo.GetSkillInfoByCg(skillLogData.CategoryType);
                             //替换技能
                             SkillInfo si = new SkillInfo(transSkillFullId, 0);
-                            WorldSystem.Instance.PlayerSelf.SkillStateInfo.ReplaceSkill(orgSkillInfo.SkillId, si);
+                            if (orgSkillInfo == null)
+                            { WorldSystem.Instance.PlayerSelf.SkillStateInfo.AddSkill(si); }
+                            else
+                            { WorldSystem.Instance.PlayerSelf.SkillStateInfo.ReplaceSkill(orgSkillInfo.SkillId, si); }
                             WorldSystem.Instance.PlayerSelf.SkillController.Init();
                             this.SkillFullId = transSkillFullId;
                         }
