@@ -542,7 +542,7 @@ public class SkillMainView : PetSkillVeiw
             return;
         ModelID = PetManager.CurrentActionPet.ClientPetData.ModelID;
         // cuPetObj is cleared until the creation callback sets it. A drag before that callback
-        // runs would reach a null object.
+        // runs is ignored.
         cuPetObj = null;
         GlobalMethod.CreatPet3dModel(ModelID, petTrans, 100, new Vector3(0, -105, -170), go => { cuPetObj = go; });
         // The drag handlers are added each time a new model is built and are never removed, so
@@ -560,6 +560,7 @@ public class SkillMainView : PetSkillVeiw
         // previous event. It turns 1 degree per pixel of horizontal motion; for example, 30 px to
         // the right turns -30 degrees about Y.
         _dragStartPos = eventdata.position;
+        if (cuPetObj == null) return;
         cuPetObj.transform.localRotation = Quaternion.Euler(0, -_delta.x * 0.5F * 2, 0) * cuPetObj.transform.localRotation;
     }
     private void DragModelBegin(PointerEventData eventdata)
