@@ -272,6 +272,8 @@ public class SkillSelectView : BaseView
                         {
                             mainSkill = SkillModel.GetSkillModel(data);
                             main_model_list.Add(mainSkill);
+                            if (!all_skill_data.ContainsKey(mainSkill.ResID))
+                                all_skill_data.Add(mainSkill.ResID, mainSkill);
                         }
                         else
                             continue;
@@ -648,7 +650,7 @@ public class SkillSelectView : BaseView
             if (smodel.SubSkillList != null && smodel.SubSkillList.Count > 0)
             {
                 int subIndex = SkillDataList.FindIndex(x => x.SkillID == smodel.SubSkillList[0].ResID);
-                int subIndex2 = SkillDataList.FindIndex(x => x.SkillID == smodel.SubSkillList[1].ResID);
+                int subIndex2 = smodel.SubSkillList.Count > 1 ? SkillDataList.FindIndex(x => x.SkillID == smodel.SubSkillList[1].ResID) : -1;
                 // Nothing passive is shown unless the first passive is learned. The second is
                 // shown only together with the first.
                 if (subIndex == -1 && subIndex2 == -1 || subIndex == -1 && subIndex2 > -1)
@@ -739,6 +741,8 @@ public class SkillSelectView : BaseView
             if (SkillEquipList != null && SkillEquipList.ContainsKey(page) && SkillEquipList[page].PageData != null && SkillEquipList[page].PageData.ContainsKey(i + 1))
             {
                 SkillEquipPageDataData equipData = SkillEquipList[page].PageData[i + 1];
+                toggle.enabled = true;
+                toggle.graphic.gameObject.SetActive(true);
                 GetSkillIconPath(icon, equipData.SkillId, equipData.SearUnlock);
                 skillDes = GetSkillModelBySkillID(equipData.SkillId);
 
