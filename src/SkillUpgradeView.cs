@@ -221,7 +221,6 @@ public class SkillUpgradeView : BaseView
                     case 1:
                         {
                             int activeLevel = list[1].ActivateLevel;
-                            new_skill_desc.text = GameGlobal.GetLang(list[1].ShowDescription);
 
                             if (level < activeLevel)
                             {
