@@ -157,7 +157,7 @@ public class SmithyItem : MonoBehaviour
     private void RefreshGoodsDisplay(GoodsData gd)
     {
         // Rebinds only when the refreshed goods has this row's instance Id.
-        if (ItemGoodsData.Id == gd.Id)
+        if (ItemGoodsData != null && ItemGoodsData.Id == gd.Id)
         {
             ItemGoodsData = gd;
         }
