@@ -473,6 +473,7 @@ public class SmithyStrNolView : BaseView
         priceUpdateTimePassed = 14.9f;
 
         curLevel = lvl;
+        isPrefect = false;
 
         txt_title.text = string.Format(GameGlobal.GetLang("{0}级强化"), lvl);
 
