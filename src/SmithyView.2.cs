@@ -777,12 +777,14 @@ public class SmithyView : BaseView
         // The comparer puts worn items (higher Using) first, then higher Forge_level, then
         // AppendPropLev, then Quality, and finally higher needLevel. The first branch returns 0
         // only when all five keys are equal, so the sort stays consistent. needLevel is parsed
-        // with int.Parse, so a goods id with no config node or a non-numeric needLevel throws
-        // here.
+        // with int.Parse, so a non-numeric needLevel throws here. A goods id with no config
+        // node counts as level 0.
         list.Sort(delegate (GoodsData x, GoodsData y)
         {
-            int num = int.Parse(DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(x.GoodsID).needLevel);
-            int num2 = int.Parse(DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(y.GoodsID).needLevel);
+            GoodNode nodeX = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(x.GoodsID);
+            GoodNode nodeY = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(y.GoodsID);
+            int num = (nodeX == null) ? 0 : int.Parse(nodeX.needLevel);
+            int num2 = (nodeY == null) ? 0 : int.Parse(nodeY.needLevel);
             if (x.Using == y.Using && x.Forge_level == y.Forge_level && x.AppendPropLev == y.AppendPropLev && x.Quality == y.Quality && num == num2)
             {
                 return 0;
