@@ -310,8 +310,11 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
             // item's current level for the material cost instead. An empty level list uses 0 in
             // both places.
             BasePropertyConfigNode basePropertyXmlNode = DataTableManager.Get<ConfigBaseProperty>().GetBasePropertyXmlNode(currentGoodsData.Quality, goodsXmlNodeByID.NeedLevelList.Length == 0 ? 0 : goodsXmlNodeByID.NeedLevelList[0]);
-            int moneyNumber = basePropertyXmlNode.Money2;
-            cryif_need.SetCount(moneyNumber);
+            if (basePropertyXmlNode != null)
+            {
+                int moneyNumber = basePropertyXmlNode.Money2;
+                cryif_need.SetCount(moneyNumber);
+            }
             cryif_have.Refresh();
         }
     }
