@@ -382,10 +382,10 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
     {
         UpdateLevelInfo();
 
-        // If either slot has no goods data, the cost and held balance are left unchanged rather
-        // than zeroed.
+        // If either slot has no goods data, the cost is zeroed.
         if (leftItem.GoodInfo == null || rightItem.GoodInfo == null)
         {
+            cryif_need.SetCount(0);
             return;
         }
 
@@ -450,7 +450,7 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
         }
 
         // The balance check runs before the null check below, so it can compare a stale cost left
-        // by the early return in RefreshCost.
+        // when a slot is cleared without a following RefreshCost.
         if (cryif_need.count > cryif_have.count)
         {
             HintMsgView.Hint(GameGlobal.GetLang("水晶不足"));
