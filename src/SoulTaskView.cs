@@ -81,7 +81,13 @@ public class SoulTaskView : BaseView
     {
         // Reloads the node by ID because the update event may refer to a different task than the
         // one passed in OnEnter.
-        taskNode = XmlConfigManager.Get<ConfigTasks>().GetTaskXmlNodeByID( TaskID );
+        // Events for tasks of another class are ignored.
+        TaskNode node = XmlConfigManager.Get<ConfigTasks>().GetTaskXmlNodeByID( TaskID );
+        if (taskNode != null && node.TaskClass != taskNode.TaskClass)
+        {
+            return;
+        }
+        taskNode = node;
 
         // isPay is 1 for SoulTask2 tasks, whose rerolls skip the pay box, and 2 for every other
         // task.

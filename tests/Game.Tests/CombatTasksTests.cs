@@ -246,6 +246,26 @@ public class CombatTasksTests : InTheWorld
         Assert.DoesNotContain("Souls of the north", Show("frames 5"));
     }
 
+    // The soul view keeps showing its soul task when the role is given another task while it is open.
+    [Fact]
+    public void SoulTaskViewKeepsItsTaskWhenAnotherTaskComes()
+    {
+        Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 103, DbID = 10 });
+        UISystem.Push(new SoulTaskContext(TeldeRia.Common.Manager.DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(103)));
+        GameServerTests.Type("frames 6");
+        try
+        {
+            Receive((int)GS2CPackType.NOTIFY_NEWTASK, new TaskData { DoingTaskID = 102, DbID = 9 });
+            Assert.Contains("SoulTaskView/BG/InnerBg/TaskDes/Content: \"(0/5)\"", Show("frames 1"));
+        }
+        finally
+        {
+            GameServerTests.Type("click SoulTaskView/BG/Button_Close");
+            Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:102:0");
+            Receive((int)GS2CPackType.RESPONSE_ABANDONTASK, "1:0:103:0");
+        }
+    }
+
     // The monsters' state machines run in the client-side fight (the beginner stage turns it on): a monster made there
     // gets its machine; the grey wolf attacks first (its Initiative), so it turns to the role and fights at once; with
     // the role beyond its seed range it goes back to patrol, and a hit that the skills report turns it to fight again.
