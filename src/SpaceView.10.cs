@@ -327,9 +327,9 @@ public partial class SpaceView : BaseView
     {
         Transform parTran = scroll.content.parent;//sCrollView
 
-        // The shared scrollbar prefab is loaded only when the view has no child named "Scrollbar".
+        // The shared scrollbar prefab is loaded only when the view has no child named "spce_scrollBar".
         // The next line looks it up by the name given here.
-        if (parTran.Find("Scrollbar") == null)
+        if (parTran.Find("spce_scrollBar") == null)
         {
             GameObject copy = UIManager.Instance.LoadUiGameObject("View/Space_scrollbar");
             if (copy != null)
@@ -801,7 +801,8 @@ public class Space_ScrollRect : ScrollRect
         }
         else
         {
-            // DetachChildren only unparents the cells and does not destroy them.
+            // The cells are destroyed, then unparented so the child count is zero at once.
+            destroyAllChilds(content);
             content.DetachChildren();
         }
     }
