@@ -315,6 +315,7 @@ public partial class SpaceView : BaseView
                 // The count drops whenever the comment exists in data, even if its list item was
                 // never created, so the badge matches the server after a delete.
                 moodData.CommentCount--;
+                moodData.SpaceCommentDataList.Remove(comment_data);
                 //修改“全部”界面的评论条数
                 go.transform.Find("item/group_right/group_tools/tools/btn_reply/txt_num").GetComponent<Text>().text = moodData.CommentCount.ToString();
                 //修改详情界面评论条数
@@ -323,7 +324,6 @@ public partial class SpaceView : BaseView
                 if (dic_list_comment.TryGetValue(comment_id,out go_comment))
                 {           
                     UIUtility.NKDestroy(go_comment);
-                    moodData.SpaceCommentDataList.Remove(comment_data);
                     // The reply block under a mood in the "all" list is hidden once the last
                     // comment is gone, so an empty frame is not left showing.
                     if (moodData.SpaceCommentDataList.Count == 0 && dic_all_mood.TryGetValue(mood_id,out go))
@@ -682,8 +682,8 @@ public partial class SpaceView : BaseView
     {
         string content_str = input_mood.text;
         bool check = true;
-        // A mood made only of ASCII spaces (32) counts as empty and is not sent; other whitespace
-        // such as tabs does not count.
+        // A mood made only of ASCII spaces (32) counts as empty text and is not sent without
+        // photos; other whitespace such as tabs does not count.
         for (var i = 0; i < content_str.Length; i++)
         {
             if (content_str[i] != 32)
@@ -695,7 +695,8 @@ public partial class SpaceView : BaseView
         {
             content_str = string.Empty;
             input_mood.text = string.Empty;
-            return;
+            if (dic_photo_list.Count == 0)
+                return;
         }
 
         WordsFilterManager.ExecWordsFilter(content_str, delegate(object content, TeldeRia.Common.ExecWordsFilterEventArgs result)
