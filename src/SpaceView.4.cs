@@ -262,6 +262,7 @@ public partial class SpaceView : BaseView
         txt_send_time.text = timeToString;
         component.GetComponent<LayoutElementC>().preferredHeight = -1f;
         component.text = GameChatLogic.GetEmojiFormatText(mood.MoodContent, true);
+        component.onHrefClick.RemoveAllListeners();
         component.onHrefClick.AddListener(delegate (string str)
         {
             // Link hrefs carry a role ID as decimal text. Clicks on your own name are ignored.
@@ -317,6 +318,7 @@ public partial class SpaceView : BaseView
         // Only the author of the mood gets a working delete button.
         if (mood.RoleID == GameGlobal.Data.CurrentSession.RoleID)
         {
+            btn_del.gameObject.SetActive(true);
             btn_del.onClick.RemoveAllListeners();
             btn_del.onClick.AddListener(delegate ()
             {
@@ -441,7 +443,7 @@ public partial class SpaceView : BaseView
         {
             pictureKey = mood.ForwardMoodClinetData.PictureKey;
         }
-        if (string.IsNullOrEmpty(mood.PictureKey))
+        if (string.IsNullOrEmpty(pictureKey))
         {
             this.img_list.gameObject.SetActive(false);
         }
@@ -452,7 +454,7 @@ public partial class SpaceView : BaseView
             // PictureKey holds image keys separated by '|', and empty segments are skipped. For
             // example, "a|b|" yields two cells. Keys must be distinct, because Dictionary.Add
             // throws on a repeated key.
-            string[] array = mood.PictureKey.Split(new char[]
+            string[] array = pictureKey.Split(new char[]
             {
                         '|'
             });
@@ -577,6 +579,7 @@ public partial class SpaceView : BaseView
         {
             component.alignment = TextAnchor.UpperLeft;
         }
+        component.onHrefClick.RemoveAllListeners();
         component.onHrefClick.AddListener(delegate (string str)
         {
             int roleID = int.Parse(str);
@@ -612,6 +615,7 @@ public partial class SpaceView : BaseView
             btn_comment_del.gameObject.SetActive(false);
         }
         // Clicking a comment outside its links starts a reply to that comment's author.
+        component.onNormalClick.RemoveAllListeners();
         component.onNormalClick.AddListener(delegate (string o)
         {
             GlobalMethod.PlayUISound("ui_5", "ui");

@@ -288,6 +288,22 @@ public class SocialTests : InTheWorld
         GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // Space, a mood's details: the role's own space (the server's data) lists another role's mood and its own; the other
+    // role's mood shows no delete, and the role's own mood, opened next, offers its delete again.
+    [Fact]
+    public void SpaceDetailsOfTheRolesOwnMoodOfferItsDelete()
+    {
+        Receive((int)GS2CPackType.RESPONECMD_SPR_RECENTVISITORS, new SpaceDataToClient { Type = 1, SpaceSafeClientData = new SpaceSafeClientData { RoleID = 1, Name = "Hero",
+            Level = 1, SetUp = new int[] { 0, 0, 0, 0 }, SpaceMoodDataList = new List<SpaceMoodClinetData> { new SpaceMoodClinetData { MoodId = 11, RoleID = 7, Name = "Ann",
+            MoodContent = "hi Hero" }, new SpaceMoodClinetData { MoodId = 12, RoleID = 1, Name = "Hero", MoodContent = "hello" } } } });
+        string mood = "SpaceView/UIBody/group_right/group_self/space_group_self(Clone)/sv_space/Viewport/Content/Space_img_cell2(Clone)";
+        string details = "SpaceView/UIBody/group_right/group_details/space_group_details(Clone)/";
+        string delete = details + "Scroll View/Viewport/Content/Space_img_cell2(Clone)/item/group_right/group_tools/tools/btn_delete: ";
+        Assert.Contains(delete + "hidden", Show("frames 60", "click " + mood + "#1/item/group_right/group_content/txt_mood_content", "frames 10"));
+        Assert.Contains(delete + "button", Show("click " + details + "btn_back", "frames 10", "click " + mood + "#2/item/group_right/group_content/txt_mood_content", "frames 10"));
+        GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // Mounts (the house view): the main view's mount button opens the mounts of the data, asking the server for the role's;
     // the server's list selects the held mount with its name and speed; its ride button asks to ride it.
     [Fact]
