@@ -500,7 +500,7 @@ public partial class SpaceView : BaseView
                     if (dic_all_mood.ContainsKey(moodID))
                     {
                         curLikeList = dic_all_mood[moodID].transform.Find("item/group_right");
-                        SpaceMoodClinetData tmp_smd = _spaceSafeClientData.SpaceMoodDataList.Find((SpaceMoodClinetData md) => { return md.MoodId == moodID; });
+                        SpaceMoodClinetData tmp_smd = _spaceSafeClientData.SpaceMoodDataList.Find((SpaceMoodClinetData md) => { return md.MoodId == moodID; }) ?? curLikeMood;
                         tmp_smd.MoodsFabulous = curLikeMood.MoodsFabulous;
                         tmp_smd.FabulousCount = curLikeMood.FabulousCount;
                         tmp_smd.IsFabulousMood = curLikeMood.IsFabulousMood;
@@ -562,7 +562,7 @@ public partial class SpaceView : BaseView
                     if (dic_all_mood.ContainsKey(moodID))
                     {
                         curLikeList = dic_all_mood[moodID].transform.Find("item/group_right");
-                        SpaceMoodClinetData tmp_smd = _spaceSafeClientData.SpaceMoodDataList.Find((SpaceMoodClinetData md) => { return md.MoodId == moodID; });
+                        SpaceMoodClinetData tmp_smd = _spaceSafeClientData.SpaceMoodDataList.Find((SpaceMoodClinetData md) => { return md.MoodId == moodID; }) ?? curLikeMood;
                         tmp_smd.MoodsFabulous = curLikeMood.MoodsFabulous;
                         tmp_smd.FabulousCount = curLikeMood.FabulousCount;
                         tmp_smd.IsFabulousMood = curLikeMood.IsFabulousMood;
