@@ -17,8 +17,8 @@ public partial class SpaceView : BaseView {
 	#region 执行
 	/// <summary>
 	/// Builds or refreshes one mood card. A card is created only once per MoodId (cached in
-	/// dic_all_mood); later calls reuse it and only rewrite its contents, so listeners added
-	/// without RemoveAllListeners stack up on each refresh.
+	/// dic_all_mood); later calls reuse it and only rewrite its contents, so each listener is
+	/// cleared before it is added again.
 	/// </summary>
 	GameObject InstantiateMoodData(SpaceMoodClinetData mood, Transform scroll_content, bool isAddNew = false, bool isSelf = false, bool isHot = false)
 	{
@@ -266,10 +266,12 @@ public partial class SpaceView : BaseView {
 		}
 
 		Button btn_txt_role_name = group_content.transform.Find("item/group_right/group_content/txt_role_name").GetComponent<Button>();
+		btn_txt_role_name.onClick.RemoveAllListeners();
 		btn_txt_role_name.onClick.AddListener(() =>
 		{
 			ShowDetails(mood);
 		});
+		txt_content.onHrefClick.RemoveAllListeners();
 		txt_content.onHrefClick.AddListener((string str) =>
 		{
 			// Link hrefs carry role ids. int.Parse throws on any non-numeric href. Clicking one's
@@ -285,6 +287,7 @@ public partial class SpaceView : BaseView {
 				ShowDetails(mood);
 			}
 		});
+		txt_content.onNormalClick.RemoveAllListeners();
 		txt_content.onNormalClick.AddListener((string str) =>
 		{
             GlobalMethod.PlayUISound("ui_5");
@@ -363,6 +366,7 @@ public partial class SpaceView : BaseView {
 				txt_replly_content.alignment = TextAnchor.UpperLeft;
 			}
 
+			txt_replly_content.onHrefClick.RemoveAllListeners();
 			txt_replly_content.onHrefClick.AddListener((string str) =>
 			{
 				int roleId = int.Parse(str);
@@ -376,6 +380,7 @@ public partial class SpaceView : BaseView {
 					ShowDetails(mood);
 				}
 			});
+			txt_replly_content.onNormalClick.RemoveAllListeners();
 			txt_replly_content.onNormalClick.AddListener((string str) => {
 				ShowDetails(mood);
 			});
@@ -425,6 +430,7 @@ public partial class SpaceView : BaseView {
 
 
 		Button btn_role_icon = forward.Find("GameObject/img_role_icon_di").GetComponent<Button>();
+		btn_role_icon.onClick.RemoveAllListeners();
 		btn_role_icon.onClick.AddListener(() => {
 			if (forwardData.RoleID != GameGlobal.Data.RoleID)
 			{
@@ -432,6 +438,7 @@ public partial class SpaceView : BaseView {
 				GameNetworkManager.Request_OtherRoleInfo(forwardData.RoleID);
 			}
 		});
+		btn_mood_content.onClick.RemoveAllListeners();
 		btn_mood_content.onClick.AddListener(() => {
 			if (forwardData.IsDel == 1)
 			{ //转发的主体内容被删除了
@@ -440,7 +447,7 @@ public partial class SpaceView : BaseView {
 			}
 			// If the shared mood is also loaded in this list, the live copy is opened. Otherwise a
 			// detached copy is built from the forward data, with no nested forward.
-			if (dic_all_mood.ContainsKey(forwardData.MoodId))
+			if (dic_all_mood.ContainsKey(forwardData.MoodId) && _spaceSafeClientData.SpaceMoodDataList.Exists(mds => mds.MoodId == forwardData.MoodId))
 			{
 				var show_mood = _spaceSafeClientData.SpaceMoodDataList.Find(mds => mds.MoodId == forwardData.MoodId);
 				ShowDetails(show_mood);
@@ -472,13 +479,14 @@ public partial class SpaceView : BaseView {
 		// The text area behaves the same as the content button, so either click opens the shared
 		// mood or reports that it was deleted.
 		Button group = forward.Find("txtcontent").GetComponent<Button>();
+		group.onClick.RemoveAllListeners();
 		group.onClick.AddListener(() => {
 			if (forwardData.IsDel == 1)
 			{ //转发的主体内容被删除了
 				HintMsgView.Hint(GameGlobal.GetLang("该心情已删除!"));
 				return;
 			}
-			if (dic_all_mood.ContainsKey(forwardData.MoodId))
+			if (dic_all_mood.ContainsKey(forwardData.MoodId) && _spaceSafeClientData.SpaceMoodDataList.Exists(mds => mds.MoodId == forwardData.MoodId))
 			{
 				var show_mood = _spaceSafeClientData.SpaceMoodDataList.Find(mds => mds.MoodId == forwardData.MoodId);
 				ShowDetails(show_mood);
@@ -535,6 +543,7 @@ public partial class SpaceView : BaseView {
 			}
 			txt_role_name.SetLinkColor("#88ffe2");
 			txt_role_name.text = str;
+			txt_role_name.onHrefClick.RemoveAllListeners();
 			txt_role_name.onHrefClick.AddListener((string strs) =>
 			{
 				int roleId = int.Parse(strs);
@@ -548,6 +557,7 @@ public partial class SpaceView : BaseView {
 					ShowDetails(mood);
 				}
 			});
+			txt_role_name.onNormalClick.RemoveAllListeners();
 			txt_role_name.onNormalClick.AddListener((string str1) => {
 				ShowDetails(mood);
 			});
@@ -593,6 +603,7 @@ public partial class SpaceView : BaseView {
 					}
 				};
 			}
+			txt_role_name.onHrefClick.RemoveListener(evw);
 			txt_role_name.onHrefClick.AddListener(evw);
 		}
 	}
