@@ -519,6 +519,8 @@ public partial class SpaceView : BaseView
         }
         if (spaceSetArr != null)
         {
+            // This assumes _spaceSafeClientData is not null whenever spaceSetArr is.
+            _spaceSafeClientData.SetUp = spaceSetArr;
             if (settog0 != null && settog1 != null && settog2 != null && settog3 != null)
             {
                 settog0.isOn = (spaceSetArr[0] > 0);
@@ -526,8 +528,6 @@ public partial class SpaceView : BaseView
                 settog2.isOn = (spaceSetArr[2] > 0);
                 settog3.isOn = (spaceSetArr[3] > 0);
             }
-            // This assumes _spaceSafeClientData is not null whenever spaceSetArr is.
-            _spaceSafeClientData.SetUp = spaceSetArr;
         }
     }
 

@@ -304,6 +304,22 @@ public class SocialTests : InTheWorld
         GameServerTests.Type("click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // Space settings: the own space's settings show the role's privacy switches; the server's saved settings (two of them
+    // on) turn both on, and what the client sends back are those settings.
+    [Fact]
+    public void SpaceSettingsFollowTheServersSavedSettings()
+    {
+        Receive((int)GS2CPackType.RESPONECMD_SPR_RECENTVISITORS, new SpaceDataToClient { Type = 1, SpaceSafeClientData = new SpaceSafeClientData { RoleID = 1, Name = "Hero",
+            Level = 1, SetUp = new int[] { 0, 0, 0, 0 } } });
+        GameServerTests.Type("frames 60", "click SpaceView/UIBody/group_right/btn_setting", "frames 10");
+        Receive(1141, new SpaceStreamToClientData { Ret = 0, SpaceStreamFromInfo = new SpaceStreamFromInfo { RoleID = 1, SetUp = new int[] { 1, 1, 0, 0 } } });
+        string shown = Show("frames 10");
+        Assert.Contains("SpaceView/UIBody/group_set/space_group_set(Clone)/Image/Toggle0: toggle on", shown);
+        Assert.Contains("SpaceView/UIBody/group_set/space_group_set(Clone)/Image/Toggle1: toggle on", shown);
+        Assert.EndsWith(": 1=1 2=\"\" 3=\"\" 4=\"\" 5=1 5=1 5=0 5=0 (no answer)", Requested(20696));
+        GameServerTests.Type("click SpaceView/UIBody/group_set/space_group_set(Clone)/Image/closeBtn", "frames 5", "click SpaceView/UIBody/CoinsPos/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // Mounts (the house view): the main view's mount button opens the mounts of the data, asking the server for the role's;
     // the server's list selects the held mount with its name and speed; its ride button asks to ride it.
     [Fact]
