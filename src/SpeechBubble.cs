@@ -293,13 +293,13 @@ public class SpeechBubbleUI : MonoBehaviour
         ShowText = string.Empty;
         string tmpText = GameGlobal.GetLang( bubbleTalk.Bubble );
         string str = GameChatLogic.GetEmojiFormatText( tmpText, false );
-        // Only the plain text before the first '<' is wrapped. sArray[1] keeps only the part up to
-        // the second '<', so the text after any later tag is dropped.
+        // Only the plain text before the first '<' is wrapped. sArray[1] keeps everything from
+        // the first '<' onward, later tags included, and is appended unwrapped.
         int index = str.IndexOf('<');
         string str2 =string.Empty;
         if (index != -1)
         {
-            string[] sArray = str.Split('<');
+            string[] sArray = str.Split(new char[] { '<' }, 2);
             str = sArray[0];
             str2 = sArray[1].Insert(0, "<");
         }
