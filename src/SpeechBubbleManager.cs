@@ -293,8 +293,8 @@ public class SpeechBubbleManager : MonoBehaviour
     }
     public void UnLoadUIAsset()
     {
-        Resources.UnloadAsset(LoadRes);
-        Resources.UnloadAsset(damageui);
+        Destroy(LoadRes);
+        Destroy(damageui);
     }
     IEnumerator loadUIs()
     {
@@ -528,7 +528,8 @@ public class SpeechBubbleManager : MonoBehaviour
     /// </summary>
     public bool judgeNpcIsInDistance(int npcid, int distance)
     {
-        Leader = GameSystem.Instance.PlayerSelf.transform;
+        GameObject leaderObj = GameSystem.Instance.PlayerSelf;
+        Leader = leaderObj != null ? leaderObj.transform : null;
 
         if (Leader == null)
         {
@@ -576,9 +577,10 @@ public class SpeechBubbleManager : MonoBehaviour
     /// </summary>
     public void InitBubbleManage()
     {
-        for (int i = 4; i < Speechlist.Count; i++)
+        for (int i = bubbles.Count - 1; i >= 4; i--)
         {
             Destroy(bubbles[i].gameObject);
+            bubbles.RemoveAt(i);
         }
         NpcList.Clear();
         Speechlist.Clear();
