@@ -209,6 +209,10 @@ class SpriteLoader : MonoBehaviour
         if (go != null)
         {
             ResourceSystem.AddLoadedPrefabs(req.m_path, go);
+            if (req.m_path != "Sprite/" + atlasName + "-" + spriteName)
+            {
+                return;
+            }
             onPlaySprite(go);
             bDone = true;
         }
