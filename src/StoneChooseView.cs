@@ -126,13 +126,14 @@ public class StoneChooseView : BaseView
         if(_playAnim != null)
         {
             // Polled every frame because the cut animation gives no completion callback. Once the
-            // "qieshibaoza" state reaches normalizedTime 1, SetStoneAward runs, and it keeps
-            // running on later frames while that state stays current.
+            // "qieshibaoza" state reaches normalizedTime 1, SetStoneAward runs once and polling
+            // stops until the next cut animation is loaded.
             var stateInfoAttack = _playAnim.GetCurrentAnimatorStateInfo(0);
             if (stateInfoAttack.IsName("qieshibaoza"))
             {
                 if (_playAnim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
                 {
+                    _playAnim = null;
                     SetStoneAward();
                 }
             }
@@ -433,6 +434,7 @@ public class StoneChooseView : BaseView
         _btnChooseRight.gameObject.SetActive(false);
         _mask.gameObject.SetActive(false);
         _tips.gameObject.SetActive(false);
+        uiNode.gameObject.SetActive(false);
     }
 
     /// <summary>
