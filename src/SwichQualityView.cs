@@ -35,9 +35,9 @@ public class SwitchQualityView : GenSwitchQualityView
             return;
         }
         NKTimer t = new NKTimer("SwichQualityViewTimer");
-        // Times = -1 and a 3 s interval leave the timer repeating; each end callback enqueues
-        // another popup request.
-        t.Times = -1;
+        // Times = 1 and a 3 s interval run the timer once; the end callback enqueues
+        // a single popup request.
+        t.Times = 1;
         t.Interval = TimeSpan.FromSeconds(3);
         t.EndCallBack += ((o, e) =>
         {
