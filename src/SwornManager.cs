@@ -192,7 +192,8 @@ public class SwornManager
         GameGlobal.Data.CurrentSession.roleData.SwornBrotherName = GetSwornBrotherName(data);
         GameGlobal.Data.CurrentSession.roleData.swornData = data;
         GameGlobal.Data.CurrentSession.roleData.SwornBrotherNameColor = data.NameColor;
-        GameObject gameObj = GameSystem.Instance.GetRoleInfo(GameGlobal.Data.RoleID).GameObj;
+        RoleInfo selfRole = GameSystem.Instance.GetRoleInfo(GameGlobal.Data.RoleID);
+        GameObject gameObj = (selfRole != null) ? selfRole.GameObj : null;
         if (gameObj != null)
         {
             RoleInfoDisplay roleInfoDisplay = gameObj.GetComponent<RoleInfoDisplay>();
