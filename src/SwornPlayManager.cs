@@ -10,7 +10,8 @@ using TeldeRia.Client.GameObjects;
 
 /// <summary>
 /// Plays the sworn ceremony for up to memCount team members. Each character runs its own PlaySworn
-/// coroutine, and only the local player's one ends the whole play.
+/// coroutine; the local player's one ends the whole play, or the last one when the local player
+/// takes no part.
 /// </summary>
 public class SwornPlayManager: MonoBehaviour{
 	private static SwornPlayManager _instance;
@@ -27,6 +28,8 @@ public class SwornPlayManager: MonoBehaviour{
 	private float step_time_2 = 16f;
 	private float needWait = 10f;
 	private GameObject jiubeiObj;
+	private int pendingSworn;
+	private bool swornEnded;
 	
 	/// <summary>
 	/// The host object survives scene loads through DontDestroyOnLoad, so isPlaying and needWait
@@ -57,10 +60,11 @@ public class SwornPlayManager: MonoBehaviour{
 		TeamData teamData = GameGlobal.Data.CurrentTeamData;
 		if (teamData == null || teamData.TeamRoles == null ||  teamData.TeamRoles.Count <= 0)
 			return;
-		// Blocks re-entry until the local player's coroutine clears isPlaying.
+		// Blocks re-entry until the play ends and clears isPlaying.
 		if (isPlaying)
 			return;
 		isPlaying = true;
+		swornEnded = false;
 		listCharInfo.Clear();
 		
 		int i = 0;
@@ -83,6 +87,7 @@ public class SwornPlayManager: MonoBehaviour{
 		GlobalMethod.PlayUISound("effect_07","effect");
 		
 		StopCoroutine("PlaySworn");
+		pendingSworn++;
 		foreach (RoleInfo charInfo in listCharInfo)
 		{
 			if (charInfo == null)
@@ -93,8 +98,11 @@ public class SwornPlayManager: MonoBehaviour{
 			// after 1.7 s, so it sees the value set by SetSingelSpeechState.
 			AddRoleBubble(charInfo.GameObj.transform, teamData.LeaderRoleID, charInfo.RoleData.RoleID);
 			charInfo.View.CharacterAnimationInfo.IsJieBai_1 = true;
+			pendingSworn++;
 			StartCoroutine(PlaySworn(finish, charInfo));
 		}
+		if (--pendingSworn <= 0)
+			EndSworn(finish);
 			
 		
 	}
@@ -104,6 +112,8 @@ public class SwornPlayManager: MonoBehaviour{
 		if(charInfo==null||charInfo.GameObj==null||charInfo.RoleData==null){
 			StopCoroutine("PlaySworn");
 			StopSwornPlay ();
+			if (--pendingSworn <= 0)
+				EndSworn(finish);
 			yield break;
 		}
 		GlobalMethod.HideWuqi(charInfo.GameObj);
@@ -139,14 +149,11 @@ public class SwornPlayManager: MonoBehaviour{
 		}
 		GameSystem.StopAction(charInfo.Id, false);
 		
-		// Every coroutine restores its own character, but only the local player's one calls
-		// finish, clears the bubbles and ends isPlaying.
-		if (charInfo.RoleData.RoleID == GameGlobal.Data.CurrentSession.RoleID){
-			finish();
-			Clear();
-			
-			isPlaying = false;
-
+		// Every coroutine restores its own character; the local player's one, or the last one
+		// left, calls finish, clears the bubbles and ends isPlaying, once.
+		pendingSworn--;
+		if (charInfo.RoleData.RoleID == GameGlobal.Data.CurrentSession.RoleID || pendingSworn <= 0){
+			EndSworn(finish);
 		}
 		Instance.InPlayCG = false;
 		
@@ -156,6 +163,16 @@ public class SwornPlayManager: MonoBehaviour{
 		
 	}
 	
+	private void EndSworn(System.Action finish)
+	{
+		if (swornEnded)
+			return;
+		swornEnded = true;
+		finish();
+		Clear();
+		isPlaying = false;
+	}
+
 	/// <summary>
 	/// A roleID already in NpcList is left as is, so its earlier bubble setup is kept.
 	/// </summary>
@@ -205,8 +222,8 @@ public class SwornPlayManager: MonoBehaviour{
 				
 					string name1 = teamData.TeamRoles[i].RoleName;
 					// Each member names the next one, and the last counted member (i + 1 ==
-					// memCount) names member 0.
-					string name2 = i + 1 != memCount ? teamData.TeamRoles[i+1].RoleName : teamData.TeamRoles[0].RoleName;
+					// memCount, or the team's last) names member 0.
+					string name2 = i + 1 != memCount && i + 1 < teamData.TeamRoles.Count ? teamData.TeamRoles[i+1].RoleName : teamData.TeamRoles[0].RoleName;
 					
 					tempAllBubbles.Add(
 						new BubbleTalk
@@ -298,6 +315,10 @@ public class SwornPlayManager: MonoBehaviour{
 		}
 		// An existing cup child is reused. Hiding only deactivates it and never destroys it.
 		Transform trans = leader.transform.Find(path + "/jiubei");	
+		if (trans == null && indexOcc == 3)
+			trans = leader.transform.Find("Dummy001/Bip001/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand/Bip001 Prop1/jiubei");
+		if (trans == null)
+			trans = leader.transform.Find(indexOcc == 3 ? "zuoqi/Dummy001/Bip001/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand/Bip001 Prop1/jiubei" : "zuoqi/Dummy001/MountPoint/Dummy001/Bip001/Bip001 Prop1/jiubei");
 		GameObject theObj = null;
 		if (trans != null)
 		{
