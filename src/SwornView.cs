@@ -186,7 +186,10 @@ public class SwornView : BaseView
     public override void PreExit()
     {
         base.PreExit();
-        coin.ResetPlay();
+        if (coin != null)
+        {
+            coin.ResetPlay();
+        }
     }
 
     protected override void OnDestroy()
