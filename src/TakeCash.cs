@@ -337,7 +337,8 @@ public class TakeCash : MonoBehaviour
         bool xda = false;
         for (int jk = 0; jk < lt1.Count; jk++)
         {
-            // xd counts the leading zeros minus one, and the loop below removes xd+1 characters.
+            // xd counts the leading zeros minus one, and the loop below removes up to xd+1 characters,
+            // keeping at least one.
             // The first non-zero digit stops the count.
             if (int.Parse(lt1[jk].ToString()) == 0 && jk == 0)
             {
@@ -365,7 +366,7 @@ public class TakeCash : MonoBehaviour
                 }
             }
         }
-        for (int jkl = 0; jkl < xd + 1; jkl++)
+        for (int jkl = 0; jkl < xd + 1 && lt1.Count > 1; jkl++)
         {
             lt1.RemoveAt(0);
         }
@@ -376,7 +377,7 @@ public class TakeCash : MonoBehaviour
             builder1.Append(lt1[cdt]);
         }
         string ss = builder1.ToString();
-        // An all-zero input such as "000" leaves nothing, so int.Parse fails on the empty string.
+        // An all-zero input such as "000" keeps a single "0", so the amount becomes 0.
         Money = int.Parse(ss);
         if (Cashstate == CashState.PUT_INTO)
         {
