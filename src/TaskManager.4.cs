@@ -276,8 +276,8 @@ public partial class TaskManager : MonoBehaviour
                             // X and Y in teleports.xml are in thousandths of a scene unit, so they
                             // are scaled down by 1000 to give world X and Z; the height is left at
                             // zero.
-                            float num = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "X", -1, false) / 1000;
-                            float num2 = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "Y", -1, false) / 1000;
+                            float num = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "X", -1, false) / 1000f;
+                            float num2 = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "Y", -1, false) / 1000f;
                             taskInfo.point = new Vector3(num, 0f, num2);
                             // Offset is in thousandths of a unit, so 500 stops the path half a
                             // unit from the teleport door instead of the default 2 units (2000).
