@@ -118,7 +118,7 @@ public partial class TaskManager : MonoBehaviour
             GameGlobal.Data.roleData.TaskDataList = addTaskDataList;
             if (addTaskDataList.Count > 0)
             {
-                tempAllTasks = addTaskDataList;
+                tempAllTasks = new List<TaskData>(addTaskDataList);
             }
         }
         else
