@@ -1,6 +1,7 @@
 using ProtoBuf;
 using System;
 using System.Xml.Linq;
+using System.Globalization;
 using UnityEngine;
 using TeldeRia.Common.Data;
 
@@ -142,7 +143,7 @@ public class TaskNode
             Isimage_valueMap = Int32.Parse(parts[0]);
             Isimage_valuePosX = Int32.Parse(parts[1]);
             Isimage_valuePosZ = Int32.Parse(parts[2]);
-            Isimage_valueDis = float.Parse(parts[3]);
+            Isimage_valueDis = float.Parse(parts[3], CultureInfo.InvariantCulture);
         }
 
         // 场景动画
@@ -268,7 +269,7 @@ public class TaskNode
             Isimage_valueMap = Int32.Parse(parts[0]);
             Isimage_valuePosX = Int32.Parse(parts[1]);
             Isimage_valuePosZ = Int32.Parse(parts[2]);
-            Isimage_valueDis = float.Parse(parts[3]);
+            Isimage_valueDis = float.Parse(parts[3], CultureInfo.InvariantCulture);
         }
 
         IsSpecial = GameGlobal.GetXElementAttributeInt(xml, "IsSpecial", -1, false);
