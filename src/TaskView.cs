@@ -329,15 +329,15 @@ public class TaskView : BaseView
    
     /// <summary>
     /// curMeetTaskName must be set before MeetTaskClass, because the setter reads it to fill the
-    /// page; sideTaskId is set last, so the description for main and side quests uses the previous
-    /// id.
+    /// page; sideTaskId is set before it too, so the description for main and side quests uses the
+    /// selected id.
     /// </summary>
     void OnValueChangeForMeet(int i1, int i2, string s1, string s2, int taskID, int taskClass)
     {
         curMeetTaskName = s2;
         meetGetTask.gameObject.SetActive(true);
-        MeetTaskClass = (TaskClasses)taskClass;
         sideTaskId = taskID;
+        MeetTaskClass = (TaskClasses)taskClass;
     }
     void ResetPageInfo()
     {
@@ -581,6 +581,10 @@ public class TaskView : BaseView
     /// </summary>
     void OnClickGiveUp()
     {
+        if (taskNode_Task == null)
+        {
+            return;
+        }
         if (taskNode_Task.TaskClass == (int)TaskClasses.SecretSociety)//帝王之路
         {
             string[] btns = { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确定") };
@@ -856,6 +860,9 @@ public class TaskView : BaseView
                 break;
             case (int)TaskClasses.TeacherTask://师徒
                 taskNode = TaskManager.GetTaskNode(TaskClasses.TeacherTask, taskID);
+                break;
+            case (int)TaskClasses.TeacherCompleteTask:
+                taskNode = TaskManager.GetTaskNode(TaskClasses.TeacherCompleteTask, taskID);
                 break;
             case (int)TaskClasses.SideTask://支线
                 taskNode = TaskManager.GetTaskNode(TaskClasses.SideTask, taskID);
