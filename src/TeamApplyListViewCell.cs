@@ -24,8 +24,9 @@ public class TeamApplyListViewCell : NKMonoBehaviour
         GlobalMethod.GetRoleHead(transform.Find("Icon").gameObject, Data.Occupation, Data.RoleSex);
 
         transform.Find("BtnApply/Text").GetComponent<Text>().text = GameGlobal.GetLang("邀请");
-        // A listener is added on every Data assignment, so reassigning a cell makes one click send
-        // several invites.
+        // Listeners are replaced on every Data assignment, so reassigning a cell keeps one click to
+        // one invite.
+        transform.Find("BtnApply").GetComponent<Button>().onClick.RemoveAllListeners();
         transform.Find("BtnApply").GetComponent<Button>().onClick.AddListener(() =>
         {
             if (Data.applyType == TeamApplyListView.ApplyType.Team)
