@@ -349,9 +349,8 @@ public class TeamManager
         RoleInfo roleInfo = WorldSystem.Instance.RoleMgr.GetRoleInfo(roleID);
         if (roleInfo == null || roleInfo.RoleData == null)
             return false;
-        // Compares the other role's TeamID with our own RoleID, so this is true only when that
-        // TeamID equals our role ID.
-        bool isSameTeam = roleInfo.RoleData.TeamID == GameGlobal.Data.RoleID;
+        // Compares the other role's TeamID with our own TeamID; a TeamID of 0 means no team.
+        bool isSameTeam = roleInfo.RoleData.TeamID != 0 && roleInfo.RoleData.TeamID == GameGlobal.Data.roleData.TeamID;
         return isSameTeam;
     }
 
