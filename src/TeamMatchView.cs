@@ -211,6 +211,7 @@ public class TeamMatchView : BaseView
         }
 
 
+        Dictionary<string, string[]> oldItemList = ItemList;
         ItemList = new Dictionary<string, string[]>();
         foreach (TeamButtonData data in mlist)
         {
@@ -227,9 +228,9 @@ public class TeamMatchView : BaseView
             }
         }
 
-        // The toggles are rebuilt only when the number of main tags changes. The same count with
-        // different names keeps the old toggles.
-        if (ItemList.Count != DT.getMainTagsCount())
+        // The toggles are rebuilt only when the number or the names of the main tags change.
+        if (ItemList.Count != DT.getMainTagsCount() || oldItemList == null ||
+            !new HashSet<string>(oldItemList.Keys).SetEquals(ItemList.Keys))
         {
             DT.Clear();
             DT.setFirstTouchCallBack(CheckIsFirstTouch);
