@@ -101,9 +101,10 @@ public class TeamUIView : BaseView {
     public override void PreExit()
     {
         base.PreExit();
-        // spine is assigned asynchronously in StartEx, so this call relies on the coin spine
-        // having finished loading before exit.
-        spine.ResetPlay();
+        // spine is assigned asynchronously in StartEx, so it may still be null if the coin spine
+        // has not finished loading before exit.
+        if (spine != null)
+            spine.ResetPlay();
     }
 
     public override void StartEx()
@@ -647,10 +648,10 @@ public class TeamUIView : BaseView {
         applyCellList.Clear();
         UIUtility.DestroyAllChild(applyCellParent);
         // Apply-list paging shows 4 requests per page. Example: 10 requests, page 1 (pageIndex 1):
-        // 10 < 8 is false, so 4 cells; page 2: 10 < 12, so 10 % 4 = 2 cells. When the count is an
-        // exact multiple of 4 and below the page end, the modulo yields 0 and the page shows no
-        // cells.
-        var count = TeamManager.newApplyList.Count < ((pageIndex + 1) * 4) ? TeamManager.newApplyList.Count % 4 : 4;
+        // 10 - 4 = 6, capped to 4 cells; page 2: 10 - 8 = 2 cells. A page index left past the end
+        // of a shrunken list is pulled back to its last page.
+        pageIndex = Mathf.Min(pageIndex, Mathf.Max(0, (TeamManager.newApplyList.Count - 1) / 4));
+        var count = Mathf.Clamp(TeamManager.newApplyList.Count - pageIndex * 4, 0, 4);
         ShowRedHint(TeamManager.newApplyList.Count > 0);
         for (int i = 0; i < count; i++)
         {
@@ -696,8 +697,7 @@ public class TeamUIView : BaseView {
             applyCellList.Add(cellInfo);
         }
 
-        // The "no applicants" text shows when the current page produced no cells, which can also
-        // happen on a page past the end.
+        // The "no applicants" text shows when the current page produced no cells.
         applyNull.SetActive(applyCellList.Count == 0);
         ApplyRefreshBtnState();
     }
@@ -1019,9 +1019,9 @@ public class TeamUIView : BaseView {
     {
         if (name == null)
         {
-            // Throws if the table has no entry for the match type.
+            // The name stays null if the table has no entry for the match type.
             var data = DataTableManager.Get<ConfigBuildTeamButtonData>().FindTeamButtonDataByTypeId(GameGlobal.Data.CurrentTeamData.MatchType);
-            name = data.Name;
+            name = data != null ? data.Name : null;
         }
         if (!string.IsNullOrEmpty(name))
         {
@@ -1141,10 +1141,10 @@ public class TeamUIView : BaseView {
                 SignTypeNames = null;
             }
 
-            // The label is refreshed before the flag flips, so it reflects the state before this
+            // The label is refreshed after the flag flips, so it reflects the state after this
             // click.
-            RefreshAutoBtnState();
             TeamManager.TeamListAutoMatch = !TeamManager.TeamListAutoMatch;
+            RefreshAutoBtnState();
             TeamManager.QuickJoinTeam();
 
             UISystem.guideManager.RecordGuideID145();

@@ -176,6 +176,51 @@ public class SocialTests : InTheWorld
         GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
     }
 
+    // Team list: with a target chosen, the auto-match button starts matching and then offers to cancel it; a second tap
+    // cancels and offers to match again.
+    [Fact]
+    public void TeamListAutoMatchButtonOffersTheNextStep()
+    {
+        string list = "TeamUIView/TeamList/";
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30", "click " + list + "Scroll View (1)/Viewport/Content/DoubleToggles/2", "frames 5");
+        Assert.Contains(list + "AutoBtn/Text: \"取消匹配\"", Show("click " + list + "AutoBtn", "frames 5"));
+        Assert.Contains(list + "AutoBtn/Text: \"自动匹配\"", Show("click " + list + "AutoBtn", "frames 5"));
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
+    }
+
+    // Team target the data lacks: the server's team whose match type no row of the data names still shows its members,
+    // with no target named.
+    [Fact]
+    public void TeamPageShowsATeamWhoseTargetTheDataLacks()
+    {
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30");
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, MatchType = 13, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
+        string shown = Show();
+        Assert.Contains("TeamUIView/Team/MemberList/Cell(Clone)/Name: \"Hero\"", shown);
+        Assert.Contains("TeamUIView/Team/Top/chose: \"\"", shown);
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
+    }
+
+    // Team applicants: the leader's apply page lists the server's applicants four a page; refusing both on the second
+    // page goes back to the first, whose four still wait.
+    [Fact]
+    public void TeamApplyPageGoesBackWhenItsLastApplicantsAreRefused()
+    {
+        GameServerTests.Type("click MainUIView/SideBox/btn_team", "frames 30");
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 1, TeamRoles = new List<TeamMemberData> { new TeamMemberData { RoleID = 1, RoleName = "Hero", Level = 1, Occupation = 1 } } });
+        Receive(186, "1:1:1:1:Hero:0:0:0:0:0:Hero's team");
+        Receive(1231, Enumerable.Range(1, 6).Select(i => new TeamMemberData { RoleID = 10 + i, RoleName = "A" + i, Level = 3 }).ToList());
+        string page = "TeamUIView/ApplyList/", refuse = "click " + page + "MemberList/Cell(Clone)/Btns/btn_refuse";
+        GameServerTests.Type("click TeamUIView/Main/Btn_Apply", "frames 10", "click " + page + "NextPageBtn", "frames 5");
+        string shown = Show(refuse, "frames 5", refuse, "frames 5");
+        Assert.Contains(page + "MemberList/Cell(Clone)/Name: \"A4\"", shown);
+        Assert.Contains(page + "Null: hidden", shown);
+        Receive(187, new TeamData { TeamID = 9, LeaderRoleID = 0 });
+        GameServerTests.Type("click TeamUIView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10", "click MainUIView/SideBox/btn_task", "frames 10");
+    }
+
     // Role info: the face plate opens the role's info with its name and level; the detailed tab lists the attributes; a
     // level-up with too little experience is refused with a hint; the server's experience shows on the bar.
     [Fact]
