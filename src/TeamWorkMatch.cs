@@ -42,6 +42,7 @@ public class TeamWorkMatch : MonoBehaviour
     bool isFirstOpen = true;
     bool _isFirst;
     Dictionary<string, string[]> ItemList;
+    string _builtSignature;
 
     void Awake()
     {
@@ -124,15 +125,33 @@ public class TeamWorkMatch : MonoBehaviour
             }
         }
 
-        // The menu is rebuilt only when the number of visible top-level goals changes, so
-        // reopening with the same count keeps the existing toggles.
-        if (ItemList.Count != DT.getMainTagsCount())
+        // The menu is rebuilt when the visible goals change, so reopening with the same goals
+        // keeps the existing toggles.
+        string signature = BuildItemSignature();
+        if (ItemList.Count != DT.getMainTagsCount() || signature != _builtSignature)
         {
+            _builtSignature = signature;
             DT.Clear();
             DT.setFirstTouchCallBack(CheckIsFirstTouch);
             DT.Init(ItemList, OnValueChange, 1, 1, false, null);
             DT.SetValueWithData();
         }
+    }
+
+    private string BuildItemSignature()
+    {
+        var sb = new System.Text.StringBuilder();
+        foreach (var pair in ItemList)
+        {
+            sb.Append(pair.Key).Append('|');
+            if (pair.Value != null)
+            {
+                foreach (var v in pair.Value)
+                    sb.Append(v).Append(',');
+            }
+            sb.Append(';');
+        }
+        return sb.ToString();
     }
 
     void CheckIsFirstTouch(bool isFirst)
@@ -153,9 +172,8 @@ public class TeamWorkMatch : MonoBehaviour
         {
             if (i1 == 2 || i1 == 3)
             {
-                // This assumes main tags 2 and 3 always have children; a null array here would
-                // throw.
-                list = ItemList[s1];
+                // A main tag without children is treated as an empty array here.
+                list = ItemList[s1] ?? new string[0];
                 for (int i = 0; i < list.Length; i++)
                 {
                     string name = list[i];
