@@ -65,6 +65,7 @@ public class TeamWorkMemberApply : MonoBehaviour
         // At least one page exists even with no requests, so 0 requests gives 1 and 9 requests
         // give 3.
         maxIndex = Mathf.Max(Mathf.CeilToInt((float)memberApplyList.Count / maxValue), 1);
+        currIndex = Mathf.Min(currIndex, maxIndex);
         RefreshList();
     }
 
@@ -82,7 +83,7 @@ public class TeamWorkMemberApply : MonoBehaviour
 
     void Refresh(TeldeRia.Common.EvnetSystem.LogicEventType e, object[] T)
     {
-        RefreshList();
+        OnEnable();
     }
 
     void RefreshList()
