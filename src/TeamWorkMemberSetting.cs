@@ -98,10 +98,11 @@ public class TeamWorkMemberSetting : MonoBehaviour {
         isAdmini = currMemberInfo != null && TeamWorkManager.IsTeamWorkAdministerByRoleId(currMemberInfo.RoleID);
         BtnTransfer.gameObject.SetActive(isLeader);
         BtnAdminister.gameObject.SetActive(isLeader);
-        // Admins get kick and captain but not transfer or admin rights. Here isAdmini is the
-        // selected member's admin status.
-        BtnKick.gameObject.SetActive(isLeader || isAdmini);
-        BtnCaptain.gameObject.SetActive(isLeader || isAdmini);
+        // Admins get kick and captain but not transfer or admin rights. Here selfAdmini is the
+        // viewing player's admin status.
+        bool selfAdmini = TeamWorkManager.IsTeamWorkAdministerByRoleId(GameGlobal.Data.roleData.RoleID);
+        BtnKick.gameObject.SetActive(isLeader || selfAdmini);
+        BtnCaptain.gameObject.SetActive(isLeader || selfAdmini);
     }
 
     private void OnBtnSelfHandle(GameObject obj)
