@@ -298,7 +298,10 @@ public class TeamWorkUIView : BaseView
         base.PreExit();
         // spine is set only inside the async callback, so it is null if the coin spine has not
         // finished loading by exit.
-        spine.ResetPlay();
+        if (spine != null)
+        {
+            spine.ResetPlay();
+        }
     }
 
     public override void OnEnter(BaseContext context)
