@@ -176,8 +176,14 @@ namespace TeldeRia.Client.Entity
             m_ObjectInfo.VSName = sname;
 
 
-            // Built from the local player's role data, not from the name parameter.
-            m_ObjectInfo.ShowName = GameGlobal.FormatShowName(GameGlobal.Data.roleData);
+            // Built from the matching role's data when known, otherwise from the role name (sname);
+            // name is the object's name ("Leader", "Role_{id}").
+            RoleData showData = null;
+            if (GameGlobal.Data.roleData != null && GameGlobal.Data.roleData.RoleID == roleID)
+                showData = GameGlobal.Data.roleData;
+            else
+                GameGlobal.Data.OtherRoles.TryGetValue(roleID, out showData);
+            m_ObjectInfo.ShowName = showData != null ? GameGlobal.FormatShowName(showData) : sname;
             m_ObjectInfo.Occupation = occupation;
             m_ObjectInfo.ExtensionID = extensionID;
             m_ObjectInfo.FactionBrush = new NKSolidColor(factionColor);
