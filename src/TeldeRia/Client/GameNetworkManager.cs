@@ -378,10 +378,13 @@
             }
             else
             {
-                // For other roles the returned RoleInfo is used without a null check.
+                // For other roles buffs are removed only when the RoleInfo is present locally.
                 RoleInfo roleInfo = WorldSystem.Instance.GetRoleInfo(objID);
                 WorldSystem.Instance.ClearHurtOtherPlayerInfoBlood(objID, false);
-                roleInfo.RemoveAllBuff();
+                if (roleInfo != null)
+                {
+                    roleInfo.RemoveAllBuff();
+                }
             }
         }
         private static Action<int> cjn;
