@@ -113,8 +113,8 @@ namespace TeldeRia.Client.GameObjects
             }
             set
             {
-                // The setter ignores the given value and always sets true.
-                m_IsAttachControler = true;
+                // The setter stores the given value.
+                m_IsAttachControler = value;
             }
         }
         public string AttachNodeName 
