@@ -841,8 +841,8 @@ namespace TeldeRia.Client.Main.UISystem
 
 
             // The sequence that fires OnComplete is shortened by freezeTime for ChangeMap, while
-            // the fill tween still runs the full timer. For example, with timer 5 the sequence
-            // completes at 4.2 s, when the bar reads 4.2 / 5 = 0.84. The uninterruptible window
+            // the fill tween is set for the full timer (OnComplete kills it). For example, with
+            // timer 5 the sequence completes at 4.2 s, when the bar reads 4.2 / 5 = 0.84. The uninterruptible window
             // (value > 0.8) then opens at 4.0 s. With timer 3 the sequence completes at 2.2 s,
             // when the bar reads about 0.73.
             float delayT = this.par.timer;
@@ -1174,9 +1174,12 @@ namespace TeldeRia.Client.Main.UISystem
                     NKDebugTool.LogErrorFormat("未知类型: {0}", this.par.type);
                     break;
             }
-            // OverBarTask is called with bBreak false, so the tweens are not killed (they have
-            // already finished) and the interruption hints and Actions in its break branch do not
-            // run.
+            // OverBarTask is called with bBreak false, so the interruption hints and Actions in its
+            // break branch do not run. The fill tween can outlast the sequence, so it is killed here.
+            if (this.move != null)
+            {
+                this.move.Kill(false);
+            }
             this.OverBarTask(false);
             if (lifeData != null)
                 LifeSkillManager.Request_LifeSkillUse(lifeData);
