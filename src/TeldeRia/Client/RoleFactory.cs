@@ -173,7 +173,10 @@ namespace TeldeRia.Client
             // transfiguration node has IsBeShake set.
             if (transformID>0)
             {
-                ctActor.CrossFade("start", 0);
+                if (ctActor != null)
+                {
+                    ctActor.CrossFade("start", 0);
+                }
                 RoleData roleData = null;
                 if (roleID == WorldSystem.Instance.PlayerSelfId)
                 {
