@@ -140,7 +140,7 @@ namespace TeldeRia.Common.Data
         /// Any one of these separators splits the text. Only the first three entries are read, so
         /// "1|2|3|4" gives (1, 2, 3).
         /// </summary>
-        private static string[] s_ListSplitString = new[] { ",", " ", ", ", "|" };
+        private static string[] s_ListSplitString = new[] { ", ", ",", " ", "|" };
 
         /// <summary>
         /// Never throws. Null input, fewer than three entries, or an entry that is not a number is
