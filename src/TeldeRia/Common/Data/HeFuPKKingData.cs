@@ -6,6 +6,7 @@ namespace TeldeRia.Common.Data
     /// 活动通道数据结构
     /// </summary>
     /// 合服pk王之王数据结构
+    [ProtoContract]
     public class HeFuPKKingData
     {
         [ProtoMember(1)]
