@@ -393,9 +393,9 @@ namespace TeldeRia.Common.Data
 
             ChangeElement = GameGlobal.GetXElementAttributeInt(node, "ChangeElement", 0, false);
 
-            // InjureP is a float but is read through the int reader, so it only ever gets a
-            // whole-number value.
-            InjureP = GameGlobal.GetXElementAttributeInt(node, "InjureP", 0, false);
+            // InjureP is a float and is read through the float reader, so fractional values
+            // are kept.
+            InjureP = GameGlobal.GetXElementAttributeFloat(node, "InjureP", 0, false);
 
             InjureV = GameGlobal.GetXElementAttributeInt(node, "InjureV", 0, false);
             IsMulti = GameGlobal.GetXElementAttributeInt(node, "IsMulti", 0, false);
