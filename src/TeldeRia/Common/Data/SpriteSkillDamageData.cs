@@ -37,7 +37,7 @@ namespace TeldeRia.Common.Data
         /// <summary>
         /// 技能对应符石属性
         /// </summary>
-        [ProtoMember(5)]
+        [ProtoMember(5, IsRequired = true)]
         public int JewelAttribute = -1;//默认值 -1
     }
 
