@@ -100,6 +100,10 @@ namespace TeldeRia.Common.Resource
             /// </summary>
             public void Unload(bool b)
             {
+                if (ab == null && abreq != null)
+                {
+                    ab = abreq.assetBundle;
+                }
                 if (assetbundle != null)
                 {
                     assetbundle.Unload(b);
@@ -282,7 +286,7 @@ namespace TeldeRia.Common.Resource
                 // With never set, the loader stays persistent whatever value is assigned.
                 if (never)
                 {
-                    _persisent = true;
+                    value = true;
                 }
                 if (_persisent != value)
                 {
