@@ -287,6 +287,7 @@ namespace TeldeRia.Common.Resource
 				{
 					if(m_resourceReq.isDone == true)
 					{
+						m_loadObj = m_resourceReq.asset;
 						DoFunc();
 					}
 				}
@@ -300,7 +301,10 @@ namespace TeldeRia.Common.Resource
 						{
 							m_assetbundle = bundle.m_assetbundle;
 						}
-						DoFunc();
+						if (m_assetbundle != null)
+						{
+							DoFunc();
+						}
 					}
 					else
 					{
