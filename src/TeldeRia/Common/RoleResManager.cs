@@ -86,7 +86,7 @@ namespace TeldeRia.Common
             {
                 realPath = path + ".unity3d";
             }
-            res = TryGetRoleRes(path);
+            res = TryGetRoleRes(realPath);
 
             // A cached object is handed to func synchronously; otherwise func runs when the bundle
             // finishes loading.
