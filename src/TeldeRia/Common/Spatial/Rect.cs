@@ -14,6 +14,7 @@ namespace TeldeRia.Common.Spatial
         /// </summary>
         float width_;
         float height_;
+        Vector3 pos_;
 		// 以原点为中点的矩形
 		public Rect(float width, float height) 
 		{
@@ -32,6 +33,7 @@ namespace TeldeRia.Common.Spatial
         {
             width_ = width;
             height_ = height;
+            pos_ = pos;
             relation_vertex_ = new List<Vector3>();      // 相对坐标集合
             world_vertex_ = new List<Vector3>();
             // Centred on pos.X and pos.Z. pos.Y is not used.
@@ -49,7 +51,8 @@ namespace TeldeRia.Common.Spatial
         //克隆
         public override object Clone()
         {
-            return new Rect(width_, height_);
+            // A rect made without a centre keeps pos_ at zero, which gives the same corners.
+            return new Rect(pos_, width_, height_);
         }
 
         public float width() { return width_; }
