@@ -223,6 +223,7 @@ namespace TeldeRia.ConfigEditor
                                 progressFun = null;
                                 finishLoad = null;
                                 loadConfigDataAllRequest = null;
+                                assetLoadResultItemEditor = null;
                                 isLaunchConfigData = false;
 
                                 enabled = false;
@@ -246,10 +247,12 @@ namespace TeldeRia.ConfigEditor
             setOrderLoadConfig();
 
             setOtherLoadConfig();
-            // Loading is only kicked off through the priority queue. With no priority entries, no
-            // request is launched here.
+            // Loading is kicked off through the priority queue. With no priority entries, the
+            // first non-priority entry is launched here.
             if (orderConfigPathQue.Count > 0)
                 LaunchConfigDataEditor(orderConfigPathQue.DeQueue());
+            else if (otherConfigPathQue.Count > 0)
+                LaunchConfigDataEditor(otherConfigPathQue.DeQueue());
         }
 
         void LaunchConfigDataEditor(TeldeRia.Common.KeyValueScriptableObject keyValuePair)
