@@ -1043,9 +1043,13 @@ namespace TeldeRia
 					{
 						return;
 					}
-					// The caster is used without a null check, so it must already exist on this
-					// client.
+					// A caster that is not loaded on this client has no position, so the packet is
+					// dropped.
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(spriteSkillImpactData.roleID);
+					if (characterById == null)
+					{
+						return;
+					}
 					foreach (ImpactTarget impactTarget in spriteSkillImpactData.enemyList)
 					{
 						NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(impactTarget.id);
