@@ -88,6 +88,10 @@ public class TeldeRiaObjectRotating : MonoBehaviour
                 // UI_2D mode needs a RectTransform on this object, or the lookup throws.
                 m_TargetTransForm = this.gameObject.GetComponent<RectTransform>().transform;
             }
+            if (m_UseThisTranformForForm && m_TargetTransForm != null)
+            {
+                m_From = m_TargetTransForm.localEulerAngles;
+            }
         }
         ReSetData();
         OnPre();
