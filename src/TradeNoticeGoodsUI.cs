@@ -168,6 +168,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		EquipSearchPage component = this.m_EquipSearchPage.GetComponent<EquipSearchPage>();
 		this.btnAddNum.onClick.AddListener(new UnityAction(this.OnClickAddNum));
 		this.btnSubNum.onClick.AddListener(new UnityAction(this.OnClickSubNum));
+		this.btnShowKeyBoard.onClick.AddListener(new UnityAction(this.OnClickShowKeyBoardCallBack));
 		this.btnAttention.onClick.AddListener(new UnityAction(this.OnClickAttentionBtnCallBack));
 		LanguagesManager.Instance.SetTextsInChildren(base.transform);
 	}
@@ -192,14 +193,12 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 	{
 		// The index may step past the range here. The buttons are only blocked by SetupPageNum
 		// after the server reports the page bounds.
-		this.m_CurPageIndex++;
-		this.SendPageChange(this.m_CurPageIndex, 0);
+		this.SendPageChange(this.m_CurPageIndex + 1, 0);
 	}
 
 	private void OnClickSubNum()
 	{
-		this.m_CurPageIndex--;
-		this.SendPageChange(this.m_CurPageIndex, 0);
+		this.SendPageChange(this.m_CurPageIndex - 1, 0);
 	}
 
 	private void OnClickShowKeyBoardCallBack()
@@ -253,6 +252,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		// The timestamp is stored only when a request is allowed, so refused clicks do not extend
 		// the wait.
 		this.m_LastSelectPageTime = correctLocalTime;
+		this.m_CurPageIndex = targetPageNum;
 		HintMsgView.ShowNetWaiting(30f, 1f);
 		if (this.QueryDataState == TradeNoticeGoodsUI.QueryNoticeDataState.ALL_ATTENTION)
 		{

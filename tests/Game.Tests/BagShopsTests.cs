@@ -359,6 +359,23 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // On the gold market's notice page the page number asks the server for the page bounds, and its answer opens the
+    // keyboard to jump to a page (each page asked is answered with its goods, which close the waiting overlay).
+    [Fact]
+    public void NoticePageNumberOpensTheKeyboard()
+    {
+        string pages = "JiaoYiSuoView/Pnl/tradenoticeui(Clone)/BuyPage/Bottom/PageSelect/";
+        GameServerTests.Type("click MainUIView/TopIconBox/Box/TradeBank/TradeBank", "frames 60", "click JiaoYiSuoView/JiaoYiSuoTab/BtnJinbi", "frames 30",
+            "click JiaoYiSuoView/ShopBG/Btn/BtnNoticeGoods", "frames 30", "click " + pages + "ButtonPageSelecter");
+        Requested("20532: " + TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID + " | 1 | 1");
+        Receive(1213, 1, 3, 1);
+        Receive(1214, new List<TeldeRia.Common.Data.MarketGoodsData>());
+        Assert.Contains(pages + "KeyBoardParent/numberkeyboardui(Clone)/group_vertical/group_1/img_count_bg/lab_value: \"1\"", GameServerTests.Type("show").Last());
+        GameServerTests.Type("click " + pages + "KeyBoardParent/numberkeyboardui(Clone)/btn_close", "frames 10");
+        Receive(1214, new List<TeldeRia.Common.Data.MarketGoodsData>());
+        GameServerTests.Type("click JiaoYiSuoView/JiaoYiSuoTab/BtnDianmond", "frames 10", "click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // A diamond pack's reply lists its reward days (DiamondPack.xml); a reply again while it is open lists them once.
     [Fact]
     public void DiamondPackListsEachRewardDayOnce()
