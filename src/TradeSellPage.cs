@@ -521,6 +521,7 @@ public class TradeSellPage : MonoBehaviour
         PriceUPOrDown.text = GlobalMethod.ChangeStrColor(num, color);
 
         TotalPrice.text = GlobalMethod.ChangeNumColor((long)CurDmd.price);
+        CurMaxSellNum = 1;
         SellNum.text = "1";
     }
 
@@ -576,7 +577,7 @@ public class TradeSellPage : MonoBehaviour
             sbStr.Append(CharList[i].ToString());
         string uniStr = sbStr.ToString();
 
-        CurMaxSellNum = int.Parse(uniStr);
+        CurMaxSellNum = uniStr.Length > 0 ? int.Parse(uniStr) : 1;
 
         if (CurMaxSellNum > SellDataList[CurSellItem.DataIndex].count)
         {
@@ -589,6 +590,11 @@ public class TradeSellPage : MonoBehaviour
         {
             SellNum.text = CurMaxSellNum.ToString();
             InputNum.text = CurMaxSellNum.ToString();
+        }
+
+        if (CurDmd == null)
+        {
+            return;
         }
 
         // Total equals quantity times unit price. For example, 3 at 120 gives 360.
@@ -634,6 +640,11 @@ public class TradeSellPage : MonoBehaviour
         {
             HintMsgView.Hint(GameGlobal.GetLang("出售数量大于背包可出售数量"));
             CurMaxSellNum = SellDataList[CurSellItem.DataIndex].count;
+        }
+
+        if (CurDmd == null)
+        {
+            return;
         }
 
         TotalPrice.text = GlobalMethod.ChangeNumColor(CurMaxSellNum * CurDmd.price);

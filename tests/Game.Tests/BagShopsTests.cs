@@ -359,6 +359,36 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
 
+    // On the sell page the count sold is the count shown: a price reply that shows the count 1 again sells 1, not the
+    // count chosen before it.
+    [Fact]
+    public void TradeHouseSellsTheCountItShows()
+    {
+        List<TeldeRia.Common.Data.GoodsData> bag = TeldeRia.Common.Data.GameGlobal.Data.roleData.GoodsDataList;
+        var robes = new TeldeRia.Common.Data.GoodsData { Id = 9091, GoodsID = 2, GCount = 3, Binding = 1 };
+        var price = new TeldeRia.Common.Data.DiamondMarketSaveClientData { diamondMarketData =
+            { new TeldeRia.Common.Data.DiamondMarketData { goodsID = 2, price = 20, buyNum = -1, surplus = -1, goodsType = 1 } } };
+        bag.Add(robes);
+        try
+        {
+            string page = "JiaoYiSuoView/Pnl/diamondtradeui(Clone)/SellPage/", count = page + "rightPage/plusOrSubtract/Btn/";
+            GameServerTests.Type("click MainUIView/TopIconBox/Box/TradeBank/TradeBank", "frames 60", "click JiaoYiSuoView/ShopBG/Btn/BtnSaleGoods", "frames 30",
+                "click " + page + "ItemPanel/Scroll View/Viewport/Content/sellitem(Clone)#2", "frames 10");
+            Receive(GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETQUERYSAVE, price);
+            Assert.Contains(count + "Input/Text: \"3\"", GameServerTests.Type("click " + count + "Plus", "click " + count + "Plus", "show").Last());
+            Receive(GS2CPackType.RESPONSECMD_SPR_DIAMONDMARKETQUERYSAVE, price);
+            Assert.Contains(count + "Input/Text: \"1\"", GameServerTests.Type("show").Last());
+            GameServerTests.Type("click " + page + "rightPage/SellBtn");
+            Requested("20529: " + TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID + " | 9091 | 1 | 20");
+            Receive((int)TCPServerCmds.CMD_SPR_SELL_DIAMONDMARKET, -5, 0, 0, 0, 0);
+        }
+        finally
+        {
+            bag.Remove(robes);
+        }
+        GameServerTests.Type("click JiaoYiSuoView/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // On the gold market's notice page the page number asks the server for the page bounds, and its answer opens the
     // keyboard to jump to a page (each page asked is answered with its goods, which close the waiting overlay).
     [Fact]
