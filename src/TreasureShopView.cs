@@ -121,7 +121,7 @@ public class TreasureShopView : BaseView
     }
     private void RefreshAllSellItem()
     {
-        // Cells are built only on the first call; later calls just reselect the first item.
+        // Cells are built only on the first call; later calls just reselect the requested or first item.
         if (m_TreasureShopItems == null)
         {
             m_TreasureShopItems = new Dictionary<int, TreasureShopItem>();
@@ -150,9 +150,13 @@ public class TreasureShopView : BaseView
 
     private void SelectFirst()
     {
-        // Dictionary order is not guaranteed, so "first" is whichever entry enumeration yields
-        // first.
-        TreasureShopItem item = m_TreasureShopItems.Values.FirstOrDefault();
+        // The item with the current ID is selected when present; otherwise, since dictionary order
+        // is not guaranteed, "first" is whichever entry enumeration yields first.
+        TreasureShopItem item;
+        if (!m_TreasureShopItems.TryGetValue(m_CurSelectID, out item))
+        {
+            item = m_TreasureShopItems.Values.FirstOrDefault();
+        }
         if (null != item)
         {
             item.togSelect.isOn = true;
@@ -325,9 +329,13 @@ public class TreasureShopView : BaseView
     {
         base.OnEnter(context);
         TreasureShopCallInfo info = (TreasureShopCallInfo)context.ViewType.Data;
-        // The requested ID is stored, but RefreshAllSellItem selects the first item and SelectItem
-        // overwrites it.
+        // The requested ID is stored and its item is selected when present; otherwise the first
+        // item is selected.
         m_CurSelectID = info.ID;
+        if (m_TreasureShopItems != null)
+        {
+            SelectFirst();
+        }
         UIState = info.ToPage;
         UpdatePebbleNum();
         commonObject.dragHelper.Refresh();
