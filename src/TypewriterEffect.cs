@@ -143,9 +143,9 @@ public class TypewriterEffect : MonoBehaviour
 
                 if (mText.text == words)
                 {
-                    // When the text completes by itself, myEvent is not invoked; only the
-                    // exception path calls OnFinish.
-                    ShowReset();
+                    // When the text completes by itself, OnFinish runs just as on the
+                    // exception path.
+                    OnFinish();
                 }
             }
             catch (Exception e)
