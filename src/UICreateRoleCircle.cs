@@ -43,6 +43,7 @@ public class UICreateRoleCircle : MonoBehaviour
         else
         {
             boneName = bName;
+            bfg.enabled = true;
             bfg.boneName = bName;
             bfg.SetBone(bName);
         }
