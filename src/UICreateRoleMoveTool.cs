@@ -60,18 +60,17 @@ public class UICreateRoleMoveTool : MonoBehaviour, IBeginDragHandler, IDragHandl
         {
 
             circles[i].index = i;
-            // moveRadian2 has only 4 entries, so with 5 or more circles the index goes out of
-            // range before the else branch is reached.
-            if (i < moveRadian.Length)
+            // moveRadian2 has only 4 entries, so circles from the fifth onward take the else branch.
+            if (i < moveRadian2.Length)
             {
                 circles[i].curRadian = moveRadian2[i];
 
             }
             else
             {
-                // Extra circles continue the spacing of 0.23 rad below the last slot, e.g. i = 7
-                // gives 11.945 - 1.61 = 10.335.
-                circles[i].curRadian = moveRadian[moveRadian.Length-1] - 0.23f*i;
+                // The fifth circle takes the last slot and later ones continue 0.23 rad apart
+                // below it, e.g. i = 7 gives 11.945 - 0.69 = 11.255.
+                circles[i].curRadian = moveRadian[moveRadian.Length-1] - 0.23f*(i - moveRadian2.Length);
             }
 
             circles[i].gameObject.GetComponent<Button>().enabled = true;
@@ -213,7 +212,7 @@ public class UICreateRoleMoveTool : MonoBehaviour, IBeginDragHandler, IDragHandl
             }
             else
             {
-                circles[i].curRadian = moveRadian[moveRadian.Length - 1] - 0.23f * n;
+                circles[i].curRadian = moveRadian[moveRadian.Length - 1] - 0.23f * (index2 + n - moveRadian.Length + 1);
             }
             n++;
         }
@@ -223,15 +222,14 @@ public class UICreateRoleMoveTool : MonoBehaviour, IBeginDragHandler, IDragHandl
         int x = 0;
         for (int i = index - 1; i >= 0; i--)
         {
-            // Since n > 0 excludes slot 0, a circle that reaches slot 0 is placed 0.23 rad per
-            // step beyond moveRadian[0].
-            if (n > 0)
+            // Circles before slot 0 are placed 0.23 rad per step beyond moveRadian[0].
+            if (n >= 0)
             {
                 circles[i].curRadian = moveRadian[n];
             }
             else
             {
-                circles[i].curRadian = moveRadian[0] + 0.23f * (x + 1);
+                circles[i].curRadian = moveRadian[0] + 0.23f * (x + 1 - index2);
             }
             n--;
             x++;
