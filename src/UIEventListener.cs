@@ -88,14 +88,11 @@ public class UIEventListener : EventTrigger {
             {
                 if (m_EnableLongPress)
                 {
-                    // This compares against m_PointerPressingTime, which only OnPointerDown's
-                    // caller chain could set and is never assigned here, so it stays at 0.
+                    // This compares against m_PointerPressingTime, which EmitOnLongPressing sets
+                    // each time the interval elapses.
                     if ((Time.realtimeSinceStartup - m_PointerPressingTime) > m_LongPressingTime)
                     {
-                        if (null != OnLongPressing)
-                        {
-                            OnLongPressing(gameObject);
-                        }
+                        EmitOnLongPressing(gameObject);
                     }
                 }
                 break;
@@ -124,6 +121,7 @@ public class UIEventListener : EventTrigger {
         // and OnClick and the long-press end never fire.
         if (null != DoubleClick)
         {
+            m_State = StateType.NONE;
             TryTriggerDoubleClick();
             return;
         }
@@ -141,7 +139,7 @@ public class UIEventListener : EventTrigger {
                 m_State = StateType.LONG_PRESSING_END;
                 if (null != OnLongPressEnd)
                 {
-                    EmitOnLongPressing(gameObject);
+                    OnLongPressEnd(gameObject);
                 }
                 break;
             }
@@ -183,9 +181,9 @@ public class UIEventListener : EventTrigger {
 
     private void EmitOnLongPressing(GameObject obj)
     {
-        // Stores the current time in m_LongPressingTime, which Update reads as an interval in
-        // seconds.
-        m_LongPressingTime = Time.realtimeSinceStartup;
+        // Stores the current time in m_PointerPressingTime, from which Update counts the next
+        // interval.
+        m_PointerPressingTime = Time.realtimeSinceStartup;
         if (null != OnLongPressing)
         {
             OnLongPressing(obj);
