@@ -970,7 +970,7 @@ namespace UIFramework.Core
         private void PopLogic(UIType uit, bool useCloseLogic)
         {
             //--判断该界面类型需不需要返回--//
-            if (uit.configNode != null
+            if (uit != null && uit.configNode != null
                 && uit.configNode.Return == 1)
             {
                 //--判断界面的关闭是否需要执行额外的逻辑--//
