@@ -731,8 +731,8 @@ namespace UIFramework.Core
         /// <summary>
         /// A type with no cached object but a pending load gets its callbacks replaced by
         /// DestroyCompleteDict, so the view is destroyed as soon as it arrives and the original
-        /// requesters are never called. Only _UIDict is checked, so dont-destroy types are never
-        /// removed here.
+        /// requesters are never called. Only _UIDict is checked, so a loaded dont-destroy type is
+        /// never removed here.
         /// </summary>
         public void DestroySingleUIDir(UIType uiType, bool bImmediatly = false)
         {
@@ -789,10 +789,17 @@ namespace UIFramework.Core
 
         private void DestroyCompleteDict(GameObject o, UIType u, BaseContext nextContext)
         {
-            // Runs as the load callback, after decoAndCacheUI has recorded the object, so the
-            // entry exists here.
-            UnityEngine.Object.Destroy(_UIDict[u]);
-            _UIDict.Remove(u);
+            // Runs as the load callback, after decoAndCacheUI has recorded the object in the
+            // dictionary of its kind, so the entry exists there.
+            UnityEngine.Object.Destroy(o);
+            if (u.IsDontDestroy)
+            {
+                m_DontDestroyUIDic.Remove(u);
+            }
+            else
+            {
+                _UIDict.Remove(u);
+            }
         }
 
         public void SwitchRoot(bool bNormal, bool hideGuide)
