@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class UIMovieRoot2
@@ -28,9 +29,9 @@ public partial class UIMovieRoot2
                 return;
             }
 
-            startPosY = float.Parse(data[0]);
-            endPosY = float.Parse(data[1]);
-            speed = float.Parse(data[2]);
+            startPosY = float.Parse(data[0], CultureInfo.InvariantCulture);
+            endPosY = float.Parse(data[1], CultureInfo.InvariantCulture);
+            speed = float.Parse(data[2], CultureInfo.InvariantCulture);
             curPosY = startPosY;
         }
     }
@@ -138,7 +139,7 @@ public partial class UIMovieRoot2
         else
         {
             _curData.curPosY += Time.deltaTime* _curData.speed;
-            if (_curData.curPosY > _curData.endPosY)
+            if (_curData.curPosY >= _curData.endPosY)
             {
                 playEye();
                 return;
