@@ -26,8 +26,8 @@ public class UIPressAndClick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     {
         isStart = false;
 
-        // timeNum was reset to 0 after Press, so this check fails only because isStart also guards
-        // Press; after a press a quick release still reads 0 here and fires Click.
+        // timeNum is left at pressTime after Press, so the release that follows a press
+        // fails this check and fires no Click.
         if (timeNum<pressTime)
         {
             if (Click != null)
@@ -52,7 +52,7 @@ public class UIPressAndClick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                 }
                 // Stops the timer so Press fires only once per hold.
                 isStart = false;
-                timeNum = 0;
+                timeNum = pressTime;
             }
         }
     }
