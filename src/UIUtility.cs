@@ -579,11 +579,10 @@ public static class UIUtility
         //只获取第一个物体的高度
         float cellHeight = cell.GetComponent<RectTransform>().sizeDelta.y;
 
-        // Row count from integer division plus the remainder. Example: count 7, row 3 gives 7/3 +
-        // 7%3 = 2 + 1 = 3 rows, so the height is 3 * cellHeight + offset. When the remainder is
-        // above 1 this gives more than the true number of rows: count 5, row 3 gives 1 + 2 = 3. A
-        // row of 0 throws on division.
-        content.sizeDelta = new Vector2(0, (count / row + count % row) * cellHeight + offset);
+        // Row count is count divided by row, rounded up. Example: count 7, row 3 gives
+        // (7 + 2) / 3 = 3 rows, so the height is 3 * cellHeight + offset. Count 5, row 3 gives
+        // 2 rows. A row of 0 throws on division.
+        content.sizeDelta = new Vector2(0, ((count + row - 1) / row) * cellHeight + offset);
 
         return lists;
     }
@@ -654,7 +653,7 @@ public static class UIUtility
         //只获取第一个物体的高度
         float cellHeight = cell.GetComponent<RectTransform>().sizeDelta.y;
 
-        content.sizeDelta = new Vector2(0, (count / row + count % row) * cellHeight + offset);
+        content.sizeDelta = new Vector2(0, ((count + row - 1) / row) * cellHeight + offset);
 
         return lists;
     }
