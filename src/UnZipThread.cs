@@ -51,10 +51,19 @@ public class UnZipThread
         while (!OVER)
         {
             // isInUnZiping keeps this to one pack at a time. The loop polls until OVER is set.
-            if (isInUnZiping == false && ZipList.Count > 0)
+            bool hasZip = false;
+            int curZipIndex = 0;
+            lock (ZipList)
+            {
+                if (isInUnZiping == false && ZipList.Count > 0)
+                {
+                    curZipIndex = ZipList[0];
+                    hasZip = true;
+                }
+            }
+            if (hasZip)
             {
 
-                int curZipIndex = ZipList[0];
                 Debug.LogError("++while+zipIndex++" + curZipIndex);
                 // Indices at or below zipDoneIndex were already unpacked, so they are dropped
                 // instead of being unpacked again.
@@ -70,7 +79,7 @@ public class UnZipThread
                         for (int i = 0; i < ZipList.Count; i++)
                         {
                         }
-                        ZipList.Remove(curZipIndex);
+                        lock (ZipList) { ZipList.Remove(curZipIndex); }
                     }
                 }
             }
@@ -181,9 +190,12 @@ public class UnZipThread
         // gone, so the loop can move on.
         zipDoneIndex = curZipIndex;
         isInUnZiping = false;
-        if (ZipList.Contains(curZipIndex))
+        lock (ZipList)
         {
-            ZipList.Remove(curZipIndex);
+            if (ZipList.Contains(curZipIndex))
+            {
+                ZipList.Remove(curZipIndex);
+            }
         }
 
 
@@ -191,9 +203,12 @@ public class UnZipThread
 
     public void AddToUnZip(int unSharpZip)
     {
-        if (!ZipList.Contains(unSharpZip))
+        lock (ZipList)
         {
-            ZipList.Add(unSharpZip);
+            if (!ZipList.Contains(unSharpZip))
+            {
+                ZipList.Add(unSharpZip);
+            }
         }
 
     }
