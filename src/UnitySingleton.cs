@@ -19,7 +19,7 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component {
 		DontDestroyOnLoad(gameObject);
 		if(_instance == null) {
 			_instance = this as T;
-		} else {
+		} else if (_instance != this as T) {
 			// A later copy destroys its own GameObject, keeping the first instance alive across
 			// scene loads.
 			Destroy(gameObject);
