@@ -86,6 +86,7 @@ public class UseSpecialItemView : BaseView
         _imgTitle.gameObject.SetActive(false);
         _txtTips.gameObject.SetActive(false);
 
+        _btnUse.interactable = true;
         _UIRoot.DOScale(1, 0.3f).OnComplete(ShowBtnUse);
     }
     private int showGuideLev = -1;
@@ -193,6 +194,7 @@ public class UseSpecialItemView : BaseView
             
             MainGame.currentMainGame.CameraControll.SetCameraToForward2(18f, 12f, new Vector3(0.2f, 0f, 1f));
         }
+        _btnUse.interactable = false;
         _guide.gameObject.SetActive(false);
         _btnUse.transform.DOScale(0, 0.3f);
         // The item is used only after the shrink tween ends, in OnCompleteExitTween.
