@@ -109,6 +109,14 @@ public class WWWDownLanguge : MonoBehaviour
     {
         var www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            // A failed file ends the run like a missing manifest does, so the version file is not written.
+            www.Dispose();
+            callBack(1f);
+            GameObject.Destroy(gameObject);
+            yield break;
+        }
         if (www.isDone)
         {
             if (File.Exists(filePath))
