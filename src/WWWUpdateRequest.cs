@@ -38,6 +38,7 @@ public class WWWUpdateRequest
         if (_Timer != null)
         {
             _Timer.Dispose();
+            _Timer = null;
         }
         _LoadDone = null;
     }
