@@ -313,9 +313,9 @@ public class WelfareView_Leijichongzhi : UnityEngine.MonoBehaviour
 
         this.objCells[this.curAward].RefreshEffect(null);
         this.curAward++;
-        // Clamped to the last cell. The count is objCells.Count, which can exceed the current
-        // state count if an earlier list was longer.
-        this.curAward = this.curAward <= this.objCells.Count - 1 ? this.curAward : this.objCells.Count - 1;
+        // Clamped to the last tier of the current state list, which can be shorter than
+        // objCells.Count if an earlier list was longer.
+        this.curAward = this.curAward <= this.getAwardInfos.Length - 1 ? this.curAward : this.getAwardInfos.Length - 1;
 
         this.Move2Award();
     }
