@@ -601,6 +601,7 @@ public class WingDetailView : BaseView
                 CurrentGoodId = Convert.ToInt32(tempstr[0]);
                 int jjGoodNum = Convert.ToInt32(tempstr[1]);
                 CurrentNeedGoodCount = jjGoodNum;
+                jjNeedGoodsNum = jjGoodNum;
                 int wingJinJieNum = GameGlobal.GetTotalGoodsCountByID(Convert.ToInt32(tempstr[0]));
                 UIUtility.DestroyAllChild(jjGGoodList);
                 PackItem add = UIUtility.AddGoodsIcon(jjGGoodList, CurrentGoodId, TipsSender.SysGifts);

@@ -123,6 +123,34 @@ public class BagShopsTests : InTheWorld
         GameServerTests.Type("click WingDetailView/TopObj/Btn_Close", "click WingView/TopObj/Btn_Close", "frames 10");
     }
 
+    // At the wing's tenth star the advance asks for the next stage's goods (WingLvUp.xml: 5 of goods 2017) and gold; with
+    // the gold but none of the goods it is refused with a hint and not asked of the server.
+    [Fact]
+    public void WingAdvanceWithoutItsGoodsIsRefused()
+    {
+        TeldeRia.Common.Data.RoleData roleData = TeldeRia.Common.Data.GameGlobal.Data.roleData;
+        int level = roleData.Level;
+        long money = roleData.Money1;
+        TeldeRia.Common.Data.WingData wing = roleData.MyWingData;
+        try
+        {
+            roleData.Level = 10;
+            roleData.Money1 = 1000;
+            Receive(GS2CPackType.RESPONSE_WING_INFO, new TeldeRia.Common.Data.WingData { WingID = 1, ForgeLevel = 10 });
+            List<string> lines = GameServerTests.Type("click MainUIView/RightIconBox/Box/Wing", "frames 40", "click WingView/RightContent/btn_shengji", "frames 30",
+                "click WingDetailView/BottomContent/JJPanel/JJBtn", "frames 30");
+            Assert.Contains(lines, line => line.EndsWith("hint 所需羽翼火种数量不够足"));
+            Assert.Empty(Requests(619));
+        }
+        finally
+        {
+            roleData.Level = level;
+            roleData.Money1 = money;
+            roleData.MyWingData = wing;
+            GameServerTests.Type("click WingDetailView/TopObj/Btn_Close", "click WingView/TopObj/Btn_Close", "frames 10");
+        }
+    }
+
     // The diamond shop lists its goods with the prices from the data; with no diamonds the count stays at one, with the
     // diamonds the server gives, the goods chosen again rise to what they pay for, and the purchase leaves with that count.
     [Fact]
