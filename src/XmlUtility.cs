@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using System.Globalization;
 using TeldeRia.Common.Data;
 
 public class XmlUtility
@@ -91,7 +92,7 @@ public class XmlUtility
             return 0;
         }
 
-        return float.Parse(xmlStr);
+        return float.Parse(xmlStr, CultureInfo.InvariantCulture);
     }
 
     // 获取到xml文件中对应字段的float
@@ -104,7 +105,7 @@ public class XmlUtility
             return 0;
         }
 
-        return float.Parse(xmlStr);
+        return float.Parse(xmlStr, CultureInfo.InvariantCulture);
     }
 
     // 获取到xml文件中对应字段的longid
@@ -127,9 +128,13 @@ public class XmlUtility
         {
             return string.Empty;
         }
-        // The dictionary indexer throws KeyNotFoundException for an unknown id rather than
-        // returning an empty string.
-        return GameGlobal.GetXElementAttributeStr(elementList[id], vName, string.Empty);
+        // An unknown id returns an empty string.
+        XElement element;
+        if (!elementList.TryGetValue(id, out element))
+        {
+            return string.Empty;
+        }
+        return GameGlobal.GetXElementAttributeStr(element, vName, string.Empty);
     }
 
     // 获取到xml文件中对应字段的string
