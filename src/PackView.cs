@@ -1936,19 +1936,19 @@ public class PackView : BaseView
                     continue;
                 }
             }
-            // Categories 11 to 21 all share the weapon slot under key 11. This writes into the
-            // config node itself, so later readers of that node see 11.
-            if (gn.Categoriy >= 11 && gn.Categoriy < 22)//武器
+            // Categories 11 to 21 all share the weapon slot under key 11.
+            var categoriy = gn.Categoriy;
+            if (categoriy >= 11 && categoriy < 22)//武器
             {
-                gn.Categoriy = 11;
+                categoriy = 11;
             }
-            if (m_BodyItemDic.ContainsKey(gn.Categoriy))
+            if (m_BodyItemDic.ContainsKey(categoriy))
             {
-                if (m_BodyItemDic[gn.Categoriy].GoodInfo == null)
+                if (m_BodyItemDic[categoriy].GoodInfo == null)
                 {
-                    m_BodyItemDic[gn.Categoriy].SetGood(gd);
+                    m_BodyItemDic[categoriy].SetGood(gd);
                 }
-                else if (gn.Categoriy == 6)
+                else if (categoriy == 6)
                 {
                     m_BodyItemDic[31].SetGood(gd);
                 }
@@ -2072,17 +2072,18 @@ public class PackView : BaseView
                     continue;
                 }
             }
-            if (gn.Categoriy >= 11 && gn.Categoriy < 22)//武器
+            var categoriy = gn.Categoriy;
+            if (categoriy >= 11 && categoriy < 22)//武器
             {
-                gn.Categoriy = 11;
+                categoriy = 11;
             }
-            if (m_BodyItemDic.ContainsKey(gn.Categoriy))
+            if (m_BodyItemDic.ContainsKey(categoriy))
             {
-                if (m_BodyItemDic[gn.Categoriy].GoodInfo == null)
+                if (m_BodyItemDic[categoriy].GoodInfo == null)
                 {
-                    m_BodyItemDic[gn.Categoriy].SetGood(gd);
+                    m_BodyItemDic[categoriy].SetGood(gd);
                 }
-                else if (gn.Categoriy == 6)
+                else if (categoriy == 6)
                 {
                     m_BodyItemDic[31].SetGood(gd);
                 }
