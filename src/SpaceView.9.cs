@@ -429,6 +429,7 @@ public partial class SpaceView : BaseView
         var linkImageText = content.Find("group_content/txt_mood_content").GetComponent<LinkImageText>();
         linkImageText.SetLinkColor("#f58aff");
         linkImageText.text = GameChatLogic.GetEmojiFormatText(str, true);
+        linkImageText.onHrefClick.RemoveAllListeners();
         linkImageText.onHrefClick.AddListener((string href) =>
         {
             // The href holds the role ID written into the link text above.
@@ -440,12 +441,14 @@ public partial class SpaceView : BaseView
             }
         });
 
+        linkImageText.onNormalClick.RemoveAllListeners();
         linkImageText.onNormalClick.AddListener((string clickText) =>
         {
             replly_lm_roleid = lm.ReplyRid;
             SetTips(txt_leave_message_tips, lm.ReplyName);
             SetLeaveMessageDisplay(group_lm_btns, group_lm_comment, true);
         });
+        content.Find("txt_role_name").GetComponent<Button>().onClick.RemoveAllListeners();
         content.Find("txt_role_name").GetComponent<Button>().onClick.AddListener(() =>
         {
             replly_lm_roleid = lm.ReplyRid;
