@@ -65,8 +65,7 @@ public class AncientBattleScoreView : BaseView
 
     private void Awake()
     {
-        // The coin bar loads asynchronously, so coin stays null until this callback runs. PreExit
-        // would throw if the view exits before that.
+        // The coin bar loads asynchronously, so coin stays null until this callback runs.
         UIUtility.AysnAddCoinSpine(transform.Find("CoinRoot"), (coinSpine) =>
         {
             coin = coinSpine;
@@ -127,7 +126,10 @@ public class AncientBattleScoreView : BaseView
     public override void PreExit()
     {
         base.PreExit();
-        coin.ResetPlay();
+        if (coin != null)
+        {
+            coin.ResetPlay();
+        }
     }
 
     public override void StartEx()
