@@ -300,7 +300,10 @@ public class HouseView : BaseView
     public override void PreExit()
     {
         base.PreExit();
-        this.coin.ResetPlay();
+        if (this.coin != null)
+        {
+            this.coin.ResetPlay();
+        }
     }
 
     protected override void OnDestroy()
