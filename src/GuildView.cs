@@ -377,7 +377,10 @@ public class GuildView : BaseView
     {
         base.PreExit();
         SpineExt.ResetSpine(_spineInBody);
-        coin.ResetPlay();
+        if (coin != null)
+        {
+            coin.ResetPlay();
+        }
         _pageFrom = PageFromEmun.CreatePage;
     }
 
