@@ -575,7 +575,10 @@ public class MasterView : BaseView
 		this.skeGraphic.ResetSpine();
 		// coin is set asynchronously by AysnAddCoinSpine. If the view exits before that callback
 		// runs, coin is still null here.
-		this.coin.ResetPlay();
+		if (this.coin != null)
+		{
+			this.coin.ResetPlay();
+		}
 	}
 
 	public override void StartEx()
