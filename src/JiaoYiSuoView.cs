@@ -189,7 +189,6 @@ public class JiaoYiSuoView : BaseView
         BtnText[4] = transform.Find("ShopBG/Btn/BtnNoticeGoods/Text").GetComponent<Text>();
 
         // The coin bar is created asynchronously, so coin stays null until this callback runs.
-        // PreExit calls coin.ResetPlay and relies on the callback having finished by then.
         UIUtility.AysnAddCoinSpine(transform.Find("CoinPoint"), 
             (CoinSpine coinSpine)=> 
         {
@@ -365,7 +364,10 @@ public class JiaoYiSuoView : BaseView
     {
         base.PreExit();
         _BGSkele.ResetSpine();
-        coin.ResetPlay();
+        if (coin != null)
+        {
+            coin.ResetPlay();
+        }
     }
 
     /// <summary>
