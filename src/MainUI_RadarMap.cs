@@ -205,10 +205,10 @@ public class MainUI_RadarMap : MonoBehaviour
                 // NPCs with no table entry or with MiniMapDisplay 0 get no icon.
                 if (npcinfo == null || npcinfo.MiniMapDisplay == 0) //小地图不显示
                     continue;
-                float x = GameGlobal.GetXElementAttributeInt(list[i], "X", -1, false) / 1000;
-                float y = GameGlobal.GetXElementAttributeInt(list[i], "Y", -1, false) / 1000;
-                // x and y were divided down to whole units, so this gives e.g. X 12345 -> 12 ->
-                // 12000, not the raw 12345.
+                float x = GameGlobal.GetXElementAttributeInt(list[i], "X", -1, false) / 1000f;
+                float y = GameGlobal.GetXElementAttributeInt(list[i], "Y", -1, false) / 1000f;
+                // x and y are in scene units, so this gives back the raw value, e.g. X 12345 ->
+                // 12.345 -> 12345.
                 var posTable = new Vector2(x * 1000, y * 1000); // 这是要反序列化回去
                 string _name = string.Empty;
                 _name = npcinfo.SName;
@@ -239,8 +239,8 @@ public class MainUI_RadarMap : MonoBehaviour
             for (int i = 0; i < list.Count; i++)
             {
                 string _name = GameGlobal.GetXElementAttributeStr(list[i], "Tip", string.Empty, false);
-                float x = GameGlobal.GetXElementAttributeInt(list[i], "X", -1, false) / 1000;
-                float y = GameGlobal.GetXElementAttributeInt(list[i], "Y", -1, false) / 1000;
+                float x = GameGlobal.GetXElementAttributeInt(list[i], "X", -1, false) / 1000f;
+                float y = GameGlobal.GetXElementAttributeInt(list[i], "Y", -1, false) / 1000f;
                 var posTable = new Vector2(x * 1000, y * 1000); // 这是要反序列化回去
                 GameObject add = AddEntity(MapView.SelectType.Teleport, imgMap.transform,
                                             new Vector2(x, y), mapSize, miniMapSize, _name);
