@@ -568,8 +568,8 @@ public class MapView : BaseView {
                 continue;
             }
 
-            float posX = GameGlobal.GetXElementAttributeInt(npcList[i], "X") / 1000;
-            float posY = GameGlobal.GetXElementAttributeInt(npcList[i], "Y") / 1000;
+            float posX = GameGlobal.GetXElementAttributeInt(npcList[i], "X") / 1000f;
+            float posY = GameGlobal.GetXElementAttributeInt(npcList[i], "Y") / 1000f;
             string nameNPCAcyAb = string.Empty;
             if (GameGlobal.GetMapSceneUIClass() == SceneUIClasses.AncientBattle) {
                 //藏宝阁npc名称由配置表取
@@ -586,16 +586,16 @@ public class MapView : BaseView {
             if (node == null || alreadyAddMonsterIDs.Contains(monsterCode) || 0 == node.MiniMapDisplay) {
                 continue;
             }
-            float posX = GameGlobal.GetXElementAttributeInt(monsterList[i], "X") / 1000;
-            float posY = GameGlobal.GetXElementAttributeInt(monsterList[i], "Y") / 1000;
+            float posX = GameGlobal.GetXElementAttributeInt(monsterList[i], "X") / 1000f;
+            float posY = GameGlobal.GetXElementAttributeInt(monsterList[i], "Y") / 1000f;
             AddEntity(SelectType.Monster, localMapEntityCellParent, localMapEntityCell, new Vector2(posX, posY), this.mapSize, miniMapSize, GameGlobal.GetLang(node.SName));
             alreadyAddMonsterIDs.Add(monsterCode);
         }
 
         for (int i = 0; i < teleportList.Count; i++) {
             string descName = GameGlobal.GetXElementAttributeStr(teleportList[i], "Tip");
-            float posX = GameGlobal.GetXElementAttributeInt(teleportList[i], "X") / 1000;
-            float posY = GameGlobal.GetXElementAttributeInt(teleportList[i], "Y") / 1000;
+            float posX = GameGlobal.GetXElementAttributeInt(teleportList[i], "X") / 1000f;
+            float posY = GameGlobal.GetXElementAttributeInt(teleportList[i], "Y") / 1000f;
             AddEntity(SelectType.Teleport, localMapEntityCellParent, localMapEntityCell, new Vector2(posX, posY), this.mapSize, miniMapSize, descName);
         }
 
