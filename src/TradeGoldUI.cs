@@ -1635,15 +1635,13 @@ public class TradeGoldUI : MonoBehaviour
     }
     void OnClickAddNum()
     {
-        // The index changes before the request is throttled or answered; the server's page reply
-        // in GetGoldMarketIndexCallBack overwrites it.
-        m_CurPageIndex++;
-        SendPageChange(m_CurPageIndex);
+        // The index changes only when the request goes out; the server's page reply in
+        // GetGoldMarketIndexCallBack overwrites it.
+        SendPageChange(m_CurPageIndex + 1);
     }
     void OnClickSubNum()
     {
-        m_CurPageIndex--;
-        SendPageChange(m_CurPageIndex);
+        SendPageChange(m_CurPageIndex - 1);
     }
     /// <summary>
     /// 发送操作改变页码协议
@@ -1663,6 +1661,7 @@ public class TradeGoldUI : MonoBehaviour
         // The time is only recorded for accepted changes, so a refused click does not restart the
         // wait.
         m_LastSelectPageTime = NowSeconds;
+        m_CurPageIndex = targetPageNum;
 
         HintMsgView.ShowNetWaiting(30.0f, 1.0f);
         // Each branch reads the request list saved by the matching request method; paging in a
