@@ -549,6 +549,9 @@ public class DoubleToggle : MonoBehaviour
     {
         var nameFlag = false;
         var tableData = DataTableManager.Get<ConfigBuildTeamButtonData>().FindTeamButtonDataByTypeId(TeamManager.TeamListMatchType);
+        // A match type with no table row selects nothing.
+        if (tableData == null)
+            return;
         for (int i = 0; i < mainTags.Count; i++)
         {
             var name = mainTags[i].Find("Text").GetComponent<Text>().text;
