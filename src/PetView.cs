@@ -181,7 +181,10 @@ public class PetView : BaseView
             TeldeRia.Util.TimeManager.RemoveTimer(timer);
             timer = null;
         }
-        coin.ResetPlay();
+        if (coin != null)
+        {
+            coin.ResetPlay();
+        }
         SpineExt.ResetSpine(_SpineLeft);
     }
 
