@@ -892,6 +892,7 @@ internal class PetSkillTranferView : GenPetSkillTranferView
             Vector2 pos = eventdata.position;
             l_imgPos = new Vector2(pos.x - _dragStartPos.x, eventdata.position.y - _dragStartPos.y);
             _dragStartPos = eventdata.position;
+            if (cuPetObj == null) return;
             // A horizontal drag of one pixel turns the model by one degree about Y. The sign is
             // negative, so dragging right turns it the other way.
             cuPetObj.transform.localRotation = Quaternion.Euler(0, -0.5f * l_imgPos.x * 2, 0) *
