@@ -369,6 +369,7 @@ public class PetIntelligentManager : MonoBehaviour
         // The start position is moved to the current one, so each event applies only its own delta
         // and the rotations accumulate.
         _dragStartPos = eventdata.position;
+        if (cuPetObj == null) return;
 
         // Multiplying on the left applies the turn about the parent's Y axis rather than the
         // model's tilted local axis.
