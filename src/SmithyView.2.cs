@@ -291,7 +291,10 @@ public class SmithyView : BaseView
     {
         base.PreExit();
         SpineExt.ResetSpine(this.skeleGraphic);
-        this.coin.ResetPlay();
+        if (this.coin != null)
+        {
+            this.coin.ResetPlay();
+        }
         this.isOnEnterReresh = false;
     }
 
