@@ -289,6 +289,7 @@ public class PetSkillManager : MonoBehaviour {
         // Resetting the start point each frame makes delta the movement since the last drag event,
         // not since the drag began, so rotation builds up step by step.
         _dragStartPos = eventdata.position;
+        if (cuPetObj == null) return;
         // The drag rotates only about the Y axis, by -0.5 * 2 = -1 degree per pixel of horizontal
         // movement; a 30 px drag to the right turns the model -30 degrees. Vertical movement is
         // computed but not applied.
