@@ -237,17 +237,7 @@ public class ActivityScheduleListPage : MonoBehaviour
                 // state is Unstart.
                 if (GameGlobal.Data.roleData.Level < itemData.Minlevel || GetActivityItemState(data) == (int)ActivityState.Unstart)
                 {
-                    ActivityScheduleListItem item;
-                    if (prefab == null)
-                    {
-                        prefab = GlobalMethod.NEW<ActivityScheduleListItem>(null);
-                        item = prefab;
-                        item.transform.SetParent(m_Items.transform, false);
-                    }
-                    else
-                    {
-                        item = Instantiate(prefab.gameObject, m_Items.transform).GetComponent<ActivityScheduleListItem>();
-                    }
+                    ActivityScheduleListItem item = CreatePooledItem();
                     item.transform.localPosition = Vector2.zero;
                     item.transform.localScale = Vector3.one;
                     item.OnClick = this.ItemsSelectionChanged;
@@ -255,7 +245,6 @@ public class ActivityScheduleListPage : MonoBehaviour
                     item.ActivityXml = itemData;
                     item.RefreshUnOpen();
                     item.DPSelectedItem = (s, e) => { DPSelectedItem.Invoke(item, e); };
-                    m_ItemList.Add(item);
                 }
             }
         }
