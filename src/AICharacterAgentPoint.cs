@@ -67,7 +67,7 @@ public class AICharacterAgentPoint
 	private Vector3 getPosById(int posId)
 	{
 		int index = GetRealPos(posId);
-		Vector3 pos = playerInfo.GameObj.transform.right * (float)index * weight;
+		Vector3 pos = playerInfo.GameObj.transform.right * index * weight;
    		pos += playerInfo.GameObj.transform.position;
 		return pos;
 	}

@@ -678,7 +678,7 @@ public class ActivityScheduleListPage : MonoBehaviour
         }
 
         //历史累计次数，用光状态，则返回挑战次数用完状态
-        int max_times = (int)itemData.Times2;
+        int max_times = itemData.Times2;
         if (max_times != 0)
         {
             // An activity is Finished when LeftCount has reached both MaxCount and Times2. When

@@ -689,11 +689,11 @@ public class ActivityScheduleView : BaseView
         // throws.
         int huolixishu = int.Parse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("HuoyueXishu"));
         valueTxtchange.text = PlayerInfo.ActivityValue + "/" + huolixishu*GameGlobal.Data.roleData.Level;
-        slider.value = (float)PlayerInfo.ActivityValue / (float)(huolixishu * GameGlobal.Data.roleData.Level);
+        slider.value = PlayerInfo.ActivityValue / (float)(huolixishu * GameGlobal.Data.roleData.Level);
         // The mask width steps by percent band. For example, 50% falls in the ≤60 band and gives
         // width 58. When totals is 0, the float division gives NaN, which matches no branch, so
         // the mask keeps its size.
-        float percent = ((float)actvalues / (float)totals) * 100.0f;
+        float percent = (actvalues / (float)totals) * 100.0f;
         if (percent == 0.0f)
         {
             maskRect.sizeDelta = new Vector2(2, 40);
@@ -809,7 +809,7 @@ public class ActivityScheduleView : BaseView
         }
         else
         {
-            GameObject clone = GameObject.Instantiate(prefab.gameObject, m_Pnl.transform) as GameObject;
+            GameObject clone = GameObject.Instantiate(prefab.gameObject, m_Pnl.transform);
             page = clone.GetComponent<ActivityScheduleListPage>();
         }
         return page;

@@ -242,8 +242,8 @@ public class ActivityScheduleWeek : MonoBehaviour
         {
             int index1 = cnt * 7+wIndex;
             int index2 = (cnt - 1) * 7+wIndex;
-            ActivityScheduleWeekItem item1 = m_itemList[index1] as ActivityScheduleWeekItem;
-            ActivityScheduleWeekItem item2 = m_itemList[index2] as ActivityScheduleWeekItem;
+            ActivityScheduleWeekItem item1 = m_itemList[index1];
+            ActivityScheduleWeekItem item2 = m_itemList[index2];
             if (item1.m_strTime.CompareTo(item2.m_strTime) < 0)
             {
                 ExchangeItem(index1, index2);
@@ -270,7 +270,7 @@ public class ActivityScheduleWeek : MonoBehaviour
         if (index2 < 0 || index2 >= m_itemList.Count)
             return;
 
-        ActivityScheduleWeekItem temp = m_itemList[index1] as ActivityScheduleWeekItem;
+        ActivityScheduleWeekItem temp = m_itemList[index1];
         m_itemList[index1] = m_itemList[index2];
         m_itemList[index2] = temp;
     }

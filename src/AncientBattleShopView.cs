@@ -207,7 +207,7 @@ public class AncientBattleShopView : BaseView
 
         // The product is computed in int before the cast to long, so it can overflow for very
         // large totals.
-        _totalPrice.text = GlobalMethod.ChangeNumColor((long)(_nowSelectedExChangeItem.price * int.Parse(_numText.text)));
+        _totalPrice.text = GlobalMethod.ChangeNumColor(_nowSelectedExChangeItem.price * int.Parse(_numText.text));
     }
 
     private void BuyItemCallBack()
@@ -263,7 +263,7 @@ public class AncientBattleShopView : BaseView
         {
             for (int i = _shopTabPool.Count; i < arenaTabInfos.Count; i++)
             {
-                var copyObj = GameObject.Instantiate(_ShopTabItem) as GameObject;
+                var copyObj = GameObject.Instantiate(_ShopTabItem);
                 copyObj.transform.SetParent(this.transform.Find("TabGroup"));
                 copyObj.transform.localPosition = Vector3.zero;
                 copyObj.transform.localScale = Vector3.one;
@@ -321,7 +321,7 @@ public class AncientBattleShopView : BaseView
         // whole life.
         while (_itemPool.Count < currentShopInfos.Count)
         {
-            GameObject shopItem = GameObject.Instantiate(_shopItem) as GameObject;
+            GameObject shopItem = GameObject.Instantiate(_shopItem);
             shopItem.transform.SetParent(_itemGrid);
             shopItem.transform.localPosition = Vector3.zero;
             shopItem.transform.localScale = Vector3.one;
@@ -344,7 +344,7 @@ public class AncientBattleShopView : BaseView
         for (int i = 0; i < currentShopInfos.Count; i++)
         {
 
-            Transform t = _itemPool[i] as Transform;
+            Transform t = _itemPool[i];
             // Cleared first so that the isOn calls below fire selection again.
             t.GetComponent<Toggle>().isOn = false;
 
@@ -535,7 +535,7 @@ public class AncientBattleShopView : BaseView
         }
 
         _numToBuy.text = count.ToString();
-        _totalPrice.text = GlobalMethod.ChangeNumColor((long)(count * _nowSelectedExChangeItem.price));
+        _totalPrice.text = GlobalMethod.ChangeNumColor(count * _nowSelectedExChangeItem.price);
         var ownJf = GameGlobal.Data.CurrentSession.roleData.AncientIntegral;
         _ownJifen.text = count * _nowSelectedExChangeItem.price <= ownJf ? GlobalMethod.ChangeNumColor(ownJf) : GlobalMethod.ChangeStrColor(ownJf, "F77676FF");
     }

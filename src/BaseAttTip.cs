@@ -121,7 +121,7 @@ public class BaseAttTip : MonoBehaviour
         }
         // Spacing falls between rows only, so n rows add n-1 gaps; e.g. three 20-high rows with
         // spacing 4 give 68, and the tip becomes 76 with the 8 padding.
-        this.sizeY += (float)(this._rectTransformPool.Count - 1) * this._Content.GetComponent<VerticalLayoutGroup>().spacing;
+        this.sizeY += (this._rectTransformPool.Count - 1) * this._Content.GetComponent<VerticalLayoutGroup>().spacing;
         base.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(base.transform.GetComponent<RectTransform>().sizeDelta.x, this.sizeY + 8f);
     }
 
@@ -202,8 +202,8 @@ public class BaseAttTip : MonoBehaviour
                             num5 = int.Parse(match.Groups[3].Value);
                             // skillID holds a percentage here; e.g. config max 40 at skillID 150
                             // shows (int)(40*1.5+0.5) = 60, rounded half up.
-                            float num7 = (float)currentGoodsData.newBaseProperty.baseProperty[current].skillID / 100f;
-                            string msg = PlayerInfo.GetStrName((ExtPropIndexesBaseEquip)current) + GameGlobal.GetLang("最大可达") + ": " + (int)((float)num5 * num7 + 0.5);
+                            float num7 = currentGoodsData.newBaseProperty.baseProperty[current].skillID / 100f;
+                            string msg = PlayerInfo.GetStrName((ExtPropIndexesBaseEquip)current) + GameGlobal.GetLang("最大可达") + ": " + (int)(num5 * num7 + 0.5);
                             this.AddAttributeItem(msg);
                         }
                     }
@@ -232,9 +232,9 @@ public class BaseAttTip : MonoBehaviour
                     }
                 }
             }
-            float num11 = (float)currentGoodsData.newBaseProperty.baseProperty[2].skillID / 100f;
-            float num12 = (float)currentGoodsData.newBaseProperty.baseProperty[3].skillID / 100f;
-            string msg2 = GameGlobal.GetLang("物理攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)((float)num9 * num11 + 0.5) + "-" + (int)((float)num8 * num12 + 0.5);
+            float num11 = currentGoodsData.newBaseProperty.baseProperty[2].skillID / 100f;
+            float num12 = currentGoodsData.newBaseProperty.baseProperty[3].skillID / 100f;
+            string msg2 = GameGlobal.GetLang("物理攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)(num9 * num11 + 0.5) + "-" + (int)(num8 * num12 + 0.5);
             this.AddAttributeItem(msg2);
         }
         // Same pairing for magic attack with ids 4 and 5.
@@ -257,9 +257,9 @@ public class BaseAttTip : MonoBehaviour
                     }
                 }
             }
-            float num16 = (float)currentGoodsData.newBaseProperty.baseProperty[4].skillID / 100f;
-            float num17 = (float)currentGoodsData.newBaseProperty.baseProperty[5].skillID / 100f;
-            string msg3 = GameGlobal.GetLang("魔法攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)((float)num14 * num16 + 0.5) + "-" + (int)((float)num13 * num17 + 0.5);
+            float num16 = currentGoodsData.newBaseProperty.baseProperty[4].skillID / 100f;
+            float num17 = currentGoodsData.newBaseProperty.baseProperty[5].skillID / 100f;
+            string msg3 = GameGlobal.GetLang("魔法攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)(num14 * num16 + 0.5) + "-" + (int)(num13 * num17 + 0.5);
             this.AddAttributeItem(msg3);
         }
     }
@@ -331,8 +331,8 @@ public class BaseAttTip : MonoBehaviour
                 proAgile.ID = value.ID;
                 proAgile.skillID = value.skillID;
                 proAgile.effectID = value.effectID;
-                float num2 = (float)currentGoodsData.newBaseProperty.baseProperty[num].skillID / 100f;
-                proAgile.vale = (int)((float)int.Parse(match.Groups[3].Value) * num2 + 0.5);
+                float num2 = currentGoodsData.newBaseProperty.baseProperty[num].skillID / 100f;
+                proAgile.vale = (int)(int.Parse(match.Groups[3].Value) * num2 + 0.5);
                 goodsData.newBaseProperty.baseProperty.Add(proAgile.ID, proAgile);
             }
         }

@@ -161,7 +161,7 @@ public class BatchUseView : BaseView
         }
 
         // The keyboard is limited to 0..maxNum and created once under KeyBoardPoint.
-        _keyBoard.OpenKeyboardUI(0L, (long)maxNum, (i) => NumValue(i), _numInput);
+        _keyBoard.OpenKeyboardUI(0L, maxNum, (i) => NumValue(i), _numInput);
     }
 
     /// <summary>

@@ -234,7 +234,7 @@ public class CaiFuBossView : BaseView
             return;
         for (int i = 0; i < addCount; i++)
         {
-            GameObject obj = Instantiate(obj_item) as GameObject;
+            GameObject obj = Instantiate(obj_item);
             obj.transform.SetParent(thePatent);
             // Clones the template row that sits under the content; the template itself counts as
             // the first reusable row.

@@ -62,7 +62,7 @@ public class CatalogueItem : MonoBehaviour
     {
         goodsName = transform.Find("name").GetComponent<Text>();
         goodsNum = transform.Find("num").GetComponent<Text>();
-        GoodImg = (Image)transform.Find("goodsIcon").GetComponent<Image>();
+        GoodImg = transform.Find("goodsIcon").GetComponent<Image>();
         Transform transformBinding = GoodImg.transform.Find("Binding");
         if (null != transformBinding)
         {

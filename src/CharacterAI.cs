@@ -574,7 +574,7 @@ internal class AIStateSimpleFollow : AIStateBase
                     m_fMoveSpeed = _targetInfo.MoveSpeed;
                     if (_targetInfo.CastRoleInfo()!=null)
                     {
-                        m_fMoveSpeed = (float)_targetInfo.CastRoleInfo().RoleData.roleProp.MoverSpeed;
+                        m_fMoveSpeed = _targetInfo.CastRoleInfo().RoleData.roleProp.MoverSpeed;
                     }
                     _agent.SetDestination(_tarPos, false, m_fMoveSpeed, false);
                     _agent.agent.enabled = true;

@@ -2364,7 +2364,7 @@ public class ChatView : UIFramework.BaseView
             noUsePrefabs.RemoveAt(0);
             return itemObj;
         }
-        GameObject newItem = GameObject.Instantiate(prefabChatItem) as GameObject;
+        GameObject newItem = GameObject.Instantiate(prefabChatItem);
         return newItem;
     }
     private int FindTextItem(List<ChatViewTextItem> itemList, ChatTextItem textItem)
@@ -2514,7 +2514,7 @@ public class ChatView : UIFramework.BaseView
         string msgContent = ipf_textMsg.text;
         ipf_textMsg.text = string.Empty;
 
-        if ((int)chattype == (int)ChatType.TextOrSymbol)
+        if (chattype == (int)ChatType.TextOrSymbol)
         {
             // Messages made only of spaces are dropped; other whitespace is not checked.
             bool speace = true;
@@ -2631,7 +2631,7 @@ public class ChatView : UIFramework.BaseView
         // A duplicate is shifted out by moving the older entries up one slot, which leaves a blank
         // at slot 0. The new entry is then appended and slot 0 is dropped, so the list stays five
         // long and has no repeats.
-        if ((int)chattype == (int)ChatType.TextOrSymbol)
+        if (chattype == (int)ChatType.TextOrSymbol)
         {
             for (int i = 0; i < 5; i++)
             {
@@ -2667,7 +2667,7 @@ public class ChatView : UIFramework.BaseView
         {
             msg = speMsg;
         }
-        else if ((int)chattype == (int)ChatType.TextOrSymbol)
+        else if (chattype == (int)ChatType.TextOrSymbol)
         {
             msg = msgContent;
         }

@@ -292,7 +292,7 @@ public class ChatViewTextItem : MonoBehaviour
                     {
                         TaskManager.TaskInfo taskInfo = new TaskManager.TaskInfo();
                         taskInfo.mapCode = int.Parse(mStr[1]);
-                        taskInfo.point = new Vector3((float)int.Parse(mStr[2]), 0f, (float)int.Parse(mStr[3]));
+                        taskInfo.point = new Vector3(int.Parse(mStr[2]), 0f, int.Parse(mStr[3]));
                         taskInfo.autoFindRoldTargetName = GameGlobal.GetLang("自动寻路中...");
                         taskInfo.actionType = ExtActionTypes.EXTACTION_NONE;
                         TaskManager.AutoFindRoad(taskInfo, 2000);
@@ -307,7 +307,7 @@ public class ChatViewTextItem : MonoBehaviour
                     {
                         TaskManager.TaskInfo taskInfo2 = new TaskManager.TaskInfo();
                         taskInfo2.mapCode = int.Parse(mStr[1]);
-                        taskInfo2.point = new Vector3((float)int.Parse(mStr[2]), 0f, (float)int.Parse(mStr[3]));
+                        taskInfo2.point = new Vector3(int.Parse(mStr[2]), 0f, int.Parse(mStr[3]));
                         taskInfo2.autoFindRoldTargetName = GameGlobal.GetLang("自动寻路中...");
                         taskInfo2.actionType = ExtActionTypes.EXTACTION_NONE;
                         taskInfo2.guildId = GameGlobal.Data.roleData.Faction;
@@ -595,8 +595,8 @@ public class ChatViewTextItem : MonoBehaviour
                     string[] posData = emojiFormatText.Split('_');
                     if (posData.Length == 7)
                     {
-                        float dx = (float)(Convert.ToInt32(posData[4]) / 1000);
-                        float dz = (float)(Convert.ToInt32(posData[5]) / 1000);
+                        float dx = Convert.ToInt32(posData[4]) / 1000;
+                        float dz = Convert.ToInt32(posData[5]) / 1000;
                         string text4 = "PositionInfo_" + posData[2] + "_" + dx.ToString() + "_" + dz.ToString();
                         int key3 = int.Parse(posData[2]);
                         SettingNode settingNode2;
@@ -876,7 +876,7 @@ public class ChatViewTextItem : MonoBehaviour
             ChatView.timer2.Dispose();
         }
         ChatView.timer2 = new NKTimer("StartPlayVoiceRequest");
-        ChatView.timer2.Interval = TimeSpan.FromSeconds((double)((float)this.itemVoiceLength + 1f));
+        ChatView.timer2.Interval = TimeSpan.FromSeconds((double)(itemVoiceLength + 1f));
         ChatView.timer2.Tick = delegate(object sender, EventArgs args)
         {
             ChatView.isInPlayRecord = false;

@@ -79,12 +79,12 @@ public class CoinSpine : MonoBehaviour
 
   private void Start()
   {
-    this._btn_Money1.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.btnOnClick(this.money1)));
-    this._btn_Money2.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.btnOnClick(this.money2)));
-    this._btn_Money3.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.btnOnClick(this.money3)));
-    this._btn_Money4.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.btnOnClick(this.money4)));
+    this._btn_Money1.onClick.AddListener(() => this.btnOnClick(this.money1));
+    this._btn_Money2.onClick.AddListener(() => this.btnOnClick(this.money2));
+    this._btn_Money3.onClick.AddListener(() => this.btnOnClick(this.money3));
+    this._btn_Money4.onClick.AddListener(() => this.btnOnClick(this.money4));
     // Plays its sound on pointer down, separate from any click handler set through SetMoneys.
-    EventTriggerListener.Get(this._btn_Close.gameObject).onDown = (EventTriggerListener.VoidDelegate) (o => GlobalMethod.PlayUISound("ui_8", "ui"));
+    EventTriggerListener.Get(this._btn_Close.gameObject).onDown = o => GlobalMethod.PlayUISound("ui_8", "ui");
     // Subscribed once in Start and removed in OnDestroy; the handler must be the same method for
     // the removal to match.
     PlayerInfo.coinChange += new ValueChange(this.refreshCoin);
@@ -196,7 +196,7 @@ public class CoinSpine : MonoBehaviour
   private void refreshCoins()
   {
     // Guards against a call before Awake has filled in the text fields.
-    if ((UnityEngine.Object) this._txt_Money1 == (UnityEngine.Object) null)
+    if (_txt_Money1 == null)
       return;
     this._txt_Money1.text = PlayerInfo.GetStr(this.money1);
     this._txt_Money2.text = PlayerInfo.GetStr(this.money2);
@@ -206,7 +206,7 @@ public class CoinSpine : MonoBehaviour
 
   private void setTitleInfo()
   {
-    if ((UnityEngine.Object) this._img_Title == (UnityEngine.Object) null)
+    if (_img_Title == null)
       return;
     // Only one of the text title and the sprite title is active at a time.
     this._img_Title.gameObject.SetActive(this.useSprite);
@@ -220,7 +220,7 @@ public class CoinSpine : MonoBehaviour
   private void checkMoneyIcon(Image img, PlayerInfo.Type cur, PlayerInfo.Type tar)
   {
     // A missing image or an unchanged currency type keeps the current icon.
-    if ((UnityEngine.Object) img == (UnityEngine.Object) null || cur == tar)
+    if (img == null || cur == tar)
       return;
     PlayerInfo.GetCoinIconSprite(img, tar);
   }
@@ -251,7 +251,7 @@ public class CoinSpine : MonoBehaviour
           UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.crystal, 10026);
           break;
         }
-        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.crystal, 10026));
+        UISystem.Push(new ShopRechargeContext(ShopTabType.crystal, 10026));
         break;
       case PlayerInfo.Type.Money2:
         if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
@@ -259,10 +259,10 @@ public class CoinSpine : MonoBehaviour
           UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.diamond, 10002);
           break;
         }
-        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.diamond, 10002));
+        UISystem.Push(new ShopRechargeContext(ShopTabType.diamond, 10002));
         break;
       case PlayerInfo.Type.Money3:
-        UISystem.Push((UIFramework.BaseContext) new ShopUIExchangeContent());
+        UISystem.Push(new ShopUIExchangeContent());
         break;
       case PlayerInfo.Type.Money4:
         if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
@@ -270,10 +270,10 @@ public class CoinSpine : MonoBehaviour
           UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.chongzhi);
           break;
         }
-        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.chongzhi));
+        UISystem.Push(new ShopRechargeContext(ShopTabType.chongzhi));
         break;
       default:
-        NKDebugTool.Log((object) "devuser: Error Money Type In Coin Spine");
+        NKDebugTool.Log("devuser: Error Money Type In Coin Spine");
         break;
     }
     // Money3 opens a popup and gets its own sound; every other type, including an unknown one,

@@ -59,39 +59,39 @@ public class CoinViewControl : MonoBehaviour
     // panel. It is removed in OnDestroy.
     PlayerInfo.coinChange += new ValueChange(this.RefreshCoin);
     PlayerInfo.GetCoinIconSprite(this.img_1, PlayerInfo.Type.Money1);
-    this.btn_1.onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
+    this.btn_1.onClick.AddListener(() =>
     {
-      // Reuses the open recharge view by switching its tab rather than pushing a duplicate.
-      if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
-        UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.crystal, 10026);
-      else
-        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.crystal, 10026));
-      GlobalMethod.PlayUISound("ui_3", "ui");
-    }));
+        // Reuses the open recharge view by switching its tab rather than pushing a duplicate.
+        if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
+            UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.crystal, 10026);
+        else
+            UISystem.Push(new ShopRechargeContext(ShopTabType.crystal, 10026));
+        GlobalMethod.PlayUISound("ui_3", "ui");
+    });
     PlayerInfo.GetCoinIconSprite(this.img_2, PlayerInfo.Type.Money2);
-    this.btn_2.onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
+    this.btn_2.onClick.AddListener(() =>
     {
-      if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
-        UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.diamond, 10002);
-      else
-        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.diamond, 10002));
-      GlobalMethod.PlayUISound("ui_3", "ui");
-    }));
+        if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
+            UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.diamond, 10002);
+        else
+            UISystem.Push(new ShopRechargeContext(ShopTabType.diamond, 10002));
+        GlobalMethod.PlayUISound("ui_3", "ui");
+    });
     PlayerInfo.GetCoinIconSprite(this.img_3, PlayerInfo.Type.Money3);
-    this.btn_3.onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
+    this.btn_3.onClick.AddListener(() =>
     {
-      UISystem.Push((UIFramework.BaseContext) new ShopUIExchangeContent());
-      GlobalMethod.PlayUISound("ui_3", "ui");
-    }));
+        UISystem.Push(new ShopUIExchangeContent());
+        GlobalMethod.PlayUISound("ui_3", "ui");
+    });
     PlayerInfo.GetCoinIconSprite(this.img_4, PlayerInfo.Type.Money4);
-    this.btn_4.onClick.AddListener((UnityEngine.Events.UnityAction) (() =>
+    this.btn_4.onClick.AddListener(() =>
     {
-      if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
-        UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.chongzhi);
-      else
-        UISystem.Push((UIFramework.BaseContext) new ShopRechargeContext((object) ShopTabType.chongzhi));
-      GlobalMethod.PlayUISound("ui_3", "ui");
-    }));
+        if (UISystem.IsUIOpen(UIFramework.UIType.ShopRechargeView))
+            UISystem.GetSingleUI(UIFramework.UIType.ShopRechargeView).GetComponent<ShopRechargeView>().SetShowByTabType(ShopTabType.chongzhi);
+        else
+            UISystem.Push(new ShopRechargeContext(ShopTabType.chongzhi));
+        GlobalMethod.PlayUISound("ui_3", "ui");
+    });
     PlayerInfo.GetCoinIconSprite(this.img_5, PlayerInfo.Type.BangGong);
     PlayerInfo.GetCoinIconSprite(this.img_6, PlayerInfo.Type.ArenaIntegral);
     PlayerInfo.GetCoinIconSprite(this.img_7, PlayerInfo.Type.AncientIntegral);

@@ -109,13 +109,13 @@ public class UiTypeConfigDataItem
 
     public void CopyFrom(XElement xml)
     {
-        this.Id = (int)GameGlobal.GetXElementAttributeInt(xml, "Id", -1);
+        this.Id = xml.GetXElementAttributeInt("Id", -1);
         this.Name = GameGlobal.GetXElementAttributeStr(xml, "Name", string.Empty);
-        this.IsClose = (int)GameGlobal.GetXElementAttributeInt(xml, "IsClose", -1);
-        this.Return = (int)GameGlobal.GetXElementAttributeInt(xml, "Return", -1);
+        this.IsClose = xml.GetXElementAttributeInt("IsClose", -1);
+        this.Return = xml.GetXElementAttributeInt("Return", -1);
         this.Mutex = GameGlobal.GetXElementAttributeStrToList(xml, "Mutex", ",");
-        this.IsInLine = (int)GameGlobal.GetXElementAttributeInt(xml, "IsInLine", -1);
-        this.IsFrozenScreen = (int)GameGlobal.GetXElementAttributeInt(xml, "IsFrozenScreen", -1);
+        this.IsInLine = xml.GetXElementAttributeInt("IsInLine", -1);
+        this.IsFrozenScreen = xml.GetXElementAttributeInt("IsFrozenScreen", -1);
     }
 }
 

@@ -36,7 +36,7 @@ public class ConfigNewBeeFight
         // The key is occupation * 10 + sex, so occupation 2 and sex 1 give 21. Keys stay distinct
         // only while the sex value is 0-9. A pair missing from modelListDic throws
         // KeyNotFoundException.
-        var key = GameGlobal.Data.roleData.Occupation * 10 + (int)GameGlobal.Data.RoleSex;
+        var key = GameGlobal.Data.roleData.Occupation * 10 + GameGlobal.Data.RoleSex;
         var arr = ConfigNewBeeFight.modelListDic[key];
         // Each row needs at least three entries: two model names, then the equipment at index 2.
         // New arrays are returned, so callers can change them.
@@ -53,7 +53,7 @@ public class ConfigNewBeeFight
     public static string[] GetNewBeeEquip()
     {
         if (ConfigNewBeeFight.modelListDic.Count == 0) return null;
-        var key = GameGlobal.Data.roleData.Occupation * 10 + (int)GameGlobal.Data.RoleSex;
+        var key = GameGlobal.Data.roleData.Occupation * 10 + GameGlobal.Data.RoleSex;
         var arr = ConfigNewBeeFight.modelListDic[key];
         string[] equip = new string[1];
         equip[0] = arr[2];

@@ -139,7 +139,7 @@ public class ConfigPKUIData : ScriptableObject, INodeData<ConfigPublicItem>,ICon
     #region INodeData成员
     public ConfigPublicItem[] NodeList
     {
-        set { _NodeList = (ConfigPublicItem[])value; }
+        set { _NodeList = value; }
         get { return _NodeList; }
     }
 

@@ -26,8 +26,8 @@ public class ConfigPartpercent : ScriptableObject, INodeData<PartpercentNode>, I
 
     public PartpercentNode[] NodeList
     {
-        set { _NodeList = (PartpercentNode[])value; }
-        get { return (PartpercentNode[])_NodeList; }
+        set { _NodeList = value; }
+        get { return _NodeList; }
     }
 
     public string PathXML

@@ -29,7 +29,7 @@ public class ConfigPetSkillData : ScriptableObject, INodeData<PetSkillDataItem>,
     #region INodeData成员
     public PetSkillDataItem[] NodeList
     {
-        set { _NodeList = (PetSkillDataItem[])value; }
+        set { _NodeList = value; }
         get { return _NodeList; }
     }
 

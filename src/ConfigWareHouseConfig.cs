@@ -134,11 +134,11 @@ public class WareHouseConfigBase
 
     public void CopyFrom(XElement xml)
     {
-        this.VipOpenLevel = (int)GameGlobal.GetXElementAttributeInt(xml, "VipOpenLevel", -1);
-        this.MaxNum = (int)GameGlobal.GetXElementAttributeInt(xml, "MaxNum", -1);
-        this.Colum = (int)GameGlobal.GetXElementAttributeInt(xml, "Colum", -1);
-        this.Row = (int)GameGlobal.GetXElementAttributeInt(xml, "Row", -1);
-        this.weekLimitNum = (int)GameGlobal.GetXElementAttributeInt(xml, "weekLimitNum", -1);
+        this.VipOpenLevel = xml.GetXElementAttributeInt("VipOpenLevel", -1);
+        this.MaxNum = xml.GetXElementAttributeInt("MaxNum", -1);
+        this.Colum = xml.GetXElementAttributeInt("Colum", -1);
+        this.Row = xml.GetXElementAttributeInt("Row", -1);
+        this.weekLimitNum = xml.GetXElementAttributeInt("weekLimitNum", -1);
         this.NPCID = GameGlobal.GetXElementAttributeStr(xml, "NPCID", string.Empty);
     }
 }
@@ -160,13 +160,13 @@ public class WareHouseconfig
 
     public void CopyFrom(XElement xml)
     {
-        this.ID = (int)GameGlobal.GetXElementAttributeInt(xml, "ID", -1);
-        this.IndexID = (int)GameGlobal.GetXElementAttributeInt(xml, "IndexID", -1);
-        this.OpenDefault = (int)GameGlobal.GetXElementAttributeInt(xml, "OpenDefault", -1);
-        this.defauseNum = (int)GameGlobal.GetXElementAttributeInt(xml, "defauseNum", -1);
-        this.residueOpenVip = (int)GameGlobal.GetXElementAttributeInt(xml, "residueOpenVip", -1);
+        this.ID = xml.GetXElementAttributeInt("ID", -1);
+        this.IndexID = xml.GetXElementAttributeInt("IndexID", -1);
+        this.OpenDefault = xml.GetXElementAttributeInt("OpenDefault", -1);
+        this.defauseNum = xml.GetXElementAttributeInt("defauseNum", -1);
+        this.residueOpenVip = xml.GetXElementAttributeInt("residueOpenVip", -1);
         this.deblockNumConsume = GameGlobal.GetXElementAttributeStr(xml, "deblockNumConsume", string.Empty);
-        this.deblockNum = (int)GameGlobal.GetXElementAttributeInt(xml, "deblockNum", -1);
+        this.deblockNum = xml.GetXElementAttributeInt("deblockNum", -1);
     }
 
 

@@ -87,7 +87,7 @@ public class ConsumePanelItem : MonoBehaviour
         InitConsumeList(stringList);
         // Not clamped. Unity limits fillAmount to 0..1, so an over-target value shows a full bar;
         // a costNum of 0 divides by zero.
-        float fillValue = (float)currValue / (float)itemData.costNum;
+        float fillValue = currValue / (float)itemData.costNum;
         Bar.fillAmount = fillValue;
         // Shown progress is capped at the tier's target; for example, 1500 spent on a 1000 tier
         // shows 1000.

@@ -92,7 +92,7 @@ public class DBBufferBoxItem :NKMonoBehaviour
                         int BufferVal = 0;
                         // Bits 42 to 62 of BufferVal hold a 21-bit amount (mask 2097151 = 2^21 -
                         // 1) that is formatted into the disappear hint.
-                        BufferVal = (int) ((buff.bufferData.BufferVal >> 42) & (long) 2097151);
+                        BufferVal = (int) ((buff.bufferData.BufferVal >> 42) & 2097151);
                         if (BufferVal > 0) { 
                             string DisappearString = string.Format(GameGlobal.GetLang(node.Disappear), BufferVal);
                             HintMsgView.Hint(DisappearString);

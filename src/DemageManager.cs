@@ -25,7 +25,7 @@ public class DemageManager
     {
         for (int i = 0; i < c_PreloadCount && DemageUIPrefab != null; ++i)
         {
-            GameObject ui = Object.Instantiate(DemageUIPrefab, parent) as GameObject;
+            GameObject ui = Object.Instantiate(DemageUIPrefab, parent);
             ui.SetActive(false);
             m_Pool.Enqueue(ui);
             yield return null;

@@ -134,7 +134,7 @@ public class DramaObj
 		{
 			return;
 		}
-		GameObject gameObj = (GameObject)GameObject.Instantiate(req.m_loadObj as GameObject);
+		GameObject gameObj = GameObject.Instantiate(req.m_loadObj as GameObject);
 		Transform yingZi = gameObj.transform.Find ("yingzi");
 		if (yingZi) {
 			yingZi.gameObject.SetActive(false);
@@ -231,7 +231,7 @@ public class DramaObj
 		Vector3 rotation = (Vector3)req.m_sysUser3;
 		string parentPath = (string)req.m_sysUser4;
 
-		var mountObj = UnityEngine.Object.Instantiate(req.m_loadObj as GameObject) as GameObject;
+		var mountObj = UnityEngine.Object.Instantiate(req.m_loadObj as GameObject);
 
 		var data = new DramaMountData(){ m_mountObj = mountObj, m_parentPath = parentPath, m_position = position, m_rotation = rotation, m_scale = scale };
 		mountObjDic[parentPath] = data;
@@ -286,7 +286,7 @@ public class DramaObj
 			return;
 		}
 
-		var mountObj = UnityEngine.Object.Instantiate(req.m_loadObj as GameObject) as GameObject;
+		var mountObj = UnityEngine.Object.Instantiate(req.m_loadObj as GameObject);
 		GlobalMethod.EffectShowOrHideByQualityOrLowMemory (mountObj);
 		var data = req.m_sysUser as DramaEffectData;
 		data.m_mountObj = mountObj;

@@ -276,7 +276,7 @@ public class EquipTipsView : MonoBehaviour
 		if (_tempObjList.Count > 0)
 		{
 			// Layout spacing appears only between rows, so n rows add n - 1 gaps.
-			height += this._textContainer.GetComponent<VerticalLayoutGroup>().spacing * (float)(_tempObjList.Count - 1);
+			height += this._textContainer.GetComponent<VerticalLayoutGroup>().spacing * (_tempObjList.Count - 1);
 		}
 		height += this._equipScore.GetComponent<RectTransform>().sizeDelta.y;
 		// Clamp the scroll area so Top + Mid + Down never exceeds _maxSize, then raise it to at
@@ -304,7 +304,7 @@ public class EquipTipsView : MonoBehaviour
 		{
 			// Total panel height is Top + Mid + Down plus two gaps of MSpacing, the same spacing
 			// that Awake assigned to this object's VerticalLayoutGroup.
-			this._mHeightDelta += this.MSpacing * (float)(this._clildList.Count - 1);
+			this._mHeightDelta += this.MSpacing * (this._clildList.Count - 1);
 		}
 		return this._mHeightDelta;
 	}
@@ -468,7 +468,7 @@ public class EquipTipsView : MonoBehaviour
 		sliderText.text = string.Format("{0}/{1}", good.AppendPropLev, maxZhuijiaLevelByGoodsData);
 		// Integer fields are cast to float so the fill is a fraction. A max level of 0 would
 		// produce an infinity or NaN fill.
-		slider.value = (float)good.AppendPropLev / (float)maxZhuijiaLevelByGoodsData;
+		slider.value = good.AppendPropLev / (float)maxZhuijiaLevelByGoodsData;
 		additionalText.text = EquipScoreMgr.Share.GetAddMagicStr(good, -1);
 	}
 
@@ -527,7 +527,7 @@ public class EquipTipsView : MonoBehaviour
 		{
 			this.packItem._packItemType = this.m_PackItemType;
 			this.packItem.GoodInfo = good;
-			string tipsQualityBgName = GlobalMethod.GetTipsQualityBgName((int)good.Quality);
+			string tipsQualityBgName = GlobalMethod.GetTipsQualityBgName(good.Quality);
 			this.packItem._qualityLine.gameObject.SetActive(false);
 			this.packItem._qualityLine.transform.localPosition = new Vector3(120f, 0f, 0f);
 			this.packItem._outLine.gameObject.SetActive(false);
@@ -544,7 +544,7 @@ public class EquipTipsView : MonoBehaviour
 				base.transform.Find("Top/TipIcon/Leftxk").gameObject.SetActive(true);
 			}
 		}
-		string qualityBgName = GlobalMethod.GetTipsQualityBgName((int)good.Quality);
+		string qualityBgName = GlobalMethod.GetTipsQualityBgName(good.Quality);
 		MeltaZoLoadAysnMgr.Instance.OnLoadSprite(this._qualityLine, "TipsView", qualityBgName, true, false);
 		this._qualityLine.gameObject.SetActive(true);
 		// Quality indexes EquipHeadNames, so it must stay within 0..5; index 5 adds no prefix.
@@ -553,7 +553,7 @@ public class EquipTipsView : MonoBehaviour
 			"<color=#",
 			goodNode.GoodsColor,
 			">",
-			GameGlobal.GetLang(this.EquipHeadNames[(int)good.Quality]),
+			GameGlobal.GetLang(this.EquipHeadNames[good.Quality]),
 			GameGlobal.GetLang(goodNode.Title),
 			GameGlobal.GetLang(this.GetPolishName(good)),
 			this.GetFrogeStr(good),
@@ -702,7 +702,7 @@ public class EquipTipsView : MonoBehaviour
 		}
 		if (good.EpicPro.online != null)
 		{
-			return GameGlobal.GetLang(DataTableManager.Get<ConfigPolishName>().GetAffixName((int)good.Quality, good.EpicPro.online.Count));
+			return GameGlobal.GetLang(DataTableManager.Get<ConfigPolishName>().GetAffixName(good.Quality, good.EpicPro.online.Count));
 		}
 		return string.Empty;
 	}

@@ -243,7 +243,7 @@ public class FunOpenView : BaseView
 
         // frame goes from 1/Times up to 1. Each tick moves the icon that fraction of the remaining
         // way to endPos, so it lands exactly on the last tick.
-        float frame = (float)timer.CurrentTimes / (float)timer.Times;
+        float frame = timer.CurrentTimes / (float)timer.Times;
         float beframe = 1 - frame;
         targs.funObj.transform.position = beframe * targs.funObj.transform.position + targs.endPos * (frame);
         // The size shrinks linearly from 100 to 72. At the halfway tick it is 100 - 14 = 86.
@@ -677,7 +677,7 @@ public class FunTrailerView : BaseView
         // The configured rotation is applied on top of the loader's own local rotation.
         go.transform.localRotation = Quaternion.Euler(modelInfo.VectModelRotate) * goParent.transform.localRotation;
         go.transform.localPosition = modelInfo.VectModelPos;
-        go.transform.localScale = Vector3.one * (float)modelInfo.modelScale;
+        go.transform.localScale = Vector3.one * modelInfo.modelScale;
 
         if (modelInfo.IsRotate > 0)
         {
@@ -737,7 +737,7 @@ public class FunTrailerView : BaseView
         }, -1);
         model.name = "MonsterNpcLoader";
         model.transform.localPosition = Vector3.zero;
-        model.transform.localScale = (float)(modelInfo.modelScale) * Vector3.one;
+        model.transform.localScale = modelInfo.modelScale * Vector3.one;
 
         //添加到rolePoint下
         GameUtility.AddChild(rolePoint.gameObject, model, true);

@@ -319,7 +319,7 @@ using UnityEngine;
                 // Both callbacks use the same WaitTime and fire on the same frame. The first plays
                 // the effect and animation on the old object, and the second rebuilds the monster,
                 // skipping it if it is gone or dead.
-                GlobalMethod.DelayAct((float)node.WaitTime, () =>
+                GlobalMethod.DelayAct(node.WaitTime, () =>
                 {
                     if (monsterInfo.GameObj != null)
                         GameGlobal.AddEffectToMonstePos(monsterInfo.GameObj, node.EffectTo, node.EffectLifeTime);
@@ -332,7 +332,7 @@ using UnityEngine;
                         animator.CrossFade(node.AnimName, 0.1f);
                 });
 
-                GlobalMethod.DelayAct((float)node.WaitTime, () =>
+                GlobalMethod.DelayAct(node.WaitTime, () =>
                 {
                     NpcInfo theNpcInfo = WorldSystem.Instance.GetNpcInfo(transData.RoleID);
                     if (theNpcInfo != null && !theNpcInfo.IsDead())

@@ -25,7 +25,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
 
         string strPacket = string.Empty;
-        strPacket = StringUtil.substitute("{0}:{1}:{2}:{3}", (object)GameGlobal.Data.RoleID, dbId, holeId, upStoneId);
+        strPacket = StringUtil.substitute("{0}:{1}:{2}:{3}", GameGlobal.Data.RoleID, dbId, holeId, upStoneId);
         tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1287));
     }
     public static void Sprite_StoneSynthesis(int stoneId, int num)

@@ -248,7 +248,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         var taskNode = req.m_sysUser as TaskNode;
 
         // 场景剧情的触发机关
-        GameObject gameObj = UnityEngine.Object.Instantiate(obj) as GameObject;
+        GameObject gameObj = UnityEngine.Object.Instantiate(obj);
         gameObj.name = "Scene_FilmTrigger";
         // X and Y in the task data map to world X and Z; the height is sampled from the terrain at
         // that point so the trigger sits on the ground.

@@ -496,7 +496,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 				case 42:
 				case 43:
 				case 47:
-					SpriteTalkTaskComplete(0x60000000 + (int)npcid, type, curTask.ID);
+					SpriteTalkTaskComplete(0x60000000 + npcid, type, curTask.ID);
 					break;
 			}
 		}

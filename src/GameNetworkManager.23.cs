@@ -558,7 +558,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         {
             Agent agent = WorldSystem.Instance.PlayerSelf.GameObj.GetComponent<Agent>();
             // Move speed is applied even if roleData is null, because it does not depend on it.
-            agent.UpdateSpeed((float)(msgAttribute.MoverSpeed));
+            agent.UpdateSpeed(msgAttribute.MoverSpeed);
         }
         if (GameGlobal.Data.roleData != null)
         {

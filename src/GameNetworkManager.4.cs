@@ -700,7 +700,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,TeldeRia
         // Exactly three fields are expected, and the result code is in the third. Parsing uses
         // int.Parse, so a non-numeric field throws instead of being skipped. Codes outside 1 to 7
         // show no hint, but the wait indicator has already been hidden.
-        if (!GameGlobal.AssertException(e.fields.Length == 3, string.Format(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), (object)e.fields.Length, (TCPServerCmds)e.CmdID))) return;
+        if (!GameGlobal.AssertException(e.fields.Length == 3, string.Format(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPServerCmds)e.CmdID))) return;
         switch (int.Parse(e.fields[2]))
         {
             case 1:
@@ -752,7 +752,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,TeldeRia
         // Only one field is expected: a code of zero or above means success, and a negative code
         // selects a message. A negative code outside -1 to -6 leaves the text empty, and an empty
         // string is still passed through GetLang and Hint.
-        if (!GameGlobal.AssertException(e.fields.Length == 1, string.Format(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), (object)e.fields.Length, (TCPServerCmds)e.CmdID))) return;
+        if (!GameGlobal.AssertException(e.fields.Length == 1, string.Format(GameGlobal.GetLang("命令参数个数错误: {0}, 命令: {1}"), e.fields.Length, (TCPServerCmds)e.CmdID))) return;
         int indexId = Convert.ToInt32(e.fields[0]);
         if (indexId >= 0)
         {

@@ -198,7 +198,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager> , IGameN
 			return;
 		}
 		string outString = string.Empty;
-		outString = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, categoryID, (int)isOpen);
+		outString = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, categoryID, isOpen);
 		tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, outString, (int)TCPOutPacketType.MODE_DRESS));
 	}
 

@@ -147,7 +147,7 @@ public class GetMoreFashionView : UIFramework.BaseView
         // This view is closed before the shop is pushed, so the shop opens above the screen
         // underneath instead of above this one.
         CloseView();
-        ShopRechargeContext c = new ShopRechargeContext((object)ShopTabType.diamond, 4, 0);
+        ShopRechargeContext c = new ShopRechargeContext(ShopTabType.diamond, 4, 0);
         UISystem.Push(c, false);
     }
     /// <summary>

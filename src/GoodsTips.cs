@@ -228,7 +228,7 @@ public class GoodsTips : MonoBehaviour
         }
         if (this._tempObjList.Count > 0)
         {
-            num += this._textContainer.GetComponent<VerticalLayoutGroup>().spacing * (float)(this._tempObjList.Count - 1);
+            num += this._textContainer.GetComponent<VerticalLayoutGroup>().spacing * (this._tempObjList.Count - 1);
         }
         // Caps the description area so that Top, Mid and Down together fit inside _maxSize. The
         // extra rows added after this cap (30, 30 and 70) are not limited by it.
@@ -260,7 +260,7 @@ public class GoodsTips : MonoBehaviour
         }
         if (this._clildList.Count > 0)
         {
-            this._mHeightDelta += this.MSpacing * (float)(this._clildList.Count - 1);
+            this._mHeightDelta += this.MSpacing * (this._clildList.Count - 1);
         }
         return this._mHeightDelta + 6f;
     }
@@ -304,16 +304,16 @@ public class GoodsTips : MonoBehaviour
             long num2;
             if (good.gainTime <= 0L)
             {
-                num2 = (long)goodsXmlNodeByID.validity;
+                num2 = goodsXmlNodeByID.validity;
             }
             else
             {
                 // gainTime is in milliseconds and validity is in seconds. The remaining time is
                 // the gain time minus now, converted to seconds, plus the validity. A gainTime of
                 // zero or less is treated as not yet started, so the full validity is shown.
-                num2 = (good.gainTime - TimeManager.GetCorrectLocalTimeTick()) / 1000L + (long)goodsXmlNodeByID.validity;
+                num2 = (good.gainTime - TimeManager.GetCorrectLocalTimeTick()) / 1000L + goodsXmlNodeByID.validity;
             }
-            if (num2 > (long)goodsXmlNodeByID.TimeLimit)
+            if (num2 > goodsXmlNodeByID.TimeLimit)
             {
                 Color color;
                 ColorUtility.TryParseHtmlString("#" + GameGlobal.COLOR_GREEN, out color);
@@ -399,7 +399,7 @@ public class GoodsTips : MonoBehaviour
     {
         // The footer is shown only while the impounded item's end time, in seconds, is still in
         // the future.
-        if (good.jail_goods_id != 0 && (long)good.jail_end_time > TimeManager.GetCorrectLocalTimeTick() / 1000L)
+        if (good.jail_goods_id != 0 && good.jail_end_time > TimeManager.GetCorrectLocalTimeTick() / 1000L)
         {
             GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(good.jail_goods_id);
             // The expanded footer is 110 high and the collapsed one is 30. GetHeightDelta reads
@@ -603,7 +603,7 @@ public class GoodsTips : MonoBehaviour
             // the result into seconds. A cooldown that has already ended gives zero or less, and
             // the CountDownTime setter then hides the limit text instead of starting the
             // countdown.
-            this.CountDownTime = (float)(good.cdLeft + good.cdStart - GameGlobal.GetCorrectLocalTimeTick()) * 0.001f;
+            this.CountDownTime = (good.cdLeft + good.cdStart - GameGlobal.GetCorrectLocalTimeTick()) * 0.001f;
             flag = true;
         }
         else

@@ -429,7 +429,7 @@ public class Guide
                     HintMsgView.Hint(GameGlobal.GetLang("请先加入公会"));
 
                 }
-                else if (GameGlobal.GetMapSceneUIClass() == SceneUIClasses.GuildSence && FubenSystemUIView.guildId > 0 && FubenSystemUIView.guildId == (int)GameGlobal.Data.roleData.Faction)
+                else if (GameGlobal.GetMapSceneUIClass() == SceneUIClasses.GuildSence && FubenSystemUIView.guildId > 0 && FubenSystemUIView.guildId == GameGlobal.Data.roleData.Faction)
                 {
                     HintMsgView.Hint(GameGlobal.GetLang("您已经在当前场景中"));
                 }
@@ -438,7 +438,7 @@ public class Guide
 
                 {
 
-                    ChangeMapMgr.Share.ChangeMapToGuild((int)GameGlobal.Data.roleData.Faction);
+                    ChangeMapMgr.Share.ChangeMapToGuild(GameGlobal.Data.roleData.Faction);
 
                 }
 
@@ -452,7 +452,7 @@ public class Guide
 
                 // These cases pass the role's Faction as the extra lookup argument, so the NPC is
                 // resolved for the player's guild.
-                TaskManager.TaskInfo findnpc = TaskManager.GetAutoFindNPCInfo(id, TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_NPCDLG, (int)GameGlobal.Data.roleData.Faction);
+                TaskManager.TaskInfo findnpc = TaskManager.GetAutoFindNPCInfo(id, TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_NPCDLG, GameGlobal.Data.roleData.Faction);
 
                 TaskManager.AutoFindRoad(findnpc, 2000);
 
@@ -462,7 +462,7 @@ public class Guide
 
             case (int)AutoFindFuncType.AFFT_GROUPASKHELP:
 
-                TaskManager.TaskInfo findnpc3 = TaskManager.GetAutoFindNPCInfo(id, TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_NPCDLG, (int)GameGlobal.Data.roleData.Faction);
+                TaskManager.TaskInfo findnpc3 = TaskManager.GetAutoFindNPCInfo(id, TeldeRia.Common.Enum.ExtActionTypes.EXTACTION_NPCDLG, GameGlobal.Data.roleData.Faction);
 
                 TaskManager.AutoFindRoad(findnpc3, 2000);
 

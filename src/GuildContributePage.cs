@@ -243,7 +243,7 @@ public class GuildContributePage : MonoBehaviour
         // The score is derived from the counts, e.g. 2 gold × 10 + 1 diamond × 30 = 50.
         allfeat = goldCoinTime * GoldFeat + DiamondTime * DiamondFeat;
         _feat.text = allfeat + "/" + Maxfeat;
-        _contributeSlider.value = (float)allfeat / (float)Maxfeat;
+        _contributeSlider.value = allfeat / (float)Maxfeat;
 
 
 

@@ -160,10 +160,10 @@ public class GuildMemberPage : MonoBehaviour
         {
             this._AddMemberWin.SetActive(false);
         });
-        EventTriggerListener.Get(this.transform.Find("AddGuildMember/Panel/Close").GetComponent<Button>().gameObject).onDown = (EventTriggerListener.VoidDelegate)((GameObject o) =>
+        EventTriggerListener.Get(this.transform.Find("AddGuildMember/Panel/Close").GetComponent<Button>().gameObject).onDown = (GameObject o) =>
         {
             GlobalMethod.PlayUISound("ui_8", "ui");
-        });
+        };
 
         btn_backToRoleInfo.onClick.AddListener(BackToQuery);
         btn_sendAddMember.onClick.AddListener(SendAddMember);

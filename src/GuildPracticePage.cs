@@ -235,7 +235,7 @@ public class GuildPracticePage : MonoBehaviour
             // the smaller of coins per training and contribution per training, capped at num. For
             // example, 700 coins at 100 each gives 7, and 90 contribution at 20 each gives 4, so
             // num9 is 4. num3 and num4 must be nonzero here or the division throws.
-            long num7 = num2 / (long)num4;
+            long num7 = num2 / num4;
             int num8 = bangGong / num3;
 
             long num9 = num7;
@@ -244,8 +244,8 @@ public class GuildPracticePage : MonoBehaviour
 
             // num10 and num11 are used only in the prompt text. The request itself carries only
             // the skill id, so the server decides how many trainings actually happen.
-            long num10 = num9* (long)num4;
-            long num11 = num9* (long)num3;
+            long num10 = num9* num4;
+            long num11 = num9* num3;
             if (num10 > GameGlobal.Data.roleData.Money1)
             {
                 string[] buttonList4 = new string[]
@@ -445,7 +445,7 @@ public class GuildPracticePage : MonoBehaviour
                 Slider component = gameObject.transform.Find("Slider").GetComponent<Slider>();
                 component.gameObject.SetActive(!(num2 == 0));
 
-                float value = (familyBuffer.UpperLimit == 0) ? 0f : ((float)GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)familyBuffer.UpperLimit);
+                float value = (familyBuffer.UpperLimit == 0) ? 0f : (GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)familyBuffer.UpperLimit);
                 component.value = value;
 
                 Text component2 = gameObject.transform.Find("LvText").GetComponent<Text>();
@@ -532,7 +532,7 @@ public class GuildPracticePage : MonoBehaviour
 
                     Slider component = gameObject.transform.Find("Slider").GetComponent<Slider>();
                     component.gameObject.SetActive(!(num == 0));
-                    float value = (v.UpperLimit == 0) ? 0f : ((float)GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)v.UpperLimit);
+                    float value = (v.UpperLimit == 0) ? 0f : (GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)v.UpperLimit);
                     component.value = value;
 
                     Text component2 = gameObject.transform.Find("LvText").GetComponent<Text>();
@@ -620,7 +620,7 @@ public class GuildPracticePage : MonoBehaviour
             StringBuilder stringBuilder2 = new StringBuilder();
             string text = stringBuilder2.Append(skillDataByID.Exp).Append("/").Append(this._nowSelectedSkill.UpperLimit).ToString();
             this._skillExpText.text = text;
-            float value = (this._nowSelectedSkill.UpperLimit == 0) ? 0f : ((float)skillDataByID.Exp / ((float)this._nowSelectedSkill.UpperLimit));
+            float value = (this._nowSelectedSkill.UpperLimit == 0) ? 0f : (skillDataByID.Exp / ((float)this._nowSelectedSkill.UpperLimit));
             this._skillExp.value = value;
         }
         else

@@ -183,7 +183,7 @@ public class GuildShopPage : MonoBehaviour
             int toAdd = tabList.Count - _guildShopTabPool.Count;
             for (int i = 0; i < toAdd; i++)
             {
-                GameObject InstanceObj = Instantiate(_guildShopTabItem) as GameObject;
+                GameObject InstanceObj = Instantiate(_guildShopTabItem);
                 InstanceObj.transform.SetParent(this.transform.Find("TabGroup"));
                 InstanceObj.transform.localPosition = Vector3.zero;
                 InstanceObj.transform.localScale = Vector3.one;
@@ -255,7 +255,7 @@ public class GuildShopPage : MonoBehaviour
         // refresh.
         while (_guildItemPool.Count < showList.Count)
         {
-            GameObject Go = Instantiate(_guildShopItem) as GameObject;
+            GameObject Go = Instantiate(_guildShopItem);
             Go.transform.SetParent(_guildItemGrid);
             Go.transform.localPosition = Vector3.zero;
             Go.transform.localScale = Vector3.one;

@@ -344,7 +344,7 @@ public class HintMsgView : BaseView
         var bulletin = transform.Find("BulletinMsgNotice").gameObject;
         // A copy is parented to the top root so the bulletin draws above other UI. The template is
         // left in place.
-        BulletinMsgNotice = GameObject.Instantiate(bulletin) as GameObject;
+        BulletinMsgNotice = GameObject.Instantiate(bulletin);
         BulletinMsgNotice.transform.SetParent(UISystem.GetTopRoot());
         BulletinMsgNotice.transform.localScale = Vector3.one;
         BulletinMsgNotice.transform.localPosition = new Vector3(0, 180, 0);
@@ -691,7 +691,7 @@ public class HintMsgView : BaseView
         }
         if (go == null)
         {
-            go = GameObject.Instantiate(obj_flyMsg) as GameObject;
+            go = GameObject.Instantiate(obj_flyMsg);
             go.transform.SetParent(UISystem.GetCoverRoot());
             go.transform.SetAsFirstSibling();
             MonoEventManager.Subscribe(go, "hideFlyMsg", "HintMsgView", delegate
@@ -756,7 +756,7 @@ public class HintMsgView : BaseView
 
         if (go == null && obj_flyMsg != null)
         {
-            go = GameObject.Instantiate(obj_flyMsg) as GameObject;
+            go = GameObject.Instantiate(obj_flyMsg);
             if (go != null)
             {
                 go.transform.SetParent(UISystem.GetCoverRoot());
@@ -1357,7 +1357,7 @@ public class HintMsgView : BaseView
         {
             for (int i = 0; i < leftCount; i++)
             {
-                GameObject item = GameObject.Instantiate(goodItem) as GameObject;
+                GameObject item = GameObject.Instantiate(goodItem);
                 item.transform.SetParent(goodPatent);
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = Vector3.one;
@@ -1425,7 +1425,7 @@ public class HintMsgView : BaseView
         goodItem.SetActive(false);
         foreach (var item in dict)
         {
-            GameObject child = GameObject.Instantiate(goodItem) as GameObject;
+            GameObject child = GameObject.Instantiate(goodItem);
             child.transform.SetParent(goodPatent);
             child.transform.localScale = Vector3.one;
             Vector3 vct = child.transform.position;
@@ -1554,7 +1554,7 @@ public class HintMsgView : BaseView
         GameObject go = null;
         if (!MessageBoxObjectPoolManager.Instance.Spwaner(out go))
         {
-            go = GameObject.Instantiate(obj_msgBox) as GameObject;
+            go = GameObject.Instantiate(obj_msgBox);
         }
         go.transform.SetParent(UISystem.GetMaskRoot());
         go.transform.SetAsLastSibling();
@@ -1802,7 +1802,7 @@ public class HintMsgView : BaseView
         GameObject go = null;
         if (!MessageBoxObjectPoolManager.Instance.Spwaner(out go))
         {
-            go = GameObject.Instantiate(obj_msgBox) as GameObject;
+            go = GameObject.Instantiate(obj_msgBox);
         }
         if (bMsgShowToTop)
         {
@@ -1945,7 +1945,7 @@ public class HintMsgView : BaseView
         GameObject go = null;
         if (!MessageBoxObjectPoolManager.Instance.Spwaner(out go))
         {
-            go = GameObject.Instantiate(obj_msgBox) as GameObject;
+            go = GameObject.Instantiate(obj_msgBox);
         }
         if (bMsgShowToTop)
         {
@@ -2383,7 +2383,7 @@ public class HintMsgView : BaseView
                 typeList.Add(singleTypeStr, false);
             }
         }
-        GameObject go = GameObject.Instantiate(obj_linkMsgBox) as GameObject;
+        GameObject go = GameObject.Instantiate(obj_linkMsgBox);
         if (bMsgShowToTop)
         {
             go.transform.SetParent(UISystem.GetTopRoot());
@@ -2536,7 +2536,7 @@ public class HintMsgView : BaseView
         if (GuideManager.IsPlaying()) { return; }
 
 
-        GameObject go = GameObject.Instantiate(obj_NeedItemBox) as GameObject;
+        GameObject go = GameObject.Instantiate(obj_NeedItemBox);
         go.transform.SetParent(selfTran);
         go.transform.SetSiblingIndex(selfTran.childCount - 3);
         GlobalMethod.PlayUISound("tankuang", "ui");
@@ -2801,7 +2801,7 @@ public class HintMsgView : BaseView
 
         if (GuideManager.IsPlaying()) { return; }
 
-        GameObject go = GameObject.Instantiate(obj_costBox) as GameObject;
+        GameObject go = GameObject.Instantiate(obj_costBox);
         go.transform.SetParent(selfTran);
         go.transform.SetSiblingIndex(selfTran.childCount - 3);
         go.transform.localScale = Vector3.one;
@@ -2884,7 +2884,7 @@ public class HintMsgView : BaseView
 
 
         GlobalMethod.PlayUISound("tankuang", "ui");
-        GameObject go = GameObject.Instantiate(obj_NeedCoinBox) as GameObject;
+        GameObject go = GameObject.Instantiate(obj_NeedCoinBox);
 
         go.transform.SetParent(selfTran);
         go.transform.SetSiblingIndex(selfTran.childCount - 3);

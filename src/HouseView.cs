@@ -916,7 +916,7 @@ public class HouseView : BaseView
         float sclWidth = this.scl_items.GetComponent<RectTransform>().sizeDelta.x;
         // offsetIndex / 2 is integer division, so the scroll moves by one itemSpace step for every
         // two items. For example, index 5 gives 2 * (100 / (contentWidth - sclWidth - 100)).
-        this.scl_items.horizontalNormalizedPosition = (float)(offsetIndex / 2) * ((float)this.itemSpace / (contentWidth - sclWidth - (float)this.itemSpace));
+        this.scl_items.horizontalNormalizedPosition = offsetIndex / 2 * (itemSpace / (contentWidth - sclWidth - itemSpace));
         yield break;
     }
 

@@ -51,7 +51,7 @@ public class InlayGemItem : MonoBehaviour
 		txt_GemText = base.transform.Find("GemText/Bg/Text").GetComponent<Text>();
 		gemText = base.transform.Find("GemText").gameObject;
 		selectBg = base.transform.Find("Gem/SelectBg");
-		btn_click = transform.GetComponent<Toggle>() as Toggle;
+		btn_click = transform.GetComponent<Toggle>();
 		btnView = transform.GetComponent<ButtonView>();
 	}
 

@@ -80,7 +80,7 @@ public class InlayGemView : BaseView
 		if (Input.GetMouseButtonDown(0) && EventSystem.current.IsPointerOverGameObject() || Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
 		{
 			PointerEventData eventData = new PointerEventData(EventSystem.current);
-			eventData.position = Input.touchCount > 0 ? (Vector2)Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+			eventData.position = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
 			List<RaycastResult> results = new List<RaycastResult>();
 			EventSystem.current.RaycastAll(eventData, results);
 			GameObject go = results.Count > 0 ? results[0].gameObject : null;

@@ -249,7 +249,7 @@ public class JiaoYiSuoView : BaseView
                 SetBigPart(GOLD_TRADE);
 
                 SetNewPart((int)JinbiPlayerShopOpenIndex);
-                if ((int)JinbiPlayerShopOpenIndex == 0)
+                if (JinbiPlayerShopOpenIndex == 0)
                 {
                     m_PlayerGoldTradeUI.TGoldUI.OnCilckConcernBtn2();
                 }
@@ -352,7 +352,7 @@ public class JiaoYiSuoView : BaseView
         }
         else
         {
-            SetLockGoodsPosition(btm.bEquip, (int)SELL_PAGE);
+            SetLockGoodsPosition(btm.bEquip, SELL_PAGE);
         }
 
         // The preselected good applies to this entry only. Later toggle switches see -1 and do not

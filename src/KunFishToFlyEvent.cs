@@ -32,7 +32,7 @@ public class KunFishToFlyEvent : MonoBehaviour
     void Start()
     {
         //投影
-        ShadowPorject = Instantiate(TeldeRia.Common.Resource.NKForeverCachMgr.Instance.GetKunShadowProjector() as GameObject);
+        ShadowPorject = Instantiate(TeldeRia.Common.Resource.NKForeverCachMgr.Instance.GetKunShadowProjector());
         ShadowPorject.transform.parent = this.transform;
         ShadowPorject.name = "KunShadowPorject";
         ShadowPorject.layer = LayerMask.NameToLayer("KunFish");

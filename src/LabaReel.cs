@@ -63,7 +63,7 @@ public class LabaReel : MonoBehaviour
         }
         // Each slot is a fixed fraction of a turn. With reelMeshCount 9, index 2 rotates the reel
         // to -80 degrees.
-        float rotatez = index * (-360f / (float)Constants.reelMeshCount);
+        float rotatez = index * (-360f / Constants.reelMeshCount);
         meshGameObj.transform.localRotation = Quaternion.Euler(0, 180, rotatez);
     }
 
@@ -71,7 +71,7 @@ public class LabaReel : MonoBehaviour
     public void SetStartIndex(int index = 1)
     {
 
-        float rotatez = index* (-360f / (float)Constants.reelMeshCount);
+        float rotatez = index* (-360f / Constants.reelMeshCount);
         meshGameObj.transform.localRotation = Quaternion.Euler(0, 180, rotatez);
     }
 
@@ -309,7 +309,7 @@ public class LabaReel : MonoBehaviour
 
             //机器球的个数
 
-            float rotatez = index * (360f / (float)Constants.reelMeshCount) - 180;
+            float rotatez = index * (360f / Constants.reelMeshCount) - 180;
             meshObj.transform.localRotation = Quaternion.Euler(0, 0, rotatez);
 
             //销毁原先的球

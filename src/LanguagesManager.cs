@@ -45,7 +45,7 @@ public class LanguagesManager : MonoBehaviour
                 // The fonts come from the localizationTool prefab, which is parented under this
                 // object so it survives scene loads with it.
                 GameObject prefab = Resources.Load<GameObject>("Prefabs/localizationTool");
-                GameObject g = (GameObject)Instantiate(prefab);
+                GameObject g = Instantiate(prefab);
                 g.transform.SetParent(go.transform);
                 instance.tool = g.GetComponent<LocalizationTool>();
 				instance.chFont = instance.tool.chFont; 

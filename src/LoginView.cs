@@ -888,7 +888,7 @@ public class LoginView : BaseView
         _videoObj = GameObject.Find("PlayCG");
         if (_videoObj == null)
         {
-            _videoObj = GameObject.Instantiate(GameUtility.UIResources("PlayCG")) as GameObject;
+            _videoObj = GameObject.Instantiate(GameUtility.UIResources("PlayCG"));
         }
 
         // Stops any clip coroutine still running so only one is started at a time.

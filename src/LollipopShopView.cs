@@ -351,7 +351,7 @@ public class LollipopShopView : BaseView
 
         // Integer division gives how many the balance affords. For example, a balance of 250 at
         // price 60 gives 4. It is then capped by the remaining purchase limit.
-        m_CurMaxNum = (int)PlayerInfo.GetInt(PlayerInfo.Type.Lolipop) / m_CurTreasureShopItem.NodeLolipop.Price;
+        m_CurMaxNum = PlayerInfo.GetInt(PlayerInfo.Type.Lolipop) / m_CurTreasureShopItem.NodeLolipop.Price;
 
         int hasBuyNums = GlobalMethod.GetArenaSoldNum(m_CurTreasureShopItem.NodeLolipop.ID); //已兑换的数量
         if (m_CurTreasureShopItem.NodeLolipop.ExchangeUpLimit >= 0)
@@ -386,7 +386,7 @@ public class LollipopShopView : BaseView
     {
         // The maximum is recomputed on every change because the balance or the sold counts may
         // have changed since the last update.
-        m_CurMaxNum = (int)PlayerInfo.GetInt(PlayerInfo.Type.Lolipop) / m_CurTreasureShopItem.NodeLolipop.Price;
+        m_CurMaxNum = PlayerInfo.GetInt(PlayerInfo.Type.Lolipop) / m_CurTreasureShopItem.NodeLolipop.Price;
 
         int hasBuyNums = GlobalMethod.GetArenaSoldNum(m_CurTreasureShopItem.NodeLolipop.ID); //已兑换的数量
         if (m_CurTreasureShopItem.NodeLolipop.ExchangeUpLimit >= 0)
@@ -414,7 +414,7 @@ public class LollipopShopView : BaseView
 
         SetUpCurNum();
         // Total is price × quantity. For example, 60 × 3 shows 180.
-        txtAllPrice.text = GlobalMethod.ChangeNumColor((long)(m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum));
+        txtAllPrice.text = GlobalMethod.ChangeNumColor(m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum);
     }
     #endregion
 
@@ -425,12 +425,12 @@ public class LollipopShopView : BaseView
         // this, red when the total cost is more than the balance.
         if (index == 0x65 && index == 0x65)
         {
-            txtHasNum.text = GlobalMethod.ChangeNumColor((long)num);
+            txtHasNum.text = GlobalMethod.ChangeNumColor(num);
         }
         // Needs a selected item. When called from OnEnter before the list has selected one,
         // m_CurTreasureShopItem is still null and this line is skipped.
         if (null != m_CurTreasureShopItem)
-            txtHasNum.text = (m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum <= num) ? GlobalMethod.ChangeNumColor((long)num) : GlobalMethod.ChangeStrColor(PlayerInfo.GetStr(PlayerInfo.Type.Lolipop), "ff0000");
+            txtHasNum.text = (m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum <= num) ? GlobalMethod.ChangeNumColor(num) : GlobalMethod.ChangeStrColor(PlayerInfo.GetStr(PlayerInfo.Type.Lolipop), "ff0000");
     }
     #region 事件
     private void SelectItem(TreasureShopItem item)

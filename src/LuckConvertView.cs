@@ -409,7 +409,7 @@ public class LuckPackView : BaseView
                  // With nothing to exchange the keyboard range is 0 to 0; otherwise it is 1 to
                  // maxNum, and the callback clamps the entered value into that range again.
                  int min = maxNum <= 0 ? 0 : 1;
-                 nui.OpenKeyboardUI((long)min, maxNum, (int i) =>
+                 nui.OpenKeyboardUI(min, maxNum, (int i) =>
                  {
                      i = i >= min ? i : min;
                      i = i <= maxNum ? i : maxNum;

@@ -71,62 +71,62 @@ public class MagicWeaponChongZhuView : BaseView
 
 	private void Awake()
 	{
-		btn_close = ((Component)base.transform.Find("bg/btn_close")).GetComponent<Button>();
-		magicWeaponItem = ((Component)base.transform.Find("bg/bg_full/right/Item")).GetComponent<MagicWeaponPostionItem>();
-		scl_old = ((Component)base.transform.Find("bg/bg_full/left/scl_old")).GetComponent<ScrollRect>();
-		scl_new = ((Component)base.transform.Find("bg/bg_full/middle/scl_new")).GetComponent<ScrollRect>();
-		txt_scoreOld = ((Component)base.transform.Find("bg/bg_full/left/txt_scoreOld")).GetComponent<Text>();
-		txt_scoreNew = ((Component)base.transform.Find("bg/bg_full/middle/txt_scoreNew")).GetComponent<Text>();
-		btn_compare = ((Component)base.transform.Find("bg/bg_full/middle/btn_compare")).GetComponent<Button>();
-		btn_do = ((Component)base.transform.Find("bg/btn_do")).GetComponent<Button>();
-		btn_replace = ((Component)base.transform.Find("bg/btn_replace")).GetComponent<Button>();
-		cryif_DiamondNeed = ((Component)base.transform.Find("bg/bg_full/right/obj_costMoney/cryif_DiamondNeed")).GetComponent<CurrencyInfo>();
-		cryif_DiamondHave = ((Component)base.transform.Find("bg/bg_full/right/obj_costMoney/cryif_DiamondHave")).GetComponent<CurrencyInfo>();
-		cryif_MoneyNeed = ((Component)base.transform.Find("bg/bg_full/right/cryif_MoneyNeed")).GetComponent<CurrencyInfo>();
-		cryif_MoneyHave = ((Component)base.transform.Find("bg/bg_full/right/cryif_MoneyHave")).GetComponent<CurrencyInfo>();
-		obj_costMoney = ((Component)base.transform.Find("bg/bg_full/right/obj_costMoney")).gameObject;
-		obj_costGoods = ((Component)base.transform.Find("bg/bg_full/right/obj_costGoods")).gameObject;
+		btn_close = base.transform.Find("bg/btn_close").GetComponent<Button>();
+		magicWeaponItem = base.transform.Find("bg/bg_full/right/Item").GetComponent<MagicWeaponPostionItem>();
+		scl_old = base.transform.Find("bg/bg_full/left/scl_old").GetComponent<ScrollRect>();
+		scl_new = base.transform.Find("bg/bg_full/middle/scl_new").GetComponent<ScrollRect>();
+		txt_scoreOld = base.transform.Find("bg/bg_full/left/txt_scoreOld").GetComponent<Text>();
+		txt_scoreNew = base.transform.Find("bg/bg_full/middle/txt_scoreNew").GetComponent<Text>();
+		btn_compare = base.transform.Find("bg/bg_full/middle/btn_compare").GetComponent<Button>();
+		btn_do = base.transform.Find("bg/btn_do").GetComponent<Button>();
+		btn_replace = base.transform.Find("bg/btn_replace").GetComponent<Button>();
+		cryif_DiamondNeed = base.transform.Find("bg/bg_full/right/obj_costMoney/cryif_DiamondNeed").GetComponent<CurrencyInfo>();
+		cryif_DiamondHave = base.transform.Find("bg/bg_full/right/obj_costMoney/cryif_DiamondHave").GetComponent<CurrencyInfo>();
+		cryif_MoneyNeed = base.transform.Find("bg/bg_full/right/cryif_MoneyNeed").GetComponent<CurrencyInfo>();
+		cryif_MoneyHave = base.transform.Find("bg/bg_full/right/cryif_MoneyHave").GetComponent<CurrencyInfo>();
+		obj_costMoney = base.transform.Find("bg/bg_full/right/obj_costMoney").gameObject;
+		obj_costGoods = base.transform.Find("bg/bg_full/right/obj_costGoods").gameObject;
 		packItem_cost = PackItem.CreateSmithyIcon(base.transform.Find("bg/bg_full/right/obj_costGoods/packItem_cost"), PackItemType.SmithyCostS);
-		tgl_useMoney = ((Component)base.transform.Find("bg/bg_full/right/tgl_useMoney")).GetComponent<Toggle>();
-		prefabRepSpeItem = ((Component)base.transform.Find("prefabRepSpeItem")).gameObject;
-		LanguagesManager.Instance.OnLoadSprite(((Component)base.transform.Find("bg/bg_full/middle/btn_compare")).GetComponent<Image>(), "smithy", "n_BI", false, false);
+		tgl_useMoney = base.transform.Find("bg/bg_full/right/tgl_useMoney").GetComponent<Toggle>();
+		prefabRepSpeItem = base.transform.Find("prefabRepSpeItem").gameObject;
+		LanguagesManager.Instance.OnLoadSprite(base.transform.Find("bg/bg_full/middle/btn_compare").GetComponent<Image>(), "smithy", "n_BI", false, false);
 	}
 
 	public override void StartEx()
 	{
 		base.StartEx();
-		((UnityEvent)btn_do.onClick).AddListener((UnityAction)OnClickChongZhu);
-		((UnityEvent)btn_replace.onClick).AddListener((UnityAction)OnClickReplace);
-		((UnityEvent<bool>)tgl_useMoney.onValueChanged).AddListener((UnityAction<bool>)delegate
-		{
-			UpdateCostUse();
-		});
-		((UnityEvent)btn_compare.onClick).AddListener((UnityAction)OnClickCompare);
-		((UnityEvent)btn_close.onClick).AddListener((UnityAction)OnClickClose);
+        btn_do.onClick.AddListener(OnClickChongZhu);
+        btn_replace.onClick.AddListener(OnClickReplace);
+        tgl_useMoney.onValueChanged.AddListener(delegate
+        {
+            UpdateCostUse();
+        });
+        btn_compare.onClick.AddListener(OnClickCompare);
+        btn_close.onClick.AddListener(OnClickClose);
 		// Click sounds play on press, and only for enabled buttons where they can be disabled.
-		EventTriggerListener.Get(((Component)btn_do).gameObject, null).onDown = delegate
+		EventTriggerListener.Get(btn_do.gameObject, null).onDown = delegate
 		{
 			if (btn_do.interactable)
 			{
 				GlobalMethod.PlayUISound("ui_5", "ui");
 			}
 		};
-		EventTriggerListener.Get(((Component)btn_replace).gameObject, null).onDown = delegate
+		EventTriggerListener.Get(btn_replace.gameObject, null).onDown = delegate
 		{
 			if (btn_replace.interactable)
 			{
 				GlobalMethod.PlayUISound("ui_5", "ui");
 			}
 		};
-		EventTriggerListener.Get(((Component)btn_compare).gameObject, null).onDown = delegate
+		EventTriggerListener.Get(btn_compare.gameObject, null).onDown = delegate
 		{
 			GlobalMethod.PlayUISound("ui_5", "ui");
 		};
-		EventTriggerListener.Get(((Component)btn_close).gameObject, null).onDown = delegate
+		EventTriggerListener.Get(btn_close.gameObject, null).onDown = delegate
 		{
 			GlobalMethod.PlayUISound("ui_8", "ui");
 		};
-		EventTriggerListener.Get(((Component)tgl_useMoney).gameObject, null).onDown = delegate
+		EventTriggerListener.Get(tgl_useMoney.gameObject, null).onDown = delegate
 		{
 			GlobalMethod.PlayUISound("ui_10", "ui");
 		};
@@ -177,7 +177,7 @@ public class MagicWeaponChongZhuView : BaseView
 		currentScore = 0;
 		if (curGoodsData.FabaoProperty != null && curGoodsData.FabaoProperty.online != null)
 		{
-			AddPropsList(((Component)scl_old.content).transform, curGoodsData.FabaoProperty.online.Values, listCurrentPropItem);
+			AddPropsList(scl_old.content.transform, curGoodsData.FabaoProperty.online.Values, listCurrentPropItem);
 			currentScore = CalculetPropertyScore(curGoodsData.FabaoProperty.online.Values);
 		}
 		txt_scoreOld.text = GameGlobal.GetLang("评分: ") + currentScore;
@@ -191,7 +191,7 @@ public class MagicWeaponChongZhuView : BaseView
 		{
 			// Replace is only possible while a rolled set of new attributes is waiting.
 			btn_replace.interactable = true;
-			AddPropsList(((Component)scl_new.content).transform, curGoodsData.FabaoProperty.substitute, listTargetPropItem);
+			AddPropsList(scl_new.content.transform, curGoodsData.FabaoProperty.substitute, listTargetPropItem);
 			targetScore = CalculetPropertyScore(curGoodsData.FabaoProperty.substitute);
 		}
 		else
@@ -205,7 +205,7 @@ public class MagicWeaponChongZhuView : BaseView
 	{
 		for (int i = 0; i < listPropItem.Count; i++)
 		{
-			((Component)listPropItem[i]).gameObject.SetActive(false);
+            listPropItem[i].gameObject.SetActive(false);
 		}
 	}
 
@@ -256,18 +256,18 @@ public class MagicWeaponChongZhuView : BaseView
 			if (num < listPropItem.Count)
 			{
 				listPropItem[num].Word = proStr;
-				((Component)listPropItem[num]).transform.localScale = Vector3.one;
-				((Component)listPropItem[num]).transform.localPosition = Vector3.zero;
-				((Component)listPropItem[num]).gameObject.SetActive(true);
+                listPropItem[num].transform.localScale = Vector3.one;
+                listPropItem[num].transform.localPosition = Vector3.zero;
+                listPropItem[num].gameObject.SetActive(true);
 			}
 			else
 			{
 				SmithyRepSpeItem repItem = Object.Instantiate(prefabRepSpeItem).AddComponent<SmithyRepSpeItem>();
-				((Component)repItem).gameObject.SetActive(true);
+                repItem.gameObject.SetActive(true);
 				repItem.Word = proStr;
-				((Component)repItem).transform.SetParent(tr);
-				((Component)repItem).transform.localScale = Vector3.one;
-				((Component)repItem).transform.localPosition = Vector3.zero;
+                repItem.transform.SetParent(tr);
+                repItem.transform.localScale = Vector3.one;
+                repItem.transform.localPosition = Vector3.zero;
 				listPropItem.Add(repItem);
 			}
 			num++;

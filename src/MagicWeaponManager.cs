@@ -259,7 +259,7 @@ class MagicWeaponManager
         // Worked example with totalNum 10 and index 3: height is 98*10 + 6*9 = 1034, the offset is
         // 2*104 + 49 + 280 = 537 (both halves use integer division), so t is 1 - 537/1034, about
         // 0.48. Nothing clamps t: index 10 of 10 gives 1 - 1265/1034, about -0.22.
-        float t = 1 - (float)((index - 1) * (SCROLL_RECT_CELL_SIZE_Y + SCROLL_RECT_CELL_SPACING) + SCROLL_RECT_CELL_SIZE_Y / 2 + SCROLL_RECT_HEIGHT / 2) / (float)height;
+        float t = 1 - ((index - 1) * (SCROLL_RECT_CELL_SIZE_Y + SCROLL_RECT_CELL_SPACING) + SCROLL_RECT_CELL_SIZE_Y / 2 + SCROLL_RECT_HEIGHT / 2) / (float)height;
 
         return t;
     }

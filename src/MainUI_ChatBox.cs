@@ -1086,7 +1086,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 		{
 			item = deletePrefabChatItem.gameObject;
 		}else{
-			item = GameObject.Instantiate(prefabChatItem,scl_chat.content)as GameObject;
+			item = GameObject.Instantiate(prefabChatItem,scl_chat.content);
 		}
         item.SetActive(true);
         item.transform.SetAsFirstSibling();

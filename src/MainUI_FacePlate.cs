@@ -297,7 +297,7 @@ public class MainUI_FacePlate : MonoBehaviour
         }
 
         // With MaxHp of 0 this float division gives Infinity or NaN instead of throwing.
-        float percent = (float)PlayerInfo.GetInt(PlayerInfo.Type.Hp) / (float)PlayerInfo.GetInt(PlayerInfo.Type.MaxHp);
+        float percent = PlayerInfo.GetInt(PlayerInfo.Type.Hp) / (float)PlayerInfo.GetInt(PlayerInfo.Type.MaxHp);
 
         // Running tweens are killed before a new one starts so quick health changes don't animate
         // over each other.
@@ -333,7 +333,7 @@ public class MainUI_FacePlate : MonoBehaviour
 
     void SetSelfMp()
     {
-        sld_mp.fillAmount = (float)PlayerInfo.GetInt(PlayerInfo.Type.Mp) / (float)PlayerInfo.GetInt(PlayerInfo.Type.MaxMp);
+        sld_mp.fillAmount = PlayerInfo.GetInt(PlayerInfo.Type.Mp) / (float)PlayerInfo.GetInt(PlayerInfo.Type.MaxMp);
     }
 
     private void SetSelfPet()
@@ -348,7 +348,7 @@ public class MainUI_FacePlate : MonoBehaviour
     void FollowStateChange()
     {
         if (null != obj_followTag)
-            obj_followTag.gameObject.SetActive(TeamManager.GetMyFollowState() == (byte)1 && !TeamManager.MyIsLeader());
+            obj_followTag.gameObject.SetActive(TeamManager.GetMyFollowState() == 1 && !TeamManager.MyIsLeader());
     }
 
     void IsLeader(bool b)
@@ -408,7 +408,7 @@ public class MainUI_FacePlate : MonoBehaviour
         }
         else
         {
-            showText((float)TeldeRia.Network.Tool.NKPingHandle.GetPingTicks());
+            showText(TeldeRia.Network.Tool.NKPingHandle.GetPingTicks());
         }
     }
 

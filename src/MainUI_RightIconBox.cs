@@ -56,7 +56,7 @@ public class MainUI_RightIconBox : MonoBehaviour
 
         #region Tips
         #region Pet
-        Pet = (Button)transform.Find("Box/Pet").GetComponent<Button>();
+        Pet = transform.Find("Box/Pet").GetComponent<Button>();
         EventTriggerListener.Get(Pet.gameObject).onDown = delegate(GameObject o)
         {
             GlobalMethod.PlayUISound("ui_1", "ui");

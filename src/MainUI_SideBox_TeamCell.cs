@@ -173,12 +173,12 @@ public class MainUI_SideBox_TeamCell : MonoBehaviour
     void RefreshHp()
     {
         // A MaxLifeV of zero gives NaN or infinity here, which the slider receives unchanged.
-        hpBar.value = (float)Data.CurrentLifeV / (float)Data.MaxLifeV;
+        hpBar.value = Data.CurrentLifeV / (float)Data.MaxLifeV;
     }
 
     public void RefreshDestance()
     {
-        RoleInfo roleInfo = WorldSystem.Instance.PlayerSelf as RoleInfo;
+        RoleInfo roleInfo = WorldSystem.Instance.PlayerSelf;
         // On the same map but a different line, the text shows a place name rather than a
         // distance.
         if (roleInfo != null && roleInfo.GameObj != null && roleInfo.RoleData.MapCode == Data.MapCode && Data.LineID != MainUI_RadarMap.BranchLine)
@@ -226,7 +226,7 @@ public class MainUI_SideBox_TeamCell : MonoBehaviour
     /// </summary>
     public static float CalcDistance(TeamMemberData tmd)
     {
-        RoleInfo playerInfo = WorldSystem.Instance.PlayerSelf as RoleInfo; ;
+        RoleInfo playerInfo = WorldSystem.Instance.PlayerSelf; ;
         if (playerInfo == null || playerInfo.GameObj == null)
             return -1;
         Vector3 own = new Vector3(playerInfo.GameObj.transform.position.x, 0, playerInfo.GameObj.transform.position.z);

@@ -605,8 +605,8 @@ public class MapView : BaseView {
             for (int i = 0; i < dataList.Count; i++) {
                 string diglocationName = string.Empty;
                 // The float cast keeps the fractional part of the dig-site position.
-                float posX = (float)dataList[i].positionX / 1000;
-                float posY = (float)dataList[i].positionY / 1000;
+                float posX = dataList[i].positionX / 1000;
+                float posY = dataList[i].positionY / 1000;
                 GameObject moblie_map_obj = AddEntity(SelectType.WaBao, localMapEntityCellParent, localMapEntityWaBaoCell, new Vector2(posX, posY), mapSize, miniMapSize, diglocationName);
 
                 // item is copied per iteration, so each button's closure gets its own dig site.

@@ -76,7 +76,7 @@ public class MasterPopupUIView : PopupUIBaseView
         if (index == (int)MessageBoxType.OK)
         {
             GlobalMethod.PlayUISound("ui_5", "ui");
-            UISystem.Push(new MasterViewSubmitContext((object)MasterViewSubmit.PanelType.FindMaster), false);
+            UISystem.Push(new MasterViewSubmitContext(MasterViewSubmit.PanelType.FindMaster), false);
         }
     }
 

@@ -418,7 +418,7 @@ public class MasterView : BaseView
 			// Breaking with a partner who has been offline longer than array[0] days gets a plain
 			// confirmation. Otherwise the dialog warns of the array[1]-hour cooldown that follows
 			// a forced break.
-			if (num2 > (long)(int.Parse(array[0]) * 24 * 60) && masterInfo.leaveTime != 0L)
+			if (num2 > int.Parse(array[0]) * 24 * 60 && masterInfo.leaveTime != 0L)
 			{
 				text = string.Format(GameGlobal.GetLang("确定解除与{0}的师徒关系吗？"), masterInfo.name);
 			}
@@ -472,7 +472,7 @@ public class MasterView : BaseView
 			}
 			long num2 = TimeManager.GetCorrectLocalTimeTick() / 1000L / 60L - studentInfo.leaveTime;
 			string text;
-			if (num2 > (long)(int.Parse(array[0]) * 24 * 60) && studentInfo.leaveTime != 0L)
+			if (num2 > int.Parse(array[0]) * 24 * 60 && studentInfo.leaveTime != 0L)
 			{
 				text = string.Format(GameGlobal.GetLang("确定解除与{0}的师徒关系吗？"), studentInfo.name);
 			}
@@ -986,7 +986,7 @@ public class MasterView : BaseView
 		{
 			this.m_CurMaxNum = 1;
 		}
-		this.m_KeyBoarkUI.OpenKeyboardUI(1L, (long)this.m_CurMaxNum, delegate(int i)
+		this.m_KeyBoarkUI.OpenKeyboardUI(1L, m_CurMaxNum, delegate(int i)
 		{
 			// Keyboard input updates the count and buttons but does not call
 			// RefreshShopSelectCellInfo, so the owned-points colour and canBuy are not recomputed.
@@ -1066,7 +1066,7 @@ public class MasterView : BaseView
 		}
 		this.shopCount.text = this.m_CurNum.ToString();
 		// The price shown is count × unit price, using int multiplication before the long cast.
-		this.shopPrice.text = GlobalMethod.ChangeNumColor((long)(this.m_CurNum * this.SelectShopCell.Price));
+		this.shopPrice.text = GlobalMethod.ChangeNumColor(this.m_CurNum * this.SelectShopCell.Price);
 	}
 
 	private void RefreshShopSelectCellInfo()
@@ -1092,10 +1092,10 @@ public class MasterView : BaseView
 		string text2 = GameGlobal.GetLang(this.SelectShopCell.Node.Description).Replace("\\r\\n", "\r\n");
 		this.shopDesc.text = text2;
 		this.shopCount.text = this.SelectItemCount.ToString();
-		this.shopPrice.text = GlobalMethod.ChangeNumColor((long)num);
+		this.shopPrice.text = GlobalMethod.ChangeNumColor(num);
 		int @int2 = PlayerInfo.GetInt(PlayerInfo.Type.MasterPoint);
 		this.shopXiangou.text = this.SelectShopCell.StrxianGou;
-		this.shopOwn.text = ((num <= @int) ? GlobalMethod.ChangeNumColor((long)@int2) : GlobalMethod.ChangeStrColor(@int2, "F77676FF"));
+		this.shopOwn.text = ((num <= @int) ? GlobalMethod.ChangeNumColor(@int2) : GlobalMethod.ChangeStrColor(@int2, "F77676FF"));
 		this.canBuy = (num <= @int);
 		spriteLoaderExt.LoadSprite(this.rightGoodIcon, "goods", this.SelectShopCell.Node.IconCode, true, null, false);
 	}
@@ -1530,7 +1530,7 @@ public class MasterView : BaseView
 			DateTime dateTime = DateTime.ParseExact(GameGlobal.Data.roleData.OpenSericeTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 			// Unlock date = server open time + UnlockDay of the first opening stage. For example,
 			// opened 2 March 10:00 with UnlockDay 14 gives 16 March 10:00.
-			dateTime = dateTime.AddDays((double)backBreakLevelNode.UnlockDay);
+			dateTime = dateTime.AddDays(backBreakLevelNode.UnlockDay);
 			result = string.Format(GameGlobal.GetLang("{0}年{1}月{2}日{3}时"), new object[]
 			{
 				dateTime.ToString("yyyy"),

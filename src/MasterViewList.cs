@@ -121,7 +121,7 @@ public class MasterViewList : UIFramework.BaseView
             UIUtility.DestroyAllChild(content);
             foreach (MemberData info in data)
             {
-                GameObject obj = Object.Instantiate(cell) as GameObject;
+                GameObject obj = Object.Instantiate(cell);
                 if (null == obj)
                 {
                     return;

@@ -277,7 +277,7 @@ public class MeltaZoLoadAysnMgr
         Image image = req.m_sysUser as Image;
         // The casts make the null checks use Unity's comparison, which also treats destroyed
         // objects as null.
-        if (null == (UnityEngine.Object)obj) return;
+        if (null == obj) return;
         // The prefab is registered before the image is checked, so later sprite loads reuse it
         // even when this image is gone.
         ResourceSystem.AddLoadedPrefabs(req.m_path, obj);
@@ -285,7 +285,7 @@ public class MeltaZoLoadAysnMgr
         if (null == spriteRenderer) return;
         Sprite spr = spriteRenderer.sprite;
         if (null == image) return;
-        if (null != (UnityEngine.Object)spr)
+        if (null != spr)
         {
             image.sprite = spr;
             if (req.m_sysUser2 != null)

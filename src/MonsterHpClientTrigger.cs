@@ -33,7 +33,7 @@ public class MonsterHpClientTrigger : ClientTrigger
             if(monsterIds.Contains(npc.m_monsterNode.ID))
             {
                 contains = true;
-                value = (float)npc.Hp / (float)npc.HpMAX;
+                value = npc.Hp / (float)npc.HpMAX;
                 // One listed monster above the threshold blocks the trigger, even if the others
                 // qualify.
                 if(value > targetHp)

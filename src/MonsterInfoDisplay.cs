@@ -171,7 +171,7 @@ public class MonsterInfoDisplay : MonoBehaviour
 			}
 			// The float casts keep the fraction from being cut to 0 when Hp and HpMAX are
 			// integers.
-			SliderValue = (float)info.Hp / (float)info.HpMAX;
+			SliderValue = info.Hp / (float)info.HpMAX;
 		}
 	}
 

@@ -44,7 +44,7 @@ public class MoveAnimCurve : MonoBehaviour
 			timeValue += Time.deltaTime;
 			// Normalised time is scaled to the last key's time, so curves of any length span
 			// totalTime. Example: totalTime 2, 1s elapsed, last key at 3 gives Evaluate(1.5).
-			fmidValue = animationCurve.Evaluate((float)timeValue / totalTime * keyframs[length - 1].time);
+			fmidValue = animationCurve.Evaluate(timeValue / totalTime * keyframs[length - 1].time);
 			midTarget = (initPos + (targetPos - initPos) * fmidValue);
             
 			// Moving halfway each frame smooths the motion, so the object trails the curve until

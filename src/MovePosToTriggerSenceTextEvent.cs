@@ -332,7 +332,7 @@ public class MovePosToTriggerSenceTextEvent : MonoBehaviour
         }
         // The creature is instantiated in world space, not parented to the zone, which is why
         // OnDestroy destroys LoadObj itself.
-        LoadObj = (GameObject)GameObject.Instantiate(go);
+        LoadObj = GameObject.Instantiate(go);
         LoadObj.name = "Kun";
         LoadObj.transform.localScale = new Vector3(4f, 4f, 4f);
         LoadObj.transform.rotation = Quaternion.Euler(new Vector3(0, -158, 0));

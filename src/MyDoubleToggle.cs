@@ -243,7 +243,7 @@ public class MyDoubleToggle : MonoBehaviour
         {
             for (int i = 0; i < tagCount.Count; i++)
             {
-                GameObject go = GameObject.Instantiate(mainCell) as GameObject;
+                GameObject go = GameObject.Instantiate(mainCell);
                 if (go == null)
                 {
                     continue;
@@ -280,7 +280,7 @@ public class MyDoubleToggle : MonoBehaviour
                 tagCount[i].friendDataList = SetFrendFirstPos(tagCount[i].friendDataList);
                 for (int j = 0; j < tagCount[i].friendDataList.Count; j++)
                 {
-                    GameObject go1 = GameObject.Instantiate(viceCell) as GameObject;
+                    GameObject go1 = GameObject.Instantiate(viceCell);
                     if (go1 == null)
                     {
                         continue;
@@ -368,7 +368,7 @@ public class MyDoubleToggle : MonoBehaviour
 
                         Text offlineTimeTxt = go1.transform.Find("offlineTime").GetComponent<Text>();
                         string time = GameGlobal.GetLang("离线:");
-                        System.DateTime ttd = new System.DateTime((long)tagCount[i].friendDataList[j].LogoutTime * 10000000);
+                        System.DateTime ttd = new System.DateTime(tagCount[i].friendDataList[j].LogoutTime * 10000000);
                         offlineTimeTxt.text = time + ttd.ToString("yyyy-MM-dd");
                     }
                     else

@@ -179,7 +179,7 @@ public class NDKSporeAysnRes
             
         }
 
-        GameObject obj = Object.Instantiate(resobj) as GameObject;
+        GameObject obj = Object.Instantiate(resobj);
 
         obj.layer = 18;
         obj.transform.position = pos;
@@ -200,7 +200,7 @@ public class NDKSporeAysnRes
                 //角色身体部分加载完成
                 if (GameObject.Find("ShadowPorject") == null)
                 {
-                    NDKSporeMgr.Instance.m_shadowPorject = Object.Instantiate(NKForeverCachMgr.Instance.GetShadowProjector()) as GameObject;
+                    NDKSporeMgr.Instance.m_shadowPorject = Object.Instantiate(NKForeverCachMgr.Instance.GetShadowProjector());
                     NDKSporeMgr.Instance.m_shadowPorject.name = "ShadowPorject";
                     // The projector is limited to the Leader layer, which is the layer name given
                     // to the local player just above.

@@ -27,7 +27,7 @@ public class NKAudioTrack : MonoBehaviour
 
         for (int i = 0; i < m_PlayList.Count; i++)
         {
-            NKAudioPlay temp = m_PlayList[i] as NKAudioPlay;
+            NKAudioPlay temp = m_PlayList[i];
             // A null list entry throws here; entries must be assigned.
             if (temp.m_stepID == stepID)
             {
@@ -47,7 +47,7 @@ public class NKAudioTrack : MonoBehaviour
 
         for (int i = 0; i < m_PlayList.Count; i++)
         {
-            NKAudioPlay temp = m_PlayList[i] as NKAudioPlay;
+            NKAudioPlay temp = m_PlayList[i];
             if (temp.m_stepID == stepID)
             {
                 temp.SetStop();

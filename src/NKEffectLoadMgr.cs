@@ -98,7 +98,7 @@ public class NKEffectLoadMgr{
         // 暂时跳过池子使用
         if (poolName == "LinkEffect")
         {
-            obj = GameObject.Instantiate(go) as GameObject;
+            obj = GameObject.Instantiate(go);
             GlobalMethod.EffectShowOrHideByQualityOrLowMemory(obj);
             return obj;
         }
@@ -182,7 +182,7 @@ public class NKEffectLoadMgr{
             string poolName = (string)effectAssetReq.m_sysUser5;
             // This is a plain instance outside any pool, so it is not cached or recycled by a
             // pool.
-            GameObject go = GameObject.Instantiate(effectAssetReq.m_loadObj as GameObject) as GameObject;
+            GameObject go = GameObject.Instantiate(effectAssetReq.m_loadObj as GameObject);
             if (go != null)
             {
                 // This drops the "(Clone)" suffix Unity adds, so the instance carries the asset's

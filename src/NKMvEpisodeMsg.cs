@@ -214,7 +214,7 @@ public class NKMvEpisodeMsg
         cgAsset = reqMap01CG.asset as GameObject;
         if (cgAsset != null)
         {
-            objMap01CG = GameObject.Instantiate(cgAsset) as GameObject;
+            objMap01CG = GameObject.Instantiate(cgAsset);
             objMap01CG.name = "Map01CGRoot";
             Map01CG cg = objMap01CG.GetComponent<Map01CG>();
             if (cg != null)

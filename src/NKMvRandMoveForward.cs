@@ -79,7 +79,7 @@ public class NKMvRandMoveForward : MonoBehaviour
 			// Waypoint i sits (i+1)/n of the way along the start forward direction: with n = 4 and
 			// distance 10 the points are 2.5, 5, 7.5 and 10 ahead, so the last target is the full
 			// distance.
-			float fDis = (float)(i + 1)/(float)m_nStepCount* m_fDistance;
+			float fDis = (i + 1) / (float)m_nStepCount* m_fDistance;
 			Vector3 vPos = transform.position+ transform.forward* fDis;
 			_lstDisPos.Add(vPos);
 		}

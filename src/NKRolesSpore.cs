@@ -93,7 +93,7 @@ public class NKRolesSpore
         GameObject leader = GetLeaderActor();
         if (leader == null)
             return null;
-        GameObject clone = Object.Instantiate(leader) as GameObject;
+        GameObject clone = Object.Instantiate(leader);
         Place(clone, parent, rememberRotY, playIdle);
         return clone;
     }

@@ -123,7 +123,7 @@ public class NKSkillInterface
         // The asset must already be loaded. If it is not, the effect is skipped without queuing a
         // load.
         UnityEngine.Object existObj = NKEffectLoadMgr.Instance.GetExistAssetObject(res);
-        if ((UnityEngine.Object)null != existObj)
+        if (null != existObj)
         {
             GameObject effectObj = null;
             NKPoolObject poolObj = null;
@@ -172,7 +172,7 @@ public class NKSkillInterface
             }
 
 
-            if ((UnityEngine.Object)null != effectObj)
+            if (null != effectObj)
             {
                 //做了延时操作，所以特效显示在原点附近
                 TriggerUtil.SetObjVisible(effectObj, true);
@@ -187,7 +187,7 @@ public class NKSkillInterface
                     // and counts toward the cap.
                     Transform tran = GameSystem.FindChildRecursive(actorObj.transform, AttachPath);
 
-                    if ((UnityEngine.Object)null != tran)
+                    if (null != tran)
                     {
                         // Parent first so the local values are relative to the bone. Detaching
                         // afterwards keeps the world pose, so a non-attached effect starts at the
@@ -259,7 +259,7 @@ public class NKSkillInterface
         }
 
         UnityEngine.Object existObj = NKEffectLoadMgr.Instance.GetExistAssetObject(res);
-        if ((UnityEngine.Object)null != existObj)
+        if (null != existObj)
         {
             GameObject effectObj = null;
             NKPoolObject poolObj = null;
@@ -303,7 +303,7 @@ public class NKSkillInterface
             }
 
 
-            if ((UnityEngine.Object)null != effectObj)
+            if (null != effectObj)
             {
                 //做了延时操作，所以特效显示在原点附近
                 TriggerUtil.SetObjVisible(effectObj, true);
@@ -315,7 +315,7 @@ public class NKSkillInterface
 
                     Transform tran = GameSystem.FindChildRecursive(actorObj.transform, AttachPath);
 
-                    if ((UnityEngine.Object)null != tran)
+                    if (null != tran)
                     {
                         effectObj.transform.parent = tran;
                         effectObj.transform.localPosition = pos;

@@ -54,7 +54,7 @@ public class NKSporeMgr
         // The ship is instantiated once: after the asset is stored, _battleShips is non-null and
         // this check fails on later frames. If the loaded asset is not a GameObject, _battleShips
         // stays null and the check repeats every frame without instantiating anything.
-        if (_battleResReq != null && _battleShips == null && ((AsyncOperation)_battleResReq).isDone)
+        if (_battleResReq != null && _battleShips == null && _battleResReq.isDone)
         {
             _battleShips = _battleResReq.asset as GameObject;
             if (_battleShips != null)

@@ -1206,7 +1206,7 @@ public class NKUpdateGame : MonoBehaviour
             }
             ExportResource(list[i]);
             updatePercent_ = i * 100f / list.Length;
-            statusMessage_ = LanguagesManager.Instance.GetLanguage("第一次运行，解压资源...") + (int)(i * 100 / list.Length) + "%" + ' ' +   LanguagesManager.Instance.GetLanguage("解压不耗费流量");
+            statusMessage_ = LanguagesManager.Instance.GetLanguage("第一次运行，解压资源...") + i * 100 / list.Length + "%" + ' ' +   LanguagesManager.Instance.GetLanguage("解压不耗费流量");
         }
     }
     private void ExportFileEnd(object sender, EventArgs args)

@@ -444,7 +444,7 @@ public class NPCInfoDisplay : MonoBehaviour
 		{
 			nKTimer.Dispose();
 		}
-		else if (showTalkBubbleTime < (float)nKTimer.CurrentTimes)
+		else if (showTalkBubbleTime < nKTimer.CurrentTimes)
 		{
 			showTalkBubbleTime += 1f;
 		}
@@ -455,7 +455,7 @@ public class NPCInfoDisplay : MonoBehaviour
 		NKTimer nKTimer = sender as NKTimer;
 		// The bubble is hidden only when the counter has kept up with the timer's ticks, because a
 		// newer bubble resets it to 0.
-		if (!(this == null) && showTalkBubbleTime > (float)(nKTimer.CurrentTimes - 1))
+		if (!(this == null) && showTalkBubbleTime > nKTimer.CurrentTimes - 1)
 		{
 			BubbleNameObj.SetActive(value: false);
 			bubbleNameLayoutElement.enabled = false;

@@ -171,7 +171,7 @@ public class NPCSaleView : BaseView
         {
             return;
         }
-        needCount = (int)si.count;
+        needCount = si.count;
         hideMask = si.needMask;
         GetTaskSaleGoodInfo();
         GoodNode finalset = null;

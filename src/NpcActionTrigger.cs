@@ -78,7 +78,7 @@ public class NpcActionTrigger : MonoBehaviour
             triggerColiider.transform.position = birthPoint_;
             triggerColiider.transform.rotation = Quaternion.Euler(toDirection_);
 
-            BoxCollider triggerBoxCollider = triggerColiider.AddComponent<BoxCollider>() as BoxCollider;
+            BoxCollider triggerBoxCollider = triggerColiider.AddComponent<BoxCollider>();
             // The "Radius" value is used directly as the full box size, not as a half extent.
             triggerBoxCollider.size = radius_;
             triggerBoxCollider.isTrigger = true;

@@ -58,7 +58,7 @@ public class NpcCameraManage : MonoBehaviour
     void InitCam()
     {
         GameObject go = Resources.Load("NpcCamera/npcCameraTrans") as GameObject;
-        GameObject go_Inst = GameObject.Instantiate(go) as GameObject;
+        GameObject go_Inst = GameObject.Instantiate(go);
         var tempNotUnloadObject = go_Inst.AddComponent<NotUnloadObject>();
 
         // CameraRoot is where SetNpcCamBack reparents the camera once CamAction has moved it under

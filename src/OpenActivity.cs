@@ -176,7 +176,7 @@ public class OpenActivity : BaseView
                         goodDatalist.RemoveAt(index);
                     packItem.Using = 1;
                     goodDatalist.Add(packItem);
-                    GlobalMethod.CreatePlayer3dModel((int)data.Occupation,
+                    GlobalMethod.CreatePlayer3dModel(data.Occupation,
                     data.RoleSex, data.RoleName, m_posModel, goodDatalist, data.MyWingData, ret,1, (go) => { oldRole = go; }, -1, AniControllerName.Skill); 
                 }
                 else
@@ -189,7 +189,7 @@ public class OpenActivity : BaseView
                 // The return value is ignored. clothesNodes may be null if a dress-suit ID is
                 // missing from the config.
                 GetClothesListByGoodsID(int.Parse(nodeOpenActivity.ShowID), out clothesNodes);
-                GlobalMethod.CreatePlayer3dModel((int)data.Occupation,
+                GlobalMethod.CreatePlayer3dModel(data.Occupation,
                     data.RoleSex, data.RoleName, m_posModel, data.GoodsDataList, data.MyWingData, clothesNodes,1, (go) => { oldRole = go; }, -1, AniControllerName.Skill);
 
                 break;
@@ -479,7 +479,7 @@ public class OpenActivity : BaseView
             btn.localPosition = Vector3.zero;
             btn.localScale = Vector3.one;
             btn.gameObject.SetActive(true);
-            Transform redpoint = ((Transform)btn).transform.Find("redpoint");
+            Transform redpoint = btn.transform.Find("redpoint");
             // Toggles for the current day and for day 1 (when m_DayIndex is 1) are both turned on.
             // With a ToggleGroup the later one wins.
             if (DataTableManager.Get<ConfigOpenActivity>().selfCurrDay == int.Parse(btn.name))
@@ -544,17 +544,17 @@ public class OpenActivity : BaseView
                 // differ only in the server response.
                 if (int.Parse(trans.name) == DataTableManager.Get<ConfigOpenActivity>().selfCurrDay)
                 {
-                    GameNetworkManager.GetMyServerData((int)DataTableManager.Get<ConfigOpenActivity>().selfCurrDay);
+                    GameNetworkManager.GetMyServerData(DataTableManager.Get<ConfigOpenActivity>().selfCurrDay);
                 }
                 else
                 {
-                    if (int.Parse(trans.name) < (int)DataTableManager.Get<ConfigOpenActivity>().selfCurrDay)
+                    if (int.Parse(trans.name) < DataTableManager.Get<ConfigOpenActivity>().selfCurrDay)
                     {
-                        GameNetworkManager.GetMyServerData((int)m_DayIndex);
+                        GameNetworkManager.GetMyServerData(m_DayIndex);
                     }
                     else
                     {
-                        GameNetworkManager.GetMyServerData((int)m_DayIndex);
+                        GameNetworkManager.GetMyServerData(m_DayIndex);
                     }
                 }
             }
@@ -1069,7 +1069,7 @@ public class OpenActivity : BaseView
             }
             else
             {
-                GameObject obj = Object.Instantiate(cell) as GameObject;
+                GameObject obj = Object.Instantiate(cell);
                 cellTrans = obj.transform;
                 cellTrans.name = i.ToString();
                 cellTrans.SetParent(itemList);

@@ -116,7 +116,7 @@ public class OtherRoleFightingView : BaseView
 
     private void SetFightPointCell(int id)
     {
-        GameObject obj = Instantiate(cell.gameObject) as GameObject;
+        GameObject obj = Instantiate(cell.gameObject);
         if (obj == null)
             return;
         obj.SetActive(true);
@@ -155,7 +155,7 @@ public class OtherRoleFightingView : BaseView
             {
                 GetFightType type = (GetFightType)node2.Type;
                 int myPoint = fightDic[type];
-                int morePoint = PlayerInfo.GetFightPointByType((GetFightType)type);
+                int morePoint = PlayerInfo.GetFightPointByType(type);
                 GameObject obj = null;
                 if (cellDic.TryGetValue(node.Key, out obj))
                 {

@@ -683,7 +683,7 @@ public class PKView : UIFramework.BaseView
 			ResourceRequest req = Resources.LoadAsync("PkEndWorld/PkEndWorld");
 			yield return req;
 			GameObject res = req.asset as GameObject;
-			goPkEndPrefab = GameObject.Instantiate(res) as GameObject;
+			goPkEndPrefab = GameObject.Instantiate(res);
 			meshEndPKBack = goPkEndPrefab.transform.Find("Plane").GetComponent<MeshRenderer>();
 		}
 
@@ -741,7 +741,7 @@ public class PKView : UIFramework.BaseView
 		}
 		// Clones the left model for the end world instead of moving it, so the UI model stays in
 		// place. The clone is destroyed in HidePKEnd.
-		m_RoleInEndWorld = GameObject.Instantiate(m_RoleLeft) as GameObject;
+		m_RoleInEndWorld = GameObject.Instantiate(m_RoleLeft);
 		m_RoleInEndWorld.SetActive(true);
 		m_RoleInEndWorld.transform.localPosition = new Vector3(0, 0, 0);
 		m_RoleInEndWorld.transform.localRotation = Quaternion.Euler(0, 0, 0);

@@ -882,7 +882,7 @@ public class PackView : BaseView
     {
         GlobalMethod.PlayUISound("ui_5", "ui");
         // The warehouse has its own 3-second limit, separate from the bag's.
-        long tidyTimeWarE = (long) (TimeManager.GetCorrectLocalTime()) / 1000;
+        long tidyTimeWarE = TimeManager.GetCorrectLocalTime() / 1000;
         if (tidyTimeWarE - lastTidyTimeWareHouse < packTidyDelta)
         {
             HintMsgView.Hint(GameGlobal.GetLang("仓库整理过快，请歇会"));
@@ -1087,7 +1087,7 @@ public class PackView : BaseView
         GlobalMethod.PlayUISound("ui_5", "ui");
         // Time in whole seconds; a tidy within packTidyDelta (3) seconds of the last is refused.
         // The static field keeps the limit in force across openings of the view.
-        long tidyTime = (long) (TimeManager.GetCorrectLocalTime()) / 1000;
+        long tidyTime = TimeManager.GetCorrectLocalTime() / 1000;
         if (tidyTime - lastTidyTime < packTidyDelta)
         {
             HintMsgView.Hint(GameGlobal.GetLang("背包整理过快，请歇会"));

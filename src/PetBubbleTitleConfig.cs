@@ -34,7 +34,7 @@ public class ConfigPetBubbleTitle : ScriptableObject, INodeData<PetBubbleTitleDa
 
     public PetBubbleTitleDataItem[] NodeList
     {
-        set { _NodeList = (PetBubbleTitleDataItem[])value; }
+        set { _NodeList = value; }
         get { return _NodeList; }
     }
 

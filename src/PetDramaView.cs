@@ -303,12 +303,12 @@ public class PetDramaView : MonoBehaviour
 			this._effectTask.Update();
 		}
 		this._totalDuration += Time.deltaTime;
-		bool flag4 = (double)this._totalDuration >= 5.0 && !this._isMonsterDie;
+		bool flag4 = _totalDuration >= 5.0 && !this._isMonsterDie;
 		if (flag4)
 		{
 			this.OnMonstersDie();
 		}
-		bool flag5 = (double)this._totalDuration >= 9.0;
+		bool flag5 = _totalDuration >= 9.0;
 		if (flag5)
 		{
 			this.OnFinish();

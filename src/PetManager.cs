@@ -717,7 +717,7 @@ public static class PetManager
         // below.
         foreach (var item in ConfigRolePet.PetTitleMgr.Keys)
         {
-            PetTitleConfig cell = ConfigRolePet.PetTitleMgr[item] as PetTitleConfig;
+            PetTitleConfig cell = ConfigRolePet.PetTitleMgr[item];
             float minVaule = cell.MinValue;
             float maxVaule = cell.MaxValue;
             if (typegrowthvalue >= minVaule && typegrowthvalue <= maxVaule)

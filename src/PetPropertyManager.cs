@@ -956,7 +956,7 @@ public class PetPropertyManager : MonoBehaviour
             PetManager.CurrentActionPet.ClientPetData.vitality = currentWholeHuoli;
         }
         // If the max is 0, this float division gives NaN or infinity rather than throwing.
-        HuoliBar.size = (float)(PetManager.CurrentActionPet.ClientPetData.vitality) / (float)(currentWholeHuoli);
+        HuoliBar.size = PetManager.CurrentActionPet.ClientPetData.vitality / (float)(currentWholeHuoli);
         HuoliBar.transform.parent.Find("Text").GetComponent<Text>().text = PetManager.CurrentActionPet.ClientPetData.vitality.ToString() + "/" + currentWholeHuoli.ToString();
     }
 
@@ -967,7 +967,7 @@ public class PetPropertyManager : MonoBehaviour
         {
             PetManager.CurrentActionPet.ClientPetData.lifetime = PetManager.CurrentActionPet.PetMaxLife;
         }
-        LifeBar.size = (float)(PetManager.CurrentActionPet.ClientPetData.lifetime) / (float)(PetManager.CurrentActionPet.PetMaxLife);
+        LifeBar.size = PetManager.CurrentActionPet.ClientPetData.lifetime / (float)(PetManager.CurrentActionPet.PetMaxLife);
         LifeBar.transform.parent.Find("Text").GetComponent<Text>().text = PetManager.CurrentActionPet.ClientPetData.lifetime.ToString() + "/" + PetManager.CurrentActionPet.PetMaxLife.ToString();
     }
 
@@ -975,7 +975,7 @@ public class PetPropertyManager : MonoBehaviour
     {
         currentWholeExp = PetManager.CurrentActionPet.PetUpgradeExp;
         // If exp needed to level up is 0, the bar size is not a finite number.
-        ExpBar.size = (float)(PetManager.CurrentActionPet.ClientPetData.exp) / (float)(currentWholeExp);
+        ExpBar.size = PetManager.CurrentActionPet.ClientPetData.exp / (float)(currentWholeExp);
         ExpBar.transform.parent.Find("Text").GetComponent<Text>().text = PetManager.CurrentActionPet.ClientPetData.exp.ToString() + "/" + currentWholeExp.ToString();
         // Exp updates also refresh the energy bar.
         showHuoliUpdatePanel();
@@ -1168,7 +1168,7 @@ public class PetPropertyManager : MonoBehaviour
     private void refreshBarPanelInfo()
     {
         currentWholeExp = PetManager.CurrentActionPet.PetUpgradeExp;
-        ExpBar.size = (float)(PetManager.CurrentActionPet.ClientPetData.exp) / (float)(currentWholeExp);
+        ExpBar.size = PetManager.CurrentActionPet.ClientPetData.exp / (float)(currentWholeExp);
         ExpBar.transform.parent.Find("Text").GetComponent<Text>().text = PetManager.CurrentActionPet.ClientPetData.exp.ToString() + "/" + currentWholeExp.ToString();
 
         currentWholeHuoli = PetManager.CurrentActionPet.PetMaxHuoli;
@@ -1177,14 +1177,14 @@ public class PetPropertyManager : MonoBehaviour
         {
             PetManager.CurrentActionPet.ClientPetData.vitality = currentWholeHuoli;
         }
-        HuoliBar.size = (float)(PetManager.CurrentActionPet.ClientPetData.vitality) / (float)(currentWholeHuoli);
+        HuoliBar.size = PetManager.CurrentActionPet.ClientPetData.vitality / (float)(currentWholeHuoli);
         HuoliBar.transform.parent.Find("Text").GetComponent<Text>().text = PetManager.CurrentActionPet.ClientPetData.vitality.ToString() + "/" + currentWholeHuoli.ToString();
 
         if (PetManager.CurrentActionPet.ClientPetData.lifetime >= PetManager.CurrentActionPet.PetMaxLife)
         {
             PetManager.CurrentActionPet.ClientPetData.lifetime = PetManager.CurrentActionPet.PetMaxLife;
         }
-        LifeBar.size = (float)(PetManager.CurrentActionPet.ClientPetData.lifetime) / (float)(PetManager.CurrentActionPet.PetMaxLife);
+        LifeBar.size = PetManager.CurrentActionPet.ClientPetData.lifetime / (float)(PetManager.CurrentActionPet.PetMaxLife);
         LifeBar.transform.parent.Find("Text").GetComponent<Text>().text = PetManager.CurrentActionPet.ClientPetData.lifetime.ToString() + "/" + PetManager.CurrentActionPet.PetMaxLife.ToString();
     }
 

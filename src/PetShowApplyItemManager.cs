@@ -149,7 +149,7 @@ public class PetShowApplyItemManager : MonoBehaviour
         for (int i = 0; i < itemdata.Count; i++)
         {
             var itemId = itemdata[i];
-            GameObject item = GameObject.Instantiate(PetPropertyItem) as GameObject;
+            GameObject item = GameObject.Instantiate(PetPropertyItem);
             item.SetActive(true);
             item.transform.SetParent(ItemTrans);
             item.transform.localPosition = new Vector3(item.transform.localPosition.x, item.transform.localPosition.y, 0);

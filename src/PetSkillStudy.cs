@@ -959,7 +959,7 @@ public class PetSkillStudy : PetSkillVeiw
         Singleton<PopupView>.Instance.HidePopup();
         if (currentItem != null && currentItem.GoodNodeData != null)
         {
-            UISystem.Push(new GonglueGuideUIViewContent((int)currentItem.GoodNodeData.ID));
+            UISystem.Push(new GonglueGuideUIViewContent(currentItem.GoodNodeData.ID));
         }
     }
 
@@ -1072,7 +1072,7 @@ public class PetSkillStudy : PetSkillVeiw
         };
 
         // Money1 and Money2 are summed, and the gold cost is checked against that total.
-        var ownMoney = (long)PlayerInfo.GetLong(PlayerInfo.Type.Money1);
+        var ownMoney = PlayerInfo.GetLong(PlayerInfo.Type.Money1);
         ownMoney += PlayerInfo.GetLong(PlayerInfo.Type.Money2);
         if (currentItem.SkillDataItem.CostGold > ownMoney)
         {
@@ -1084,7 +1084,7 @@ public class PetSkillStudy : PetSkillVeiw
         {
             if (currentItem != null && currentItem.GoodNodeData != null)
             {
-                UISystem.Push(new GonglueGuideUIViewContent((int)currentItem.GoodNodeData.ID));
+                UISystem.Push(new GonglueGuideUIViewContent(currentItem.GoodNodeData.ID));
             }
 
             return;
@@ -1184,7 +1184,7 @@ public class PetSkillStudy : PetSkillVeiw
         Text_PetName = GameGlobal.GetLang(currentItem.GoodNodeData.Title);
         Text_ScillConcent = GameGlobal.GetLang(currentItem.SkillDataItem.SkillDesc);
         Text_costTLvalue = currentItem.SkillDataItem.CostGold;
-        var ownMoney = (long)PlayerInfo.GetLong(PlayerInfo.Type.Money1);
+        var ownMoney = PlayerInfo.GetLong(PlayerInfo.Type.Money1);
         ownMoney += PlayerInfo.GetLong(PlayerInfo.Type.Money2);
         Text_ownTLvalue = ownMoney;
 

@@ -862,9 +862,9 @@ internal class PetSkillTranferView : GenPetSkillTranferView
                 return;
             }
 
-            this.ModelID = (int) this.rolePetData.ClientPetData.ModelID;
+            this.ModelID = rolePetData.ClientPetData.ModelID;
             cuPetObj = null;
-            GlobalMethod.CreatPet3dModel((int) this.rolePetData.ClientPetData.ModelID, this.petTrans, 100,
+            GlobalMethod.CreatPet3dModel(rolePetData.ClientPetData.ModelID, this.petTrans, 100,
                 new Vector3(0f, -105f, -170f),
                 delegate(GameObject go) { cuPetObj = go; });
             // The handlers are added each time a new model is built. ClearInfo sets these

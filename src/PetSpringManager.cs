@@ -652,7 +652,7 @@ public class PetSpringManager : MonoBehaviour
 		this.selfConfirm = false;
 		this.ConfirmButton.gameObject.SetActive(false);
 		this.restTime = left_time;
-		this.countTimeValue = (float)this.restTime;
+		this.countTimeValue = restTime;
 		this.left_day = this.restTime / 86400;
 		this.left_hour = this.restTime % 86400 / 3600;
 		this.left_min = (this.restTime % 86400 % 3600) / 60;
@@ -660,7 +660,7 @@ public class PetSpringManager : MonoBehaviour
 		this.clickInviteButton = false;
 		// left_time is an int, so this branch runs for 0 or less, meaning breeding is done. It
 		// shows the collect button and both egg icons in place of the timer.
-		if ((float)this.restTime <= 0.5f)
+		if (restTime <= 0.5f)
 		{
 			this.countTimeValue = 0f;
 			this.AcceptPetEgg.gameObject.SetActive(true);
@@ -822,7 +822,7 @@ public class PetSpringManager : MonoBehaviour
 	{
 		this.springCostVitalityValue = PetManager.CurrentActionPet.ClientPetData.MaxVitality;
 		float num = float.Parse(DataTableManager.Get<ConfigSystemParams>().Dict["PetBornEggNeedVitality"].Value);
-		this.springCostVitalityValue = Mathf.CeilToInt((float)this.springCostVitalityValue * num);
+		this.springCostVitalityValue = Mathf.CeilToInt(springCostVitalityValue * num);
 		this.CostTiliValue.text = this.springCostVitalityValue.ToString();
 		this.OwnTiliValue.text = PetManager.CurrentActionPet.ClientPetData.vitality.ToString();
 	}

@@ -191,7 +191,7 @@ public class PlayerInput : MonoBehaviour
         GameObject cg = req.asset as GameObject;
         if (cg != null)
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(cg);
+            GameObject obj = GameObject.Instantiate(cg);
             if (obj != null)
             {
                 Map01CG mapcg = obj.GetComponent<Map01CG>();

@@ -238,7 +238,7 @@ public class QuickPurchaseView : BaseView
                 info.shopTypeName = GameGlobal.GetLang(nodemall.FirstTabName);
                 // TabID carries the node's limit period. RefreshQuotaInfo reads 8 as daily, 9 as
                 // weekly and -1 as no limit.
-                info.TabID = (int)nodemall.LimitTime;
+                info.TabID = nodemall.LimitTime;
                 info.ID = nodemall.ID;
                 info.goodid = nodemall.GoodsID;
                 quickPurchaseInfoDict.Add(info);
@@ -253,7 +253,7 @@ public class QuickPurchaseView : BaseView
         if (info.BeSell && GameGlobal.Data.roleData.Faction > 0)
         {
             QuickPurchaseInfo quickinfo = new QuickPurchaseInfo();
-            quickinfo.type = (QuickPurchaseShopType)QuickPurchaseShopType.GuildShop;
+            quickinfo.type = QuickPurchaseShopType.GuildShop;
             quickinfo.price = info.Price;
             quickinfo.xiangouNum = info.Count;
             quickinfo.shopTypeName = GameGlobal.GetLang("公会商店");

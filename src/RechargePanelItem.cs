@@ -110,7 +110,7 @@ public class RechargePanelItem : MonoBehaviour{
         InitConsumeList(consumeGoodsList);
         // Uncapped, so the fill can pass 1 (Image clamps it); divides by costNum, so a zero cost
         // gives infinity or NaN.
-        float progress = (float)(rechargeValue) / (float)itemData.costNum;
+        float progress = rechargeValue / (float)itemData.costNum;
         Bar.fillAmount = progress;
         int tempValue = newValue;
         // The text is capped at costNum, so it never shows more than the target, e.g. 1500 against

@@ -53,7 +53,7 @@ public class RoleInfoView : UIFramework.BaseView
         toggle4.onValueChanged.AddListener(ToggleValueChanged4);
 
         skeGraphic = transform.Find("Main/Tabs").GetComponent<SkeletonGraphic>();
-        AttributeTipIcon = base.transform.Find("Main/Tabs/Tab (1)/ActivityTipIcon") as Transform;
+        AttributeTipIcon = base.transform.Find("Main/Tabs/Tab (1)/ActivityTipIcon");
 
         AwakeAttribute();
         AwakeIntegral();

@@ -83,10 +83,10 @@ public class ShanHetuMapView : BaseView
         }
         if (wwwMapSettingsAB_ != null)
             wwwMapSettingsAB_ = null;
-        if ((UnityEngine.Object)m_wwwMapSettingsAB != (UnityEngine.Object)null)
+        if (m_wwwMapSettingsAB != null)
         {
             m_wwwMapSettingsAB.Unload(true);
-            m_wwwMapSettingsAB = (AssetBundle)null;
+            m_wwwMapSettingsAB = null;
         }
         RefreshLocalMap(true);
         yield break;
@@ -250,8 +250,8 @@ public class ShanHetuMapView : BaseView
     static Vector2 _WorldPos2UIPos;
     public static Vector2 WorldPos2UIPos(Vector3 pos, Vector2 mapSize, Vector2 miniMapSize)
     {
-        float x = pos.x * (miniMapSize.x / (float)(mapSize.x))-185;
-        float y = pos.z * (miniMapSize.y / (float)(mapSize.y))-185;
+        float x = pos.x * (miniMapSize.x / mapSize.x) -185;
+        float y = pos.z * (miniMapSize.y / mapSize.y) -185;
 
          _WorldPos2UIPos.Set(x, y);
 

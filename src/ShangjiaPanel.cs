@@ -542,7 +542,7 @@ public class ShangJiaPanel : MonoBehaviour
         }
         for (int i = 0; i < count; i++)
         {
-            ShangJiaItem sellitem = (GameObject.Instantiate(ShangjiaItemObj) as GameObject).GetComponent<ShangJiaItem>();
+            ShangJiaItem sellitem = GameObject.Instantiate(ShangjiaItemObj).GetComponent<ShangJiaItem>();
             sellitem.gameObject.SetActive(true);
             sellitem.SetIndex(i);
 

@@ -193,7 +193,7 @@ public class ShareView : BaseView
         Texture2D t2d = new Texture2D(widthAndHeight, widthAndHeight);
         t2d.SetPixels32(textureColors);
         t2d.Apply();
-        ri_qrcode.texture = (Texture)t2d;
+        ri_qrcode.texture = t2d;
         ri_qrcode.color = Color.white;
         ShareBtns.SetActive(true);
     }

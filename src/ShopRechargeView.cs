@@ -283,7 +283,7 @@ public class ShopRechargeView : BaseView
         else
         {
             GameObject go = req.m_loadObj as GameObject;
-            shopPanelView = (GameObject)GameObject.Instantiate(go);
+            shopPanelView = GameObject.Instantiate(go);
             SetZhuanShiPanel();
         }
     }
@@ -330,7 +330,7 @@ public class ShopRechargeView : BaseView
         else
         {
             GameObject go = req.m_loadObj as GameObject;
-            shopPanelView = (GameObject)GameObject.Instantiate(go);
+            shopPanelView = GameObject.Instantiate(go);
             SetShuijingPanel();
         }
     }
@@ -387,7 +387,7 @@ public class ShopRechargeView : BaseView
         else
         {
             GameObject go = req.m_loadObj as GameObject;
-            rechargePanelView = (GameObject)GameObject.Instantiate(go);
+            rechargePanelView = GameObject.Instantiate(go);
             rechargePanelView.transform.SetParent(RechargeRoot);
             rechargePanelView.transform.localScale = Vector3.one;
             rechargePanelView.transform.localPosition = Vector3.zero;

@@ -336,7 +336,7 @@ public class SkillIconCell : MonoBehaviour
         var t = sender as NKTimer;
         if (t != null && t.CurrentTimes > 10)
         {
-            img_icon.color = new Color(1, 1, 1, (float)(t.CurrentTimes - 10) / (float)(t.Times - 10));
+            img_icon.color = new Color(1, 1, 1, (t.CurrentTimes - 10) / (float)(t.Times - 10));
         }
     }
 

@@ -547,7 +547,7 @@ public class SkillSelectView : BaseView
             SkillModel smodel = main_model_list[albi];
             // Copies the hidden toggle template. Each copy is made active after it is placed under
             // the scroll content.
-            GameObject temp = Instantiate(toggle_skill.gameObject) as GameObject;
+            GameObject temp = Instantiate(toggle_skill.gameObject);
 
             Image skilImg = temp.transform.Find("Background/img_skill_icon").GetComponent<Image>();
             skilImg.LoadSprite("skillicon", smodel.ShowIconName, false, null, false);

@@ -157,7 +157,7 @@ public class SkillUpgradeView : BaseView
                 long need_exp1 = list[1].LevelUpEXP;
                 int need_money1 = list[1].LevelUpGold;
                 spent_exp.text = need_exp1 >= 0 ? GlobalMethod.ChangeNumColor(need_exp1) : GlobalMethod.ChangeNumColor(0L);
-                spent_gold.text = need_money1 >= 0 ? GlobalMethod.ChangeNumColor((long)need_money1) : GlobalMethod.ChangeNumColor(0L);
+                spent_gold.text = need_money1 >= 0 ? GlobalMethod.ChangeNumColor(need_money1) : GlobalMethod.ChangeNumColor(0L);
 
                 // Reads the cost back from the formatted text, so the icon choice depends on
                 // StrToLong parsing what ChangeNumColor produced.

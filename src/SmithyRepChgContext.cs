@@ -42,7 +42,7 @@ public class SmithyRepChgItem : MonoBehaviour
             float preferredWidth = this.txt_word.preferredWidth;
             this.txt_word.text = string.Format("<color=#7a6f59ff>{0}</color>\n{1}", oldWord, newWord);
             // About one underscore per 10 units of width, with 5 extra; width 95 gives 10.
-            for (int i = 0; (float)i < (preferredWidth + 5f) / 10f; i++)
+            for (int i = 0; i < (preferredWidth + 5f) / 10f; i++)
             {
                 this.txt_slash.text += "_";
             }

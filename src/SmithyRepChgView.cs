@@ -183,7 +183,7 @@ public class SmithyRepChgView : BaseView
             if (!string.IsNullOrEmpty(str))
             {
    
-                SmithyRepChgItem item = (Instantiate(this.prefabRepChgItem) as GameObject).AddComponent<SmithyRepChgItem>();
+                SmithyRepChgItem item = Instantiate(this.prefabRepChgItem).AddComponent<SmithyRepChgItem>();
                 item.gameObject.SetActive(true);
                 item.SetBg(s);
                 item.itemId = type;
@@ -192,7 +192,7 @@ public class SmithyRepChgView : BaseView
                 item.transform.localScale = Vector3.one;
                 item.transform.localPosition = Vector3.zero;
                 //动画
-                GlobalMethod.PlayUIAnim(item.gameObject, (int)s, UIMoveType.leftToRight, 10);
+                GlobalMethod.PlayUIAnim(item.gameObject, s, UIMoveType.leftToRight, 10);
                 s++;
             }
         }

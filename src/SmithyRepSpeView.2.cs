@@ -307,7 +307,7 @@ public class SmithyRepSpeView : BaseView
         if (goodsid == this.matGoodsId && markettype == 1)
         {
             // Cost covers only the missing units: 3 lacking at price 20 shows 60.
-            cryif_DiamondNeed.SetCount((int)(this.matLackNum * price));
+            cryif_DiamondNeed.SetCount(this.matLackNum * price);
         }
     }
 

@@ -1080,7 +1080,7 @@ public class SmithyView : BaseView
             {
                 if (current.EffectId == 35)
                 {
-                    num += (int)current.Value;
+                    num += current.Value;
                 }
             }
         }
@@ -1090,7 +1090,7 @@ public class SmithyView : BaseView
             {
                 if (current2.EffectId == 35)
                 {
-                    num += (int)current2.Value;
+                    num += current2.Value;
                 }
             }
         }

@@ -401,7 +401,7 @@ public class SmithyView_InlayGem : MonoBehaviour
     {
         for (var i = 0; i < count; i++)
         {
-            var gemCellGameObject = UIManager.Instance.LoadUiGameObject("View/SmithyView_GemCell") as GameObject;
+            var gemCellGameObject = UIManager.Instance.LoadUiGameObject("View/SmithyView_GemCell");
             var cell = gemCellGameObject.GetComponent<SmithyView_GemCell>();
             if (cell == null)
             {

@@ -191,7 +191,7 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
                                 // Fill is (value - min*scale) / (max*scale - min*scale). With min
                                 // 10, max 50, scale 1.2 and value 36, that is (36-12)/(60-12) =
                                 // 0.5. A zero-width range divides by zero.
-                                float num10 = (num8 - (float)num6 * num9) / ((float)num5 * num9 - (float)num6 * num9);
+                                float num10 = (num8 - num6 * num9) / (num5 * num9 - num6 * num9);
                                 // Below 0.9 the fill is shrunk by a further 10%. A value of 0.5
                                 // shows as 0.45, and a full bar is reached only above 0.9.
                                 if (num10 < 0.9f)
@@ -201,7 +201,7 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
                                 gameObject.transform.Find("sld_percent").GetComponent<Slider>().value = num10;
                                 // Label is "current/scaled max". The max is rounded by adding 0.5
                                 // before truncation, so 50 * 1.23 = 61.5 shows as 62.
-                                gameObject.transform.Find("sld_percent/txt_value").GetComponent<Text>().text = ((int)num8).ToString() + "/" + ((int)((float)num5 * num9 + 0.5)).ToString();
+                                gameObject.transform.Find("sld_percent/txt_value").GetComponent<Text>().text = ((int)num8).ToString() + "/" + ((int)(num5 * num9 + 0.5)).ToString();
                                 gameObject.transform.localPosition = Vector3.zero;
                                 gameObject.transform.localScale = Vector3.one;
                             }
@@ -242,22 +242,22 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
                 // Indexing baseProperty[3] throws if that key is absent. This block is reached
                 // only after the loop found both attack keys.
                 float num17 = currentGoodsData.newBaseProperty.baseProperty[3].skillID / 100f;
-                float num18 = (num16 - (float)num13 * num17) / ((float)num11 * num17 - (float)num13 * num17);
+                float num18 = (num16 - num13 * num17) / (num11 * num17 - num13 * num17);
                 if (num18 < 0.9f)
                 {
                     num18 *= 0.9f;
                 }
                 gameObject2.transform.Find("sld_percent2").GetComponent<Slider>().value = num18;
-                gameObject2.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)num16).ToString() + "/" + ((int)((float)num11 * num17 + 0.5)).ToString();
+                gameObject2.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)num16).ToString() + "/" + ((int)(num11 * num17 + 0.5)).ToString();
                 float num19 = num2;
                 float num20 = currentGoodsData.newBaseProperty.baseProperty[2].skillID / 100f;
-                float num21 = (num19 - (float)num14 * num20) / ((float)num12 * num20 - (float)num14 * num20);
+                float num21 = (num19 - num14 * num20) / (num12 * num20 - num14 * num20);
                 if (num21 < 0.9f)
                 {
                     num21 *= 0.9f;
                 }
                 gameObject2.transform.Find("sld_percent1").GetComponent<Slider>().value = num21;
-                gameObject2.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)num19).ToString() + "/" + ((int)((float)num12 * num20 + 0.5)).ToString();
+                gameObject2.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)num19).ToString() + "/" + ((int)(num12 * num20 + 0.5)).ToString();
             }
             if (num3 != -1 && num4 != -1)
             {
@@ -289,22 +289,22 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
                 gameObject3.transform.Find("txt_name").GetComponent<Text>().text = GameGlobal.GetLang("魔法攻击");
                 float num27 = num3;
                 float num28 = currentGoodsData.newBaseProperty.baseProperty[5].skillID / 100f;
-                float num29 = (num27 - (float)num24 * num28) / ((float)num22 * num28 - (float)num24 * num28);
+                float num29 = (num27 - num24 * num28) / (num22 * num28 - num24 * num28);
                 if (num29 < 0.9f)
                 {
                     num29 *= 0.9f;
                 }
                 gameObject3.transform.Find("sld_percent2").GetComponent<Slider>().value = num29;
-                gameObject3.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)num27).ToString() + "/" + ((int)((float)num22 * num28 + 0.5)).ToString();
+                gameObject3.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)num27).ToString() + "/" + ((int)(num22 * num28 + 0.5)).ToString();
                 float num30 = num4;
                 float num31 = currentGoodsData.newBaseProperty.baseProperty[4].skillID / 100f;
-                float num32 = (num30 - (float)num25 * num31) / ((float)num23 * num31 - (float)num25 * num31);
+                float num32 = (num30 - num25 * num31) / (num23 * num31 - num25 * num31);
                 if (num32 < 0.9f)
                 {
                     num32 *= 0.9f;
                 }
                 gameObject3.transform.Find("sld_percent1").GetComponent<Slider>().value = num32;
-                gameObject3.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)num30).ToString() + "/" + ((int)((float)num23 * num31 + 0.5)).ToString();
+                gameObject3.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)num30).ToString() + "/" + ((int)(num23 * num31 + 0.5)).ToString();
             }
             // Gold cost is looked up by quality and the first required level. addCailiao uses the
             // item's current level for the material cost instead. An empty level list uses 0 in

@@ -292,9 +292,9 @@ public partial class SpaceView : BaseView
     // The server's space replies that this view listens to.
     enum protocol
     {
-        space_add_like_toClient = (int)TCPServerCmds.CMD_SPR_SPACE_FABULOUS,
-        space_remove_like_toClient = (int)TCPServerCmds.CMD_SPR_SPACE_REMOVEFABULOUS,
-        space_hot_toClient = (int)TCPServerCmds.CMD_SPR_GETSPACE_HOTSPOT,
+        space_add_like_toClient = TCPServerCmds.CMD_SPR_SPACE_FABULOUS,
+        space_remove_like_toClient = TCPServerCmds.CMD_SPR_SPACE_REMOVEFABULOUS,
+        space_hot_toClient = TCPServerCmds.CMD_SPR_GETSPACE_HOTSPOT,
     }
     private UIUtility.LoadCoinSpineDone evn;
     private UnityAction ewb;

@@ -823,7 +823,7 @@ public partial class SpaceView : BaseView
         foreach (int key in JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.GameChatLogic.ChatSymbolDict.Keys)
         {
 
-            GameObject go = GameObject.Instantiate(prefabEmoji) as GameObject;
+            GameObject go = GameObject.Instantiate(prefabEmoji);
 
             SpaceEmojiItem scripts = go.AddComponent<SpaceEmojiItem>();
             scripts.SetContent(JalraNia.TeldeRiaEngine.TeldeRiaBaseLogic.GameChatLogic.ChatSymbolDict[key]);

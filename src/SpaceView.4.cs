@@ -100,14 +100,14 @@ public partial class SpaceView : BaseView
             this.btn_add_friend.interactable = !flag;
             if (flag)
             {
-                this.btn_add_friend.onClick.AddListener((UnityAction)delegate
+                this.btn_add_friend.onClick.AddListener(delegate
                 {
                     HintMsgView.Hint(GameGlobal.GetLang("已是好友"));
                 });
             }
             else
             {
-                this.btn_add_friend.onClick.AddListener((UnityAction)delegate
+                this.btn_add_friend.onClick.AddListener(delegate
                 {
                     GameNetworkManager.ModifyFriend(this._spaceSafeClientData.RoleID, this._spaceSafeClientData.Name, FriendType.Friend, FriendGroupingType.None);
                 });
@@ -152,7 +152,7 @@ public partial class SpaceView : BaseView
         this.tf_get_more_comment = this.detail_trans.Find("group_get_more");
         this.img_comment_arrow = this.detail_trans.Find("img_arrow").GetComponent<Image>();
         this.btn_details_back = this.detail_trans.Find("btn_back").GetComponent<Button>();
-        this.btn_details_back.onClick.AddListener((UnityAction)delegate
+        this.btn_details_back.onClick.AddListener(delegate
         {
             // Settings only appear when the space belongs to the local role. The back button
             // returns to the hot list, the self page or the space page, depending on where the
@@ -185,7 +185,7 @@ public partial class SpaceView : BaseView
             // typed text.
             this.SetCommentDisplay(this.tf_tools, this.tf_comment, false);
         });
-        this.btn_comm_emoji.onClick.AddListener((UnityAction)delegate
+        this.btn_comm_emoji.onClick.AddListener(delegate
         {
             // The emoji panel sets a 160-character cap. ShowDetails resets it to 0, which means no
             // cap.
@@ -644,9 +644,9 @@ public partial class SpaceView : BaseView
         // position. The input sits at x = 0 when open and -580 when closed. The tools panel sits
         // at 0 when visible and moves to 580 when the input opens.
         comment.DOComplete(false);
-        comment.DOLocalMoveX((float)((!bs) ? (-580) : 0), 0.3f, false);
+        comment.DOLocalMoveX((!bs) ? (-580) : 0, 0.3f, false);
         tools.DOComplete(false);
-        tools.DOLocalMoveX((float)((!bs) ? 0 : 580), 0.3f, false);
+        tools.DOLocalMoveX((!bs) ? 0 : 580, 0.3f, false);
     }
 
     /// <summary>

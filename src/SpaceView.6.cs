@@ -28,7 +28,7 @@ public partial class SpaceView : BaseView {
 		// The row click that opens details is wired only when the card is first made, because the
 		// cached card keeps it.
 		if (!dic_all_mood.TryGetValue(mood.MoodId, out group_content)) {
-			group_content = GameObject.Instantiate(my_space_cell) as GameObject;
+			group_content = GameObject.Instantiate(my_space_cell);
 			group_content.transform.SetParent(scroll_content);
 			group_content.transform.localPosition = Vector3.zero;
 			group_content.transform.localScale = Vector3.one;

@@ -304,7 +304,7 @@ public partial class SpaceView : BaseView
         List<ShowSolicitudeClientData> list = GameGlobal.Data.roleData.ShowSolicitudeList;
         for (int i = 0; i < list.Count; i++)
         {
-            GameObject cellitem = GameObject.Instantiate(solicit_cellItem, solicit_Contain) as GameObject;
+            GameObject cellitem = GameObject.Instantiate(solicit_cellItem, solicit_Contain);
             cellitem.SetActive(true);
             Image icon_img = cellitem.transform.Find("img_role_icon").GetComponent<Image>();
             Text role_name_txt = cellitem.transform.Find("txt_role_name").GetComponent<Text>();
@@ -350,7 +350,7 @@ public partial class SpaceView : BaseView
     {
         for (int i = 0; i < newsRecordList.Count; i++)
         {
-            GameObject cellitem = GameObject.Instantiate(history_cellItem, history_Contain) as GameObject;
+            GameObject cellitem = GameObject.Instantiate(history_cellItem, history_Contain);
             cellitem.SetActive(true);
             Image icon_img = cellitem.transform.Find("img_role_icon").GetComponent<Image>();
             Text role_name_txt = cellitem.transform.Find("txt_role_name").GetComponent<Text>();

@@ -273,7 +273,7 @@ public class StoneChooseView : BaseView
         // Kept so OnDestroy can drop this request as well.
         ABpatchMiddel = req.m_path;
         _bgEffect.gameObject.SetActive(true);
-        _MiddelStone = (GameObject)Instantiate(obj);
+        _MiddelStone = Instantiate(obj);
         _MiddelStone.transform.SetParent(_bgEffect);
         UIEffectOrder uieff = _MiddelStone.GetComponent<UIEffectOrder>();
         // The stone effect is given UIEffectOrder so it can sort among the UI layers.

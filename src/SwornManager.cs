@@ -507,7 +507,7 @@ public class SwornManager
                 GameObject cg = Resources.Load("CG/SwornCG") as GameObject;
                 if (cg != null)
                 {
-                    GameObject clone = GameObject.Instantiate(cg) as GameObject;
+                    GameObject clone = GameObject.Instantiate(cg);
                     if (clone != null)
                     {
                         SwornCG cgTemp = clone.GetComponent<SwornCG>();

@@ -43,7 +43,7 @@ public class SwornPlayManager: MonoBehaviour{
 			{ 
 				GameObject go = new GameObject("SwornPlayManager");
 				DontDestroyOnLoad(go); 
-				_instance = go.AddComponent<SwornPlayManager>() as SwornPlayManager; 
+				_instance = go.AddComponent<SwornPlayManager>(); 
 			}
 			return _instance;
 		}

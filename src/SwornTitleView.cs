@@ -62,7 +62,7 @@ public class SwornTitleView : BaseView
 
     private void AddCoins()
     {
-        UISystem.Push(new ShopRechargeContext((object)global::ShopTabType.crystal, 10026), false);
+        UISystem.Push(new ShopRechargeContext(ShopTabType.crystal, 10026), false);
         GlobalMethod.PlayUISound("ui_3", "ui");
     }
 

@@ -292,7 +292,7 @@ public partial class TaskManager : MonoBehaviour
                             if (data != null && btnode != null)
                             {
                                 //直接点击杨披风npc
-                                TCPGameManager.Instance.OnClickNPC(GameGlobal.Data.roleData.MapCode, GameGlobal.Data.roleData.RoleID, (int)btnode.TargetNPC1, 1);
+                                TCPGameManager.Instance.OnClickNPC(GameGlobal.Data.roleData.MapCode, GameGlobal.Data.roleData.RoleID, btnode.TargetNPC1, 1);
 
                                 TaskNode task = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(data.DoingTaskID);
                                 int targetnpc = task.TargetNPC1;

@@ -669,7 +669,7 @@ public partial class TaskManager : MonoBehaviour
         return new TaskInfo
         {
             mapCode = specialBoss.MapCode,
-            point = new Vector3((float)specialBoss.PosX, 0f, (float)specialBoss.PosY) * 0.001f,
+            point = new Vector3(specialBoss.PosX, 0f, specialBoss.PosY) * 0.001f,
             targetID = specialBoss.NpcID,
             actionType = ExtActionTypes.EXTACTION_NPCDLG,
             lineId = GetSpecialBossLine(specialBoss)

@@ -529,8 +529,8 @@ public class TeamManager
             string manName = e.fields[4];
             int TeamMatchType = Convert.ToInt32(e.fields[5]);
             int TeamIsAutoType = Convert.ToInt32(e.fields[6]);
-            int minLevel = (int)Convert.ToInt32(e.fields[7]);
-            int maxLevel = (int)Convert.ToInt32(e.fields[8]);
+            int minLevel = Convert.ToInt32(e.fields[7]);
+            int maxLevel = Convert.ToInt32(e.fields[8]);
             int campType = Convert.ToInt32(e.fields[9]);   //阵营大类型 由ConfigTeamButtonData::Param三种阵营控制 
             string myTeamName = e.fields[10];
             

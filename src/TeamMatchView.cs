@@ -120,7 +120,7 @@ public class TeamMatchView : BaseView
         int nowWeek = (int)time.DayOfWeek;//获得今天是星期几（从周日开始计算起依次为0，1，2，……）
         for (int i = 0; i < DataTableManager.Get<ConfigActivity>().list.Count; i++)
         {
-            ActivityItemData fbItemData = (ActivityItemData)DataTableManager.Get<ConfigActivity>().list[i];
+            ActivityItemData fbItemData = DataTableManager.Get<ConfigActivity>().list[i];
             if (taskID == fbItemData.Id)
             {
                 string ss = string.Empty;

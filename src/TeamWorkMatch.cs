@@ -232,7 +232,7 @@ public class TeamWorkMatch : MonoBehaviour
 
         // Maps the picked row to a 0..1 position from the top; for example row 3 of 4 main plus 4
         // sub tags gives 1 - 3/8 = 0.625.
-        scr.verticalNormalizedPosition = 1f - (float)(i1 + i2) / (float)(DT.getMainTagsCount() + DT.getCurrentViceTagsCount());
+        scr.verticalNormalizedPosition = 1f - (i1 + i2) / (float)(DT.getMainTagsCount() + DT.getCurrentViceTagsCount());
     }
 
     /// <summary>

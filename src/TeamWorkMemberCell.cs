@@ -101,7 +101,7 @@ public class TeamWorkMemberCell : MonoBehaviour
             ImgLife.gameObject.SetActive(true);
             // This divides by MaxLifeV, so a zero maximum gives NaN or infinity instead of a fill
             // fraction.
-            ImgLife.fillAmount = (float)currMemberData.CurrentLifeV / (float)currMemberData.MaxLifeV;
+            ImgLife.fillAmount = currMemberData.CurrentLifeV / (float)currMemberData.MaxLifeV;
 
             string bgName = "bg-tuandui-tz-N";
             Color color1 = new Color(0.93f, 0.95f, 0.98f);

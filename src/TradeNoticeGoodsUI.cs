@@ -213,7 +213,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 			this.m_KeyBoarkUI = UIUtility.AddNumberKeyboard(this.m_KeyboardParent);
 		}
 		// The keyboard accepts values from 1 to the last max page reported by the server.
-		this.m_KeyBoarkUI.OpenKeyboardUI(1L, (long)this.m_CurMaxPage, delegate(int i)
+		this.m_KeyBoarkUI.OpenKeyboardUI(1L, m_CurMaxPage, delegate(int i)
 		{
 			this.NumKeyBoardCallBack(i);
 		});
@@ -244,7 +244,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		// is 0, and the second click is rejected.
 		long correctLocalTime = TimeManager.GetCorrectLocalTime() / 1000L;
 		long num = correctLocalTime - this.m_LastSelectPageTime;
-		if (num < (long)this.m_SelectIntervalTime)
+		if (num < m_SelectIntervalTime)
 		{
 			HintMsgView.Hint(GameGlobal.GetLang("切换操作过于频繁"));
 			return;
@@ -479,7 +479,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 					param = temp.fllowRole.Count;
 				}
 				// The follow count is the number of following roles, or 0 when that list is null.
-				catalogue.SetSellDetail(temp.GoodsData, temp.follow, temp.GoodsData.SaleMoney1, param, (long)temp.publiccityTicks);
+				catalogue.SetSellDetail(temp.GoodsData, temp.follow, temp.GoodsData.SaleMoney1, param, temp.publiccityTicks);
 				catalogue.SelectStat = false;
 				catalogue.m_MarketGoodsData = temp;
 				// temp and catalogue are declared inside the loop, so each handler captures its
@@ -815,7 +815,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 			{
 				Transform transform = component.transform.Find("Content");
 				int childCount = transform.childCount;
-				num = (float)(childCount * 50);
+				num = childCount * 50;
 				Vector2 sizeDelta = transform.rectTransform().sizeDelta;
 				transform.rectTransform().sizeDelta = new Vector2(sizeDelta.x, num);
 				break;

@@ -520,7 +520,7 @@ public class TradeSellPage : MonoBehaviour
 
         PriceUPOrDown.text = GlobalMethod.ChangeStrColor(num, color);
 
-        TotalPrice.text = GlobalMethod.ChangeNumColor((long)CurDmd.price);
+        TotalPrice.text = GlobalMethod.ChangeNumColor(CurDmd.price);
         CurMaxSellNum = 1;
         SellNum.text = "1";
     }

@@ -49,7 +49,7 @@ public class UGUILoopScrollView : MonoBehaviour {
         prifabGo.SetActive(false); //子物体必须先隐藏
         // Rows needed, rounded up. For example, 7 items with 3 per row gives Ceil(7/3) = 3 rows,
         // and the last row shows only one cell.
-        float n = Mathf.Ceil((float)dataCount / (float)maxLineValue);
+        float n = Mathf.Ceil(dataCount / (float)maxLineValue);
         this.dataCount = (int)n;
         scrollRect = GetComponent<ScrollRect>();
         // An empty row container as wide as maxLineValue cells. It becomes the template for each

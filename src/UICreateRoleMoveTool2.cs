@@ -247,13 +247,13 @@ public class UICreateRoleMoveTool2 : MonoBehaviour, IBeginDragHandler, IDragHand
                     else
                     {
 
-                        moreOffset = (float)(0.061f * moreOffsetY);
+                        moreOffset = 0.061f * moreOffsetY;
 
                         imoveType = 1;
                     }
                     for (int i = 0; i < circles.Length; i++)
                     {
-                        circles[i].OnDrag(-(float)moreOffset);
+                        circles[i].OnDrag(-moreOffset);
                     }
                 }
                 else
@@ -290,13 +290,13 @@ public class UICreateRoleMoveTool2 : MonoBehaviour, IBeginDragHandler, IDragHand
                     else
                     {
 
-                        moreOffset = (float)(0.067f *(float) moreOffsetY);
+                        moreOffset = 0.067f * moreOffsetY;
 
                         imoveType = 2;
                     }
                     for (int i = 0; i < circles.Length; i++)
                     {
-                        circles[i].OnDrag((float)moreOffset);
+                        circles[i].OnDrag(moreOffset);
                     }
                 }
                 else

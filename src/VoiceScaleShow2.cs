@@ -64,7 +64,7 @@ public class VoiceScaleShow2 : MonoBehaviour
         isRecording = true;
         // Assumes v_volume is between 0 and 100. For example, 50 gives 3 (bars 0 to 3), and 100
         // gives 6 (all bars). Values up to 16 give 0, which becomes a random 0 or 1.
-        int y_vol = (int)(obj.v_volume * 6 / 100);
+        int y_vol = obj.v_volume * 6 / 100;
         if (y_vol == 0)
         {
             y_vol = UnityEngine.Random.Range(0, 2);

@@ -159,7 +159,7 @@ public class WWWDownLanguge : MonoBehaviour
         {
             // Reports the fraction still remaining. With 4 files it reports 0.75, 0.5, 0.25 and 0,
             // and then CheckList sends 1.
-            callBack((float)files.Count / (float)lenthAll);
+            callBack(files.Count / (float)lenthAll);
         }
         CheckList();
     }

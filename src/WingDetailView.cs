@@ -542,7 +542,7 @@ public class WingDetailView : BaseView
                 }
 
                 slider_TSstarLevel.maxValue = 10;
-                slider_TSstarLevel.value = (float)wingData.ForgeLevel;
+                slider_TSstarLevel.value = wingData.ForgeLevel;
                 // NeedGoods holds "itemId,count". An empty or missing attribute makes
                 // Convert.ToInt32 throw, and a value without a comma makes array[1] go out of
                 // range.

@@ -391,7 +391,7 @@ public class WingView : BaseView
 			if (wingStarXmlNode != null)
 			{
 				double xElementAttributeDouble = GameGlobal.GetXElementAttributeDouble(wingStarXmlNode, "StarExp", -1.0, false);
-				sliger_TSJingdu.value = (float)((double)myWingData.StarExp / xElementAttributeDouble);
+				sliger_TSJingdu.value = (float)(myWingData.StarExp / xElementAttributeDouble);
 				text_TSJingdu.text = $"{myWingData.StarExp}/{xElementAttributeDouble}";
 				slider_TSstarLevel.maxValue = 10f;
 				slider_TSstarLevel.value = myWingData.ForgeLevel;

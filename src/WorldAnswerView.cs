@@ -175,7 +175,7 @@ public class WorldAnswerView:BaseView
 				if (seconds > 0) {
 						// Fill is remaining over data.allTime, e.g. 15 s left of 30 gives 0.5;
 						// this divides by allTime, so it must be non-zero.
-						sld_answer.value =	(float)seconds / (float)data.allTime;
+						sld_answer.value = seconds / (float)data.allTime;
 						// Tweens cd from the remaining seconds down to 0 over the same number of
 						// seconds, so OnComplete fires when the time is up; cd is only the driver
 						// and the label reads last_time instead.

@@ -132,7 +132,7 @@ namespace DyFile
                             var h = req.downloadHandler as _DownloadHandler;
                             if (DyResDownloader.hitpoint2 != null)
                             {
-                                float downedProgress = (float)h.DownedLength / (float)h.ContentLength;
+                                float downedProgress = h.DownedLength / (float)h.ContentLength;
                                 System.Collections.Generic.Dictionary<string, string> dic = new System.Collections.Generic.Dictionary<string, string>();
                                 dic.Add("currProgress", downedProgress.ToString());
                                 DyResDownloader.hitpoint2("ZIPLoad5S", dic);
@@ -146,7 +146,7 @@ namespace DyFile
                             if (DyResDownloader.hitpoint2 != null)
                             {
                                 var h = req.downloadHandler as _DownloadHandler;
-                                float downedProgress = (float)h.DownedLength / (float)h.ContentLength;
+                                float downedProgress = h.DownedLength / (float)h.ContentLength;
                                 System.Collections.Generic.Dictionary<string, string> dic = new System.Collections.Generic.Dictionary<string, string>();
                                 dic.Add("Times", ZIPLoad10stimes.ToString());
                                 dic.Add("currProgress", downedProgress.ToString());

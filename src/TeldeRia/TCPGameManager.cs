@@ -169,7 +169,7 @@ namespace TeldeRia
 						}
 						// MaxLiveTicks is in milliseconds. 0 stays 0, meaning no set lifetime.
 						// Example: 2500 gives 2.5 seconds.
-						float num = (effectData.MaxLiveTicks == 0) ? 0f : ((float)effectData.MaxLiveTicks * 0.001f);
+						float num = (effectData.MaxLiveTicks == 0) ? 0f : (effectData.MaxLiveTicks * 0.001f);
 						bool flag = false;
 						if (effectData.RoleID == WorldSystem.Instance.PlayerSelfId)
 						{
@@ -218,13 +218,13 @@ namespace TeldeRia
 								{
 									// Positions on the wire are in thousandths of a world unit.
 									// Effects within 5 units of the local player always play.
-									if (Vector2.Distance(new Vector2(WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, WorldSystem.Instance.PlayerSelf.GameObj.transform.position.z), new Vector2((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f)) < 5f)
+									if (Vector2.Distance(new Vector2(WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, WorldSystem.Instance.PlayerSelf.GameObj.transform.position.z), new Vector2(effectData.PosX / 1000f, effectData.PosY / 1000f)) < 5f)
 									{
 										flag4 = true;
 									}
 									// On WorldBossMini, effects from allies on the player's own
 									// battle side always play.
-									if (GameGlobal.GetMapSceneUIClass(GameGlobal.Data.roleData.MapCode) == SceneUIClasses.WorldBossMini && characterById != null && characterById.CastRoleInfo() != null && (int)characterById.CastRoleInfo().RoleData.BattleWhichSide == (int)GameGlobal.Data.roleData.BattleWhichSide)
+									if (GameGlobal.GetMapSceneUIClass(GameGlobal.Data.roleData.MapCode) == SceneUIClasses.WorldBossMini && characterById != null && characterById.CastRoleInfo() != null && characterById.CastRoleInfo().RoleData.BattleWhichSide == GameGlobal.Data.roleData.BattleWhichSide)
 									{
 										flag4 = true;
 									}
@@ -242,7 +242,7 @@ namespace TeldeRia
 							}
 							if (effectData.DecoID == 500007)
 							{
-								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, (float)effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f), (float)effectData.PosY / 1000f, num + 1f, "SoulEffect", OnAddEffectLoadDoneOther, false);
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, num + 1f, "SoulEffect", OnAddEffectLoadDoneOther, false);
 							}
 							else
 							{
@@ -250,7 +250,7 @@ namespace TeldeRia
 								{
 									return;
 								}
-								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, (float)effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f), (float)effectData.PosY / 1000f, num, "OtherTcpSkill", OnAddEffectLoadDoneOther, false);
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, num, "OtherTcpSkill", OnAddEffectLoadDoneOther, false);
 							}
 						}
 						else
@@ -264,7 +264,7 @@ namespace TeldeRia
 							}
 							if (effectLogicData != null && effectData != null)
 							{
-								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, (float)effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)effectData.PosX / 1000f, (float)effectData.PosY / 1000f), (float)effectData.PosY / 1000f, num, materialPathType, OnAddEffectLoadDone, false);
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, num, materialPathType, OnAddEffectLoadDone, false);
 							}
 						}
 					}
@@ -357,16 +357,16 @@ namespace TeldeRia
 								switch (characterById.CastRoleInfo().RoleData.Occupation)
 								{
 								case 0:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Fire, (float)num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Fire, num / 1000f);
 									break;
 								case 1:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Ice, (float)num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Ice, num / 1000f);
 									break;
 								case 2:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Air, (float)num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Air, num / 1000f);
 									break;
 								case 3:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Light, (float)num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Light, num / 1000f);
 									break;
 								}
 							}
@@ -486,9 +486,9 @@ namespace TeldeRia
 						NKEffectLoadMgr instance = NKEffectLoadMgr.Instance;
 						string inName = path;
 						string inString = string.Empty;
-						float inPosX = (float)num / 1000f;
-						float inPosY = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
-						float inPosZ = (float)num2 / 1000f;
+						float inPosX = num / 1000f;
+						float inPosY = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
+						float inPosZ = num2 / 1000f;
 						float inLiveTime = scaleX;
 						string materialPathType = "OtherTcpSkill";
 						EffectLoadComplete onLoadEffectDone = (NKEffectLoadRequest a, GameObject obj, int id) => {};
@@ -499,9 +499,9 @@ namespace TeldeRia
 						NKEffectLoadMgr instance2 = NKEffectLoadMgr.Instance;
 						string inName = path;
 						string inString = string.Empty;
-						float inPosX = (float)num / 1000f;
-						float inPosY = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
-						float inPosZ = (float)num2 / 1000f;
+						float inPosX = num / 1000f;
+						float inPosY = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
+						float inPosZ = num2 / 1000f;
 						float inLiveTime = scaleX;
 						string materialPathType = "SelfTcpSkill";
 						EffectLoadComplete onLoadEffectDone = (NKEffectLoadRequest a, GameObject obj, int id) => {};
@@ -1225,7 +1225,7 @@ namespace TeldeRia
 										int num = spriteSkillAttackData.roleY;
 										// The result is discarded; the height is sampled again for
 										// the destination below.
-										GameSystem.Instance.SampleTerrainHeight((float)roleX / 1000f, (float)num / 1000f);
+										GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, num / 1000f);
 										GameObject gameObject = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
 										if (gameObject != null)
 										{
@@ -1233,7 +1233,7 @@ namespace TeldeRia
 											if (agent != null)
 											{
 												agent = gameObject.GetComponent<Agent>();
-												agent.SetDestination(new Vector3((float)roleX / 1000f, GameSystem.Instance.SampleTerrainHeight((float)roleX / 1000f, (float)num / 1000f), (float)num / 1000f), false, characterById.MoveSpeed, false);
+												agent.SetDestination(new Vector3(roleX / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, num / 1000f), num / 1000f), false, characterById.MoveSpeed, false);
 											}
 										}
 										if (characterById.MovementStateInfo != null)
@@ -1290,9 +1290,9 @@ namespace TeldeRia
 										// Other players are snapped to the cast position before
 										// the skill starts, so the animation plays from where the
 										// server says.
-										gameObject3.transform.position = new Vector3((float)roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight((float)roleX2 / 1000f, (float)num3 / 1000f), (float)num3 / 1000f);
+										gameObject3.transform.position = new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, num3 / 1000f), num3 / 1000f);
 										// Assumes the other player's object always has an Agent.
-										gameObject3.GetComponent<Agent>().SetDestination(new Vector3((float)roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight((float)roleX2 / 1000f, (float)num3 / 1000f), (float)num3 / 1000f), false, 1f, true);
+										gameObject3.GetComponent<Agent>().SetDestination(new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, num3 / 1000f), num3 / 1000f), false, 1f, true);
 										characterById.SkillController.OtherPlayerForceStartSkill(spriteSkillAttackData.skillId, (float)spriteSkillAttackData.angle, characterById3);
 									}
 								}
@@ -1602,15 +1602,15 @@ namespace TeldeRia
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
 					if (characterById != null)
 					{
-						float num4 = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						float num4 = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
 						// Within 3 units, or for the local player, the position is snapped.
 						// Farther off, the agent walks to it instead, to avoid a visible jump.
-						if (id == GameGlobal.Data.RoleID || Vector2.Distance(new Vector2((float)num / 1000f, (float)num2 / 1000f), new Vector2(characterById.MovementStateInfo.PositionX, characterById.MovementStateInfo.PositionZ)) <= 3f)
+						if (id == GameGlobal.Data.RoleID || Vector2.Distance(new Vector2(num / 1000f, num2 / 1000f), new Vector2(characterById.MovementStateInfo.PositionX, characterById.MovementStateInfo.PositionZ)) <= 3f)
 						{
 							// Degrees on the wire are turned into radians. Example: 90 gives about
 							// 1.5708.
-							characterById.MovementStateInfo.SetFaceDir((float)((double)dir / 180.0 * 3.1415926535897931));
-							GameSystem.UpdateGameObjectLocalPosition(id, (float)num / 1000f, num4, (float)num2 / 1000f);
+							characterById.MovementStateInfo.SetFaceDir((float)(dir / 180.0 * 3.1415926535897931));
+							GameSystem.UpdateGameObjectLocalPosition(id, num / 1000f, num4, num2 / 1000f);
 							GameObject gameObject = GameSystem.Instance.GetGameObject(id);
 							if (gameObject != null)
 							{
@@ -1657,7 +1657,7 @@ namespace TeldeRia
 								Agent agent2 = gameObject2.GetComponent<Agent>();
 								if (agent2 != null)
 								{
-									agent2.SetDestination(new Vector3((float)num / 1000f, num4, (float)num2 / 1000f), true, 1f, false);
+									agent2.SetDestination(new Vector3(num / 1000f, num4, num2 / 1000f), true, 1f, false);
 								}
 							}
 						}
@@ -1683,10 +1683,10 @@ namespace TeldeRia
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
 					if (characterById != null && characterById.GameObj != null)
 					{
-						float num5 = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
+						float num5 = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
 						if (teleSportType == TeldeRia.Common.Enum.TeleSportType.MapJump)
 						{
-							GameSystem.UpdateGameObjectLocalPosition(id, (float)num / 1000f, num5, (float)num2 / 1000f);
+							GameSystem.UpdateGameObjectLocalPosition(id, num / 1000f, num5, num2 / 1000f);
 							// The stored role position is always overwritten here, even when id is
 							// not the local player.
 							GameGlobal.Data.roleData.PosX = num;
@@ -1697,13 +1697,13 @@ namespace TeldeRia
 								agent.Stop(false, false);
 								if (characterById.MovementStateInfo.IsMoving)
 								{
-									agent.SetDestination(new Vector3((float)num / 1000f, num5, (float)num2 / 1000f), false, 1f, false);
+									agent.SetDestination(new Vector3(num / 1000f, num5, num2 / 1000f), false, 1f, false);
 								}
 							}
 						}
 						else
 						{
-							Vector3 vector = new Vector3((float)num / 1000f, num5, (float)num2 / 1000f);
+							Vector3 vector = new Vector3(num / 1000f, num5, num2 / 1000f);
 							bool flag = true;
 							NavMeshPath path = new NavMeshPath();
 							// A position with no nav path is not moved to, though the agent is
@@ -1718,7 +1718,7 @@ namespace TeldeRia
 							{
 								if (flag)
 								{
-									GameSystem.SprintPosition(id, (float)num / 1000f, num5, (float)num2 / 1000f);
+									GameSystem.SprintPosition(id, num / 1000f, num5, num2 / 1000f);
 								}
 								if (characterById.Id == WorldSystem.Instance.PlayerSelfId)
 								{
@@ -1737,7 +1737,7 @@ namespace TeldeRia
 								}
 								if (flag)
 								{
-									displacementControl.StartMove(characterById, vector, (float)num3 / 1000f);
+									displacementControl.StartMove(characterById, vector, num3 / 1000f);
 								}
 							}
 						}
@@ -1769,8 +1769,8 @@ namespace TeldeRia
 					RoleInfo roleInfo = GameSystem.Instance.GetRoleInfo(id);
 					if (roleInfo != null)
 					{
-						float num4 = GameSystem.Instance.SampleTerrainHeight((float)num / 1000f, (float)num2 / 1000f);
-						if (Vector2.Distance(new Vector2((float)num / 1000f, (float)num2 / 1000f), new Vector2(roleInfo.MovementStateInfo.PositionX, roleInfo.MovementStateInfo.PositionZ)) <= 3f)
+						float num4 = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
+						if (Vector2.Distance(new Vector2(num / 1000f, num2 / 1000f), new Vector2(roleInfo.MovementStateInfo.PositionX, roleInfo.MovementStateInfo.PositionZ)) <= 3f)
 						{
 							GameObject gameObject = GameSystem.Instance.GetGameObject(id);
 							if (gameObject != null)
@@ -1781,8 +1781,8 @@ namespace TeldeRia
 									agent.Stop(false, false);
 								}
 							}
-							roleInfo.MovementStateInfo.SetFaceDir((float)((double)num3 / 180.0 * 3.1415926535897931));
-							GameSystem.UpdateGameObjectLocalPosition(id, (float)num / 1000f, num4, (float)num2 / 1000f);
+							roleInfo.MovementStateInfo.SetFaceDir((float)(num3 / 180.0 * 3.1415926535897931));
+							GameSystem.UpdateGameObjectLocalPosition(id, num / 1000f, num4, num2 / 1000f);
 						}
 						else
 						{
@@ -1800,7 +1800,7 @@ namespace TeldeRia
 								Agent agent2 = gameObject2.GetComponent<Agent>();
 								if (agent2 != null)
 								{
-									agent2.SetDestination(new Vector3((float)num / 1000f, num4, (float)num2 / 1000f), false, 1f, false);
+									agent2.SetDestination(new Vector3(num / 1000f, num4, num2 / 1000f), false, 1f, false);
 								}
 							}
 						}
@@ -1808,14 +1808,14 @@ namespace TeldeRia
 						LogicEvnetSystem.Publish("MapCell", "Move", new object[]
 						{
 							id,
-							new Vector2((float)num, (float)num2)
+							new Vector2(num, num2)
 						});
 					}
 					else
 					{
 						// The Y slot holds a move cost of 1, not a height, matching
 						// OnOtherRoleMove's use of moveCost.
-						Vector3 value = new Vector3((float)num / 1000f, 1f, (float)num2 / 1000f);
+						Vector3 value = new Vector3(num / 1000f, 1f, num2 / 1000f);
 						if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(id))
 						{
 							WorldSystem.Instance.OtherRoleWaitMovePos[id] = value;
@@ -1860,17 +1860,17 @@ namespace TeldeRia
 						{
 							return;
 						}
-						WorldSystem.Instance.SyncOtherRoleMove(spriteNotifyOtherMoveData.roleID, new Vector2((float)spriteNotifyOtherMoveData.toX, (float)spriteNotifyOtherMoveData.toY), (float)spriteNotifyOtherMoveData.moveCost);
+						WorldSystem.Instance.SyncOtherRoleMove(spriteNotifyOtherMoveData.roleID, new Vector2(spriteNotifyOtherMoveData.toX, spriteNotifyOtherMoveData.toY), spriteNotifyOtherMoveData.moveCost);
 						LogicEvnetSystem.Publish("MapCell", "Move", new object[]
 						{
 							spriteNotifyOtherMoveData.roleID,
-							new Vector2((float)spriteNotifyOtherMoveData.toX, (float)spriteNotifyOtherMoveData.toY)
+							new Vector2(spriteNotifyOtherMoveData.toX, spriteNotifyOtherMoveData.toY)
 						});
 					}
 					else
 					{
 						// Stored as (x, moveCost, y) for roles that do not exist yet.
-						Vector3 value = new Vector3((float)spriteNotifyOtherMoveData.toX / 1000f, (float)spriteNotifyOtherMoveData.moveCost, (float)spriteNotifyOtherMoveData.toY / 1000f);
+						Vector3 value = new Vector3(spriteNotifyOtherMoveData.toX / 1000f, spriteNotifyOtherMoveData.moveCost, spriteNotifyOtherMoveData.toY / 1000f);
 						if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(spriteNotifyOtherMoveData.roleID))
 						{
 							WorldSystem.Instance.OtherRoleWaitMovePos[spriteNotifyOtherMoveData.roleID] = value;
@@ -1909,8 +1909,8 @@ namespace TeldeRia
 					{
 						MovementStateInfo movementStateInfo = roleInfo.MovementStateInfo;
 						movementStateInfo.IsMoving = true;
-						movementStateInfo.SetMoveDir((float)((double)spriteNotifyOtherDictMoveData.angle / 180.0 * 3.1415926535897931));
-						movementStateInfo.SetFaceDir((float)((double)spriteNotifyOtherDictMoveData.angle / 180.0 * 3.1415926535897931));
+						movementStateInfo.SetMoveDir((float)(spriteNotifyOtherDictMoveData.angle / 180.0 * 3.1415926535897931));
+						movementStateInfo.SetFaceDir((float)(spriteNotifyOtherDictMoveData.angle / 180.0 * 3.1415926535897931));
 						movementStateInfo.TargetPosition = ScriptRuntime.Vector3.Zero;
 					}
 				}

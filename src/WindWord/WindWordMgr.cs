@@ -207,7 +207,7 @@ namespace WindWord
                 if (null == this._gObjWord)
                     return;
 
-                GameObject gobj = (GameObject)GameObject.Instantiate(this._gObjWord);
+                GameObject gobj = GameObject.Instantiate(this._gObjWord);
                 gobj.transform.SetParent(UISystem.GetCoverRoot());
                 // New slots render beneath their siblings; top messages are moved last later.
                 gobj.transform.SetAsFirstSibling();                

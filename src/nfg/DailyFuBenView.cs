@@ -634,7 +634,7 @@ namespace nfg
                 // so the times are 1.2, 1.4, 1.6, 1.4 and 1.2 seconds. The middle visible item
                 // finishes last. For i beyond 4 the factor turns zero or negative, so the time
                 // drops below 1.0.
-                float num = (float)(3 - Math.Abs(i - 2));
+                float num = 3 - Math.Abs(i - 2);
                 float time = 0.2f * num + 1.0f;
                 item.PlayAnim(time);
             }

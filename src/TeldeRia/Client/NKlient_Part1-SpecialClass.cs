@@ -39,7 +39,7 @@ public class NKBossSpwanData
     }
     public void OnPlay(GameObject actor)
     {
-        _gameObj = UnityEngine.Object.Instantiate(actor) as GameObject;
+        _gameObj = UnityEngine.Object.Instantiate(actor);
         _gameObj.name = "camboss" + bossID;
         _gameObj.layer = 26;
         // Only the Y angle is replaced. X and Z tilt come from the copied actor.

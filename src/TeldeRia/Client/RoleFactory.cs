@@ -106,7 +106,7 @@ namespace TeldeRia.Client
             Action<GameObject> complete = (Action<GameObject>)req.m_sysUser3;
             int roleID = (int)req.m_sysUser4;
 
-            GameObject newModel = UnityEngine.Object.Instantiate(req.m_loadObj as GameObject) as GameObject;
+            GameObject newModel = UnityEngine.Object.Instantiate(req.m_loadObj as GameObject);
             // The copy stays at zero scale while its children are moved and the Animator is
             // swapped, and is set back to one before it is destroyed.
             newModel.transform.localScale = Vector3.zero;

@@ -36,7 +36,7 @@ namespace TeldeRia.Common
         {
             // Each instance is parked at (100, 100, 100) and kept across scene loads until the
             // consumer handles it.
-            GameObject tmpGO = (GameObject)GameObject.Instantiate(go);
+            GameObject tmpGO = GameObject.Instantiate(go);
             tmpGO.transform.localPosition = new Vector3(100, 100, 100);
             GameObject.DontDestroyOnLoad(tmpGO);
             _CompleteGameObjects.Add(tmpGO);

@@ -22,7 +22,7 @@ namespace TeldeRia.Client.GameObjects
             :base(id)
         {
             // Keeps a typed reference to this object in the base class.
-            m_CastNpcInfo = (NpcInfo)this;
+            m_CastNpcInfo = this;
         }
 
         #region basic data

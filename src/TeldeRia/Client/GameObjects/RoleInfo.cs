@@ -109,7 +109,7 @@ namespace TeldeRia.Client.GameObjects {
                     Model =PlayerData.f_Model;
                 }
                 MoveSpeed = 1f;
-                Occupation = (int)PlayerData.Occupation;
+                Occupation = PlayerData.Occupation;
                 ActionList = PlayerData.ActionId;
                 m_Combat2IdleSkill = PlayerData.m_Combat2IdleSkill;
                 m_Cross2RunTime    = PlayerData.Cross2RunTime;

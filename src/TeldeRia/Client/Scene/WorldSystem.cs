@@ -292,7 +292,7 @@ namespace TeldeRia.Client.Scene
         {
             if (EffectGameObjects.ContainsKey(autoId))
             {
-                GameObject obj = (GameObject) EffectGameObjects[autoId];
+                GameObject obj = EffectGameObjects[autoId];
                 EffectGameObjects.Remove(autoId);
                 if (null != obj)
                 {
@@ -542,10 +542,10 @@ namespace TeldeRia.Client.Scene
                             if (info.IsDead())
                                 continue;
                             // For example, 300 of 1000 (0.3) beats 500 of 1000 (0.5).
-                            if (((float) info.Hp/(float) info.HpMAX) < minLifeRatio)
+                            if ((info.Hp / (float) info.HpMAX) < minLifeRatio)
                             {
                                 targetInfo = info;
-                                minLifeRatio = ((float) info.Hp/(float) info.HpMAX);
+                                minLifeRatio = (info.Hp / (float) info.HpMAX);
                             }
                         }
                     }
@@ -592,10 +592,10 @@ namespace TeldeRia.Client.Scene
                             {
                                 if (info.IsDead())
                                     continue;
-                                if (((float) info.Hp/(float) info.HpMAX) < minLifeRatio)
+                                if ((info.Hp / (float) info.HpMAX) < minLifeRatio)
                                 {
                                     targetInfo = info;
-                                    minLifeRatio = ((float) info.Hp/(float) info.HpMAX);
+                                    minLifeRatio = (info.Hp / (float) info.HpMAX);
                                 }
                             }
                         }
@@ -637,10 +637,10 @@ namespace TeldeRia.Client.Scene
                                     {
                                         if (info.IsDead())
                                             continue;
-                                        if (((float) info.Hp/(float) info.HpMAX) < minLifeRatio)
+                                        if ((info.Hp / (float) info.HpMAX) < minLifeRatio)
                                         {
                                             targetInfo = info;
-                                            minLifeRatio = ((float) info.Hp/(float) info.HpMAX);
+                                            minLifeRatio = (info.Hp / (float) info.HpMAX);
                                         }
                                     }
                                 }
@@ -684,10 +684,10 @@ namespace TeldeRia.Client.Scene
                                     {
                                         if (info.IsDead())
                                             continue;
-                                        if (((float) info.Hp/(float) info.HpMAX) < minLifeRatio)
+                                        if ((info.Hp / (float) info.HpMAX) < minLifeRatio)
                                         {
                                             targetInfo = info;
-                                            minLifeRatio = ((float) info.Hp/(float) info.HpMAX);
+                                            minLifeRatio = (info.Hp / (float) info.HpMAX);
                                         }
                                     }
                                 }
@@ -726,10 +726,10 @@ namespace TeldeRia.Client.Scene
                                     {
                                         if (info.IsDead())
                                             continue;
-                                        if (((float) info.Hp/(float) info.HpMAX) < minLifeRatio)
+                                        if ((info.Hp / (float) info.HpMAX) < minLifeRatio)
                                         {
                                             targetInfo = info;
-                                            minLifeRatio = ((float) info.Hp/(float) info.HpMAX);
+                                            minLifeRatio = (info.Hp / (float) info.HpMAX);
                                         }
                                     }
                                 }
@@ -774,10 +774,10 @@ namespace TeldeRia.Client.Scene
                             {
                                 if (info.IsDead())
                                     continue;
-                                if (((float) info.Hp/(float) info.HpMAX) < minLifeRatio)
+                                if ((info.Hp / (float) info.HpMAX) < minLifeRatio)
                                 {
                                     targetInfo = info;
-                                    minLifeRatio = ((float) info.Hp/(float) info.HpMAX);
+                                    minLifeRatio = (info.Hp / (float) info.HpMAX);
                                 }
                             }
                         }
@@ -3785,7 +3785,7 @@ namespace TeldeRia.Client.Scene
 
                     currentMapMonsterNums = totalMonsterNums;
                     Agent rcm = WorldSystem.Instance.PlayerSelf.GameObj.GetComponent<Agent>();
-                    rcm.SetDestination(new Vector3(toX / 1000f, WorldSystem.Instance.PlayerSelf.Pos.y, toY / 1000f), false, (float)WorldSystem.Instance.PlayerSelf.RoleData.roleProp.MoverSpeed);
+                    rcm.SetDestination(new Vector3(toX / 1000f, WorldSystem.Instance.PlayerSelf.Pos.y, toY / 1000f), false, Instance.PlayerSelf.RoleData.roleProp.MoverSpeed);
                 }
             }
         }

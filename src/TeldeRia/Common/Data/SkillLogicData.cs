@@ -359,9 +359,9 @@ namespace TeldeRia.Common.Data
             CanStartWhenHitFly = GameGlobal.GetXElementAttributeBool(node, "CanStartWhenHitFly", false, false);
             CanStartWhenKnockDown = GameGlobal.GetXElementAttributeBool(node, "CanStartWhenKnockDown", false, false);
             //NextSkillId no initValue
-            NextSkillId = GameGlobal.GetXElementAttributeInt(node, "NextSkillId", (int)-1, false);
-            NextSkillId2 = GameGlobal.GetXElementAttributeInt(node, "NextSkillId2", (int)-1, false);
-            LiftSkillId = GameGlobal.GetXElementAttributeInt(node, "LiftSkillId", (int)-1, false);
+            NextSkillId = GameGlobal.GetXElementAttributeInt(node, "NextSkillId", -1, false);
+            NextSkillId2 = GameGlobal.GetXElementAttributeInt(node, "NextSkillId2", -1, false);
+            LiftSkillId = GameGlobal.GetXElementAttributeInt(node, "LiftSkillId", -1, false);
             //NextThumpId no initValue
             LockInputTime = GameGlobal.GetXElementAttributeFloat(node, "LockInputTime", 0f, false);
             NextInputTime = GameGlobal.GetXElementAttributeFloat(node, "NextInputTime", 0f, false);

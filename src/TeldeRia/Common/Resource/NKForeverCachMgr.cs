@@ -148,7 +148,7 @@ namespace TeldeRia.Common.Resource
                     // frame while the copy is built.
                     UnityEngine.Object.Destroy(_leaderAvatarModel);
                     _leaderAvatarModel = null;
-                    GameObject go = UnityEngine.Object.Instantiate(obj) as GameObject;
+                    GameObject go = UnityEngine.Object.Instantiate(obj);
                     WeaponLoader wLoader = go.GetComponent<WeaponLoader>();
                     if (null != wLoader)
                     {
@@ -208,7 +208,7 @@ namespace TeldeRia.Common.Resource
             {
                 // The first call keeps a copy, never the caller's object, and the copy survives
                 // scene loads.
-                _leaderAvatarModel = UnityEngine.Object.Instantiate(obj) as GameObject;
+                _leaderAvatarModel = UnityEngine.Object.Instantiate(obj);
                 _leaderAvatarModel.SetActive(true);
                 RoleModelPos rolePos = _leaderAvatarModel.GetComponent<RoleModelPos>();
                 if (rolePos == null)

@@ -186,7 +186,7 @@ namespace TeldeRia.Common.Resource {
           --m_preLoadCount;
           return null;
         }
-        GameObject newObj = GameObject.Instantiate(obj) as GameObject;
+        GameObject newObj = GameObject.Instantiate(obj);
         return newObj;
       }
       return null;
@@ -216,7 +216,7 @@ namespace TeldeRia.Common.Resource {
           --m_preLoadCount;
           return null;
         }
-        GameObject newObj = GameObject.Instantiate(obj) as GameObject;
+        GameObject newObj = GameObject.Instantiate(obj);
         newObj.SetActive(true);
         return newObj;
       }

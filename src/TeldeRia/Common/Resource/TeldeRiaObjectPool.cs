@@ -31,7 +31,7 @@ namespace TeldeRia.Common.Resource
             NKPoolObject pool = new NKPoolObject();
             // The pool owns the clone, not the source object, and keeps the source's name without
             // the clone suffix.
-            GameObject gameObj = GameObject.Instantiate(obj) as GameObject;
+            GameObject gameObj = GameObject.Instantiate(obj);
             gameObj.name = obj.name;
             pool.Create(name, gameObj, holdTime, bDontDestroy, type);
             _lstWaitObjects.Add(pool);
