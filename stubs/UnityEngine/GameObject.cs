@@ -90,7 +90,7 @@ namespace UnityEngine
                             && (f.FieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)))
                         {
                             var child = tf.Find(f.Name).gameObject;
-                            f.SetValue(c, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+                            f.SetValue(c, f.FieldType == typeof(GameObject) ? child : child.GetComponent(f.FieldType));
                         }
             }
             finally { wiring = false; }
