@@ -147,11 +147,11 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
     }
 
-    private static Action cis;
+    private static Action gameSocketFailedAction;
     private static void GameSocketFailed()
     {
         WaitGameSocketFailedIng = false;
-        cis = () =>
+        gameSocketFailedAction = () =>
         {
             if (reconnectTimes > 5)
             {
@@ -169,7 +169,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 ConnectToGameServer();
             }
         };
-        NetworkEventSystem.QueueOnMainThread(cis);
+        NetworkEventSystem.QueueOnMainThread(gameSocketFailedAction);
     }
     public static void LoseConnection()
     {
@@ -329,8 +329,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
     }
 
-    private static Action ciw;
-    private static Action cix;
+    private static Action sdkLoginDoneCallBack;
+    private static Action sdkReLoginDoneCallBack;
     /// <summary>
     /// 向SDK连接账号服务器
     /// </summary>
@@ -350,12 +350,12 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             if (GameGlobal.loginVerifyState == 0)
             {
                 LoginView.HideBtns();
-                ciw = () =>
+                sdkLoginDoneCallBack = () =>
                 {
                     LoginView.ShowBtns();
                     ConnectToLoginServer();
                 };
-                SDKManager.Login(ciw);
+                SDKManager.Login(sdkLoginDoneCallBack);
                 return;
             }
 
@@ -369,12 +369,12 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             {
                 GameGlobal.loginVerifyState = 1;
                 LoginView.HideBtns();
-                cix = () =>
+                sdkReLoginDoneCallBack = () =>
                 {
                     LoginView.ShowBtns();
                     ConnectToLoginServer();
                 };
-                SDKManager.ReLogin(cix);
+                SDKManager.ReLogin(sdkReLoginDoneCallBack);
                 return;
             }
 

@@ -188,7 +188,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         content = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID,pkID);
         tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2216));               
     }
-    private static UIPopupQueueManager.UIPopupQueueCallBack cht;
+    private static UIPopupQueueManager.UIPopupQueueCallBack pkResultPopupCallBack;
 
     private static void PKResultCallBck_Popup(System.EventArgs args)
     {
@@ -227,7 +227,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                         PopupUIType.ShowPKMessageBox, // 将要处理的弹窗类视图类型
                         UIPopupQueueManager.UIPopupStateEnum.Pending,
                         e,
-                        cht ?? (cht = PKResultCallBck_Popup));
+                        pkResultPopupCallBack ?? (pkResultPopupCallBack = PKResultCallBck_Popup));
         // The popup is queued rather than shown at once; EVE_PK_BEGIN is published only when the
         // queue reaches this entry.
         UIPopupQueueManager.Instance.AddPopup(queue, false, true);

@@ -277,7 +277,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
             tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)PacketProcessorIDDefine.NPC_Request_Absorb));
         }
 
-        private static EffectLoadComplete cju;
+        private static EffectLoadComplete absorbEffectLoadedCallBack;
         //摄取残魂返回
         public static void Response_Absorb(NetworkEventArgs e)
         {
@@ -296,9 +296,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
                         // The load-complete callback is built once and kept in a static field.
                         // Later calls reuse it. It reads no locals from this call, so reuse does
                         // not carry over a stale target.
-                        if (cju == null)
+                        if (absorbEffectLoadedCallBack == null)
                         {
-                            cju = new EffectLoadComplete((request, obj, effectId) =>
+                            absorbEffectLoadedCallBack = new EffectLoadComplete((request, obj, effectId) =>
                             {
                                 NKCreateEffectToTarget effectToTarget;
                                 if (obj.GetComponent<NKCreateEffectToTarget>() == null)
@@ -311,7 +311,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
                         // The effect is spawned at the target's x/z position, two units above the
                         // sampled terrain height rather than at the character's own y.
                         NKEffectLoadMgr.Instance.OnCreateSingleEffect(url, null, string.Empty, rPos.x, (GameSystem.Instance.SampleTerrainHeight(rPos.x, rPos.z) + 2f),
-                            rPos.z, float.MaxValue, "OtherTcpSkill", cju);
+                            rPos.z, float.MaxValue, "OtherTcpSkill", absorbEffectLoadedCallBack);
                         HintMsgView.Hint(GameGlobal.GetLang(GameGlobal.GetLang("成功摄取到灵气")));
                     }
                     break;
@@ -511,7 +511,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
             tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)PacketProcessorIDDefine.Request_Give));
         }
 
-        private static UIPopupQueueManager.UIPopupQueueCallBack cjv;
+        private static UIPopupQueueManager.UIPopupQueueCallBack giveOfferPopupCallBack;
         //赠送回复
         public static void Response_Give(NetworkEventArgs e)
         {
@@ -537,9 +537,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
                     // The queue callback is cached once and points at the EventArgs overload
                     // below. The queued popup keeps the original event args and hands them back
                     // later.
-                    if (cjv == null)
-                        cjv = new UIPopupQueueManager.UIPopupQueueCallBack(Response_Give);
-                    UIPopupQueueManager.UIPopupQueue queue = new UIPopupQueueManager.UIPopupQueue((PopupUIType)palceId, (UIPopupQueueManager.UIPopupStateEnum)state, args, cjv);
+                    if (giveOfferPopupCallBack == null)
+                        giveOfferPopupCallBack = new UIPopupQueueManager.UIPopupQueueCallBack(Response_Give);
+                    UIPopupQueueManager.UIPopupQueue queue = new UIPopupQueueManager.UIPopupQueue((PopupUIType)palceId, (UIPopupQueueManager.UIPopupStateEnum)state, args, giveOfferPopupCallBack);
                     UIPopupQueueManager.Instance.AddPopup(queue);
                 }
             }

@@ -387,7 +387,7 @@
                 }
             }
         }
-        private static Action<int> cjn;
+        private static Action<int> copyFailReviveCallBack;
 
         private static void copyFail(NetworkEventArgs e)
         {
@@ -397,17 +397,17 @@
             string[] buttonTexts = buttons;
             // The callback is cached in a static field and created only once, then reused for
             // every prompt.
-            if (cjn == null)
+            if (copyFailReviveCallBack == null)
             {
-                cjn = new Action<int>(i =>
+                copyFailReviveCallBack = new Action<int>(i =>
                 {
                     GlobalMethod.RelifeOnOriginalPoint();
                 });
             }
             // The box closes itself after 3 and any button revives at the original point.
-            HintMsgView.ShowMessageBox(title, text, buttonTexts, cjn, "copyfail", false, 3, 0, true, true, null, false);
+            HintMsgView.ShowMessageBox(title, text, buttonTexts, copyFailReviveCallBack, "copyfail", false, 3, 0, true, true, null, false);
         }
-        private static Action<int> cjo;
+        private static Action<int> resurrectSkillTipCallBack;
 
         private static void CMD_SPR_RESURRE_SKILL(NetworkEventArgs e)
         {
@@ -424,13 +424,13 @@
             {
                 content = string.Format(GameGlobal.GetLang("{0}想要复活你，现在复活吗？"), releatedRoleName);
             }
-            if (cjo == null)
+            if (resurrectSkillTipCallBack == null)
             {
-                cjo = new Action<int>(GameNetworkManager.SPR_RESURRE_SKILL_Tip);
+                resurrectSkillTipCallBack = new Action<int>(GameNetworkManager.SPR_RESURRE_SKILL_Tip);
             }
             // The box handle is recorded so this popup can be found and closed later; displayTime
             // is the server-given timeout.
-            int item = HintMsgView.ShowMessageBox(GameGlobal.GetLang("复活确认"), content, buttonTexts, cjo, "default", false, displayTime, 0, true, false, null, false);
+            int item = HintMsgView.ShowMessageBox(GameGlobal.GetLang("复活确认"), content, buttonTexts, resurrectSkillTipCallBack, "default", false, displayTime, 0, true, false, null, false);
             HintMsgView.RecordHintMessageUIPopup.Add(HintMsgView.HintMessageUIPopupEnum.SPR_RESURRE_SKILL, item);
         }
 
@@ -770,7 +770,7 @@
                 }
             });
         }
-        private static Action<int> cjp;
+        private static Action<int> gotoUpdateCallBack;
 
         public static void GotoUpdate()
         {
@@ -780,9 +780,9 @@
             string title = GameGlobal.GetLang("系统提示");
             string text = GameGlobal.GetLang("当前客户端版本过低，请下载最新客户端版本");
             string[] buttonTexts = buttons;
-            if (cjp == null)
+            if (gotoUpdateCallBack == null)
             {
-                cjp = new Action<int>(i =>
+                gotoUpdateCallBack = new Action<int>(i =>
                 {
                     // Quit is requested before the update call, so the update call runs while the
                     // application is quitting.
@@ -790,6 +790,6 @@
                     SDKManager.GotoUpdate();
                 });
             }
-            HintMsgView.ShowMessageBox(title, text, buttonTexts, cjp, "default", false, 0, 0, true, true, null, false);
+            HintMsgView.ShowMessageBox(title, text, buttonTexts, gotoUpdateCallBack, "default", false, 0, 0, true, true, null, false);
         }
     }
