@@ -406,11 +406,11 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
     static void ancientBattleTimeSet(NetworkEventArgs e)
     {
-        int flag = Convert.ToInt32(e.fields[1]);
+        int battleTimeState = Convert.ToInt32(e.fields[1]);
         int ShowTime = Convert.ToInt32(e.fields[2]);
         // 2 shows the countdown, 3 starts the battle and clears the countdown, 4 only clears the
         // pre-battle state; the time is passed on for every flag.
-        switch (flag)
+        switch (battleTimeState)
         {
             case 2:
                 HintMsgView.Countdown(ShowTime, null, true);
@@ -431,7 +431,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 GlobalMethod.ClearAncientBattleZuDang();
                 break;
         }
-        AncientBattleInfo.SetTimeLeft(ShowTime, flag);
+        AncientBattleInfo.SetTimeLeft(ShowTime, battleTimeState);
     }
 
     static void ancientBattleBroadcast(NetworkEventArgs e)

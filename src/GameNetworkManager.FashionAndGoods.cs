@@ -132,10 +132,10 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager> , IGameN
 	static void AddClosetItemCallBack(NetworkEventArgs e)
 	{
 		int ret = Convert.ToInt32(e.fields[0]);
-		int num = Convert.ToInt32(e.fields[1]);
+		int dressAddPackage = Convert.ToInt32(e.fields[1]);
 		if (ret >= 0)
 		{
-			GameGlobal.Data.roleData.DressAddPackage = num;
+			GameGlobal.Data.roleData.DressAddPackage = dressAddPackage;
 			LogicEvnetSystem.Publish(LogicEventType.EVE_AddDressGROUP_UI);
 		}
 		else

@@ -751,7 +751,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
     /// <param name="e"></param>
     public static void GetBackPkModeChange(NetworkEventArgs e)
     {
-        int flag = Convert.ToInt32(e.fields[0]);
+        int changeResult = Convert.ToInt32(e.fields[0]);
         PKData Newpkdata = new PKData();
         Newpkdata.TeamProtect = Convert.ToInt32(e.fields[1]);
         Newpkdata.FactionProtect = Convert.ToInt32(e.fields[2]);
@@ -764,18 +764,18 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
 
         // Flag 1 is a quiet refresh, 0 is a change the player asked for and shows a confirmation,
         // and -1 means the level does not meet the rule.
-        if (flag == 1)
+        if (changeResult == 1)
         {
             GameGlobal.Data.roleData.pkData = Newpkdata;
             LogicEvnetSystem.Publish(LogicEventName.EVE_RefreshPkProtect, LogicEventName.GROUP_UI, Newpkdata);
         }
-        else if (0 == flag)
+        else if (0 == changeResult)
         {
             HintMsgView.Hint(GameGlobal.GetLang("更改成功"));
             GameGlobal.Data.roleData.pkData = Newpkdata;
             LogicEvnetSystem.Publish(LogicEventName.EVE_RefreshPkProtect, LogicEventName.GROUP_UI, Newpkdata);
         }
-        else if (-1 == flag)
+        else if (-1 == changeResult)
         {
             HintMsgView.Hint(GameGlobal.GetLang("等级不符"));
         }

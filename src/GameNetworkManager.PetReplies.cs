@@ -379,12 +379,11 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             // Error codes: 1 is a wrong id, 2 is too few items, 3 is an internal error, and others
             // show the raw code. Errors are only logged, not shown to the player.
             string error = string.Empty;
-            int num = code;
-            if (num != 1)
+            if (code != 1)
             {
-                if (num != 2)
+                if (code != 2)
                 {
-                    if (num != 3)
+                    if (code != 3)
                     {
                         error = "error:" + code;
                     }

@@ -390,9 +390,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 		if (GameGlobal.Data.roleData.ChannelComInfo.Flag == 1)
 			return;
 
-		// num stays 0 when the list has just been created or holds no entry for this id, so the
+		// shownCount stays 0 when the list has just been created or holds no entry for this id, so the
 		// first call for any id gets through.
-		int num = 0;
+		int shownCount = 0;
 		if (GameGlobal.Data.roleData.ChannelComInfo.ComInfoDataList == null)
 			GameGlobal.Data.roleData.ChannelComInfo.ComInfoDataList = new List<ComInfoData>();
 		else
@@ -401,7 +401,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 			{
 				if (data.ID == id)
 				{
-					num = data.Num;
+					shownCount = data.Num;
 					break;
 				}
 			}
@@ -411,15 +411,15 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 		switch (id)
 		{
 			case 1:
-				if (num >= 1)
+				if (shownCount >= 1)
 					isReturn = true;
 				break;
 			case 2:
-				if (num >= 1)
+				if (shownCount >= 1)
 					isReturn = true;
 				break;
 			case 3:
-				if (num >= 2)
+				if (shownCount >= 2)
 					isReturn = true;
 				break;
 			default:

@@ -685,17 +685,17 @@ public partial class GameNetworkManager
         switch (mType)
         {
             case 1: //成功
-                int num = Convert.ToInt32(e.fields[1]);
+                int remainLucky = Convert.ToInt32(e.fields[1]);
                 int haveLucky = Convert.ToInt32(e.fields[2]);
                 // Lucky values travel as thousandths. The gain is the new total minus the cached
                 // HasLuckyValue, for example (3500 - 2000) / 1000 = "1.500". This depends on
                 // HasLuckyValue not being refreshed before this hint.
                 HintMsgView.Hint(GameGlobal.GetLang("兑换成功，获得了") + ((haveLucky - PlayerInfo.HasLuckyValue) / 1000f).ToString("#0.000") + GameGlobal.GetLang("幸运"));
-                HintMsgView.Hint(GameGlobal.GetLang("今日剩余可兑换幸运") + (num / 1000f).ToString("#0.000"));
+                HintMsgView.Hint(GameGlobal.GetLang("今日剩余可兑换幸运") + (remainLucky / 1000f).ToString("#0.000"));
                 HintMsgView.Hint(GameGlobal.GetLang("当前已兑换幸运值") + (haveLucky / 1000f).ToString("#0.000"));
                 // Only success publishes to the view. Failure codes show a hint, and unknown codes
                 // are ignored.
-                LogicEvnetSystem.Publish("LuckConvertView", strConvertType.equip.ToString(), haveLucky, num);
+                LogicEvnetSystem.Publish("LuckConvertView", strConvertType.equip.ToString(), haveLucky, remainLucky);
                 break;
             case -1: //没公会
                 HintMsgView.Hint(GameGlobal.GetLang("无公会"));
@@ -759,8 +759,8 @@ public partial class GameNetworkManager
             // The remaining daily allowance is the configured DonateEquipLuckyNum minus the used
             // amount in field 1. For example, 5000 - 1200 = 3800 thousandths. The config value
             // must parse as an int, or this throws.
-            int num = int.Parse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("DonateEquipLuckyNum"));
-            PlayerInfo.TodayCanLuckyValue = num - Convert.ToInt32(e.fields[1]);
+            int donateEquipLuckyNum = int.Parse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("DonateEquipLuckyNum"));
+            PlayerInfo.TodayCanLuckyValue = donateEquipLuckyNum - Convert.ToInt32(e.fields[1]);
             PlayerInfo.HasLuckyValue = Convert.ToInt32(e.fields[2]);
             LogicEvnetSystem.Publish("LuckConvertView", strConvertType.net.ToString(), PlayerInfo.HasLuckyValue, PlayerInfo.TodayCanLuckyValue);
         }

@@ -538,14 +538,14 @@
 
         public static void Repose_BaotuTask(NetworkEventArgs e)
         {
-            int num = Convert.ToInt32(e.fields[0]);
-            if (num != 0)
+            int result = Convert.ToInt32(e.fields[0]);
+            if (result != 0)
             {
-                if (num == -1)
+                if (result == -1)
                 {
                     HintMsgView.Hint(GameGlobal.GetLang("副本不存在-1"));
                 }
-                else if (num == -2)
+                else if (result == -2)
                 {
                     HintMsgView.Hint(GameGlobal.GetLang("不能进入该副本"));
                 }
