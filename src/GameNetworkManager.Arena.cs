@@ -67,8 +67,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
                     string[] btnNames6 = new string[] { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确定") };
                     string btnTitle6 = GameGlobal.GetLang("提示");
                     string strMessage6 = GameGlobal.GetLang("您的水晶不足，是否前往兑换");
-                    string[] btnStr6 = btnNames6;
-                    HintMsgView.ShowMessageBox(btnTitle6, strMessage6, btnStr6, delegate(int i)
+                    HintMsgView.ShowMessageBox(btnTitle6, strMessage6, btnNames6, delegate(int i)
                     {
                         switch (i)
                         {
@@ -412,8 +411,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string[] btnNames = new string[] { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确定") };
         string btnTitle = GameGlobal.GetLang("是否要跟随队长进入敌对公会？");
         string strMessage = GameGlobal.GetLang("召唤跟随");
-        string[] btnStr = btnNames;
-        HintMsgView.ShowMessageBox2(strMessage, btnTitle, btnStr, delegate(int i)
+        HintMsgView.ShowMessageBox2(strMessage, btnTitle, btnNames, delegate(int i)
         {
             switch (i)
             {

@@ -181,10 +181,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         };
         string caption = GameGlobal.GetLang("断开连接");
         string content = GameGlobal.GetLang("您与服务器的连接已经断开");
-        string[] titltInfo = btns;
-        System.Action<int> title = (int i) => { action(); };
+        System.Action<int> onButtonClicked = (int i) => { action(); };
 
-        HintMsgView.ShowMessageBox(caption, content, titltInfo, title, "reconnect", false, 10, 0, true, true, null, false);
+        HintMsgView.ShowMessageBox(caption, content, btns, onButtonClicked, "reconnect", false, 10, 0, true, true, null, false);
     }
 
 

@@ -64,10 +64,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             string[] btnTexts = new string[] { GameGlobal.GetLang("确定") };
             string content = GameGlobal.GetLang("购买成功，奖励已通过邮件发送！");
             string title = GameGlobal.GetLang("提示");
-            string msg = content;
-            string[] btns = btnTexts;
 
-            HintMsgView.ShowMessageBox(title, msg, btns, delegate (int i)
+            HintMsgView.ShowMessageBox(title, content, btnTexts, delegate (int i)
             {
                 switch (i)
                 {
@@ -350,10 +348,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string[] btnTexts = new string[] { GameGlobal.GetLang("确定") };
         string content = GameGlobal.GetLang("购买成功，奖励已通过邮件发送！");
         string title = GameGlobal.GetLang("提示");
-        string msg = content;
-        string[] btns = btnTexts;
 
-        HintMsgView.ShowMessageBox(title, msg, btns, delegate (int i)
+        HintMsgView.ShowMessageBox(title, content, btnTexts, delegate (int i)
         {
             switch (i)
             {
@@ -580,10 +576,8 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             string[] btnTexts = new string[] { GameGlobal.GetLang("确定") };
             string content = GameGlobal.GetLang("购买成功，奖励已通过邮件发送！");
             string title = GameGlobal.GetLang("提示");
-            string msg = content;
-            string[] btns = btnTexts;
 
-            HintMsgView.ShowMessageBox(title, msg, btns, delegate (int i)
+            HintMsgView.ShowMessageBox(title, content, btnTexts, delegate (int i)
             {
                 switch (i)
                 {

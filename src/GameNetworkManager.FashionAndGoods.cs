@@ -670,11 +670,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager> , IGameN
 		string message;
 		message = GameGlobal.GetLang(clothesName) + GameGlobal.GetLang("已放入衣橱！是否立即到时装界面查看？");
 		string title = string.Empty;
-		string context = message;
-		string[] btn = butts;
 		// Button results are 1-based: 1 is cancel and does nothing, and 2 opens the costume screen
 		// only at or above the unlock level, otherwise it shows the required level.
-		HintMsgView.ShowMessageBox(title, context, btn, totalRes => {
+		HintMsgView.ShowMessageBox(title, message, butts, totalRes => {
 			switch (totalRes)
 			{
 				case 1:

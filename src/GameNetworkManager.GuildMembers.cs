@@ -779,8 +779,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
                         string[] arra = { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确定") };
                         string alertTitle = GameGlobal.GetLang("提示");
                         string alertText = GameGlobal.GetLang("您的水晶不足，是否前往兑换");
-                        var hintStrings = arra;
-                        HintMsgView.ShowMessageBox(alertTitle, alertText, hintStrings, i =>
+                        HintMsgView.ShowMessageBox(alertTitle, alertText, arra, i =>
                         {
                             switch (i)
                             {

@@ -77,8 +77,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                         string[] btnlableStr = { GameGlobal.GetLang("确认") };
                         string title = GameGlobal.GetLang("提示");
                         string strMsg = string.Format(GameGlobal.GetLang("今日刺探次数已经完成{0}次，继续任务不会获得个人奖励"), DataTableManager.Get<ConfigGuildZhanLongTang>().limitNumber);
-                        string[] btnLableStrs = btnlableStr;
-                        HintMsgView.ShowMessageBox(title, strMsg, btnLableStrs, i =>
+                        HintMsgView.ShowMessageBox(title, strMsg, btnlableStr, i =>
                         {
 
                         });
@@ -782,8 +781,6 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string[] LableStr = { GameGlobal.GetLang("取消"), GameGlobal.GetLang("放弃") };
         string strMsg = GameGlobal.GetLang("一条龙已失败，是否放弃后重新接取？");
         string title = GameGlobal.GetLang("提示");
-        string labelMsg = strMsg;
-        string[] labelBtnLableStr = LableStr;
         if (betweenSwitchAction == null)
         {
             betweenSwitchAction = new Action<int>(delegate(int i)
@@ -805,7 +802,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                     }
                 });
         }
-        HintMsgView.ShowMessageBox(title, labelMsg, labelBtnLableStr, betweenSwitchAction);
+        HintMsgView.ShowMessageBox(title, strMsg, LableStr, betweenSwitchAction);
     }
 
     public static void R_GetYTLTask(NetworkEventArgs e)

@@ -394,7 +394,6 @@
             string[] buttons = new string[] { GameGlobal.GetLang("确定") };
             string title = GameGlobal.GetLang("提示");
             string text = GameGlobal.GetLang("剧情副本挑战失败, 请变强后再来挑战");
-            string[] buttonTexts = buttons;
             // The callback is cached in a static field and created only once, then reused for
             // every prompt.
             if (copyFailReviveCallBack == null)
@@ -405,7 +404,7 @@
                 });
             }
             // The box closes itself after 3 and any button revives at the original point.
-            HintMsgView.ShowMessageBox(title, text, buttonTexts, copyFailReviveCallBack, "copyfail", false, 3, 0, true, true, null, false);
+            HintMsgView.ShowMessageBox(title, text, buttons, copyFailReviveCallBack, "copyfail", false, 3, 0, true, true, null, false);
         }
         private static Action<int> resurrectSkillTipCallBack;
 
@@ -779,7 +778,6 @@
             string[] buttons = new string[] { GameGlobal.GetLang("更新") };
             string title = GameGlobal.GetLang("系统提示");
             string text = GameGlobal.GetLang("当前客户端版本过低，请下载最新客户端版本");
-            string[] buttonTexts = buttons;
             if (gotoUpdateCallBack == null)
             {
                 gotoUpdateCallBack = new Action<int>(i =>
@@ -790,6 +788,6 @@
                     SDKManager.GotoUpdate();
                 });
             }
-            HintMsgView.ShowMessageBox(title, text, buttonTexts, gotoUpdateCallBack, "default", false, 0, 0, true, true, null, false);
+            HintMsgView.ShowMessageBox(title, text, buttons, gotoUpdateCallBack, "default", false, 0, 0, true, true, null, false);
         }
     }
