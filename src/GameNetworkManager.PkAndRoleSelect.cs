@@ -244,8 +244,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             return "PKResultData:null";
         }
 
-        string ret = string.Format("PKResultData: PKState：{0} ,myData：{1} ，robotData：{2}", GetPKStateStr(data.PKState), GetPKRobotInfoStr(data.myData), GetPKRobotInfoStr(data.robotData));
-        return ret;
+        return string.Format("PKResultData: PKState：{0} ,myData：{1} ，robotData：{2}", GetPKStateStr(data.PKState), GetPKRobotInfoStr(data.myData), GetPKRobotInfoStr(data.robotData));
     }
 
     static string GetPKStateStr(PKResultState state)
@@ -253,16 +252,14 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         if (state == null)
             return "null";
 
-        string ret = string.Format("PKState:(DBID:{0} ,PKID:{1} ,PKResult:{2} ,LeftTime:{3} ,PKNumMine:{4} ,PKNumTheir:{5} ,RobotFreshValueTick:{6} ,PKStartTick:{7}) ,PKEndTick:{8} ,RobotFreshStartTick:{9} ,RobotFreshEndTick:{10} , result:{11}", state.DBID, state.PKID, state.PKResult, state.LeftTime, state.PKNumMine, state.PKNumTheir, state.RobotFreshValueTick, state.PKStartTick, state.PKEndTick, state.RobotFreshStartTick, state.RobotFreshEndTick, state.result);
-        return ret;
+        return string.Format("PKState:(DBID:{0} ,PKID:{1} ,PKResult:{2} ,LeftTime:{3} ,PKNumMine:{4} ,PKNumTheir:{5} ,RobotFreshValueTick:{6} ,PKStartTick:{7}) ,PKEndTick:{8} ,RobotFreshStartTick:{9} ,RobotFreshEndTick:{10} , result:{11}", state.DBID, state.PKID, state.PKResult, state.LeftTime, state.PKNumMine, state.PKNumTheir, state.RobotFreshValueTick, state.PKStartTick, state.PKEndTick, state.RobotFreshStartTick, state.RobotFreshEndTick, state.result);
     }
 
     static string GetPKRobotInfoStr(PKRobotInfo info)
     {
         if (info == null)
             return "null";
-        string ret = string.Format("PKRobotInfo:(RoleName:{0} ,RoleSex:{1} ,Occupation:{2} ,BodyCode:{3})", info.RoleName, info.RoleSex, info.Occupation, info.BodyCode);
-        return ret;
+        return string.Format("PKRobotInfo:(RoleName:{0} ,RoleSex:{1} ,Occupation:{2} ,BodyCode:{3})", info.RoleName, info.RoleSex, info.Occupation, info.BodyCode);
     }
 
     static void UpdatePkDataInRoleData(PKResultData data)
