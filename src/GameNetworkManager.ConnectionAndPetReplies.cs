@@ -26,7 +26,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}:{2}:{3}", GameGlobal.Data.RoleID, dbId, holeId, upStoneId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1287));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_UPGRADEGEMSTONE));
     }
     public static void Sprite_StoneSynthesis(int stoneId, int num)
     {
@@ -37,7 +37,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}:{2}", GameGlobal.Data.RoleID, stoneId,  num);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1288));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_SYNTHETICGEMSTONE));
     }
     public static void SpriteWuZuanXiLian(long dbId)
     {
@@ -48,7 +48,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.RoleID, dbId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1271));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_NOTHINGBORNCHANGE));
     }
     public static void Sprite_TakeFightTheDragon(int npcId)
     {
@@ -59,7 +59,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.RoleID, npcId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1275));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_ZGANFLONGTANG_TAKENEWTASKGUILD));
     }
 
     public static void Sprite_SpyOtherGuild(int taskId)
@@ -71,7 +71,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.RoleID, taskId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1276));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_ZGANFLONGTANG_SPYGUILDTASK));
     }
 
     public static void Sprite_CheckTheDragonTask()
@@ -83,7 +83,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1277));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_ZGANFLONGTANG_LOOKOVERCOUNT));
     }
 
     public static void SpriteFollowGuildMap()
@@ -95,7 +95,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1274));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_FOLLOWGUILDMAPCHANGE));
     }
 
     /// <summary>
@@ -110,7 +110,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string strPacket = string.Empty;
         long checkPingTimeTick = TimeManager.GetCorrectLocalTimeTick();
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, checkPingTimeTick);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 621));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_CHECK));
         PingTimeIDList.Add(checkPingTimeTick);
         LogicEvnetSystem.Publish("SendPing", "mainui_faceplate");
         NKPingHandle.RecordSendCmd(621);
@@ -194,7 +194,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             return;
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.CurrentSession.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 688));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_GETWINGINFO));
     }
     //升级变身（CMD_SPR_WING_UPSTAR = 618; //客户端：升级翅膀）
     public void SpriteWingUpStarCmd(int upStarType)
@@ -203,7 +203,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             return;
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, upStarType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 618));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_WINGUPSTAR));
 
     }
     public void SpriteWingUpgradeCmd(int upgradeType)
@@ -212,7 +212,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             return;
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, upgradeType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 619));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_WINGUPGRADE));
     }
 
     public static void SendCMD(int cmdID, string content, bool isWithRoleID = true, bool isWithContent = true)
@@ -242,7 +242,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             return;
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, WingID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 620));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_WINGOFFON));
 
     }
     public static void S_GetFuBenBeginInfo()
@@ -250,7 +250,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         FubenSystemUIView.remainTicks = -999L;
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.CurrentSession.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 270));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_GETFUBENBEGININFO));
     }
 
     /// <summary>
@@ -266,7 +266,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, OtherRoleID, UIType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1148));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_GET_ROLESTREAMDTA));
     }
 
     /// <summary>
@@ -282,7 +282,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}:{2}", GameGlobal.Data.RoleID, OtherRoleID, showMarge);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1150));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_GETROLEDATASELECT));
     }
 
     private static void NotifyLeaderRoleFace(int enemyRoleID, bool refreshLeader = true)
@@ -449,7 +449,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.CurrentSession.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 191));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_DEAD));
         NKDebugTool.Log("Send Dead Msg");
     }
 
@@ -462,7 +462,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         var type = enterBack ? 0 : 1;
         var strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, type);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 2273));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_ENTERBACK));
     }
 
     public static void SpriteNotifyGetGoodsPack(string id)
@@ -475,7 +475,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         var strPacket = string.Empty;
         id = id.Substring(9);
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, id);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 458));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_NOTIFYGETGOODSPACK));
     }
 
     /// <summary>
@@ -490,7 +490,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.RoleID, x, y, direction);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 129));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_REALIVE));
     }
 
     public static void RealiveSkill(int isResurre)
@@ -502,7 +502,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, isResurre);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 2590));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_RESURRE_SKILL));
     }
 
     public static void LoginToGameServerWithSession()
@@ -513,7 +513,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.UserID, GameGlobal.Data.CurrentSession.UserName,
             GameGlobal.Data.CurrentSession.UserToken, GameGlobal.Data.CurrentSession.RoleRandToken, MainGame.VerSign, GameGlobal.Data.CurrentSession.UserIsAdult, (!GameSceneNode.IsLoginGameDir ? 0 : 1),SystemInfo.deviceModel);
         NKDebugTool.Log("unity----------> LoginToGameServerWithSession发起登陆数据：" + GameGlobal.Data.CurrentSession.UserID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 110));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_LOGIN_ON));
     }
 
     /// <summary>
@@ -550,7 +550,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}", GameGlobal.Data.RoleID, GameGlobal.Data.roleData.MapCode);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1268));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_NOTIFY_SCENCLOADINGOVER));
     }
 
     public static void GetAncientBattleInfo()
@@ -562,7 +562,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1251));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_PALAEOID_GET_APPLYINFOR));
     }
 
     public static void ApplyAncientBattle(int type, int keyid)
@@ -580,7 +580,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         HintMsgView.ShowNetWaiting(10f, 1f);
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}:{1}:{2}", GameGlobal.Data.RoleID, type, keyid);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1252));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_PALAEOID_APPLY_GOPALAEOID));
     }
 
     public static void TurnOverAncientFlag()
@@ -592,7 +592,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1257));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_PALAEOID_TURNIN_BANNER));
     }
     public static void GetAncientBattleScore()
     {
@@ -603,7 +603,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1259));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_PALAEOID_ALLPLAYERINFOR));
     }
 
     public static void GetDoubleAward()
@@ -615,7 +615,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string strPacket = string.Empty;
         strPacket = StringUtil.substitute("{0}", GameGlobal.Data.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, 1260));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_PALAEOID_DOUBLEGIFT));
     }
 
     private static void PetEggSpringTimePush(NetworkEventArgs e)

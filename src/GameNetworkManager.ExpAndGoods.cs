@@ -833,6 +833,6 @@ using Object = UnityEngine.Object;
             string tmpstr = string.Format("{0}", GameGlobal.Data.roleData.RoleID);
             // Command 2505 sends only the role id as its text body; the reply is handled by
             // Response_QuickExamAnswer.
-            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, tmpstr, 2505));
+            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, tmpstr, (int)TCPServerCmds.CMD_SPR_QUICK_EXAM_ANSWER));
         }
     }

@@ -133,7 +133,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:帮会id:其他玩家角色ID:其他玩家名称
         strSend = StringUtil.substitute("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.RoleID, bhid, otherRoleID, otherRoleName);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 313));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_REMOVEBHMEMBER));
     }
 
     /// <summary>
@@ -200,7 +200,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:帮会id:其他玩家角色ID:职务
         strSend = StringUtil.substitute("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.RoleID, bhid, otherRoleID, zhiWu);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 318));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_CHGBHMEMBERZHIWU));
     }
 
     private static void CHGBHMEMBERZHIWU_Result(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -248,7 +248,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:被邀请人角色ID
         strSend = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, otherRoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1063));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_SOCIETY_INVITEADDMEMBER));
     }
 
     private static void INVITEADDMEMBER_Result(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -299,7 +299,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:邀请记录ID:是否同意(0-拒绝,1-同意)
         strSend = StringUtil.substitute("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, functionID, flag);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1064));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_SOCIETY_RESPONDADDMEMBER));
     }
 
     private static void RESPONDADDMEMBER_Result(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -397,7 +397,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:其他人角色ID
         strSend = StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, otherID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1067));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_SOCIETY_TRANSFERPRESIDENT));
     }
 
     private static void TRANSFERPRESIDENT_Result(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -443,7 +443,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
             return;
         }
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, GameGlobal.Data.CurrentSession.RoleID.ToString(), 1066));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, GameGlobal.Data.CurrentSession.RoleID.ToString(), (int)TCPServerCmds.CMD_SPR_SOCIETY_CLEARREQUESTLIST));
     }
 
     private static void CLEARREQUESTLIST_Result(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -505,7 +505,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         HintMsgView.ShowNetWaiting();
         string strSend = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.roleData.RoleID, equipId, goodId, useType);
-        var result = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1005));
+        var result = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_RENASCENCE));
     }
 
     /// <summary>
@@ -519,7 +519,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         HintMsgView.ShowNetWaiting();
         string strSend = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, equipId);
-        var result = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1006));
+        var result = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_SUBSTITUTE));
     }
 
     /// <summary>
@@ -533,7 +533,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         HintMsgView.ShowNetWaiting();
         string strSend = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.roleData.RoleID, equipId, goodId, useType);
-        var result = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1008));
+        var result = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_REPLACEMENT_VOCABULARYENTRY));
     }
     #endregion
 
@@ -552,7 +552,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:ID类型:传承源装备DBID:目标装备DBID
         strSend = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.roleData.RoleID, type, leftGoodsDbID, rightGoodsDbID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1009));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_EQUIPMENT_TRANSFROM));
     }
     /// <summary>
     /// 请求强化装备
@@ -567,7 +567,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         //角色ID:被强化装备DBID:强化后的级别:是否可用非绑定金币 
 
         strSend = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.roleData.RoleID, equipDbId, forgeLevel, canUseMoney);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 940));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_EQUIP_FORGE));
     }
 
     /// <summary>
@@ -582,7 +582,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 角色ID:交易方式:物品ID 
         strSend = string.Format("{0}:{1}:{2}", GameGlobal.Data.roleData.RoleID, marketType, goodsId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 941));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_QUERY_MARKET_GOODS_PRICE));
     }
     #endregion
 
@@ -601,7 +601,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         string strSend = string.Empty;
         strSend = string.Format("{0}:{1}:{2}:{3}:{4}", GameGlobal.Data.roleData.RoleID, id, baohuGoodsID, isFirstToUseBind, useMoney);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 540));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_EQUIPAPPENDPROP));
     }
 
     #region 装备原始属性转换
@@ -618,7 +618,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         string strSend = string.Empty;
         strSend = string.Format("{0}:{1}:{2}", GameGlobal.Data.roleData.RoleID, gooddbid, costType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1012));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_BASEPROPERTYAGILE));
     }
     #endregion
 
@@ -634,7 +634,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         // 消息格式:角色ID:请求合成的物品ID:幸运符DBID:翅膀DBID:精石DBID:绑定货币优先(0-不优先,1-优先):数量
         strSend = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}", GameGlobal.Data.roleData.RoleID, mergeItemID, luckyGoodsID, chiBangDBid, jingShiDBid, UseBindItemFirst, count);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 146));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_GET_MERGENEWGOODS));
     }
 
     /// <summary>
@@ -651,7 +651,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         // 消息格式:角色ID:包裹AutoID:打开状态
         // goodsPackOpenState：0,1，分别为关闭和打开
         strSend = StringUtil.substitute("{0}:{1}:{2}", GameGlobal.Data.roleData.RoleID, autoID, openState);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 157));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_CLICKONGOODSPACK));
     }
 
     /// <summary>
@@ -665,7 +665,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         string strSend = string.Empty;
         strSend = StringUtil.substitute("{0}:{1}", GameGlobal.Data.roleData.RoleID, pkMode);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 159));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_CHGPKMODE));
     }
 
     #region 竞技
@@ -679,7 +679,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
 
         strSend = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, type);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 588));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_JINGJI_DETAIL));
     }
     /// <summary>
     /// The proto object is cast with "as", so a different payload type is published as null.
@@ -715,7 +715,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         //角色ID:被挑战者ID:被挑战者排名:付费和免费
         string strSend = string.Empty;
         strSend = StringUtil.substitute("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.RoleID, beChallengerId, beChallengerRanking, enterType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 589));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_JINGJI_REQUEST_CHALLENGE));
     }
 
     private static void JINGJI_REQUEST_CHALLENGE_Result(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -892,6 +892,6 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         string strSend = string.Empty;
         strSend = StringUtil.substitute("{0}", GameGlobal.Data.CurrentSession.RoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, 1050));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strSend, (int)TCPServerCmds.CMD_SPR_ARENA_BUYNYMBER));
     }
 }

@@ -435,7 +435,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 		}
 		string _sendData = string.Empty;
 		_sendData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
-		tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, _sendData, 1076));
+		tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, _sendData, (int)TCPServerCmds.CMD_SPR_DOUBLE_EXP_DATA));
 	}
 
 	public static void GetReLeveUpAward(NetworkEventArgs e)
@@ -553,7 +553,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 	{
 		string _sendData = string.Empty;
 		_sendData = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, dbid);
-		tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, _sendData, 2284));
+		tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, _sendData, (int)TCPServerCmds.CMD_SPR_BUY_RECYCLEBIN_GOODS));
 	}
 
 	private static void FabaoRenascenceCallBack(NetworkEventArgs e)

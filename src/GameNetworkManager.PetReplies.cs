@@ -94,10 +94,10 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         switch (result)
         {
             case 0:
-                tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, "0", 738));
+                tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, "0", (int)TCPServerCmds.CMD_SPR_FETATION_INVITE_REPLY));
                 break;
             case 1:
-                tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, "1", 738));
+                tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, "1", (int)TCPServerCmds.CMD_SPR_FETATION_INVITE_REPLY));
                 break;
             case 2:
                 break;
@@ -451,7 +451,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     {
         string sendTxt = string.Empty;
         sendTxt = string.Format("{0}:{1}", roleId, goodsId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, 2511));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, (int)TCPServerCmds.CMD_SPR_EQUIP_QUICKUSEDRUG));
     }
 
     private static void PetQualityAllGrid(NetworkEventArgs e)
@@ -564,7 +564,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             petDb,
             skillID
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, 2290));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, (int)TCPServerCmds.CMD_SPR_PET_SKILL_LEARN));
     }
 
     public static void SendPetSkillUpLevel(int petDb, int skillID)
@@ -575,7 +575,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             petDb,
             skillID
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, 2291));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, (int)TCPServerCmds.CMD_SPR_PET_SKILL_UPLEV));
     }
 
     /// <summary>
@@ -599,7 +599,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             skillBookID
         });
         sendTxt += sendTxt2;
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, 2292));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, (int)TCPServerCmds.CMD_SPR_PET_SKILL_TRANSFER));
     }
 
     /// <summary>
@@ -624,7 +624,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 skillIDs
             });
         }
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, 2293));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, (int)TCPServerCmds.CMD_SPR_PET_SKILL_LOCK));
     }
 
     /// <summary>
@@ -638,7 +638,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             petDb,
             tips
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, 2294));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendTxt, (int)TCPServerCmds.CMD_SPR_PET_COMPRE_SKILL));
     }
 
     /// <summary>
@@ -734,7 +734,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             setAnswerId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 1413));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_SETGUIDANSWER));
     }
 
     public static void Request_AnswerGuildProblem(int setAnswerId)
@@ -749,7 +749,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             setAnswerId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 1414));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_ANSWERGUID));
     }
 
     public static void Request_SetWorldAnswer(int setAnswerId)
@@ -764,7 +764,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             setAnswerId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 1416));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_SETWORLDANSWER));
     }
 
     public static void Request_AnswerWorldProblem(int setAnswerId)
@@ -779,7 +779,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             setAnswerId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 1417));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_ANSWERWORLD));
     }
 
     public static void Request_SetIsAnswerWorld(int IsAnswer)
@@ -794,7 +794,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             IsAnswer
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 1418));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_WORLDPUBANSWER));
     }
 
     public static void Request_GetMapLineData()
@@ -808,7 +808,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         {
             GameGlobal.Data.CurrentSession.RoleID
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 2209));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_MAP_LINE_DATA));
     }
 
     public static void Request_ChangeLine(int lineId)
@@ -823,7 +823,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             lineId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 2210));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_CHANGE_LINE));
     }
 
     public static void Request_BuyFund(int fundId)
@@ -838,7 +838,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             fundId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 2250));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_BUY_FUND));
     }
 
     public static void Request_GetFundPrize(int fundPrizeId)
@@ -853,7 +853,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             fundPrizeId
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 2251));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_GET_FUND_PRIZE));
     }
 
     /// <summary>
@@ -867,7 +867,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             goodsDbID
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 1222));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_USESHANHETU));
     }
 
     public static void Request_RedAnswerSendAnswer(string rightAnswer)
@@ -882,7 +882,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GameGlobal.Data.CurrentSession.RoleID,
             rightAnswer
         });
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, 2221));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, sendText, (int)TCPServerCmds.CMD_SPR_REPLAY_REDANSWERQUESTION));
     }
 
     /// <summary>

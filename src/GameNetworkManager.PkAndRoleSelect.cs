@@ -186,7 +186,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID,pkID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2216));               
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_PK_VALUE_START));               
     }
     private static UIPopupQueueManager.UIPopupQueueCallBack pkResultPopupCallBack;
 
@@ -416,7 +416,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     {
         string content = string.Empty;
         content = string.Format("{0}", GameGlobal.Data.CurrentSession.UserID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2217));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_ALL_CHARGE));
     }
 
     static private void GetRoleChargeData(NetworkEventArgs e)
@@ -482,7 +482,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // Fields are joined with ':', so the user id and server id must not contain a colon. The
         // second field is always 1.
         content = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.UserID, 1, lang, ServerId);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 111));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_ROLE_LIST));
     }
 
     public static void RequireChangeLanguage(int lang)
@@ -501,14 +501,14 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // Fields are colon-separated, so a role name or faceKey containing ':' would shift every
         // later field the server reads.
         content = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}", GameGlobal.Data.CurrentSession.UserID, GameGlobal.Data.CurrentSession.UserName, sex, occupation, name, zoneID, NKBaseSDK.getPlatformID(), faceKey, faceDataId, ServerId);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 112));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_CREATE_ROLE));
     }
 
     public static void RemoveRole(int roleid)
     {
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.UserID, roleid);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 113));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_REMOVE_ROLE));
     }
 
     #endregion
@@ -531,7 +531,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
 
         string content = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, key, value);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2470));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPE_DATA_STATISITICS));
     }
 
     #endregion
@@ -569,7 +569,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 0, (int)Application.platform);
         }
         
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 114));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_INIT_GAME));
 
         LoginYunva();
         // The session start time is taken after the enter request and the voice login call, so it
@@ -640,7 +640,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // colon-separated, a ':' inside the chat text is sent as a full-width colon so that it
         // stays one field for the server.
         content = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}", GameGlobal.Data.CurrentSession.RoleID, fromRoleName, 0, toRoleId, index, (text ?? string.Empty).Replace(":", "："), (int)chatType, System.Convert.ToInt32(ignoreReality));
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1101));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_FRIEND_CHAT));
     }
 
     // roleID 角色ID
@@ -652,7 +652,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 373));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETUSERMAILLIST));
     }
 
     // storyID  剧情id
@@ -675,7 +675,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = TeldeRiaServer.Tools.StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, storyID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1002));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_CLIENTSTORY_END));
     }
 
     // copyId 副本ID   
@@ -689,7 +689,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = TeldeRiaServer.Tools.StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, copyId);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1003));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_TREASURE_PICTURE_ENTERFUBEN));
     }
 
     /// <summary>
@@ -704,7 +704,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 551));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_UPDATEEVERYDAYSERIESLOGININFO));
     }
 
     /// <summary>
@@ -719,7 +719,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 552));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETEVERYDAYSERIESLOGINAWARDGIFT));
     }
 
     /// <summary>
@@ -734,7 +734,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1070));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_AGAINSIGN));
     }
 
     /// <summary>
@@ -749,7 +749,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, level);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1071));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_LEVELREWARD));
     }
 
     /// <summary>
@@ -764,7 +764,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 850));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_YUEKA_DATA));
     }
 
     public static void GetYueKaDate(NetworkEventArgs e)
@@ -786,7 +786,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 851));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_YUEKA_AWARD));
     }
 
     /// <summary>
@@ -800,7 +800,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, curTime);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 831));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SYNC_TIME_BY_CLIENT));
     }
 
     /// <summary>
@@ -829,7 +829,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, ID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1072));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_ONLINETIME));
     }
 
     /// <summary>
@@ -842,7 +842,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, day);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1074));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_LOGINREWAR));
     }
 
     /// <summary>
@@ -857,7 +857,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.RoleID, goodid, goodNum, saleType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 138));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_NPC_BUY));
     }
 
     public static void SpriteRefreshDoubleExp(int theType)
@@ -867,7 +867,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, theType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1075));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_DOUBLE_EXP));
     }
 
     /// <summary>
@@ -880,7 +880,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, CDKCode);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1212));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETCDK_GOODSPACK));
     }
 
     /// <summary>
@@ -894,7 +894,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, keyId);
         // Unlike most requests here, this one takes the id from roleData rather than the session.
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1096));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_ACTIVEWEALTHBOSSTEAM));
     }
 
     /// <summary>
@@ -908,7 +908,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string content = string.Empty;
 
         content = string.Format("{0}", GameGlobal.Data.roleData.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1097));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETACTIVEWEALTHBOSSKEY));
     }
 
     /// <summary>
@@ -921,7 +921,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", roleID, mailID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 374));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETUSERMAILDATA));
     }
     /// <summary>
     /// 领取邮件物品
@@ -933,7 +933,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", roleID, mailID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 375));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_FETCHMAILGOODS));
     }
 
 #endregion

@@ -136,32 +136,32 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
     {
         string str = string.Empty;
         str = StringUtil.substitute("{0}", taskid);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, str, 2433));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, str, (int)TCPServerCmds.CMD_SPR_SEVENDAY_PROCESS_TASK_FROM_CLIENT));
     }
 
     public static void GetProcessRealityData(int realityid)
     {
         string str = string.Empty;
         str = StringUtil.substitute("{0}", realityid);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, str, 2434));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, str, (int)TCPServerCmds.CMD_SPR_REALITY_PROCESS_REALITY_FROM_CLIENT));
     }
 
     public static void GetSevenData()
     {
         string val = GameGlobal.Data.roleData.RoleID.ToString();
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, 2398));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, (int)TCPServerCmds.CMD_SPR_SEVENDAY_GETINFO));
     }
 
     public static void GetSevenReward(int db_id)
     {
         string val = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, db_id);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, 2399));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, (int)TCPServerCmds.CMD_SPR_SEVENDAY_GET_TASK_REWARD));
     }
 
     public static void GetSevenBoxReward(int db_id)
     {
         string val = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, db_id);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, 2400));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, (int)TCPServerCmds.CMD_SPR_SEVENDAY_GET_LIVENESS_REWARD));
     }
     public static void GetSevenMoney(SevenDayPersonInfo info)
     {
@@ -170,7 +170,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
     public static void GetSevenDiamonds(int id)
     {
         string val = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, id);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, 2402));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, val, (int)TCPServerCmds.CMD_SPR_SEVENDAY_GET_DIAMOND));
     }
     public static void GetSevenTargetReward(NetworkEventArgs e)
     {
@@ -309,7 +309,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
     public static void GetOpenServerData(int dayId)
     {
         string message = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, dayId);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, message, 2403));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, message, (int)TCPServerCmds.CMD_SPR_GET_OS_PH_INFO));
     }
 
     public static void GetMyServerData(int dayId)
@@ -321,14 +321,14 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
             return;
         }
         string message = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, dayId);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, message, 2404));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, message, (int)TCPServerCmds.CMD_SPR_GET_ACTIVELY_INFO));
     }
 
     public static void GetMyReward(int cfgId)
     {
         GlobalMethod.PlayUISound("ui_7", "ui");
         string message = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, cfgId);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, message, 2405));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, message, (int)TCPServerCmds.CMD_SPR_GET_ACTIVELY_REWARD));
     }
 
     #endregion

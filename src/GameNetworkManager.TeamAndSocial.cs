@@ -26,7 +26,7 @@ public partial class GameNetworkManager
         }
         string strData = string.Empty;
         strData = string.Format("{0}:{1}:{2}:{3}:{4}", GameGlobal.Data.CurrentSession.RoleID, qID, index, type, taskID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 907));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_GOODS_ANSWER));
     }
 
     public static void OnExamPalaceAnswer(int qID, int index)
@@ -37,7 +37,7 @@ public partial class GameNetworkManager
         }
         string strData = string.Empty;
         strData = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, qID, index);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 897));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_NATIONAL_ANSWER));
     }
 
     public static void StartExamPalace()
@@ -48,7 +48,7 @@ public partial class GameNetworkManager
         }
         string strData = string.Empty;
         strData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 896));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_NATIONAL_QUESTION));
     }
     public static void StartExamProvincial()
     {
@@ -58,7 +58,7 @@ public partial class GameNetworkManager
         }
         string strData = string.Empty;
         strData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 892));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_PROVINCIAL_QUESTION));
     }
 
     public static void OnExamTeamAnswer(int qID, int index, int cmdID)
@@ -73,11 +73,11 @@ public partial class GameNetworkManager
         // send nothing, and it does so silently.
         if (cmdID == 900)
         {
-            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 901));
+            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_TEAM_LEADER_ANSWER));
         }
         else if (cmdID == 902)
         {
-            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 903));
+            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_TEAM_MEMBER_ANSWER));
         }
     }
 
@@ -89,7 +89,7 @@ public partial class GameNetworkManager
         }
         string strData = string.Empty;
         strData = string.Format("{0}", GameGlobal.Data.CurrentSession.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 908));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXAM_PROVINCIAL_GET_REWAD));
     }
     #region==============================队伍=============================
     public static void SpriteTeam(int teamCmdType, int freeToPickUp, int autoMatching, int matchingType, int minLevel, int maxLevel)
@@ -111,7 +111,7 @@ public partial class GameNetworkManager
             , minLevel
             , maxLevel
             );
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 186));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_TEAM));
     }
 
 
@@ -139,7 +139,7 @@ public partial class GameNetworkManager
         // parameter order. With the defaults, type 2 from index 40 produces "roleID:2:20:40".
         strData = StringUtils.substitute("{0}:{1}:{2}:{3}", TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID, type, maxCount, startIndex);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 916));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_LISTTEAMS_NEW));
     }
 
 #endregion
@@ -154,7 +154,7 @@ public partial class GameNetworkManager
             , follow
             , sendMsg);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 937));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_TEAM_FALLOW_STATE));
     }
 
     public static void S_CallMemberFollow(int otherID, int follow)
@@ -168,7 +168,7 @@ public partial class GameNetworkManager
             , follow
             , 0);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1061));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_TEAM_FOLLOWSTATESINGLE));
     }
 
     /// <summary>
@@ -202,7 +202,7 @@ public partial class GameNetworkManager
             , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
             , follow);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 914));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_TEAM_FALLOW));
     }
 
     public static void S_GetRolePos(int loleID)
@@ -214,7 +214,7 @@ public partial class GameNetworkManager
             , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
             , loleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 915));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_GET_ROLE_POS));
     }
 
 #endregion
@@ -235,7 +235,7 @@ public partial class GameNetworkManager
             , mainType
             , redId);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 975));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_REDPACKET_PLAYERROB));
     }
 
     /// <summary>
@@ -298,7 +298,7 @@ public partial class GameNetworkManager
             , GameGlobal.Data.roleData.RoleID
             , mainTypes);
 
-        bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 978));
+        bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_REDPACKET_REFRESHPACKET));
     }
 
     public static void GetRedPacketHistory()
@@ -309,7 +309,7 @@ public partial class GameNetworkManager
         string strData = StringUtil.substitute("{0}"
             , GameGlobal.Data.roleData.RoleID);
 
-        bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 980));
+        bool isSuccess = tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_REDPACKET_GETHISTORYLIST));
     }
 #endregion
 
@@ -323,7 +323,7 @@ public partial class GameNetworkManager
             , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID
             , startIndex);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 243));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_LISTROLES));
     }
 
 #endregion
@@ -343,7 +343,7 @@ public partial class GameNetworkManager
 							   , TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID
 							   , fightValue
 							   , equip);
-			tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1176));
+			tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_FIGHTCHANGECOMBAT_NOTIFY));
 		}
 	}
 	#endregion
@@ -359,7 +359,7 @@ public partial class GameNetworkManager
             , GameGlobal.Data.roleData.RoleID
             , action
             , timer);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1195));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_CHANGEROLE_ACTION));
     }
     #endregion
     #region 订婚
@@ -578,7 +578,7 @@ public partial class GameNetworkManager
             , otherRoleName
             , otherRoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1132));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_GET_OTHERFRIENDVALUE));
     }
     #endregion
 
@@ -603,7 +603,7 @@ public partial class GameNetworkManager
             , otherRoleID
             , goldNum);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1113));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_ENGAGED));
     }
 
 
@@ -655,7 +655,7 @@ public partial class GameNetworkManager
         strData = StringUtil.substitute("{0}"
             , TeldeRia.Common.Data.GameGlobal.Data.CurrentSession.RoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1171));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_GETDAILYMISSEDTASK));
     }
     #endregion
 
@@ -673,7 +673,7 @@ public partial class GameNetworkManager
                         , type
                         , level);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1235));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_GETADVANCENOTICEREWARD));
     }
 
     #region 幸运兑换
@@ -775,7 +775,7 @@ public partial class GameNetworkManager
         strData = StringUtil.substitute("{0}"
                    , GameGlobal.Data.RoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1303));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EXCHANGE_LUCKY_INFO));
     }
     #endregion
 
@@ -794,7 +794,7 @@ public partial class GameNetworkManager
             , functionID
             , type);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1240));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_MAPCHANGEGUILD));
     }
 
     #endregion
@@ -810,7 +810,7 @@ public partial class GameNetworkManager
         // the same payload and differs only in command.
         string strData = StringUtil.substitute("{0}"
             , npcId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1272));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_ACTIVEDIJING));
     }
     #region 队长相关
 
@@ -824,7 +824,7 @@ public partial class GameNetworkManager
             return;
         string strData = StringUtil.substitute("{0}"
             , npcId);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1273));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_ACTIVEDIJINGCHEIFTAIN));
     }
     #endregion
 
@@ -839,7 +839,7 @@ public partial class GameNetworkManager
             , GameGlobal.Data.RoleID
             , dbId);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1282));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_EQUIPOPENHOLE));
     }
 
     public static void Sprite_InlayBurToEquip(long dbId, long stoneDbId, int holeId)
@@ -853,7 +853,7 @@ public partial class GameNetworkManager
             , stoneDbId
             , holeId);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1284));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_INLAYBURTOEQUIP));
     }
 
     public static void Sprite_UnLoadStone(long dbId, int holeId)
@@ -866,7 +866,7 @@ public partial class GameNetworkManager
             , dbId
             , holeId);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, 1285));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, strData, (int)TCPServerCmds.CMD_SPR_DISCHARGESTONE));
     }
 
     #endregion 

@@ -339,7 +339,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // {roleid}
         ClientSendData = StringUtil.substitute(@"{0}", GameGlobal.Data.CurrentSession.RoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, 152));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, (int)TCPServerCmds.CMD_SPR_GETFRIENDS));
     }
 
     /// <summary>
@@ -391,7 +391,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // {roleid}
         ClientSendData = StringUtil.substitute(@"{0}", GameGlobal.Data.CurrentSession.RoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, 1087));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, (int)TCPServerCmds.CMD_SPR_GETFRIENDS2));
     }
 
     /// <summary>
@@ -416,7 +416,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // {dbid:roleId:name:friendType:otherRoleid}
         ClientSendData = StringUtil.substitute(@"{0}:{1}:{2}:{3}:{4}", dbid, GameGlobal.Data.CurrentSession.RoleID, otherName, (int)friendType, otherRoleID);
 
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, 153));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, (int)TCPServerCmds.CMD_SPR_ADDFRIEND));
     }
 
     /// <summary>
@@ -534,7 +534,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string ClientSendData = string.Empty;
 
         ClientSendData = StringUtil.substitute(@"{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, str);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, 1078));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, (int)TCPServerCmds.CMD_SPR_SEARCH_FRIEND));
     }
 
     private static void SEARCH_FRIEND_Result(NetworkEventArgs e)
@@ -557,7 +557,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string ClientSendData = string.Empty;
 
         ClientSendData = StringUtil.substitute(@"{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, index);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, 1079));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, (int)TCPServerCmds.CMD_SPR_RECOMMEND_FRIEND));
     }
 
     private static void RECOMMEND_FRIEND_Result(NetworkEventArgs e)
@@ -654,7 +654,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string ClientSendData = string.Empty;
 
         ClientSendData = StringUtil.substitute(@"{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, (int)type, otherID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, 1085));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, ClientSendData, (int)TCPServerCmds.CMD_SPR_HANDLE_APPLY_FRIEND));
     }
 
     private static void HANDLE_APPLY_FRIEND_Result(NetworkEventArgs e)
