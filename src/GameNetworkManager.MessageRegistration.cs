@@ -33,7 +33,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,  TeldeR
 		//角色创建成功
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.ROLECREATED, null);
 		// The random name for the role creator ("id:name", RoleCreatorView.Res_RandomName).
-		NetworkEventSystem.RegisterServerMsgType(1133, null);
+		NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_RANDOM_ROLENAME, null);
 		//角色列表
 		NetworkEventSystem.RegisterServerMsgType((int)GS2CPackType.RESPONSE_ROLELIST, typeof(List<RoleDataSelect>));
 

@@ -142,7 +142,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 			{
 				// A class 14 task that can be accepted right away at this NPC is requested
 				// directly instead of opening the dialog.
-				if (currentTask.AcceptSoon > 0 && currentTask.TaskClass == 14 && TaskManager.GetTaskState(currentTask) == TaskState.FeasibleTaskGiver && currentTask.DestNPC == taskNpcVector.targetID)
+				if (currentTask.AcceptSoon > 0 && currentTask.TaskClass == (int)TaskClasses.SecretSociety && TaskManager.GetTaskState(currentTask) == TaskState.FeasibleTaskGiver && currentTask.DestNPC == taskNpcVector.targetID)
 				{
 					if (TaskManager.shared.MeetTaskData != null)
 					{
@@ -183,14 +183,14 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 					TaskNode tn = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(td.DoingTaskID);
 					// GetTaskXmlNodeByID may return null, and such tasks are skipped
 					// before reading TaskClass.
-					if (tn == null || tn.TaskClass == 28)
+					if (tn == null || tn.TaskClass == (int)TaskClasses.CallSoul)
 					{
 						continue;
 					}
 					int tempNPCID = 150;
 					// Only the first task matching these conditions is considered, because the
 					// loop breaks whether or not auto-pathing starts.
-					if (tn.TargetNPC1 != 999 && tempNPCID == GameGlobal.Data.selectTargetNpcData.ExtensionID && tn.TargetType1 == 15 && tn.TaskClass == 14)
+					if (tn.TargetNPC1 != 999 && tempNPCID == GameGlobal.Data.selectTargetNpcData.ExtensionID && tn.TargetType1 == 15 && tn.TaskClass == (int)TaskClasses.SecretSociety)
 					{
 						TaskState state1 = TaskManager.GetTaskState(tn);
 						if (state1 == TaskState.Doing)

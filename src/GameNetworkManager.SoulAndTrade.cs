@@ -531,7 +531,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
                 }
                 else
                 {
-                    int palceId = 107;
+                    int palceId = (int)PopupUIType.DealListView;
                     int state = 0;
                     NetworkEventArgs args = e;
                     // The queue callback is cached once and points at the EventArgs overload
