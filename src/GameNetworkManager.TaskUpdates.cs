@@ -181,8 +181,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             int taskid = 1311;
             if (DataTableManager.Get<ConfigSystemParams>().Dict.ContainsKey("shouchongTask"))
             {
-                var str = DataTableManager.Get<ConfigSystemParams>().Dict["shouchongTask"].Value;
-                Int32.TryParse(str, out taskid);
+                Int32.TryParse(DataTableManager.Get<ConfigSystemParams>().Dict["shouchongTask"].Value, out taskid);
             }
 
             // For this one main task the shop popup replaces auto-pathing, and the method returns

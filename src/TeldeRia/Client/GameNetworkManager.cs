@@ -429,8 +429,8 @@
             }
             // The box handle is recorded so this popup can be found and closed later; displayTime
             // is the server-given timeout.
-            int item = HintMsgView.ShowMessageBox(GameGlobal.GetLang("复活确认"), content, buttonTexts, resurrectSkillTipCallBack, "default", false, displayTime, 0, true, false, null, false);
-            HintMsgView.RecordHintMessageUIPopup.Add(HintMsgView.HintMessageUIPopupEnum.SPR_RESURRE_SKILL, item);
+            int messageBoxId = HintMsgView.ShowMessageBox(GameGlobal.GetLang("复活确认"), content, buttonTexts, resurrectSkillTipCallBack, "default", false, displayTime, 0, true, false, null, false);
+            HintMsgView.RecordHintMessageUIPopup.Add(HintMsgView.HintMessageUIPopupEnum.SPR_RESURRE_SKILL, messageBoxId);
         }
 
         private static void SPR_RESURRE_SKILL_Tip(int index)
