@@ -721,7 +721,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         
         string roleID = GameGlobal.Data.roleData.RoleID.ToString();
         
-       tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(new BreakThroughLevelReqData(GameGlobal.Data.roleData.RoleID), tcpClient.OutPacketPool, 2790));        
+       tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(new BreakThroughLevelReqData(GameGlobal.Data.roleData.RoleID), tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_GET_SEALIDCHANGE));        
     }
 
     #endregion

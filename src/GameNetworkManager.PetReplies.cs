@@ -891,11 +891,11 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     /// </summary>
     public static void Request_ExchangeQuestionRMB(QuestionMoneyData Data)
     {
-        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<QuestionMoneyData>(Data, tcpClient.OutPacketPool, 2255));
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<QuestionMoneyData>(Data, tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_EXCHANGE_QUESTION_RMB));
     }
 
     public static void Request_ExchangeQuestionDiamond(QuestionMoneyData Data)
     {
-        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<QuestionMoneyData>(Data, tcpClient.OutPacketPool, 2256));
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<QuestionMoneyData>(Data, tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_EXCHANGE_QUESTION_DIAMOND));
     }
 }

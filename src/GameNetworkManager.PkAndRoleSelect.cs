@@ -492,7 +492,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         setLang.Lang = lang;
         // The language change uses the role id from the session and a serialised object, not a
         // colon string, so lang is sent as given without mapping.
-        tcpClient.SendData(setLang.ObjectToTCPOutPacket<SetMultiLanguageData>(tcpClient.OutPacketPool, 2573));
+        tcpClient.SendData(setLang.ObjectToTCPOutPacket<SetMultiLanguageData>(tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SET_MULTI_LANGUAGE));
     }
 
     public static void CreateRole(int sex, int occupation, string name, int zoneID, string faceKey, int faceDataId)

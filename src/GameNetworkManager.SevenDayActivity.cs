@@ -165,7 +165,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
     }
     public static void GetSevenMoney(SevenDayPersonInfo info)
     {
-        GameNetworkManager.tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(info, GameNetworkManager.tcpClient.OutPacketPool, 2401));
+        GameNetworkManager.tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(info, GameNetworkManager.tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_SEVENDAY_SEND_PROFILE));
     }
     public static void GetSevenDiamonds(int id)
     {

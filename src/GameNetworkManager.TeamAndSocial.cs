@@ -124,7 +124,7 @@ public partial class GameNetworkManager
         }
         if (content != null)
         {
-            tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RefreshRequestTeam>(content, tcpClient.OutPacketPool, 1174));
+            tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RefreshRequestTeam>(content, tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_REFRESHTEAMREQUEST));
         }
     }
     /// <summary>
@@ -247,7 +247,7 @@ public partial class GameNetworkManager
         if (GameGlobal.Data.PlayGame == false)
             return;
 
-        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketSend>(data, tcpClient.OutPacketPool, 976));
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketSend>(data, tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_REDPACKET_SENDPACKET));
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ public partial class GameNetworkManager
             }
         }
 
-        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketUpdata>(data, tcpClient.OutPacketPool, 979));
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<RedPacketUpdata>(data, tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_REDPACKET_UPDATAPACKET));
     }
 
     public static void RefreshRedPacket(int mainTypes)
@@ -741,7 +741,7 @@ public partial class GameNetworkManager
         ExchangeLuckyData exchangeLuckyData = new ExchangeLuckyData();
         exchangeLuckyData.roleID = GameGlobal.Data.RoleID;
         exchangeLuckyData.goodList = goodList;
-        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<ExchangeLuckyData>(exchangeLuckyData, tcpClient.OutPacketPool, 1236));
+        tcpClient.SendData(DataHelper.ObjectToTCPOutPacket<ExchangeLuckyData>(exchangeLuckyData, tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_EXCHANGELUCKYVALUE));
     }
     #endregion
 
