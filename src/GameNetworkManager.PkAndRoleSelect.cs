@@ -186,9 +186,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID,pkID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2216));               
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_PK_VALUE_START));               
     }
-    private static UIPopupQueueManager.UIPopupQueueCallBack cht;
+    private static UIPopupQueueManager.UIPopupQueueCallBack pkResultPopupCallBack;
 
     private static void PKResultCallBck_Popup(System.EventArgs args)
     {
@@ -227,7 +227,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                         PopupUIType.ShowPKMessageBox, // 将要处理的弹窗类视图类型
                         UIPopupQueueManager.UIPopupStateEnum.Pending,
                         e,
-                        cht ?? (cht = PKResultCallBck_Popup));
+                        pkResultPopupCallBack ?? (pkResultPopupCallBack = PKResultCallBck_Popup));
         // The popup is queued rather than shown at once; EVE_PK_BEGIN is published only when the
         // queue reaches this entry.
         UIPopupQueueManager.Instance.AddPopup(queue, false, true);
@@ -244,8 +244,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             return "PKResultData:null";
         }
 
-        string ret = string.Format("PKResultData: PKState：{0} ,myData：{1} ，robotData：{2}", GetPKStateStr(data.PKState), GetPKRobotInfoStr(data.myData), GetPKRobotInfoStr(data.robotData));
-        return ret;
+        return string.Format("PKResultData: PKState：{0} ,myData：{1} ，robotData：{2}", GetPKStateStr(data.PKState), GetPKRobotInfoStr(data.myData), GetPKRobotInfoStr(data.robotData));
     }
 
     static string GetPKStateStr(PKResultState state)
@@ -253,16 +252,14 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         if (state == null)
             return "null";
 
-        string ret = string.Format("PKState:(DBID:{0} ,PKID:{1} ,PKResult:{2} ,LeftTime:{3} ,PKNumMine:{4} ,PKNumTheir:{5} ,RobotFreshValueTick:{6} ,PKStartTick:{7}) ,PKEndTick:{8} ,RobotFreshStartTick:{9} ,RobotFreshEndTick:{10} , result:{11}", state.DBID, state.PKID, state.PKResult, state.LeftTime, state.PKNumMine, state.PKNumTheir, state.RobotFreshValueTick, state.PKStartTick, state.PKEndTick, state.RobotFreshStartTick, state.RobotFreshEndTick, state.result);
-        return ret;
+        return string.Format("PKState:(DBID:{0} ,PKID:{1} ,PKResult:{2} ,LeftTime:{3} ,PKNumMine:{4} ,PKNumTheir:{5} ,RobotFreshValueTick:{6} ,PKStartTick:{7}) ,PKEndTick:{8} ,RobotFreshStartTick:{9} ,RobotFreshEndTick:{10} , result:{11}", state.DBID, state.PKID, state.PKResult, state.LeftTime, state.PKNumMine, state.PKNumTheir, state.RobotFreshValueTick, state.PKStartTick, state.PKEndTick, state.RobotFreshStartTick, state.RobotFreshEndTick, state.result);
     }
 
     static string GetPKRobotInfoStr(PKRobotInfo info)
     {
         if (info == null)
             return "null";
-        string ret = string.Format("PKRobotInfo:(RoleName:{0} ,RoleSex:{1} ,Occupation:{2} ,BodyCode:{3})", info.RoleName, info.RoleSex, info.Occupation, info.BodyCode);
-        return ret;
+        return string.Format("PKRobotInfo:(RoleName:{0} ,RoleSex:{1} ,Occupation:{2} ,BodyCode:{3})", info.RoleName, info.RoleSex, info.Occupation, info.BodyCode);
     }
 
     static void UpdatePkDataInRoleData(PKResultData data)
@@ -419,7 +416,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
     {
         string content = string.Empty;
         content = string.Format("{0}", GameGlobal.Data.CurrentSession.UserID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2217));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_ALL_CHARGE));
     }
 
     static private void GetRoleChargeData(NetworkEventArgs e)
@@ -485,7 +482,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // Fields are joined with ':', so the user id and server id must not contain a colon. The
         // second field is always 1.
         content = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.UserID, 1, lang, ServerId);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 111));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_ROLE_LIST));
     }
 
     public static void RequireChangeLanguage(int lang)
@@ -495,7 +492,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         setLang.Lang = lang;
         // The language change uses the role id from the session and a serialised object, not a
         // colon string, so lang is sent as given without mapping.
-        tcpClient.SendData(setLang.ObjectToTCPOutPacket<SetMultiLanguageData>(tcpClient.OutPacketPool, 2573));
+        tcpClient.SendData(setLang.ObjectToTCPOutPacket<SetMultiLanguageData>(tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SET_MULTI_LANGUAGE));
     }
 
     public static void CreateRole(int sex, int occupation, string name, int zoneID, string faceKey, int faceDataId)
@@ -504,14 +501,14 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // Fields are colon-separated, so a role name or faceKey containing ':' would shift every
         // later field the server reads.
         content = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}", GameGlobal.Data.CurrentSession.UserID, GameGlobal.Data.CurrentSession.UserName, sex, occupation, name, zoneID, NKBaseSDK.getPlatformID(), faceKey, faceDataId, ServerId);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 112));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_CREATE_ROLE));
     }
 
     public static void RemoveRole(int roleid)
     {
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.UserID, roleid);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 113));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_REMOVE_ROLE));
     }
 
     #endregion
@@ -534,7 +531,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
 
         string content = string.Format("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, key, value);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 2470));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPE_DATA_STATISITICS));
     }
 
     #endregion
@@ -572,7 +569,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
                 0, (int)Application.platform);
         }
         
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 114));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_INIT_GAME));
 
         LoginYunva();
         // The session start time is taken after the enter request and the voice login call, so it
@@ -643,7 +640,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         // colon-separated, a ':' inside the chat text is sent as a full-width colon so that it
         // stays one field for the server.
         content = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}", GameGlobal.Data.CurrentSession.RoleID, fromRoleName, 0, toRoleId, index, (text ?? string.Empty).Replace(":", "："), (int)chatType, System.Convert.ToInt32(ignoreReality));
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1101));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_FRIEND_CHAT));
     }
 
     // roleID 角色ID
@@ -655,7 +652,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 373));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETUSERMAILLIST));
     }
 
     // storyID  剧情id
@@ -678,7 +675,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = TeldeRiaServer.Tools.StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, storyID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1002));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_CLIENTSTORY_END));
     }
 
     // copyId 副本ID   
@@ -692,7 +689,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = TeldeRiaServer.Tools.StringUtil.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, copyId);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1003));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_TREASURE_PICTURE_ENTERFUBEN));
     }
 
     /// <summary>
@@ -707,7 +704,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 551));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_UPDATEEVERYDAYSERIESLOGININFO));
     }
 
     /// <summary>
@@ -722,7 +719,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 552));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETEVERYDAYSERIESLOGINAWARDGIFT));
     }
 
     /// <summary>
@@ -737,7 +734,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1070));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_AGAINSIGN));
     }
 
     /// <summary>
@@ -752,7 +749,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, level);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1071));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_LEVELREWARD));
     }
 
     /// <summary>
@@ -767,7 +764,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 850));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_YUEKA_DATA));
     }
 
     public static void GetYueKaDate(NetworkEventArgs e)
@@ -789,7 +786,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         }
         string content = string.Empty;
         content = string.Format("{0}", roleID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 851));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_YUEKA_AWARD));
     }
 
     /// <summary>
@@ -803,7 +800,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, curTime);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 831));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SYNC_TIME_BY_CLIENT));
     }
 
     /// <summary>
@@ -832,7 +829,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, ID);
-        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1072));
+        tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_ONLINETIME));
     }
 
     /// <summary>
@@ -845,7 +842,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, day);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1074));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GET_LOGINREWAR));
     }
 
     /// <summary>
@@ -860,7 +857,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.CurrentSession.RoleID, goodid, goodNum, saleType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 138));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_NPC_BUY));
     }
 
     public static void SpriteRefreshDoubleExp(int theType)
@@ -870,7 +867,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, theType);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1075));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_DOUBLE_EXP));
     }
 
     /// <summary>
@@ -883,7 +880,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, CDKCode);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1212));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETCDK_GOODSPACK));
     }
 
     /// <summary>
@@ -897,7 +894,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string content = string.Empty;
         content = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, keyId);
         // Unlike most requests here, this one takes the id from roleData rather than the session.
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1096));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_ACTIVEWEALTHBOSSTEAM));
     }
 
     /// <summary>
@@ -911,7 +908,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
         string content = string.Empty;
 
         content = string.Format("{0}", GameGlobal.Data.roleData.RoleID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 1097));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETACTIVEWEALTHBOSSKEY));
     }
 
     /// <summary>
@@ -924,7 +921,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", roleID, mailID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 374));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_GETUSERMAILDATA));
     }
     /// <summary>
     /// 领取邮件物品
@@ -936,7 +933,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 
         string content = string.Empty;
         content = string.Format("{0}:{1}", roleID, mailID);
-        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, 375));
+        tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)TCPServerCmds.CMD_SPR_FETCHMAILGOODS));
     }
 
 #endregion
