@@ -194,7 +194,7 @@ public partial class SpaceView : BaseView
 
     /// <summary>
     /// Static like currImage. It starts as None, and HeadIcon marks that the chosen image is meant for
-    /// the head picture rather than a photo (SelectImgType is in SpaceView.10.cs).
+    /// the head picture rather than a photo (SelectImgType is in SpaceView.SendFlowerAndTypes.cs).
     /// </summary>
     public static SelectImgType currSelectType = SelectImgType.None;//点击区分头像
 
