@@ -436,14 +436,14 @@ public partial class SpaceView : BaseView
         EventTriggerListener onDownOrmoustDown = EventTriggerListener.Get(hot_closeBtn.gameObject);
         // The sound handler is created once and reused, so repeated init does not allocate a new
         // delegate.
-        if (evx == null)
+        if (onSetCloseDownSoundCallBack == null)
         {
-            evx = delegate(GameObject o)
+            onSetCloseDownSoundCallBack = delegate(GameObject o)
             {
                 GlobalMethod.PlayUISound("ui_8", "ui");
             };
         }
-        onDownOrmoustDown.onDown = evx;
+        onDownOrmoustDown.onDown = onSetCloseDownSoundCallBack;
         LanguagesManager.Instance.SetTextsInChildren(transform);
     }
 

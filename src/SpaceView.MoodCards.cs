@@ -565,7 +565,7 @@ public partial class SpaceView : BaseView {
 	}
 
 	/// <summary>
-	/// Detail-view version: lists every liker, and adds the cached evw delegate so repeated
+	/// Detail-view version: lists every liker, and adds the cached onLikerNameClickCallBack delegate so repeated
 	/// refreshes reuse one handler object. A profile is requested only for other players.
 	/// </summary>
 	private void LikegroupSet_Detail(Transform tf_right, SpaceMoodClinetData mood)
@@ -590,9 +590,9 @@ public partial class SpaceView : BaseView {
 			}
 			txt_role_name.SetLinkColor("#88ffe2");
 			txt_role_name.text = str;
-			if (evw == null)
+			if (onLikerNameClickCallBack == null)
 			{
-				evw = (string strs) =>
+				onLikerNameClickCallBack = (string strs) =>
 				{
 					NKDebugTool.Log("onHrefClick: " + strs);
 					int roleId = int.Parse(strs);
@@ -603,8 +603,8 @@ public partial class SpaceView : BaseView {
 					}
 				};
 			}
-			txt_role_name.onHrefClick.RemoveListener(evw);
-			txt_role_name.onHrefClick.AddListener(evw);
+			txt_role_name.onHrefClick.RemoveListener(onLikerNameClickCallBack);
+			txt_role_name.onHrefClick.AddListener(onLikerNameClickCallBack);
 		}
 	}
 	#endregion

@@ -296,11 +296,11 @@ public partial class SpaceView : BaseView
         space_remove_like_toClient = TCPServerCmds.CMD_SPR_SPACE_REMOVEFABULOUS,
         space_hot_toClient = TCPServerCmds.CMD_SPR_GETSPACE_HOTSPOT,
     }
-    private UIUtility.LoadCoinSpineDone evn;
-    private UnityAction ewb;
-    private UnityAction<Vector2> ewa;
-    private UnityAction<string> evw;
-    private EventTriggerListener.VoidDelegate evx;
+    private UIUtility.LoadCoinSpineDone onCoinSpineLoadedCallBack;
+    private UnityAction onCoinBarCloseCallBack;
+    private UnityAction<Vector2> onScrollEndDragCallBack;
+    private UnityAction<string> onLikerNameClickCallBack;
+    private EventTriggerListener.VoidDelegate onSetCloseDownSoundCallBack;
     void dic_list_clear()
     {
         foreach (var key in dic_list_comment.Keys)
@@ -349,14 +349,14 @@ public partial class SpaceView : BaseView
         });
         // One end-drag handler is created once and reused for every list wired through this
         // method.
-        if (ewa == null)
+        if (onScrollEndDragCallBack == null)
         {
-            ewa = (Vector2 o) =>
+            onScrollEndDragCallBack = (Vector2 o) =>
             {
 
             };
         }
-        scroll.OnEndDragEvent.AddListener(ewa);
+        scroll.OnEndDragEvent.AddListener(onScrollEndDragCallBack);
 
 
         if (getMore == null)

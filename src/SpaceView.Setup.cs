@@ -184,11 +184,11 @@ public partial class SpaceView : BaseView
         btn_album = group_platform.Find("btn_album").GetComponent<Button>();
         go_mood = group_pop.transform.Find("write_mood").gameObject;
         go_splace = group_pop.transform.Find("write_splace").gameObject;
-        // evn and ewb are built only on the first call and reused afterwards, so later calls pass
+        // onCoinSpineLoadedCallBack and onCoinBarCloseCallBack are built only on the first call and reused afterwards, so later calls pass
         // the same delegate instances.
-        UIUtility.AysnAddCoinSpine(_coinPoint, evn ?? (evn = CoinSpine =>
+        UIUtility.AysnAddCoinSpine(_coinPoint, onCoinSpineLoadedCallBack ?? (onCoinSpineLoadedCallBack = CoinSpine =>
         {
-            CoinSpine.SetMoneys(false, GameGlobal.GetLang("空间"), ewb ?? (ewb = () =>
+            CoinSpine.SetMoneys(false, GameGlobal.GetLang("空间"), onCoinBarCloseCallBack ?? (onCoinBarCloseCallBack = () =>
             {
                 UISystem.Pop(UIType.SpaceView, true);
             }), string.Empty);
