@@ -76,7 +76,7 @@ public partial class SpaceView : BaseView
         {
             this.btn_add_follow.gameObject.SetActive(true);
             this.btn_add_friend.gameObject.SetActive(true);
-            bool flag = false;
+            bool isFriend = false;
             // Only the friend group with GroupingID 1 is searched. A role in any other group still
             // shows "add friend".
             FriendGroupingData friendGroupingData = PlayerInfo.MyFriendGroupList.Find((FriendGroupingData x) => {
@@ -89,16 +89,16 @@ public partial class SpaceView : BaseView
                 });
                 if (friendData != null && friendData.FriendType == (int)FriendType.Friend)
                 {
-                    flag = true;
+                    isFriend = true;
                 }
             }
-            Text component = this.btn_add_follow.transform.Find("Text").GetComponent<Text>();
-            component.text = ((!this.hasSolicitRoleId(this._spaceSafeClientData.RoleID)) ? GameGlobal.GetLang("加关注") : GameGlobal.GetLang("取消关注"));
-            this.btn_add_friend.transform.Find("Text").GetComponent<Text>().text = ((!flag) ? GameGlobal.GetLang("加好友") : GameGlobal.GetLang("已是好友"));
+            Text followButtonText = this.btn_add_follow.transform.Find("Text").GetComponent<Text>();
+            followButtonText.text = ((!this.hasSolicitRoleId(this._spaceSafeClientData.RoleID)) ? GameGlobal.GetLang("加关注") : GameGlobal.GetLang("取消关注"));
+            this.btn_add_friend.transform.Find("Text").GetComponent<Text>().text = ((!isFriend) ? GameGlobal.GetLang("加好友") : GameGlobal.GetLang("已是好友"));
             // When already friends the button is non-interactable, and the hint listener stays as
             // the only handler.
-            this.btn_add_friend.interactable = !flag;
-            if (flag)
+            this.btn_add_friend.interactable = !isFriend;
+            if (isFriend)
             {
                 this.btn_add_friend.onClick.AddListener(delegate
                 {
@@ -198,12 +198,12 @@ public partial class SpaceView : BaseView
         {
             // The next page is requested from the PubTime of the last loaded comment. -1 means no
             // cursor yet, so the server returns the first page.
-            long num = -1L;
+            long lastCommentTime = -1L;
             if (this.detail_mood.SpaceCommentDataList.Count > 0)
             {
-                num = this.detail_mood.SpaceCommentDataList[this.detail_mood.SpaceCommentDataList.Count - 1].PubTime;
+                lastCommentTime = this.detail_mood.SpaceCommentDataList[this.detail_mood.SpaceCommentDataList.Count - 1].PubTime;
             }
-            GameNetworkManager.GetNextCommentData(this.detail_mood.RoleID, this.detail_mood.MoodId, this._SpaceViewCount, num);
+            GameNetworkManager.GetNextCommentData(this.detail_mood.RoleID, this.detail_mood.MoodId, this._SpaceViewCount, lastCommentTime);
             // The "get more" hint is hidden once a request is sent, so it cannot be fired twice
             // for the same page.
             this.tf_get_more_comment.gameObject.SetActive(false);
@@ -256,14 +256,14 @@ public partial class SpaceView : BaseView
         this.dic_all_comment.Clear();
         string timeToString = this.GetTimeToString(mood.PubTime);
         this.group_content.Find("txt_role_name").GetComponent<Text>().text = mood.Name;
-        LinkImageText component = this.group_content.Find("txt_mood_content").GetComponent<LinkImageText>();
-        component.SetLinkColor("#f58aff");
+        LinkImageText moodContentText = this.group_content.Find("txt_mood_content").GetComponent<LinkImageText>();
+        moodContentText.SetLinkColor("#f58aff");
         Text txt_send_time = this.tf_right.Find("group_tools/tools/txt_send_time").GetComponent<Text>();
         txt_send_time.text = timeToString;
-        component.GetComponent<LayoutElementC>().preferredHeight = -1f;
-        component.text = GameChatLogic.GetEmojiFormatText(mood.MoodContent, true);
-        component.onHrefClick.RemoveAllListeners();
-        component.onHrefClick.AddListener(delegate (string str)
+        moodContentText.GetComponent<LayoutElementC>().preferredHeight = -1f;
+        moodContentText.text = GameChatLogic.GetEmojiFormatText(mood.MoodContent, true);
+        moodContentText.onHrefClick.RemoveAllListeners();
+        moodContentText.onHrefClick.AddListener(delegate (string str)
         {
             // Link hrefs carry a role ID as decimal text. Clicks on your own name are ignored.
             int roleID = int.Parse(str);
@@ -273,23 +273,23 @@ public partial class SpaceView : BaseView
                 GameNetworkManager.Request_OtherRoleInfo(roleID, ShowRoleType.Normal);
             }
         });
-        int num = this._spaceSafeClientData.SpaceMoodDataList.FindIndex((SpaceMoodClinetData x) =>
+        int moodIndex = this._spaceSafeClientData.SpaceMoodDataList.FindIndex((SpaceMoodClinetData x) =>
         {
             return x.MoodId == mood.MoodId;
         });
         // An unknown mood is inserted at the front of the list so AddComment can find it when its
         // comments arrive.
-        if (num == -1)
+        if (moodIndex == -1)
         {
             this._spaceSafeClientData.SpaceMoodDataList.Insert(0, mood);
         }
-        Transform transform = this.mood_obj.transform.Find("item/group_left/img_role_icon_di");
-        Transform transform2 = this.mood_obj.transform.Find("item/group_left/group_pub_time");
+        Transform roleIconFrame = this.mood_obj.transform.Find("item/group_left/img_role_icon_di");
+        Transform pubTimeGroup = this.mood_obj.transform.Find("item/group_left/group_pub_time");
         // The head icon and its send time show only when viewing your own space. Other spaces use
         // the left-side time group instead.
         if (this._spaceSafeClientData.RoleID == GameGlobal.Data.RoleID)
         {
-            Image image = transform.Find("img_role_icon").GetComponent<Image>();
+            Image image = roleIconFrame.Find("img_role_icon").GetComponent<Image>();
             string iconPathByOccupation = this.GetIconPathByOccupation(mood.Occupation);
             spriteLoaderExt.LoadSprite(image, string.Format("head", new object[0]), iconPathByOccupation + this.GetIconPathBySex(mood.Sex), false, null, false);
             // Only another role's head is clickable; it opens that role's profile.
@@ -304,15 +304,15 @@ public partial class SpaceView : BaseView
                 });
             }
             txt_send_time.gameObject.SetActive(true);
-            transform.gameObject.SetActive(true);
-            transform2.gameObject.SetActive(false);
+            roleIconFrame.gameObject.SetActive(true);
+            pubTimeGroup.gameObject.SetActive(false);
         }
         else
         {
-            transform2.Find("txt_send_time").GetComponent<Text>().text = timeToString;
+            pubTimeGroup.Find("txt_send_time").GetComponent<Text>().text = timeToString;
             txt_send_time.gameObject.SetActive(false);
-            transform.gameObject.SetActive(false);
-            transform2.gameObject.SetActive(true);
+            roleIconFrame.gameObject.SetActive(false);
+            pubTimeGroup.gameObject.SetActive(true);
         }
         Button btn_del = this.tf_right.Find("group_tools/tools/btn_delete").GetComponent<Button>();
         // Only the author of the mood gets a working delete button.
@@ -363,17 +363,17 @@ public partial class SpaceView : BaseView
         btn_comment_send.onClick.AddListener(delegate ()
         {
             GlobalMethod.PlayUISound("ui_5", "ui");
-            bool flag = true;
+            bool isBlank = true;
             // Input made only of spaces is discarded instead of sent. Other whitespace characters
             // do not count as blank.
             for (int i = 0; i < this.input_comm.text.Length; i++)
             {
                 if (this.input_comm.text[i] != ' ')
                 {
-                    flag = false;
+                    isBlank = false;
                 }
             }
-            if (flag)
+            if (isBlank)
             {
                 this.input_comm.text = string.Empty;
                 return;
@@ -454,33 +454,33 @@ public partial class SpaceView : BaseView
             // PictureKey holds image keys separated by '|', and empty segments are skipped. For
             // example, "a|b|" yields two cells. Keys must be distinct, because Dictionary.Add
             // throws on a repeated key.
-            string[] array = pictureKey.Split(new char[]
+            string[] imageKeys = pictureKey.Split(new char[]
             {
                         '|'
             });
-            Dictionary<string, RawImage> dictionary = new Dictionary<string, RawImage>();
-            foreach (string text2 in array)
+            Dictionary<string, RawImage> thumbnailImages = new Dictionary<string, RawImage>();
+            foreach (string imageKey in imageKeys)
             {
-                if (!string.IsNullOrEmpty(text2))
+                if (!string.IsNullOrEmpty(imageKey))
                 {
-                    GameObject gameObject = UIUtility.AddCell(cell, this.img_list, Vector3.zero);
-                    dictionary.Add(text2, gameObject.GetComponent<RawImage>());
+                    GameObject thumbnailCell = UIUtility.AddCell(cell, this.img_list, Vector3.zero);
+                    thumbnailImages.Add(imageKey, thumbnailCell.GetComponent<RawImage>());
                     // Thumbnails are forced to 165x120 regardless of the cell prefab's size.
-                    gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(165f, 120f);
-                    gameObject.GetComponent<Button>().onClick.AddListener(delegate ()
+                    thumbnailCell.GetComponent<RectTransform>().sizeDelta = new Vector2(165f, 120f);
+                    thumbnailCell.GetComponent<Button>().onClick.AddListener(delegate ()
                     {
                         // A full-size image always loads into the single shared img_show_photo,
                         // replacing whatever was shown before.
-                        Dictionary<string, RawImage> dictionary2 = new Dictionary<string, RawImage>();
-                        dictionary2.Add(text2, this.img_show_photo);
-                        this.RunDownload(SpaceView.DownloadType.RawImage, dictionary2);
+                        Dictionary<string, RawImage> fullImage = new Dictionary<string, RawImage>();
+                        fullImage.Add(imageKey, this.img_show_photo);
+                        this.RunDownload(SpaceView.DownloadType.RawImage, fullImage);
                         this.OpenMenu(SpaceView.SpaceMenuType.ShowImage, true);
                     });
                 }
             }
             // All thumbnails of the mood are queued as one batch, which counts once in
             // curLoadImgNum.
-            this.RunDownload(SpaceView.DownloadType.Thumbnail, dictionary);
+            this.RunDownload(SpaceView.DownloadType.Thumbnail, thumbnailImages);
         }
         if (mood.FabulousCount <= 0)
         {
@@ -520,28 +520,27 @@ public partial class SpaceView : BaseView
         }
         // Every comment cell is created under group_replly, cloning its lay_content child as the
         // template.
-        Transform transform = this.mood_obj.transform.Find("item/group_right/group_replly");
-        Transform transform2 = transform;
-        Transform transform3 = transform2.Find("lay_content");
+        Transform replyGroup = this.mood_obj.transform.Find("item/group_right/group_replly");
+        Transform commentTemplate = replyGroup.Find("lay_content");
         Transform tf_comment = this.mood_obj.transform.Find("item/group_right/group_tools/group_comment");
         Transform tf_tools = this.mood_obj.transform.Find("item/group_right/group_tools/tools");
         if (isAddNew)
         {
             tf_tools.Find("btn_reply/txt_num").GetComponent<Text>().text = mood.CommentCount.ToString();
         }
-        GameObject gameObject;
+        GameObject commentCell;
         // Cells are keyed by CommentID. A comment delivered again, such as on overlapping pages,
         // updates its existing cell instead of adding a duplicate.
-        if (!this.dic_all_comment.TryGetValue(replly_data.CommentID, out gameObject))
+        if (!this.dic_all_comment.TryGetValue(replly_data.CommentID, out commentCell))
         {
-            gameObject = UIUtility.AddCell(transform3.gameObject, transform2, Vector3.zero);
+            commentCell = UIUtility.AddCell(commentTemplate.gameObject, replyGroup, Vector3.zero);
             if (isAddNew)
             {
                 // A freshly posted comment goes to the top, while paged comments are appended in
                 // arrival order.
-                gameObject.transform.SetAsFirstSibling();
+                commentCell.transform.SetAsFirstSibling();
             }
-            this.dic_all_comment.Add(replly_data.CommentID, gameObject);
+            this.dic_all_comment.Add(replly_data.CommentID, commentCell);
         }
         string text = string.Empty;
         // A positive ReplayRoleID switches to the "A replied to B" form with two links. For
@@ -569,18 +568,18 @@ public partial class SpaceView : BaseView
             }));
             text = string.Format(text, replly_data.CommentName, replly_data.CommentStr);
         }
-        LinkImageText component = gameObject.transform.Find("txt_content").GetComponent<LinkImageText>();
-        component.SetLinkColor("#f58aff");
-        component.text = GameChatLogic.GetEmojiFormatText(text, true);
-        Transform transform4 = gameObject.transform.Find("txt_content");
+        LinkImageText commentText = commentCell.transform.Find("txt_content").GetComponent<LinkImageText>();
+        commentText.SetLinkColor("#f58aff");
+        commentText.text = GameChatLogic.GetEmojiFormatText(text, true);
+        Transform commentTextTransform = commentCell.transform.Find("txt_content");
         // When emoji child objects are present, the text is top-left aligned so it lines up with
         // them.
-        if (transform4.childCount > 0)
+        if (commentTextTransform.childCount > 0)
         {
-            component.alignment = TextAnchor.UpperLeft;
+            commentText.alignment = TextAnchor.UpperLeft;
         }
-        component.onHrefClick.RemoveAllListeners();
-        component.onHrefClick.AddListener(delegate (string str)
+        commentText.onHrefClick.RemoveAllListeners();
+        commentText.onHrefClick.AddListener(delegate (string str)
         {
             int roleID = int.Parse(str);
             if (roleID != GameGlobal.Data.RoleID)
@@ -589,7 +588,7 @@ public partial class SpaceView : BaseView
                 GameNetworkManager.Request_OtherRoleInfo(roleID, ShowRoleType.Normal);
             }
         });
-        Button btn_comment_del = gameObject.transform.Find("lay_del/btn_delete").GetComponent<Button>();
+        Button btn_comment_del = commentCell.transform.Find("lay_del/btn_delete").GetComponent<Button>();
         // Only the comment's own author sees a working delete button.
         if (replly_data.CommentRoleID == GameGlobal.Data.CurrentSession.RoleID)
         {
@@ -615,8 +614,8 @@ public partial class SpaceView : BaseView
             btn_comment_del.gameObject.SetActive(false);
         }
         // Clicking a comment outside its links starts a reply to that comment's author.
-        component.onNormalClick.RemoveAllListeners();
-        component.onNormalClick.AddListener(delegate (string o)
+        commentText.onNormalClick.RemoveAllListeners();
+        commentText.onNormalClick.AddListener(delegate (string o)
         {
             GlobalMethod.PlayUISound("ui_5", "ui");
             this.reyRole = replly_data;
@@ -625,9 +624,9 @@ public partial class SpaceView : BaseView
             this.SetTips(this.txt_tips, this.reyRole.CommentName);
         });
         // The reply group stays hidden until the first comment cell exists.
-        if (!transform.gameObject.activeSelf)
+        if (!replyGroup.gameObject.activeSelf)
         {
-            transform.gameObject.SetActive(true);
+            replyGroup.gameObject.SetActive(true);
         }
     }
 
@@ -670,13 +669,13 @@ public partial class SpaceView : BaseView
             }
             if (spaceMoodClinetData != null)
             {
-                int num = spaceMoodClinetData.SpaceCommentDataList.FindIndex((SpaceCommentClinetData x) =>
+                int commentIndex = spaceMoodClinetData.SpaceCommentDataList.FindIndex((SpaceCommentClinetData x) =>
                 {
                     return x.CommentID == comm_data.CommentID;
                 });
                 // Comments already stored for this mood are not added twice, though their cells
                 // are still refreshed.
-                if (num == -1)
+                if (commentIndex == -1)
                 {
                     spaceMoodClinetData.SpaceCommentDataList.Add(comm_data);
                 }
