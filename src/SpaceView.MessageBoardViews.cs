@@ -38,8 +38,8 @@ public partial class SpaceView : BaseView
                         gift_total_input.text = GlobalMethod.ChangeNumColor(ConfigSpaceParam.SpaceGiftVal);
                         // Affordability counts both currencies together. The prices shown are
                         // compared against this combined total.
-                        long num = PlayerInfo.GetLong(PlayerInfo.Type.Money2) + PlayerInfo.GetLong(PlayerInfo.Type.Money1);
-                        gift_money_input.text = GlobalMethod.ChangeNumColor(num);
+                        long totalMoney = PlayerInfo.GetLong(PlayerInfo.Type.Money2) + PlayerInfo.GetLong(PlayerInfo.Type.Money1);
+                        gift_money_input.text = GlobalMethod.ChangeNumColor(totalMoney);
 
                         gift_subBtn.interactable = false;
 
@@ -120,29 +120,29 @@ public partial class SpaceView : BaseView
                 }
             case "gift_plusBtn":
                 {
-                    int num = int.Parse(gift_num_input.text);
-                    num++;
-                    gift_num_input.text = num.ToString();
-                    gift_total_input.text = GlobalMethod.ChangeNumColor(num * ConfigSpaceParam.SpaceGiftVal);
+                    int giftAmount = int.Parse(gift_num_input.text);
+                    giftAmount++;
+                    gift_num_input.text = giftAmount.ToString();
+                    gift_total_input.text = GlobalMethod.ChangeNumColor(giftAmount * ConfigSpaceParam.SpaceGiftVal);
                     int hasnum = gifthasTxt.text != string.Empty ? int.Parse(gifthasTxt.text) : 0;
                     int maxnum = ConfigSpaceParam.SpaceMaxGift - hasnum;
                     // Plus stays enabled only while the count is below both the remaining space
                     // capacity and the per-purchase limit.
-                    gift_plusBtn.interactable = num < maxnum && num < ConfigSpaceParam.SingleMaxGift;
+                    gift_plusBtn.interactable = giftAmount < maxnum && giftAmount < ConfigSpaceParam.SingleMaxGift;
 
                     gift_subBtn.interactable = true;
                     break;
                 }
             case "gift_subBtn":
                 {
-                    int num = int.Parse(gift_num_input.text);
-                    num--;
-                    gift_num_input.text = num.ToString();
-                    gift_total_input.text = GlobalMethod.ChangeNumColor(num * ConfigSpaceParam.SpaceGiftVal);
+                    int giftAmount = int.Parse(gift_num_input.text);
+                    giftAmount--;
+                    gift_num_input.text = giftAmount.ToString();
+                    gift_total_input.text = GlobalMethod.ChangeNumColor(giftAmount * ConfigSpaceParam.SpaceGiftVal);
                     gift_plusBtn.interactable = true;
                     // Minus is disabled at 1, so the count never drops below 1 through these
                     // buttons.
-                    gift_subBtn.interactable = num > 1;
+                    gift_subBtn.interactable = giftAmount > 1;
                     break;
                 }
             case "gift_sureBtn":
@@ -230,21 +230,21 @@ public partial class SpaceView : BaseView
                 }
             case "sendflower_plusBtn":
                 {
-                    int num = int.Parse(sendflower_sendnumTxt.text);
-                    num++;
-                    sendflower_sendnumTxt.text = num.ToString();
-                    sendflower_plusBtn.interactable = num < 999;
-                    sendflower_subBtn.interactable = num > 1;
+                    int flowerAmount = int.Parse(sendflower_sendnumTxt.text);
+                    flowerAmount++;
+                    sendflower_sendnumTxt.text = flowerAmount.ToString();
+                    sendflower_plusBtn.interactable = flowerAmount < 999;
+                    sendflower_subBtn.interactable = flowerAmount > 1;
 
                     break;
                 }
             case "sendflower_subBtn":
                 {
-                    int num = int.Parse(sendflower_sendnumTxt.text);
-                    num--;
-                    sendflower_sendnumTxt.text = num.ToString();
-                    sendflower_plusBtn.interactable = num < 999;
-                    sendflower_subBtn.interactable = num > 1;
+                    int flowerAmount = int.Parse(sendflower_sendnumTxt.text);
+                    flowerAmount--;
+                    sendflower_sendnumTxt.text = flowerAmount.ToString();
+                    sendflower_plusBtn.interactable = flowerAmount < 999;
+                    sendflower_subBtn.interactable = flowerAmount > 1;
                     break;
                 }
             case "sendflower_sendBtn":
