@@ -494,12 +494,12 @@ public class ConfigSpaceParam
         for (int i = 0; i < str.Length; i++)
         {
             FlowerItemData flowerItemData = new FlowerItemData();
-            string[] str2 = str[i].Split(new char[] { ',' });
+            string[] entryFields = str[i].Split(new char[] { ',' });
 
-            flowerItemData.type = int.Parse(str2[0]);
-            flowerItemData.goodsId = int.Parse(str2[1]);
-            flowerItemData.hot = int.Parse(str2[2]);
-            flowerItemData.freindValue = int.Parse(str2[3]);
+            flowerItemData.type = int.Parse(entryFields[0]);
+            flowerItemData.goodsId = int.Parse(entryFields[1]);
+            flowerItemData.hot = int.Parse(entryFields[2]);
+            flowerItemData.freindValue = int.Parse(entryFields[3]);
             flowerItemList.Add(flowerItemData);
             // The dictionary is keyed by type, so a repeated type in the configuration throws at
             // Add.
@@ -729,8 +729,8 @@ public class Space_ScrollRect : ScrollRect
             // hidden again.
             if (content.childCount > maxNum + 1)
             {
-                GameObject obj2 = content.transform.GetChild(maxNum + 1).gameObject;
-                obj2.SetActive(false);
+                GameObject extraCell = content.transform.GetChild(maxNum + 1).gameObject;
+                extraCell.SetActive(false);
             }
         }
 
