@@ -558,11 +558,11 @@ public partial class SpaceView : BaseView
         request.Method = "POST";
 
         XmlDocument doc = new XmlDocument();
-        string str1 = doc.InnerXml;
-        byte[] btstr1 = Encoding.Default.GetBytes(str1);
+        string requestXml = doc.InnerXml;
+        byte[] requestBytes = Encoding.Default.GetBytes(requestXml);
 
         Stream newStream = request.GetRequestStream();
-        newStream.Write(btstr1, 0, btstr1.Length);
+        newStream.Write(requestBytes, 0, requestBytes.Length);
         newStream.Close();
 
         WebResponse Response = request.GetResponse();
