@@ -91,14 +91,14 @@ public partial class TaskManager : MonoBehaviour
         {
             case ExtActionTypes.EXTACTION_SUBMIT_GOODS:
                 {
-                    TaskNode selectTargetTask5 = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
-                    if (selectTargetTask5 != null && selectTargetTask5.TargetNPC1 == 9999)
+                    TaskNode selectedTask = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
+                    if (selectedTask != null && selectedTask.TargetNPC1 == 9999)
                     {
-                        int totalGoodsCountByID = TeldeRia.Common.Data.GameGlobal.GetTotalGoodsCountByID(selectTargetTask5.FallPercent1[0]);
-                        if (totalGoodsCountByID < selectTargetTask5.TargetNum1 && selectTargetTask5.FallPercent1[0] != 924)
+                        int totalGoodsCountByID = TeldeRia.Common.Data.GameGlobal.GetTotalGoodsCountByID(selectedTask.FallPercent1[0]);
+                        if (totalGoodsCountByID < selectedTask.TargetNum1 && selectedTask.FallPercent1[0] != 924)
                         {
-                            GonglueGuideUIViewContent gonglueGuideUIViewContent = new GonglueGuideUIViewContent(selectTargetTask5.FallPercent1[0]);
-                            gonglueGuideUIViewContent.m_NeedNum = selectTargetTask5.TargetNum1 - totalGoodsCountByID;
+                            GonglueGuideUIViewContent gonglueGuideUIViewContent = new GonglueGuideUIViewContent(selectedTask.FallPercent1[0]);
+                            gonglueGuideUIViewContent.m_NeedNum = selectedTask.TargetNum1 - totalGoodsCountByID;
                             UISystem.Push(gonglueGuideUIViewContent);
                             return;
                         }
@@ -127,13 +127,13 @@ public partial class TaskManager : MonoBehaviour
                 }
             case ExtActionTypes.EXTACTION_FREIGHT:
                 {
-                    TaskData taskData2 = GetTaskData(TaskClasses.FreightTask, 0);
+                    TaskData freightTaskData = GetTaskData(TaskClasses.FreightTask, 0);
                     // A negative TaskOver means a freight task is still in progress, so the task
                     // list opens on it instead of the freight screen.
-                    if (taskData2.TaskOver < 0)
+                    if (freightTaskData.TaskOver < 0)
                     {
-                        string mainToggleName = GetMainToggleName(taskData2.DoingTaskID);
-                        string subToggleName = GetSubToggleName(taskData2.DoingTaskID);
+                        string mainToggleName = GetMainToggleName(freightTaskData.DoingTaskID);
+                        string subToggleName = GetSubToggleName(freightTaskData.DoingTaskID);
                         UISystem.Push(new TaskViewContext(mainToggleName, subToggleName));
                     }
                     else
@@ -167,22 +167,22 @@ public partial class TaskManager : MonoBehaviour
                 }
             case ExtActionTypes.EXTACTION_GET_SOULTASK:
                 {
-                    TaskNode selectTargetTask4 = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
-                    if (selectTargetTask4 == null)
+                    TaskNode selectedTask = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
+                    if (selectedTask == null)
                     {
                         return;
                     }
-                    UISystem.Push(new SoulTaskContext(selectTargetTask4));
+                    UISystem.Push(new SoulTaskContext(selectedTask));
                     return;
                 }
             case ExtActionTypes.EXTACTION_CutStone:
                 {
-                    TaskNode selectTargetTask3 = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
-                    if (selectTargetTask3 == null)
+                    TaskNode selectedTask = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
+                    if (selectedTask == null)
                     {
                         return;
                     }
-                    UISystem.Push(new StoneChooseContent(selectTargetTask3.ID));
+                    UISystem.Push(new StoneChooseContent(selectedTask.ID));
                     return;
                 }
             case ExtActionTypes.EXTACTION_TaskFail:
@@ -191,12 +191,12 @@ public partial class TaskManager : MonoBehaviour
                     TaskNode taskNode;
                     if ((taskNode = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask) != null)
                     {
-                        TaskData taskData3 = GetTaskData((TaskClasses)taskNode.TaskClass, taskNode.ID);
-                        if (taskData3 != null)
+                        TaskData failedTaskData = GetTaskData((TaskClasses)taskNode.TaskClass, taskNode.ID);
+                        if (failedTaskData != null)
                         {
-                            string mainToggleName2 = GetMainToggleName(taskData3.DoingTaskID);
-                            string subToggleName2 = GetSubToggleName(taskData3.DoingTaskID);
-                            UISystem.Push(new TaskViewContext(mainToggleName2, subToggleName2));
+                            string mainToggleName = GetMainToggleName(failedTaskData.DoingTaskID);
+                            string subToggleName = GetSubToggleName(failedTaskData.DoingTaskID);
+                            UISystem.Push(new TaskViewContext(mainToggleName, subToggleName));
                         }
                     }
                     return;
@@ -238,22 +238,22 @@ public partial class TaskManager : MonoBehaviour
             // screen is shown instead of a map change. Following the leader skips this.
             if (TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask != null && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TaskClass == 10 && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TargetType1 == 4 && GetTaskState(TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask) != TaskState.Complete && !TeamManager.IsFollowLeader())
             {
-                TaskNode selectTargetTask6 = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
-                if (selectTargetTask6.IsSpecial == 1 && selectTargetTask6.FallPercent1.Length > 0)
+                TaskNode selectedTask = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
+                if (selectedTask.IsSpecial == 1 && selectedTask.FallPercent1.Length > 0)
                 {
-                    UISystem.Push(new UseSpecialItemContext(selectTargetTask6.FallPercent1[0], selectTargetTask6.SpecialResources));
+                    UISystem.Push(new UseSpecialItemContext(selectedTask.FallPercent1[0], selectedTask.SpecialResources));
                 }
-                else if (selectTargetTask6.Description == string.Empty)
+                else if (selectedTask.Description == string.Empty)
                 {
-                    UISystem.Push(new UserItemViewContext(new UserItemView.Par(selectTargetTask6.FallPercent1[0], (TaskTypes)selectTargetTask6.TargetType1, 0f, string.Empty, selectTargetTask6) { }));
+                    UISystem.Push(new UserItemViewContext(new UserItemView.Par(selectedTask.FallPercent1[0], (TaskTypes)selectedTask.TargetType1, 0f, string.Empty, selectedTask) { }));
                 }
                 else
                 {
-                    // Description is expected as "text,number". array[1] is parsed as an int and
-                    // array[0] is passed as text, so a value without a comma or with a non-numeric
+                    // Description is expected as "text,number". descriptionParts[1] is parsed as an int and
+                    // descriptionParts[0] is passed as text, so a value without a comma or with a non-numeric
                     // second part throws here.
-                    string[] array = selectTargetTask6.Description.Split(',');
-                    UISystem.Push(new UserItemViewContext(new UserItemView.Par(selectTargetTask6.FallPercent1[0], (TaskTypes)selectTargetTask6.TargetType1, int.Parse(array[1]), array[0], selectTargetTask6) { }));
+                    string[] descriptionParts = selectedTask.Description.Split(',');
+                    UISystem.Push(new UserItemViewContext(new UserItemView.Par(selectedTask.FallPercent1[0], (TaskTypes)selectedTask.TargetType1, int.Parse(descriptionParts[1]), descriptionParts[0], selectedTask) { }));
                 }
                 return;
             }
@@ -270,15 +270,15 @@ public partial class TaskManager : MonoBehaviour
                     List<XElement> xElementList = TeldeRia.Common.Data.GameGlobal.GetXElementList(TeldeRia.Common.Data.GameGlobal.GetXElement(gameMapSettingsXml, "Teleports"), "*");
                     for (int i = 0; i < xElementList.Count; i++)
                     {
-                        int xElementAttributeInt = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "Code", -1, false);
-                        if (xElementAttributeInt == shared.transerDoorId)
+                        int doorCode = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "Code", -1, false);
+                        if (doorCode == shared.transerDoorId)
                         {
                             // X and Y in teleports.xml are in thousandths of a scene unit, so they
                             // are scaled down by 1000 to give world X and Z; the height is left at
                             // zero.
-                            float num = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "X", -1, false) / 1000f;
-                            float num2 = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "Y", -1, false) / 1000f;
-                            taskInfo.point = new Vector3(num, 0f, num2);
+                            float doorX = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "X", -1, false) / 1000f;
+                            float doorZ = TeldeRia.Common.Data.GameGlobal.GetXElementAttributeInt(xElementList[i], "Y", -1, false) / 1000f;
+                            taskInfo.point = new Vector3(doorX, 0f, doorZ);
                             // Offset is in thousandths of a unit, so 500 stops the path half a
                             // unit from the teleport door instead of the default 2 units (2000).
                             offset = 500;
@@ -334,8 +334,8 @@ public partial class TaskManager : MonoBehaviour
                     }
                 }
             }
-            bool flag = false;
-            // Loop keeps scanning after the leader is found. flag ends as the leader's mount
+            bool isLeaderMounted = false;
+            // Loop keeps scanning after the leader is found. isLeaderMounted ends as the leader's mount
             // state, true only when IsMount is 1.
             for (int k = 0; k < TeldeRia.Common.Data.GameGlobal.Data.CurrentTeamData.TeamRoles.Count; k++)
             {
@@ -343,18 +343,18 @@ public partial class TaskManager : MonoBehaviour
                 {
                     if (TeldeRia.Common.Data.GameGlobal.Data.CurrentTeamData.TeamRoles[k].IsMount == 1)
                     {
-                        flag = true;
+                        isLeaderMounted = true;
                     }
                     else
                     {
-                        flag = false;
+                        isLeaderMounted = false;
                     }
                 }
             }
             // Mount first only when the leader is mounted, the player is not transformed, has a
             // last horse but none active, the map allows mounting, the soul is not lost, and at
             // least 5 seconds have passed since an attack dismounted the player.
-            if (flag && TeldeRia.Common.Data.GameGlobal.GetTransfigrationId(0) <= 0 && TeldeRia.Common.Data.GameGlobal.Data.roleData.LastHorseID >= 0 && TeldeRia.Common.Data.GameGlobal.Data.roleData.HorseDbID <= 0 && GlobalMethod.CanShangma(TeldeRia.Common.Data.GameGlobal.Data.roleData.MapCode) == 1 && TeldeRia.Common.Data.GameGlobal.Data.roleData.nIsLoseSoul == 0 && Time.time - TeldeRia.Common.Data.GameGlobal.Data.LastMountOffByAttackTime >= 5f)
+            if (isLeaderMounted && TeldeRia.Common.Data.GameGlobal.GetTransfigrationId(0) <= 0 && TeldeRia.Common.Data.GameGlobal.Data.roleData.LastHorseID >= 0 && TeldeRia.Common.Data.GameGlobal.Data.roleData.HorseDbID <= 0 && GlobalMethod.CanShangma(TeldeRia.Common.Data.GameGlobal.Data.roleData.MapCode) == 1 && TeldeRia.Common.Data.GameGlobal.Data.roleData.nIsLoseSoul == 0 && Time.time - TeldeRia.Common.Data.GameGlobal.Data.LastMountOffByAttackTime >= 5f)
             {
                 int defaultDbib = HouseView.getDefaultDbib();
                 if (defaultDbib > 0)
@@ -628,8 +628,7 @@ public partial class TaskManager : MonoBehaviour
             return -1;
         }
         List<int> lineID = specialBoss.lineID;
-        bool flag = lineID.Contains(MainUI_RadarMap.BranchLine);
-        if (flag)
+        if (lineID.Contains(MainUI_RadarMap.BranchLine))
         {
             return MainUI_RadarMap.BranchLine;
         }
@@ -643,22 +642,22 @@ public partial class TaskManager : MonoBehaviour
     public static TaskInfo GetAutoFindNPCInfo(int npcId, ExtActionTypes action = ExtActionTypes.EXTACTION_NPCDLG, int guildID = 0, int SummonRoleID = 0)
     {
         NPCInfoNode nPCVOByID = DataTableManager.Get<ConfigNPCs>().GetNPCVOByID(npcId);
-        int num = DataTableManager.Get<ConfigNPCs>().GetNPCMapCode(npcId);
-        Vector3 vector = GlobalMethod.GetNPCPosByID(num, npcId) * 0.001f;
+        int npcMapCode = DataTableManager.Get<ConfigNPCs>().GetNPCMapCode(npcId);
+        Vector3 npcPos = GlobalMethod.GetNPCPosByID(npcMapCode, npcId) * 0.001f;
         if (SummonRoleID > 0)
         {
             NpcInfo npcInfo = WorldSystem.Instance.NpcMgr.Npcs[SummonRoleID];
-            num = npcInfo.npcRole.MapCode;
-            vector = new Vector3(npcInfo.npcRole.PosX / 1000, 0f, npcInfo.npcRole.PosY / 1000);
+            npcMapCode = npcInfo.npcRole.MapCode;
+            npcPos = new Vector3(npcInfo.npcRole.PosX / 1000, 0f, npcInfo.npcRole.PosY / 1000);
         }
         // Moves the point by 0.5 units for the NPC so the player stops beside it rather than on
         // it.
-        GetNpcPosOffset(num, npcId, 0.5f, ref vector);
+        GetNpcPosOffset(npcMapCode, npcId, 0.5f, ref npcPos);
         return new TaskInfo
         {
             targetID = npcId,
-            mapCode = num,
-            point = vector,
+            mapCode = npcMapCode,
+            point = npcPos,
             actionType = action,
             guildId = guildID
         };
@@ -689,11 +688,11 @@ public partial class TaskManager : MonoBehaviour
             while (enumerator.MoveNext())
             {
                 int current = enumerator.Current;
-                CaiFuBossData caiFuBossData2;
-                DataTableManager.Get<ConfigWealthMonsters>().WealthDic.TryGetValue(current, out caiFuBossData2);
-                if (caiFuBossData2 != null && caiFuBossData2.NpcID == npcId)
+                CaiFuBossData wealthBossData;
+                DataTableManager.Get<ConfigWealthMonsters>().WealthDic.TryGetValue(current, out wealthBossData);
+                if (wealthBossData != null && wealthBossData.NpcID == npcId)
                 {
-                    caiFuBossData = caiFuBossData2;
+                    caiFuBossData = wealthBossData;
                     SpecialBossManager.spriteKeyId = current;
                     break;
                 }
