@@ -233,33 +233,33 @@ public partial class TaskManager : MonoBehaviour
     {
         // -2 means the dragon task is unknown or the role does not hold it; otherwise the result
         // is a faction id.
-        int flag = -2;
+        int factionId = -2;
         TaskNode node = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(dragonId);
         if (node == null)
         {
-            return flag;
+            return factionId;
         }
         TaskData taskData = TaskManager.GetTaskData(TaskClasses.FightDragon, node.ID);
         if (taskData == null)
         {
-            return flag;
+            return factionId;
         }
         TaskState state = GetTaskState(node);
 
         switch (state)
         {
             case TaskState.Doing:
-                flag = taskData.FanctionID;
+                factionId = taskData.FanctionID;
                 break;
             case TaskState.Complete:
             case TaskState.CouldGet:
-                flag = GameGlobal.Data.roleData.Faction;
+                factionId = GameGlobal.Data.roleData.Faction;
                 break;
             default:
                 NKDebugTool.LogError("this fight dragon task state is amazing");
                 break;
         }
-        return flag;
+        return factionId;
     }
 
     public void DisposeTaskState(TaskNode taskNode, int npcID)
