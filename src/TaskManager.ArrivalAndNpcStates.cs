@@ -180,8 +180,8 @@ public partial class TaskManager : MonoBehaviour
                             int ExcuteTaskID = GetNpcIdForTaskState(tempTask.FallPercent1[0], 0);
                             if (ExcuteTaskID > 0)
                             {
-                                TaskInfo autoInfo1 = GetAutoFindNPCInfo(ExcuteTaskID, ExtActionTypes.EXTACTION_NPCDLG);
-                                AutoFindRoad(autoInfo1, 2000);
+                                TaskInfo npcRouteInfo = GetAutoFindNPCInfo(ExcuteTaskID, ExtActionTypes.EXTACTION_NPCDLG);
+                                AutoFindRoad(npcRouteInfo, 2000);
                             }
                             break;
                         case ExtActionTypes.EXTACTION_KILLMONSTER:
@@ -198,10 +198,10 @@ public partial class TaskManager : MonoBehaviour
                             break;
                         case ExtActionTypes.EXTACTION_CAIJI:
                             HouseView.DownHorse();
-                            NpcInfo info0 = GlobalMethod.GetMonster(tempTask.TargetNPC1);
-                            if (info0 != null)
+                            NpcInfo gatherTarget = GlobalMethod.GetMonster(tempTask.TargetNPC1);
+                            if (gatherTarget != null)
                             {
-                                GameNetworkManager.S_CaijiStart(info0.Id);
+                                GameNetworkManager.S_CaijiStart(gatherTarget.Id);
                             }
                             break;
                         case ExtActionTypes.EXTACTION_USER_GOODS:
