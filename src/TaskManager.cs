@@ -278,20 +278,20 @@ public partial class TaskManager : MonoBehaviour
         if (DataTableManager.Get<ConfigSystemParams>().Dict.ContainsKey("CompleteTaskBubble"))
         {
             string CompleteTaskBubble = DataTableManager.Get<ConfigSystemParams>().Dict["CompleteTaskBubble"].Value;
-            string[] t1 = CompleteTaskBubble.Split('|');
-            CompleteTaskBubble_taskids = new int[t1.Length];
-            CompleteTaskBubble_playertalktime = new int[t1.Length];
-            CompleteTaskBubble_playertalk = new string[t1.Length];
-            CompleteTaskBubble_pettalktime = new int[t1.Length];
-            CompleteTaskBubble_pettalk = new string[t1.Length];
-            for (int i = 0; i < t1.Length; i++)
+            string[] bubbleEntries = CompleteTaskBubble.Split('|');
+            CompleteTaskBubble_taskids = new int[bubbleEntries.Length];
+            CompleteTaskBubble_playertalktime = new int[bubbleEntries.Length];
+            CompleteTaskBubble_playertalk = new string[bubbleEntries.Length];
+            CompleteTaskBubble_pettalktime = new int[bubbleEntries.Length];
+            CompleteTaskBubble_pettalk = new string[bubbleEntries.Length];
+            for (int i = 0; i < bubbleEntries.Length; i++)
             {
-                string[] t2 = t1[i].Split(',');
-                CompleteTaskBubble_taskids[i] = int.Parse(t2[0]);
-                CompleteTaskBubble_playertalktime[i] = int.Parse(t2[1]);
-                CompleteTaskBubble_playertalk[i] = t2[2];
-                CompleteTaskBubble_pettalktime[i] = int.Parse(t2[3]);
-                CompleteTaskBubble_pettalk[i] = t2[4];
+                string[] bubbleFields = bubbleEntries[i].Split(',');
+                CompleteTaskBubble_taskids[i] = int.Parse(bubbleFields[0]);
+                CompleteTaskBubble_playertalktime[i] = int.Parse(bubbleFields[1]);
+                CompleteTaskBubble_playertalk[i] = bubbleFields[2];
+                CompleteTaskBubble_pettalktime[i] = int.Parse(bubbleFields[3]);
+                CompleteTaskBubble_pettalk[i] = bubbleFields[4];
             }
         }
 		
