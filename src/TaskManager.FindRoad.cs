@@ -427,10 +427,10 @@ public partial class TaskManager : MonoBehaviour
             // the same mount conditions as the follow branch hold.
             if (!GlobalMethod.GetTargetDistance(taskInfo.point - Vector3.up * taskInfo.point.y, 20f) && TeldeRia.Common.Data.GameGlobal.Data.roleData.LastHorseID >= 0 && TeldeRia.Common.Data.GameGlobal.Data.roleData.HorseDbID <= 0 && GlobalMethod.CanShangma(TeldeRia.Common.Data.GameGlobal.Data.roleData.MapCode) == 1 && TeldeRia.Common.Data.GameGlobal.Data.roleData.nIsLoseSoul == 0 && Time.time - TeldeRia.Common.Data.GameGlobal.Data.LastMountOffByAttackTime >= 5f)
             {
-                int defaultDbib2 = HouseView.getDefaultDbib();
-                if (defaultDbib2 > 0)
+                int defaultDbib = HouseView.getDefaultDbib();
+                if (defaultDbib > 0)
                 {
-                    GlobalMethod.RideHorse(defaultDbib2, delegate
+                    GlobalMethod.RideHorse(defaultDbib, delegate
                     {
                         GameSkillSystem.Instance.StopAttack();
                         WorldSystem.Instance.AutoFindRoad(taskInfo.mapCode, taskInfo.point, offset, taskInfo.actionType);
@@ -559,15 +559,14 @@ public partial class TaskManager : MonoBehaviour
         }
         else if (TeldeRia.Common.Data.GameGlobal.GetMapSceneUIClass(-1) == SceneUIClasses.NormalCopy)
         {
-            string[] arg = new string[]
+            string[] boxButtons = new string[]
             {
                 TeldeRia.Common.Data.GameGlobal.GetLang("取消"),
                 TeldeRia.Common.Data.GameGlobal.GetLang("确定")
             };
-            string arg2 = TeldeRia.Common.Data.GameGlobal.GetLang("提示");
-            string arg3 = TeldeRia.Common.Data.GameGlobal.GetLang("即将离开副本，是否继续");
-            string[] arg4 = arg;
-            HintMsgView.ShowMessageBox(arg2, arg3, arg4, delegate(int i)
+            string boxTitle = TeldeRia.Common.Data.GameGlobal.GetLang("提示");
+            string boxText = TeldeRia.Common.Data.GameGlobal.GetLang("即将离开副本，是否继续");
+            HintMsgView.ShowMessageBox(boxTitle, boxText, boxButtons, delegate(int i)
             {
                 switch (i)
                 {
