@@ -149,7 +149,7 @@ public partial class TaskManager : MonoBehaviour
             case TeldeRia.Common.Enum.TaskTypes.TeacherSubmitGood:
             case TeldeRia.Common.Enum.TaskTypes.TransferSomething:
                 desc = TeldeRia.Common.Data.GameGlobal.GetLang(taskNode.TaskBar);
-                string goodName2 = string.Empty;
+                string transferGoodName = string.Empty;
                 // When TargetNPC1 is 9999, the bag is counted by the exact goods ID in
                 // FallPercent1[0]. Otherwise FallPercent1[0] is treated as an equipment category,
                 // and items with forging, active holes or appended properties are excluded.
@@ -158,21 +158,21 @@ public partial class TaskManager : MonoBehaviour
                     GoodNode targetGood = TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(taskNode.FallPercent1[0]);
                     if (targetGood != null)
                     {
-                        goodName2 = targetGood.Title;
+                        transferGoodName = targetGood.Title;
                     }
 
                     curNum = GetGoodCountInPack(taskNode.FallPercent1[0]);
                 }
                 else
                 {
-                    goodName2 = taskNode.PropsName1;
+                    transferGoodName = taskNode.PropsName1;
                     curNum = GetGoodCountInPack(taskNode.FallPercent1[0], 1);
                 }
 
                 // Here the target count comes from slot 1 whatever the second state is, and the
                 // current count comes from the bag instead of the server counter.
                 maxNum = taskNode.TargetNum1;
-                desc += string.Format("\r\n{0}({1}/{2})", TeldeRia.Common.Data.GameGlobal.GetLang(goodName2), curNum, maxNum);
+                desc += string.Format("\r\n{0}({1}/{2})", TeldeRia.Common.Data.GameGlobal.GetLang(transferGoodName), curNum, maxNum);
                 break;
             case TeldeRia.Common.Enum.TaskTypes.EnterCopy:
                 desc = TeldeRia.Common.Data.GameGlobal.GetLang(taskNode.TaskBar);
