@@ -1347,17 +1347,17 @@ public class TeamUIView : BaseView {
         DT.setFirstTouchCallBack(CheckIsFirstTouch);
         DT.aimLevel = this.teamUIContext.aimLevel;
         DT.isHideArrow = true;
-        int type2 = getTagNamesByTypeName(ItemList, this.teamUIContext.aimTypeName, this.teamUIContext.aimLevel);
-        DT.Init(ItemList, OnValueChange, toggleType, type2, false, new Action<int>(ChangeToggleHeght));
+        int subMenuIndex = getTagNamesByTypeName(ItemList, this.teamUIContext.aimTypeName, this.teamUIContext.aimLevel);
+        DT.Init(ItemList, OnValueChange, toggleType, subMenuIndex, false, new Action<int>(ChangeToggleHeght));
         /* 达成筛选条件之后自动选中 */
         if(null != this.SignTypeNames)
         {
             DT.SetTypeValue(this.SignTypeNames);
             DT.SignSelectToggle();
-            Transform transform = DT.getMainItemObj();
-            if(null != transform)
+            Transform mainItem = DT.getMainItemObj();
+            if(null != mainItem)
             {
-                DT.OnValueChangePaihang1( true , transform.gameObject );
+                DT.OnValueChangePaihang1( true , mainItem.gameObject );
             }
         }
     }
@@ -1375,15 +1375,15 @@ public class TeamUIView : BaseView {
     {
         if (tagCount.ContainsKey(typeName))
         {
-            string[] array2 = tagCount[typeName];
-            if (array2 != null)
+            string[] levelNames = tagCount[typeName];
+            if (levelNames != null)
             {
                 string value = typeLevel.ToString();
                 if (typeLevel > 0)
                 {
-                    for (int i = 0; i < array2.Length; i++)
+                    for (int i = 0; i < levelNames.Length; i++)
                     {
-                        if (array2[i].Contains(value))
+                        if (levelNames[i].Contains(value))
                         {
                             return i + 1;
                         }
@@ -1394,56 +1394,56 @@ public class TeamUIView : BaseView {
         return 1;
     }
 
-    private void OnValueChange(int i1, int i2, string s1, string s2)
+    private void OnValueChange(int mainIndex, int subIndex, string mainName, string subName)
     {
 
-        string[] array = null;
-        int num = 0;
+        string[] subMenuNames = null;
+        int unlockedCount = 0;
         // On the first touch of category 3 or 4, the submenu jumps to the highest entry whose
         // daily instance is unlocked, counting entries in order until a locked one is passed.
-        if (this._isFirst && (i1 == 3 || i1 == 4))
+        if (this._isFirst && (mainIndex == 3 || mainIndex == 4))
         {
             this._isFirst = false;
-            array = this.ItemList[s1];
-            if (array != null)
+            subMenuNames = this.ItemList[mainName];
+            if (subMenuNames != null)
             {
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < subMenuNames.Length; i++)
                 {
-                    string text = array[i];
+                    string subMenuName = subMenuNames[i];
                     int completedMainTaskID = GameGlobal.Data.roleData.CompletedMainTaskID;
-                    int type = DataTableManager.Get<ConfigBuildTeamButtonData>().FindTeamButtonDataByName(text).Type;
+                    int type = DataTableManager.Get<ConfigBuildTeamButtonData>().FindTeamButtonDataByName(subMenuName).Type;
                     foreach (KeyValuePair<int, DailyFuBenData> keyValuePair in DataTableManager.Get<ConfigFuBen>().DailyFBAll_Dic)
                     {
                         if (type == keyValuePair.Value.QuickTeamID)
                         {
                             if (completedMainTaskID >= keyValuePair.Value.QuestNeed)
                             {
-                                num++;
+                                unlockedCount++;
                             }
                             break;
                         }
                     }
                 }
             }
-            if (num > 0)
+            if (unlockedCount > 0)
             {
-                DT.setType2(num);
+                DT.setType2(unlockedCount);
             }
         }
 
-        sNames[0] = s1;
-        sNames[1] = s2;
-        sNamesIndex[0] = i1;
+        sNames[0] = mainName;
+        sNames[1] = subName;
+        sNamesIndex[0] = mainIndex;
         // This writes index 0 twice, so sNamesIndex[1] keeps its initial -1.
-        sNamesIndex[0] = i2;
+        sNamesIndex[0] = subIndex;
 
         // An empty sub name means the main category itself is the selection.
-        SelectTypeName = (s2 == string.Empty) ? s1 : s2;
-        if (i1 == 3 || i1 == 4)
+        SelectTypeName = (subName == string.Empty) ? mainName : subName;
+        if (mainIndex == 3 || mainIndex == 4)
         {
-            if (array != null && num > 0)
+            if (subMenuNames != null && unlockedCount > 0)
             {
-                SelectTypeName = array[num - 1];
+                SelectTypeName = subMenuNames[unlockedCount - 1];
             }
         }
 
