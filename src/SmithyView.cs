@@ -424,13 +424,13 @@ public class SmithyView : BaseView
         {
             return;
         }
-        // flag is false only on page 2/3, the page with the worn and unworn filter. There the
+        // autoSelectFirst is false only on page 2/3, the page with the worn and unworn filter. There the
         // first item is not auto-selected, and LeftItemUpdated is published at the end instead.
-        bool flag = true;
+        bool autoSelectFirst = true;
         this.filterType = 0;
         if (this.pageType1 == 2 && this.pageType2 == 3)
         {
-            flag = false;
+            autoSelectFirst = false;
             this.obj_equip.SetActive(true);
             this.bg_objEquip.SetActive(true);
             if (this.tgl_equiped.isOn)
@@ -468,18 +468,18 @@ public class SmithyView : BaseView
         {
             for (int i = 0; i < DataTableManager.Get<ConfigGoodsMergeCategory>().ConfigCategoryDict[this.pageType2].ItemsList.Length; i++)
             {
-                int num = DataTableManager.Get<ConfigGoodsMergeCategory>().ConfigCategoryDict[this.pageType2].ItemsList[i];
+                int mergeItemId = DataTableManager.Get<ConfigGoodsMergeCategory>().ConfigCategoryDict[this.pageType2].ItemsList[i];
                 MergeItemNode mergeMode = null;
-                if (!DataTableManager.Get<ConfigMerge>().ConfigMergeDict.ContainsKey(num))
+                if (!DataTableManager.Get<ConfigMerge>().ConfigMergeDict.ContainsKey(mergeItemId))
                 {
-                    if (DataTableManager.Get<ConfigGemMergeItems>().GemMergeItemsDict.ContainsKey(num))
+                    if (DataTableManager.Get<ConfigGemMergeItems>().GemMergeItemsDict.ContainsKey(mergeItemId))
                     {
-                        mergeMode = DataTableManager.Get<ConfigGemMergeItems>().GemMergeItemsDict[num];
+                        mergeMode = DataTableManager.Get<ConfigGemMergeItems>().GemMergeItemsDict[mergeItemId];
                     }
                 }
                 else
                 {
-                    mergeMode = DataTableManager.Get<ConfigMerge>().ConfigMergeDict[num];
+                    mergeMode = DataTableManager.Get<ConfigMerge>().ConfigMergeDict[mergeItemId];
                 }
                 if (mergeMode != null)
                 {
@@ -495,14 +495,14 @@ public class SmithyView : BaseView
                     }
                     if (mergeMode.matGoodsId2 != null && mergeMode.matGoodsId2.Length > 0)
                     {
-                        GoodsData goodsData2 = GameGlobal.GetDummyGoodsData(mergeMode.matGoodsId2[0]);
-                        int totalGoodsCountByID2 = GameGlobal.GetTotalGoodsCountByID(goodsData2.GoodsID);
-                        if (totalGoodsCountByID2 > 0 && !this.lstLeftGoods.Exists(delegate (GoodsData q)
+                        GoodsData secondMaterial = GameGlobal.GetDummyGoodsData(mergeMode.matGoodsId2[0]);
+                        int secondMaterialCount = GameGlobal.GetTotalGoodsCountByID(secondMaterial.GoodsID);
+                        if (secondMaterialCount > 0 && !this.lstLeftGoods.Exists(delegate (GoodsData q)
                         {
                             return q.GoodsID == mergeMode.matGoodsId2[0];
                         }))
                         {
-                            this.lstLeftGoods.Add(goodsData2);
+                            this.lstLeftGoods.Add(secondMaterial);
                             this.lstMergeNodes.Add(mergeMode);
                         }
                     }
@@ -575,30 +575,30 @@ public class SmithyView : BaseView
         // it to keep both lists aligned.
         if (this.filterType == 3)
         {
-            GoodsData goodsData3 = this.lstLeftGoods.Find(delegate (GoodsData q)
+            GoodsData matchedTarget = this.lstLeftGoods.Find(delegate (GoodsData q)
             {
                 return (null != this.targetGoodsD && q.GoodsID == this.targetGoodsD.GoodsID) || (null != this.targetGoodsE && q.GoodsID == this.targetGoodsE.GoodsID);
             });
-            if (goodsData3 != null)
+            if (matchedTarget != null)
             {
-                int index = this.lstLeftGoods.IndexOf(goodsData3);
+                int index = this.lstLeftGoods.IndexOf(matchedTarget);
                 MergeItemNode item = this.lstMergeNodes[index];
-                this.lstLeftGoods.Remove(goodsData3);
-                this.lstLeftGoods.Insert(0, goodsData3);
+                this.lstLeftGoods.Remove(matchedTarget);
+                this.lstLeftGoods.Insert(0, matchedTarget);
                 this.lstMergeNodes.Remove(item);
                 this.lstMergeNodes.Insert(0, item);
             }
         }
         else
         {
-            GoodsData goodsData4 = this.lstLeftGoods.Find(delegate (GoodsData q)
+            GoodsData matchedTarget = this.lstLeftGoods.Find(delegate (GoodsData q)
             {
                 return (null != this.targetGoodsD && q.Id == this.targetGoodsD.Id) || (null != this.targetGoodsE && q.Id == this.targetGoodsE.Id);
             });
-            if (goodsData4 != null)
+            if (matchedTarget != null)
             {
-                this.lstLeftGoods.Remove(goodsData4);
-                this.lstLeftGoods.Insert(0, goodsData4);
+                this.lstLeftGoods.Remove(matchedTarget);
+                this.lstLeftGoods.Insert(0, matchedTarget);
             }
         }
         // Item objects are pooled in lstLeftItems. The loop runs to the larger of the goods count
@@ -606,16 +606,16 @@ public class SmithyView : BaseView
         // hidden.
         this.choseItems = new List<SmithyItem>();
         int count = this.lstLeftGoods.Count;
-        int count2 = this.lstLeftItems.Count;
+        int poolCount = this.lstLeftItems.Count;
         // showCountIndex equals the goods count, so delayShowTheRest starts beyond the list and
         // never runs its loop. Every row is filled right here.
         this.showCountIndex = this.lstLeftGoods.Count;
         this.SetLeftStateNoList(this.lstLeftGoods.Count, type1, type2);
         DOTween.Sequence();
-        for (int k = 0; k < Mathf.Max(count, count2); k++)
+        for (int k = 0; k < Mathf.Max(count, poolCount); k++)
         {
             SmithyItem smithyItem = null;
-            if (k >= count2)
+            if (k >= poolCount)
             {
                 smithyItem = UnityEngine.Object.Instantiate<GameObject>(this.prefabSmithyItem).GetComponent<SmithyItem>();
                 if (k <= this.showCountIndex)
@@ -664,7 +664,7 @@ public class SmithyView : BaseView
                 this.OnAnimDone();
                 if (k == 0 && this.choseItems != null)
                 {
-                    if (flag && !this.choseItems.Contains(smithyItem))
+                    if (autoSelectFirst && !this.choseItems.Contains(smithyItem))
                     {
                         this.choseItems.Add(smithyItem);
                     }
@@ -672,7 +672,7 @@ public class SmithyView : BaseView
                 // After a refresh, the item chosen last is chosen again by its Id. Its itemId of
                 // -1 also needs the GoodsID to match. isRefreshSelected is cleared once this
                 // happens, so it applies to a single rebuild.
-                if (flag && !this.choseItems.Contains(smithyItem) && this.isRefreshSelected && this.LastSmithyItem != null && this.LastSmithyItem.itemId == smithyItem.ItemGoodsData.Id)
+                if (autoSelectFirst && !this.choseItems.Contains(smithyItem) && this.isRefreshSelected && this.LastSmithyItem != null && this.LastSmithyItem.itemId == smithyItem.ItemGoodsData.Id)
                 {
                     if (this.LastSmithyItem.itemId == -1L)
                     {
@@ -700,7 +700,7 @@ public class SmithyView : BaseView
         // ChoseSelf runs. It is restarted so only the latest rebuild selects.
         base.StopCoroutine("delayChose");
         base.StartCoroutine("delayChose");
-        if (!flag)
+        if (!autoSelectFirst)
         {
             LogicEvnetSystem.Publish("LeftItemUpdated", "Smithy", new object[0]);
         }
@@ -786,9 +786,9 @@ public class SmithyView : BaseView
         {
             GoodNode nodeX = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(x.GoodsID);
             GoodNode nodeY = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(y.GoodsID);
-            int num = (nodeX == null) ? 0 : int.Parse(nodeX.needLevel);
-            int num2 = (nodeY == null) ? 0 : int.Parse(nodeY.needLevel);
-            if (x.Using == y.Using && x.Forge_level == y.Forge_level && x.AppendPropLev == y.AppendPropLev && x.Quality == y.Quality && num == num2)
+            int needLevelX = (nodeX == null) ? 0 : int.Parse(nodeX.needLevel);
+            int needLevelY = (nodeY == null) ? 0 : int.Parse(nodeY.needLevel);
+            if (x.Using == y.Using && x.Forge_level == y.Forge_level && x.AppendPropLev == y.AppendPropLev && x.Quality == y.Quality && needLevelX == needLevelY)
             {
                 return 0;
             }
@@ -808,7 +808,7 @@ public class SmithyView : BaseView
             {
                 return 1;
             }
-            return (x.Using != y.Using || x.Forge_level != y.Forge_level || x.AppendPropLev != y.AppendPropLev || x.Quality != y.Quality || num >= num2) ? -1 : 1;
+            return (x.Using != y.Using || x.Forge_level != y.Forge_level || x.AppendPropLev != y.AppendPropLev || x.Quality != y.Quality || needLevelX >= needLevelY) ? -1 : 1;
         });
         return list;
     }
@@ -1073,40 +1073,40 @@ public class SmithyView : BaseView
     /// </summary>
     public int GetSubLevel(GoodsData goodsData)
     {
-        int num = 0;
+        int subLevel = 0;
         if (goodsData.JewelAttri != null && goodsData.JewelAttri.BaseJewelAttDic.Count > 0)
         {
-            foreach (BaseJewelAttr current in goodsData.JewelAttri.BaseJewelAttDic)
+            foreach (BaseJewelAttr jewelAttr in goodsData.JewelAttri.BaseJewelAttDic)
             {
-                if (current.EffectId == 35)
+                if (jewelAttr.EffectId == 35)
                 {
-                    num += current.Value;
+                    subLevel += jewelAttr.Value;
                 }
             }
         }
         if (goodsData.GemCombinationEff != null && goodsData.GemCombinationEff.BaseJewelAttDic.Count > 0)
         {
-            foreach (BaseJewelAttr current2 in goodsData.GemCombinationEff.BaseJewelAttDic)
+            foreach (BaseJewelAttr gemAttr in goodsData.GemCombinationEff.BaseJewelAttDic)
             {
-                if (current2.EffectId == 35)
+                if (gemAttr.EffectId == 35)
                 {
-                    num += current2.Value;
+                    subLevel += gemAttr.Value;
                 }
             }
         }
         if (goodsData.EpicPro != null && goodsData.EpicPro.online != null && goodsData.EpicPro.online.Count > 0)
         {
-            foreach (KeyValuePair<int, EquipProAgile> current3 in goodsData.EpicPro.online)
+            foreach (KeyValuePair<int, EquipProAgile> epicEntry in goodsData.EpicPro.online)
             {
-                foreach (ProAgile current4 in current3.Value.vale)
+                foreach (ProAgile epicAttr in epicEntry.Value.vale)
                 {
-                    if (current4.effectID == 46)
+                    if (epicAttr.effectID == 46)
                     {
-                        num += current4.vale;
+                        subLevel += epicAttr.vale;
                     }
                 }
             }
         }
-        return num;
+        return subLevel;
     }
 }
