@@ -1126,11 +1126,11 @@ public class MapView : BaseView {
         public void setTextPos(Vector2 pos) {
             // The label is moved relative to its own icon and raised by 1.5 font sizes. The
             // horizontal shift is dropped unless the label was placed sideways.
-            Vector3 vector3 = pos - rectTransform.anchoredPosition + new Vector2(0, offsetValue);
+            Vector3 labelPos = pos - rectTransform.anchoredPosition + new Vector2(0, offsetValue);
             if (!Isoffset) {
-                vector3.x = 0;
+                labelPos.x = 0;
             }
-            text.rectTransform.anchoredPosition = vector3;
+            text.rectTransform.anchoredPosition = labelPos;
         }
 
         public void setGrid(int posx, int posy) {
