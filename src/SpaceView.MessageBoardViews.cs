@@ -641,8 +641,8 @@ public partial class SpaceView : BaseView
                 allhotnum += ConfigSpaceParam.flowerItemDict[flowerlv].hot * flowernum;
             }
             all_hot_num.text = allhotnum.ToString();
-            var xxx = GetIconPathByOccupation(flowerData.Occupation);
-            spriteLoaderExt.LoadSprite(icon, "head", xxx + GetIconPathBySex(flowerData.Sex), false);
+            var flowerGiverIconPath = GetIconPathByOccupation(flowerData.Occupation);
+            spriteLoaderExt.LoadSprite(icon, "head", flowerGiverIconPath + GetIconPathBySex(flowerData.Sex), false);
             txt_name.text = flowerData.RoleName;
             txt_time.text = GetTimeToString(flowerData.LastFlowerTime);
             Button btn_icon = icon.transform.GetComponent<Button>();
