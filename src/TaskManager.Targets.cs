@@ -77,7 +77,7 @@ public partial class TaskManager : MonoBehaviour
 
         //多阶段任务，都完成；第二阶段可以不存在
         //TargetType1 = 223（2阶段任务） TargetType2 = 0（阶段目标类型为任务） type2 >= 0 指定第二阶段任务ID
-        bool bMultilevel = node.TaskClass == 27 && node.TargetType1 == 0 && node.type2 >= 0;
+        bool bMultilevel = node.TaskClass == (int)TaskClasses.FightDragon && node.TargetType1 == 0 && node.type2 >= 0;
         if (bMultilevel)
         {
             return GetTaskCompleteState(CompleteState.AllState, node, task);
@@ -135,7 +135,7 @@ public partial class TaskManager : MonoBehaviour
         }
         if (node == null || taskData == null)
             return false;
-        bool bMultilevel = node.TaskClass == 27 && node.TargetType1 == 0 && node.type2 >= 0;
+        bool bMultilevel = node.TaskClass == (int)TaskClasses.FightDragon && node.TargetType1 == 0 && node.type2 >= 0;
         return bMultilevel && GetTaskCompleteState(CompleteState.FirstState, node, taskData);
 
     }
