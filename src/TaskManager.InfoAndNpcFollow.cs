@@ -198,7 +198,7 @@ public partial class TaskManager : MonoBehaviour
 
                 // GetTaskXmlNodeByID is expected to return a node for every listed task; a missing
                 // config entry would throw here.
-                if (taskNode.TaskClass == 10 && i != 0)
+                if (taskNode.TaskClass == (int)TaskClasses.TeacherTask && i != 0)
                 {
                     outIndex = i;
                     break;
@@ -311,7 +311,7 @@ public partial class TaskManager : MonoBehaviour
 		foreach(TaskData taskData in GameGlobal.Data.roleData.TaskDataList)
 		{
 			TaskNode node = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(taskData.DoingTaskID);
-			if(node != null && node.TaskClass == 13)
+			if(node != null && node.TaskClass == (int)TaskClasses.YTLTask)
 			{
 				GameGlobal.Data.roleData.TaskDataList.Remove(taskData);
 				shared.RemoveTaskFromNpcState(taskData, node);
@@ -347,7 +347,7 @@ public partial class TaskManager : MonoBehaviour
 		foreach(TaskData taskData in GameGlobal.Data.roleData.TaskDataList)
 		{
 			TaskNode node = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(taskData.DoingTaskID);
-			if(node != null && node.TaskClass == 10)
+			if(node != null && node.TaskClass == (int)TaskClasses.TeacherTask)
 			{
 				GameGlobal.Data.roleData.TaskDataList.Remove(taskData);
 				shared.RemoveTaskFromNpcState(taskData, node);
