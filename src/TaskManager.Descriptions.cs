@@ -24,7 +24,7 @@ public partial class TaskManager : MonoBehaviour
         {
             return desc;
         }
-        else if (taskData == null && taskNode.TargetType1 != 5 && taskNode.TargetType1 != 15 && taskNode.TargetType1 != 58)
+        else if (taskData == null && taskNode.TargetType1 != (int)TeldeRia.Common.Enum.TaskTypes.TransferSomething && taskNode.TargetType1 != (int)TeldeRia.Common.Enum.TaskTypes.SecretSocietySubmitGood && taskNode.TargetType1 != (int)TeldeRia.Common.Enum.TaskTypes.TeacherSubmitGood)
         {
             return desc;
         }
@@ -613,8 +613,8 @@ public partial class TaskManager : MonoBehaviour
         int targetNum = 0;
         if (num == 1)
         {
-            if (taskVO.TaskClass != 14
-                && taskVO.TaskClass != 15
+            if (taskVO.TaskClass != (int)TaskClasses.SecretSociety
+                && taskVO.TaskClass != (int)TaskClasses.FreightTask
                 && taskVO.TargetNPC1 < 0)
             {
                 return true;
@@ -624,7 +624,7 @@ public partial class TaskManager : MonoBehaviour
         }
         else if (num == 2)
         {
-            if (taskVO.TaskClass != 15 && taskVO.TargetNPC2 < 0)
+            if (taskVO.TaskClass != (int)TaskClasses.FreightTask && taskVO.TargetNPC2 < 0)
             {
                 return true;
             }
