@@ -66,7 +66,7 @@ public partial class TaskManager : MonoBehaviour
                 }
             }
         }
-        if (TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask != null && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TargetType1 == 50)
+        if (TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask != null && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TargetType1 == (int)TeldeRia.Common.Enum.TaskTypes.LimitTimeKillMonster)
         {
             TaskData taskData = GetTaskData((TaskClasses)TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TaskClass, TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.ID);
             if (taskData != null && taskData.TaskOverTime <= 0L)
@@ -236,7 +236,7 @@ public partial class TaskManager : MonoBehaviour
         {
             // For this task class and target type, when the player is on another map, an item-use
             // screen is shown instead of a map change. Following the leader skips this.
-            if (TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask != null && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TaskClass == 10 && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TargetType1 == 4 && GetTaskState(TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask) != TaskState.Complete && !TeamManager.IsFollowLeader())
+            if (TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask != null && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TaskClass == (int)TaskClasses.TeacherTask && TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask.TargetType1 == (int)TeldeRia.Common.Enum.TaskTypes.UseSomething && GetTaskState(TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask) != TaskState.Complete && !TeamManager.IsFollowLeader())
             {
                 TaskNode selectedTask = TeldeRia.Common.Data.GameGlobal.Data.selectTargetTask;
                 if (selectedTask.IsSpecial == 1 && selectedTask.FallPercent1.Length > 0)
