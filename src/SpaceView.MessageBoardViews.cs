@@ -491,8 +491,8 @@ public partial class SpaceView : BaseView
 
         var second = go.transform.Find("item/group_left/img_role_icon_di");
         var image = second.Find("img_role_icon").GetComponent<Image>();
-        var xxx = GetIconPathByOccupation(lm.ReplyOccupation);
-        spriteLoaderExt.LoadSprite(image, "head", xxx + GetIconPathBySex(lm.ReplySex), false);
+        var replyerIconPath = GetIconPathByOccupation(lm.ReplyOccupation);
+        spriteLoaderExt.LoadSprite(image, "head", replyerIconPath + GetIconPathBySex(lm.ReplySex), false);
 
         if (lm.ReplyRid != GameGlobal.Data.RoleID)
         {
@@ -551,8 +551,8 @@ public partial class SpaceView : BaseView
             Text txt_time = item.transform.Find("txt_send_time").GetComponent<Text>();
 
             RecentVisitClientData data = visitList[i];
-            var xxx = GetIconPathByOccupation(data.Occupation);
-            spriteLoaderExt.LoadSprite(icon, "head", xxx + GetIconPathBySex(data.Sex), false);
+            var visitorIconPath = GetIconPathByOccupation(data.Occupation);
+            spriteLoaderExt.LoadSprite(icon, "head", visitorIconPath + GetIconPathBySex(data.Sex), false);
             txt_level.text = "Lv:" + data.Level;
             txt_name.text = data.RoleName;
             txt_time.text = GetTimeToString(data.VisitTime);
