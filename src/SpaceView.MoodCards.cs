@@ -534,12 +534,12 @@ public partial class SpaceView : BaseView {
 			group.gameObject.SetActive(true);
 			LinkImageText txt_role_name = group.Find("group_name_list/txt_role_name").GetComponent<LinkImageText>();
 
-			var _mgc = mood.MoodsFabulous.ToArray();
-			int i = _mgc.Length < 3 ? _mgc.Length : 3;
+			var likers = mood.MoodsFabulous.ToArray();
+			int i = likers.Length < 3 ? likers.Length : 3;
 			string str = string.Empty;
 			for (int j = 0; j < i; j++)
 			{
-				str += "<a href=" + _mgc[j].Key + ">[" + _mgc[j].Value + "]</a>";
+				str += "<a href=" + likers[j].Key + ">[" + likers[j].Value + "]</a>";
 			}
 			txt_role_name.SetLinkColor("#88ffe2");
 			txt_role_name.text = str;
@@ -582,11 +582,11 @@ public partial class SpaceView : BaseView {
 			group.gameObject.SetActive(true);
 			LinkImageText txt_role_name = group.Find("group_name_list/txt_role_name").GetComponent<LinkImageText>();
 
-			var _mgc = mood.MoodsFabulous.ToArray();
+			var likers = mood.MoodsFabulous.ToArray();
 			string str = string.Empty;
-			for (int j = 0; j < _mgc.Length; j++)
+			for (int j = 0; j < likers.Length; j++)
 			{
-				str += "<a href=" + _mgc[j].Key + ">[" + _mgc[j].Value + "]</a>";
+				str += "<a href=" + likers[j].Key + ">[" + likers[j].Value + "]</a>";
 			}
 			txt_role_name.SetLinkColor("#88ffe2");
 			txt_role_name.text = str;
