@@ -486,10 +486,10 @@ public class ConfigSpaceParam
         // entries.
         if (flowerItemDict.Count > 0)
             return;
-        string url = DataTableManager.Get<ConfigSystemParams>().GetValueByName("SpaceFlowerType");
+        string flowerTypeSetting = DataTableManager.Get<ConfigSystemParams>().GetValueByName("SpaceFlowerType");
         // The format is "type,goodsId,hot,friendValue" entries separated by '|'. A short or
         // non-numeric entry makes int.Parse or the indexing throw.
-        string[] str = url.Split(new char[] { '|' });
+        string[] str = flowerTypeSetting.Split(new char[] { '|' });
 
         for (int i = 0; i < str.Length; i++)
         {
