@@ -400,10 +400,10 @@ public class MapView : BaseView {
                         if (output.Length > 0) {
                             // The target marker goes on the last path corner, which is the path's
                             // destination.
-                            Vector3 listnoalPos2 = WorldPos2UIPos(new Vector3(output[output.Length - 1].x, 0, output[output.Length - 1].z), mapSize, miniMapSize);
+                            Vector3 targetMarkerPos = WorldPos2UIPos(new Vector3(output[output.Length - 1].x, 0, output[output.Length - 1].z), mapSize, miniMapSize);
                             //保存在uiselfloc上的uis是小地图的坐标
-                            listnoalPos2.z = -1;
-                            target_obj.transform.localPosition = listnoalPos2;
+                            targetMarkerPos.z = -1;
+                            target_obj.transform.localPosition = targetMarkerPos;
                             target_obj.SetActive(true);
                         }
 
