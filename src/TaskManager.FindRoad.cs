@@ -686,13 +686,13 @@ public partial class TaskManager : MonoBehaviour
         {
             while (enumerator.MoveNext())
             {
-                int current = enumerator.Current;
+                int wealthKeyId = enumerator.Current;
                 CaiFuBossData wealthBossData;
-                DataTableManager.Get<ConfigWealthMonsters>().WealthDic.TryGetValue(current, out wealthBossData);
+                DataTableManager.Get<ConfigWealthMonsters>().WealthDic.TryGetValue(wealthKeyId, out wealthBossData);
                 if (wealthBossData != null && wealthBossData.NpcID == npcId)
                 {
                     caiFuBossData = wealthBossData;
-                    SpecialBossManager.spriteKeyId = current;
+                    SpecialBossManager.spriteKeyId = wealthKeyId;
                     break;
                 }
             }
