@@ -1412,11 +1412,11 @@ public class TeamUIView : BaseView {
                     string subMenuName = subMenuNames[i];
                     int completedMainTaskID = GameGlobal.Data.roleData.CompletedMainTaskID;
                     int type = DataTableManager.Get<ConfigBuildTeamButtonData>().FindTeamButtonDataByName(subMenuName).Type;
-                    foreach (KeyValuePair<int, DailyFuBenData> keyValuePair in DataTableManager.Get<ConfigFuBen>().DailyFBAll_Dic)
+                    foreach (KeyValuePair<int, DailyFuBenData> dailyFuBenEntry in DataTableManager.Get<ConfigFuBen>().DailyFBAll_Dic)
                     {
-                        if (type == keyValuePair.Value.QuickTeamID)
+                        if (type == dailyFuBenEntry.Value.QuickTeamID)
                         {
-                            if (completedMainTaskID >= keyValuePair.Value.QuestNeed)
+                            if (completedMainTaskID >= dailyFuBenEntry.Value.QuestNeed)
                             {
                                 unlockedCount++;
                             }
