@@ -315,18 +315,18 @@ public partial class SpaceView : BaseView
     void SendLeaveMessage()
     {
         // 检查是否全为空格
-        var bs = true;
+        var isAllSpaces = true;
         // Only the plain space character is checked here. Text made entirely of spaces is cleared
         // and never sent.
         for (var i = 0; i < input_leave_Message.text.Length; i++)
         {
             if (input_leave_Message.text[i] != ' ')
             {
-                bs = false;
+                isAllSpaces = false;
                 break;
             }
         }
-        if (bs)
+        if (isAllSpaces)
         {
             input_leave_Message.text = string.Empty;
             return;
