@@ -359,8 +359,8 @@ public partial class SpaceView : BaseView {
 			txt_replly_content.SetLinkColor("#f58aff");
 			txt_replly_content.text = GameChatLogic.GetEmojiFormatText(txt_content);
 
-			var uitest = comment_cell.transform.Find("txt_content");
-			if (uitest.childCount > 0)
+			var commentContentTransform = comment_cell.transform.Find("txt_content");
+			if (commentContentTransform.childCount > 0)
 			{
 				//存在图片时
 				txt_replly_content.alignment = TextAnchor.UpperLeft;
