@@ -400,10 +400,10 @@ public class MapView : BaseView {
                         if (output.Length > 0) {
                             // The target marker goes on the last path corner, which is the path's
                             // destination.
-                            Vector3 listnoalPos2 = WorldPos2UIPos(new Vector3(output[output.Length - 1].x, 0, output[output.Length - 1].z), mapSize, miniMapSize);
+                            Vector3 targetMarkerPos = WorldPos2UIPos(new Vector3(output[output.Length - 1].x, 0, output[output.Length - 1].z), mapSize, miniMapSize);
                             //保存在uiselfloc上的uis是小地图的坐标
-                            listnoalPos2.z = -1;
-                            target_obj.transform.localPosition = listnoalPos2;
+                            targetMarkerPos.z = -1;
+                            target_obj.transform.localPosition = targetMarkerPos;
                             target_obj.SetActive(true);
                         }
 
@@ -1126,11 +1126,11 @@ public class MapView : BaseView {
         public void setTextPos(Vector2 pos) {
             // The label is moved relative to its own icon and raised by 1.5 font sizes. The
             // horizontal shift is dropped unless the label was placed sideways.
-            Vector3 vector3 = pos - rectTransform.anchoredPosition + new Vector2(0, offsetValue);
+            Vector3 labelPos = pos - rectTransform.anchoredPosition + new Vector2(0, offsetValue);
             if (!Isoffset) {
-                vector3.x = 0;
+                labelPos.x = 0;
             }
-            text.rectTransform.anchoredPosition = vector3;
+            text.rectTransform.anchoredPosition = labelPos;
         }
 
         public void setGrid(int posx, int posy) {

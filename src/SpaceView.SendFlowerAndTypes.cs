@@ -296,11 +296,11 @@ public partial class SpaceView : BaseView
         space_remove_like_toClient = TCPServerCmds.CMD_SPR_SPACE_REMOVEFABULOUS,
         space_hot_toClient = TCPServerCmds.CMD_SPR_GETSPACE_HOTSPOT,
     }
-    private UIUtility.LoadCoinSpineDone evn;
-    private UnityAction ewb;
-    private UnityAction<Vector2> ewa;
-    private UnityAction<string> evw;
-    private EventTriggerListener.VoidDelegate evx;
+    private UIUtility.LoadCoinSpineDone onCoinSpineLoadedCallBack;
+    private UnityAction onCoinBarCloseCallBack;
+    private UnityAction<Vector2> onScrollEndDragCallBack;
+    private UnityAction<string> onLikerNameClickCallBack;
+    private EventTriggerListener.VoidDelegate onSetCloseDownSoundCallBack;
     void dic_list_clear()
     {
         foreach (var key in dic_list_comment.Keys)
@@ -349,14 +349,14 @@ public partial class SpaceView : BaseView
         });
         // One end-drag handler is created once and reused for every list wired through this
         // method.
-        if (ewa == null)
+        if (onScrollEndDragCallBack == null)
         {
-            ewa = (Vector2 o) =>
+            onScrollEndDragCallBack = (Vector2 o) =>
             {
 
             };
         }
-        scroll.OnEndDragEvent.AddListener(ewa);
+        scroll.OnEndDragEvent.AddListener(onScrollEndDragCallBack);
 
 
         if (getMore == null)
@@ -486,20 +486,20 @@ public class ConfigSpaceParam
         // entries.
         if (flowerItemDict.Count > 0)
             return;
-        string url = DataTableManager.Get<ConfigSystemParams>().GetValueByName("SpaceFlowerType");
+        string flowerTypeSetting = DataTableManager.Get<ConfigSystemParams>().GetValueByName("SpaceFlowerType");
         // The format is "type,goodsId,hot,friendValue" entries separated by '|'. A short or
         // non-numeric entry makes int.Parse or the indexing throw.
-        string[] str = url.Split(new char[] { '|' });
+        string[] str = flowerTypeSetting.Split(new char[] { '|' });
 
         for (int i = 0; i < str.Length; i++)
         {
             FlowerItemData flowerItemData = new FlowerItemData();
-            string[] str2 = str[i].Split(new char[] { ',' });
+            string[] entryFields = str[i].Split(new char[] { ',' });
 
-            flowerItemData.type = int.Parse(str2[0]);
-            flowerItemData.goodsId = int.Parse(str2[1]);
-            flowerItemData.hot = int.Parse(str2[2]);
-            flowerItemData.freindValue = int.Parse(str2[3]);
+            flowerItemData.type = int.Parse(entryFields[0]);
+            flowerItemData.goodsId = int.Parse(entryFields[1]);
+            flowerItemData.hot = int.Parse(entryFields[2]);
+            flowerItemData.freindValue = int.Parse(entryFields[3]);
             flowerItemList.Add(flowerItemData);
             // The dictionary is keyed by type, so a repeated type in the configuration throws at
             // Add.
@@ -729,8 +729,8 @@ public class Space_ScrollRect : ScrollRect
             // hidden again.
             if (content.childCount > maxNum + 1)
             {
-                GameObject obj2 = content.transform.GetChild(maxNum + 1).gameObject;
-                obj2.SetActive(false);
+                GameObject extraCell = content.transform.GetChild(maxNum + 1).gameObject;
+                extraCell.SetActive(false);
             }
         }
 

@@ -38,8 +38,8 @@ public partial class SpaceView : BaseView
                         gift_total_input.text = GlobalMethod.ChangeNumColor(ConfigSpaceParam.SpaceGiftVal);
                         // Affordability counts both currencies together. The prices shown are
                         // compared against this combined total.
-                        long num = PlayerInfo.GetLong(PlayerInfo.Type.Money2) + PlayerInfo.GetLong(PlayerInfo.Type.Money1);
-                        gift_money_input.text = GlobalMethod.ChangeNumColor(num);
+                        long totalMoney = PlayerInfo.GetLong(PlayerInfo.Type.Money2) + PlayerInfo.GetLong(PlayerInfo.Type.Money1);
+                        gift_money_input.text = GlobalMethod.ChangeNumColor(totalMoney);
 
                         gift_subBtn.interactable = false;
 
@@ -120,29 +120,29 @@ public partial class SpaceView : BaseView
                 }
             case "gift_plusBtn":
                 {
-                    int num = int.Parse(gift_num_input.text);
-                    num++;
-                    gift_num_input.text = num.ToString();
-                    gift_total_input.text = GlobalMethod.ChangeNumColor(num * ConfigSpaceParam.SpaceGiftVal);
+                    int giftAmount = int.Parse(gift_num_input.text);
+                    giftAmount++;
+                    gift_num_input.text = giftAmount.ToString();
+                    gift_total_input.text = GlobalMethod.ChangeNumColor(giftAmount * ConfigSpaceParam.SpaceGiftVal);
                     int hasnum = gifthasTxt.text != string.Empty ? int.Parse(gifthasTxt.text) : 0;
                     int maxnum = ConfigSpaceParam.SpaceMaxGift - hasnum;
                     // Plus stays enabled only while the count is below both the remaining space
                     // capacity and the per-purchase limit.
-                    gift_plusBtn.interactable = num < maxnum && num < ConfigSpaceParam.SingleMaxGift;
+                    gift_plusBtn.interactable = giftAmount < maxnum && giftAmount < ConfigSpaceParam.SingleMaxGift;
 
                     gift_subBtn.interactable = true;
                     break;
                 }
             case "gift_subBtn":
                 {
-                    int num = int.Parse(gift_num_input.text);
-                    num--;
-                    gift_num_input.text = num.ToString();
-                    gift_total_input.text = GlobalMethod.ChangeNumColor(num * ConfigSpaceParam.SpaceGiftVal);
+                    int giftAmount = int.Parse(gift_num_input.text);
+                    giftAmount--;
+                    gift_num_input.text = giftAmount.ToString();
+                    gift_total_input.text = GlobalMethod.ChangeNumColor(giftAmount * ConfigSpaceParam.SpaceGiftVal);
                     gift_plusBtn.interactable = true;
                     // Minus is disabled at 1, so the count never drops below 1 through these
                     // buttons.
-                    gift_subBtn.interactable = num > 1;
+                    gift_subBtn.interactable = giftAmount > 1;
                     break;
                 }
             case "gift_sureBtn":
@@ -230,21 +230,21 @@ public partial class SpaceView : BaseView
                 }
             case "sendflower_plusBtn":
                 {
-                    int num = int.Parse(sendflower_sendnumTxt.text);
-                    num++;
-                    sendflower_sendnumTxt.text = num.ToString();
-                    sendflower_plusBtn.interactable = num < 999;
-                    sendflower_subBtn.interactable = num > 1;
+                    int flowerAmount = int.Parse(sendflower_sendnumTxt.text);
+                    flowerAmount++;
+                    sendflower_sendnumTxt.text = flowerAmount.ToString();
+                    sendflower_plusBtn.interactable = flowerAmount < 999;
+                    sendflower_subBtn.interactable = flowerAmount > 1;
 
                     break;
                 }
             case "sendflower_subBtn":
                 {
-                    int num = int.Parse(sendflower_sendnumTxt.text);
-                    num--;
-                    sendflower_sendnumTxt.text = num.ToString();
-                    sendflower_plusBtn.interactable = num < 999;
-                    sendflower_subBtn.interactable = num > 1;
+                    int flowerAmount = int.Parse(sendflower_sendnumTxt.text);
+                    flowerAmount--;
+                    sendflower_sendnumTxt.text = flowerAmount.ToString();
+                    sendflower_plusBtn.interactable = flowerAmount < 999;
+                    sendflower_subBtn.interactable = flowerAmount > 1;
                     break;
                 }
             case "sendflower_sendBtn":
@@ -315,18 +315,18 @@ public partial class SpaceView : BaseView
     void SendLeaveMessage()
     {
         // 检查是否全为空格
-        var bs = true;
+        var isAllSpaces = true;
         // Only the plain space character is checked here. Text made entirely of spaces is cleared
         // and never sent.
         for (var i = 0; i < input_leave_Message.text.Length; i++)
         {
             if (input_leave_Message.text[i] != ' ')
             {
-                bs = false;
+                isAllSpaces = false;
                 break;
             }
         }
-        if (bs)
+        if (isAllSpaces)
         {
             input_leave_Message.text = string.Empty;
             return;
@@ -491,8 +491,8 @@ public partial class SpaceView : BaseView
 
         var second = go.transform.Find("item/group_left/img_role_icon_di");
         var image = second.Find("img_role_icon").GetComponent<Image>();
-        var xxx = GetIconPathByOccupation(lm.ReplyOccupation);
-        spriteLoaderExt.LoadSprite(image, "head", xxx + GetIconPathBySex(lm.ReplySex), false);
+        var replyerIconPath = GetIconPathByOccupation(lm.ReplyOccupation);
+        spriteLoaderExt.LoadSprite(image, "head", replyerIconPath + GetIconPathBySex(lm.ReplySex), false);
 
         if (lm.ReplyRid != GameGlobal.Data.RoleID)
         {
@@ -551,8 +551,8 @@ public partial class SpaceView : BaseView
             Text txt_time = item.transform.Find("txt_send_time").GetComponent<Text>();
 
             RecentVisitClientData data = visitList[i];
-            var xxx = GetIconPathByOccupation(data.Occupation);
-            spriteLoaderExt.LoadSprite(icon, "head", xxx + GetIconPathBySex(data.Sex), false);
+            var visitorIconPath = GetIconPathByOccupation(data.Occupation);
+            spriteLoaderExt.LoadSprite(icon, "head", visitorIconPath + GetIconPathBySex(data.Sex), false);
             txt_level.text = "Lv:" + data.Level;
             txt_name.text = data.RoleName;
             txt_time.text = GetTimeToString(data.VisitTime);
@@ -641,8 +641,8 @@ public partial class SpaceView : BaseView
                 allhotnum += ConfigSpaceParam.flowerItemDict[flowerlv].hot * flowernum;
             }
             all_hot_num.text = allhotnum.ToString();
-            var xxx = GetIconPathByOccupation(flowerData.Occupation);
-            spriteLoaderExt.LoadSprite(icon, "head", xxx + GetIconPathBySex(flowerData.Sex), false);
+            var flowerGiverIconPath = GetIconPathByOccupation(flowerData.Occupation);
+            spriteLoaderExt.LoadSprite(icon, "head", flowerGiverIconPath + GetIconPathBySex(flowerData.Sex), false);
             txt_name.text = flowerData.RoleName;
             txt_time.text = GetTimeToString(flowerData.LastFlowerTime);
             Button btn_icon = icon.transform.GetComponent<Button>();

@@ -359,8 +359,8 @@ public partial class SpaceView : BaseView {
 			txt_replly_content.SetLinkColor("#f58aff");
 			txt_replly_content.text = GameChatLogic.GetEmojiFormatText(txt_content);
 
-			var uitest = comment_cell.transform.Find("txt_content");
-			if (uitest.childCount > 0)
+			var commentContentTransform = comment_cell.transform.Find("txt_content");
+			if (commentContentTransform.childCount > 0)
 			{
 				//存在图片时
 				txt_replly_content.alignment = TextAnchor.UpperLeft;
@@ -534,12 +534,12 @@ public partial class SpaceView : BaseView {
 			group.gameObject.SetActive(true);
 			LinkImageText txt_role_name = group.Find("group_name_list/txt_role_name").GetComponent<LinkImageText>();
 
-			var _mgc = mood.MoodsFabulous.ToArray();
-			int i = _mgc.Length < 3 ? _mgc.Length : 3;
+			var likers = mood.MoodsFabulous.ToArray();
+			int i = likers.Length < 3 ? likers.Length : 3;
 			string str = string.Empty;
 			for (int j = 0; j < i; j++)
 			{
-				str += "<a href=" + _mgc[j].Key + ">[" + _mgc[j].Value + "]</a>";
+				str += "<a href=" + likers[j].Key + ">[" + likers[j].Value + "]</a>";
 			}
 			txt_role_name.SetLinkColor("#88ffe2");
 			txt_role_name.text = str;
@@ -565,7 +565,7 @@ public partial class SpaceView : BaseView {
 	}
 
 	/// <summary>
-	/// Detail-view version: lists every liker, and adds the cached evw delegate so repeated
+	/// Detail-view version: lists every liker, and adds the cached onLikerNameClickCallBack delegate so repeated
 	/// refreshes reuse one handler object. A profile is requested only for other players.
 	/// </summary>
 	private void LikegroupSet_Detail(Transform tf_right, SpaceMoodClinetData mood)
@@ -582,17 +582,17 @@ public partial class SpaceView : BaseView {
 			group.gameObject.SetActive(true);
 			LinkImageText txt_role_name = group.Find("group_name_list/txt_role_name").GetComponent<LinkImageText>();
 
-			var _mgc = mood.MoodsFabulous.ToArray();
+			var likers = mood.MoodsFabulous.ToArray();
 			string str = string.Empty;
-			for (int j = 0; j < _mgc.Length; j++)
+			for (int j = 0; j < likers.Length; j++)
 			{
-				str += "<a href=" + _mgc[j].Key + ">[" + _mgc[j].Value + "]</a>";
+				str += "<a href=" + likers[j].Key + ">[" + likers[j].Value + "]</a>";
 			}
 			txt_role_name.SetLinkColor("#88ffe2");
 			txt_role_name.text = str;
-			if (evw == null)
+			if (onLikerNameClickCallBack == null)
 			{
-				evw = (string strs) =>
+				onLikerNameClickCallBack = (string strs) =>
 				{
 					NKDebugTool.Log("onHrefClick: " + strs);
 					int roleId = int.Parse(strs);
@@ -603,8 +603,8 @@ public partial class SpaceView : BaseView {
 					}
 				};
 			}
-			txt_role_name.onHrefClick.RemoveListener(evw);
-			txt_role_name.onHrefClick.AddListener(evw);
+			txt_role_name.onHrefClick.RemoveListener(onLikerNameClickCallBack);
+			txt_role_name.onHrefClick.AddListener(onLikerNameClickCallBack);
 		}
 	}
 	#endregion

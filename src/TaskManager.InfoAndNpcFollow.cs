@@ -198,7 +198,7 @@ public partial class TaskManager : MonoBehaviour
 
                 // GetTaskXmlNodeByID is expected to return a node for every listed task; a missing
                 // config entry would throw here.
-                if (taskNode.TaskClass == 10 && i != 0)
+                if (taskNode.TaskClass == (int)TaskClasses.TeacherTask && i != 0)
                 {
                     outIndex = i;
                     break;
@@ -233,33 +233,33 @@ public partial class TaskManager : MonoBehaviour
     {
         // -2 means the dragon task is unknown or the role does not hold it; otherwise the result
         // is a faction id.
-        int flag = -2;
+        int factionId = -2;
         TaskNode node = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(dragonId);
         if (node == null)
         {
-            return flag;
+            return factionId;
         }
         TaskData taskData = TaskManager.GetTaskData(TaskClasses.FightDragon, node.ID);
         if (taskData == null)
         {
-            return flag;
+            return factionId;
         }
         TaskState state = GetTaskState(node);
 
         switch (state)
         {
             case TaskState.Doing:
-                flag = taskData.FanctionID;
+                factionId = taskData.FanctionID;
                 break;
             case TaskState.Complete:
             case TaskState.CouldGet:
-                flag = GameGlobal.Data.roleData.Faction;
+                factionId = GameGlobal.Data.roleData.Faction;
                 break;
             default:
                 NKDebugTool.LogError("this fight dragon task state is amazing");
                 break;
         }
-        return flag;
+        return factionId;
     }
 
     public void DisposeTaskState(TaskNode taskNode, int npcID)
@@ -311,7 +311,7 @@ public partial class TaskManager : MonoBehaviour
 		foreach(TaskData taskData in GameGlobal.Data.roleData.TaskDataList)
 		{
 			TaskNode node = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(taskData.DoingTaskID);
-			if(node != null && node.TaskClass == 13)
+			if(node != null && node.TaskClass == (int)TaskClasses.YTLTask)
 			{
 				GameGlobal.Data.roleData.TaskDataList.Remove(taskData);
 				shared.RemoveTaskFromNpcState(taskData, node);
@@ -347,7 +347,7 @@ public partial class TaskManager : MonoBehaviour
 		foreach(TaskData taskData in GameGlobal.Data.roleData.TaskDataList)
 		{
 			TaskNode node = DataTableManager.Get<ConfigTasks>().GetTaskXmlNodeByID(taskData.DoingTaskID);
-			if(node != null && node.TaskClass == 10)
+			if(node != null && node.TaskClass == (int)TaskClasses.TeacherTask)
 			{
 				GameGlobal.Data.roleData.TaskDataList.Remove(taskData);
 				shared.RemoveTaskFromNpcState(taskData, node);
