@@ -106,9 +106,9 @@ public class BaseAttTip : MonoBehaviour
     /// </summary>
     private void AddAttributeItem(string str)
     {
-        GameObject gameObject = UIUtility.AddCell(this._TextComponent, this._Content);
-        gameObject.transform.Find("Text").GetComponent<Text>().text = str;
-        gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(gameObject.GetComponent<RectTransform>().sizeDelta.x, gameObject.transform.Find("Text").GetComponent<Text>().preferredHeight);
+        GameObject row = UIUtility.AddCell(this._TextComponent, this._Content);
+        row.transform.Find("Text").GetComponent<Text>().text = str;
+        row.GetComponent<RectTransform>().sizeDelta = new Vector2(row.GetComponent<RectTransform>().sizeDelta.x, row.transform.Find("Text").GetComponent<Text>().preferredHeight);
         this._rectTransformPool.Add(gameObject.GetComponent<RectTransform>());
     }
 
@@ -135,29 +135,29 @@ public class BaseAttTip : MonoBehaviour
         string key = "1/" + goodVo.QualityID + "/" + goodVo.FabaoRefineLv;
         if (DataTableManager.Get<ConfigAgileNum>().AgileNumDic.ContainsKey(key))
         {
-            string[] array = DataTableManager.Get<ConfigAgileNum>().AgileNumDic[key].RandValue.Split(new char[]
+            string[] baseTiers = DataTableManager.Get<ConfigAgileNum>().AgileNumDic[key].RandValue.Split(new char[]
             {
                 '|'
             });
-            string[] array2 = array[array.Length - 1].Split(new char[]
+            string[] baseTopTier = baseTiers[baseTiers.Length - 1].Split(new char[]
             {
                 ','
             });
-            string msg = string.Format("最大基础属性条数: {0}", array2[0]);
+            string msg = string.Format("最大基础属性条数: {0}", baseTopTier[0]);
             this.AddAttributeItem(msg);
         }
         key = "2/" + goodVo.QualityID + "/" + goodVo.FabaoRefineLv;
         if (DataTableManager.Get<ConfigAgileNum>().AgileNumDic.ContainsKey(key))
         {
-            string[] array3 = DataTableManager.Get<ConfigAgileNum>().AgileNumDic[key].RandValue.Split(new char[]
+            string[] extraTiers = DataTableManager.Get<ConfigAgileNum>().AgileNumDic[key].RandValue.Split(new char[]
             {
                 '|'
             });
-            string[] array4 = array3[array3.Length - 1].Split(new char[]
+            string[] extraTopTier = extraTiers[extraTiers.Length - 1].Split(new char[]
             {
                 ','
             });
-            string msg2 = string.Format("最大额外属性条数: {0}", array4[0]);
+            string msg2 = string.Format("最大额外属性条数: {0}", extraTopTier[0]);
             this.AddAttributeItem(msg2);
         }
     }
@@ -168,10 +168,10 @@ public class BaseAttTip : MonoBehaviour
     /// </summary>
     private void SetBaseAtt(GoodsData currentGoodsData, GoodNode goodVO)
     {
-        int num = -1;
-        int num2 = -1;
-        int num3 = -1;
-        int num4 = -1;
+        int maxAttack = -1;
+        int minAttack = -1;
+        int maxMAttack = -1;
+        int minMAttack = -1;
         using (Dictionary<int, ProAgile>.KeyCollection.Enumerator enumerator = currentGoodsData.newBaseProperty.baseProperty.Keys.GetEnumerator())
         {
             while (enumerator.MoveNext())
@@ -181,29 +181,29 @@ public class BaseAttTip : MonoBehaviour
                 switch ((ExtPropIndexesBaseEquip)current)
                 {
                 case ExtPropIndexesBaseEquip.MaxAttack:
-                    num = currentGoodsData.newBaseProperty.baseProperty[current].vale;
+                    maxAttack = currentGoodsData.newBaseProperty.baseProperty[current].vale;
                     break;
                 case ExtPropIndexesBaseEquip.MinAttack:
-                    num2 = currentGoodsData.newBaseProperty.baseProperty[current].vale;
+                    minAttack = currentGoodsData.newBaseProperty.baseProperty[current].vale;
                     break;
                 case ExtPropIndexesBaseEquip.MaxMAttack:
-                    num3 = currentGoodsData.newBaseProperty.baseProperty[current].vale;
+                    maxMAttack = currentGoodsData.newBaseProperty.baseProperty[current].vale;
                     break;
                 case ExtPropIndexesBaseEquip.MinMAttack:
-                    num4 = currentGoodsData.newBaseProperty.baseProperty[current].vale;
+                    minMAttack = currentGoodsData.newBaseProperty.baseProperty[current].vale;
                     break;
                 default:
                     foreach (Match match in BaseAttTip.propMinAndMax.Matches(goodVO.BaseEquipProps))
                     {
-                        int num5 = 0;
-                        int num6 = int.Parse(match.Groups[1].Value);
-                        if (num6 == current)
+                        int configMax = 0;
+                        int propId = int.Parse(match.Groups[1].Value);
+                        if (propId == current)
                         {
-                            num5 = int.Parse(match.Groups[3].Value);
+                            configMax = int.Parse(match.Groups[3].Value);
                             // skillID holds a percentage here; e.g. config max 40 at skillID 150
                             // shows (int)(40*1.5+0.5) = 60, rounded half up.
-                            float num7 = currentGoodsData.newBaseProperty.baseProperty[current].skillID / 100f;
-                            string msg = PlayerInfo.GetStrName((ExtPropIndexesBaseEquip)current) + GameGlobal.GetLang("最大可达") + ": " + (int)(num5 * num7 + 0.5);
+                            float percent = currentGoodsData.newBaseProperty.baseProperty[current].skillID / 100f;
+                            string msg = PlayerInfo.GetStrName((ExtPropIndexesBaseEquip)current) + GameGlobal.GetLang("最大可达") + ": " + (int)(configMax * percent + 0.5);
                             this.AddAttributeItem(msg);
                         }
                     }
@@ -213,53 +213,53 @@ public class BaseAttTip : MonoBehaviour
         }
         // Physical attack is shown as one range only when both ends exist; id 2 supplies the low
         // end and id 3 the high end, each with its own percent.
-        if (num != -1 && num2 != -1)
+        if (maxAttack != -1 && minAttack != -1)
         {
-            int num8 = -1;
-            int num9 = -1;
+            int maxAttackCeiling = -1;
+            int minAttackCeiling = -1;
             foreach (Match match2 in BaseAttTip.propMinAndMax.Matches(goodVO.BaseEquipProps))
             {
-                int num10 = int.Parse(match2.Groups[1].Value);
-                if (num10 == 3)
+                int propId = int.Parse(match2.Groups[1].Value);
+                if (propId == (int)ExtPropIndexesBaseEquip.MaxAttack)
                 {
-                    num8 = int.Parse(match2.Groups[3].Value);
+                    maxAttackCeiling = int.Parse(match2.Groups[3].Value);
                 }
                 else
                 {
-                    if (num10 == 2)
+                    if (propId == (int)ExtPropIndexesBaseEquip.MinAttack)
                     {
-                        num9 = int.Parse(match2.Groups[3].Value);
+                        minAttackCeiling = int.Parse(match2.Groups[3].Value);
                     }
                 }
             }
-            float num11 = currentGoodsData.newBaseProperty.baseProperty[2].skillID / 100f;
-            float num12 = currentGoodsData.newBaseProperty.baseProperty[3].skillID / 100f;
-            string msg2 = GameGlobal.GetLang("物理攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)(num9 * num11 + 0.5) + "-" + (int)(num8 * num12 + 0.5);
+            float minAttackPercent = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinAttack].skillID / 100f;
+            float maxAttackPercent = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxAttack].skillID / 100f;
+            string msg2 = GameGlobal.GetLang("物理攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)(minAttackCeiling * minAttackPercent + 0.5) + "-" + (int)(maxAttackCeiling * maxAttackPercent + 0.5);
             this.AddAttributeItem(msg2);
         }
         // Same pairing for magic attack with ids 4 and 5.
-        if (num3 != -1 && num4 != -1)
+        if (maxMAttack != -1 && minMAttack != -1)
         {
-            int num13 = -1;
-            int num14 = -1;
+            int maxMAttackCeiling = -1;
+            int minMAttackCeiling = -1;
             foreach (Match match3 in BaseAttTip.propMinAndMax.Matches(goodVO.BaseEquipProps))
             {
-                int num15 = int.Parse(match3.Groups[1].Value);
-                if (num15 == 5)
+                int propId = int.Parse(match3.Groups[1].Value);
+                if (propId == (int)ExtPropIndexesBaseEquip.MaxMAttack)
                 {
-                    num13 = int.Parse(match3.Groups[3].Value);
+                    maxMAttackCeiling = int.Parse(match3.Groups[3].Value);
                 }
                 else
                 {
-                    if (num15 == 4)
+                    if (propId == (int)ExtPropIndexesBaseEquip.MinMAttack)
                     {
-                        num14 = int.Parse(match3.Groups[3].Value);
+                        minMAttackCeiling = int.Parse(match3.Groups[3].Value);
                     }
                 }
             }
-            float num16 = currentGoodsData.newBaseProperty.baseProperty[4].skillID / 100f;
-            float num17 = currentGoodsData.newBaseProperty.baseProperty[5].skillID / 100f;
-            string msg3 = GameGlobal.GetLang("魔法攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)(num14 * num16 + 0.5) + "-" + (int)(num13 * num17 + 0.5);
+            float minMAttackPercent = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinMAttack].skillID / 100f;
+            float maxMAttackPercent = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxMAttack].skillID / 100f;
+            string msg3 = GameGlobal.GetLang("魔法攻击") + GameGlobal.GetLang("最大可达") + ": " + (int)(minMAttackCeiling * minMAttackPercent + 0.5) + "-" + (int)(maxMAttackCeiling * maxMAttackPercent + 0.5);
             this.AddAttributeItem(msg3);
         }
     }
@@ -286,14 +286,14 @@ public class BaseAttTip : MonoBehaviour
         double baseAtkV = EquipScoreMgr.Share.GetBaseAtkV(score_Base, occupation, goodsXmlNodeByID.Categoriy);
         double maxBaseScore = this.getMaxBaseScore(goodsAll, 1f, baseAtkV);
         double baseHpV = EquipScoreMgr.Share.GetBaseHpV(score_Base, occupation, goodsXmlNodeByID.Categoriy);
-        double score_ = EquipScoreMgr.Share.GetScore_3(goodsAll, baseAtkV, baseHpV);
-        double score_2 = EquipScoreMgr.Share.GetScore_4(gd);
+        double qualityScore = EquipScoreMgr.Share.GetScore_3(goodsAll, baseAtkV, baseHpV);
+        double gemScore = EquipScoreMgr.Share.GetScore_4(gd);
         double ratio = DataTableManager.Get<ConfigEquilscore>().GetRatio(goodsXmlNodeByID.ToOccupation, goodsXmlNodeByID.Categoriy);
-        // Both current and best base score add the same score_ term and are scaled by the
+        // Both current and best base score add the same qualityScore term and are scaled by the
         // per-class, per-category ratio before truncation.
-        string msg = string.Format(GameGlobal.GetLang("基础评分: {0}/{1}"), (int)((score_Base + score_) * ratio), (int)((maxBaseScore + score_) * ratio));
+        string msg = string.Format(GameGlobal.GetLang("基础评分: {0}/{1}"), (int)((score_Base + qualityScore) * ratio), (int)((maxBaseScore + qualityScore) * ratio));
         string msg2 = string.Format(GameGlobal.GetLang("强化评分: {0}"), (int)forgeScore);
-        string msg3 = string.Format(GameGlobal.GetLang("宝石评分: {0}"), (int)score_2);
+        string msg3 = string.Format(GameGlobal.GetLang("宝石评分: {0}"), (int)gemScore);
         string msg4 = string.Format(GameGlobal.GetLang("附魔评分: {0}"), (int)allAddMagicValue);
         this.AddAttributeItem(msg);
         this.AddAttributeItem(msg2);
@@ -322,17 +322,17 @@ public class BaseAttTip : MonoBehaviour
         goodsData.newBaseProperty.baseProperty = new Dictionary<int, ProAgile>();
         foreach (Match match in BaseAttTip.propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
         {
-            int num = int.Parse(match.Groups[1].Value);
+            int propId = int.Parse(match.Groups[1].Value);
             ProAgile value = null;
-            currentGoodsData.newBaseProperty.baseProperty.TryGetValue(num, out value);
+            currentGoodsData.newBaseProperty.baseProperty.TryGetValue(propId, out value);
             if (value != null)
             {
                 ProAgile proAgile = new ProAgile();
                 proAgile.ID = value.ID;
                 proAgile.skillID = value.skillID;
                 proAgile.effectID = value.effectID;
-                float num2 = currentGoodsData.newBaseProperty.baseProperty[num].skillID / 100f;
-                proAgile.vale = (int)(int.Parse(match.Groups[3].Value) * num2 + 0.5);
+                float percent = currentGoodsData.newBaseProperty.baseProperty[propId].skillID / 100f;
+                proAgile.vale = (int)(int.Parse(match.Groups[3].Value) * percent + 0.5);
                 goodsData.newBaseProperty.baseProperty.Add(proAgile.ID, proAgile);
             }
         }
