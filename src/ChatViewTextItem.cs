@@ -321,7 +321,7 @@ public class ChatViewTextItem : MonoBehaviour
     }
     private void ShowGetSoloAwardConfirm(ChatViewTextItem.SoloAwardInfo soloAwardInfo)
     {
-        string[] array = new string[]
+        string[] buttonNames = new string[]
         {
             GameGlobal.GetLang("领取")
         };
@@ -332,7 +332,7 @@ public class ChatViewTextItem : MonoBehaviour
         list.Add(itemNeedData);
         string message = GameGlobal.GetLang("好友") + soloAwardInfo.FromName + GameGlobal.GetLang("向您送来了") + "：";
         string timeMsg = GameGlobal.GetLang("剩余") + "{0}" + GameGlobal.GetLang("领取有效");
-        HintMsgView.ShowItemInfoWithCount(list, GameGlobal.GetLang("收取礼物"), message, array, delegate(int i)
+        HintMsgView.ShowItemInfoWithCount(list, GameGlobal.GetLang("收取礼物"), message, buttonNames, delegate(int i)
         {
             GameNetworkManager.ShowGiftBackCallBack(soloAwardInfo.FromID, soloAwardInfo.GoodsID, soloAwardInfo.DBUID, soloAwardInfo.GoodsDBID, soloAwardInfo.FromName);
         }, soloAwardInfo.EndTime, timeMsg, true);
@@ -424,15 +424,13 @@ public class ChatViewTextItem : MonoBehaviour
                 this.btn_playvoice.gameObject.SetActive(true);
                 string text = GameGlobal.GetLang(cti.TextMsg);
                 text = text.Replace("：", ":");
-                int num = text.IndexOf("#length#");
-                int num2 = text.IndexOf("#translation#");
-                string text2 = text.Substring(0, num);
-                this.voiceUrl = text2;
-                int num3 = int.Parse(text.Substring(num + 8, num2 - num - 8));
-                this.itemVoiceLength = num3;
-                this.txt_duration.text = num3.ToString() + "''";
-                string text3 = text.Substring(num2 + 13);
-                string emojiFormatText = text3;
+                int lengthTagIndex = text.IndexOf("#length#");
+                int translationTagIndex = text.IndexOf("#translation#");
+                this.voiceUrl = text.Substring(0, lengthTagIndex);
+                int voiceLength = int.Parse(text.Substring(lengthTagIndex + 8, translationTagIndex - lengthTagIndex - 8));
+                this.itemVoiceLength = voiceLength;
+                this.txt_duration.text = voiceLength.ToString() + "''";
+                string emojiFormatText = text.Substring(translationTagIndex + 13);
                 emojiFormatText = GameChatLogic.GetEmojiFormatText(emojiFormatText, false);
                 emojiFormatText = emojiFormatText.TrimEnd(new char[]
                 {
@@ -525,7 +523,7 @@ public class ChatViewTextItem : MonoBehaviour
                         NKDebugTool.LogError("目标玩家位置信息错误");
                         break;
                     }
-                    string text4 = "PositionInfo_" + infoStr[1] + "_" + infoStr[2] + "_" + infoStr[3];
+                    string positionLink = "PositionInfo_" + infoStr[1] + "_" + infoStr[2] + "_" + infoStr[3];
                     int key = int.Parse(infoStr[1]);
                     SettingNode settingNode;
                     string value3 = string.Empty;
@@ -539,7 +537,7 @@ public class ChatViewTextItem : MonoBehaviour
                         infoStr[0],
                         value4,
                         value3,
-                        text4,
+                        positionLink,
                         infoStr[2],
                         infoStr[3]
                     });
@@ -549,21 +547,21 @@ public class ChatViewTextItem : MonoBehaviour
                 {
                     string[] data = emojiFormatText.Split('|');
                     int key2 = int.Parse(data[0]);
-                    int num4 = int.Parse(data[1]);
-                    string text5 = data[2];
-                    int num5 = int.Parse(data[3]);
+                    int goodsCount = int.Parse(data[1]);
+                    string askerName = data[2];
+                    int freightId = int.Parse(data[3]);
                     GoodNode childByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(key2);
                     string title = childByID.Title;
-                    string value1 = "OpenFreight_" + cti.FromRoleID.ToString() + "_" + num5.ToString();
-                    string text6 = "GoodsInfo_" + key2.ToString();
+                    string value1 = "OpenFreight_" + cti.FromRoleID.ToString() + "_" + freightId.ToString();
+                    string goodsLink = "GoodsInfo_" + key2.ToString();
                     string value5 = string.Format("<a href={0}><color=#fba709>{1}</color></a>", value1, GameGlobal.GetLang("[货运任务]"));
-                    string value6 = string.Format("<a href={0}><color=#fba709>[{1}]</color></a>", text6, GameGlobal.GetLang(title));
+                    string value6 = string.Format("<a href={0}><color=#fba709>[{1}]</color></a>", goodsLink, GameGlobal.GetLang(title));
                     emojiFormatText = string.Format(GameGlobal.GetLang("出门靠朋友！{0}在{1}中求助{2}*{3}，急需大家伸出援助之手，帮其一臂之力!"), new object[]
                     {
-                        text5,
+                        askerName,
                         value5,
                         value6,
-                        num4
+                        goodsCount
                     });
                     break;
                 }
@@ -571,10 +569,10 @@ public class ChatViewTextItem : MonoBehaviour
                 {
                     this.m_SoloAwardInfo = new ChatViewTextItem.SoloAwardInfo();
                     string[] infoStr = emojiFormatText.Split('|');
-                    string text4 = infoStr[0];
-                    if (cti.FromRoleID != GameGlobal.Data.RoleID && GlobalMethod.IncludeReplaceFilterFileds(text4))
+                    string awardText = infoStr[0];
+                    if (cti.FromRoleID != GameGlobal.Data.RoleID && GlobalMethod.IncludeReplaceFilterFileds(awardText))
                     {
-                        text4 = text4.Split(new char[]
+                        awardText = awardText.Split(new char[]
                         {
                             '：'
                         })[0];
@@ -586,7 +584,7 @@ public class ChatViewTextItem : MonoBehaviour
                     this.m_SoloAwardInfo.GoodsDBID = long.Parse(infoStr[2]);
                     this.m_SoloAwardInfo.EndTime = long.Parse(infoStr[8]);
                     this.m_SoloAwardInfo.DBUID = int.Parse(infoStr[4]);
-                    emojiFormatText = string.Format("{0}<a href={1}><color=green>{2}</color></a>", GameGlobal.GetLang(text4), "SoloAward_", GameGlobal.GetLang("[点击领取]"));
+                    emojiFormatText = string.Format("{0}<a href={1}><color=green>{2}</color></a>", GameGlobal.GetLang(awardText), "SoloAward_", GameGlobal.GetLang("[点击领取]"));
                     break;
                 }
                 }
@@ -597,7 +595,7 @@ public class ChatViewTextItem : MonoBehaviour
                     {
                         float dx = Convert.ToInt32(posData[4]) / 1000;
                         float dz = Convert.ToInt32(posData[5]) / 1000;
-                        string text4 = "PositionInfo_" + posData[2] + "_" + dx.ToString() + "_" + dz.ToString();
+                        string positionLink = "PositionInfo_" + posData[2] + "_" + dx.ToString() + "_" + dz.ToString();
                         int key3 = int.Parse(posData[2]);
                         SettingNode settingNode2;
                         string value7 = string.Empty;
@@ -610,7 +608,7 @@ public class ChatViewTextItem : MonoBehaviour
                         {
                             emojiFormatText = string.Format("<a href={0}><color=#00A51B>[({1},{2},{3})]</color></a>", new object[]
                             {
-                                text4,
+                                positionLink,
                                 value7,
                                 dx.ToString(),
                                 dz.ToString(),
@@ -620,7 +618,7 @@ public class ChatViewTextItem : MonoBehaviour
                         {
                             emojiFormatText = string.Format("<a href={0}><color=#00A51B>[({1},{2},{3},{4})]</color></a>", new object[]
                             {
-                                text4,
+                                positionLink,
                                 value7,
                                 dx.ToString(),
                                 dz.ToString(),
@@ -658,8 +656,8 @@ public class ChatViewTextItem : MonoBehaviour
                             });
                             type = mTemp[0];
                         }
-                        string text7 = GameGlobal.GetLang(type);
-                        emojiFormatText = emojiFormatText.Replace(type, text7);
+                        string translatedName = GameGlobal.GetLang(type);
+                        emojiFormatText = emojiFormatText.Replace(type, translatedName);
                     }
                 }
                 else if (emojiFormatText.IndexOf("PetsShow_", StringComparison.OrdinalIgnoreCase) > 0)
@@ -679,9 +677,9 @@ public class ChatViewTextItem : MonoBehaviour
                     }
                     if (mTemp.Length > 2)
                     {
-                        string str4 = mTemp[1];
-                        string text7 = GameGlobal.GetLang(str4);
-                        emojiFormatText = emojiFormatText.Replace(str4, text7);
+                        string petName = mTemp[1];
+                        string translatedName = GameGlobal.GetLang(petName);
+                        emojiFormatText = emojiFormatText.Replace(petName, translatedName);
                     }
                 }
                 this.txt_content.text = emojiFormatText;
@@ -808,19 +806,19 @@ public class ChatViewTextItem : MonoBehaviour
             spriteLoaderExt.LoadSprite(this.img_textBg, "chat", filename2, true, null, false);
             if (cti.ChatType == ChatType.RedPackets || cti.ChatType == ChatType.RobRedCommandPackets)
             {
-                Transform transform2 = base.transform.Find("normalPart/contentPart/bg_text/RightPack");
+                Transform rightPack = base.transform.Find("normalPart/contentPart/bg_text/RightPack");
                 base.transform.Find("normalPart/contentPart/bg_text/LeftPack").gameObject.SetActive(false);
-                transform2.gameObject.SetActive(true);
+                rightPack.gameObject.SetActive(true);
                 this.vlg_headAndText.padding.left = 0;
                 this.vlg_headAndText.padding.right = 43;
                 this.vlg_text.padding.right = 40;
                 if (cti.ChatType == ChatType.RedPackets)
                 {
-                    spriteLoaderExt.LoadSprite(transform2.GetComponent<Image>(), "chat", "NRedPack", true, null, false);
+                    spriteLoaderExt.LoadSprite(rightPack.GetComponent<Image>(), "chat", "NRedPack", true, null, false);
                 }
                 else
                 {
-                    spriteLoaderExt.LoadSprite(transform2.GetComponent<Image>(), "chat", "NRedPack_kouling", true, null, false);
+                    spriteLoaderExt.LoadSprite(rightPack.GetComponent<Image>(), "chat", "NRedPack_kouling", true, null, false);
                 }
             }
             else
@@ -840,8 +838,7 @@ public class ChatViewTextItem : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            bool flag = AndroidPermissionMgr.CheckPermissionAndAsk("android.permission.RECORD_AUDIO");
-            if (!flag)
+            if (!AndroidPermissionMgr.CheckPermissionAndAsk("android.permission.RECORD_AUDIO"))
             {
                 return;
             }
