@@ -442,14 +442,13 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 		{
 			return;
 		}
-		string[] array = strValue.Split(new char[]
+		string[] dayTexts = strValue.Split(new char[]
 		{
 			'|'
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < dayTexts.Length; i++)
 		{
-			string value = array2[i];
+			string value = dayTexts[i];
 			int item = int.Parse(value);
 			this.RenewDays.Add(item);
 		}
@@ -461,35 +460,32 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 	/// </summary>
 	private void ParseClosetUnlockCondition(string strValue)
 	{
-		string[] array = strValue.Split(new char[]
+		string[] conditionTexts = strValue.Split(new char[]
 		{
 			','
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < conditionTexts.Length; i++)
 		{
-			string text = array2[i];
-			string[] array3 = text.Split(new char[]
+			string conditionText = conditionTexts[i];
+			string[] closetAndItems = conditionText.Split(new char[]
 			{
 				'$'
 			});
-			int num = int.Parse(array3[0]);
-			string text2 = array3[1];
-			string[] array4 = text2.Split(new char[]
+			int closetId = int.Parse(closetAndItems[0]);
+			string[] itemTexts = closetAndItems[1].Split(new char[]
 			{
 				'#'
 			});
 			List<ConfigClothes.ClothesItem> list = new List<ConfigClothes.ClothesItem>();
-			string[] array5 = array4;
-			for (int j = 0; j < array5.Length; j++)
+			for (int j = 0; j < itemTexts.Length; j++)
 			{
-				string text3 = array5[j];
-				string[] array6 = text3.Split(new char[]
+				string itemText = itemTexts[j];
+				string[] idAndCount = itemText.Split(new char[]
 				{
 					'_'
 				});
-				int iD = int.Parse(array6[0]);
-				int nums = int.Parse(array6[1]);
+				int iD = int.Parse(idAndCount[0]);
+				int nums = int.Parse(idAndCount[1]);
 				ConfigClothes.ClothesItem item = new ConfigClothes.ClothesItem
 				{
 					ID = iD,
@@ -497,11 +493,11 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 				};
 				list.Add(item);
 			}
-			ConfigClothes.UlockClosetConditionData item2 = new ConfigClothes.UlockClosetConditionData
+			ConfigClothes.UlockClosetConditionData condition = new ConfigClothes.UlockClosetConditionData
 			{
 				data = list
 			};
-			this.UlockClosetCondition.Add(item2);
+			this.UlockClosetCondition.Add(condition);
 		}
 	}
 	/// <summary>
@@ -510,31 +506,29 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 	/// </summary>
 	private void ParseSuitIDs(string strValue)
 	{
-		string[] array = strValue.Split(new char[]
+		string[] suitTexts = strValue.Split(new char[]
 		{
 			'|'
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < suitTexts.Length; i++)
 		{
-			string text = array2[i];
-			string[] array3 = text.Split(new char[]
+			string suitText = suitTexts[i];
+			string[] idTexts = suitText.Split(new char[]
 			{
 				','
 			});
 			List<int> list = new List<int>();
-			string[] array4 = array3;
-			for (int j = 0; j < array4.Length; j++)
+			for (int j = 0; j < idTexts.Length; j++)
 			{
-				string value = array4[j];
+				string value = idTexts[j];
 				int item = int.Parse(value);
 				list.Add(item);
 			}
-			ConfigClothes.SuitIDsListData item2 = new ConfigClothes.SuitIDsListData
+			ConfigClothes.SuitIDsListData suit = new ConfigClothes.SuitIDsListData
 			{
 				data = list
 			};
-			this.SuitIDsList.Add(item2);
+			this.SuitIDsList.Add(suit);
 		}
 	}
 }
