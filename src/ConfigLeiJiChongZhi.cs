@@ -113,25 +113,21 @@ public class ConfigLeiJiChongZhi : ScriptableObject, INodeData<ConfigPublicItem>
 	/// </summary>
 	public void InitConfigData()
 	{
-		bool flag = !Application.isPlaying;
-		if (flag)
+		if (!Application.isPlaying)
 		{
 			// Assumes at least one root item; an empty array throws here.
 			ConfigPublicItem configPublicItem = this._NodeList[0];
-			bool flag2 = configPublicItem == null;
-			if (!flag2)
+			if (configPublicItem != null)
 			{
 				ConfigPublicItem publicItem;
-				bool flag3 = configPublicItem.getItem("Activities", out publicItem);
-				if (flag3)
+				if (configPublicItem.getItem("Activities", out publicItem))
 				{
 					this.startDate = publicItem.GetAttributeValue<string>("FromDate");
 					this.startTicks = this.GetLongFromTime(this.startDate);
 					this.endDate = publicItem.GetAttributeValue<string>("ToDate");
 					this.endTicks = this.GetLongFromTime(this.endDate);
 				}
-				bool flag4 = configPublicItem.getItem("GiftList", out publicItem) && publicItem.isExistChild;
-				if (flag4)
+				if (configPublicItem.getItem("GiftList", out publicItem) && publicItem.isExistChild)
 				{
 					ConfigPublicItem[] child = publicItem.Child;
 					foreach (ConfigPublicItem configPublicItem2 in child)
@@ -164,8 +160,8 @@ public class ConfigLeiJiChongZhi : ScriptableObject, INodeData<ConfigPublicItem>
 	/// </summary>
 	public LeiJiChongZhiNode getNodeByIndex(int index)
 	{
-		int num = index + 1;
-		return this.PintuXmlDic.ContainsKey(num) ? this.PintuXmlDic[num] : null;
+		int key = index + 1;
+		return this.PintuXmlDic.ContainsKey(key) ? this.PintuXmlDic[key] : null;
 	}
 
 	/// <summary>
@@ -197,8 +193,7 @@ public class ConfigLeiJiChongZhi : ScriptableObject, INodeData<ConfigPublicItem>
 		List<LeiJiChongZhiNode> list = new List<LeiJiChongZhiNode>();
         foreach (LeiJiChongZhiNode current in this.PintuXmlDic.Values)
 		{
-			bool flag = current.Channel == channel;
-			if (flag)
+			if (current.Channel == channel)
 			{
 				list.Add(current);
 			}
