@@ -53,23 +53,19 @@ public class LevelBeginItem
 	/// </summary>
 	public void InitConfigItem()
 	{
-		bool flag = this.EffectPos.Length >= 3;
-		if (flag)
+		if (this.EffectPos.Length >= 3)
 		{
 			this.VectEffectPos = new Vector3(this.EffectPos[0], this.EffectPos[1], this.EffectPos[2]);
 		}
-		bool flag2 = this.EffectRotate.Length >= 3;
-		if (flag2)
+		if (this.EffectRotate.Length >= 3)
 		{
 			this.VectEffectRotate = new Vector3(this.EffectRotate[0], this.EffectRotate[1], this.EffectRotate[2]);
 		}
-		bool flag3 = this.ModelPos.Length >= 3;
-		if (flag3)
+		if (this.ModelPos.Length >= 3)
 		{
 			this.VectModelPos = new Vector3(this.ModelPos[0], this.ModelPos[1], this.ModelPos[2]);
 		}
-		bool flag4 = this.ModelRotate.Length >= 3;
-		if (flag4)
+		if (this.ModelRotate.Length >= 3)
 		{
 			this.VectModelRotate = new Vector3(this.ModelRotate[0], this.ModelRotate[1], this.ModelRotate[2]);
 		}
