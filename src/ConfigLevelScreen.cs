@@ -67,8 +67,7 @@ public class ConfigLevelScreen : ScriptableObject, INodeData<LevelScreenData>, I
 
 	public void InitConfigData()
 	{
-		bool flag = !Application.isPlaying;
-		if (flag)
+		if (!Application.isPlaying)
 		{
 			// The array is emptied after copying, so only dataList survives in the saved asset.
 			this.dataList = new List<LevelScreenData>(this._NodeList);
