@@ -183,30 +183,26 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 	/// </summary>
 	public Hashtable GetSkillData(Type type)
 	{
-		bool flag = type == typeof(LifeSkillsCategory);
 		Hashtable result;
-		if (flag)
+		if (type == typeof(LifeSkillsCategory))
 		{
 			result = DataTableManager.Get<ConfigLifeSkill>().lifeSkillCategory;
 		}
 		else
 		{
-			bool flag2 = type == typeof(LifeSkillsLevel);
-			if (flag2)
+			if (type == typeof(LifeSkillsLevel))
 			{
 				result = DataTableManager.Get<ConfigLifeSkillsLevel>().lifeSkillLevel;
 			}
 			else
 			{
-				bool flag3 = type == typeof(LifeSkillsSmallCategory);
-				if (flag3)
+				if (type == typeof(LifeSkillsSmallCategory))
 				{
 					result = DataTableManager.Get<ConfigLifeSkillsSmallClass>().lifeSkillSmallCategory;
 				}
 				else
 				{
-					bool flag4 = type == typeof(LifeSkillsTab);
-					if (!flag4)
+					if (type != typeof(LifeSkillsTab))
 					{
 						return null;
 					}
@@ -225,8 +221,7 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 		List<int> list = new List<int>();
 		foreach (LifeSkillsSmallCategory lifeSkillsSmallCategory in DataTableManager.Get<ConfigLifeSkillsSmallClass>().lifeSkillSmallCategory.Values)
 		{
-			bool flag = lifeSkillsSmallCategory.SubLifeSkillId == category && !list.Contains(lifeSkillsSmallCategory.TabId);
-			if (flag)
+			if (lifeSkillsSmallCategory.SubLifeSkillId == category && !list.Contains(lifeSkillsSmallCategory.TabId))
 			{
 				list.Add(lifeSkillsSmallCategory.TabId);
 			}
@@ -239,8 +234,7 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 		List<LifeSkillsSmallCategory> list = new List<LifeSkillsSmallCategory>();
         foreach (LifeSkillsSmallCategory current in DataTableManager.Get<ConfigLifeSkillsSmallClass>().lifeSkillSmallCategory.Values)
 		{
-			bool flag = current.SubLifeSkillId == category && current.TabId == tabid;
-			if (flag)
+			if (current.SubLifeSkillId == category && current.TabId == tabid)
 			{
 				list.Add(current);
 			}
@@ -256,8 +250,7 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 	{
         foreach (LifeSkillsLevel current in DataTableManager.Get<ConfigLifeSkillsLevel>().lifeSkillLevel.Values)
 		{
-			bool flag = current.type == category && current.CostMilitaryPoint == -1;
-			if (flag)
+			if (current.type == category && current.CostMilitaryPoint == -1)
 			{
 				return current.Level;
 			}
@@ -272,8 +265,7 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 	{
         foreach (LifeSkillsLevel current in DataTableManager.Get<ConfigLifeSkillsLevel>().lifeSkillLevel.Values)
 		{
-			bool flag = current.type == category && current.Level == level;
-			if (flag)
+			if (current.type == category && current.Level == level)
 			{
 				return current;
 			}
@@ -288,9 +280,8 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 	public string GetLifeNameByID(int i_ID)
 	{
 		Hashtable skillData = DataTableManager.Get<ConfigLifeSkill>().GetSkillData(typeof(LifeSkillsCategory));
-		bool flag = skillData == null || skillData.Count <= 0;
 		string result;
-		if (flag)
+		if (skillData == null || skillData.Count <= 0)
 		{
 			result = null;
 		}
