@@ -78,15 +78,13 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 		{
 			// Skips refilling when the count already equals the row count. Rows with a repeated
 			// China key are skipped, so the count stays lower and every init rescans.
-			bool flag = ConfigLocalicationAtlas.Datas.Count == this._NodeList.Length;
-			if (!flag)
+			if (ConfigLocalicationAtlas.Datas.Count != this._NodeList.Length)
 			{
 				for (int i = 0; i < this._NodeList.Length; i++)
 				{
 					NodeLocalicationData nodeLocalicationData = this._NodeList[i];
 					string china = nodeLocalicationData.China;
-					bool flag2 = ConfigLocalicationAtlas.Datas.ContainsKey(china);
-					if (!flag2)
+					if (!ConfigLocalicationAtlas.Datas.ContainsKey(china))
 					{
 						ConfigLocalicationAtlas.Datas.Add(china, nodeLocalicationData);
 					}
@@ -113,8 +111,7 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	{
 		string text = key.Trim();
 		NodeLocalicationData node = this.GetNode(key);
-		bool flag = node != null;
-		if (flag)
+		if (node != null)
 		{
 			string currentLanguage = GameGlobal.currentLanguage;
 			if (currentLanguage != null)
@@ -123,32 +120,28 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 				{
 					// A null entry is not equal to the empty string, so it passes this check and
 					// null is returned.
-					bool flag2 = node.ChineseTraditional != string.Empty;
-					if (flag2)
+					if (node.ChineseTraditional != string.Empty)
 					{
 						text = node.ChineseTraditional;
 					}
 				}
                 if (currentLanguage == "Thai")
 				{
-					bool flag3 = node.Thai != string.Empty;
-					if (flag3)
+					if (node.Thai != string.Empty)
 					{
 						text = node.Thai;
 					}
 				}
                 if (currentLanguage == "English")
 				{
-					bool flag4 = node.English != string.Empty;
-					if (flag4)
+					if (node.English != string.Empty)
 					{
 						text = node.English;
 					}
 				}
                 if (currentLanguage == "Korean")
 				{
-					bool flag5 = node.Korean != string.Empty;
-					if (flag5)
+					if (node.Korean != string.Empty)
 					{
 						text = node.Korean;
 					}
@@ -166,8 +159,7 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	{
 		string text = key.Trim();
 		NodeLocalicationData node = this.GetNode(key);
-		bool flag = node != null;
-		if (flag)
+		if (node != null)
 		{
 			switch (id)
 			{
