@@ -1151,11 +1151,11 @@ public class DiamondTradeUI : MonoBehaviour
         {
             return;
         }
-        bool flag = true;
+        bool hasMoreButtons = true;
 		int index = 0;
         // The loop ends when BigButton index is not found, so the ids in the table must run from 1
         // with no gaps.
-        while (flag)
+        while (hasMoreButtons)
         {
             index++;
             //对比获得一组数据，初始化判断索引
@@ -1167,7 +1167,7 @@ public class DiamondTradeUI : MonoBehaviour
             BigButtonData = GameGlobal.GetXElement(root, "DiamondMarket", "BigButton", index.ToString());
             if (BigButtonData == null)
             {
-                flag = false;
+                hasMoreButtons = false;
                 break;
             }
 
