@@ -565,7 +565,7 @@ public class DoubleToggle : MonoBehaviour
         }
         if (!nameFlag)
         {
-            var array = new List<Transform>();
+            var subToggles = new List<Transform>();
             foreach (var tag in viceTags)
             {
                 if (tag.Value.Count > 0)
@@ -576,8 +576,8 @@ public class DoubleToggle : MonoBehaviour
                         if (name == tableData.Name)
                         {
                             mainTags[tag.Key].GetComponent<Toggle>().isOn = true;
-                            array = viceTags[tag.Key];
-                            array[j].GetComponent<Toggle>().isOn = true;
+                            subToggles = viceTags[tag.Key];
+                            subToggles[j].GetComponent<Toggle>().isOn = true;
                             // The break leaves only the inner loop, so the scan continues through
                             // the remaining main entries.
                             break;
