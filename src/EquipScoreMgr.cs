@@ -472,7 +472,7 @@ public class EquipScoreMgr
                 for (int i = 0; i < arr.Length; i++)
                 {
                     string[] kv = arr[i].Split(':');
-                    int num = int.Parse(kv[0]);
+                    int requiredCount = int.Parse(kv[0]);
                     int id = int.Parse(kv[1]);
                     int temp = 0;
                     if (weaponBool)
@@ -481,7 +481,7 @@ public class EquipScoreMgr
                     }
                     // Example: "2:101|4:102" with 4 set items, two of them the same category-6
                     // item, counts 3, so only 101 is added.
-                    if ((kvp.Value.Count + temp) >= num)
+                    if ((kvp.Value.Count + temp) >= requiredCount)
                     {
                         retList.Add(id);
                     }
@@ -1411,14 +1411,14 @@ public class EquipScoreMgr
                 for (int i = 0; i < arr.Length; i++)
                 {
                     string[] kv = arr[i].Split(':');
-                    int num = int.Parse(kv[0]);
+                    int requiredCount = int.Parse(kv[0]);
                     int id = int.Parse(kv[1]);
                     int temp = 0;
                     if (weaponBool)
                     {
                         temp = -1;
                     }
-                    if ((kvp.Value.Count + temp) >= num)
+                    if ((kvp.Value.Count + temp) >= requiredCount)
                     {
                         retList.Add(id);
                     }
