@@ -270,8 +270,8 @@ public class EngagedView : BaseView {
     int minDory = int.Parse(tmpStr);
     // Only the IntegerNumber content type guards this parse; a value beyond int range still
     // throws.
-    int num = int.Parse(engagedCostTxt.text);
-    if (num < minDory)    {
+    int dowry = int.Parse(engagedCostTxt.text);
+    if (dowry < minDory)    {
       
       HintMsgView.Hint(GameGlobal.GetLang("聘金数量不少于") + minDory);
 
@@ -280,7 +280,7 @@ public class EngagedView : BaseView {
     //订婚数量太大
     tmpStr = DataTableManager.Get<ConfigMarryParam>().GetByXmlNodeName("MaxDowryNum");
     int maxDory = int.Parse(tmpStr);
-    if (num > maxDory)    {
+    if (dowry > maxDory)    {
       
       HintMsgView.Hint(GameGlobal.GetLang("聘金数量不多于") + maxDory);
 
@@ -289,14 +289,14 @@ public class EngagedView : BaseView {
 
     // Money2 is the currency checked against the dowry; 1 is the apply code in S_Engaged.
     long tmpLong = PlayerInfo.GetLong(PlayerInfo.Type.Money2);
-    if (tmpLong < num){
+    if (tmpLong < dowry){
       
       HintMsgView.Hint(GameGlobal.GetLang("金币不足，无法申请订婚"));
 
 
       return false;
     }
-    GameNetworkManager.S_Engaged(GameGlobal.Data.RoleID, 1, tmpdata.OtherRoleID, num);
+    GameNetworkManager.S_Engaged(GameGlobal.Data.RoleID, 1, tmpdata.OtherRoleID, dowry);
     
     return true;
     
