@@ -129,14 +129,14 @@ public class ConfigGemCombination : ScriptableObject, INodeData<GemCombinationNo
 			if (!nodeList [i].ToOccupation.ToList ().Contains (GameGlobal.Data.roleData.Occupation))
 				continue;
 			List<int> typeList1 = nodeList [i].SubTypeneed.ToList();
-			// num is the number of the item's gem types that this combination lacks. Below
+			// missingTypeCount is the number of the item's gem types that this combination lacks. Below
 			// typeList.Count means at least one type is shared.
-			int num=typeList.Except (typeList1).Count();
-			if (num<typeList.Count) {
-				if (!dictionary1.ContainsKey(num)) {
-					dictionary1[num]=new List<GemCombinationNode>();
+			int missingTypeCount=typeList.Except (typeList1).Count();
+			if (missingTypeCount<typeList.Count) {
+				if (!dictionary1.ContainsKey(missingTypeCount)) {
+					dictionary1[missingTypeCount]=new List<GemCombinationNode>();
 				}
-				dictionary1[num].Add(nodeList[i]);
+				dictionary1[missingTypeCount].Add(nodeList[i]);
 			}
 		}
 		// Buckets are read from fewest missing types upward, each ordered by how many gems it
