@@ -231,17 +231,17 @@ public class DailyRecharge : MonoBehaviour
             item.itemTransform.gameObject.SetActive(false);
         }
 
-        int num = 0;
+        int itemIndex = 0;
         foreach (DailyRechargeData data in rechargeData)
         {
             Transform obj = null;
             // Existing items are reused by index. A new copy of the template is made only when the
             // pool is smaller than the list.
-            if (num< panelItemList.Count)
+            if (itemIndex< panelItemList.Count)
             {
-                RechargeTransform nTransform = panelItemList[num];
+                RechargeTransform nTransform = panelItemList[itemIndex];
                 obj = nTransform.itemTransform;
-                RechargeTransform rechargeTransform = panelItemList[num];
+                RechargeTransform rechargeTransform = panelItemList[itemIndex];
                 rechargeTransform.SetId(data.id);
             }
             else
@@ -253,7 +253,7 @@ public class DailyRecharge : MonoBehaviour
                 panelItemList.Add(nTransform);
             }
 
-            num++;
+            itemIndex++;
             obj.gameObject.SetActive(true);
 
             // The item script is added on first use, so template copies work without it attached.
