@@ -26,7 +26,7 @@ public class ChuanJueLoad : MonoBehaviour
 
     }
 
-    int num = 0;
+    int loadedCount = 0;
     float timeValue;
     /// <summary>
     /// Loading starts in Awake, so the object must be created while MainGame exists, because it is
@@ -63,11 +63,11 @@ public class ChuanJueLoad : MonoBehaviour
     {
         if (go != null)
         {
-            num++;
+            loadedCount++;
             // Logs once when every path in pathList2 has loaded. Null results are not counted.
-            if (num == pathList2.Count)
+            if (loadedCount == pathList2.Count)
             {
-                NKDebugTool.Log(num + "+++创角角色加载完毕+++" + (Time.realtimeSinceStartup - timeValue).ToString("F5"));
+                NKDebugTool.Log(loadedCount + "+++创角角色加载完毕+++" + (Time.realtimeSinceStartup - timeValue).ToString("F5"));
             }
         }
     }
