@@ -140,12 +140,12 @@ public class AncientBattleInfo : MonoBehaviour
                      GameGlobal.GetLang("取消"),
                      GameGlobal.GetLang("确定"),
                  };
-                 string text = GameGlobal.GetLang("提示");
-                 string text2 = GameGlobal.GetLang("即将离开副本，是否继续");
+                 string title = GameGlobal.GetLang("提示");
+                 string message = GameGlobal.GetLang("即将离开副本，是否继续");
                  string[] btn說明 = arrays;
                  // Button index 1 is Cancel and does nothing; 2 is Confirm. Leaving is refused
                  // while following a team.
-                 HintMsgView.ShowMessageBox(text, text2, btn說明, delegate(int i)
+                 HintMsgView.ShowMessageBox(title, message, btn說明, delegate(int i)
                  {
                      switch (i)
                      {
@@ -321,8 +321,8 @@ public class AncientBattleInfo : MonoBehaviour
         else
         {
             Transform parent = UISystem.GetTopRoot();
-            GameObject obj2 = e.m_loadObj as GameObject;
-            GameObject obj = Instantiate(obj2);
+            GameObject prefab = e.m_loadObj as GameObject;
+            GameObject obj = Instantiate(prefab);
             obj.transform.parent = parent;
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = new Vector3(0, 150, 0);
