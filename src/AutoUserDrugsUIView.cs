@@ -618,11 +618,11 @@ class AutoUserDrugsUIView : GenAutoUserDrugsUIView
         {
             // A new cell is a copy of the template that sits under Left, parented to the content
             // and reset to unit scale at the origin.
-            GameObject obj1 = GameObject.Instantiate(this.autoUserItemPrefab);
-            obj1.transform.SetParent(this.autoUserItemParent);
-            obj1.transform.localScale = Vector3.one;
-            obj1.transform.localPosition = Vector3.zero;
-            tempAutoUserPackItem = obj1.GetComponent<AutoUserPackItem>();
+            GameObject itemObject = GameObject.Instantiate(this.autoUserItemPrefab);
+            itemObject.transform.SetParent(this.autoUserItemParent);
+            itemObject.transform.localScale = Vector3.one;
+            itemObject.transform.localPosition = Vector3.zero;
+            tempAutoUserPackItem = itemObject.GetComponent<AutoUserPackItem>();
         }
         tempAutoUserPackItem.gameObject.SetActive(true);
         return tempAutoUserPackItem;
