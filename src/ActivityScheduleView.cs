@@ -731,8 +731,7 @@ public class ActivityScheduleView : BaseView
     {
         int mActivityCount = 0;
         DateTime nowDate = TimeManager.GetCorrectDateTime();
-        int num = (int)TimeManager.GetCorrectDateTime().DayOfWeek;
-        string week = WeekStr[num];
+        string week = WeekStr[(int)TimeManager.GetCorrectDateTime().DayOfWeek];
         for (int i = 0; i < DataTableManager.Get<ConfigActivity>().list.Count; i++)
         {
             ActivityItemData item = DataTableManager.Get<ConfigActivity>().list[i];
