@@ -41,15 +41,15 @@ public class AloneEffectMgr
         {
             return null;
         }
-        GameObject gameObject = obj as GameObject;
-        if (gameObject == null)
+        GameObject effectPrefab = obj as GameObject;
+        if (effectPrefab == null)
         {
             return null;
         }
 
         // Every effect shares the one "AloneEffect" pool, keyed by path. Pooled objects are hidden
         // by disabling them rather than being destroyed.
-        NKPoolObject pObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject(ALONE_EFFECT_POOL, path, gameObject, NKPoolObject.PoolHideType.disable);
+        NKPoolObject pObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject(ALONE_EFFECT_POOL, path, effectPrefab, NKPoolObject.PoolHideType.disable);
         if (pObj == null)
         {
             return null;
@@ -64,13 +64,13 @@ public class AloneEffectMgr
     /// </summary>
     public NKPoolObject Create(string path, UnityEngine.Object obj)
     {
-        GameObject gameObject = obj as GameObject;
-        if (gameObject == null)
+        GameObject effectPrefab = obj as GameObject;
+        if (effectPrefab == null)
         {
             return null;
         }
 
-        NKPoolObject pObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject(ALONE_EFFECT_POOL, path, gameObject, NKPoolObject.PoolHideType.disable);
+        NKPoolObject pObj = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject(ALONE_EFFECT_POOL, path, effectPrefab, NKPoolObject.PoolHideType.disable);
         return pObj;
     }
 }
