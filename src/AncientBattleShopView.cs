@@ -440,14 +440,14 @@ public class AncientBattleShopView : BaseView
     //计算剩余数量
     private int GetSellNum(AncientBattleExChangeItem info)
     {
-        int num = 0;
+        int remainingCount = 0;
         // Only daily (1), weekly (7) and monthly (30) limits have a remaining count; other types
         // report 0.
         if (info.LimitType == 1 || info.LimitType == 7 || info.LimitType == 30)
         {
-            num = info.ExchangeUpLimit - GlobalMethod.GetArenaSoldNum(info.id);
+            remainingCount = info.ExchangeUpLimit - GlobalMethod.GetArenaSoldNum(info.id);
         }
-        return num;
+        return remainingCount;
     }
 
     //选择购买物品
