@@ -111,10 +111,10 @@ public class AnswerTeamPropView : UIFramework.BaseView
         if (null == roleInfo || null == roleInfo.olineData || roleInfo.olineData.RoleID != _teamLeaderID)
             return;
 
-        // Range with int bounds excludes the upper bound, so num is always a valid index (0 to 2
+        // Range with int bounds excludes the upper bound, so queryIndex is always a valid index (0 to 2
         // here).
-        int num = UnityEngine.Random.Range(0, _strQueryLeader.Count);
-        string strContent = string.Format(GameGlobal.GetLang(_strQueryLeader[num]), GameGlobal.GetLang(teamExamNode_.LeaderQuestion));
+        int queryIndex = UnityEngine.Random.Range(0, _strQueryLeader.Count);
+        string strContent = string.Format(GameGlobal.GetLang(_strQueryLeader[queryIndex]), GameGlobal.GetLang(teamExamNode_.LeaderQuestion));
 
         FriendView.Par par = new FriendView.Par();
         par.tabType = FriendView.FriendTabEnum.FriendTab;
