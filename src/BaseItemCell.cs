@@ -37,11 +37,11 @@ public class BaseItemCell
     {
         if (null != this.textName)
         {
-            Text component = this.textName.GetComponent<Text>();
-            if (null != component)
+            Text nameText = this.textName.GetComponent<Text>();
+            if (null != nameText)
             {
-                component.gameObject.SetActive(isShow);
-                component.text = GameGlobal.GetLang(name);
+                nameText.gameObject.SetActive(isShow);
+                nameText.text = GameGlobal.GetLang(name);
             }
         }
     }
@@ -50,12 +50,12 @@ public class BaseItemCell
     {
         if (null != this.textCount)
         {
-            Text component = this.textCount.GetComponent<Text>();
-            if (null != component)
+            Text countText = this.textCount.GetComponent<Text>();
+            if (null != countText)
             {
-                component.gameObject.SetActive(isShow);
+                countText.gameObject.SetActive(isShow);
                 // The count text also passes through the language lookup, same as the name.
-                component.text = GameGlobal.GetLang(count);
+                countText.text = GameGlobal.GetLang(count);
             }
         }
     }
@@ -64,10 +64,10 @@ public class BaseItemCell
     {
         if (null != this.imgIcon)
         {
-            Image component = this.imgIcon.GetComponent<Image>();
-            if (null != component)
+            Image iconImage = this.imgIcon.GetComponent<Image>();
+            if (null != iconImage)
             {
-                component.LoadSprite(atlasName, spriteName, true, null, false);
+                iconImage.LoadSprite(atlasName, spriteName, true, null, false);
             }
         }
     }
@@ -76,10 +76,10 @@ public class BaseItemCell
     {
         if (null != this.imgQuality)
         {
-            Image component = this.imgQuality.GetComponent<Image>();
-            if (null != component)
+            Image qualityImage = this.imgQuality.GetComponent<Image>();
+            if (null != qualityImage)
             {
-                component.LoadSprite(atlasName, spriteName, true, null, false);
+                qualityImage.LoadSprite(atlasName, spriteName, true, null, false);
             }
         }
     }
