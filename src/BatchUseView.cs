@@ -95,8 +95,8 @@ public class BatchUseView : BaseView
 
             // Remaining uses are the configured total minus what the role has already used.
             int count = ConfigWelfare.useCount - GameGlobal.Data.roleData.DoubleExpData.useNum;
-            int num = int.Parse(_numInput.text);
-            if (num > count)
+            int inputCount = int.Parse(_numInput.text);
+            if (inputCount > count)
             {
                 msg = string.Format(GameGlobal.GetLang("剩余使用次数：{0}"), count);
                 HintMsgView.Hint(msg);
