@@ -85,12 +85,12 @@ public class ChatViewTextItem : MonoBehaviour
         this._Text_ChannelSys = base.transform.Find("systemPart/Text_Channel").GetComponent<Text>();
        
         this.obj_sys = base.transform.Find("systemPart").gameObject;
-        Transform transform = base.transform.Find("systemPart/txt_content");
-        if (transform == null)
+        Transform sysContent = base.transform.Find("systemPart/txt_content");
+        if (sysContent == null)
         {
-            transform = base.transform.Find("systemPart/Image/txt_content");
+            sysContent = base.transform.Find("systemPart/Image/txt_content");
         }
-        this.txt_sys = transform.GetComponent<LinkImageText>();
+        this.txt_sys = sysContent.GetComponent<LinkImageText>();
         this.img_channel_sys = base.transform.Find("systemPart/img_channel").GetComponent<Image>();
         this.btn_playvoice = base.transform.Find("normalPart/contentPart/bg_text/btn_playvoice").GetComponent<Button>();
         this.btn_playvoice.onClick.AddListener(new UnityEngine.Events.UnityAction(this.playVoice));
@@ -512,8 +512,8 @@ public class ChatViewTextItem : MonoBehaviour
                             '：'
                         })[0];
                     }
-                    string value2 = "TeamID_" + cti.FromRoleID.ToString();
-                    emojiFormatText += string.Format("<a href={0}><color=#fba709>{1}</color></a>", value2, GameGlobal.GetLang("[申请入队]"));
+                    string teamLink = "TeamID_" + cti.FromRoleID.ToString();
+                    emojiFormatText += string.Format("<a href={0}><color=#fba709>{1}</color></a>", teamLink, GameGlobal.GetLang("[申请入队]"));
                     break;
                 case ChatType.PositionInfo:
                 {
@@ -524,19 +524,19 @@ public class ChatViewTextItem : MonoBehaviour
                         break;
                     }
                     string positionLink = "PositionInfo_" + infoStr[1] + "_" + infoStr[2] + "_" + infoStr[3];
-                    int key = int.Parse(infoStr[1]);
+                    int mapId = int.Parse(infoStr[1]);
                     SettingNode settingNode;
-                    string value3 = string.Empty;
-                    if (DataTableManager.Get<ConfigSetting>().mapNodeDic.TryGetValue(key, out settingNode))
+                    string mapName = string.Empty;
+                    if (DataTableManager.Get<ConfigSetting>().mapNodeDic.TryGetValue(mapId, out settingNode))
                     {
-                        value3 = GameGlobal.GetLang(settingNode.Name);
+                        mapName = GameGlobal.GetLang(settingNode.Name);
                     }
-                    string value4 = GameGlobal.GetLang("当前位置");
+                    string positionLabel = GameGlobal.GetLang("当前位置");
                     emojiFormatText = string.Format("<color=#F77676FF>{0}</color>{1}：{2}<a href={3}><color=#fba709>[{4},{5}]</color></a>", new object[]
                     {
                         infoStr[0],
-                        value4,
-                        value3,
+                        positionLabel,
+                        mapName,
                         positionLink,
                         infoStr[2],
                         infoStr[3]
@@ -546,21 +546,21 @@ public class ChatViewTextItem : MonoBehaviour
                 case ChatType.FreightHelp:
                 {
                     string[] data = emojiFormatText.Split('|');
-                    int key2 = int.Parse(data[0]);
+                    int goodsId = int.Parse(data[0]);
                     int goodsCount = int.Parse(data[1]);
                     string askerName = data[2];
                     int freightId = int.Parse(data[3]);
-                    GoodNode childByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(key2);
-                    string title = childByID.Title;
-                    string value1 = "OpenFreight_" + cti.FromRoleID.ToString() + "_" + freightId.ToString();
-                    string goodsLink = "GoodsInfo_" + key2.ToString();
-                    string value5 = string.Format("<a href={0}><color=#fba709>{1}</color></a>", value1, GameGlobal.GetLang("[货运任务]"));
-                    string value6 = string.Format("<a href={0}><color=#fba709>[{1}]</color></a>", goodsLink, GameGlobal.GetLang(title));
+                    GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodsId);
+                    string title = goodNode.Title;
+                    string freightLink = "OpenFreight_" + cti.FromRoleID.ToString() + "_" + freightId.ToString();
+                    string goodsLink = "GoodsInfo_" + goodsId.ToString();
+                    string freightTaskLink = string.Format("<a href={0}><color=#fba709>{1}</color></a>", freightLink, GameGlobal.GetLang("[货运任务]"));
+                    string goodsTitleLink = string.Format("<a href={0}><color=#fba709>[{1}]</color></a>", goodsLink, GameGlobal.GetLang(title));
                     emojiFormatText = string.Format(GameGlobal.GetLang("出门靠朋友！{0}在{1}中求助{2}*{3}，急需大家伸出援助之手，帮其一臂之力!"), new object[]
                     {
                         askerName,
-                        value5,
-                        value6,
+                        freightTaskLink,
+                        goodsTitleLink,
                         goodsCount
                     });
                     break;
@@ -596,20 +596,20 @@ public class ChatViewTextItem : MonoBehaviour
                         float dx = Convert.ToInt32(posData[4]) / 1000;
                         float dz = Convert.ToInt32(posData[5]) / 1000;
                         string positionLink = "PositionInfo_" + posData[2] + "_" + dx.ToString() + "_" + dz.ToString();
-                        int key3 = int.Parse(posData[2]);
-                        SettingNode settingNode2;
-                        string value7 = string.Empty;
-                        if (DataTableManager.Get<ConfigSetting>().mapNodeDic.TryGetValue(key3, out settingNode2))
+                        int mapId = int.Parse(posData[2]);
+                        SettingNode settingNode;
+                        string mapName = string.Empty;
+                        if (DataTableManager.Get<ConfigSetting>().mapNodeDic.TryGetValue(mapId, out settingNode))
                         {
-                            value7 = GameGlobal.GetLang(settingNode2.Name);
+                            mapName = GameGlobal.GetLang(settingNode.Name);
                         }
-                        SceneUIClasses mapSceneUIClass = GameGlobal.GetMapSceneUIClass(key3);
+                        SceneUIClasses mapSceneUIClass = GameGlobal.GetMapSceneUIClass(mapId);
                         if (ChangeMapMgr.Share.mapIsCopy(mapSceneUIClass))
                         {
                             emojiFormatText = string.Format("<a href={0}><color=#00A51B>[({1},{2},{3})]</color></a>", new object[]
                             {
                                 positionLink,
-                                value7,
+                                mapName,
                                 dx.ToString(),
                                 dz.ToString(),
                             });
@@ -619,7 +619,7 @@ public class ChatViewTextItem : MonoBehaviour
                             emojiFormatText = string.Format("<a href={0}><color=#00A51B>[({1},{2},{3},{4})]</color></a>", new object[]
                             {
                                 positionLink,
-                                value7,
+                                mapName,
                                 dx.ToString(),
                                 dz.ToString(),
                                 GameGlobal.GetLang("分线") + posData[1]
@@ -763,19 +763,19 @@ public class ChatViewTextItem : MonoBehaviour
                 spriteLoaderExt.LoadSprite(this.img_textBg, "chat", filename, true, null, false);
                 if (cti.ChatType == ChatType.RedPackets || cti.ChatType == ChatType.RobRedCommandPackets)
                 {
-                    Transform transform = base.transform.Find("normalPart/contentPart/bg_text/LeftPack");
-                    transform.gameObject.SetActive(true);
+                    Transform leftPack = base.transform.Find("normalPart/contentPart/bg_text/LeftPack");
+                    leftPack.gameObject.SetActive(true);
                     base.transform.Find("normalPart/contentPart/bg_text/RightPack").gameObject.SetActive(false);
                     this.vlg_headAndText.padding.left = 43;
                     this.vlg_headAndText.padding.right = 0;
                     this.vlg_text.padding.left = 40;
                     if (cti.ChatType == ChatType.RedPackets)
                     {
-                        spriteLoaderExt.LoadSprite(transform.GetComponent<Image>(), "chat", "NRedPack", true, null, false);
+                        spriteLoaderExt.LoadSprite(leftPack.GetComponent<Image>(), "chat", "NRedPack", true, null, false);
                     }
                     else
                     {
-                        spriteLoaderExt.LoadSprite(transform.GetComponent<Image>(), "chat", "NRedPack_kouling", true, null, false);
+                        spriteLoaderExt.LoadSprite(leftPack.GetComponent<Image>(), "chat", "NRedPack_kouling", true, null, false);
                     }
                 }
                 else
