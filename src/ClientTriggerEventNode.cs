@@ -76,30 +76,30 @@ public class ClientTriggerEventNode
 		this.Timedelay = GameGlobal.GetXElementAttributeFloat(xml, "Timedelay", -1f, false);
 		this.TriggerType = GameGlobal.GetXElementAttributeStr(xml, "TriggerType", string.Empty, false);
 		this.EventType = GameGlobal.GetXElementAttributeStr(xml, "EventType", string.Empty, false);
-		string xElementAttributeStr = GameGlobal.GetXElementAttributeStr(xml, "TriggerType", string.Empty, false);
-		string xElementAttributeStr2 = GameGlobal.GetXElementAttributeStr(xml, "EventType", string.Empty, false);
+		string triggerTypeText = GameGlobal.GetXElementAttributeStr(xml, "TriggerType", string.Empty, false);
+		string eventTypeText = GameGlobal.GetXElementAttributeStr(xml, "EventType", string.Empty, false);
 		// Same rule as InitConfigItem: more than two characters means an enum name, otherwise an
 		// integer.
-		if (!string.IsNullOrEmpty(xElementAttributeStr))
+		if (!string.IsNullOrEmpty(triggerTypeText))
 		{
-			if (xElementAttributeStr.Length > 2)
+			if (triggerTypeText.Length > 2)
 			{
-				this.TriggerTypeInt = (int)Enum.Parse(typeof(ClientTriggerType), xElementAttributeStr);
+				this.TriggerTypeInt = (int)Enum.Parse(typeof(ClientTriggerType), triggerTypeText);
 			}
 			else
 			{
-				this.TriggerTypeInt = int.Parse(xElementAttributeStr);
+				this.TriggerTypeInt = int.Parse(triggerTypeText);
 			}
 		}
-		if (!string.IsNullOrEmpty(xElementAttributeStr2))
+		if (!string.IsNullOrEmpty(eventTypeText))
 		{
-			if (xElementAttributeStr2.Length > 2)
+			if (eventTypeText.Length > 2)
 			{
-				this.EventTypeInt = (int)Enum.Parse(typeof(ClientEventType), xElementAttributeStr2);
+				this.EventTypeInt = (int)Enum.Parse(typeof(ClientEventType), eventTypeText);
 			}
 			else
 			{
-				this.EventTypeInt = int.Parse(xElementAttributeStr2);
+				this.EventTypeInt = int.Parse(eventTypeText);
 			}
 		}
 	}
