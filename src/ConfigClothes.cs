@@ -107,20 +107,20 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 			{
 				for (int i = 0; i < item.Child.Length; i++)
 				{
-					ConfigPublicItem configPublicItem2 = item.Child[i];
+					ConfigPublicItem dressItem = item.Child[i];
 					ClothesNode clothesNode = new ClothesNode();
-					clothesNode.ID = configPublicItem2.GetAttributeValue<int>("ID");
-					clothesNode.GoodsId = configPublicItem2.GetAttributeValue<int>("GoodsId");
-					clothesNode.RenewOption = configPublicItem2["RenewOption"];
-					clothesNode.Quality = configPublicItem2.GetAttributeValue<int>("Quality");
-					clothesNode.Level = configPublicItem2.GetAttributeValue<int>("Level");
-					clothesNode.Time = configPublicItem2.GetAttributeValue<int>("Time");
-					clothesNode.Money = configPublicItem2["Money"];
-					clothesNode.Name = configPublicItem2["Name"];
-					clothesNode.Desc = configPublicItem2["Desc"];
-					clothesNode.Icon = configPublicItem2["Icon"];
-					clothesNode.Model = configPublicItem2["Model"];
-					clothesNode.ShopRenew = configPublicItem2["ShopRenew"];
+					clothesNode.ID = dressItem.GetAttributeValue<int>("ID");
+					clothesNode.GoodsId = dressItem.GetAttributeValue<int>("GoodsId");
+					clothesNode.RenewOption = dressItem["RenewOption"];
+					clothesNode.Quality = dressItem.GetAttributeValue<int>("Quality");
+					clothesNode.Level = dressItem.GetAttributeValue<int>("Level");
+					clothesNode.Time = dressItem.GetAttributeValue<int>("Time");
+					clothesNode.Money = dressItem["Money"];
+					clothesNode.Name = dressItem["Name"];
+					clothesNode.Desc = dressItem["Desc"];
+					clothesNode.Icon = dressItem["Icon"];
+					clothesNode.Model = dressItem["Model"];
+					clothesNode.ShopRenew = dressItem["ShopRenew"];
 					this.ClothesXmlNodeList.Add(clothesNode);
 				}
 			}
@@ -128,12 +128,12 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 			{
 				for (int j = 0; j < item.Child.Length; j++)
 				{
-					ConfigPublicItem configPublicItem3 = item.Child[j];
+					ConfigPublicItem positionItem = item.Child[j];
 					ClothesConfigurationNode clothesConfigurationNode = new ClothesConfigurationNode();
-					clothesConfigurationNode.Name = configPublicItem3["Name"];
+					clothesConfigurationNode.Name = positionItem["Name"];
 					// The category description is read from the "Des" key, not "Desc".
-					clothesConfigurationNode.Desc = configPublicItem3["Des"];
-					clothesConfigurationNode.Value = configPublicItem3["Value"];
+					clothesConfigurationNode.Desc = positionItem["Des"];
+					clothesConfigurationNode.Value = positionItem["Value"];
 					this.ClothesPositionConfigurationList.Add(clothesConfigurationNode);
 				}
 			}
@@ -147,18 +147,15 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 			}
 			if (configPublicItem.getItem("Unlock", out item))
 			{
-				string input = item["value"];
-				this.ParseClosetUnlockCondition(input);
+				this.ParseClosetUnlockCondition(item["value"]);
 			}
 			if (configPublicItem.getItem("Taozhuang", out item))
 			{
-				string input2 = item["value"];
-				this.ParseSuitIDs(input2);
+				this.ParseSuitIDs(item["value"]);
 			}
 			if (configPublicItem.getItem("Renew", out item))
 			{
-				string input3 = item["value"];
-				this.ParseRenewDays(input3);
+				this.ParseRenewDays(item["value"]);
 			}
 			// Once this is cleared, running this branch again would fail on _NodeList[0].
 			this._NodeList = null;
