@@ -70,8 +70,7 @@ public class ConfigLanguage : ScriptableObject, INodeData<LanguageNode>, IConfig
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
             LanguageNode languageNode = null;
 			for (int i = 0; i < this.NodeList.Length; i++)
