@@ -181,8 +181,8 @@ public class ConfigLeiJiChongZhi : ScriptableObject, INodeData<ConfigPublicItem>
 	public bool IsOpenActivity()
 	{
 		long correctLocalTimeTick = TimeManager.GetCorrectLocalTimeTick();
-		bool flag = this.startTicks == 0L || this.endTicks == 0L || correctLocalTimeTick == 0L;
-		return !flag && correctLocalTimeTick <= this.endTicks && correctLocalTimeTick >= this.startTicks;
+		bool anyTimeMissing = this.startTicks == 0L || this.endTicks == 0L || correctLocalTimeTick == 0L;
+		return !anyTimeMissing && correctLocalTimeTick <= this.endTicks && correctLocalTimeTick >= this.startTicks;
 	}
 
 	/// <summary>
