@@ -153,8 +153,7 @@ public class ConfigLevelBegin : ScriptableObject, INodeData<LevelBeginItem>, ICo
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
             LevelBeginItem levelBeginItem = null;
 			for (int i = 0; i < this._NodeList.Length; i++)
@@ -173,11 +172,11 @@ public class ConfigLevelBegin : ScriptableObject, INodeData<LevelBeginItem>, ICo
 			// Built only outside play mode and serialized, so GetLevelBeginById works at play time
 			// only if the asset was saved after this ran.
 			this.itemList = new List<LevelBeginItem>(this._NodeList);
-			LevelBeginItem levelBeginItem2 = null;
+			LevelBeginItem levelBeginItem = null;
 			for (int i = 0; i < this._NodeList.Length; i++)
 			{
-				levelBeginItem2 = this._NodeList[i];
-				levelBeginItem2.InitConfigItem();
+				levelBeginItem = this._NodeList[i];
+				levelBeginItem.InitConfigItem();
 			}
 		}
 	}
