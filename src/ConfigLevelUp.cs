@@ -60,8 +60,7 @@ public class ConfigLevelUp : ScriptableObject, INodeData<LevelUpNode>, IConfigBa
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
 			// Capacity is sized to the row count. Add throws on a repeated Level, so levels must
 			// be unique.
