@@ -139,8 +139,7 @@ public class ConfigLifeSkill : ScriptableObject, INodeData<LifeSkillsCategory>, 
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
             LifeSkillsCategory lifeSkillsCategory = null;
 			for (int i = 0; i < this.NodeList.Length; i++)
