@@ -55,8 +55,7 @@ public class ConfigLifeSkillsLevel : ScriptableObject, INodeData<LifeSkillsLevel
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
 			LifeSkillsLevel lifeSkillsLevel = null;
 			for (int i = 0; i < this.NodeList.Length; i++)
