@@ -55,8 +55,7 @@ public class ConfigLifeSkillsSmallClass : ScriptableObject, INodeData<LifeSkills
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
 			LifeSkillsSmallCategory lifeSkillsSmallCategory = null;
 			for (int i = 0; i < this.NodeList.Length; i++)
