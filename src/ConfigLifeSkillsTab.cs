@@ -55,8 +55,7 @@ public class ConfigLifeSkillsTab : ScriptableObject, INodeData<LifeSkillsTab>, I
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
 			LifeSkillsTab lifeSkillsTab = null;
 			for (int i = 0; i < this.NodeList.Length; i++)
