@@ -137,11 +137,11 @@ public class ConfigTasks : ScriptableObject, INodeData<TaskNode>,IConfigBaseData
         // Throws if any element is not a TaskNode with a new ID, since Add rejects duplicates and
         // a failed cast gives null.
         object obj = formatter.Deserialize(GameGlobal.GetStream(NK_CONFIG_TASKS_FILE_BINARY));//格式化读取流
-        System.Collections.IList array = obj as System.Collections.IList;
-        for (int i = 0; i < array.Count; i++)
+        System.Collections.IList taskNodes = obj as System.Collections.IList;
+        for (int i = 0; i < taskNodes.Count; i++)
         {
-            TaskNode result = array[i] as TaskNode;
-            TaskXmlNodeDict.Add(result.ID, result);
+            TaskNode taskNode = taskNodes[i] as TaskNode;
+            TaskXmlNodeDict.Add(taskNode.ID, taskNode);
         }
         NKDebugTool.Log("ReadBinarySerialize end, used: " + (Time.realtimeSinceStartup - startTime) + ", Item count=" + TaskXmlNodeDict.Count);
     }
