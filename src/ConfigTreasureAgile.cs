@@ -205,9 +205,9 @@ public class ConfigTreasureAgile : ScriptableObject, INodeData<TreasureAgileNode
     /// </summary>
     public bool HaveEnoughAngile(GoodsData good, TreasureAgileNode node)
     {
-        int num = 0;
+        int requiredCount = 0;
         //这里假定QualityNum中已经将品质从小到大配好
-        if (node.QualityNumCache.TryGetValue(good.Quality, out num))//如果有这个品质
+        if (node.QualityNumCache.TryGetValue(good.Quality, out requiredCount))//如果有这个品质
         {
             if (node.TotalNumCache[good.Quality] > good.EpicPro.online.Count)//要求的总孔数大于宝器在线孔数
                 return false;
@@ -219,7 +219,7 @@ public class ConfigTreasureAgile : ScriptableObject, INodeData<TreasureAgileNode
                     internalCount++;
                 }
             }
-            return internalCount >= num;
+            return internalCount >= requiredCount;
         }
         return false;
     }
