@@ -201,8 +201,8 @@ public class DiscountPack : MonoBehaviour {
 
         // Size of the first row for five or more goods. For example, 5 goods give ceil(2.5) = 3 on
         // top and 2 below.
-        float num = goodsInfo.Length / 2.0f;
-        int num1 =  (int)System.Math.Ceiling(num);
+        float halfCount = goodsInfo.Length / 2.0f;
+        int topRowCount =  (int)System.Math.Ceiling(halfCount);
 		for (int i = 0; i < goodsInfo.Length; i++)
 		{
             GameObject item = null;
@@ -224,7 +224,7 @@ public class DiscountPack : MonoBehaviour {
                         break;
                     }
                 default://数量大于4道具才开始拆行
-                    if (i < num1)
+                    if (i < topRowCount)
                         item = UIUtility.AddCell(objCell, content);
                     else
                         item = UIUtility.AddCell(objCell, content1);
