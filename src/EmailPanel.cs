@@ -174,8 +174,8 @@ public class EmailPanel : MonoBehaviour
             }
         }
         //左边信件侧边栏满满信息总量
-        int num = MailDataFromServer != null ? MailDataFromServer.Count : 0;
-        MailNum.text = string.Format("{0}/{1}", num, NumMax);
+        int mailCount = MailDataFromServer != null ? MailDataFromServer.Count : 0;
+        MailNum.text = string.Format("{0}/{1}", mailCount, NumMax);
 
         //处理邮件显示
         if (MailDataFromServer != null && MailDataFromServer.Count > 0)
