@@ -1038,19 +1038,19 @@ public class EquipScoreMgr
         {
             if (goodNode.ToOccupation == 0 || goodNode.ToOccupation == 2)
             {
-                if (gd.newBaseProperty.baseProperty.ContainsKey(3))
+                if (gd.newBaseProperty.baseProperty.ContainsKey((int)ExtPropIndexesBaseEquip.MaxAttack))
                 {
-                    zhuijiaV = gd.newBaseProperty.baseProperty[3].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
-                    zhuijiaV2 = gd.newBaseProperty.baseProperty[2].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV2 = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
                     temp = PlayerInfo.GetStrName(ExtPropIndexesBaseEquip.Attack);
                 }
             }
             if (goodNode.ToOccupation == 1 || goodNode.ToOccupation == 3)
             {
-                if (gd.newBaseProperty.baseProperty.ContainsKey(5))
+                if (gd.newBaseProperty.baseProperty.ContainsKey((int)ExtPropIndexesBaseEquip.MaxMAttack))
                 {
-                    zhuijiaV = gd.newBaseProperty.baseProperty[5].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
-                    zhuijiaV2 = gd.newBaseProperty.baseProperty[4].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxMAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV2 = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinMAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
                     temp = PlayerInfo.GetStrName(ExtPropIndexesBaseEquip.MAttack);
                 }
             }
@@ -1059,9 +1059,9 @@ public class EquipScoreMgr
         // Categories 0 to 5, 23 and 24 use the HP rate on key 6.
         if ((type >= 0 && type <= 5) || type == 23 || type == 24)
         {
-            if (gd.newBaseProperty.baseProperty.ContainsKey(6))
+            if (gd.newBaseProperty.baseProperty.ContainsKey((int)ExtPropIndexesBaseEquip.MaxLifeV))
             {
-                zhuijiaV = gd.newBaseProperty.baseProperty[6].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaHPs[specifiedLevel]);
+                zhuijiaV = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxLifeV].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaHPs[specifiedLevel]);
                 temp = PlayerInfo.GetStrName(ExtPropIndexesBaseEquip.MaxLifeV);
             }
         }
