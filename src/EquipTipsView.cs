@@ -311,16 +311,16 @@ public class EquipTipsView : MonoBehaviour
 
 	private void GetTextOnly(string str, EquipTipsView.CompareEnum result = EquipTipsView.CompareEnum.none)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._textOnly);
-		gameObject.transform.SetParent(this._textContainer);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		this._tempObjList.Add(gameObject);
-		UnityEngine.UI.Text label = gameObject.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+		GameObject row = UnityEngine.Object.Instantiate<GameObject>(this._textOnly);
+		row.transform.SetParent(this._textContainer);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		this._tempObjList.Add(row);
+		UnityEngine.UI.Text label = row.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
 		label.text = str;
-		RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
-		Vector2 sizeDelta = gameObject.GetComponent<RectTransform>().sizeDelta;
+		RectTransform rectTransform = row.GetComponent<RectTransform>();
+		Vector2 sizeDelta = row.GetComponent<RectTransform>().sizeDelta;
 		// Row height follows the wrapped text plus 6 units of padding. GetHeightDelta reads this
 		// sizeDelta, so it must be set here.
 		rectTransform.sizeDelta = new Vector2(sizeDelta.x, label.GetComponent<UnityEngine.UI.Text>().preferredHeight + 6f);
@@ -328,7 +328,7 @@ public class EquipTipsView : MonoBehaviour
 		{
 		case EquipTipsView.CompareEnum.up:
 		{
-			GameObject arrowUp = UIUtility.AddCell(this._arrowImg, gameObject.transform);
+			GameObject arrowUp = UIUtility.AddCell(this._arrowImg, row.transform);
 			// The arrow sits 20 units past the end of the text, measured from the label's own x.
 			arrowUp.transform.localPosition = new Vector3(label.transform.localPosition.x + label.GetComponent<UnityEngine.UI.Text>().preferredWidth + 20f, 0f, 0f);
 			spriteLoaderExt.LoadSprite(arrowUp.GetComponent<UnityEngine.UI.Image>(), "spineCommon", "new_common_jtl", true, null, false);
@@ -337,7 +337,7 @@ public class EquipTipsView : MonoBehaviour
 		}
 		case EquipTipsView.CompareEnum.down:
 		{
-			GameObject arrowDown = UIUtility.AddCell(this._arrowImg, gameObject.transform);
+			GameObject arrowDown = UIUtility.AddCell(this._arrowImg, row.transform);
 			arrowDown.transform.localPosition = new Vector3(label.transform.localPosition.x + label.GetComponent<UnityEngine.UI.Text>().preferredWidth + 20f, 0f, 0f);
 			spriteLoaderExt.LoadSprite(arrowDown.GetComponent<UnityEngine.UI.Image>(), "spineCommon", "new_common_jth", true, null, false);
 			// The down arrow uses its own sprite and is also rotated 180 degrees.
@@ -349,46 +349,46 @@ public class EquipTipsView : MonoBehaviour
 
 	private void GetTitelText(string str)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._titelText);
-		gameObject.transform.SetParent(this._textContainer);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		this._tempObjList.Add(gameObject);
-		UnityEngine.UI.Text component = gameObject.transform.Find("TitelText").GetComponent<UnityEngine.UI.Text>();
-		component.text = str;
+		GameObject row = UnityEngine.Object.Instantiate<GameObject>(this._titelText);
+		row.transform.SetParent(this._textContainer);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		this._tempObjList.Add(row);
+		UnityEngine.UI.Text titleText = row.transform.Find("TitelText").GetComponent<UnityEngine.UI.Text>();
+		titleText.text = str;
 	}
 
 	private void GetTextWithPic(string str)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._textWithPic);
-		gameObject.transform.SetParent(this._textContainer);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		this._tempObjList.Add(gameObject);
-		UnityEngine.UI.Text component = gameObject.transform.Find("EntryText").GetComponent<UnityEngine.UI.Text>();
-		component.text = str;
+		GameObject row = UnityEngine.Object.Instantiate<GameObject>(this._textWithPic);
+		row.transform.SetParent(this._textContainer);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		this._tempObjList.Add(row);
+		UnityEngine.UI.Text entryText = row.transform.Find("EntryText").GetComponent<UnityEngine.UI.Text>();
+		entryText.text = str;
         // The text rect is sized first so preferredHeight reflects the final text. The row is then
         // given 2 extra units.
-        component.GetComponent<RectTransform>().sizeDelta = new Vector2 (component.GetComponent<RectTransform>().sizeDelta.x, component.GetComponent<UnityEngine.UI.Text>().preferredHeight);
-		gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(gameObject.GetComponent<RectTransform>().sizeDelta.x, component.GetComponent<UnityEngine.UI.Text>().preferredHeight + 2f);
+        entryText.GetComponent<RectTransform>().sizeDelta = new Vector2 (entryText.GetComponent<RectTransform>().sizeDelta.x, entryText.GetComponent<UnityEngine.UI.Text>().preferredHeight);
+		row.GetComponent<RectTransform>().sizeDelta = new Vector2(row.GetComponent<RectTransform>().sizeDelta.x, entryText.GetComponent<UnityEngine.UI.Text>().preferredHeight + 2f);
 	}
 
 	private void GetGemBoxWithPic(List<HoleState> allHoles)
 	{
 		List<int> list = new List<int>();
         SmithyView_InlayGem.GetIndexList(allHoles, ref list);
-		GameObject gameObject;
-		gameObject = UIUtility.AddCell(this._textGemBox, this._textContainer);
-		this._tempObjList.Add(gameObject);
-		UnityEngine.UI.Text boxText = gameObject.transform.Find("Box").GetComponent<UnityEngine.UI.Text>();
-		GameObject firstChild = gameObject.transform.GetChild(0).gameObject;
+		GameObject gemBox;
+		gemBox = UIUtility.AddCell(this._textGemBox, this._textContainer);
+		this._tempObjList.Add(gemBox);
+		UnityEngine.UI.Text boxText = gemBox.transform.Find("Box").GetComponent<UnityEngine.UI.Text>();
+		GameObject firstChild = gemBox.transform.GetChild(0).gameObject;
 		// Iterates over every child of the box, so the Box text node at child 0 is treated as a
 		// slot too.
-		for (int i = 0; i < gameObject.transform.childCount; i++)
+		for (int i = 0; i < gemBox.transform.childCount; i++)
 		{
-			GameObject slot = gameObject.transform.GetChild(i).gameObject;
+			GameObject slot = gemBox.transform.GetChild(i).gameObject;
 			if (i < allHoles.Count)
 			{
                 // Slots are filled in the order given by GetIndexList, not in the raw hole order.
@@ -415,54 +415,54 @@ public class EquipTipsView : MonoBehaviour
     /// 获取装备套装属性框
     /// </summary>
     private void GetEquipSetWithPic(List<int> allEquipSetIndex, List<int> equipSetIndex) {
-        GameObject gameObject;
-        gameObject = UIUtility.AddCell(this._textEquipSetBox, this._textContainer);
-        this._tempObjList.Add(gameObject);
-        int childCount = gameObject.transform.childCount;
+        GameObject equipSetBox;
+        equipSetBox = UIUtility.AddCell(this._textEquipSetBox, this._textContainer);
+        this._tempObjList.Add(equipSetBox);
+        int childCount = equipSetBox.transform.childCount;
         for (int i = 0; i < childCount; i++) {
-            gameObject.transform.GetChild(i).gameObject.SetActive(false);
+            equipSetBox.transform.GetChild(i).gameObject.SetActive(false);
         }
 
         // Every slot that belongs to the set is shown at half opacity first. The worn pieces are
         // then raised to full opacity, so that pass must come second.
         for (int i = 0; i < allEquipSetIndex.Count; i++) {
-            gameObject.transform.GetChild(allEquipSetIndex[i]).gameObject.SetActive(true);
-            gameObject.transform.GetChild(allEquipSetIndex[i]).GetComponent<CanvasGroup>().alpha = 0.5f;
+            equipSetBox.transform.GetChild(allEquipSetIndex[i]).gameObject.SetActive(true);
+            equipSetBox.transform.GetChild(allEquipSetIndex[i]).GetComponent<CanvasGroup>().alpha = 0.5f;
         }
         for (int i = 0; i < equipSetIndex.Count; i++) {
-            gameObject.transform.GetChild(equipSetIndex[i]).GetComponent<CanvasGroup>().alpha = 1f;
+            equipSetBox.transform.GetChild(equipSetIndex[i]).GetComponent<CanvasGroup>().alpha = 1f;
         }
     }
 
 	private void GetStatsContent(GoodsData good)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._StarsContent);
-		gameObject.transform.SetParent(this._textContainer);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		this._tempObjList.Add(gameObject);
+		GameObject row = UnityEngine.Object.Instantiate<GameObject>(this._StarsContent);
+		row.transform.SetParent(this._textContainer);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		this._tempObjList.Add(row);
 		GameGlobal.EquipForgeInfo equipForgeInfo = GameGlobal.CalEquipForgeInfo(good);
-		UnityEngine.UI.Image component = gameObject.transform.Find("Stars").GetComponent<UnityEngine.UI.Image>();
+		UnityEngine.UI.Image starsImage = row.transform.Find("Stars").GetComponent<UnityEngine.UI.Image>();
 		// A negative forge level leaves the star image as it is in the template.
 		if (good.Forge_level >= 0)
 		{
-			GlobalMethod.SetForgeStarSprite(component, equipForgeInfo.Starlevel1, equipForgeInfo.Starlevel2);
+			GlobalMethod.SetForgeStarSprite(starsImage, equipForgeInfo.Starlevel1, equipForgeInfo.Starlevel2);
 		}
 	}
 
 	private void GetFumoContent(GoodsData good)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._fumoContent);
-		gameObject.transform.SetParent(this._textContainer);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		this._tempObjList.Add(gameObject);
+		GameObject row = UnityEngine.Object.Instantiate<GameObject>(this._fumoContent);
+		row.transform.SetParent(this._textContainer);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		this._tempObjList.Add(row);
 		GameGlobal.EquipForgeInfo equipForgeInfo = GameGlobal.CalEquipForgeInfo(good);
-		UnityEngine.UI.Slider slider = gameObject.transform.Find("Slider").GetComponent<UnityEngine.UI.Slider>();
-		UnityEngine.UI.Text sliderText = gameObject.transform.Find("Slider/SliderText").GetComponent<UnityEngine.UI.Text>();
-		UnityEngine.UI.Text additionalText = gameObject.transform.Find("Additional_attributes").GetComponent<UnityEngine.UI.Text>();
+		UnityEngine.UI.Slider slider = row.transform.Find("Slider").GetComponent<UnityEngine.UI.Slider>();
+		UnityEngine.UI.Text sliderText = row.transform.Find("Slider/SliderText").GetComponent<UnityEngine.UI.Text>();
+		UnityEngine.UI.Text additionalText = row.transform.Find("Additional_attributes").GetComponent<UnityEngine.UI.Text>();
 		int maxZhuijiaLevelByGoodsData = GameGlobal.GetMaxZhuijiaLevelByGoodsData(good);
 		int percent = (int)EquipScoreMgr.Share.GetPercentOfPropLev(good);
 		sliderText.text = string.Format("{0}/{1}", good.AppendPropLev, maxZhuijiaLevelByGoodsData);
@@ -474,12 +474,12 @@ public class EquipTipsView : MonoBehaviour
 
 	private void GetSpaceContent()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._SpaceComponent);
-		gameObject.transform.SetParent(this._textContainer);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		this._tempObjList.Add(gameObject);
+		GameObject row = UnityEngine.Object.Instantiate<GameObject>(this._SpaceComponent);
+		row.transform.SetParent(this._textContainer);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		this._tempObjList.Add(row);
 	}
 
 	private void OnDisable()
@@ -713,9 +713,9 @@ public class EquipTipsView : MonoBehaviour
 		// right away keeps it out of this pass's height sum.
 		while (this._tempObjList.Count > 0)
 		{
-			GameObject gameObject = this._tempObjList[0];
-			this._tempObjList.Remove(gameObject);
-			UnityEngine.Object.Destroy(gameObject);
+			GameObject tempObj = this._tempObjList[0];
+			this._tempObjList.Remove(tempObj);
+			UnityEngine.Object.Destroy(tempObj);
 		}
 	}
 
@@ -778,7 +778,7 @@ public class EquipTipsView : MonoBehaviour
 		{
 			// An attack entry at key 2 is shown as a range with key 3, so key 3 must exist
 			// whenever key 2 does. The same pairing holds for keys 4 and 5.
-			if (good.newBaseProperty.baseProperty.ContainsKey(2))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinAttack))
 			{
 				this.GetTextOnly(string.Concat(new string[]
 				{
@@ -787,10 +787,10 @@ public class EquipTipsView : MonoBehaviour
 					">",
 					GameGlobal.GetLang("物理攻击"),
 					"    </color>",
-					string.Format("{0}-{1}{2}", good.newBaseProperty.baseProperty[2].vale, good.newBaseProperty.baseProperty[3].vale, text)
+					string.Format("{0}-{1}{2}", good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinAttack].vale, good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxAttack].vale, text)
 				}), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinAttack));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(4))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
@@ -800,73 +800,73 @@ public class EquipTipsView : MonoBehaviour
 				}), new object[]
 				{
 					GameGlobal.GetLang("魔法攻击"),
-					good.newBaseProperty.baseProperty[4].vale,
-					good.newBaseProperty.baseProperty[5].vale,
+					good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack].vale,
+					good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxMAttack].vale,
 					text
 				}), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(6))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}      </color>{1}{2}"
-				}), GameGlobal.GetLang("生命值"), good.newBaseProperty.baseProperty[6].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV));
+				}), GameGlobal.GetLang("生命值"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(0))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinDefense))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("物理防御"), good.newBaseProperty.baseProperty[0].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinDefense));
+				}), GameGlobal.GetLang("物理防御"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinDefense].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinDefense));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(1))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("魔法防御"), good.newBaseProperty.baseProperty[1].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense));
+				}), GameGlobal.GetLang("魔法防御"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(7))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.HitV))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("物理命中"), good.newBaseProperty.baseProperty[7].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitV));
+				}), GameGlobal.GetLang("物理命中"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.HitV].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitV));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(8))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.Dodge))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("物理躲避"), good.newBaseProperty.baseProperty[8].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.Dodge));
+				}), GameGlobal.GetLang("物理躲避"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.Dodge].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.Dodge));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(9))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("魔法命中"), good.newBaseProperty.baseProperty[9].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic));
+				}), GameGlobal.GetLang("魔法命中"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic));
 			}
-			if (good.newBaseProperty.baseProperty.ContainsKey(10))
+			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge))
 			{
 				this.GetTextOnly(string.Format(string.Concat(new string[]
 				{
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("魔法躲避"), good.newBaseProperty.baseProperty[10].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge));
+				}), GameGlobal.GetLang("魔法躲避"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge));
 			}
 		}
 		this.ShowStars(good, goodNode);
@@ -1118,12 +1118,12 @@ public class EquipTipsView : MonoBehaviour
 		case EquipTipsView.ExtPropIndexesBaseEquip.MinAttack:
 			// Ranges are compared by their min+max sum. Forge totals are computed but never take
 			// part in the comparison.
-			value1 = good_1.newBaseProperty.baseProperty[2].vale + good_1.newBaseProperty.baseProperty[3].vale;
-			value2 = good_2.newBaseProperty.baseProperty[2].vale + good_2.newBaseProperty.baseProperty[3].vale;
+			value1 = good_1.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinAttack].vale + good_1.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxAttack].vale;
+			value2 = good_2.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinAttack].vale + good_2.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxAttack].vale;
 			break;
 		case EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack:
-			value1 = good_1.newBaseProperty.baseProperty[4].vale + good_1.newBaseProperty.baseProperty[5].vale;
-			value2 = good_2.newBaseProperty.baseProperty[4].vale + good_2.newBaseProperty.baseProperty[5].vale;
+			value1 = good_1.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack].vale + good_1.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxMAttack].vale;
+			value2 = good_2.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack].vale + good_2.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxMAttack].vale;
 			break;
 		default:
 			// For the other stats the enum value is also the baseProperty key, so the enum order
