@@ -73,8 +73,7 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
 			// Skips refilling when the count already equals the row count. Rows with a repeated
 			// China key are skipped, so the count stays lower and every init rescans.
@@ -109,7 +108,7 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	/// </summary>
 	public string GetTargetLang(string key)
 	{
-		string text = key.Trim();
+		string translated = key.Trim();
 		NodeLocalicationData node = this.GetNode(key);
 		if (node != null)
 		{
@@ -122,33 +121,33 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 					// null is returned.
 					if (node.ChineseTraditional != string.Empty)
 					{
-						text = node.ChineseTraditional;
+						translated = node.ChineseTraditional;
 					}
 				}
                 if (currentLanguage == "Thai")
 				{
 					if (node.Thai != string.Empty)
 					{
-						text = node.Thai;
+						translated = node.Thai;
 					}
 				}
                 if (currentLanguage == "English")
 				{
 					if (node.English != string.Empty)
 					{
-						text = node.English;
+						translated = node.English;
 					}
 				}
                 if (currentLanguage == "Korean")
 				{
 					if (node.Korean != string.Empty)
 					{
-						text = node.Korean;
+						translated = node.Korean;
 					}
 				}
 			}
 		}
-		return text;
+		return translated;
 	}
 
 	/// <summary>
@@ -157,27 +156,27 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	/// </summary>
 	public string getTargetLangWithId(string key, int id)
 	{
-		string text = key.Trim();
+		string translated = key.Trim();
 		NodeLocalicationData node = this.GetNode(key);
 		if (node != null)
 		{
 			switch (id)
 			{
 			case 2:
-				text = node.ChineseTraditional;
+				translated = node.ChineseTraditional;
 				break;
 			case 3:
-				text = node.Thai;
+				translated = node.Thai;
 				break;
 			case 4:
-				text = node.English;
+				translated = node.English;
 				break;
 			case 5:
-				text = node.Korean;
+				translated = node.Korean;
 				break;
 			}
 		}
-		return text;
+		return translated;
 	}
 
 	/// <summary>
@@ -186,8 +185,7 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	public NodeLocalicationData GetNode(string key)
 	{
 		NodeLocalicationData result = null;
-		string key2 = key.Trim();
-		ConfigLocalicationAtlas.Datas.TryGetValue(key2, out result);
+		ConfigLocalicationAtlas.Datas.TryGetValue(key.Trim(), out result);
 		return result;
 	}
 }
