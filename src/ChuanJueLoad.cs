@@ -44,7 +44,7 @@ public class ChuanJueLoad : MonoBehaviour
         StartCoroutine(Load());
     }
 
-    void OnSceneLoaded(UnityEngine.SceneManagement.Scene arg0, LoadSceneMode arg1)
+    void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
     {
         // A destroyed MonoBehaviour compares equal to null, so a stale subscription returns early.
         if (null == this)
@@ -53,7 +53,7 @@ public class ChuanJueLoad : MonoBehaviour
         }
 
         //今天这玩意被异步LoadScene同时处理，所以回调会被反复触发
-        if (arg0.name != "chuangjue" && null != gameObject)
+        if (scene.name != "chuangjue" && null != gameObject)
         {
             DestroyImmediate(gameObject);
         }
