@@ -422,15 +422,15 @@ public class ChatViewTextItem : MonoBehaviour
             if (cti.ChatType == ChatType.Voice)
             {
                 this.btn_playvoice.gameObject.SetActive(true);
-                string text = GameGlobal.GetLang(cti.TextMsg);
-                text = text.Replace("：", ":");
-                int lengthTagIndex = text.IndexOf("#length#");
-                int translationTagIndex = text.IndexOf("#translation#");
-                this.voiceUrl = text.Substring(0, lengthTagIndex);
-                int voiceLength = int.Parse(text.Substring(lengthTagIndex + 8, translationTagIndex - lengthTagIndex - 8));
+                string voiceMsg = GameGlobal.GetLang(cti.TextMsg);
+                voiceMsg = voiceMsg.Replace("：", ":");
+                int lengthTagIndex = voiceMsg.IndexOf("#length#");
+                int translationTagIndex = voiceMsg.IndexOf("#translation#");
+                this.voiceUrl = voiceMsg.Substring(0, lengthTagIndex);
+                int voiceLength = int.Parse(voiceMsg.Substring(lengthTagIndex + 8, translationTagIndex - lengthTagIndex - 8));
                 this.itemVoiceLength = voiceLength;
                 this.txt_duration.text = voiceLength.ToString() + "''";
-                string emojiFormatText = text.Substring(translationTagIndex + 13);
+                string emojiFormatText = voiceMsg.Substring(translationTagIndex + 13);
                 emojiFormatText = GameChatLogic.GetEmojiFormatText(emojiFormatText, false);
                 emojiFormatText = emojiFormatText.TrimEnd(new char[]
                 {
