@@ -560,7 +560,7 @@ public class EquipTipsView : MonoBehaviour
 			this.GetAppendPropLevStr(good),
 			"</color>"
 		});
-		string text = string.Empty;
+		string levelText = string.Empty;
 		int goodCurLevel = EquipTipsView.GetGoodCurLevel(good, goodNode);
 		if (GlobalMethod.IsEquipGood(goodNode.ID, goodNode))
 		{
@@ -573,14 +573,14 @@ public class EquipTipsView : MonoBehaviour
 		}
 		if (goodCurLevel > GameGlobal.Data.CurrentSession.roleData.Level)
 		{
-			text = "<color=#" + GameGlobal.COLOR_RED + ">" + string.Format(GameGlobal.GetLang("{0}级"), goodCurLevel) + "</color>";
+			levelText = "<color=#" + GameGlobal.COLOR_RED + ">" + string.Format(GameGlobal.GetLang("{0}级"), goodCurLevel) + "</color>";
 		}
 		else
 		{
-			text = "<color=#" + GameGlobal.COLOR_WHITE + ">" + string.Format(GameGlobal.GetLang("{0}级"), goodCurLevel) + "</color>";
+			levelText = "<color=#" + GameGlobal.COLOR_WHITE + ">" + string.Format(GameGlobal.GetLang("{0}级"), goodCurLevel) + "</color>";
 		}
 		GlobalMethod.AsynLoadSprite(this._equipIcon, "goods", goodNode.IconCode, false);
-		this._equipNeedLevel.text = text;
+		this._equipNeedLevel.text = levelText;
 		if (good.Forge_level > 0)
 		{
 			this._equipForgeLevel.text = string.Concat(new object[]
@@ -750,10 +750,10 @@ public class EquipTipsView : MonoBehaviour
 				forgeTotal += forgeProp;
 			}
 		}
-		string text = string.Empty;
+		string forgeText = string.Empty;
 		if (forgeTotal > 0)
 		{
-			text = string.Concat(new object[]
+			forgeText = string.Concat(new object[]
 			{
 				"+<color=#",
 				GameGlobal.COLOR_GREEN,
@@ -787,7 +787,7 @@ public class EquipTipsView : MonoBehaviour
 					">",
 					GameGlobal.GetLang("物理攻击"),
 					"    </color>",
-					string.Format("{0}-{1}{2}", good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinAttack].vale, good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxAttack].vale, text)
+					string.Format("{0}-{1}{2}", good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinAttack].vale, good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxAttack].vale, forgeText)
 				}), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinAttack));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack))
@@ -802,7 +802,7 @@ public class EquipTipsView : MonoBehaviour
 					GameGlobal.GetLang("魔法攻击"),
 					good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack].vale,
 					good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxMAttack].vale,
-					text
+					forgeText
 				}), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinMAttack));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV))
@@ -812,7 +812,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}      </color>{1}{2}"
-				}), GameGlobal.GetLang("生命值"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV));
+				}), GameGlobal.GetLang("生命值"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MaxLifeV));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinDefense))
 			{
@@ -821,7 +821,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("物理防御"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinDefense].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinDefense));
+				}), GameGlobal.GetLang("物理防御"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinDefense].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinDefense));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense))
 			{
@@ -830,7 +830,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("魔法防御"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense));
+				}), GameGlobal.GetLang("魔法防御"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MinMDefense));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.HitV))
 			{
@@ -839,7 +839,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("物理命中"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.HitV].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitV));
+				}), GameGlobal.GetLang("物理命中"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.HitV].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitV));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.Dodge))
 			{
@@ -848,7 +848,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("物理躲避"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.Dodge].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.Dodge));
+				}), GameGlobal.GetLang("物理躲避"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.Dodge].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.Dodge));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic))
 			{
@@ -857,7 +857,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("魔法命中"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic));
+				}), GameGlobal.GetLang("魔法命中"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.HitVMagic));
 			}
 			if (good.newBaseProperty.baseProperty.ContainsKey((int)EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge))
 			{
@@ -866,7 +866,7 @@ public class EquipTipsView : MonoBehaviour
 					"<color=#",
 					GameGlobal.COLOR_BLUE,
 					">{0}    </color>{1}{2}"
-				}), GameGlobal.GetLang("魔法躲避"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge].vale, text), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge));
+				}), GameGlobal.GetLang("魔法躲避"), good.newBaseProperty.baseProperty[(int)EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge].vale, forgeText), this.BaseAttCompare(good, goodToCompare, EquipTipsView.ExtPropIndexesBaseEquip.MagicDodge));
 			}
 		}
 		this.ShowStars(good, goodNode);
