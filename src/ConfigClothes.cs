@@ -279,13 +279,13 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 	}
 	public string GetByCategoryName(int categoryID)
 	{
-		string text;
-		this.ClotheCategoriyNameDic.TryGetValue(categoryID, out text);
-		if (text == null)
+		string categoryName;
+		this.ClotheCategoriyNameDic.TryGetValue(categoryID, out categoryName);
+		if (categoryName == null)
 		{
-			text = string.Empty;
+			categoryName = string.Empty;
 		}
-		return text;
+		return categoryName;
 	}
 	public bool CheckGoodIsClothes(int goodsID)
 	{
