@@ -133,11 +133,11 @@ public class DBBufferBox: NKMonoBehaviour {
         // Any new press closes the panel unless it lands on an object named "NOTIMG" or on the
         // face plate itself; a press over no UI also closes it.
         if ((Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))) {
-            GameObject gameObject = UIUtility.GetOverUIObj();
-            if (null == gameObject) {
+            GameObject pressedObj = UIUtility.GetOverUIObj();
+            if (null == pressedObj) {
                 bufferContent.gameObject.SetActive(false);
             } else {
-                if (gameObject.name != "NOTIMG" && gameObject.name != "BufferFacePlate") {
+                if (pressedObj.name != "NOTIMG" && pressedObj.name != "BufferFacePlate") {
                     bufferContent.gameObject.SetActive(false);
                 }
             }
