@@ -132,10 +132,10 @@ public class DamageUI : MonoBehaviour {
         {
             return;
         }
-        GameObject trans = GameUtility.FindGameObjectByName(go, "Hiteffect");
+        GameObject hitEffect = GameUtility.FindGameObjectByName(go, "Hiteffect");
         Vector3 tempPos = go.transform.position;
-        if (trans != null)
-            tempPos = trans.transform.position;
+        if (hitEffect != null)
+            tempPos = hitEffect.transform.position;
         // Projects the world point to the screen and then back through the UI camera, so the
         // number lands over the target whatever the canvas scale is. The old local z is restored
         // so draw order is kept.
