@@ -11,8 +11,7 @@ public class AndroidPermissionMgr
 
     public static bool CheckPermissionGranted(string permissoin)
     {
-        bool result = SDKManager.CheckAndroidPermission(permissoin);
-        return result;
+        return SDKManager.CheckAndroidPermission(permissoin);
     }
 
     /// <summary>
