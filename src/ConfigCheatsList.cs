@@ -73,7 +73,6 @@ public class ConfigCheatsList : ScriptableObject, INodeData<NodeCheatsList>, ICo
 	/// </summary>
 	public Dictionary<int, NodeCheatsList> GetGoodsList()
 	{
-		Dictionary<int, NodeCheatsList> dictionary = new Dictionary<int, NodeCheatsList>(this.baodianlistDict);
-		return dictionary;
+		return new Dictionary<int, NodeCheatsList>(this.baodianlistDict);
 	}
 }
