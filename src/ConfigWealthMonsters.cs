@@ -157,13 +157,11 @@ public class ConfigWealthMonsters : ScriptableObject, INodeData<ConfigPublicItem
     /// </summary>
     public string GetBackStringCaiDuBossByConfig(string xmlNumber)
     {
-        string testStr = GameGlobal.GetXElementAttributeStr(CaiDuBossInfo, xmlNumber, string.Empty);
-        return testStr;
+        return GameGlobal.GetXElementAttributeStr(CaiDuBossInfo, xmlNumber, string.Empty);
     }
     public int GetBackIntCaiDuBossByConfig(string xmlNumber)
     {
-        int testStr = GameGlobal.GetXElementAttributeInt(CaiDuBossInfo, xmlNumber, -1);
-        return testStr;
+        return GameGlobal.GetXElementAttributeInt(CaiDuBossInfo, xmlNumber, -1);
     }
     /// <summary>
     /// Runs in two phases. Outside play mode, the first public item's Monsters children are parsed
