@@ -140,8 +140,7 @@ public class ConfigNPCs : UnityEngine.ScriptableObject, INodeData<NPCInfoNode>, 
         {
             return string.Empty;
         }
-        string tempSound = vo.PlaySound;
-        return tempSound;
+        return vo.PlaySound;
     }
     public float GetNPCSoundIntervalByID(int npcID)
     {
@@ -150,8 +149,7 @@ public class ConfigNPCs : UnityEngine.ScriptableObject, INodeData<NPCInfoNode>, 
         {
             return 0;
         }
-        float tempSoundInterval = vo.Interval;
-        return tempSoundInterval;
+        return vo.Interval;
     }
     public int GetNPCMapCode(int npcID)
     {
@@ -161,7 +159,6 @@ public class ConfigNPCs : UnityEngine.ScriptableObject, INodeData<NPCInfoNode>, 
             // An unknown NPC returns -1, not 0.
             return -1;
         }
-        int mapCode = vo.MapCode;
-        return mapCode;
+        return vo.MapCode;
     }
 }
