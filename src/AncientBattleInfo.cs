@@ -135,17 +135,16 @@ public class AncientBattleInfo : MonoBehaviour
                 break;
             case SceneUIClasses.WorldBoss:
                 GlobalMethod.PlayUISound("ui_1", "ui");
-                 string[] arrays = new string[]
+                 string[] buttonNames = new string[]
                  {
                      GameGlobal.GetLang("取消"),
                      GameGlobal.GetLang("确定"),
                  };
                  string title = GameGlobal.GetLang("提示");
                  string message = GameGlobal.GetLang("即将离开副本，是否继续");
-                 string[] btn說明 = arrays;
                  // Button index 1 is Cancel and does nothing; 2 is Confirm. Leaving is refused
                  // while following a team.
-                 HintMsgView.ShowMessageBox(title, message, btn說明, delegate(int i)
+                 HintMsgView.ShowMessageBox(title, message, buttonNames, delegate(int i)
                  {
                      switch (i)
                      {
