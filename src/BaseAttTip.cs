@@ -278,15 +278,14 @@ public class BaseAttTip : MonoBehaviour
             return;
         }
         int occupation = GameGlobal.Data.roleData.Occupation;
-        GoodsData goodsAll = gd;
         GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(gd.GoodsID);
-        double score_Base = EquipScoreMgr.Share.GetScore_Base(goodsAll, 1f);
-        double forgeScore = EquipScoreMgr.Share.GetForgeScore(goodsAll);
-        double allAddMagicValue = EquipScoreMgr.Share.GetAllAddMagicValue(goodsAll);
+        double score_Base = EquipScoreMgr.Share.GetScore_Base(gd, 1f);
+        double forgeScore = EquipScoreMgr.Share.GetForgeScore(gd);
+        double allAddMagicValue = EquipScoreMgr.Share.GetAllAddMagicValue(gd);
         double baseAtkV = EquipScoreMgr.Share.GetBaseAtkV(score_Base, occupation, goodsXmlNodeByID.Categoriy);
-        double maxBaseScore = this.getMaxBaseScore(goodsAll, 1f, baseAtkV);
+        double maxBaseScore = this.getMaxBaseScore(gd, 1f, baseAtkV);
         double baseHpV = EquipScoreMgr.Share.GetBaseHpV(score_Base, occupation, goodsXmlNodeByID.Categoriy);
-        double qualityScore = EquipScoreMgr.Share.GetScore_3(goodsAll, baseAtkV, baseHpV);
+        double qualityScore = EquipScoreMgr.Share.GetScore_3(gd, baseAtkV, baseHpV);
         double gemScore = EquipScoreMgr.Share.GetScore_4(gd);
         double ratio = DataTableManager.Get<ConfigEquilscore>().GetRatio(goodsXmlNodeByID.ToOccupation, goodsXmlNodeByID.Categoriy);
         // Both current and best base score add the same qualityScore term and are scaled by the
