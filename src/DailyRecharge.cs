@@ -175,13 +175,13 @@ public class DailyRecharge : MonoBehaviour
         // Tiers whose id is not in rewardList (unclaimed) come before claimed ones. Within each
         // group they are ordered by ascending costNum.
         accumulateData.Sort(delegate (DailyRechargeData x, DailyRechargeData y) {
-            bool nox = false;
-            bool yx = false;
+            bool xClaimed = false;
+            bool yClaimed = false;
             for (int i = 0; i < rewardList.Count; i++)
             {
                 if (rewardList[i] == x.id)
                 {
-                    nox = true;
+                    xClaimed = true;
                     break;
                 }
             }
@@ -190,19 +190,19 @@ public class DailyRecharge : MonoBehaviour
             {
                 if (rewardList[i] == y.id)
                 {
-                    yx = true;
+                    yClaimed = true;
                     break;
                 }
             }
-            if (!nox && yx)
+            if (!xClaimed && yClaimed)
             {
                 return -1;
             }
-            else if (nox && !yx)
+            else if (xClaimed && !yClaimed)
             {
                 return 1;
             }
-            else if (nox && yx)
+            else if (xClaimed && yClaimed)
             {
                 return x.costNum.CompareTo(y.costNum);
             }
