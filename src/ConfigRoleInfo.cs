@@ -70,15 +70,15 @@ public class ConfigRoleInfo : UnityEngine.ScriptableObject, INodeData<NodeRoleIn
             return;
         }
 
-        NodeRoleInfo frh = null;
+        NodeRoleInfo roleInfo = null;
         for (int i = 0; i < NodeList.Length; i++)
         {
-            frh = NodeList[i];
-            if (Datas.ContainsKey(frh.ID))
+            roleInfo = NodeList[i];
+            if (Datas.ContainsKey(roleInfo.ID))
             {
-                NKDebugTool.LogError("存在相同键值，key:" + frh.ID);
+                NKDebugTool.LogError("存在相同键值，key:" + roleInfo.ID);
             }
-            Datas[frh.ID] = frh;
+            Datas[roleInfo.ID] = roleInfo;
         }
 
 
