@@ -127,9 +127,9 @@ public class EquipScoreMgr
     /// <returns></returns>
     public int GetEquipScore(GoodsData gd, bool bUseSub = false)
     {
-        // Holds the resolved occupation, not a score. It stays 0 when otherOccupation is -1 and no
+        // The resolved occupation. It stays 0 when otherOccupation is -1 and no
         // role exists.
-        int value = 0;
+        int occupation = 0;
 
         if (gd == null)
         {
@@ -152,24 +152,24 @@ public class EquipScoreMgr
                     {
                         if (itemGoodsData.Id == gd.Id)
                         {
-                            value = otherRoleDataSelect.Occupation;
+                            occupation = otherRoleDataSelect.Occupation;
                             getOc = false;
                         }
                     }
                     if (getOc)
                     {
-                        value = GameGlobal.Data.roleData.Occupation;
+                        occupation = GameGlobal.Data.roleData.Occupation;
                     }
                 }
                 else
                 {
-                    value = GameGlobal.Data.roleData.Occupation;
+                    occupation = GameGlobal.Data.roleData.Occupation;
                 }
             }
         }
         else
         {
-            value = otherOccupation;
+            occupation = otherOccupation;
         }
 
         // The flag is instance state read deep inside the scoring helpers, so it has to be set
@@ -246,8 +246,8 @@ public class EquipScoreMgr
         double score_base = GetScore_Base(currentGoodsData, 1);
         // Example: score_base 1000, part percent 0.2, BaseValuePercent 0.5, attack percent 0.6
         // gives 1000 / 0.2 / 0.5 * 0.6 = 6000.
-        double base_atk = GetBaseAtkV(score_base, value, goodNode.Categoriy); //计算基准主属性攻击（按照装备选择的职业）  100%萬分比
-        double base_hp = GetBaseHpV(score_base, value, goodNode.Categoriy);   //计算基准主属性防御（按照装备选择的职业）  100%萬分比
+        double base_atk = GetBaseAtkV(score_base, occupation, goodNode.Categoriy); //计算基准主属性攻击（按照装备选择的职业）  100%萬分比
+        double base_hp = GetBaseHpV(score_base, occupation, goodNode.Categoriy);   //计算基准主属性防御（按照装备选择的职业）  100%萬分比
 
         // Special property score; percent-type properties scale with base_atk or base_hp.
         double score3 = GetScore_3(currentGoodsData, base_atk, base_hp);
