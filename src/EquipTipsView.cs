@@ -662,10 +662,10 @@ public class EquipTipsView : MonoBehaviour
 		{
 			for (int j = 0; j < good.HoleStates.Count; j++)
 			{
-				HoleState holeState2 = good.HoleStates[j];
-				if (holeState2.State == 1)
+				HoleState holeState = good.HoleStates[j];
+				if (holeState.State == 1)
 				{
-					int gemBaseValue = GlobalMethod.GetGemBaseValue(goodNode, holeState2.StoneId, 35);
+					int gemBaseValue = GlobalMethod.GetGemBaseValue(goodNode, holeState.StoneId, 35);
 					reduceLevel += gemBaseValue;
 				}
 			}
