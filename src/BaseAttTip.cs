@@ -66,27 +66,27 @@ public class BaseAttTip : MonoBehaviour
         {
             this._rectTransformPool.Clear();
         }
-        GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(data.GoodsID);
-        if (goodsXmlNodeByID != null)
+        GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(data.GoodsID);
+        if (goodNode != null)
         {
-            this.AddAttributeItem(GameGlobal.GetLang("原始等级要求") + ": " + goodsXmlNodeByID.needLevel);
-            if (goodsXmlNodeByID.ToOccupation == -1)
+            this.AddAttributeItem(GameGlobal.GetLang("原始等级要求") + ": " + goodNode.needLevel);
+            if (goodNode.ToOccupation == -1)
             {
                 this.AddAttributeItem(GameGlobal.GetLang("职业要求") + ": " + GameGlobal.GetLang("通用"));
             }
             else
             {
-                this.AddAttributeItem(GameGlobal.GetLang("职业要求") + ": " + GameGlobal.GetLang(this.OccupationNames[goodsXmlNodeByID.ToOccupation]));
+                this.AddAttributeItem(GameGlobal.GetLang("职业要求") + ": " + GameGlobal.GetLang(this.OccupationNames[goodNode.ToOccupation]));
             }
             // Magic weapons show only maximum attribute counts; other items show reachable stats
             // and scores.
             if (MagicWeaponManager.Instance.IsMagicWeapon(data.GoodsID))
             {
-                this.SetFabaoPropAtt(data, goodsXmlNodeByID);
+                this.SetFabaoPropAtt(data, goodNode);
             }
             else
             {
-                this.SetBaseAtt(data, goodsXmlNodeByID);
+                this.SetBaseAtt(data, goodNode);
                 this.SetScoreInfo(data);
             }
         }
@@ -278,16 +278,16 @@ public class BaseAttTip : MonoBehaviour
             return;
         }
         int occupation = GameGlobal.Data.roleData.Occupation;
-        GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(gd.GoodsID);
+        GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(gd.GoodsID);
         double score_Base = EquipScoreMgr.Share.GetScore_Base(gd, 1f);
         double forgeScore = EquipScoreMgr.Share.GetForgeScore(gd);
         double allAddMagicValue = EquipScoreMgr.Share.GetAllAddMagicValue(gd);
-        double baseAtkV = EquipScoreMgr.Share.GetBaseAtkV(score_Base, occupation, goodsXmlNodeByID.Categoriy);
+        double baseAtkV = EquipScoreMgr.Share.GetBaseAtkV(score_Base, occupation, goodNode.Categoriy);
         double maxBaseScore = this.getMaxBaseScore(gd, 1f, baseAtkV);
-        double baseHpV = EquipScoreMgr.Share.GetBaseHpV(score_Base, occupation, goodsXmlNodeByID.Categoriy);
+        double baseHpV = EquipScoreMgr.Share.GetBaseHpV(score_Base, occupation, goodNode.Categoriy);
         double qualityScore = EquipScoreMgr.Share.GetScore_3(gd, baseAtkV, baseHpV);
         double gemScore = EquipScoreMgr.Share.GetScore_4(gd);
-        double ratio = DataTableManager.Get<ConfigEquilscore>().GetRatio(goodsXmlNodeByID.ToOccupation, goodsXmlNodeByID.Categoriy);
+        double ratio = DataTableManager.Get<ConfigEquilscore>().GetRatio(goodNode.ToOccupation, goodNode.Categoriy);
         // Both current and best base score add the same qualityScore term and are scaled by the
         // per-class, per-category ratio before truncation.
         string msg = string.Format(GameGlobal.GetLang("基础评分: {0}/{1}"), (int)((score_Base + qualityScore) * ratio), (int)((maxBaseScore + qualityScore) * ratio));
@@ -312,14 +312,14 @@ public class BaseAttTip : MonoBehaviour
     /// </summary>
     private double getMaxBaseScore(GoodsData currentGoodsData, float basePercent, double baseAtkV)
     {
-        GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(currentGoodsData.GoodsID);
+        GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(currentGoodsData.GoodsID);
         GoodsData goodsData = new GoodsData();
         goodsData.GoodsID = currentGoodsData.GoodsID;
         goodsData.EpicPro = currentGoodsData.EpicPro;
         goodsData.AppendPropLev = currentGoodsData.AppendPropLev;
         goodsData.newBaseProperty = new BaseProAgile();
         goodsData.newBaseProperty.baseProperty = new Dictionary<int, ProAgile>();
-        foreach (Match match in BaseAttTip.propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
+        foreach (Match match in BaseAttTip.propMinAndMax.Matches(goodNode.BaseEquipProps))
         {
             int propId = int.Parse(match.Groups[1].Value);
             ProAgile value = null;
