@@ -150,11 +150,11 @@ public class ChatViewTextItem : MonoBehaviour
             });
             int goodsID = int.Parse(dataTempArr[1]);
             GoodsData goodsData = GlobalMethod.GetDummyGoodsDataMu(goodsID, 0, 0, 0, 0, 0, 1, 0, null, "1900-01-01 12:00:00", "1900-01-01 12:00:00", 0L);
-            GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodsID);
-            if (goodsXmlNodeByID.Categoriy <= 25)
+            GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodsID);
+            if (goodNode.Categoriy <= 25)
             {
                 Dictionary<int, ProAgile> baseDic = new Dictionary<int, ProAgile>();
-                foreach (Match x in BaseAttTip.propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
+                foreach (Match x in BaseAttTip.propMinAndMax.Matches(goodNode.BaseEquipProps))
                 {
                     ProAgile item = new ProAgile
                     {
