@@ -496,10 +496,10 @@ public class EquipTipsView : MonoBehaviour
 		base.gameObject.SetActive(true);
 		this.Down.SetActive(true);
 		this.ClearTempList();
-		GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(good.GoodsID);
-		this.SetHeadValues(good, goodsXmlNodeByID);
-		this.GetScrollValue(good, goodsXmlNodeByID, goodToCompare);
-		this.SetFootValues(good, goodsXmlNodeByID);
+		GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(good.GoodsID);
+		this.SetHeadValues(good, goodNode);
+		this.GetScrollValue(good, goodNode, goodToCompare);
+		this.SetFootValues(good, goodNode);
 		this.SetHeight();
 		this._mid.GetComponent<UnityEngine.UI.ScrollRect>().verticalNormalizedPosition = 1f;
 	}
