@@ -26,7 +26,7 @@ public class ChuanJueLoad : MonoBehaviour
 
     }
 
-    int num = 0;
+    int loadedCount = 0;
     float timeValue;
     /// <summary>
     /// Loading starts in Awake, so the object must be created while MainGame exists, because it is
@@ -44,7 +44,7 @@ public class ChuanJueLoad : MonoBehaviour
         StartCoroutine(Load());
     }
 
-    void OnSceneLoaded(UnityEngine.SceneManagement.Scene arg0, LoadSceneMode arg1)
+    void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
     {
         // A destroyed MonoBehaviour compares equal to null, so a stale subscription returns early.
         if (null == this)
@@ -53,7 +53,7 @@ public class ChuanJueLoad : MonoBehaviour
         }
 
         //今天这玩意被异步LoadScene同时处理，所以回调会被反复触发
-        if (arg0.name != "chuangjue" && null != gameObject)
+        if (scene.name != "chuangjue" && null != gameObject)
         {
             DestroyImmediate(gameObject);
         }
@@ -63,11 +63,11 @@ public class ChuanJueLoad : MonoBehaviour
     {
         if (go != null)
         {
-            num++;
+            loadedCount++;
             // Logs once when every path in pathList2 has loaded. Null results are not counted.
-            if (num == pathList2.Count)
+            if (loadedCount == pathList2.Count)
             {
-                NKDebugTool.Log(num + "+++创角角色加载完毕+++" + (Time.realtimeSinceStartup - timeValue).ToString("F5"));
+                NKDebugTool.Log(loadedCount + "+++创角角色加载完毕+++" + (Time.realtimeSinceStartup - timeValue).ToString("F5"));
             }
         }
     }

@@ -107,20 +107,20 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 			{
 				for (int i = 0; i < item.Child.Length; i++)
 				{
-					ConfigPublicItem configPublicItem2 = item.Child[i];
+					ConfigPublicItem dressItem = item.Child[i];
 					ClothesNode clothesNode = new ClothesNode();
-					clothesNode.ID = configPublicItem2.GetAttributeValue<int>("ID");
-					clothesNode.GoodsId = configPublicItem2.GetAttributeValue<int>("GoodsId");
-					clothesNode.RenewOption = configPublicItem2["RenewOption"];
-					clothesNode.Quality = configPublicItem2.GetAttributeValue<int>("Quality");
-					clothesNode.Level = configPublicItem2.GetAttributeValue<int>("Level");
-					clothesNode.Time = configPublicItem2.GetAttributeValue<int>("Time");
-					clothesNode.Money = configPublicItem2["Money"];
-					clothesNode.Name = configPublicItem2["Name"];
-					clothesNode.Desc = configPublicItem2["Desc"];
-					clothesNode.Icon = configPublicItem2["Icon"];
-					clothesNode.Model = configPublicItem2["Model"];
-					clothesNode.ShopRenew = configPublicItem2["ShopRenew"];
+					clothesNode.ID = dressItem.GetAttributeValue<int>("ID");
+					clothesNode.GoodsId = dressItem.GetAttributeValue<int>("GoodsId");
+					clothesNode.RenewOption = dressItem["RenewOption"];
+					clothesNode.Quality = dressItem.GetAttributeValue<int>("Quality");
+					clothesNode.Level = dressItem.GetAttributeValue<int>("Level");
+					clothesNode.Time = dressItem.GetAttributeValue<int>("Time");
+					clothesNode.Money = dressItem["Money"];
+					clothesNode.Name = dressItem["Name"];
+					clothesNode.Desc = dressItem["Desc"];
+					clothesNode.Icon = dressItem["Icon"];
+					clothesNode.Model = dressItem["Model"];
+					clothesNode.ShopRenew = dressItem["ShopRenew"];
 					this.ClothesXmlNodeList.Add(clothesNode);
 				}
 			}
@@ -128,12 +128,12 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 			{
 				for (int j = 0; j < item.Child.Length; j++)
 				{
-					ConfigPublicItem configPublicItem3 = item.Child[j];
+					ConfigPublicItem positionItem = item.Child[j];
 					ClothesConfigurationNode clothesConfigurationNode = new ClothesConfigurationNode();
-					clothesConfigurationNode.Name = configPublicItem3["Name"];
+					clothesConfigurationNode.Name = positionItem["Name"];
 					// The category description is read from the "Des" key, not "Desc".
-					clothesConfigurationNode.Desc = configPublicItem3["Des"];
-					clothesConfigurationNode.Value = configPublicItem3["Value"];
+					clothesConfigurationNode.Desc = positionItem["Des"];
+					clothesConfigurationNode.Value = positionItem["Value"];
 					this.ClothesPositionConfigurationList.Add(clothesConfigurationNode);
 				}
 			}
@@ -147,18 +147,15 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 			}
 			if (configPublicItem.getItem("Unlock", out item))
 			{
-				string input = item["value"];
-				this.ParseClosetUnlockCondition(input);
+				this.ParseClosetUnlockCondition(item["value"]);
 			}
 			if (configPublicItem.getItem("Taozhuang", out item))
 			{
-				string input2 = item["value"];
-				this.ParseSuitIDs(input2);
+				this.ParseSuitIDs(item["value"]);
 			}
 			if (configPublicItem.getItem("Renew", out item))
 			{
-				string input3 = item["value"];
-				this.ParseRenewDays(input3);
+				this.ParseRenewDays(item["value"]);
 			}
 			// Once this is cleared, running this branch again would fail on _NodeList[0].
 			this._NodeList = null;
@@ -282,13 +279,13 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 	}
 	public string GetByCategoryName(int categoryID)
 	{
-		string text;
-		this.ClotheCategoriyNameDic.TryGetValue(categoryID, out text);
-		if (text == null)
+		string categoryName;
+		this.ClotheCategoriyNameDic.TryGetValue(categoryID, out categoryName);
+		if (categoryName == null)
 		{
-			text = string.Empty;
+			categoryName = string.Empty;
 		}
-		return text;
+		return categoryName;
 	}
 	public bool CheckGoodIsClothes(int goodsID)
 	{
@@ -442,14 +439,13 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 		{
 			return;
 		}
-		string[] array = strValue.Split(new char[]
+		string[] dayTexts = strValue.Split(new char[]
 		{
 			'|'
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < dayTexts.Length; i++)
 		{
-			string value = array2[i];
+			string value = dayTexts[i];
 			int item = int.Parse(value);
 			this.RenewDays.Add(item);
 		}
@@ -461,35 +457,32 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 	/// </summary>
 	private void ParseClosetUnlockCondition(string strValue)
 	{
-		string[] array = strValue.Split(new char[]
+		string[] conditionTexts = strValue.Split(new char[]
 		{
 			','
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < conditionTexts.Length; i++)
 		{
-			string text = array2[i];
-			string[] array3 = text.Split(new char[]
+			string conditionText = conditionTexts[i];
+			string[] closetAndItems = conditionText.Split(new char[]
 			{
 				'$'
 			});
-			int num = int.Parse(array3[0]);
-			string text2 = array3[1];
-			string[] array4 = text2.Split(new char[]
+			int closetId = int.Parse(closetAndItems[0]);
+			string[] itemTexts = closetAndItems[1].Split(new char[]
 			{
 				'#'
 			});
 			List<ConfigClothes.ClothesItem> list = new List<ConfigClothes.ClothesItem>();
-			string[] array5 = array4;
-			for (int j = 0; j < array5.Length; j++)
+			for (int j = 0; j < itemTexts.Length; j++)
 			{
-				string text3 = array5[j];
-				string[] array6 = text3.Split(new char[]
+				string itemText = itemTexts[j];
+				string[] idAndCount = itemText.Split(new char[]
 				{
 					'_'
 				});
-				int iD = int.Parse(array6[0]);
-				int nums = int.Parse(array6[1]);
+				int iD = int.Parse(idAndCount[0]);
+				int nums = int.Parse(idAndCount[1]);
 				ConfigClothes.ClothesItem item = new ConfigClothes.ClothesItem
 				{
 					ID = iD,
@@ -497,11 +490,11 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 				};
 				list.Add(item);
 			}
-			ConfigClothes.UlockClosetConditionData item2 = new ConfigClothes.UlockClosetConditionData
+			ConfigClothes.UlockClosetConditionData condition = new ConfigClothes.UlockClosetConditionData
 			{
 				data = list
 			};
-			this.UlockClosetCondition.Add(item2);
+			this.UlockClosetCondition.Add(condition);
 		}
 	}
 	/// <summary>
@@ -510,31 +503,29 @@ public class ConfigClothes : ScriptableObject, INodeData<ConfigPublicItem>, ICon
 	/// </summary>
 	private void ParseSuitIDs(string strValue)
 	{
-		string[] array = strValue.Split(new char[]
+		string[] suitTexts = strValue.Split(new char[]
 		{
 			'|'
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < suitTexts.Length; i++)
 		{
-			string text = array2[i];
-			string[] array3 = text.Split(new char[]
+			string suitText = suitTexts[i];
+			string[] idTexts = suitText.Split(new char[]
 			{
 				','
 			});
 			List<int> list = new List<int>();
-			string[] array4 = array3;
-			for (int j = 0; j < array4.Length; j++)
+			for (int j = 0; j < idTexts.Length; j++)
 			{
-				string value = array4[j];
+				string value = idTexts[j];
 				int item = int.Parse(value);
 				list.Add(item);
 			}
-			ConfigClothes.SuitIDsListData item2 = new ConfigClothes.SuitIDsListData
+			ConfigClothes.SuitIDsListData suit = new ConfigClothes.SuitIDsListData
 			{
 				data = list
 			};
-			this.SuitIDsList.Add(item2);
+			this.SuitIDsList.Add(suit);
 		}
 	}
 }

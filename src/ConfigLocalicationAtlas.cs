@@ -73,20 +73,17 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 
 	public void InitConfigData()
 	{
-		bool isPlaying = Application.isPlaying;
-		if (isPlaying)
+		if (Application.isPlaying)
 		{
 			// Skips refilling when the count already equals the row count. Rows with a repeated
 			// China key are skipped, so the count stays lower and every init rescans.
-			bool flag = ConfigLocalicationAtlas.Datas.Count == this._NodeList.Length;
-			if (!flag)
+			if (ConfigLocalicationAtlas.Datas.Count != this._NodeList.Length)
 			{
 				for (int i = 0; i < this._NodeList.Length; i++)
 				{
 					NodeLocalicationData nodeLocalicationData = this._NodeList[i];
 					string china = nodeLocalicationData.China;
-					bool flag2 = ConfigLocalicationAtlas.Datas.ContainsKey(china);
-					if (!flag2)
+					if (!ConfigLocalicationAtlas.Datas.ContainsKey(china))
 					{
 						ConfigLocalicationAtlas.Datas.Add(china, nodeLocalicationData);
 					}
@@ -111,10 +108,9 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	/// </summary>
 	public string GetTargetLang(string key)
 	{
-		string text = key.Trim();
+		string translated = key.Trim();
 		NodeLocalicationData node = this.GetNode(key);
-		bool flag = node != null;
-		if (flag)
+		if (node != null)
 		{
 			string currentLanguage = GameGlobal.currentLanguage;
 			if (currentLanguage != null)
@@ -123,39 +119,35 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 				{
 					// A null entry is not equal to the empty string, so it passes this check and
 					// null is returned.
-					bool flag2 = node.ChineseTraditional != string.Empty;
-					if (flag2)
+					if (node.ChineseTraditional != string.Empty)
 					{
-						text = node.ChineseTraditional;
+						translated = node.ChineseTraditional;
 					}
 				}
                 if (currentLanguage == "Thai")
 				{
-					bool flag3 = node.Thai != string.Empty;
-					if (flag3)
+					if (node.Thai != string.Empty)
 					{
-						text = node.Thai;
+						translated = node.Thai;
 					}
 				}
                 if (currentLanguage == "English")
 				{
-					bool flag4 = node.English != string.Empty;
-					if (flag4)
+					if (node.English != string.Empty)
 					{
-						text = node.English;
+						translated = node.English;
 					}
 				}
                 if (currentLanguage == "Korean")
 				{
-					bool flag5 = node.Korean != string.Empty;
-					if (flag5)
+					if (node.Korean != string.Empty)
 					{
-						text = node.Korean;
+						translated = node.Korean;
 					}
 				}
 			}
 		}
-		return text;
+		return translated;
 	}
 
 	/// <summary>
@@ -164,28 +156,27 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	/// </summary>
 	public string getTargetLangWithId(string key, int id)
 	{
-		string text = key.Trim();
+		string translated = key.Trim();
 		NodeLocalicationData node = this.GetNode(key);
-		bool flag = node != null;
-		if (flag)
+		if (node != null)
 		{
 			switch (id)
 			{
 			case 2:
-				text = node.ChineseTraditional;
+				translated = node.ChineseTraditional;
 				break;
 			case 3:
-				text = node.Thai;
+				translated = node.Thai;
 				break;
 			case 4:
-				text = node.English;
+				translated = node.English;
 				break;
 			case 5:
-				text = node.Korean;
+				translated = node.Korean;
 				break;
 			}
 		}
-		return text;
+		return translated;
 	}
 
 	/// <summary>
@@ -194,8 +185,7 @@ public class ConfigLocalicationAtlas : ScriptableObject, INodeData<NodeLocalicat
 	public NodeLocalicationData GetNode(string key)
 	{
 		NodeLocalicationData result = null;
-		string key2 = key.Trim();
-		ConfigLocalicationAtlas.Datas.TryGetValue(key2, out result);
+		ConfigLocalicationAtlas.Datas.TryGetValue(key.Trim(), out result);
 		return result;
 	}
 }

@@ -175,13 +175,13 @@ public class DailyRecharge : MonoBehaviour
         // Tiers whose id is not in rewardList (unclaimed) come before claimed ones. Within each
         // group they are ordered by ascending costNum.
         accumulateData.Sort(delegate (DailyRechargeData x, DailyRechargeData y) {
-            bool nox = false;
-            bool yx = false;
+            bool xClaimed = false;
+            bool yClaimed = false;
             for (int i = 0; i < rewardList.Count; i++)
             {
                 if (rewardList[i] == x.id)
                 {
-                    nox = true;
+                    xClaimed = true;
                     break;
                 }
             }
@@ -190,19 +190,19 @@ public class DailyRecharge : MonoBehaviour
             {
                 if (rewardList[i] == y.id)
                 {
-                    yx = true;
+                    yClaimed = true;
                     break;
                 }
             }
-            if (!nox && yx)
+            if (!xClaimed && yClaimed)
             {
                 return -1;
             }
-            else if (nox && !yx)
+            else if (xClaimed && !yClaimed)
             {
                 return 1;
             }
-            else if (nox && yx)
+            else if (xClaimed && yClaimed)
             {
                 return x.costNum.CompareTo(y.costNum);
             }
@@ -231,17 +231,17 @@ public class DailyRecharge : MonoBehaviour
             item.itemTransform.gameObject.SetActive(false);
         }
 
-        int num = 0;
+        int itemIndex = 0;
         foreach (DailyRechargeData data in rechargeData)
         {
             Transform obj = null;
             // Existing items are reused by index. A new copy of the template is made only when the
             // pool is smaller than the list.
-            if (num< panelItemList.Count)
+            if (itemIndex< panelItemList.Count)
             {
-                RechargeTransform nTransform = panelItemList[num];
+                RechargeTransform nTransform = panelItemList[itemIndex];
                 obj = nTransform.itemTransform;
-                RechargeTransform rechargeTransform = panelItemList[num];
+                RechargeTransform rechargeTransform = panelItemList[itemIndex];
                 rechargeTransform.SetId(data.id);
             }
             else
@@ -253,7 +253,7 @@ public class DailyRecharge : MonoBehaviour
                 panelItemList.Add(nTransform);
             }
 
-            num++;
+            itemIndex++;
             obj.gameObject.SetActive(true);
 
             // The item script is added on first use, so template copies work without it attached.

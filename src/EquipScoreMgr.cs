@@ -127,9 +127,9 @@ public class EquipScoreMgr
     /// <returns></returns>
     public int GetEquipScore(GoodsData gd, bool bUseSub = false)
     {
-        // Holds the resolved occupation, not a score. It stays 0 when otherOccupation is -1 and no
+        // The resolved occupation. It stays 0 when otherOccupation is -1 and no
         // role exists.
-        int value = 0;
+        int occupation = 0;
 
         if (gd == null)
         {
@@ -152,24 +152,24 @@ public class EquipScoreMgr
                     {
                         if (itemGoodsData.Id == gd.Id)
                         {
-                            value = otherRoleDataSelect.Occupation;
+                            occupation = otherRoleDataSelect.Occupation;
                             getOc = false;
                         }
                     }
                     if (getOc)
                     {
-                        value = GameGlobal.Data.roleData.Occupation;
+                        occupation = GameGlobal.Data.roleData.Occupation;
                     }
                 }
                 else
                 {
-                    value = GameGlobal.Data.roleData.Occupation;
+                    occupation = GameGlobal.Data.roleData.Occupation;
                 }
             }
         }
         else
         {
-            value = otherOccupation;
+            occupation = otherOccupation;
         }
 
         // The flag is instance state read deep inside the scoring helpers, so it has to be set
@@ -246,8 +246,8 @@ public class EquipScoreMgr
         double score_base = GetScore_Base(currentGoodsData, 1);
         // Example: score_base 1000, part percent 0.2, BaseValuePercent 0.5, attack percent 0.6
         // gives 1000 / 0.2 / 0.5 * 0.6 = 6000.
-        double base_atk = GetBaseAtkV(score_base, value, goodNode.Categoriy); //计算基准主属性攻击（按照装备选择的职业）  100%萬分比
-        double base_hp = GetBaseHpV(score_base, value, goodNode.Categoriy);   //计算基准主属性防御（按照装备选择的职业）  100%萬分比
+        double base_atk = GetBaseAtkV(score_base, occupation, goodNode.Categoriy); //计算基准主属性攻击（按照装备选择的职业）  100%萬分比
+        double base_hp = GetBaseHpV(score_base, occupation, goodNode.Categoriy);   //计算基准主属性防御（按照装备选择的职业）  100%萬分比
 
         // Special property score; percent-type properties scale with base_atk or base_hp.
         double score3 = GetScore_3(currentGoodsData, base_atk, base_hp);
@@ -472,7 +472,7 @@ public class EquipScoreMgr
                 for (int i = 0; i < arr.Length; i++)
                 {
                     string[] kv = arr[i].Split(':');
-                    int num = int.Parse(kv[0]);
+                    int requiredCount = int.Parse(kv[0]);
                     int id = int.Parse(kv[1]);
                     int temp = 0;
                     if (weaponBool)
@@ -481,7 +481,7 @@ public class EquipScoreMgr
                     }
                     // Example: "2:101|4:102" with 4 set items, two of them the same category-6
                     // item, counts 3, so only 101 is added.
-                    if ((kvp.Value.Count + temp) >= num)
+                    if ((kvp.Value.Count + temp) >= requiredCount)
                     {
                         retList.Add(id);
                     }
@@ -1038,19 +1038,19 @@ public class EquipScoreMgr
         {
             if (goodNode.ToOccupation == 0 || goodNode.ToOccupation == 2)
             {
-                if (gd.newBaseProperty.baseProperty.ContainsKey(3))
+                if (gd.newBaseProperty.baseProperty.ContainsKey((int)ExtPropIndexesBaseEquip.MaxAttack))
                 {
-                    zhuijiaV = gd.newBaseProperty.baseProperty[3].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
-                    zhuijiaV2 = gd.newBaseProperty.baseProperty[2].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV2 = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
                     temp = PlayerInfo.GetStrName(ExtPropIndexesBaseEquip.Attack);
                 }
             }
             if (goodNode.ToOccupation == 1 || goodNode.ToOccupation == 3)
             {
-                if (gd.newBaseProperty.baseProperty.ContainsKey(5))
+                if (gd.newBaseProperty.baseProperty.ContainsKey((int)ExtPropIndexesBaseEquip.MaxMAttack))
                 {
-                    zhuijiaV = gd.newBaseProperty.baseProperty[5].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
-                    zhuijiaV2 = gd.newBaseProperty.baseProperty[4].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxMAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
+                    zhuijiaV2 = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinMAttack].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaAttacks[specifiedLevel]);
                     temp = PlayerInfo.GetStrName(ExtPropIndexesBaseEquip.MAttack);
                 }
             }
@@ -1059,9 +1059,9 @@ public class EquipScoreMgr
         // Categories 0 to 5, 23 and 24 use the HP rate on key 6.
         if ((type >= 0 && type <= 5) || type == 23 || type == 24)
         {
-            if (gd.newBaseProperty.baseProperty.ContainsKey(6))
+            if (gd.newBaseProperty.baseProperty.ContainsKey((int)ExtPropIndexesBaseEquip.MaxLifeV))
             {
-                zhuijiaV = gd.newBaseProperty.baseProperty[6].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaHPs[specifiedLevel]);
+                zhuijiaV = gd.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxLifeV].vale * float.Parse(NKGlobalStringMgr.Instance.m_zhuijiaHPs[specifiedLevel]);
                 temp = PlayerInfo.GetStrName(ExtPropIndexesBaseEquip.MaxLifeV);
             }
         }
@@ -1411,14 +1411,14 @@ public class EquipScoreMgr
                 for (int i = 0; i < arr.Length; i++)
                 {
                     string[] kv = arr[i].Split(':');
-                    int num = int.Parse(kv[0]);
+                    int requiredCount = int.Parse(kv[0]);
                     int id = int.Parse(kv[1]);
                     int temp = 0;
                     if (weaponBool)
                     {
                         temp = -1;
                     }
-                    if ((kvp.Value.Count + temp) >= num)
+                    if ((kvp.Value.Count + temp) >= requiredCount)
                     {
                         retList.Add(id);
                     }
