@@ -638,8 +638,8 @@ class MagicWeaponManager
 
         // The piece count is taken from the level-1 row. The same count is then looked up in each
         // higher-level row.
-        int num = this.GetActiveSuitNum(setId, setParamData.ID);
-        if (num == 0)
+        int pieceCount = this.GetActiveSuitNum(setId, setParamData.ID);
+        if (pieceCount == 0)
         {
             return oneSetList;
         }
@@ -652,9 +652,9 @@ class MagicWeaponManager
             if (setData != null)
             {
                 Dictionary<int, int> setDetail = this.ParseFabaoSuitParameter(setData.SuitParameter);
-                if (setDetail.ContainsKey(num))
+                if (setDetail.ContainsKey(pieceCount))
                 {
-                    FabaoSetParamDataItem paramData = DataTableManager.Get<ConfigFabaoSetParam>().GetFabaoSetParamDataItemById(setDetail[num]);
+                    FabaoSetParamDataItem paramData = DataTableManager.Get<ConfigFabaoSetParam>().GetFabaoSetParamDataItemById(setDetail[pieceCount]);
                     if (paramData != null)
                     {
                         FabaoSetAttrReplaceData itemData = new FabaoSetAttrReplaceData();
@@ -799,16 +799,16 @@ class MagicWeaponManager
     /// <summary>
     /// The comparer is cached statically and shared by all instances.
     /// </summary>
-    static Comparison<GoodsData> dsi;
+    static Comparison<GoodsData> usingQualityLevelComparison;
     public void GetOrderedList(List<GoodsData> itemList)
     {
         if (itemList == null) return;
         if (itemList.Count <= 1) return;
         List<GoodsData> tempList = itemList;
 
-        if (dsi == null)
+        if (usingQualityLevelComparison == null)
         {
-            dsi = delegate(GoodsData x, GoodsData y)
+            usingQualityLevelComparison = delegate(GoodsData x, GoodsData y)
             {
                 // Throws if a GoodsID has no ConfigGoods node or needLevel is not numeric.
                 int xNeedLv = int.Parse(DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(x.GoodsID).needLevel);
@@ -833,7 +833,7 @@ class MagicWeaponManager
                 return -1;
             };
         }
-        tempList.Sort(dsi);
+        tempList.Sort(usingQualityLevelComparison);
 
     }
     #region Magic Weapon
