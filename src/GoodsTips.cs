@@ -85,13 +85,13 @@ public class GoodsTips : MonoBehaviour
                     Param param = guildConfig2.Find(vipLimitParamFind);
                     // The value is a comma-separated list of integers. int.Parse throws on any
                     // empty or non-numeric entry.
-                    string[] array = param.Value.Split(new char[]
+                    string[] vipLimitValues = param.Value.Split(new char[]
                     {
                         ','
                     });
-                    for (int i = 0; i < array.Length; i++)
+                    for (int i = 0; i < vipLimitValues.Length; i++)
                     {
-                        vipNumber.Add(int.Parse(array[i]));
+                        vipNumber.Add(int.Parse(vipLimitValues[i]));
                     }
                 }
             }
@@ -115,28 +115,28 @@ public class GoodsTips : MonoBehaviour
                 // Splits the remaining seconds into hours, minutes and seconds. For example,
                 // 3725.6 seconds gives 1 hour, 2 minutes and 5 seconds. The fraction is dropped by
                 // the int cast before the modulo is taken.
-                int num = (int)this._countDownTime / 3600;
-                int num2 = (int)(this._countDownTime % 3600f) / 60;
-                int num3 = (int)(this._countDownTime % 3600f) % 60;
-                if (num > 0)
+                int hours = (int)this._countDownTime / 3600;
+                int minutes = (int)(this._countDownTime % 3600f) / 60;
+                int seconds = (int)(this._countDownTime % 3600f) % 60;
+                if (hours > 0)
                 {
                     // The leading fully transparent dot is kept in front of the visible text in
                     // all three formats below.
                     this._limitText.text = string.Format("<color=#00000000>.</color><color=#{0}>{1}时{2}分{3}秒后可使用</color>", new object[]
                     {
                         GameGlobal.COLOR_GREEN,
-                        num.ToString(),
-                        num2.ToString(),
-                        num3.ToString()
+                        hours.ToString(),
+                        minutes.ToString(),
+                        seconds.ToString()
                     });
                 }
-                else if (num2 > 0)
+                else if (minutes > 0)
                 {
-                    this._limitText.text = string.Format("<color=#00000000>.</color><color=#{0}>{1}分{2}秒后可使用</color>", GameGlobal.COLOR_GREEN, num2.ToString(), num3.ToString());
+                    this._limitText.text = string.Format("<color=#00000000>.</color><color=#{0}>{1}分{2}秒后可使用</color>", GameGlobal.COLOR_GREEN, minutes.ToString(), seconds.ToString());
                 }
                 else
                 {
-                    this._limitText.text = string.Format("<color=#00000000>.</color><color=#{0}>{1}秒后可使用</color>", GameGlobal.COLOR_GREEN, num3.ToString());
+                    this._limitText.text = string.Format("<color=#00000000>.</color><color=#{0}>{1}秒后可使用</color>", GameGlobal.COLOR_GREEN, seconds.ToString());
                 }
             }
             else
@@ -221,33 +221,33 @@ public class GoodsTips : MonoBehaviour
 
     private float GetHeightDelta(bool useLimit, GoodsData good)
     {
-        float num = 0f;
+        float height = 0f;
         foreach (GameObject current in this._tempObjList)
         {
-            num += current.GetComponent<RectTransform>().sizeDelta.y;
+            height += current.GetComponent<RectTransform>().sizeDelta.y;
         }
         if (this._tempObjList.Count > 0)
         {
-            num += this._textContainer.GetComponent<VerticalLayoutGroup>().spacing * (this._tempObjList.Count - 1);
+            height += this._textContainer.GetComponent<VerticalLayoutGroup>().spacing * (this._tempObjList.Count - 1);
         }
         // Caps the description area so that Top, Mid and Down together fit inside _maxSize. The
         // extra rows added after this cap (30, 30 and 70) are not limited by it.
-        num = ((num <= this._maxSize - this._top.sizeDelta.y - this._down.sizeDelta.y) ? num : (this._maxSize - this._top.sizeDelta.y - this._down.sizeDelta.y));
+        height = ((height <= this._maxSize - this._top.sizeDelta.y - this._down.sizeDelta.y) ? height : (this._maxSize - this._top.sizeDelta.y - this._down.sizeDelta.y));
         if (this.IsNeedShowTime)
         {
-            num += 30f;
+            height += 30f;
         }
         if (this.IsShowLeaderUseSoloAwardTimes)
         {
-            num += 30f;
+            height += 30f;
         }
         if (this.IsShowLeaderNameAndTimeTimes)
         {
-            num += 70f;
+            height += 70f;
         }
-        this._mid.sizeDelta = new Vector2(this._mid.sizeDelta.x, num);
-        this._textContainer.GetComponent<RectTransform>().sizeDelta = new Vector2(this._textContainer.GetComponent<RectTransform>().sizeDelta.x, num);
-        this._textMask.sizeDelta = new Vector2(this._textMask.sizeDelta.x, num);
+        this._mid.sizeDelta = new Vector2(this._mid.sizeDelta.x, height);
+        this._textContainer.GetComponent<RectTransform>().sizeDelta = new Vector2(this._textContainer.GetComponent<RectTransform>().sizeDelta.x, height);
+        this._textMask.sizeDelta = new Vector2(this._textMask.sizeDelta.x, height);
         // Only active children count toward the height, but spacing is added for every entry in
         // _clildList, whether or not it is active. The extra 6 units are added on top of that.
         this._mHeightDelta = 0f;
@@ -301,19 +301,19 @@ public class GoodsTips : MonoBehaviour
         {
             this.IsNeedShowTime = true;
             this.txtTime.gameObject.SetActive(true);
-            long num2;
+            long remainSeconds;
             if (good.gainTime <= 0L)
             {
-                num2 = goodsXmlNodeByID.validity;
+                remainSeconds = goodsXmlNodeByID.validity;
             }
             else
             {
                 // gainTime is in milliseconds and validity is in seconds. The remaining time is
                 // the gain time minus now, converted to seconds, plus the validity. A gainTime of
                 // zero or less is treated as not yet started, so the full validity is shown.
-                num2 = (good.gainTime - TimeManager.GetCorrectLocalTimeTick()) / 1000L + goodsXmlNodeByID.validity;
+                remainSeconds = (good.gainTime - TimeManager.GetCorrectLocalTimeTick()) / 1000L + goodsXmlNodeByID.validity;
             }
-            if (num2 > goodsXmlNodeByID.TimeLimit)
+            if (remainSeconds > goodsXmlNodeByID.TimeLimit)
             {
                 Color color;
                 ColorUtility.TryParseHtmlString("#" + GameGlobal.COLOR_GREEN, out color);
@@ -327,14 +327,14 @@ public class GoodsTips : MonoBehaviour
             }
             // Hours are truncated. Above 24 hours the value is shown in whole days instead, so 49
             // hours shows as 2 days. Exactly 24 hours still shows as 24 hours.
-            int num3 = (int)(num2 / 3600L);
+            int remainHoursOrDays = (int)(remainSeconds / 3600L);
             string lang = GameGlobal.GetLang("小时");
-            if (num3 > 24)
+            if (remainHoursOrDays > 24)
             {
-                num3 /= 24;
+                remainHoursOrDays /= 24;
                 lang = GameGlobal.GetLang("天");
             }
-            this.txtTime.text = GameGlobal.GetLang("有效期：剩余") + num3.ToString() + lang;
+            this.txtTime.text = GameGlobal.GetLang("有效期：剩余") + remainHoursOrDays.ToString() + lang;
         }
         // The category 820 and 819 blocks add their lines after any validity text in txtTime,
         // separated by a newline. Because of that, they must run after the validity block.
@@ -342,18 +342,17 @@ public class GoodsTips : MonoBehaviour
         {
             this.IsShowLeaderUseSoloAwardTimes = true;
             string text = this.txtTime.text;
-            string text2 = string.Empty;
+            string soloAwardText = string.Empty;
             if (!string.IsNullOrEmpty(text))
             {
-                text2 = text + "\n";
+                soloAwardText = text + "\n";
             }
-            string str = text2;
-            text2 = str + GameGlobal.GetLang("今天您还可以使用") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + (DataTableManager.Get<ConfigSoloAward>().LeaderOpenSoloAwardMaxTime - GameGlobal.GetLeaderOpenSoloAwardTimes()) + "</color>" + GameGlobal.GetLang("次");
+            soloAwardText = soloAwardText + GameGlobal.GetLang("今天您还可以使用") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + (DataTableManager.Get<ConfigSoloAward>().LeaderOpenSoloAwardMaxTime - GameGlobal.GetLeaderOpenSoloAwardTimes()) + "</color>" + GameGlobal.GetLang("次");
             if (!this.txtTime.IsActive())
             {
                 this.txtTime.gameObject.SetActive(true);
             }
-            this.txtTime.text = text2;
+            this.txtTime.text = soloAwardText;
             this.IsShowLeaderUseSoloAwardTimes = true;
         }
         else
@@ -362,23 +361,22 @@ public class GoodsTips : MonoBehaviour
         }
         if (goodsXmlNodeByID.Categoriy == 819)
         {
-            string text3 = this.txtTime.text;
-            string text4 = string.Empty;
-            if (!string.IsNullOrEmpty(text3))
+            string shownText = this.txtTime.text;
+            string leaderText = string.Empty;
+            if (!string.IsNullOrEmpty(shownText))
             {
-                text4 = text3 + "\n";
+                leaderText = shownText + "\n";
             }
             if (good.beglongLeaderName == null)
             {
                 good.beglongLeaderName = GameGlobal.GetLang("错误的名字");
             }
-            string str = text4;
-            text4 = str + GameGlobal.GetLang("队长：") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + good.beglongLeaderName + "</color>\n" + GameGlobal.GetLang("过去") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + DataTableManager.Get<ConfigSoloAward>().LeaderUseSoloAwardMaxDay + "</color>" + GameGlobal.GetLang("天您曾赠与他") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + GameGlobal.GetTeamMemberToLeaderTimes(good.beglongLeaderRoleId) + "</color>" + GameGlobal.GetLang("枚奖章");
+            leaderText = leaderText + GameGlobal.GetLang("队长：") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + good.beglongLeaderName + "</color>\n" + GameGlobal.GetLang("过去") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + DataTableManager.Get<ConfigSoloAward>().LeaderUseSoloAwardMaxDay + "</color>" + GameGlobal.GetLang("天您曾赠与他") + "<color=#" + GameGlobal.COLOR_GREEN + ">" + GameGlobal.GetTeamMemberToLeaderTimes(good.beglongLeaderRoleId) + "</color>" + GameGlobal.GetLang("枚奖章");
             if (!this.txtTime.IsActive())
             {
                 this.txtTime.gameObject.SetActive(true);
             }
-            this.txtTime.text = text4;
+            this.txtTime.text = leaderText;
             this.IsShowLeaderNameAndTimeTimes = true;
         }
         else
@@ -417,15 +415,15 @@ public class GoodsTips : MonoBehaviour
             {
                 this.endTime.text = GameGlobal.GetLang("已过期");
             }
-            int num = Convert.ToInt32(GameGlobal.GetSystemParamByName("Burdenrateforequipmentrepair"));
+            int burdenRate = Convert.ToInt32(GameGlobal.GetSystemParamByName("Burdenrateforequipmentrepair"));
             int repairPrice = goodsXmlNodeByID.RepairPrice;
             // The number of days left is rounded up, so any part of a day counts as a whole day.
             // For example, 90000 seconds left gives 90000 / 86400 = 1, plus 1, which is 2 days.
             // The repair cost is then rate × RepairPrice × days, so 2 days at rate 3 and price 50
             // gives 300.
-            int num2 = (int)(good.jail_end_time - TimeManager.GetCorrectLocalTimeTick() / 1000L) / 86400 + 1;
-            int num3 = num * repairPrice * num2;
-            this.SinglePrice.text = GameGlobal.GetLang("单次修理费用：") + num3;
+            int daysLeft = (int)(good.jail_end_time - TimeManager.GetCorrectLocalTimeTick() / 1000L) / 86400 + 1;
+            int repairCost = burdenRate * repairPrice * daysLeft;
+            this.SinglePrice.text = GameGlobal.GetLang("单次修理费用：") + repairCost;
             this.goodsOwner.text = GameGlobal.GetLang("装备所有者") + good.jail_role_name;
             // Clears the limit text so the repair details are the only content in Down.
             this._limitText.text = string.Empty;
@@ -534,8 +532,8 @@ public class GoodsTips : MonoBehaviour
         // binding mark. A skill book therefore never shows the bound or valuable badge.
         if (goodsXmlNodeByID.Categoriy == 842 || goodsXmlNodeByID.Categoriy == 843 || goodsXmlNodeByID.Categoriy == 844 || goodsXmlNodeByID.Categoriy == 845)
         {
-            int num = GameGlobal.CalcOriginalOccupationID(goodsXmlNodeByID.ToOccupation);
-            if (GameGlobal.CalcOriginalOccupationID(GameGlobal.Data.roleData.Occupation) == num && PackItem.CanUnderstandJudageSkillBook(goodsXmlNodeByID))
+            int bookOccupationID = GameGlobal.CalcOriginalOccupationID(goodsXmlNodeByID.ToOccupation);
+            if (GameGlobal.CalcOriginalOccupationID(GameGlobal.Data.roleData.Occupation) == bookOccupationID && PackItem.CanUnderstandJudageSkillBook(goodsXmlNodeByID))
             {
                 LanguagesManager.Instance.OnLoadSprite(this._binding, "spineCommon", "N_beibao_xue", false, false);
                 this._binding.gameObject.SetActive(true);
@@ -594,7 +592,7 @@ public class GoodsTips : MonoBehaviour
 
     private bool SetDownValue(GoodNode goodNode, GoodsData good)
     {
-        bool flag = false;
+        bool showLimit = false;
         this._limitText.gameObject.SetActive(false);
         this.isCountingDown = false;
         if (goodNode.Categoriy == 1031)
@@ -604,16 +602,16 @@ public class GoodsTips : MonoBehaviour
             // the CountDownTime setter then hides the limit text instead of starting the
             // countdown.
             this.CountDownTime = (good.cdLeft + good.cdStart - GameGlobal.GetCorrectLocalTimeTick()) * 0.001f;
-            flag = true;
+            showLimit = true;
         }
         else
         {
             string text;
-            flag = this.SetLimitCount(goodNode, out text, good);
-            this._limitText.gameObject.SetActive(flag);
+            showLimit = this.SetLimitCount(goodNode, out text, good);
+            this._limitText.gameObject.SetActive(showLimit);
             this._limitText.text = GameGlobal.GetLang(text);
         }
-        return flag;
+        return showLimit;
     }
 
     private bool SetLimitCount(GoodNode good, out string msg, GoodsData goodsData)
@@ -622,25 +620,25 @@ public class GoodsTips : MonoBehaviour
         int num2 = 0;
         GlobalMethod.GetWeekGoodsLimitByID(ref num, ref num2);
         msg = string.Empty;
-        int num3 = 0;
-        bool flag = false;
+        int vipExtraLimit = 0;
+        bool hasLimit = false;
         if (good.ID == 30000087 || good.ID == 40001 || good.ID == 40002)
         {
             // Uses the VIP level as an index into the parsed config list. This list must have an
             // entry for every reachable VIP level. For these three item IDs the VIP bonus is added
             // only to the daily limit further down.
-            num3 = ((GameGlobal.Data.roleData.VIPLevel >= 0) ? VipNumber[GameGlobal.Data.roleData.VIPLevel] : 0);
-            flag = true;
+            vipExtraLimit = ((GameGlobal.Data.roleData.VIPLevel >= 0) ? VipNumber[GameGlobal.Data.roleData.VIPLevel] : 0);
+            hasLimit = true;
         }
         // The week limit takes precedence over the day limit, and the day limit over the category
         // limit. Only the first positive one is shown.
-        if (good.WeekLimit <= 0 && good.DayLimit <= 0 && good.CategoriyDayLimit <= 0 && !flag)
+        if (good.WeekLimit <= 0 && good.DayLimit <= 0 && good.CategoriyDayLimit <= 0 && !hasLimit)
         {
-            flag = false;
+            hasLimit = false;
         }
         else
         {
-            flag = true;
+            hasLimit = true;
             string text = string.Empty;
             Predicate<GoodsLimitData> none = null;
             int limitMax = 0;
@@ -659,7 +657,7 @@ public class GoodsTips : MonoBehaviour
             {
                 text = "  " + GameGlobal.GetLang("今日还可使用");
                 none = ((GoodsLimitData q) => q.GoodsID == good.ID && q.DayID == num2);
-                limitMax = good.DayLimit + num3;
+                limitMax = good.DayLimit + vipExtraLimit;
                 type = 1;
             }
             else if (good.CategoriyDayLimit > 0)
@@ -675,19 +673,19 @@ public class GoodsTips : MonoBehaviour
         }
         if (goodsData.jail_goods_id > 0)
         {
-            flag = true;
+            hasLimit = true;
         }
-        return flag;
+        return hasLimit;
     }
 
     private string GetLimitInfo(string info, Predicate<GoodsLimitData> match, int limitMax, int type)
     {
         string text = string.Empty;
-        int num = 0;
-        int num2 = 0;
+        int usedCount = 0;
+        int extraCount = 0;
         if (GameGlobal.Data.roleData.GoodsLimitDataList == null)
         {
-            num = 0;
+            usedCount = 0;
         }
         else
         {
@@ -696,14 +694,14 @@ public class GoodsTips : MonoBehaviour
                 case 0:
                 {
                     GoodsLimitData goodsLimitData = GameGlobal.Data.roleData.GoodsLimitDataList.Find(match);
-                    num = ((goodsLimitData != null) ? goodsLimitData.WeekUseNum : 0);
+                    usedCount = ((goodsLimitData != null) ? goodsLimitData.WeekUseNum : 0);
                     break;
                 }
                 case 1:
                 {
                     GoodsLimitData goodsLimitData2 = GameGlobal.Data.roleData.GoodsLimitDataList.Find(match);
-                    num = ((goodsLimitData2 != null) ? goodsLimitData2.UsedNum : 0);
-                    num2 = ((goodsLimitData2 != null) ? goodsLimitData2.DayAddUseNum : 0);
+                    usedCount = ((goodsLimitData2 != null) ? goodsLimitData2.UsedNum : 0);
+                    extraCount = ((goodsLimitData2 != null) ? goodsLimitData2.DayAddUseNum : 0);
                     break;
                 }
                 case 2:
@@ -715,8 +713,8 @@ public class GoodsTips : MonoBehaviour
                     {
                         for (int i = 0; i < list.Count; i++)
                         {
-                            num += list[i].UsedNum;
-                            num2 += list[i].DayAddUseNum;
+                            usedCount += list[i].UsedNum;
+                            extraCount += list[i].DayAddUseNum;
                         }
                     }
                     break;
@@ -726,13 +724,13 @@ public class GoodsTips : MonoBehaviour
         // The remaining count is the limit plus any extra uses added for today, minus the uses
         // already made. It is shown in red once it reaches zero or goes below it. For example, a
         // limit of 3 with 1 extra use and 4 uses made shows 0 in red.
-        string str = (num >= limitMax + num2) ? GameGlobal.COLOR_RED : GameGlobal.COLOR_WHITE;
+        string countColor = (usedCount >= limitMax + extraCount) ? GameGlobal.COLOR_RED : GameGlobal.COLOR_WHITE;
         text = string.Format("<color=#{0}>{1}</color><color=#{2}>{3}</color><color=#{4}>{5}</color>", new object[]
         {
             GameGlobal.COLOR_GREEN,
             info,
-            str,
-            limitMax + num2 - num,
+            countColor,
+            limitMax + extraCount - usedCount,
             GameGlobal.COLOR_ORANGE,
             GameGlobal.GetLang("次")
         });
@@ -796,26 +794,23 @@ public class GoodsTips : MonoBehaviour
                     '_'
                 })[0]);
             }
-            int num = 10 - count;
-            string str2 = GlobalMethod.ChangeStrColor(string.Format(GameGlobal.GetLang("剩余次数：{0}"), num), GameGlobal.COLOR_GREEN);
-            this.GetTextOnly(str2);
+            int remainTimes = 10 - count;
+            this.GetTextOnly(GlobalMethod.ChangeStrColor(string.Format(GameGlobal.GetLang("剩余次数：{0}"), remainTimes), GameGlobal.COLOR_GREEN));
         }
         if (good.jail_role_name != string.Empty && good.GoodsID == 4500022)
         {
             string roleName = good.jail_role_name;
-            string str3 = GlobalMethod.ChangeStrColor(string.Format(GameGlobal.GetLang("{0}的魂魄"), roleName), GameGlobal.COLOR_GREEN);
-            this.GetTextOnly(str3);
+            this.GetTextOnly(GlobalMethod.ChangeStrColor(string.Format(GameGlobal.GetLang("{0}的魂魄"), roleName), GameGlobal.COLOR_GREEN));
         }
         if (!string.IsNullOrEmpty(good.Props) && good.GoodsID == 4800001)
         {
             // Reads the fourth colon-separated field of Props. Props needs at least four fields,
             // or the index throws.
-            string text2 = good.Props.Split(new char[]
+            string leaderName = good.Props.Split(new char[]
             {
                 ':'
             })[3];
-            string str4 = GlobalMethod.ChangeStrColor(string.Format(GameGlobal.GetLang("组队问答队长:{0}"), text2), GameGlobal.COLOR_YELLOW);
-            this.GetTextOnly(str4);
+            this.GetTextOnly(GlobalMethod.ChangeStrColor(string.Format(GameGlobal.GetLang("组队问答队长:{0}"), leaderName), GameGlobal.COLOR_YELLOW));
         }
         this.SetSkillBookUndserStand(goodNode);
     }
@@ -828,8 +823,8 @@ public class GoodsTips : MonoBehaviour
     {
         if (goodNode.Categoriy == 842 || goodNode.Categoriy == 843 || goodNode.Categoriy == 844 || goodNode.Categoriy == 845)
         {
-            int num = GameGlobal.CalcOriginalOccupationID(goodNode.ToOccupation);
-            if (GameGlobal.CalcOriginalOccupationID(GameGlobal.Data.roleData.Occupation) == num)
+            int bookOccupationID = GameGlobal.CalcOriginalOccupationID(goodNode.ToOccupation);
+            if (GameGlobal.CalcOriginalOccupationID(GameGlobal.Data.roleData.Occupation) == bookOccupationID)
             {
                 SkillModel skillModel = SkillModel.GetSkillModel(DataTableManager.Get<ConfigSkill>().skillLogicDataMgr[goodNode.learnskill], 0, 0);
                 // A skill the role already has shows as learned, whatever its type.
@@ -853,15 +848,15 @@ public class GoodsTips : MonoBehaviour
                                 // Type 1 skills need the prerequisite skill in LiftSkillId, at
                                 // that entry's level or higher.
                                 SkillLogicData skillLogicData = DataTableManager.Get<ConfigSkill>().skillLogicDataMgr[skillModel.LiftSkillId];
-                                int num2 = GameGlobal.Data.roleData.SkillDataList.FindIndex((SkillData x) => x.SkillID == skillLogicData.ResID);
-                                if (num2 == -1)
+                                int learnedIndex = GameGlobal.Data.roleData.SkillDataList.FindIndex((SkillData x) => x.SkillID == skillLogicData.ResID);
+                                if (learnedIndex == -1)
                                 {
                                     int skillLevel = skillLogicData.SkillLevel;
                                     string showName = skillLogicData.ShowName;
                                     string text2 = string.Format(GameGlobal.GetLang("(需要{0}{1}级解锁)"), GameGlobal.GetLang(showName), skillLevel);
                                     this.GetTextOnly(GlobalMethod.ChangeStrColor(text2, GameGlobal.COLOR_RED));
                                 }
-                                else if (GameGlobal.Data.roleData.SkillDataList[num2].SkillLevel < skillLogicData.SkillLevel)
+                                else if (GameGlobal.Data.roleData.SkillDataList[learnedIndex].SkillLevel < skillLogicData.SkillLevel)
                                 {
                                     int skillLevel2 = skillLogicData.SkillLevel;
                                     string showName2 = skillLogicData.ShowName;
