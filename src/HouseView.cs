@@ -393,9 +393,9 @@ public class HouseView : BaseView
     private void btnHuoquCallback()
     {
         GlobalMethod.PlayUISound("ui_3", "ui");
-        int num = 0;
-        this.GetUnlockType(out num);
-        UISystem.Push(new GonglueGuideUIViewContent(num), false);
+        int goodsid = 0;
+        this.GetUnlockType(out goodsid);
+        UISystem.Push(new GonglueGuideUIViewContent(goodsid), false);
     }
 
     private void btnJiesuoCallback()
@@ -439,13 +439,13 @@ public class HouseView : BaseView
     public void CMD_SPR_MOUNTRIDE(NetworkEventArgs e)
     {
         int num = Convert.ToInt32(e.fields[0]);
-        int num2 = Convert.ToInt32(e.fields[1]);
+        int rideRoleID = Convert.ToInt32(e.fields[1]);
         int num3 = Convert.ToInt32(e.fields[2]);
         int num4 = Convert.ToInt32(e.fields[3]);
         int num5 = Convert.ToInt32(e.fields[4]);
         int num6 = Convert.ToInt32(e.fields[5]);
         // Only ride changes for this player's own role refresh the panel.
-        if (GameGlobal.Data.RoleID == num2)
+        if (GameGlobal.Data.RoleID == rideRoleID)
         {
             this.ResInfo(this.currentHouse, this.GetMountData(this.currentHouse.ID));
         }
@@ -598,15 +598,15 @@ public class HouseView : BaseView
     {
         GameObject selectObj = null;
         int offsetIndex = 0;
-        int num = 0;
+        int preferredDbID = 0;
         // The mount being ridden wins over the stored default when choosing the initial selection.
         if (GameGlobal.Data.roleData.HorseDbID > 0)
         {
-            num = GameGlobal.Data.roleData.HorseDbID;
+            preferredDbID = GameGlobal.Data.roleData.HorseDbID;
         }
         else
         {
-            num = HouseView.getDefaultDbib();
+            preferredDbID = HouseView.getDefaultDbib();
         }
         UIUtility.DestroyAllChild(this.content.transform);
         this.TryParseMountProperties();
@@ -681,20 +681,20 @@ public class HouseView : BaseView
             MountData mountData2 = this.GetMountData(hd.ID);
             if (mountData2 == null)
             {
-                Image component = go.transform.Find("icon").GetComponent<Image>();
-                component.SetGray(true);
+                Image iconImage = go.transform.Find("icon").GetComponent<Image>();
+                iconImage.SetGray(true);
                 go.transform.Find("Image").gameObject.SetActive(true);
             }
             else if (mountData2.unlockType == 7 || mountData2.unlockType == 30 || mountData2.unlockType == 999 || mountData2.unlockType == 3)
             {
-                Image component2 = go.transform.Find("icon").GetComponent<Image>();
-                component2.SetGray(false);
+                Image iconImage = go.transform.Find("icon").GetComponent<Image>();
+                iconImage.SetGray(false);
                 go.transform.Find("Image").gameObject.SetActive(false);
             }
             else
             {
-                Image component3 = go.transform.Find("icon").GetComponent<Image>();
-                component3.SetGray(true);
+                Image iconImage = go.transform.Find("icon").GetComponent<Image>();
+                iconImage.SetGray(true);
                 go.transform.Find("Image").gameObject.SetActive(true);
             }
             if (i == 0)
@@ -706,14 +706,14 @@ public class HouseView : BaseView
             // entry needs that goods id is selected. That overrides all other choices.
             if (this.materialGoodsId != 0)
             {
-                int num2 = int.Parse(hd.Unlock.Split(new char[]
+                int firstGoodsId = int.Parse(hd.Unlock.Split(new char[]
                 {
                     '|'
                 })[0].Split(new char[]
                 {
                     ':'
                 })[1]);
-                if (this.materialGoodsId == num2)
+                if (this.materialGoodsId == firstGoodsId)
                 {
                     selectObj = go;
                 }
@@ -726,7 +726,7 @@ public class HouseView : BaseView
                     selectObj = args.m_Go;
                 }
             }
-            else if (mountData2 != null && mountData2.DbID == num && mountData2.unlockType > 0)
+            else if (mountData2 != null && mountData2.DbID == preferredDbID && mountData2.unlockType > 0)
             {
                 selectObj = go;
                 offsetIndex = i;
@@ -752,7 +752,7 @@ public class HouseView : BaseView
     /// </summary>
     public static void RefreshRedIcon(HouseData hd, GameObject o)
     {
-        int num = int.Parse(hd.Unlock.Split(new char[]
+        int needCount = int.Parse(hd.Unlock.Split(new char[]
         {
                 '|'
         })[0].Split(new char[]
@@ -769,20 +769,20 @@ public class HouseView : BaseView
         GameObject gameObject = o.transform.Find("ActivityTipIcon").gameObject;
         foreach (GoodsData goodsData in GameGlobal.Data.roleData.GoodsDataList)
         {
-            if (goodsData.GoodsID == id && goodsData.GCount >= num)
+            if (goodsData.GoodsID == id && goodsData.GCount >= needCount)
             {
-                bool flag = true;
+                bool notOwned = true;
                 if (GameGlobal.Data.roleData.MountDataList != null)
                 {
                     foreach (MountData mountData in GameGlobal.Data.roleData.MountDataList)
                     {
                         if (mountData.MountID == hd.ID && mountData.unlockType != -1)
                         {
-                            flag = false;
+                            notOwned = false;
                         }
                     }
                 }
-                if (flag)
+                if (notOwned)
                 {
                     gameObject.SetActive(true);
                 }
@@ -829,40 +829,40 @@ public class HouseView : BaseView
         // entry are listed before the rest, and each group is sorted by ID.
         if (this._haveData.Count == 0)
         {
-            List<HouseView.HorseSimpleData> list = new List<HouseView.HorseSimpleData>();
-            List<HouseView.HorseSimpleData> list2 = new List<HouseView.HorseSimpleData>();
+            List<HouseView.HorseSimpleData> affordableList = new List<HouseView.HorseSimpleData>();
+            List<HouseView.HorseSimpleData> unaffordableList = new List<HouseView.HorseSimpleData>();
             for (int j = 0; j < this._noHaveData.Count; j++)
             {
                 HouseData houseDataByID = GlobalMethod.GetHouseDataByID(this._noHaveData[j].ID);
-                string[] array = houseDataByID.Unlock.Split(new char[]
+                string[] unlockEntries = houseDataByID.Unlock.Split(new char[]
                 {
                         '|'
                 });
-                string[] array2 = array[0].Split(new char[]
+                string[] firstEntryFields = unlockEntries[0].Split(new char[]
                 {
                         ':'
                 });
-                int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(int.Parse(array2[1]));
-                int num = int.Parse(array2[2]);
-                if (totalGoodsCountByID >= num)
+                int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(int.Parse(firstEntryFields[1]));
+                int needCount = int.Parse(firstEntryFields[2]);
+                if (totalGoodsCountByID >= needCount)
                 {
-                    list.Add(this._noHaveData[j]);
+                    affordableList.Add(this._noHaveData[j]);
                 }
                 else
                 {
-                    list2.Add(this._noHaveData[j]);
+                    unaffordableList.Add(this._noHaveData[j]);
                 }
             }
-            list.Sort(new Comparison<HouseView.HorseSimpleData>(this.NoHaveDataSort));
-            list2.Sort(new Comparison<HouseView.HorseSimpleData>(this.NoHaveDataSort));
+            affordableList.Sort(new Comparison<HouseView.HorseSimpleData>(this.NoHaveDataSort));
+            unaffordableList.Sort(new Comparison<HouseView.HorseSimpleData>(this.NoHaveDataSort));
             this._noHaveData.Clear();
-            for (int k = 0; k < list.Count; k++)
+            for (int k = 0; k < affordableList.Count; k++)
             {
-                this._noHaveData.Add(list[k]);
+                this._noHaveData.Add(affordableList[k]);
             }
-            for (int l = 0; l < list2.Count; l++)
+            for (int l = 0; l < unaffordableList.Count; l++)
             {
-                this._noHaveData.Add(list2[l]);
+                this._noHaveData.Add(unaffordableList[l]);
             }
         }
         else
@@ -1099,22 +1099,22 @@ public class HouseView : BaseView
                 case 7:
                 case 30:
                     {
-                        string[] array = hd.Unlock.Split(new char[]
+                        string[] unlockEntries = hd.Unlock.Split(new char[]
                         {
                             '|'
                         });
-                        if (array.Length == 0)
+                        if (unlockEntries.Length == 0)
                         {
                             return;
                         }
                         // The type of the last Unlock entry is compared with the current rental. A
                         // match selects the "unlocked" panel, and any other rental gets the panel
                         // that offers the last entry as an upgrade.
-                        int num = int.Parse(array[array.Length - 1].Split(new char[]
+                        int lastUnlockType = int.Parse(unlockEntries[unlockEntries.Length - 1].Split(new char[]
                         {
                             ':'
                         })[0]);
-                        if (num == md.unlockType)
+                        if (lastUnlockType == md.unlockType)
                         {
                             this.RefYongjiuweiyongjiu(hd, md);
                         }
@@ -1169,26 +1169,26 @@ public class HouseView : BaseView
 
     public void RefMiaoshu(HouseData hd)
     {
-        string empty = string.Empty;
+        string qualityColor = string.Empty;
         switch (hd.Quality)
         {
             case 0:
-                empty = "E8DF91FF";
+                qualityColor = "E8DF91FF";
                 break;
             case 1:
-                empty = "71D3AAFF";
+                qualityColor = "71D3AAFF";
                 break;
             case 2:
-                empty = "65C2E9FF";
+                qualityColor = "65C2E9FF";
                 break;
             case 3:
-                empty = "F77676FF";
+                qualityColor = "F77676FF";
                 break;
             case 4:
-                empty = "B47BF4FF";
+                qualityColor = "B47BF4FF";
                 break;
         }
-        this.zjname.text = string.Format("<color=#{0}>{1}</color>", empty, GameGlobal.GetLang(hd.Name));
+        this.zjname.text = string.Format("<color=#{0}>{1}</color>", qualityColor, GameGlobal.GetLang(hd.Name));
         this.shoujiText.text = string.Concat(new object[]
         {
                 GameGlobal.GetLang("受怪物攻击落马率:"),
@@ -1261,11 +1261,11 @@ public class HouseView : BaseView
     /// </summary>
     private int GetUnlockType(out int goodsid)
     {
-        string[] array = this.currentHouse.Unlock.Split(new char[]
+        string[] unlockEntries = this.currentHouse.Unlock.Split(new char[]
         {
                 '|'
         });
-        if (array.Length == 0)
+        if (unlockEntries.Length == 0)
         {
             goodsid = -1;
             return -1;
@@ -1273,14 +1273,14 @@ public class HouseView : BaseView
         IEnumerable<Toggle> enumerable = this.toggle.GetComponent<ToggleGroup>().ActiveToggles();
         foreach (Toggle toggle in enumerable)
         {
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < unlockEntries.Length; i++)
             {
-                if (toggle.name == array[i].Split(new char[]
+                if (toggle.name == unlockEntries[i].Split(new char[]
                 {
                     ':'
                 })[0])
                 {
-                    goodsid = int.Parse(array[i].Split(new char[]
+                    goodsid = int.Parse(unlockEntries[i].Split(new char[]
                     {
                         ':'
                     })[1]);
@@ -1290,11 +1290,11 @@ public class HouseView : BaseView
                 }
             }
         }
-        goodsid = int.Parse(array[array.Length - 1].Split(new char[]
+        goodsid = int.Parse(unlockEntries[unlockEntries.Length - 1].Split(new char[]
         {
                 ':'
         })[1]);
-        return int.Parse(array[array.Length - 1].Split(new char[]
+        return int.Parse(unlockEntries[unlockEntries.Length - 1].Split(new char[]
         {
                 ':'
         })[0]);
@@ -1307,25 +1307,25 @@ public class HouseView : BaseView
         {
             return;
         }
-        string[] array = this.costStr1.Split(new char[]
+        string[] costFields = this.costStr1.Split(new char[]
         {
                 ':'
         });
         // This also runs on every GoodsDataChanged event, so updates for unrelated goods are
         // ignored here.
-        if (matId != int.Parse(array[1]))
+        if (matId != int.Parse(costFields[1]))
         {
             return;
         }
-        this.weijiesuodaoju1.text = GlobalMethod.GetGoodsNameByID(int.Parse(array[1]), false);
-        int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(int.Parse(array[1]));
-        int num = int.Parse(array[2]);
+        this.weijiesuodaoju1.text = GlobalMethod.GetGoodsNameByID(int.Parse(costFields[1]), false);
+        int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(int.Parse(costFields[1]));
+        int needCount = int.Parse(costFields[2]);
         // When the player has too few goods, the button becomes an acquisition shortcut. It only
         // sends the unlock request when the count is enough.
-        if (totalGoodsCountByID < num)
+        if (totalGoodsCountByID < needCount)
         {
             this.weijiesuoBtnText.text = GameGlobal.GetLang("获取途径");
-            this.weijiesuodaoju1count.text = string.Format("<color=#F77676FF>{0}</color>/{1}", totalGoodsCountByID, num);
+            this.weijiesuodaoju1count.text = string.Format("<color=#F77676FF>{0}</color>/{1}", totalGoodsCountByID, needCount);
             // Listeners are cleared first so the button never holds both callbacks after repeated
             // refreshes.
             this.weijiesuojiesuo.onClick.RemoveAllListeners();
@@ -1334,7 +1334,7 @@ public class HouseView : BaseView
         else
         {
             this.weijiesuoBtnText.text = GameGlobal.GetLang("解锁");
-            this.weijiesuodaoju1count.text = string.Format("{0}/{1}", totalGoodsCountByID, num);
+            this.weijiesuodaoju1count.text = string.Format("{0}/{1}", totalGoodsCountByID, needCount);
             this.weijiesuojiesuo.onClick.RemoveAllListeners();
             this.weijiesuojiesuo.onClick.AddListener(new UnityAction(this.btnJiesuoCallback));
         }
@@ -1351,23 +1351,23 @@ public class HouseView : BaseView
         this.RefMiaoshu(hd);
         // Each Unlock entry separated by '|' has the form type:goodsId:count, and there is one
         // toggle per entry.
-        string[] array = hd.Unlock.Split(new char[]
+        string[] unlockEntries = hd.Unlock.Split(new char[]
         {
                 '|'
         });
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < unlockEntries.Length; i++)
         {
             GameObject gameObject = UIManager.Instance.LoadUiGameObject("View/ToggleItemCommon", null, false);
             gameObject.transform.SetParent(this.toggle.transform);
             gameObject.transform.localScale = Vector3.one;
             gameObject.transform.localPosition = Vector3.one;
             Text component = gameObject.transform.Find("Text").GetComponent<Text>();
-            Toggle component2 = gameObject.GetComponent<Toggle>();
-            component2.group = this.toggle.GetComponent<ToggleGroup>();
+            Toggle entryToggle = gameObject.GetComponent<Toggle>();
+            entryToggle.group = this.toggle.GetComponent<ToggleGroup>();
             // The entry is captured per iteration so each toggle's listener keeps its own cost
             // string.
-            string costStr1Temp = array[i];
-            component2.onValueChanged.AddListener(delegate (bool b)
+            string costStr1Temp = unlockEntries[i];
+            entryToggle.onValueChanged.AddListener(delegate (bool b)
             {
                 if (b)
                 {
@@ -1381,17 +1381,17 @@ public class HouseView : BaseView
             });
             // "30" is tested before "3" because a "30:..." entry also starts with "3". Anything
             // that matches none of these is treated as the permanent option 999.
-            if (array[i].StartsWith("7"))
+            if (unlockEntries[i].StartsWith("7"))
             {
                 gameObject.name = "7";
                 component.text = GameGlobal.GetLang("限时7日");
             }
-            else if (array[i].StartsWith("30"))
+            else if (unlockEntries[i].StartsWith("30"))
             {
                 gameObject.name = "30";
                 component.text = GameGlobal.GetLang("限时30日");
             }
-            else if (array[i].StartsWith("3"))
+            else if (unlockEntries[i].StartsWith("3"))
             {
                 gameObject.name = "3";
                 component.text = GameGlobal.GetLang("限时3日");
@@ -1405,12 +1405,12 @@ public class HouseView : BaseView
             // was already on. That fills costStr1 and the cost labels for the default choice.
             if (i == 0)
             {
-                component2.isOn = false;
-                component2.isOn = true;
+                entryToggle.isOn = false;
+                entryToggle.isOn = true;
             }
             else
             {
-                component2.isOn = false;
+                entryToggle.isOn = false;
             }
         }
     }
@@ -1448,21 +1448,21 @@ public class HouseView : BaseView
             this.yongjiujiesuowuyongjiutime.text = string.Empty;
             return;
         }
-        long num = 0L;
+        long expireTime = 0L;
         // unlockTime and effTime are in milliseconds, and multiplying by 10000 turns them into
         // DateTime ticks. This DateTime is built but never read.
         DateTime dateTime = new DateTime(mountData.unlockTime * 10000L);
-        num = mountData.unlockTime + mountData.effTime;
+        expireTime = mountData.unlockTime + mountData.effTime;
         DateTime correctLocalDateTime = PlayerInfo.onDoubleTime;
         // This converts the synced clock from ticks (100 ns each) to milliseconds, so it can be
         // compared with unlockTime + effTime.
-        long num2 = correctLocalDateTime.Ticks / 10000L;
+        long nowMs = correctLocalDateTime.Ticks / 10000L;
         // This is the remaining rental time in milliseconds. When it is zero or less, the rental
         // has run out.
-        long num3 = num - num2;
+        long remainMs = expireTime - nowMs;
         // Once the rental expires, the screen falls back to the unlock-cost panel instead of
         // counting below zero.
-        if (num3 <= 0L)
+        if (remainMs <= 0L)
         {
             this.timer.Dispose();
             this.RefWeijiesuo(this.currentHouse, mountData);
@@ -1470,66 +1470,66 @@ public class HouseView : BaseView
         }
         // Building a DateTime from the remaining span makes Hour, Minute and Second give the part
         // left over after whole days. For example, 90,061,000 ms is 1 day plus 01:01:01.
-        DateTime dateTime2 = new DateTime(num3 * 10000L);
+        DateTime remainTime = new DateTime(remainMs * 10000L);
         // These are whole days left, truncated. For example, 90,061,000 / 1000 / 24 / 3600 = 1.
-        int num4 = (int)(num3 / 1000L / 24L / 3600L);
-        int hour = dateTime2.Hour;
-        int minute = dateTime2.Minute;
-        int second = dateTime2.Second;
-        string empty = string.Empty;
-        string text;
-        if (num4 < 10)
+        int daysLeft = (int)(remainMs / 1000L / 24L / 3600L);
+        int hour = remainTime.Hour;
+        int minute = remainTime.Minute;
+        int second = remainTime.Second;
+        string countdownText = string.Empty;
+        string dayText;
+        if (daysLeft < 10)
         {
-            text = "0" + num4.ToString();
+            dayText = "0" + daysLeft.ToString();
         }
         else
         {
-            text = num4.ToString();
+            dayText = daysLeft.ToString();
         }
-        string text2;
+        string hourText;
         if (hour < 10)
         {
-            text2 = "0" + hour.ToString();
+            hourText = "0" + hour.ToString();
         }
         else
         {
-            text2 = hour.ToString();
+            hourText = hour.ToString();
         }
-        string text3;
+        string minuteText;
         if (minute < 10)
         {
-            text3 = "0" + minute.ToString();
+            minuteText = "0" + minute.ToString();
         }
         else
         {
-            text3 = minute.ToString();
+            minuteText = minute.ToString();
         }
-        string text4;
+        string secondText;
         if (second < 10)
         {
-            text4 = "0" + second.ToString();
+            secondText = "0" + second.ToString();
         }
         else
         {
-            text4 = second.ToString();
+            secondText = second.ToString();
         }
-        empty = string.Format("{0}:{1}:{2}", text2, text3, text4);
+        countdownText = string.Format("{0}:{1}:{2}", hourText, minuteText, secondText);
         // The day count is shown only when at least one full day remains. Otherwise only hh:mm:ss
         // is shown.
-        if (num4 > 0)
+        if (daysLeft > 0)
         {
-            empty = GameGlobal.GetLang("剩余:") + num4 + string.Format(GameGlobal.GetLang("天{0}"), empty);
+            countdownText = GameGlobal.GetLang("剩余:") + daysLeft + string.Format(GameGlobal.GetLang("天{0}"), countdownText);
         }
         else
         {
-            empty = string.Format(GameGlobal.GetLang("剩余:{0}"), empty);
+            countdownText = string.Format(GameGlobal.GetLang("剩余:{0}"), countdownText);
         }
         // Only the 3, 7 and 30 day rentals show a countdown. Any other unlockType blanks both time
         // labels.
         if (mountData.unlockType == 7 || mountData.unlockType == 3 || mountData.unlockType == 30)
         {
-            this.yongjiujiesuowuyongjiutime.text = empty;
-            this.weiyongjiutime.text = empty;
+            this.yongjiujiesuowuyongjiutime.text = countdownText;
+            this.weiyongjiutime.text = countdownText;
         }
         else
         {
@@ -1544,28 +1544,28 @@ public class HouseView : BaseView
         {
             return;
         }
-        string[] array = this.costStr2.Split(new char[]
+        string[] costFields = this.costStr2.Split(new char[]
         {
                 ':'
         });
-        if (matId != int.Parse(array[1]))
+        if (matId != int.Parse(costFields[1]))
         {
             return;
         }
         // This mirrors setCost1 for the rental panel's single cost entry.
         int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(matId);
-        int num = int.Parse(array[2]);
-        if (totalGoodsCountByID < num)
+        int needCount = int.Parse(costFields[2]);
+        if (totalGoodsCountByID < needCount)
         {
             this.weiyongjiuhuoquBtnText.text = GameGlobal.GetLang("获取途径");
-            this.weiyongjiudaoju1count.text = string.Format("<color=#F77676FF>{0}</color>/{1}", totalGoodsCountByID, num);
+            this.weiyongjiudaoju1count.text = string.Format("<color=#F77676FF>{0}</color>/{1}", totalGoodsCountByID, needCount);
             this.weiyongjiuhuoqu.onClick.RemoveAllListeners();
             this.weiyongjiuhuoqu.onClick.AddListener(new UnityAction(this.btnHuoquCallback));
         }
         else
         {
             this.weiyongjiuhuoquBtnText.text = GameGlobal.GetLang("解锁");
-            this.weiyongjiudaoju1count.text = string.Format("{0}/{1}", totalGoodsCountByID, num);
+            this.weiyongjiudaoju1count.text = string.Format("{0}/{1}", totalGoodsCountByID, needCount);
             this.weiyongjiuhuoqu.onClick.RemoveAllListeners();
             this.weiyongjiuhuoqu.onClick.AddListener(new UnityAction(this.btnJiesuoCallback));
         }
@@ -1579,25 +1579,25 @@ public class HouseView : BaseView
         this.yongjiujiesuowuyongjiu.gameObject.SetActive(false);
         this.ClearToggle();
         this.RefMiaoshu(hd);
-        string[] array = hd.Unlock.Split(new char[]
+        string[] unlockEntries = hd.Unlock.Split(new char[]
         {
                 '|'
         });
-        if (array.Length == 0)
+        if (unlockEntries.Length == 0)
         {
             return;
         }
         // The last Unlock entry is the one offered here, and costStr2 is kept so that setCost2 can
         // refresh it when goods change.
-        this.costStr2 = array[array.Length - 1];
-        int num = int.Parse(this.costStr2.Split(new char[]
+        this.costStr2 = unlockEntries[unlockEntries.Length - 1];
+        int lastUnlockType = int.Parse(this.costStr2.Split(new char[]
         {
                 ':'
         })[0]);
         // 999 marks a permanent unlock, and any other value is a number of days.
-        if (num != 999)
+        if (lastUnlockType != 999)
         {
-            this.txt_title.text = string.Format(GameGlobal.GetLang("{0}日解锁"), num);
+            this.txt_title.text = string.Format(GameGlobal.GetLang("{0}日解锁"), lastUnlockType);
         }
         else
         {
