@@ -364,30 +364,30 @@ public class FabaoTipsView : MonoBehaviour
         gameObject.transform.localScale = Vector3.one;
         gameObject.SetActive(true);
         _tempObjList.Add(gameObject);
-        Text component = gameObject.transform.Find("Text").GetComponent<Text>();
-        component.text = str;
-        RectTransform component2 = gameObject.GetComponent<RectTransform>();
+        Text label = gameObject.transform.Find("Text").GetComponent<Text>();
+        label.text = str;
+        RectTransform rowRect = gameObject.GetComponent<RectTransform>();
         Vector2 sizeDelta = gameObject.GetComponent<RectTransform>().sizeDelta;
-        component2.sizeDelta = new Vector2(sizeDelta.x, component.GetComponent<Text>().preferredHeight + 6f);
+        rowRect.sizeDelta = new Vector2(sizeDelta.x, label.GetComponent<Text>().preferredHeight + 6f);
         switch (result)
         {
             // The arrow sits 20 units to the right of the end of the text. The down arrow is the
             // same image rotated 180 degrees.
             case CompareEnum.up:
-                GameObject gameObject2 = UIUtility.AddCell(_arrowImg, gameObject.transform);
-                gameObject2.transform.localPosition =
-                    new Vector3(component.transform.localPosition.x + component.GetComponent<Text>().preferredWidth + 20,
+                GameObject upArrow = UIUtility.AddCell(_arrowImg, gameObject.transform);
+                upArrow.transform.localPosition =
+                    new Vector3(label.transform.localPosition.x + label.GetComponent<Text>().preferredWidth + 20,
                         0, 0);
-                gameObject2.GetComponent<Image>().LoadSprite("spineCommon", "new_common_jtl");
-                gameObject2.transform.localRotation = Quaternion.Euler(0, 0, 0);
+                upArrow.GetComponent<Image>().LoadSprite("spineCommon", "new_common_jtl");
+                upArrow.transform.localRotation = Quaternion.Euler(0, 0, 0);
                 break;
             case CompareEnum.down:
-                GameObject gameObject3 = UIUtility.AddCell(_arrowImg, gameObject.transform);
-                gameObject3.transform.localPosition =
-                    new Vector3(component.transform.localPosition.x + component.GetComponent<Text>().preferredWidth + 20,
+                GameObject downArrow = UIUtility.AddCell(_arrowImg, gameObject.transform);
+                downArrow.transform.localPosition =
+                    new Vector3(label.transform.localPosition.x + label.GetComponent<Text>().preferredWidth + 20,
                         0, 0);
-                gameObject3.GetComponent<Image>().LoadSprite("spineCommon", "new_common_jth");
-                gameObject3.transform.localRotation = Quaternion.Euler(0, 0, 180);
+                downArrow.GetComponent<Image>().LoadSprite("spineCommon", "new_common_jth");
+                downArrow.transform.localRotation = Quaternion.Euler(0, 0, 180);
                 break;
         }
     }
@@ -440,11 +440,11 @@ public class FabaoTipsView : MonoBehaviour
         GameObject gameObject2 = gameObject.transform.GetChild(0).gameObject;
         for (int i = 0; i < gameObject.transform.childCount; i++)
         {
-            GameObject gameObject3 = gameObject.transform.GetChild(i).gameObject;
+            GameObject holeObj = gameObject.transform.GetChild(i).gameObject;
             if (i < allHoles.Count)
             {
                 HoleState holeState = allHoles[indexList[i]];
-                Transform child = gameObject3.transform.GetChild(0);
+                Transform child = holeObj.transform.GetChild(0);
                 child.gameObject.SetActive(holeState.State > 0);
                 if (holeState.State == 1)
                 {
@@ -454,7 +454,7 @@ public class FabaoTipsView : MonoBehaviour
                 }
             }
 
-            gameObject3.gameObject.SetActive((i < allHoles.Count));
+            holeObj.gameObject.SetActive((i < allHoles.Count));
         }
     }
 
@@ -497,21 +497,21 @@ public class FabaoTipsView : MonoBehaviour
         gameObject.SetActive(true);
         _tempObjList.Add(gameObject);
         GameGlobal.EquipForgeInfo equipForgeInfo = GameGlobal.CalEquipForgeInfo(good);
-        Image component = gameObject.transform.Find("Stars").GetComponent<Image>();
+        Image starsImage = gameObject.transform.Find("Stars").GetComponent<Image>();
         // Stars are set only for a forge level of 0 or more.
         if (good.Forge_level >= 0)
         {
-            GlobalMethod.SetForgeStarSprite(component, equipForgeInfo.Starlevel1, equipForgeInfo.Starlevel2);
+            GlobalMethod.SetForgeStarSprite(starsImage, equipForgeInfo.Starlevel1, equipForgeInfo.Starlevel2);
         }
 
-        Slider component2 = gameObject.transform.Find("Slider").GetComponent<Slider>();
-        Text component3 = gameObject.transform.Find("Slider/SliderText").GetComponent<Text>();
-        Text component4 = gameObject.transform.Find("Additional_attributes").GetComponent<Text>();
+        Slider propSlider = gameObject.transform.Find("Slider").GetComponent<Slider>();
+        Text sliderText = gameObject.transform.Find("Slider/SliderText").GetComponent<Text>();
+        Text additionalText = gameObject.transform.Find("Additional_attributes").GetComponent<Text>();
         int maxZhuijiaLevelByGoodsData = GameGlobal.GetMaxZhuijiaLevelByGoodsData(good);
-        int num = (int) EquipScoreMgr.Share.GetPercentOfPropLev(good);
-        component3.text = string.Format("{0}{1}", num, "%");
-        component2.value = good.AppendPropLev / (float) maxZhuijiaLevelByGoodsData;
-        component4.text = EquipScoreMgr.Share.GetAddMagicStr(good, -1);
+        int propLevPercent = (int) EquipScoreMgr.Share.GetPercentOfPropLev(good);
+        sliderText.text = string.Format("{0}{1}", propLevPercent, "%");
+        propSlider.value = good.AppendPropLev / (float) maxZhuijiaLevelByGoodsData;
+        additionalText.text = EquipScoreMgr.Share.GetAddMagicStr(good, -1);
     }
 
     /// <summary>
@@ -582,7 +582,7 @@ public class FabaoTipsView : MonoBehaviour
             _equipForgeLevel.text = string.Empty;
         }
 
-        string text2;
+        string equipTypeText;
         // Quality 4 items show their target occupation in the type line, in red when it is not the
         // player's own.
         if (goodNode.QualityID == 4)
@@ -591,22 +591,22 @@ public class FabaoTipsView : MonoBehaviour
                 DataTableManager.Get<ConfigPlayer>().GetPlayerXmlNodeByOccupation(goodNode.ToOccupation);
             if (goodNode.ToOccupation == GameGlobal.Data.roleData.Occupation)
             {
-                text2 = string.Format(GameGlobal.GetLang("秘宝({0})"),
+                equipTypeText = string.Format(GameGlobal.GetLang("秘宝({0})"),
                     GameGlobal.GetLang(playerXmlNodeByOccupation2.BodyTypeName));
             }
             else
             {
-                text2 = string.Format(GameGlobal.GetLang("<color=#{0}>秘宝({1})</color>"), GameGlobal.COLOR_RED,
+                equipTypeText = string.Format(GameGlobal.GetLang("<color=#{0}>秘宝({1})</color>"), GameGlobal.COLOR_RED,
                     GameGlobal.GetLang(playerXmlNodeByOccupation2.BodyTypeName));
             }
         }
         else
         {
-            text2 = GameGlobal.GetLang(
+            equipTypeText = GameGlobal.GetLang(
                 DataTableManager.Get<ConfigGoodsTypeinto>().GetGoodsTypeintoByCategoriy(goodNode.Categoriy).goodsname);
         }
 
-        _equipType.text = text2;
+        _equipType.text = equipTypeText;
     }
 
     /// <summary>
@@ -628,13 +628,13 @@ public class FabaoTipsView : MonoBehaviour
             goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(good.GoodsID);
         }
 
-        int num = 0;
-        int num2 = goodNode.NeedLevelList[0];
+        int curLevel = 0;
+        int needLevel = goodNode.NeedLevelList[0];
         // Gems only raise the requirement when the item has sockets. With no sockets the base
         // level stands.
         if (good.HoleStates != null && good.HoleStates.Count != 0)
         {
-            int num3 = 0;
+            int gemNeedLevel = 0;
             for (int i = 0; i < good.HoleStates.Count; i++)
             {
                 HoleState holeState = good.HoleStates[i];
@@ -643,15 +643,15 @@ public class FabaoTipsView : MonoBehaviour
                     GemattributeNode node = DataTableManager.Get<ConfigGemattribute>().GetNode(holeState.StoneId, true);
                     if (node != null)
                     {
-                        num3 = ((num3 >= node.NeedLevel) ? num3 : node.NeedLevel);
+                        gemNeedLevel = ((gemNeedLevel >= node.NeedLevel) ? gemNeedLevel : node.NeedLevel);
                     }
                 }
             }
 
-            num2 = Mathf.Max(num3, num2);
+            needLevel = Mathf.Max(gemNeedLevel, needLevel);
         }
 
-        int num4 = 0;
+        int levelReduction = 0;
         if (good.HoleStates != null && good.HoleStates.Count != 0)
         {
             for (int j = 0; j < good.HoleStates.Count; j++)
@@ -660,21 +660,21 @@ public class FabaoTipsView : MonoBehaviour
                 if (holeState2.State == 1)
                 {
                     int gemBaseValue = GlobalMethod.GetGemBaseValue(goodNode, holeState2.StoneId, 35);
-                    num4 += gemBaseValue;
+                    levelReduction += gemBaseValue;
                 }
             }
         }
 
-        int num5;
-        if (GlobalMethod.GetGemSkillLevel(good, 35, out num5))
+        int gemSkillLevel;
+        if (GlobalMethod.GetGemSkillLevel(good, 35, out gemSkillLevel))
         {
-            num4 += num5;
+            levelReduction += gemSkillLevel;
         }
 
-        num = num2 - num4;
+        curLevel = needLevel - levelReduction;
         // Reductions larger than the requirement still leave level 1, never 0 or below.
-        num = ((num >= 1) ? num : 1);
-        return num;
+        curLevel = ((curLevel >= 1) ? curLevel : 1);
+        return curLevel;
     }
 
     private string GetPolishName(GoodsData good)
@@ -729,35 +729,35 @@ public class FabaoTipsView : MonoBehaviour
 
     private void GetScrollValue(GoodsData good, GoodNode goodNode, GoodsData goodToCompare = null)
     {
-        int num = 0;
+        int forgePropTotal = 0;
         if (good.ForgeProps != null && good.ForgeProps.Count > 0)
         {
-            foreach (int num2 in good.ForgeProps)
+            foreach (int forgeProp in good.ForgeProps)
             {
-                num += num2;
+                forgePropTotal += forgeProp;
             }
         }
 
         string text = string.Empty;
-        if (num > 0)
+        if (forgePropTotal > 0)
         {
             text = string.Concat(new object[]
             {
                 "+<color=#",
                 GameGlobal.COLOR_GREEN,
                 ">",
-                num,
+                forgePropTotal,
                 "%</color>"
             });
         }
 
         //装备评分计算
-        int num3 = MagicWeaponManager.Instance.GetItemScore(good);
+        int itemScore = MagicWeaponManager.Instance.GetItemScore(good);
         _equipScore.transform.Find("Text").GetComponent<Text>().text = StringUtil.substitute("<color=#{0}>{1}</color>  ", new object[]
         {
             GameGlobal.COLOR_YELLOW,
             GameGlobal.GetLang("装备评分")
-        }) + num3;
+        }) + itemScore;
         if (good.HoleStates != null && good.HoleStates.Count != 0)
         {
             GetGemBoxWithPic(good.HoleStates);
@@ -770,12 +770,10 @@ public class FabaoTipsView : MonoBehaviour
             if (XianjiaFabaoBaseAttr == null)
             {
                 string valueByName = DataTableManager.Get<ConfigSystemParams>().GetValueByName("XianjiaFabaoBaseAttr");
-                string text3 = GameGlobal.GetLang(valueByName);
-                XianjiaFabaoBaseAttr = text3.Split(new[] {'|'});
+                XianjiaFabaoBaseAttr = GameGlobal.GetLang(valueByName).Split(new[] {'|'});
                 string valueByName2 =
                     DataTableManager.Get<ConfigSystemParams>().GetValueByName("XianjiaFabaoExtraAttr");
-                string text4 = GameGlobal.GetLang(valueByName2);
-                XianjiaFabaoExtraAttr = text4.Split(new[] {'|'});
+                XianjiaFabaoExtraAttr = GameGlobal.GetLang(valueByName2).Split(new[] {'|'});
             }
 
             GetTitelText(GameGlobal.GetLang("基础属性"));
@@ -803,8 +801,8 @@ public class FabaoTipsView : MonoBehaviour
         if (good.EpicPro != null && good.EpicPro.online != null && good.EpicPro.online.Count > 0)
         {
             GetTitelText(GameGlobal.GetLang("额外属性"));
-            string text5 = "<color=#" + goodNode.GoodsColor + ">";
-            string text6 = "</color>";
+            string colorOpenTag = "<color=#" + goodNode.GoodsColor + ">";
+            string colorCloseTag = "</color>";
             foreach (EquipProAgile equipProAgile2 in good.EpicPro.online.Values)
             {
                 if (equipProAgile2.vale.Count > 0)
@@ -813,7 +811,7 @@ public class FabaoTipsView : MonoBehaviour
                     GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(good.GoodsID);
                     string proStr2 = GlobalMethod.GetProStr(equipProAgile2.vale, stringBuilder2,
                         goodsXmlNodeByID.GoodsColor, true);
-                    GetTextWithPic(text5 + proStr2 + text6);
+                    GetTextWithPic(colorOpenTag + proStr2 + colorCloseTag);
                 }
             }
         }
@@ -840,10 +838,10 @@ public class FabaoTipsView : MonoBehaviour
             FabaoSetDataItem fabaoSetDataItemById = DataTableManager.Get<ConfigFabaoSet>().GetFabaoSetDataItemById(text);
             // SuitParameter is a '|' separated list of "pieceCount:paramId" tiers. The piece count
             // of the last tier is taken as the full set size shown after the slash.
-            string[] array = fabaoSetDataItemById.SuitParameter.Split(new[] {'|'});
-            string[] array2 = array[array.Length - 1].Split(new[] {':'});
-            int num = int.Parse(array2[0]);
-            int num2 = 0;
+            string[] tiers = fabaoSetDataItemById.SuitParameter.Split(new[] {'|'});
+            string[] lastTierFields = tiers[tiers.Length - 1].Split(new[] {':'});
+            int setSize = int.Parse(lastTierFields[0]);
+            int wornCount = 0;
             // With another role given, pieces are counted from that role's equipped items.
             // Otherwise the local player's magic weapons are used.
             // The set filter reads the manager's loadout index, so another role's index stands in
@@ -855,33 +853,33 @@ public class FabaoTipsView : MonoBehaviour
             Dictionary<string, List<List<long>>> dictionary =
                 MagicWeaponManager.Instance.GetActivceSetFromItems(magicweaponDic);
             MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex = savedLanIndex;
-            // num2 stays 0 when the set is not active or this item is in none of its groups, so
+            // wornCount stays 0 when the set is not active or this item is in none of its groups, so
             // the header reads 0/total.
             if (dictionary.ContainsKey(text))
             {
-                List<List<long>> list = dictionary[text];
-                List<long> list2 = null;
-                for (int i = 0; i < list.Count; i++)
+                List<List<long>> groups = dictionary[text];
+                List<long> itemGroup = null;
+                for (int i = 0; i < groups.Count; i++)
                 {
                     // An active set can have several groups of equipped pieces. Only the group
                     // holding this very item counts toward its bonuses.
-                    if (list[i].Contains(good.Id))
+                    if (groups[i].Contains(good.Id))
                     {
-                        list2 = list[i];
+                        itemGroup = groups[i];
                         break;
                     }
                 }
 
-                if (list2 != null)
+                if (itemGroup != null)
                 {
-                    num2 = list2.Count;
+                    wornCount = itemGroup.Count;
                     GetTextOnly(
                         string.Format("<color=#{0}>【{1}】{2}/{3}</color>", GameGlobal.COLOR_GREEN,
-                            GameGlobal.GetLang(fabaoSetDataItemById.Name), num2, num));
+                            GameGlobal.GetLang(fabaoSetDataItemById.Name), wornCount, setSize));
                     // Worn piece names are listed only below quality 4.
                     if (goodNode.QualityID < 4)
                     {
-                        foreach (long key in list2)
+                        foreach (long key in itemGroup)
                         {
                             GoodNode goodsXmlNodeByID =
                                 DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(magicweaponDic[key].GoodsID);
@@ -894,23 +892,23 @@ public class FabaoTipsView : MonoBehaviour
                 {
                     GetTextOnly(
                         string.Format("<color=#{0}>【{1}】{2}/{3}</color>", GameGlobal.COLOR_GREEN,
-                            GameGlobal.GetLang(fabaoSetDataItemById.Name), num2, num));
+                            GameGlobal.GetLang(fabaoSetDataItemById.Name), wornCount, setSize));
                 }
             }
             else
             {
                 GetTextOnly(
                     string.Format("<color=#{0}>【{1}】{2}/{3}</color>", GameGlobal.COLOR_GREEN,
-                        GameGlobal.GetLang(fabaoSetDataItemById.Name), num2, num));
+                        GameGlobal.GetLang(fabaoSetDataItemById.Name), wornCount, setSize));
             }
 
-            for (int j = 0; j < array.Length; j++)
+            for (int j = 0; j < tiers.Length; j++)
             {
-                string[] array3 = array[j].Split(new[] {':'});
-                int num3 = int.Parse(array3[0]);
-                int num4 = int.Parse(array3[1]);
+                string[] tierFields = tiers[j].Split(new[] {':'});
+                int tierPieceCount = int.Parse(tierFields[0]);
+                int tierParamId = int.Parse(tierFields[1]);
                 FabaoSetParamDataItem fabaoSetParamDataItemById =
-                    DataTableManager.Get<ConfigFabaoSetParam>().GetFabaoSetParamDataItemById(num4);
+                    DataTableManager.Get<ConfigFabaoSetParam>().GetFabaoSetParamDataItemById(tierParamId);
                 if (fabaoSetParamDataItemById != null &&
                     DataTableManager.Get<ConfigGemCombination>().GemCombinationXmlDic
                         .ContainsKey(fabaoSetParamDataItemById.EffectId))
@@ -927,46 +925,46 @@ public class FabaoTipsView : MonoBehaviour
                             otherRoleData);
                         if (replaceSetAttrData.Count > 0)
                         {
-                            string text2 = string.Empty;
-                            int num5 = 0;
+                            string replaceAttrText = string.Empty;
+                            int replaceScore = 0;
                             foreach (FabaoAttrDataItem fabaoAttrDataItem in replaceSetAttrData)
                             {
                                 if (fabaoAttrDataItem.AttrNum.Length >= fabaoSetDataItemById.RefineLevel)
                                 {
-                                    if (text2 != string.Empty)
+                                    if (replaceAttrText != string.Empty)
                                     {
-                                        text2 += ";";
+                                        replaceAttrText += ";";
                                     }
 
-                                    text2 += string.Format(GameGlobal.GetLang(fabaoAttrDataItem.AttrDescribe),
+                                    replaceAttrText += string.Format(GameGlobal.GetLang(fabaoAttrDataItem.AttrDescribe),
                                         fabaoAttrDataItem.AttrNum[fabaoSetDataItemById.RefineLevel - 1]);
-                                    text2 += MagicWeaponManager.Instance.GetAttachAttr(fabaoAttrDataItem,
+                                    replaceAttrText += MagicWeaponManager.Instance.GetAttachAttr(fabaoAttrDataItem,
                                         goodNode.FabaoRefineLv);
-                                    num5 = fabaoAttrDataItem.Score[fabaoSetDataItemById.RefineLevel - 1];
+                                    replaceScore = fabaoAttrDataItem.Score[fabaoSetDataItemById.RefineLevel - 1];
                                 }
                             }
 
                             // A tier is reached when its required piece count is at most the
                             // number of pieces worn.
-                            if (num3 <= num2)
+                            if (tierPieceCount <= wornCount)
                             {
                                 GetTextOnly(string.Format(
                                     GameGlobal.GetLang("<color=#{0}>【{1}】{2}(评分+{3})</color>"),
                                     GameGlobal.COLOR_GREEN,
                                     GameGlobal.GetLang(fabaoSetParamDataItemById.Description),
-                                    text2, num5));
+                                    replaceAttrText, replaceScore));
                             }
                             else
                             {
                                 GetTextOnly(string.Format(GameGlobal.GetLang("<color=#{0}>【{1}】{2}(评分+{3})</color>"),
                                     "ffffff74",
                                     GameGlobal.GetLang(fabaoSetParamDataItemById.Description),
-                                    text2, num5));
+                                    replaceAttrText, replaceScore));
                             }
                         }
                         else
                         {
-                            if (num3 <= num2)
+                            if (tierPieceCount <= wornCount)
                             {
                                 GetTextOnly(string.Format(
                                     GameGlobal.GetLang("<color=#{0}>【{1}】{2}(评分+{3})</color>"),
@@ -989,7 +987,7 @@ public class FabaoTipsView : MonoBehaviour
                     }
                     else
                     {
-                        if (num3 <= num2)
+                        if (tierPieceCount <= wornCount)
                         {
                             GetTextOnly(string.Format(
                                 GameGlobal.GetLang("<color=#{0}>【{1}】{2}(评分+{3})</color>"),
@@ -1061,34 +1059,34 @@ public class FabaoTipsView : MonoBehaviour
 
         int forgeProps = GetForgeProps(good_1);
         int forgeProps2 = GetForgeProps(good_2);
-        int num = 0;
-        int num2 = 0;
+        int value1 = 0;
+        int value2 = 0;
         switch (type)
         {
             // Attack is compared as the sum of the minimum and maximum values (indexes 2 and 3),
             // and magic attack likewise (4 and 5), rather than the minimum alone.
             case ExtPropIndexesBaseEquip.MinAttack:
-                num = good_1.newBaseProperty.baseProperty[2].vale + good_1.newBaseProperty.baseProperty[3].vale;
-                num2 = good_2.newBaseProperty.baseProperty[2].vale + good_2.newBaseProperty.baseProperty[3].vale;
+                value1 = good_1.newBaseProperty.baseProperty[2].vale + good_1.newBaseProperty.baseProperty[3].vale;
+                value2 = good_2.newBaseProperty.baseProperty[2].vale + good_2.newBaseProperty.baseProperty[3].vale;
                 break;
             case ExtPropIndexesBaseEquip.MinMAttack:
-                num = good_1.newBaseProperty.baseProperty[4].vale + good_1.newBaseProperty.baseProperty[5].vale;
-                num2 = good_2.newBaseProperty.baseProperty[4].vale + good_2.newBaseProperty.baseProperty[5].vale;
+                value1 = good_1.newBaseProperty.baseProperty[4].vale + good_1.newBaseProperty.baseProperty[5].vale;
+                value2 = good_2.newBaseProperty.baseProperty[4].vale + good_2.newBaseProperty.baseProperty[5].vale;
                 break;
             default:
                 // Other attributes are read at the enum's own value, so the enum order must match
                 // the layout of baseProperty.
-                num = good_1.newBaseProperty.baseProperty[(int) type].vale;
-                num2 = good_2.newBaseProperty.baseProperty[(int) type].vale;
+                value1 = good_1.newBaseProperty.baseProperty[(int) type].vale;
+                value2 = good_2.newBaseProperty.baseProperty[(int) type].vale;
                 break;
         }
 
-        if (num > num2)
+        if (value1 > value2)
         {
             return CompareEnum.up;
         }
 
-        if (num < num2)
+        if (value1 < value2)
         {
             return CompareEnum.down;
         }
@@ -1098,16 +1096,16 @@ public class FabaoTipsView : MonoBehaviour
 
     private int GetForgeProps(GoodsData good)
     {
-        int num = 0;
+        int total = 0;
         if (good.ForgeProps != null && good.ForgeProps.Count > 0)
         {
-            foreach (int num2 in good.ForgeProps)
+            foreach (int forgeProp in good.ForgeProps)
             {
-                num += num2;
+                total += forgeProp;
             }
         }
 
-        return num;
+        return total;
     }
 
     private void SetFootValues(GoodsData good, GoodNode goodNode)
