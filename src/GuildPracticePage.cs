@@ -115,36 +115,36 @@ public class GuildPracticePage : MonoBehaviour
         // BufferLimit is read as '|'-separated fields: index 0 is the contribution cost per
         // training, index 1 the coin cost per training, index 2 the experience gained per
         // training. Fewer than three fields makes the indexing below throw.
-        string[] array = _nowSelectedSkill.BufferLimit.Split(new char[]
+        string[] costFields = _nowSelectedSkill.BufferLimit.Split(new char[]
         {
             '|'
         });
-        // num is how many trainings fit before the current level's experience cap, using integer
+        // trainCount is how many trainings fit before the current level's experience cap, using integer
         // division. For example, with UpperLimit 1000, Exp 250 and a per-training gain of 50, this
         // gives (1000-250)/50 = 15. A gain field of 0 throws DivideByZeroException.
-        int num = (_nowSelectedSkill.UpperLimit - GetSkillDataByID().Exp) / int.Parse(_nowSelectedSkill.BufferLimit.Split(new char[]
+        int trainCount = (_nowSelectedSkill.UpperLimit - GetSkillDataByID().Exp) / int.Parse(_nowSelectedSkill.BufferLimit.Split(new char[]
         {
             '|'
         })[2]);
         // Coins available for training are bound coins (Money1) plus YinLiang. Money1 alone
         // decides whether the confirmation about spending extra coins appears.
-        long num2 = GameGlobal.Data.roleData.Money1 + GameGlobal.Data.roleData.YinLiang;
+        long availableCoins = GameGlobal.Data.roleData.Money1 + GameGlobal.Data.roleData.YinLiang;
         int bangGong = GameGlobal.Data.roleData.BangGong;
 
-        int num3 = int.Parse(array[0]);
-        int num4 = int.Parse(array[1]);
-        // num5 and num6 are the full cost of the num trainings. They are int products and can
-        // overflow if the per-training cost times num is large.
-        int num5 = int.Parse(array[0]) * num;
-        int num6 = int.Parse(array[1]) * num;
+        int contributionCost = int.Parse(costFields[0]);
+        int coinCost = int.Parse(costFields[1]);
+        // totalContribution and totalCoins are the full cost of the trainCount trainings. They are int products and can
+        // overflow if the per-training cost times trainCount is large.
+        int totalContribution = int.Parse(costFields[0]) * trainCount;
+        int totalCoins = int.Parse(costFields[1]) * trainCount;
         // The first four checks look at the cost of one training only. A player who can afford at
         // least one training still reaches the partial-batch branch further down.
-        if (GameGlobal.Data.roleData.BangGong < num3)
+        if (GameGlobal.Data.roleData.BangGong < contributionCost)
         {
             HintMsgView.Hint(GameGlobal.GetLang("您的战功不足，无法修炼，参与公会刺探、货运可获得大量战功"));
             return;
         }
-        if (num4 > num2)
+        if (coinCost > availableCoins)
         {
             HintMsgView.Hint(GameGlobal.GetLang("您的金币不足，无法修炼，可在活动界面参与各类活动获得大量金币"));
             return;
@@ -192,9 +192,9 @@ public class GuildPracticePage : MonoBehaviour
         }
         // Both totals are covered, so the whole batch up to the level cap is requested. A prompt
         // is shown only when bound coins alone fall short of the coin total.
-        if (num2 >= num6 && bangGong >= num5)
+        if (availableCoins >= totalCoins && bangGong >= totalContribution)
         {
-            if (GameGlobal.Data.roleData.Money1 < num6)
+            if (GameGlobal.Data.roleData.Money1 < totalCoins)
             {
                 string tip = string.Empty;
                 string[] buttonList3 = new string[]
@@ -204,9 +204,9 @@ public class GuildPracticePage : MonoBehaviour
                 };
                 tip = StringUtil.substitute(GameGlobal.GetLang("本次升级需要消耗{0}战功和{1}金币，绑定金币不足，还需要消耗{2}金币才可升级，是否确认?"), new object[]
                 {
-                    num5,
-                    num6,
-                    num6 - GameGlobal.Data.roleData.Money1
+                    totalContribution,
+                    totalCoins,
+                    totalCoins - GameGlobal.Data.roleData.Money1
                 });
                 HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), tip, buttonList3, delegate(int i)
                 {
@@ -232,21 +232,21 @@ public class GuildPracticePage : MonoBehaviour
         else
         {
             // The player cannot afford the full batch, so the affordable count is computed. It is
-            // the smaller of coins per training and contribution per training, capped at num. For
+            // the smaller of coins per training and contribution per training, capped at trainCount. For
             // example, 700 coins at 100 each gives 7, and 90 contribution at 20 each gives 4, so
-            // num9 is 4. num3 and num4 must be nonzero here or the division throws.
-            long num7 = num2 / num4;
-            int num8 = bangGong / num3;
+            // affordableCount is 4. contributionCost and coinCost must be nonzero here or the division throws.
+            long coinTrainCount = availableCoins / coinCost;
+            int contributionTrainCount = bangGong / contributionCost;
 
-            long num9 = num7;
-            if (num8 < num9) num9 = num8;
-            if(num9>num) num9 = num;
+            long affordableCount = coinTrainCount;
+            if (contributionTrainCount < affordableCount) affordableCount = contributionTrainCount;
+            if(affordableCount>trainCount) affordableCount = trainCount;
 
-            // num10 and num11 are used only in the prompt text. The request itself carries only
+            // batchCoins and batchContribution are used only in the prompt text. The request itself carries only
             // the skill id, so the server decides how many trainings actually happen.
-            long num10 = num9* num4;
-            long num11 = num9* num3;
-            if (num10 > GameGlobal.Data.roleData.Money1)
+            long batchCoins = affordableCount* coinCost;
+            long batchContribution = affordableCount* contributionCost;
+            if (batchCoins > GameGlobal.Data.roleData.Money1)
             {
                 string[] buttonList4 = new string[]
                 {
@@ -256,9 +256,9 @@ public class GuildPracticePage : MonoBehaviour
 
                 string tip2 = StringUtil.substitute(GameGlobal.GetLang("本次修炼需要消耗{0}战功和{1}金币，绑定金币不足，还需要消耗{2}金币，是否确认?"), new object[]
                 {
-                    num11,
-                    num10,
-                    num10 - GameGlobal.Data.roleData.Money1
+                    batchContribution,
+                    batchCoins,
+                    batchCoins - GameGlobal.Data.roleData.Money1
                 });
                 HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), tip2, buttonList4, delegate(int i)
                 {
@@ -363,7 +363,7 @@ public class GuildPracticePage : MonoBehaviour
         }
         else
         {
-            int num = 0;
+            int createdTabCount = 0;
 
             foreach (KeyValuePair<int,GuildBuffersType> current2 in DataTableManager.Get<ConfigGuild>().guildBuffersType)
             {
@@ -372,24 +372,24 @@ public class GuildPracticePage : MonoBehaviour
                 gameObject.transform.localPosition = Vector3.zero;
                 gameObject.transform.localScale = Vector3.one;
                 gameObject.SetActive(true);
-                Text component = gameObject.transform.Find("Text").GetComponent<Text>();
-                component.text = GameGlobal.GetLang(current2.Value.Name);
-                component.color = Color.white;
-                Toggle component2 = gameObject.GetComponent<Toggle>();
+                Text tabText = gameObject.transform.Find("Text").GetComponent<Text>();
+                tabText.text = GameGlobal.GetLang(current2.Value.Name);
+                tabText.color = Color.white;
+                Toggle tabToggle = gameObject.GetComponent<Toggle>();
                 // Tab toggles map to buffer type values. OnSelectGuildSkillTabItem copies the
                 // value into _nowTabIndex, which filters the skill list.
-                this._skillTabDic[component2] = current2.Value.Type;
-                component2.onValueChanged.AddListener(delegate(bool isOn)
+                this._skillTabDic[tabToggle] = current2.Value.Type;
+                tabToggle.onValueChanged.AddListener(delegate(bool isOn)
                 {
-                    this.OnSelectGuildSkillTabItem(isOn, component2);
+                    this.OnSelectGuildSkillTabItem(isOn, tabToggle);
                 });
                 // The listener is attached before isOn is set, so turning the first tab on here
                 // fires OnSelectGuildSkillTabItem and builds the left list.
-                component2.isOn = false;
-                if (num == 0)
+                tabToggle.isOn = false;
+                if (createdTabCount == 0)
                 {
-                    component2.isOn = true;
-                    num++;
+                    tabToggle.isOn = true;
+                    createdTabCount++;
                 }
             }
             this._practiceTxt.text = PlayerInfo.GetStr(PlayerInfo.Type.Xiulian);
@@ -417,8 +417,8 @@ public class GuildPracticePage : MonoBehaviour
     private void NotifyPractice(int skillid)
     {
         HintMsgView.HideNetWaiting();
-        int num = 0;
-        int num2 = 0;
+        int itemIndex = 0;
+        int practiceHallLevel = 0;
 
         foreach (BangHuiBuildingItemData building in PlayerInfo.MyGuildDetailData.Buildings)
         {
@@ -426,7 +426,7 @@ public class GuildPracticePage : MonoBehaviour
             // hides the slider and marks the skill as not opened.
             if (building.BuildingId == 2)
             {
-                num2 = building.BuildingLevel;
+                practiceHallLevel = building.BuildingLevel;
                 break;
             }
         }
@@ -439,18 +439,17 @@ public class GuildPracticePage : MonoBehaviour
             if (DataTableManager.Get<ConfigGuild>().familyBuffers[GameGlobal.Data.roleData.BHSkillData[i].SkillId][GameGlobal.Data.roleData.BHSkillData[i].SkillLevel].BufferType == this._nowTabIndex)
             {
                 FamilyBuffer familyBuffer = DataTableManager.Get<ConfigGuild>().familyBuffers[GameGlobal.Data.roleData.BHSkillData[i].SkillId][GameGlobal.Data.roleData.BHSkillData[i].SkillLevel];
-                GameObject gameObject = this._practiceItemPool[num];
+                GameObject gameObject = this._practiceItemPool[itemIndex];
                 gameObject.transform.Find("Titel").GetComponent<Text>().text = GameGlobal.GetLang(DataTableManager.Get<ConfigBuff>().GetNodeByID(familyBuffer.BufferId[0]).buffName);
 
-                Slider component = gameObject.transform.Find("Slider").GetComponent<Slider>();
-                component.gameObject.SetActive(!(num2 == 0));
+                Slider progressSlider = gameObject.transform.Find("Slider").GetComponent<Slider>();
+                progressSlider.gameObject.SetActive(!(practiceHallLevel == 0));
 
-                float value = (familyBuffer.UpperLimit == 0) ? 0f : (GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)familyBuffer.UpperLimit);
-                component.value = value;
+                progressSlider.value = (familyBuffer.UpperLimit == 0) ? 0f : (GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)familyBuffer.UpperLimit);
 
-                Text component2 = gameObject.transform.Find("LvText").GetComponent<Text>();
+                Text levelText = gameObject.transform.Find("LvText").GetComponent<Text>();
                 StringBuilder stringBuilder = new StringBuilder();
-                if (num2 == 0)
+                if (practiceHallLevel == 0)
                 {
                     stringBuilder.Append(GameGlobal.GetLang("未开启"));
                 }
@@ -458,25 +457,25 @@ public class GuildPracticePage : MonoBehaviour
                 {
                     stringBuilder.Append("Lv.").Append(familyBuffer.Level);
                 }
-                component2.text = stringBuilder.ToString();
+                levelText.text = stringBuilder.ToString();
 
-                Toggle component3 = gameObject.GetComponent<Toggle>();
+                Toggle itemToggle = gameObject.GetComponent<Toggle>();
                 // The toggle is remapped to the buffer for the new level, because the skill's
                 // level may have changed after training.
-                this._practiceDic[component3] = familyBuffer;
+                this._practiceDic[itemToggle] = familyBuffer;
                 // If the toggle is not on yet, turning it on raises OnSelectGuildSkillItem, which
                 // refreshes the right panel. If it is already on, no event fires, so the refresh
                 // is done by hand.
-                if (familyBuffer.SkillID == skillid && !component3.isOn)
+                if (familyBuffer.SkillID == skillid && !itemToggle.isOn)
                 {
-                    component3.isOn = true;
+                    itemToggle.isOn = true;
                 }
-                else if (familyBuffer.SkillID == skillid && component3.isOn)
+                else if (familyBuffer.SkillID == skillid && itemToggle.isOn)
                 {
                     this._nowSelectedSkill = familyBuffer;
                     this.RefreshRightSkillInfos();
                 }
-                num++;
+                itemIndex++;
             }
         }
     }
@@ -485,7 +484,7 @@ public class GuildPracticePage : MonoBehaviour
     private void RefreshLeftSkillPanel()
     {
         this._practiceTxt.text = PlayerInfo.GetStr(PlayerInfo.Type.Xiulian);
-        int num = 0;
+        int practiceHallLevel = 0;
         using (List<BangHuiBuildingItemData>.Enumerator enumerator = PlayerInfo.MyGuildDetailData.Buildings.GetEnumerator())
         {
             while (enumerator.MoveNext())
@@ -493,7 +492,7 @@ public class GuildPracticePage : MonoBehaviour
                 BangHuiBuildingItemData current = enumerator.Current;
                 if (current.BuildingId == 2)
                 {
-                    num = current.BuildingLevel;
+                    practiceHallLevel = current.BuildingLevel;
                     break;
                 }
             }
@@ -530,15 +529,14 @@ public class GuildPracticePage : MonoBehaviour
                     NodeBuff nodeBuffer = DataTableManager.Get<ConfigBuff>().GetNodeByID(v.BufferId[0]);
                     gameObject.transform.Find("Titel").GetComponent<Text>().text = GameGlobal.GetLang(DataTableManager.Get<ConfigBuff>().GetNodeByID(v.BufferId[0]).buffName);
 
-                    Slider component = gameObject.transform.Find("Slider").GetComponent<Slider>();
-                    component.gameObject.SetActive(!(num == 0));
-                    float value = (v.UpperLimit == 0) ? 0f : (GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)v.UpperLimit);
-                    component.value = value;
+                    Slider progressSlider = gameObject.transform.Find("Slider").GetComponent<Slider>();
+                    progressSlider.gameObject.SetActive(!(practiceHallLevel == 0));
+                    progressSlider.value = (v.UpperLimit == 0) ? 0f : (GameGlobal.Data.roleData.BHSkillData[i].Exp / (float)v.UpperLimit);
 
-                    Text component2 = gameObject.transform.Find("LvText").GetComponent<Text>();
+                    Text levelText = gameObject.transform.Find("LvText").GetComponent<Text>();
                     StringBuilder stringBuilder = new StringBuilder();
 
-                    if (num == 0)
+                    if (practiceHallLevel == 0)
                     {
                         stringBuilder.Append(GameGlobal.GetLang("未开启"));
                     }
@@ -546,7 +544,7 @@ public class GuildPracticePage : MonoBehaviour
                     {
                         stringBuilder = stringBuilder.Append("Lv.").Append(v.Level);
                     }
-                    component2.text = stringBuilder.ToString();
+                    levelText.text = stringBuilder.ToString();
 
                     Toggle toggle = gameObject.GetComponent<Toggle>();
                     this._practiceDic[toggle] = v;
@@ -592,7 +590,7 @@ public class GuildPracticePage : MonoBehaviour
     private void RefreshRightSkillInfos()
     {
         this._practiceTxt.text = PlayerInfo.GetStr(PlayerInfo.Type.Xiulian);
-        int num = 0;
+        int practiceHallLevel = 0;
         using (List<BangHuiBuildingItemData>.Enumerator enumerator = PlayerInfo.MyGuildDetailData.Buildings.GetEnumerator())
         {
             while (enumerator.MoveNext())
@@ -600,7 +598,7 @@ public class GuildPracticePage : MonoBehaviour
                 BangHuiBuildingItemData current = enumerator.Current;
                 if (current.BuildingId == 2)
                 {
-                    num = current.BuildingLevel;
+                    practiceHallLevel = current.BuildingLevel;
                     break;
                 }
             }
@@ -618,10 +616,8 @@ public class GuildPracticePage : MonoBehaviour
         if (maxLv > skillDataByID.SkillLevel)
         {
             StringBuilder stringBuilder2 = new StringBuilder();
-            string text = stringBuilder2.Append(skillDataByID.Exp).Append("/").Append(this._nowSelectedSkill.UpperLimit).ToString();
-            this._skillExpText.text = text;
-            float value = (this._nowSelectedSkill.UpperLimit == 0) ? 0f : (skillDataByID.Exp / ((float)this._nowSelectedSkill.UpperLimit));
-            this._skillExp.value = value;
+            this._skillExpText.text = stringBuilder2.Append(skillDataByID.Exp).Append("/").Append(this._nowSelectedSkill.UpperLimit).ToString();
+            this._skillExp.value = (this._nowSelectedSkill.UpperLimit == 0) ? 0f : (skillDataByID.Exp / ((float)this._nowSelectedSkill.UpperLimit));
         }
         else
         {
@@ -629,16 +625,15 @@ public class GuildPracticePage : MonoBehaviour
             this._skillExp.value = 1f;
         }
 
-        string text2 = GlobalMethod.ChangeStrColor(GameGlobal.GetLang("当前等级:"), "FFF43D");
-        string text3 = text2 + "\n" + GameGlobal.GetLang(DataTableManager.Get<ConfigBuff>().GetNodeByID(this._nowSelectedSkill.BufferId[0]).tips);
-        this._guildSkillDes.text = text3;
+        string skillDesc = GlobalMethod.ChangeStrColor(GameGlobal.GetLang("当前等级:"), "FFF43D") + "\n" + GameGlobal.GetLang(DataTableManager.Get<ConfigBuff>().GetNodeByID(this._nowSelectedSkill.BufferId[0]).tips);
+        this._guildSkillDes.text = skillDesc;
         // The next-level block reads the table row for SkillLevel + 1, so it is built only below
         // the maximum level.
         if (skillDataByID.SkillLevel < maxLv)
         {
-            text3 = string.Concat(new string[]
+            skillDesc = string.Concat(new string[]
             {
-                text3,
+                skillDesc,
                 "\n",
                 GlobalMethod.ChangeStrColor(GameGlobal.GetLang("下一级:"), "FFF43D"),
                 "\n",
@@ -646,31 +641,31 @@ public class GuildPracticePage : MonoBehaviour
                 "\n",
                 GlobalMethod.ChangeStrColor(GameGlobal.GetLang("升级条件:"), "FFF43D"),
                 "\n",
-                string.Format(GameGlobal.GetLang("修炼场{0}级"), this.setSkillLevelUnlockLevelColor(skillDataByID, 1, num)),
+                string.Format(GameGlobal.GetLang("修炼场{0}级"), this.setSkillLevelUnlockLevelColor(skillDataByID, 1, practiceHallLevel)),
                 "    ",
                 string.Format(GameGlobal.GetLang("角色{0}级"), this.setSkillLevelUnlockLevelColor(skillDataByID, 2, 0))
             });
-            this._guildSkillDes.text = text3;
+            this._guildSkillDes.text = skillDesc;
         }
-        string[] array = this._nowSelectedSkill.BufferLimit.Split(new char[]
+        string[] costFields = this._nowSelectedSkill.BufferLimit.Split(new char[]
         {
             '|'
         });
         // The raw cost fields are written into the need texts. RefreshCoin later parses these
         // texts back to recolor the owned amounts.
-        this._need1.text = array[0];
-        this._need2.text = array[1];
-        int num2 = 0;
-        int num3 = 0;
-        int.TryParse(this._need1.text, out num2);
-        int.TryParse(this._need2.text, out num3);
+        this._need1.text = costFields[0];
+        this._need2.text = costFields[1];
+        int needContribution = 0;
+        int needCoins = 0;
+        int.TryParse(this._need1.text, out needContribution);
+        int.TryParse(this._need2.text, out needCoins);
         long bangGong = PlayerInfo.GetLong(PlayerInfo.Type.BangGong);
         long gold = PlayerInfo.GetLong(PlayerInfo.Type.Money1) + PlayerInfo.GetLong(PlayerInfo.Type.Money2);
 
         // An owned amount below the requirement is shown in red. Otherwise the shared number
         // coloring is used.
-        this._own1.text = (num2 <= bangGong ? GlobalMethod.ChangeNumColor(bangGong) : string.Format("<color=#ed4343>{0}</color>", bangGong));
-        this._own2.text = (num3 <= gold ? GlobalMethod.ChangeNumColor(gold) : string.Format("<color=#ed4343>{0}</color>", gold));
+        this._own1.text = (needContribution <= bangGong ? GlobalMethod.ChangeNumColor(bangGong) : string.Format("<color=#ed4343>{0}</color>", bangGong));
+        this._own2.text = (needCoins <= gold ? GlobalMethod.ChangeNumColor(gold) : string.Format("<color=#ed4343>{0}</color>", gold));
         if (maxLv == skillDataByID.SkillLevel)
         {
             this._skillMaxLvTxt.text = GameGlobal.GetLang("已满级");
@@ -757,11 +752,11 @@ public class GuildPracticePage : MonoBehaviour
 
     private bool CheckZhanGong()
     {
-        string[] array = this._nowSelectedSkill.BufferLimit.Split(new char[]
+        string[] costFields = this._nowSelectedSkill.BufferLimit.Split(new char[]
         {
             '|'
         });
-        return GameGlobal.Data.roleData.BangGong >= int.Parse(array[0]);
+        return GameGlobal.Data.roleData.BangGong >= int.Parse(costFields[0]);
     }
 
     private bool IsSkillAtTopLevel()
@@ -812,7 +807,7 @@ public class GuildPracticePage : MonoBehaviour
             return true;
         }
         FamilyBuffer bufferIdBySkillIDandLv = GetBufferIdBySkillIDandLv(skillDataByID.SkillId, skillDataByID.SkillLevel + 1);
-        string[] array = bufferIdBySkillIDandLv.LimitProfession.Split(new char[]
+        string[] professions = bufferIdBySkillIDandLv.LimitProfession.Split(new char[]
         {
             '|'
         });
@@ -821,19 +816,19 @@ public class GuildPracticePage : MonoBehaviour
         {
             return true;
         }
-        bool flag = false;
+        bool isProfessionAllowed = false;
         int occupation = roleData.Occupation;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < professions.Length; i++)
         {
-            if (int.Parse(array[i]) == occupation)
+            if (int.Parse(professions[i]) == occupation)
             {
-                flag = true;
+                isProfessionAllowed = true;
                 break;
             }
         }
         // A class mismatch causes a warning only when the skill is untouched, at level 0 or below
         // with no experience. Once a skill has progress, training continues without the prompt.
-        if (!flag && skillDataByID.SkillLevel <= 0 && skillDataByID.Exp <= 0)
+        if (!isProfessionAllowed && skillDataByID.SkillLevel <= 0 && skillDataByID.Exp <= 0)
         {
             return false;
         }
@@ -842,13 +837,13 @@ public class GuildPracticePage : MonoBehaviour
 
     private bool CheckRoleMoney()
     {
-        string[] array = this._nowSelectedSkill.BufferLimit.Split(new char[]
+        string[] costFields = this._nowSelectedSkill.BufferLimit.Split(new char[]
         {
             '|'
         });
-        int num = int.Parse(array[1]);
-        long num2 = GameGlobal.Data.roleData.Money1 + GameGlobal.Data.roleData.YinLiang;
-        if (num > num2)
+        int coinCost = int.Parse(costFields[1]);
+        long availableCoins = GameGlobal.Data.roleData.Money1 + GameGlobal.Data.roleData.YinLiang;
+        if (coinCost > availableCoins)
         {
             return false;
         }
