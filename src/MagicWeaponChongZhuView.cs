@@ -211,7 +211,7 @@ public class MagicWeaponChongZhuView : BaseView
 
 	private int CalculetPropertyScore(IEnumerable<EquipProAgile> propList)
 	{
-		int num = 0;
+		int score = 0;
 		foreach (EquipProAgile prop in propList)
 		{
 			// Entries with no values add nothing to the score.
@@ -221,10 +221,10 @@ public class MagicWeaponChongZhuView : BaseView
 			}
 			for (int i = 0; i < prop.vale.Count; i++)
 			{
-				num += MagicWeaponManager.Instance.GetEntryScore(prop.vale[i].ID, prop.vale[i].vale);
+				score += MagicWeaponManager.Instance.GetEntryScore(prop.vale[i].ID, prop.vale[i].vale);
 			}
 		}
-		return num;
+		return score;
 	}
 
 	/// <summary>
@@ -239,7 +239,7 @@ public class MagicWeaponChongZhuView : BaseView
 			return;
 		}
 		StringBuilder stringBuilder = new StringBuilder();
-		int num = 0;
+		int rowIndex = 0;
 		foreach (EquipProAgile prop in propList)
 		{
 			if (site != 2 && prop.site != site)
@@ -253,12 +253,12 @@ public class MagicWeaponChongZhuView : BaseView
 			{
 				continue;
 			}
-			if (num < listPropItem.Count)
+			if (rowIndex < listPropItem.Count)
 			{
-				listPropItem[num].Word = proStr;
-                listPropItem[num].transform.localScale = Vector3.one;
-                listPropItem[num].transform.localPosition = Vector3.zero;
-                listPropItem[num].gameObject.SetActive(true);
+				listPropItem[rowIndex].Word = proStr;
+                listPropItem[rowIndex].transform.localScale = Vector3.one;
+                listPropItem[rowIndex].transform.localPosition = Vector3.zero;
+                listPropItem[rowIndex].gameObject.SetActive(true);
 			}
 			else
 			{
@@ -270,7 +270,7 @@ public class MagicWeaponChongZhuView : BaseView
                 repItem.transform.localPosition = Vector3.zero;
 				listPropItem.Add(repItem);
 			}
-			num++;
+			rowIndex++;
 		}
 	}
 
@@ -316,12 +316,12 @@ public class MagicWeaponChongZhuView : BaseView
 		// current attributes the player is asked to confirm before it is thrown away.
 		if (targetScore > currentScore)
 		{
-			string[] bnt = new string[2]
+			string[] buttonNames = new string[2]
 			{
 				GameGlobal.GetLang("取消"),
 				GameGlobal.GetLang("确定")
 			};
-			HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), GameGlobal.GetLang("当前新基础属性评分高于原基础属性评分，您确定再次重铸吗？"), bnt, delegate(int i)
+			HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), GameGlobal.GetLang("当前新基础属性评分高于原基础属性评分，您确定再次重铸吗？"), buttonNames, delegate(int i)
 			{
 				if (i == 2 && HasEnoughItem())
 				{
@@ -363,8 +363,8 @@ public class MagicWeaponChongZhuView : BaseView
 		// score minus the current attribute score plus the new one. With 900, 300 and 350 that
 		// gives 950.
 		AddCompareItem(GameGlobal.GetLang("装备评分"), itemScore, itemScore - currentScore + targetScore, list);
-		int num = 0;
-		int num2 = 0;
+		int currentLuck = 0;
+		int newLuck = 0;
 		foreach (EquipProAgile item in curGoodsData.FabaoProperty.online.Values)
 		{
 			for (int i = 0; i < item.vale.Count; i++)
@@ -374,7 +374,7 @@ public class MagicWeaponChongZhuView : BaseView
 				// match.
 				if (item.vale[i].ID == 2046)
 				{
-					num += item.vale[i].vale;
+					currentLuck += item.vale[i].vale;
 				}
 			}
 		}
@@ -384,13 +384,13 @@ public class MagicWeaponChongZhuView : BaseView
 			{
 				if (item2.vale[j].ID == 2046)
 				{
-					num2 += item2.vale[j].vale;
+					newLuck += item2.vale[j].vale;
 				}
 			}
 		}
-		if (num != 0 || num2 != 0)
+		if (currentLuck != 0 || newLuck != 0)
 		{
-			AddCompareItem(GameGlobal.GetLang("幸运"), num, num2, list);
+			AddCompareItem(GameGlobal.GetLang("幸运"), currentLuck, newLuck, list);
 		}
 		UISystem.Push(new EquipScoreContext(list));
 	}
@@ -408,8 +408,8 @@ public class MagicWeaponChongZhuView : BaseView
 				if (goodByID != null)
 				{
 					int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(needItemId);
-					int num = (needItemNum - totalGoodsCountByID) * goodByID.OrigPrice;
-					if (PlayerInfo.GetInt(PlayerInfo.Type.Money4) < num)
+					int shortfallCost = (needItemNum - totalGoodsCountByID) * goodByID.OrigPrice;
+					if (PlayerInfo.GetInt(PlayerInfo.Type.Money4) < shortfallCost)
 					{
 						HintMsgView.Hint(GameGlobal.GetLang("钻石数量不足"));
 						return false;
