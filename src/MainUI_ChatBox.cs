@@ -482,16 +482,16 @@ public class MainUI_ChatBox : MonoBehaviour {
 	}
 	private void FriecdSysRedPoint(bool isActive)
 	{
-		bool flag = isActive;
+		bool showTip = isActive;
 		if (GlobalMethod.FriendRedPointShow())
 		{
-			flag = true;
+			showTip = true;
 			friendIconRed = true;
 		}
 		Dictionary<int, ApplyFriendData> _applyList = GameGlobal.Data.roleData.ApplyFriendDict;
 		if (_applyList != null && _applyList.Count > 0 && PlayerInfo.friendApplyChange)
 		{
-			flag = true;
+			showTip = true;
 			friendIconRed = true;
 		}
 		friendIconRed = PlayerInfo.newfriendChat.Count > 0 || PlayerInfo.newlatelyChat.Count > 0 || (_applyList != null && _applyList.Count > 0 && PlayerInfo.friendApplyChange);
@@ -501,10 +501,10 @@ public class MainUI_ChatBox : MonoBehaviour {
 		{
 			if (tip.IsActive)
 			{
-				flag = true;
+				showTip = true;
 			}
 		}
-        friendTipIcon.gameObject.SetActive(flag);
+        friendTipIcon.gameObject.SetActive(showTip);
 		refreshRedSpine();
 	}
 
@@ -676,12 +676,12 @@ public class MainUI_ChatBox : MonoBehaviour {
             HintMsgView.Hint(GameGlobal.GetLang("眩晕状态下无法使用道具"));
             return;
         }
-		int num = int.Parse(txt_quickCureCount.text);
+		int cureCount = int.Parse(txt_quickCureCount.text);
 		if(!txt_quickCureCount.gameObject.activeInHierarchy)
 		{
-			num = 0;
+			cureCount = 0;
 		}
-		if(num >= 1)
+		if(cureCount >= 1)
 		{
             List<GoodsData> goodsOfID = GlobalMethod.GetGoodsDatasByID(quickCureGoodsId);
             GoodsData gd = null;
@@ -982,12 +982,12 @@ public class MainUI_ChatBox : MonoBehaviour {
                             int s1 = url.IndexOf("#length#");
                             int s2 = url.IndexOf("#translation#");
 
-                            string str1 = url.Substring(0, s1);
+                            string voiceUrl = url.Substring(0, s1);
                             int length = int.Parse(url.Substring(s1 + 8, s2 - s1 - 8));
 
                             AutoPlayVoice node = new AutoPlayVoice();
                             node.duration = length;
-                            node.url = str1;
+                            node.url = voiceUrl;
                             HintMsgView.Hint(GameGlobal.GetLang("开始语音播放"));
                             voiceList.Add(node);
                         }
@@ -1000,12 +1000,12 @@ public class MainUI_ChatBox : MonoBehaviour {
                         int s1 = url.IndexOf("#length#");
                         int s2 = url.IndexOf("#translation#");
 
-                        string str1 = url.Substring(0, s1);
+                        string voiceUrl = url.Substring(0, s1);
                         int length = int.Parse(url.Substring(s1 + 8, s2 - s1 - 8));
 
                         AutoPlayVoice node = new AutoPlayVoice();
                         node.duration = length;
-                        node.url = str1;
+                        node.url = voiceUrl;
                         HintMsgView.Hint(GameGlobal.GetLang("开始语音播放"));
                         voiceList.Add(node);
                     }
@@ -1130,7 +1130,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 		{
 			string[] _arr = cti.TextMsg.Split('|');
 			int goodid = int.Parse(_arr[0]);
-			int num = int.Parse(_arr[1]);
+			int helpCount = int.Parse(_arr[1]);
 			string roleName = _arr[2];
 			if (_arr.Length < 3) {
 				Debug.LogError ("++Error++AddTextChat++2++" + cti.TextMsg);
@@ -1145,7 +1145,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 			string sing = string.Format("<a href={0}><color=#fba709>{1}</color></a>", taskKey, GameGlobal.GetLang("[货运任务]"));
 			string goodsName = string.Format("<a href={0}><color=#fba709>[{1}]</color></a>", goodKey, GameGlobal.GetLang (name));
 
-			m += string.Format (GameGlobal.GetLang ("出门靠朋友！{0}在{1}中求助{2}*{3}，急需大家伸出援助之手，帮其一臂之力!"), roleName, sing, goodsName, num);
+			m += string.Format (GameGlobal.GetLang ("出门靠朋友！{0}在{1}中求助{2}*{3}，急需大家伸出援助之手，帮其一臂之力!"), roleName, sing, goodsName, helpCount);
 		}else if (cti.ChatType == ChatType.PositionInfo)
 		{
 			string[] param = cti.TextMsg.Split ('|');
