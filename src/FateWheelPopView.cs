@@ -517,11 +517,11 @@ public class FateWheelPopView : BaseView
         List<int> allNum = new List<int>();
         for (int i = 0; i < CellCount-1; i++)
         {
-            string num = c_ConfigShanHeTuNum[i].goodIDNum;
-            string str1 = num.Split(',')[0];
-            int goodsNum1 = System.Convert.ToInt16(str1);
-            string str2 = num.Substring(num.LastIndexOf(',') + 1);
-            int goodsNum2 = System.Convert.ToInt16(str2);
+            string countRange = c_ConfigShanHeTuNum[i].goodIDNum;
+            string minText = countRange.Split(',')[0];
+            int goodsNum1 = System.Convert.ToInt16(minText);
+            string maxText = countRange.Substring(countRange.LastIndexOf(',') + 1);
+            int goodsNum2 = System.Convert.ToInt16(maxText);
             int goodsNum = Random.Range(goodsNum1, goodsNum2 + 1);
             allNum.Add(goodsNum);
         }
@@ -552,15 +552,15 @@ public class FateWheelPopView : BaseView
                 
                 if (chooseItem.Count > 0)
                 {
-                    var eqg = false;
+                    var alreadyChosen = false;
                     foreach (var item in chooseItem.Keys)
                     {
                         if (item == c_ConfigShanHeTu[RangeNum].goodID)
                         {
-                            eqg = true;
+                            alreadyChosen = true;
                         }
                     }
-                    if(eqg)
+                    if(alreadyChosen)
                     {
                         var nameValue = chooseItem[c_ConfigShanHeTu[RangeNum].goodID];
                         if (nameValue < c_zhuanpanShowlimit[RangeNum].Showlimit)
