@@ -1404,25 +1404,25 @@ namespace GameModule.Skill.Trigers
             {
                 return;
             }
-            GameObject obj1 = obj.m_object;
+            GameObject effectObj = obj.m_object;
 
-            if (null == obj1)
+            if (null == effectObj)
             {
                 return;
             }
-            GameUtility.ReplaceLayerInChildren(obj1, LayerMask.NameToLayer("Player"));
+            GameUtility.ReplaceLayerInChildren(effectObj, LayerMask.NameToLayer("Player"));
             if (string.IsNullOrEmpty(hitDataItem.Parent))
             {
-                obj1.transform.position = target.transform.position;
-                obj1.transform.rotation = Quaternion.LookRotation((target.transform.position - _sender.transform.position), Vector3.up);
+                effectObj.transform.position = target.transform.position;
+                effectObj.transform.rotation = Quaternion.LookRotation((target.transform.position - _sender.transform.position), Vector3.up);
                 Transform parent = GameSystem.FindChildRecursive(target.transform, "BeHitEffectRoot");
-                if (NKForeverCachMgr.Instance.IsLeaderHitEffect(obj1.name))
+                if (NKForeverCachMgr.Instance.IsLeaderHitEffect(effectObj.name))
                 {
-                    obj1.transform.position = parent.transform.position;
+                    effectObj.transform.position = parent.transform.position;
                 }
                 else
                 {
-                    obj1.transform.parent = parent;
+                    effectObj.transform.parent = parent;
                 }
             }
             else
@@ -1431,17 +1431,17 @@ namespace GameModule.Skill.Trigers
                 NDKSporeMgr.Instance.ProfierEndSample();
                 if (null != parent)
                 {
-                    obj1.transform.parent = parent;
-                    obj1.transform.localPosition = Vector3.zero;
+                    effectObj.transform.parent = parent;
+                    effectObj.transform.localPosition = Vector3.zero;
                     if (randomRota)
                     {
                         int index1 = UnityEngine.Random.Range(0, 4);
                         Quaternion quaternion = Quaternion.Euler(rotationArr[index1]);
-                        obj1.transform.localRotation = quaternion;
+                        effectObj.transform.localRotation = quaternion;
                     }
                 }
             }
-            obj1.SetActive(true);
+            effectObj.SetActive(true);
         }
 
         private bool ShadowsTrigger(System.Object sender, SkillInstance instance, long delta, long curSectionTime, AE_ShadowsDataItem shadowDataItem)
