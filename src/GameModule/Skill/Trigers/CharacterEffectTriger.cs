@@ -39,21 +39,21 @@ namespace GameModule.Skill.Trigers
 
         protected override void Load(CallData callData)
         {
-            int num = callData.GetParamNum();
-            if (num >= 4)
+            int paramNum = callData.GetParamNum();
+            if (paramNum >= 4)
             {
                 m_StartTime = long.Parse(callData.GetParamId(0));
                 m_EffectPath = callData.GetParamId(1);
                 m_DeleteTime = float.Parse(callData.GetParamId(2));
                 m_AttachPath = callData.GetParamId(3);
             }
-            if (num >= 5)
+            if (paramNum >= 5)
                 m_IsAttach = bool.Parse(callData.GetParamId(4));
-            if (num >= 6)
+            if (paramNum >= 6)
                 m_Pos = ScriptableDataUtility.CalcVector3(callData.GetParam(5) as CallData);
-            if (num >= 7)
+            if (paramNum >= 7)
                 m_Dir = Quaternion.Euler(ScriptableDataUtility.CalcVector3(callData.GetParam(6) as CallData));
-            if (num >= 8)
+            if (paramNum >= 8)
                 m_Scale = ScriptableDataUtility.CalcVector3(callData.GetParam(7) as CallData);
         }
 
