@@ -72,10 +72,10 @@ namespace GameModule.Skill.Trigers
         /// <param name="callData"></param>
         protected override void Load(CallData callData)
         {
-            int num = callData.GetParamNum();
+            int paramNum = callData.GetParamNum();
             // Parameters in order are start time, unit id and skill id. With fewer than three, the
             // fields keep their defaults. A non-numeric value makes Parse throw.
-            if (num >= 3)
+            if (paramNum >= 3)
             {
                 m_StartTime = long.Parse(callData.GetParamId(0));
                 m_UnitId = int.Parse(callData.GetParamId(1));
