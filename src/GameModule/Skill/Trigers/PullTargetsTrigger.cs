@@ -172,8 +172,8 @@ namespace GameModule.Skill.Trigers
 
         void LoadFiltStateConfig(CallData stCall)
         {
-            int num = stCall.GetParamNum();
-            if (num >= 1)
+            int paramNum = stCall.GetParamNum();
+            if (paramNum >= 1)
             {
                 BeHitState state = TriggerUtil.GetBeHitStateFromStr(stCall.GetParamId(0));
                 // Filter states are kept without duplicates, so repeating a filtstate statement
