@@ -375,11 +375,11 @@ namespace GameModule.Skill.Trigers
         }
         protected override void Load(CallData callData)
         {
-            int num = callData.GetParamNum();
+            int paramNum = callData.GetParamNum();
             // At least six parameters are checked for, but index 7 is read for the effect id.
             // Param 0 is the start time, 1 the total, 2 the interval, 5 the range and 7 the effect
             // id.
-            if (num >= 6)
+            if (paramNum >= 6)
             {
                 this.m_StartTime = long.Parse(callData.GetParamId(0));
                 this.m_totleTime = long.Parse(callData.GetParamId(1));
@@ -461,8 +461,8 @@ namespace GameModule.Skill.Trigers
 
         protected override void Load(CallData callData)
         {
-            int num = callData.GetParamNum();
-            if (num >= 1)
+            int paramNum = callData.GetParamNum();
+            if (paramNum >= 1)
             {
                 this.m_StartTime = long.Parse(callData.GetParamId(0));
             }
@@ -509,8 +509,8 @@ namespace GameModule.Skill.Trigers
 
         protected override void Load(CallData callData)
         {
-            int num = callData.GetParamNum();
-            if (num >= 1)
+            int paramNum = callData.GetParamNum();
+            if (paramNum >= 1)
             {
                 this.m_StartTime = long.Parse(callData.GetParamId(0));
             }
