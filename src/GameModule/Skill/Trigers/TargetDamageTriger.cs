@@ -422,15 +422,15 @@ namespace GameModule.Skill.Trigers
         /// <param name="callData"></param>
         protected override void Load(CallData callData)
         {
-            int num = callData.GetParamNum();
+            int paramNum = callData.GetParamNum();
             // Parameters are start time, move-to-target flag and an optional dash duration in
             // milliseconds. With fewer than two, the defaults stay. Malformed values throw from
             // Parse.
-            if (num >= 2)
+            if (paramNum >= 2)
             {
                 m_StartTime = long.Parse(callData.GetParamId(0));//触发器开始执行时间
                 m_MoveToTarget = bool.Parse(callData.GetParamId(1));
-                if (num >= 3)
+                if (paramNum >= 3)
                     m_duration = long.Parse(callData.GetParamId(2));
             }
         }
