@@ -103,10 +103,10 @@ public class GetGoodAnimation : MonoBehaviour
     {
         // The GoodItem template is itself a child and gets reused, so one reward needs no copy.
         // Three rewards with one child create two copies.
-        int num = count - this.goodPatent.childCount;
-        if (num > 0)
+        int missingCount = count - this.goodPatent.childCount;
+        if (missingCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < missingCount; i++)
             {
                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.goodItem);
                 gameObject.transform.SetParent(this.goodPatent);
@@ -140,9 +140,9 @@ public class GetGoodAnimation : MonoBehaviour
                     this.RefreshAwardBuffer(child, AwardInfos);
                 });
                 LeanTween.moveLocalY(child.gameObject, 100f, 0.4f).setEase(LeanTweenType.easeOutSine).setLoopPingPong();
-                CanvasGroup component2 = child.GetComponent<CanvasGroup>();
-                component2.alpha = 1f;
-                LeanTween.alphaCanvas(component2, 0f, 0.5f).setDelay(0.3f);
+                CanvasGroup canvasGroup = child.GetComponent<CanvasGroup>();
+                canvasGroup.alpha = 1f;
+                LeanTween.alphaCanvas(canvasGroup, 0f, 0.5f).setDelay(0.3f);
             }
             else
             {
