@@ -163,16 +163,16 @@ public class GuildCreatePage : MonoBehaviour
         // Values the player hasn't met are shown in red. This level check ignores rebirths, unlike
         // CheckGuildInfo.
         string moneyStr = int.Parse(tempStr[1]) > PlayerInfo.GetLong(PlayerInfo.Type.Money2) ? string.Format("<color=#ed4343ff>{0}</color>", tempStr[1]) : string.Format("<color=#FFFFFFFF>{0}</color>", tempStr[1]);
-        string str1 = GameGlobal.GetLang("需要<color=#FFFFFF>{0}</color>金币");
-        _Condition1.GetComponent<Text>().text = string.Format(str1, moneyStr);
+        string moneyFormat = GameGlobal.GetLang("需要<color=#FFFFFF>{0}</color>金币");
+        _Condition1.GetComponent<Text>().text = string.Format(moneyFormat, moneyStr);
 
         string lvStr = int.Parse(tempStr[0]) > GameGlobal.Data.roleData.Level ? string.Format("<color=#ed4343ff>{0}</color>", tempStr[0]) : string.Format("<color=#FFFFFFFF>{0}</color>", tempStr[0]);
-        string str2 = GameGlobal.GetLang("确认自己的等级在<color=#FFFFFF>【{0}级】</color>以上");
-        _Condition2.GetComponent<Text>().text = string.Format(str2, lvStr);
+        string levelFormat = GameGlobal.GetLang("确认自己的等级在<color=#FFFFFF>【{0}级】</color>以上");
+        _Condition2.GetComponent<Text>().text = string.Format(levelFormat, lvStr);
 
         _Condition3.GetComponent<Text>().text = GameGlobal.GetLang("输入一个喜欢的公会名称");
-        string str3 = GameGlobal.GetLang("需求公会信物【{0}】");
-        _Condition4.GetComponent<Text>().text = string.Format(str3, GlobalMethod.GetGoodsNameByID(int.Parse(tempStr[2])));
+        string tokenFormat = GameGlobal.GetLang("需求公会信物【{0}】");
+        _Condition4.GetComponent<Text>().text = string.Format(tokenFormat, GlobalMethod.GetGoodsNameByID(int.Parse(tempStr[2])));
         _Condition5.GetComponent<Text>().text = GameGlobal.GetLang("点击创建公会按钮");
 
         // The icon effect is refreshed only once. The flag is set only after the delay, so
