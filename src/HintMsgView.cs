@@ -1369,14 +1369,14 @@ public class HintMsgView : BaseView
     /// </summary>
     static void SetAwardInfo(List<GoodNode> AwardInfos)
     {
-        int num = AwardInfos.Count;
+        int shownAwardCount = AwardInfos.Count;
         for (int i = 0; i < goodPatent.childCount; i++)
         {
             // Children are filled from the last one backwards. Item i gets delay i * 0.1 s, so
             // icons pop in one after another.
             int indx = goodPatent.childCount - 1 - i;
             Transform child = goodPatent.GetChild(indx);
-            if (i < num)
+            if (i < shownAwardCount)
             {
                 child.gameObject.SetActive(true);
                 Image goodIcon = child.Find("GoodIcon").GetComponent<Image>();
@@ -2092,9 +2092,9 @@ public class HintMsgView : BaseView
     private static void changeTextColor(Button btn,int colorValue)
     { 
         // Colour 0 gives the first text colour. Any other value gives the second.
-        string str=colorValue == 0 ? "10345DFF" : "5D1010FF";
-        UInt32 num = System.Convert.ToUInt32(str, 16);
-        btn.transform.GetComponentInChildren<Text>().color = NKColor.Uint2Color(num);
+        string colorHex=colorValue == 0 ? "10345DFF" : "5D1010FF";
+        UInt32 rgba = System.Convert.ToUInt32(colorHex, 16);
+        btn.transform.GetComponentInChildren<Text>().color = NKColor.Uint2Color(rgba);
     }
 
     private static void changeImageSprite(Button btn,int colorValue)
