@@ -158,11 +158,11 @@ public class InClothesClosetCell : MonoBehaviour
 	public void GetMoreClosetItem()
 	{
 		GlobalMethod.PlayUISound("ui_3", "ui");
-		int num = DataTableManager.Get<ConfigClothes>().s_ClosetUnLockMax;
+		int maxClosetCount = DataTableManager.Get<ConfigClothes>().s_ClosetUnLockMax;
 		// Unlocked count is the base config count plus slots bought so far; at or above the config
 		// max no dialog opens.
-		int num2 = DataTableManager.Get<ConfigClothes>().s_ClosetUnLock + GameGlobal.Data.roleData.DressAddPackage;
-		if (num2 >= num)
+		int unlockedCount = DataTableManager.Get<ConfigClothes>().s_ClosetUnLock + GameGlobal.Data.roleData.DressAddPackage;
+		if (unlockedCount >= maxClosetCount)
 		{
 			HintMsgView.Hint(GameGlobal.GetLang("已达到最大格子数"));
 			return;
@@ -291,8 +291,7 @@ public class InClothesClosetCell : MonoBehaviour
 	{
 		List<ItemNeedData> itemNeedData = InClothesClosetCell.GetItemNeedData();
 		List<ItemNeedData> unenoughItem = this.GetUnenoughItem(itemNeedData);
-		bool flag = this.CheckGoodsIsEnough(unenoughItem);
-		return flag;
+		return this.CheckGoodsIsEnough(unenoughItem);
 	}
 
 	/// <summary>
@@ -513,14 +512,14 @@ public class InClothesClosetCell : MonoBehaviour
 	/// </summary>
 	private void ShowAddDressTimeConfirm(int diamondNums, bool isSingle = true)
 	{
-		string[] array = new string[]
+		string[] buttonNames = new string[]
 		{
 			GameGlobal.GetLang("取消"),
 			GameGlobal.GetLang("确定")
 		};
 		string text = GameGlobal.GetLang(this.m_GoodNode.Title);
 		string str = GameGlobal.GetLang("您确定消耗") + diamondNums.ToString() + GameGlobal.GetLang("钻石对") + text + GameGlobal.GetLang("进行续费吗？");
-		HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), str, array, delegate(int j)
+		HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), str, buttonNames, delegate(int j)
 		{
 			switch (j)
 			{
@@ -529,8 +528,8 @@ public class InClothesClosetCell : MonoBehaviour
 			case 2:
 				if (isSingle)
 				{
-					int num = (int)PlayerInfo.GetDouble(PlayerInfo.Type.Money4, null, null);
-					if (num < diamondNums)
+					int diamondCount = (int)PlayerInfo.GetDouble(PlayerInfo.Type.Money4, null, null);
+					if (diamondCount < diamondNums)
 					{
 						UISystem.Push(new ShopRechargeContext(ShopTabType.chongzhi), false);
 					}
@@ -549,7 +548,7 @@ public class InClothesClosetCell : MonoBehaviour
 
 	private void ShowAbandonConfirmView()
 	{
-		string[] array = new string[]
+		string[] buttonNames = new string[]
 		{
 			GameGlobal.GetLang("取消"),
 			GameGlobal.GetLang("确定")
@@ -557,7 +556,7 @@ public class InClothesClosetCell : MonoBehaviour
 		string text = GameGlobal.GetLang(this.m_ClothesNode.Name);
 		// Warns that a discarded outfit cannot be recovered; the request is sent only on button 2.
 		string str = GameGlobal.GetLang("您确定要丢弃") + text + GameGlobal.GetLang("吗") + "?" + GameGlobal.GetLang("丢弃的时装不可以找回哦！");
-		HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), str, array, delegate(int j)
+		HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), str, buttonNames, delegate(int j)
 		{
 			switch (j)
 			{
