@@ -420,17 +420,17 @@ public class LollipopShopView : BaseView
 
     private void UpdatePebbleNum(int index = 0x65)
     {
-        int num = PlayerInfo.GetInt(PlayerInfo.Type.Lolipop);
+        int lolipopBalance = PlayerInfo.GetInt(PlayerInfo.Type.Lolipop);
         // With 0x65 the balance is set in plain color first. The line after it always overwrites
         // this, red when the total cost is more than the balance.
         if (index == 0x65 && index == 0x65)
         {
-            txtHasNum.text = GlobalMethod.ChangeNumColor(num);
+            txtHasNum.text = GlobalMethod.ChangeNumColor(lolipopBalance);
         }
         // Needs a selected item. When called from OnEnter before the list has selected one,
         // m_CurTreasureShopItem is still null and this line is skipped.
         if (null != m_CurTreasureShopItem)
-            txtHasNum.text = (m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum <= num) ? GlobalMethod.ChangeNumColor(num) : GlobalMethod.ChangeStrColor(PlayerInfo.GetStr(PlayerInfo.Type.Lolipop), "ff0000");
+            txtHasNum.text = (m_CurTreasureShopItem.NodeLolipop.Price * m_CurNum <= lolipopBalance) ? GlobalMethod.ChangeNumColor(lolipopBalance) : GlobalMethod.ChangeStrColor(PlayerInfo.GetStr(PlayerInfo.Type.Lolipop), "ff0000");
     }
     #region 事件
     private void SelectItem(TreasureShopItem item)
