@@ -197,9 +197,9 @@ public class MagicWeaponExtractManager : MonoBehaviour
     {
         // The parameter must read "itemId:count", for example "1001:5" gives item 1001 at five per
         // refine; a missing colon or non-numeric part throws here.
-        string[] array = DataTableManager.Get<ConfigSystemParams>().GetValueByName("FabaoSetAttrWashCost").Split(':');
-        _costItemId = int.Parse(array[0]);
-        _costItemNum = int.Parse(array[1]);
+        string[] costFields = DataTableManager.Get<ConfigSystemParams>().GetValueByName("FabaoSetAttrWashCost").Split(':');
+        _costItemId = int.Parse(costFields[0]);
+        _costItemNum = int.Parse(costFields[1]);
         GoodsData dummyGoodsData = GameGlobal.GetDummyGoodsData(_costItemId);
         costItem.GoodInfo = dummyGoodsData;
         costItem.SetSmithyCount(_costItemNum, null);
@@ -219,20 +219,20 @@ public class MagicWeaponExtractManager : MonoBehaviour
         _descriptionTxt.text = GameGlobal.GetLang(DataTableManager.Get<ConfigSystemParams>().GetValueByName("XianjiaFabaoLeftdown"));
         // Each '|'-separated segment of the localized text becomes one tip row, so "a|b|c" gives
         // three rows.
-        string[] array = GameGlobal.GetLang(DataTableManager.Get<ConfigSystemParams>().GetValueByName("XianjiaFabaoPoPUp")).Split('|');
-        for (int i = 0; i < array.Length; i++)
+        string[] tipLines = GameGlobal.GetLang(DataTableManager.Get<ConfigSystemParams>().GetValueByName("XianjiaFabaoPoPUp")).Split('|');
+        for (int i = 0; i < tipLines.Length; i++)
         {
             GameObject gameObject = UnityEngine.Object.Instantiate(_txtWithPic);
             gameObject.transform.SetParent(_tipsTextContent);
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localScale = Vector3.one;
             gameObject.SetActive(true);
-            Text component = gameObject.transform.Find("EntryText").GetComponent<Text>();
-            component.text = array[i];
+            Text entryText = gameObject.transform.Find("EntryText").GetComponent<Text>();
+            entryText.text = tipLines[i];
             // The text is sized to its preferred height and the row is made 2 units taller, so
             // multi-line tips are not clipped.
-            component.GetComponent<RectTransform>().sizeDelta = new Vector2(component.GetComponent<RectTransform>().sizeDelta.x, component.GetComponent<Text>().preferredHeight);
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(gameObject.GetComponent<RectTransform>().sizeDelta.x, component.GetComponent<Text>().preferredHeight + 2f);
+            entryText.GetComponent<RectTransform>().sizeDelta = new Vector2(entryText.GetComponent<RectTransform>().sizeDelta.x, entryText.GetComponent<Text>().preferredHeight);
+            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(gameObject.GetComponent<RectTransform>().sizeDelta.x, entryText.GetComponent<Text>().preferredHeight + 2f);
         }
     }
 
@@ -386,17 +386,17 @@ public class MagicWeaponExtractManager : MonoBehaviour
             }
             // True when a matching record already existed; it also decides below whether related
             // records are updated in place or appended.
-            bool flag = false;
+            bool recordExisted = false;
             for (int i = 0; i < MagicWeaponManager.Instance.ReplaceSetDataList.Count; i++)
             {
                 FabaoSetAttrReplaceData fabaoSetAttrReplaceData = MagicWeaponManager.Instance.ReplaceSetDataList[i];
                 if (fabaoSetAttrReplaceData.FabaoLanIndex == data.fabaoEquipIndex && fabaoSetAttrReplaceData.SetId == data.fabaoSetId && fabaoSetAttrReplaceData.EffectId == data.OriginEffectId && fabaoSetAttrReplaceData.OriginAttrId == fabaoResult.OriginAttrId)
                 {
                     fabaoSetAttrReplaceData.ResultAttrId = fabaoResult.ResultAttrId;
-                    flag = true;
+                    recordExisted = true;
                 }
             }
-            if (!flag)
+            if (!recordExisted)
             {
                 MagicWeaponManager.Instance.ReplaceSetDataList.Add(new FabaoSetAttrReplaceData
                 {
@@ -412,7 +412,7 @@ public class MagicWeaponExtractManager : MonoBehaviour
             List<FabaoSetAttrReplaceData> relativeSetAttrReplaceData = MagicWeaponManager.Instance.GetRelativeSetAttrReplaceData(data.fabaoEquipIndex, data.fabaoSetId, data.OriginEffectId, fabaoResult.OriginAttrId, fabaoResult.ResultAttrId);
             for (int j = 0; j < relativeSetAttrReplaceData.Count; j++)
             {
-                if (flag)
+                if (recordExisted)
                 {
                     for (int k = 0; k < MagicWeaponManager.Instance.ReplaceSetDataList.Count; k++)
                     {
