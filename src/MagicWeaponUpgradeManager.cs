@@ -320,14 +320,14 @@ public class MagicWeaponUpgradeManager : MonoBehaviour
 
     private bool IsShowItem(GoodsData data)
     {
-        bool flag = false;
+        bool canUpgrade = false;
 
         if(MagicWeaponManager.Instance.CanUpgrade(data.GoodsID))
         {
-            flag = true;
+            canUpgrade = true;
         }
 
-        return flag;
+        return canUpgrade;
     }
 
     /// <summary>
@@ -508,7 +508,7 @@ public class MagicWeaponUpgradeManager : MonoBehaviour
     /// </summary>
     private bool CanBeCostItem(GoodsData data)
     {
-        bool flag = false;
+        bool isListedCost = false;
         if(data.Using > 0)
         {
             return false;
@@ -531,14 +531,14 @@ public class MagicWeaponUpgradeManager : MonoBehaviour
                 // around the commas stop entries from matching.
                 if (data.GoodsID.ToString() == cost && data.Id != MagicWeaponManager.Instance.CurrentSelectItemDbId && data.Id != _costItemIdLeft && data.Id != _costItemIdRight)
                 {
-                    flag = true;
+                    isListedCost = true;
                     
                 }
                 
             }
         }
 
-        return flag;
+        return isListedCost;
     }
 
     private void OnClickTips()
