@@ -784,8 +784,7 @@ public class FateWheelPopView : BaseView
     private Image Get_select_Icon(int index)
     {
         NKDebugTool.Log(index);
-        Image item = m_IconsRoot.Find(string.Format("Icon ({0})/select_Icon", index + 1)).GetComponent<Image>();
-        return item;
+        return m_IconsRoot.Find(string.Format("Icon ({0})/select_Icon", index + 1)).GetComponent<Image>();
     }
 
     /// <summary>
