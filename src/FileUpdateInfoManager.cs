@@ -46,8 +46,7 @@ public class FileUpdateInfoManager
     {
         get
         {
-            string path = BuildPath._Instance.ResourceFolder + BuildPath._Instance.UPDATE_FILE_INFOS;
-            return path;
+            return BuildPath._Instance.ResourceFolder + BuildPath._Instance.UPDATE_FILE_INFOS;
         }
     }
 
