@@ -177,8 +177,7 @@ public class FubenScrollHelper : MonoBehaviour ,IDragHandler, IBeginDragHandler,
         }
 
         index = Mathf.Clamp(index, 0, DataTableManager.Get<ConfigFuBen>().hero_count - 1);
-        float result = -(index * m_Width - m_halfView);
-        return result;
+        return -(index * m_Width - m_halfView);
     }
 
     private void setInViewPortScales(List<Transform> childs)
