@@ -1476,8 +1476,7 @@ namespace GameModule.Skill
                 monsterRange = targetCharInfo.CastNpcInfo().m_monsterNode.monsterrange;
             }
 
-            float distance = monsterRange + node.RangeMax;
-            return distance;
+            return monsterRange + node.RangeMax;
         }
 
         /// <summary>
