@@ -251,11 +251,11 @@ public class GoodsTips : MonoBehaviour
         // Only active children count toward the height, but spacing is added for every entry in
         // _clildList, whether or not it is active. The extra 6 units are added on top of that.
         this._mHeightDelta = 0f;
-        foreach (RectTransform current2 in this._clildList)
+        foreach (RectTransform childRect in this._clildList)
         {
-            if (current2.gameObject.activeInHierarchy)
+            if (childRect.gameObject.activeInHierarchy)
             {
-                this._mHeightDelta += current2.sizeDelta.y;
+                this._mHeightDelta += childRect.sizeDelta.y;
             }
         }
         if (this._clildList.Count > 0)
@@ -835,8 +835,8 @@ public class GoodsTips : MonoBehaviour
                         case 0:
                             if (GameGlobal.Data.roleData.Level < skillModel.ActivateLevel)
                             {
-                                string text = string.Format(GameGlobal.GetLang("(需要{0}级领悟)"), skillModel.ActivateLevel);
-                                this.GetTextOnly(GlobalMethod.ChangeStrColor(text, GameGlobal.COLOR_RED));
+                                string unlockHint = string.Format(GameGlobal.GetLang("(需要{0}级领悟)"), skillModel.ActivateLevel);
+                                this.GetTextOnly(GlobalMethod.ChangeStrColor(unlockHint, GameGlobal.COLOR_RED));
                             }
                             else
                             {
@@ -853,15 +853,15 @@ public class GoodsTips : MonoBehaviour
                                 {
                                     int skillLevel = skillLogicData.SkillLevel;
                                     string showName = skillLogicData.ShowName;
-                                    string text2 = string.Format(GameGlobal.GetLang("(需要{0}{1}级解锁)"), GameGlobal.GetLang(showName), skillLevel);
-                                    this.GetTextOnly(GlobalMethod.ChangeStrColor(text2, GameGlobal.COLOR_RED));
+                                    string unlockHint = string.Format(GameGlobal.GetLang("(需要{0}{1}级解锁)"), GameGlobal.GetLang(showName), skillLevel);
+                                    this.GetTextOnly(GlobalMethod.ChangeStrColor(unlockHint, GameGlobal.COLOR_RED));
                                 }
                                 else if (GameGlobal.Data.roleData.SkillDataList[learnedIndex].SkillLevel < skillLogicData.SkillLevel)
                                 {
                                     int skillLevel2 = skillLogicData.SkillLevel;
                                     string showName2 = skillLogicData.ShowName;
-                                    string text3 = string.Format(GameGlobal.GetLang("(需要{0}{1}级解锁)"), GameGlobal.GetLang(showName2), skillLevel2);
-                                    this.GetTextOnly(GlobalMethod.ChangeStrColor(text3, GameGlobal.COLOR_RED));
+                                    string unlockHint = string.Format(GameGlobal.GetLang("(需要{0}{1}级解锁)"), GameGlobal.GetLang(showName2), skillLevel2);
+                                    this.GetTextOnly(GlobalMethod.ChangeStrColor(unlockHint, GameGlobal.COLOR_RED));
                                 }
                                 else
                                 {
@@ -872,8 +872,8 @@ public class GoodsTips : MonoBehaviour
                         case 2:
                             if (PlayerInfo.GetDouble(PlayerInfo.Type.Xiuwei, null, null) < skillModel.UnlockMGR)
                             {
-                                string text4 = string.Format(GameGlobal.GetLang("(需要{0}修为领悟)"), skillModel.UnlockMGR);
-                                this.GetTextOnly(GlobalMethod.ChangeStrColor(text4, GameGlobal.COLOR_GREEN));
+                                string unlockHint = string.Format(GameGlobal.GetLang("(需要{0}修为领悟)"), skillModel.UnlockMGR);
+                                this.GetTextOnly(GlobalMethod.ChangeStrColor(unlockHint, GameGlobal.COLOR_GREEN));
                             }
                             else
                             {
