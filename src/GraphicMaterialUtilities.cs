@@ -57,8 +57,7 @@ public static class GraphicMaterialUtilities {
 
     public static Material LoadMaterial(string path)
     {
-        var mat = Resources.Load<Material>(path);
-        return mat;
+        return Resources.Load<Material>(path);
     }
 
     /// <summary>
