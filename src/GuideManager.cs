@@ -1087,8 +1087,8 @@ public class GuideManager : MonoBehaviour
             curOtherModer = (GuideOtherMode)currentNode.UseOther;
             // The click mask is shown only for normal steps without IsMask. UseOther steps rely on
             // another mechanism (tryEndCurGuide) to advance.
-            bool flag = curOtherModer == GuideOtherMode.NONE && currentNode.IsMask <= 0;
-            img_mask.gameObject.SetActive(flag);
+            bool showMask = curOtherModer == GuideOtherMode.NONE && currentNode.IsMask <= 0;
+            img_mask.gameObject.SetActive(showMask);
             tr_imgArrow.gameObject.SetActive(currentNode.arrowOffsetVect != Vector2.zero);
 
             if (currentNode.GroupID != 0)
