@@ -355,8 +355,7 @@ public class GuildBuildingPage : MonoBehaviour
     }
     private string BackLevelBuild(int level)
     {
-        string returnString = (level > 0) ? string.Format(GameGlobal.GetLang("{0}级"), level) : GameGlobal.GetLang("未开启");
-        return returnString;
+        return (level > 0) ? string.Format(GameGlobal.GetLang("{0}级"), level) : GameGlobal.GetLang("未开启");
     }
     /// <summary>
     /// Linear search; a missing building returns a placeholder with id -1 rather than null.
