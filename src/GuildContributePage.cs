@@ -348,9 +348,9 @@ public class GuildContributePage : MonoBehaviour
     /// </summary>
     public bool GetChestIsOpenByID(int id)
     {
-        int num = GameGlobal.Data.roleData.RoleCommonUseIntPamams[38];
+        int chestBits = GameGlobal.Data.roleData.RoleCommonUseIntPamams[38];
         id -= 1;
-        return ((num >> id) & 1) == 1;
+        return ((chestBits >> id) & 1) == 1;
     }
 
 }
