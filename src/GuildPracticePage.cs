@@ -365,7 +365,7 @@ public class GuildPracticePage : MonoBehaviour
         {
             int createdTabCount = 0;
 
-            foreach (KeyValuePair<int,GuildBuffersType> current2 in DataTableManager.Get<ConfigGuild>().guildBuffersType)
+            foreach (KeyValuePair<int,GuildBuffersType> buffersType in DataTableManager.Get<ConfigGuild>().guildBuffersType)
             {
                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._skillTabObj);
                 gameObject.transform.SetParent(this._skillTabObj.transform.parent);
@@ -373,12 +373,12 @@ public class GuildPracticePage : MonoBehaviour
                 gameObject.transform.localScale = Vector3.one;
                 gameObject.SetActive(true);
                 Text tabText = gameObject.transform.Find("Text").GetComponent<Text>();
-                tabText.text = GameGlobal.GetLang(current2.Value.Name);
+                tabText.text = GameGlobal.GetLang(buffersType.Value.Name);
                 tabText.color = Color.white;
                 Toggle tabToggle = gameObject.GetComponent<Toggle>();
                 // Tab toggles map to buffer type values. OnSelectGuildSkillTabItem copies the
                 // value into _nowTabIndex, which filters the skill list.
-                this._skillTabDic[tabToggle] = current2.Value.Type;
+                this._skillTabDic[tabToggle] = buffersType.Value.Type;
                 tabToggle.onValueChanged.AddListener(delegate(bool isOn)
                 {
                     this.OnSelectGuildSkillTabItem(isOn, tabToggle);
@@ -499,9 +499,9 @@ public class GuildPracticePage : MonoBehaviour
         }
         // Every call destroys all previously spawned items and creates new ones. Entries for the
         // destroyed toggles stay in _practiceDic.
-        foreach (GameObject current2 in this._practiceItemPool)
+        foreach (GameObject spawnedItem in this._practiceItemPool)
         {
-            UnityEngine.Object.Destroy(current2);
+            UnityEngine.Object.Destroy(spawnedItem);
         }
         this._practiceItemPool.Clear();
         if (GameGlobal.Data.roleData.BHSkillData != null)
