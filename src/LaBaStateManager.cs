@@ -247,8 +247,7 @@ public class LaBaStateManager
     /// </summary>
     private static ActivityTipItem GetTipData()
     {
-        ActivityTipItem item = GameActivityTipsManager.GetActivityTipItem((int)TipType.Game_1Armbandit);
-        return item;
+        return GameActivityTipsManager.GetActivityTipItem((int)TipType.Game_1Armbandit);
     }
 
     private static int spendCount;
