@@ -113,11 +113,11 @@ public class LabaBigGiftExChange : MonoBehaviour
             lblDesc.text = "请配置 Language.Xml 表格 ID 为 102";
         }
 
-        int num1 = 1;
-        string str1=GameGlobal.GetLang("兑换比例");
+        int diamondAmount = 1;
+        string ratioLabel=GameGlobal.GetLang("兑换比例");
         string zuanshi=GameGlobal.GetLang("钻石");
         string shuijing=GameGlobal.GetLang("水晶");
-        ExchangeRatio.text =string.Format("{0}:{1}{2}={3}{4}",str1,num1,zuanshi,exchangeRatio,shuijing) ;
+        ExchangeRatio.text =string.Format("{0}:{1}{2}={3}{4}",ratioLabel,diamondAmount,zuanshi,exchangeRatio,shuijing) ;
         // Setting this to 1 gives a starting payout equal to the rate.
         SelectCount = 1;
     }
