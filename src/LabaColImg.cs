@@ -330,9 +330,9 @@ public class LabaColImgNum : LabaColImg
                 MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgBlurNum2, "laba/LabaNumber", "LB-zi-0-hu" , true, false);
                 // For three or more digits, 123 gives 1 in Number0 and 2 in Number1, with Number2
                 // still showing "0".
-                int num1 = (count % 100) / 10;
-                MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgNormalNum1, "laba/LabaNumber", "LB-zi-" +num1, true, false);
-                MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgBlurNum1, "laba/LabaNumber", "LB-zi-" + num1 + "-hu" , true, false);
+                int tensDigit = (count % 100) / 10;
+                MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgNormalNum1, "laba/LabaNumber", "LB-zi-" +tensDigit, true, false);
+                MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgBlurNum1, "laba/LabaNumber", "LB-zi-" + tensDigit + "-hu" , true, false);
                 MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgNormalNum0, "laba/LabaNumber", "LB-zi-" + (count / 100).ToString(), true, false);
                 MeltaZoLoadAysnMgr.Instance.OnLoadSprite(ImgBlurNum0, "laba/LabaNumber", "LB-zi-" + (count / 100).ToString() + "-hu", true, false);
 
