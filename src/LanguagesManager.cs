@@ -334,8 +334,7 @@ public class LanguagesManager : MonoBehaviour
         {
             string[] splits = atlasName.Split(new char[]{'/'});
             string folderName = splits[1];
-            string temp = atlasName+"/" + GetAtlasName2(folderName);
-            return temp;
+            return atlasName+"/" + GetAtlasName2(folderName);
         }
         return atlasName + "/" + GetAtlasName2(atlasName);
     }
