@@ -207,10 +207,10 @@ public class LeveUpAward : MonoBehaviour
         {
             levelArray.Add(level);
         }
-        int[] array = levelArray.ToArray();
+        int[] claimedLevels = levelArray.ToArray();
         // Local data is updated before the server replies, so the list already counts this level
         // as claimed.
-        GameGlobal.Data.roleData.LevelReward = array;
+        GameGlobal.Data.roleData.LevelReward = claimedLevels;
         GameNetworkManager.SpriteLevelUpAward(level);
     }
     /// <summary>
