@@ -511,7 +511,7 @@ public class LifeSkillPopView : BaseView
         }
 
         // Must run before the +/- checks because it clamps costCount.
-        int num = GetMaxNum();
+        int maxNum = GetMaxNum();
         //可制作数量是1 减号置灰
         if (costCount <= 1)
         {
@@ -522,7 +522,7 @@ public class LifeSkillPopView : BaseView
             SetBtn_Reduce(true);
         }
         // Add greys out once the quantity reaches the maximum.
-        if (costCount < num)
+        if (costCount < maxNum)
         {
             SetBtn_Add(true);
         }
