@@ -334,9 +334,9 @@ public class MagicWeaponCastManager : MonoBehaviour
                 _costItem.gameObject.SetActive(true);
                 break;
             case MagicWeaponViewSubState.LianHua:
-                ConsumeAgileNode num = DataTableManager.Get<ConfigConsumeAgile>().GetAgileNode(item.ItemData.Quality, 1, 2);
-                int gclID = num.ItemAgiles[0];
-                int gcl = num.ItemAgiles[1];
+                ConsumeAgileNode refineCostNode = DataTableManager.Get<ConfigConsumeAgile>().GetAgileNode(item.ItemData.Quality, 1, 2);
+                int gclID = refineCostNode.ItemAgiles[0];
+                int gcl = refineCostNode.ItemAgiles[1];
                 GoodsData gclData = GameGlobal.GetDummyGoodsData(gclID);
                 _costItem.GoodInfo = gclData;
                 _costItem.SetSmithyCount(gcl, null);
