@@ -378,13 +378,13 @@ public class MagicWeaponChongZhuView : BaseView
 				}
 			}
 		}
-		foreach (EquipProAgile item2 in curGoodsData.FabaoProperty.substitute)
+		foreach (EquipProAgile substituteProp in curGoodsData.FabaoProperty.substitute)
 		{
-			for (int j = 0; j < item2.vale.Count; j++)
+			for (int j = 0; j < substituteProp.vale.Count; j++)
 			{
-				if (item2.vale[j].ID == 2046)
+				if (substituteProp.vale[j].ID == 2046)
 				{
-					newLuck += item2.vale[j].vale;
+					newLuck += substituteProp.vale[j].vale;
 				}
 			}
 		}
