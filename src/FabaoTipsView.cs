@@ -400,8 +400,8 @@ public class FabaoTipsView : MonoBehaviour
         gameObject.transform.localScale = Vector3.one;
         gameObject.SetActive(true);
         _tempObjList.Add(gameObject);
-        Text component = gameObject.transform.Find("TitelText").GetComponent<Text>();
-        component.text = str;
+        Text titleText = gameObject.transform.Find("TitelText").GetComponent<Text>();
+        titleText.text = str;
     }
 
     private void GetTextWithPic(string str)
@@ -412,15 +412,15 @@ public class FabaoTipsView : MonoBehaviour
         gameObject.transform.localScale = Vector3.one;
         gameObject.SetActive(true);
         _tempObjList.Add(gameObject);
-        Text component = gameObject.transform.Find("EntryText").GetComponent<Text>();
-        component.text = str;
-        (component.GetComponent<RectTransform>()).sizeDelta =
-            new Vector2(component.GetComponent<RectTransform>().sizeDelta.x,
-                component.GetComponent<Text>().preferredHeight);
+        Text entryText = gameObject.transform.Find("EntryText").GetComponent<Text>();
+        entryText.text = str;
+        (entryText.GetComponent<RectTransform>()).sizeDelta =
+            new Vector2(entryText.GetComponent<RectTransform>().sizeDelta.x,
+                entryText.GetComponent<Text>().preferredHeight);
         // The row is 2 units taller than its text so that wrapped lines are not clipped.
         gameObject.GetComponent<RectTransform>().sizeDelta =
             new Vector2(gameObject.GetComponent<RectTransform>().sizeDelta.x,
-                component.GetComponent<Text>().preferredHeight + 2f);
+                entryText.GetComponent<Text>().preferredHeight + 2f);
     }
 
     /// <summary>
@@ -448,9 +448,9 @@ public class FabaoTipsView : MonoBehaviour
                 child.gameObject.SetActive(holeState.State > 0);
                 if (holeState.State == 1)
                 {
-                    Image component = child.GetComponent<Image>();
+                    Image gemIcon = child.GetComponent<Image>();
                     GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(holeState.StoneId);
-                    component.LoadSprite("goods", goodsXmlNodeByID.IconCode, false);
+                    gemIcon.LoadSprite("goods", goodsXmlNodeByID.IconCode, false);
                 }
             }
 
@@ -850,14 +850,14 @@ public class FabaoTipsView : MonoBehaviour
             int savedLanIndex = MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex;
             if (otherRoleData != null)
                 MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex = otherRoleData.FabaoIndex;
-            Dictionary<string, List<List<long>>> dictionary =
+            Dictionary<string, List<List<long>>> activeSets =
                 MagicWeaponManager.Instance.GetActivceSetFromItems(magicweaponDic);
             MagicWeaponManager.Instance.CurrentSelectFabaoLanIndex = savedLanIndex;
             // wornCount stays 0 when the set is not active or this item is in none of its groups, so
             // the header reads 0/total.
-            if (dictionary.ContainsKey(text))
+            if (activeSets.ContainsKey(text))
             {
-                List<List<long>> groups = dictionary[text];
+                List<List<long>> groups = activeSets[text];
                 List<long> itemGroup = null;
                 for (int i = 0; i < groups.Count; i++)
                 {
