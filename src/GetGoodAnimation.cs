@@ -130,9 +130,9 @@ public class GetGoodAnimation : MonoBehaviour
                 child.gameObject.SetActive(true);
                 Image image = child.Find("GoodIcon").GetComponent<Image>();
                 GlobalMethod.AsynLoadSprite(image, "goods", AwardInfos[i].IconCode, false);
-                Image component = child.transform.Find("iconBark").GetComponent<Image>();
+                Image qualityLine = child.transform.Find("iconBark").GetComponent<Image>();
                 int qualityID = TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(AwardInfos[i].ID).QualityID;
-                GlobalMethod.GetQualityLine(qualityID, component);
+                GlobalMethod.GetQualityLine(qualityID, qualityLine);
                 // Only the X move calls back. At 0.8 s it ends together with the fade (0.3 s delay
                 // + 0.5 s).
                 LeanTween.moveLocalX(child.gameObject, 400f, 0.8f).setEase(LeanTweenType.easeInQuad).setOnComplete(delegate ()
