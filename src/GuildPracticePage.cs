@@ -399,7 +399,7 @@ public class GuildPracticePage : MonoBehaviour
     private void OnSelectGuildSkillTabItem(bool isOn, Toggle toggle)
     {
         GlobalMethod.PlayUISound("ui_5", "ui");
-        Text component = toggle.gameObject.transform.Find("Text").GetComponent<Text>();
+        Text tabText = toggle.gameObject.transform.Find("Text").GetComponent<Text>();
         if (isOn)
         {
             GlobalMethod.PlayUISound("ui_4", "ui");
