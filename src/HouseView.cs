@@ -412,10 +412,10 @@ public class HouseView : BaseView
     /// </summary>
     private void DragModel(PointerEventData eventdata)
     {
-        Vector2 vector = new Vector2(eventdata.position.x - this._dragStartPos.x, eventdata.position.y - this._dragStartPos.y);
+        Vector2 dragDelta = new Vector2(eventdata.position.x - this._dragStartPos.x, eventdata.position.y - this._dragStartPos.y);
         // Deltas are measured from the previous event, not from the start of the drag.
         this._dragStartPos = eventdata.position;
-        this.oldRole.transform.localRotation = Quaternion.Euler(0f, -0.5f * vector.x * 2f, 0f) * this.oldRole.transform.localRotation;
+        this.oldRole.transform.localRotation = Quaternion.Euler(0f, -0.5f * dragDelta.x * 2f, 0f) * this.oldRole.transform.localRotation;
     }
 
     private void DragModelBegin(PointerEventData eventdata)
@@ -969,8 +969,8 @@ public class HouseView : BaseView
             }
             else
             {
-                Animator component = this.oldRole.GetComponent<Animator>();
-                component.Play(text);
+                Animator roleAnimator = this.oldRole.GetComponent<Animator>();
+                roleAnimator.Play(text);
                 this.oldRole.transform.localRotation = Quaternion.identity;
                 this.oldRole.transform.localScale = Vector3.zero;
                 GlobalMethod.LeaderXiama(GameGlobal.Data.RoleID, false, this.oldRole);
@@ -1361,7 +1361,7 @@ public class HouseView : BaseView
             gameObject.transform.SetParent(this.toggle.transform);
             gameObject.transform.localScale = Vector3.one;
             gameObject.transform.localPosition = Vector3.one;
-            Text component = gameObject.transform.Find("Text").GetComponent<Text>();
+            Text toggleLabel = gameObject.transform.Find("Text").GetComponent<Text>();
             Toggle entryToggle = gameObject.GetComponent<Toggle>();
             entryToggle.group = this.toggle.GetComponent<ToggleGroup>();
             // The entry is captured per iteration so each toggle's listener keeps its own cost
@@ -1384,22 +1384,22 @@ public class HouseView : BaseView
             if (unlockEntries[i].StartsWith("7"))
             {
                 gameObject.name = "7";
-                component.text = GameGlobal.GetLang("限时7日");
+                toggleLabel.text = GameGlobal.GetLang("限时7日");
             }
             else if (unlockEntries[i].StartsWith("30"))
             {
                 gameObject.name = "30";
-                component.text = GameGlobal.GetLang("限时30日");
+                toggleLabel.text = GameGlobal.GetLang("限时30日");
             }
             else if (unlockEntries[i].StartsWith("3"))
             {
                 gameObject.name = "3";
-                component.text = GameGlobal.GetLang("限时3日");
+                toggleLabel.text = GameGlobal.GetLang("限时3日");
             }
             else
             {
                 gameObject.name = "999";
-                component.text = GameGlobal.GetLang("永久解锁");
+                toggleLabel.text = GameGlobal.GetLang("永久解锁");
             }
             // Turning the first toggle off and then on forces onValueChanged to fire even if it
             // was already on. That fills costStr1 and the cost labels for the default choice.
