@@ -497,7 +497,7 @@ public class MainUI_ChatBox : MonoBehaviour {
 		friendIconRed = PlayerInfo.newfriendChat.Count > 0 || PlayerInfo.newlatelyChat.Count > 0 || (_applyList != null && _applyList.Count > 0 && PlayerInfo.friendApplyChange);
 		
 		ActivityTipItem tip;
-		if (GameActivityTipsManager.ActivityTipItemDict.TryGetValue(4000, out tip))
+		if (GameActivityTipsManager.ActivityTipItemDict.TryGetValue((int)ActivityTipTypes.FriendEmailIcon, out tip))
 		{
 			if (tip.IsActive)
 			{
