@@ -640,7 +640,7 @@ public class GoodsTips : MonoBehaviour
         {
             hasLimit = true;
             string text = string.Empty;
-            Predicate<GoodsLimitData> none = null;
+            Predicate<GoodsLimitData> limitMatch = null;
             int limitMax = 0;
             int type = 0;
             if (good.WeekLimit > 0)
@@ -649,27 +649,27 @@ public class GoodsTips : MonoBehaviour
                 // num holds the first day of the current week from GetWeekGoodsLimitByID, so every
                 // record on or after that day matches. num2 holds the current day, and the day and
                 // category checks match it exactly.
-                none = ((GoodsLimitData q) => q.GoodsID == good.ID && q.DayID >= num);
+                limitMatch = ((GoodsLimitData q) => q.GoodsID == good.ID && q.DayID >= num);
                 limitMax = good.WeekLimit;
                 type = 0;
             }
             else if (good.DayLimit > 0)
             {
                 text = "  " + GameGlobal.GetLang("今日还可使用");
-                none = ((GoodsLimitData q) => q.GoodsID == good.ID && q.DayID == num2);
+                limitMatch = ((GoodsLimitData q) => q.GoodsID == good.ID && q.DayID == num2);
                 limitMax = good.DayLimit + vipExtraLimit;
                 type = 1;
             }
             else if (good.CategoriyDayLimit > 0)
             {
                 text = "  " + GameGlobal.GetLang("该类物品今日还可使用");
-                none = ((GoodsLimitData q) => q.Categoriy == good.Categoriy && q.DayID == num2);
+                limitMatch = ((GoodsLimitData q) => q.Categoriy == good.Categoriy && q.DayID == num2);
                 limitMax = good.CategoriyDayLimit;
                 type = 2;
             }
             // If only the VIP flag forced this branch and every limit is zero, the predicate stays
             // null and limitMax is just zero.
-            msg = this.GetLimitInfo(text, none, limitMax, type);
+            msg = this.GetLimitInfo(text, limitMatch, limitMax, type);
         }
         if (goodsData.jail_goods_id > 0)
         {
