@@ -1066,12 +1066,12 @@ public class FabaoTipsView : MonoBehaviour
             // Attack is compared as the sum of the minimum and maximum values (indexes 2 and 3),
             // and magic attack likewise (4 and 5), rather than the minimum alone.
             case ExtPropIndexesBaseEquip.MinAttack:
-                value1 = good_1.newBaseProperty.baseProperty[2].vale + good_1.newBaseProperty.baseProperty[3].vale;
-                value2 = good_2.newBaseProperty.baseProperty[2].vale + good_2.newBaseProperty.baseProperty[3].vale;
+                value1 = good_1.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MinAttack].vale + good_1.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MaxAttack].vale;
+                value2 = good_2.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MinAttack].vale + good_2.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MaxAttack].vale;
                 break;
             case ExtPropIndexesBaseEquip.MinMAttack:
-                value1 = good_1.newBaseProperty.baseProperty[4].vale + good_1.newBaseProperty.baseProperty[5].vale;
-                value2 = good_2.newBaseProperty.baseProperty[4].vale + good_2.newBaseProperty.baseProperty[5].vale;
+                value1 = good_1.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MinMAttack].vale + good_1.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MaxMAttack].vale;
+                value2 = good_2.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MinMAttack].vale + good_2.newBaseProperty.baseProperty[(int) ExtPropIndexesBaseEquip.MaxMAttack].vale;
                 break;
             default:
                 // Other attributes are read at the enum's own value, so the enum order must match
