@@ -312,11 +312,11 @@ public class FullViewMgr
         // Projects CameraPlayerDis along the current camera direction and splits it into height
         // and ground distance. For example, direction (0, 0.6, 0.8) with 10 gives height 6 and
         // distance 8.
-        Vector3 ccc = playerHeadPos + rayDir.normalized * _mainCameraControl.CameraPlayerDis;
-        Debug.DrawLine(playerHeadPos, ccc, Color.yellow);
+        Vector3 cameraTargetPos = playerHeadPos + rayDir.normalized * _mainCameraControl.CameraPlayerDis;
+        Debug.DrawLine(playerHeadPos, cameraTargetPos, Color.yellow);
 
-        float tempHeight = ccc.y - playerHeadPos.y;
-        float tempDistance = Vector2.Distance(new Vector2(ccc.x, ccc.z), new Vector2(playerHeadPos.x, playerHeadPos.z));
+        float tempHeight = cameraTargetPos.y - playerHeadPos.y;
+        float tempDistance = Vector2.Distance(new Vector2(cameraTargetPos.x, cameraTargetPos.z), new Vector2(playerHeadPos.x, playerHeadPos.z));
         
         SetView(tempHeight, tempDistance);
         _waitForReset = false;
