@@ -114,10 +114,10 @@ public class LanguagesManager : MonoBehaviour
         }
         // DramaRoot is searched by name, so its Spine textures are refreshed even when it is not
         // under mTransform.
-        GameObject dra = GameObject.Find("DramaRoot");
-        if (null != dra)
+        GameObject dramaRoot = GameObject.Find("DramaRoot");
+        if (null != dramaRoot)
         {
-            LocalizationSpineInfo[] infos = dra.GetComponentsInChildren<LocalizationSpineInfo>(true);
+            LocalizationSpineInfo[] infos = dramaRoot.GetComponentsInChildren<LocalizationSpineInfo>(true);
             foreach (LocalizationSpineInfo l in infos)
             {
                 l.refreshSpineTexture();
