@@ -103,10 +103,10 @@ public class GetGoodAnimation : MonoBehaviour
     {
         // The GoodItem template is itself a child and gets reused, so one reward needs no copy.
         // Three rewards with one child create two copies.
-        int num = count - this.goodPatent.childCount;
-        if (num > 0)
+        int missingCount = count - this.goodPatent.childCount;
+        if (missingCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < missingCount; i++)
             {
                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.goodItem);
                 gameObject.transform.SetParent(this.goodPatent);
@@ -130,9 +130,9 @@ public class GetGoodAnimation : MonoBehaviour
                 child.gameObject.SetActive(true);
                 Image image = child.Find("GoodIcon").GetComponent<Image>();
                 GlobalMethod.AsynLoadSprite(image, "goods", AwardInfos[i].IconCode, false);
-                Image component = child.transform.Find("iconBark").GetComponent<Image>();
+                Image qualityLine = child.transform.Find("iconBark").GetComponent<Image>();
                 int qualityID = TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(AwardInfos[i].ID).QualityID;
-                GlobalMethod.GetQualityLine(qualityID, component);
+                GlobalMethod.GetQualityLine(qualityID, qualityLine);
                 // Only the X move calls back. At 0.8 s it ends together with the fade (0.3 s delay
                 // + 0.5 s).
                 LeanTween.moveLocalX(child.gameObject, 400f, 0.8f).setEase(LeanTweenType.easeInQuad).setOnComplete(delegate ()
@@ -140,9 +140,9 @@ public class GetGoodAnimation : MonoBehaviour
                     this.RefreshAwardBuffer(child, AwardInfos);
                 });
                 LeanTween.moveLocalY(child.gameObject, 100f, 0.4f).setEase(LeanTweenType.easeOutSine).setLoopPingPong();
-                CanvasGroup component2 = child.GetComponent<CanvasGroup>();
-                component2.alpha = 1f;
-                LeanTween.alphaCanvas(component2, 0f, 0.5f).setDelay(0.3f);
+                CanvasGroup canvasGroup = child.GetComponent<CanvasGroup>();
+                canvasGroup.alpha = 1f;
+                LeanTween.alphaCanvas(canvasGroup, 0f, 0.5f).setDelay(0.3f);
             }
             else
             {
