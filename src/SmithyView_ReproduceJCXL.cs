@@ -145,166 +145,166 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
             tr_propContainer.DestroyChildren();
             // Attack stats start at -1 as a "not present" marker. A combined attack row is drawn
             // only when both its max and min were found.
-            int num = -1;
-            int num2 = -1;
-            int num3 = -1;
-            int num4 = -1;
+            int maxAttack = -1;
+            int minAttack = -1;
+            int maxMAttack = -1;
+            int minMAttack = -1;
             foreach (int key in currentGoodsData.newBaseProperty.baseProperty.Keys)
             {
                 switch ((ExtPropIndexesBaseEquip)key)
                 {
                     case ExtPropIndexesBaseEquip.MaxAttack:
-                        num = currentGoodsData.newBaseProperty.baseProperty[key].vale;
+                        maxAttack = currentGoodsData.newBaseProperty.baseProperty[key].vale;
                         break;
                     case ExtPropIndexesBaseEquip.MinAttack:
-                        num2 = currentGoodsData.newBaseProperty.baseProperty[key].vale;
+                        minAttack = currentGoodsData.newBaseProperty.baseProperty[key].vale;
                         break;
                     case ExtPropIndexesBaseEquip.MaxMAttack:
-                        num3 = currentGoodsData.newBaseProperty.baseProperty[key].vale;
+                        maxMAttack = currentGoodsData.newBaseProperty.baseProperty[key].vale;
                         break;
                     case ExtPropIndexesBaseEquip.MinMAttack:
-                        num4 = currentGoodsData.newBaseProperty.baseProperty[key].vale;
+                        minMAttack = currentGoodsData.newBaseProperty.baseProperty[key].vale;
                         break;
                     default:
                         {
                             // Every other stat gets one row for each matching config range. A stat
                             // with no matching ID in BaseEquipProps gets no row.
-                            foreach (Match item in propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
+                            foreach (Match match in propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
                             {
-                                int num5 = 0;
-                                int num6 = 0;
-                                int num7 = int.Parse(item.Groups[1].Value);
-                                if (num7 != key)
+                                int rangeMax = 0;
+                                int rangeMin = 0;
+                                int propId = int.Parse(match.Groups[1].Value);
+                                if (propId != key)
                                 {
                                     continue;
                                 }
-                                num5 = int.Parse(item.Groups[3].Value);
-                                num6 = int.Parse(item.Groups[2].Value);
-                                float num8 = currentGoodsData.newBaseProperty.baseProperty[key].vale;
+                                rangeMax = int.Parse(match.Groups[3].Value);
+                                rangeMin = int.Parse(match.Groups[2].Value);
+                                float propValue = currentGoodsData.newBaseProperty.baseProperty[key].vale;
                                 // skillID carries a percentage scale for the range. For example,
                                 // 120 becomes 1.2.
-                                float num9 = currentGoodsData.newBaseProperty.baseProperty[key].skillID / 100f;
-                                GameObject gameObject = Object.Instantiate(prefabProp1);
-                                gameObject.transform.SetParent(tr_propContainer);
-                                gameObject.SetActive(true);
-                                gameObject.transform.Find("txt_name").GetComponent<Text>().text = PlayerInfo.GetStrName((ExtPropIndexesBaseEquip)key);
+                                float rangeScale = currentGoodsData.newBaseProperty.baseProperty[key].skillID / 100f;
+                                GameObject propRow = Object.Instantiate(prefabProp1);
+                                propRow.transform.SetParent(tr_propContainer);
+                                propRow.SetActive(true);
+                                propRow.transform.Find("txt_name").GetComponent<Text>().text = PlayerInfo.GetStrName((ExtPropIndexesBaseEquip)key);
                                 // Fill is (value - min*scale) / (max*scale - min*scale). With min
                                 // 10, max 50, scale 1.2 and value 36, that is (36-12)/(60-12) =
                                 // 0.5. A zero-width range divides by zero.
-                                float num10 = (num8 - num6 * num9) / (num5 * num9 - num6 * num9);
+                                float fill = (propValue - rangeMin * rangeScale) / (rangeMax * rangeScale - rangeMin * rangeScale);
                                 // Below 0.9 the fill is shrunk by a further 10%. A value of 0.5
                                 // shows as 0.45, and a full bar is reached only above 0.9.
-                                if (num10 < 0.9f)
+                                if (fill < 0.9f)
                                 {
-                                    num10 *= 0.9f;
+                                    fill *= 0.9f;
                                 }
-                                gameObject.transform.Find("sld_percent").GetComponent<Slider>().value = num10;
+                                propRow.transform.Find("sld_percent").GetComponent<Slider>().value = fill;
                                 // Label is "current/scaled max". The max is rounded by adding 0.5
                                 // before truncation, so 50 * 1.23 = 61.5 shows as 62.
-                                gameObject.transform.Find("sld_percent/txt_value").GetComponent<Text>().text = ((int)num8).ToString() + "/" + ((int)(num5 * num9 + 0.5)).ToString();
-                                gameObject.transform.localPosition = Vector3.zero;
-                                gameObject.transform.localScale = Vector3.one;
+                                propRow.transform.Find("sld_percent/txt_value").GetComponent<Text>().text = ((int)propValue).ToString() + "/" + ((int)(rangeMax * rangeScale + 0.5)).ToString();
+                                propRow.transform.localPosition = Vector3.zero;
+                                propRow.transform.localScale = Vector3.one;
                             }
                             break;
                         }
                 }
             }
-            if (num != -1 && num2 != -1)
+            if (maxAttack != -1 && minAttack != -1)
             {
-                int num11 = -1;
-                int num12 = -1;
-                int num13 = -1;
-                int num14 = -1;
-                foreach (Match item2 in propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
+                int maxAttackRangeMax = -1;
+                int minAttackRangeMax = -1;
+                int maxAttackRangeMin = -1;
+                int minAttackRangeMin = -1;
+                foreach (Match match in propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
                 {
-                    int num15 = int.Parse(item2.Groups[1].Value);
-                    // In this block, config ID 3 pairs with the value saved in num (MaxAttack) and
-                    // ID 2 with num2 (MinAttack). The same IDs are used below to read skillID from
+                    int propId = int.Parse(match.Groups[1].Value);
+                    // In this block, config ID 3 pairs with the value saved in maxAttack (MaxAttack) and
+                    // ID 2 with minAttack (MinAttack). The same IDs are used below to read skillID from
                     // the baseProperty dictionary.
-                    if (num15 == 3)
+                    if (propId == (int)ExtPropIndexesBaseEquip.MaxAttack)
                     {
-                        num11 = int.Parse(item2.Groups[3].Value);
-                        num13 = int.Parse(item2.Groups[2].Value);
+                        maxAttackRangeMax = int.Parse(match.Groups[3].Value);
+                        maxAttackRangeMin = int.Parse(match.Groups[2].Value);
                     }
-                    else if (num15 == 2)
+                    else if (propId == (int)ExtPropIndexesBaseEquip.MinAttack)
                     {
-                        num12 = int.Parse(item2.Groups[3].Value);
-                        num14 = int.Parse(item2.Groups[2].Value);
+                        minAttackRangeMax = int.Parse(match.Groups[3].Value);
+                        minAttackRangeMin = int.Parse(match.Groups[2].Value);
                     }
                 }
-                GameObject gameObject2 = Object.Instantiate(prefabProp2);
-                gameObject2.transform.SetParent(tr_propContainer);
-                gameObject2.SetActive(true);
-                gameObject2.transform.localPosition = Vector3.zero;
-                gameObject2.transform.localScale = Vector3.one;
-                gameObject2.transform.Find("txt_name").GetComponent<Text>().text = GameGlobal.GetLang("物理攻击");
-                float num16 = num;
+                GameObject attackRow = Object.Instantiate(prefabProp2);
+                attackRow.transform.SetParent(tr_propContainer);
+                attackRow.SetActive(true);
+                attackRow.transform.localPosition = Vector3.zero;
+                attackRow.transform.localScale = Vector3.one;
+                attackRow.transform.Find("txt_name").GetComponent<Text>().text = GameGlobal.GetLang("物理攻击");
+                float maxAttackValue = maxAttack;
                 // Indexing baseProperty[3] throws if that key is absent. This block is reached
                 // only after the loop found both attack keys.
-                float num17 = currentGoodsData.newBaseProperty.baseProperty[3].skillID / 100f;
-                float num18 = (num16 - num13 * num17) / (num11 * num17 - num13 * num17);
-                if (num18 < 0.9f)
+                float maxAttackScale = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxAttack].skillID / 100f;
+                float maxAttackFill = (maxAttackValue - maxAttackRangeMin * maxAttackScale) / (maxAttackRangeMax * maxAttackScale - maxAttackRangeMin * maxAttackScale);
+                if (maxAttackFill < 0.9f)
                 {
-                    num18 *= 0.9f;
+                    maxAttackFill *= 0.9f;
                 }
-                gameObject2.transform.Find("sld_percent2").GetComponent<Slider>().value = num18;
-                gameObject2.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)num16).ToString() + "/" + ((int)(num11 * num17 + 0.5)).ToString();
-                float num19 = num2;
-                float num20 = currentGoodsData.newBaseProperty.baseProperty[2].skillID / 100f;
-                float num21 = (num19 - num14 * num20) / (num12 * num20 - num14 * num20);
-                if (num21 < 0.9f)
+                attackRow.transform.Find("sld_percent2").GetComponent<Slider>().value = maxAttackFill;
+                attackRow.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)maxAttackValue).ToString() + "/" + ((int)(maxAttackRangeMax * maxAttackScale + 0.5)).ToString();
+                float minAttackValue = minAttack;
+                float minAttackScale = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinAttack].skillID / 100f;
+                float minAttackFill = (minAttackValue - minAttackRangeMin * minAttackScale) / (minAttackRangeMax * minAttackScale - minAttackRangeMin * minAttackScale);
+                if (minAttackFill < 0.9f)
                 {
-                    num21 *= 0.9f;
+                    minAttackFill *= 0.9f;
                 }
-                gameObject2.transform.Find("sld_percent1").GetComponent<Slider>().value = num21;
-                gameObject2.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)num19).ToString() + "/" + ((int)(num12 * num20 + 0.5)).ToString();
+                attackRow.transform.Find("sld_percent1").GetComponent<Slider>().value = minAttackFill;
+                attackRow.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)minAttackValue).ToString() + "/" + ((int)(minAttackRangeMax * minAttackScale + 0.5)).ToString();
             }
-            if (num3 != -1 && num4 != -1)
+            if (maxMAttack != -1 && minMAttack != -1)
             {
-                int num22 = -1;
-                int num23 = -1;
-                int num24 = -1;
-                int num25 = -1;
-                foreach (Match item3 in propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
+                int maxMAttackRangeMax = -1;
+                int minMAttackRangeMax = -1;
+                int maxMAttackRangeMin = -1;
+                int minMAttackRangeMin = -1;
+                foreach (Match match in propMinAndMax.Matches(goodsXmlNodeByID.BaseEquipProps))
                 {
-                    int num26 = int.Parse(item3.Groups[1].Value);
+                    int propId = int.Parse(match.Groups[1].Value);
                     // In this block, config ID 5 pairs with MaxMAttack and ID 4 with MinMAttack.
                     // These keys are indexed directly further down.
-                    if (num26 == 5)
+                    if (propId == (int)ExtPropIndexesBaseEquip.MaxMAttack)
                     {
-                        num22 = int.Parse(item3.Groups[3].Value);
-                        num24 = int.Parse(item3.Groups[2].Value);
+                        maxMAttackRangeMax = int.Parse(match.Groups[3].Value);
+                        maxMAttackRangeMin = int.Parse(match.Groups[2].Value);
                     }
-                    else if (num26 == 4)
+                    else if (propId == (int)ExtPropIndexesBaseEquip.MinMAttack)
                     {
-                        num23 = int.Parse(item3.Groups[3].Value);
-                        num25 = int.Parse(item3.Groups[2].Value);
+                        minMAttackRangeMax = int.Parse(match.Groups[3].Value);
+                        minMAttackRangeMin = int.Parse(match.Groups[2].Value);
                     }
                 }
-                GameObject gameObject3 = Object.Instantiate(prefabProp2);
-                gameObject3.transform.SetParent(tr_propContainer);
-                gameObject3.SetActive(true);
-                gameObject3.transform.localPosition = Vector3.zero;
-                gameObject3.transform.localScale = Vector3.one;
-                gameObject3.transform.Find("txt_name").GetComponent<Text>().text = GameGlobal.GetLang("魔法攻击");
-                float num27 = num3;
-                float num28 = currentGoodsData.newBaseProperty.baseProperty[5].skillID / 100f;
-                float num29 = (num27 - num24 * num28) / (num22 * num28 - num24 * num28);
-                if (num29 < 0.9f)
+                GameObject magicAttackRow = Object.Instantiate(prefabProp2);
+                magicAttackRow.transform.SetParent(tr_propContainer);
+                magicAttackRow.SetActive(true);
+                magicAttackRow.transform.localPosition = Vector3.zero;
+                magicAttackRow.transform.localScale = Vector3.one;
+                magicAttackRow.transform.Find("txt_name").GetComponent<Text>().text = GameGlobal.GetLang("魔法攻击");
+                float maxMAttackValue = maxMAttack;
+                float maxMAttackScale = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MaxMAttack].skillID / 100f;
+                float maxMAttackFill = (maxMAttackValue - maxMAttackRangeMin * maxMAttackScale) / (maxMAttackRangeMax * maxMAttackScale - maxMAttackRangeMin * maxMAttackScale);
+                if (maxMAttackFill < 0.9f)
                 {
-                    num29 *= 0.9f;
+                    maxMAttackFill *= 0.9f;
                 }
-                gameObject3.transform.Find("sld_percent2").GetComponent<Slider>().value = num29;
-                gameObject3.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)num27).ToString() + "/" + ((int)(num22 * num28 + 0.5)).ToString();
-                float num30 = num4;
-                float num31 = currentGoodsData.newBaseProperty.baseProperty[4].skillID / 100f;
-                float num32 = (num30 - num25 * num31) / (num23 * num31 - num25 * num31);
-                if (num32 < 0.9f)
+                magicAttackRow.transform.Find("sld_percent2").GetComponent<Slider>().value = maxMAttackFill;
+                magicAttackRow.transform.Find("sld_percent2/txt_value").GetComponent<Text>().text = ((int)maxMAttackValue).ToString() + "/" + ((int)(maxMAttackRangeMax * maxMAttackScale + 0.5)).ToString();
+                float minMAttackValue = minMAttack;
+                float minMAttackScale = currentGoodsData.newBaseProperty.baseProperty[(int)ExtPropIndexesBaseEquip.MinMAttack].skillID / 100f;
+                float minMAttackFill = (minMAttackValue - minMAttackRangeMin * minMAttackScale) / (minMAttackRangeMax * minMAttackScale - minMAttackRangeMin * minMAttackScale);
+                if (minMAttackFill < 0.9f)
                 {
-                    num32 *= 0.9f;
+                    minMAttackFill *= 0.9f;
                 }
-                gameObject3.transform.Find("sld_percent1").GetComponent<Slider>().value = num32;
-                gameObject3.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)num30).ToString() + "/" + ((int)(num23 * num31 + 0.5)).ToString();
+                magicAttackRow.transform.Find("sld_percent1").GetComponent<Slider>().value = minMAttackFill;
+                magicAttackRow.transform.Find("sld_percent1/txt_value").GetComponent<Text>().text = ((int)minMAttackValue).ToString() + "/" + ((int)(minMAttackRangeMax * minMAttackScale + 0.5)).ToString();
             }
             // Gold cost is looked up by quality and the first required level. addCailiao uses the
             // item's current level for the material cost instead. An empty level list uses 0 in
@@ -312,8 +312,7 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
             BasePropertyConfigNode basePropertyXmlNode = DataTableManager.Get<ConfigBaseProperty>().GetBasePropertyXmlNode(currentGoodsData.Quality, goodsXmlNodeByID.NeedLevelList.Length == 0 ? 0 : goodsXmlNodeByID.NeedLevelList[0]);
             if (basePropertyXmlNode != null)
             {
-                int moneyNumber = basePropertyXmlNode.Money2;
-                cryif_need.SetCount(moneyNumber);
+                cryif_need.SetCount(basePropertyXmlNode.Money2);
             }
             cryif_have.Refresh();
         }
@@ -410,18 +409,18 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
             }
             if (cryif_needMoney.count > cryif_haveMoney.count)
             {
-                string text = cryif_haveMoney.txt_count.text;
+                string haveMoneyText = cryif_haveMoney.txt_count.text;
                 // The colour is rewritten only when the text lacks the target colour code. This
                 // avoids rebuilding the string every frame.
-                if (!string.IsNullOrEmpty(text) && !text.Contains("ff4e4e"))
+                if (!string.IsNullOrEmpty(haveMoneyText) && !haveMoneyText.Contains("ff4e4e"))
                 {
                     cryif_haveMoney.txt_count.text = GlobalMethod.ChangeStrColor(cryif_haveMoney.count.ToString(), "ff4e4e");
                 }
             }
             else
             {
-                string text2 = cryif_haveMoney.txt_count.text;
-                if (!string.IsNullOrEmpty(text2) && !text2.Contains("ffffff"))
+                string haveMoneyText = cryif_haveMoney.txt_count.text;
+                if (!string.IsNullOrEmpty(haveMoneyText) && !haveMoneyText.Contains("ffffff"))
                 {
                     cryif_haveMoney.txt_count.text = GlobalMethod.ChangeStrColor(cryif_haveMoney.count.ToString(), "ffffff");
                 }
@@ -429,18 +428,18 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
         }
         if (cryif_need.count > cryif_have.count)
         {
-            string text3 = cryif_have.txt_count.text;
-            if (!string.IsNullOrEmpty(text3) && !text3.Contains("ff4e4e"))
+            string haveCountText = cryif_have.txt_count.text;
+            if (!string.IsNullOrEmpty(haveCountText) && !haveCountText.Contains("ff4e4e"))
             {
                 cryif_have.txt_count.text = GlobalMethod.ChangeStrColor(cryif_have.count.ToString(), "ff4e4e");
             }
         }
         else
         {
-            string text4 = cryif_have.txt_count.text;
+            string haveCountText = cryif_have.txt_count.text;
             // The normal colour is restored only if the text is still red, using the number-colour
             // helper instead of fixed white.
-            if (!string.IsNullOrEmpty(text4) && text4.Contains("ff4e4e"))
+            if (!string.IsNullOrEmpty(haveCountText) && haveCountText.Contains("ff4e4e"))
             {
                 cryif_have.txt_count.text = GlobalMethod.ChangeNumColor(cryif_have.count);
             }
