@@ -652,20 +652,20 @@ public class ShowSellPage : MonoBehaviour
     public void OnClickInputNum(string value)
     {
         //用户输入的数字
-        int num = CheckData(value);
+        int typedNum = CheckData(value);
         //可以卖出的数字
         int count = CurItem.sellNum;
         // The upper bound is checked first, so when sellNum is 0 the count becomes 0, not 1.
-        if (num >= count)
+        if (typedNum >= count)
         {
-            num = count;
+            typedNum = count;
         }
-        else if (num <= 1)
+        else if (typedNum <= 1)
         {
-            num = 1;
+            typedNum = 1;
         }
-        refreshPrice(num);
-        setNumBtnsGray(num, CurItem.sellNum);
+        refreshPrice(typedNum);
+        setNumBtnsGray(typedNum, CurItem.sellNum);
     }
 
     //检测数据
@@ -739,7 +739,7 @@ public class ShowSellPage : MonoBehaviour
 
     //增加数量
     private int numtemp = 0;
-    private int num = 0;
+    private int buyNum = 0;
     private int count = 0;
     public void OnClickAddBtn(GameObject go)
     {
@@ -752,24 +752,24 @@ public class ShowSellPage : MonoBehaviour
         }
         if (!string.IsNullOrEmpty(BuyNumLabel.text))
         {
-            num = int.Parse(BuyNumLabel.text);
+            buyNum = int.Parse(BuyNumLabel.text);
         }
         else
         {
-            num = inputNum;
+            buyNum = inputNum;
         }
         // Clamps at sellNum; for example, with sellNum 4 and label 4, Add keeps 4.
         count = CurItem.sellNum;
-        if (num >= count)
+        if (buyNum >= count)
         {
-            num = count;
+            buyNum = count;
         }
         else
         {
-            num++;
+            buyNum++;
         }
-        setNumBtnsGray(num, CurItem.sellNum);
-        refreshPrice(num);
+        setNumBtnsGray(buyNum, CurItem.sellNum);
+        refreshPrice(buyNum);
     }
 
     /// <summary>
@@ -785,23 +785,23 @@ public class ShowSellPage : MonoBehaviour
         }
         if (!string.IsNullOrEmpty(BuyNumLabel.text))
         {
-            num = int.Parse(BuyNumLabel.text);
+            buyNum = int.Parse(BuyNumLabel.text);
         }
         else
         {
-            num = inputNum;
+            buyNum = inputNum;
         }
         // Never goes below 1.
-        if (num <= 1)
+        if (buyNum <= 1)
         {
-            num = 1;
+            buyNum = 1;
         }
         else
         {
-            num--;
+            buyNum--;
         }
-        setNumBtnsGray(num, CurItem.sellNum);
-        inputNum = num;
+        setNumBtnsGray(buyNum, CurItem.sellNum);
+        inputNum = buyNum;
         totalPrice = inputNum * CurItem.Price;
         BuyNumLabel.text = inputNum.ToString();
         UiInPut.text = inputNum.ToString();
@@ -819,17 +819,17 @@ public class ShowSellPage : MonoBehaviour
         }
         if (string.IsNullOrEmpty(BuyNumLabel.text))
         {
-            num = inputNum;
+            buyNum = inputNum;
         }
         else
         {
-            num = int.Parse(BuyNumLabel.text);
+            buyNum = int.Parse(BuyNumLabel.text);
         }
         // Only raises the count, never lowers it.
-        if (num < CurItem.sellNum)
-            num = CurItem.sellNum;
-        setNumBtnsGray(num, CurItem.sellNum);
-        refreshPrice(num);
+        if (buyNum < CurItem.sellNum)
+            buyNum = CurItem.sellNum;
+        setNumBtnsGray(buyNum, CurItem.sellNum);
+        refreshPrice(buyNum);
     }
     #endregion
 
