@@ -24,8 +24,8 @@ public class TeamWorkMatch : MonoBehaviour
     DoubleToggle DT;
     ScrollRectControl SRC1;
     ScrollRectControl SRC2;
-    List<int> list1;
-    List<int> list2;
+    List<int> minLevelList;
+    List<int> maxLevelList;
     List<GameObject> cellList1 = new List<GameObject>();
     List<GameObject> cellList2 = new List<GameObject>();
     int index1 = -1;
@@ -327,19 +327,19 @@ public class TeamWorkMatch : MonoBehaviour
         if (dataInfo == null)
             return;
 
-        list1 = new List<int>();
-        list2 = new List<int>();
+        minLevelList = new List<int>();
+        maxLevelList = new List<int>();
 
         // Both columns cover MinLevel..MaxLevel inclusive; for example 30..35 gives six values.
         for (int i = dataInfo.MinLevel; i <= dataInfo.MaxLevel; i++)
         {
-            list1.Add(i);
-            list2.Add(i);
+            minLevelList.Add(i);
+            maxLevelList.Add(i);
         }
 
-        if (list1.Count > 0)
+        if (minLevelList.Count > 0)
         {
-            AddNumberCells(list1, Content2, this.cellList1);
+            AddNumberCells(minLevelList, Content2, this.cellList1);
             // This local hides the field index1, which stays -1 until the scroll callback sets it.
             int index1 = 0;
             if (dataInfo.RoleLevelOff == 1)
@@ -349,25 +349,25 @@ public class TeamWorkMatch : MonoBehaviour
                     minIndex = GameGlobal.Data.CurrentTeamData.MatchMinLevel;
                 else
                     minIndex = (GameGlobal.Data.roleData.Level - dataInfo.RoleLevelSub) <= dataInfo.MinLevel ? dataInfo.MinLevel : (GameGlobal.Data.roleData.Level - dataInfo.RoleLevelSub);
-                index1 = list1.IndexOf(minIndex);
+                index1 = minLevelList.IndexOf(minIndex);
             }
             else
             {
                 if (isSame)
-                    index1 = list1.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMinLevel);
+                    index1 = minLevelList.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMinLevel);
                 else
-                    index1 = list1.IndexOf(dataInfo.RoleLevelSub);
+                    index1 = minLevelList.IndexOf(dataInfo.RoleLevelSub);
             }
             // A level outside the list falls back to the first row.
             if (index1 == -1)
                 index1 = 0;
 
-            SRC1.InitCells(SRCCallBack1, list1.Count, index1);
+            SRC1.InitCells(SRCCallBack1, minLevelList.Count, index1);
         }
 
-        if (list2.Count > 0)
+        if (maxLevelList.Count > 0)
         {
-            AddNumberCells(list2, Content3, this.cellList2);
+            AddNumberCells(maxLevelList, Content3, this.cellList2);
 
             int index2 = 0;
             if (dataInfo.RoleLevelOff == 1)
@@ -377,22 +377,22 @@ public class TeamWorkMatch : MonoBehaviour
                     maxIndex = GameGlobal.Data.CurrentTeamData.MatchMaxLevel;
                 else
                     maxIndex = (GameGlobal.Data.roleData.Level + dataInfo.RoleLevelAdd) >= dataInfo.MaxLevel ? dataInfo.MaxLevel : (GameGlobal.Data.roleData.Level + dataInfo.RoleLevelAdd);
-                // list1 is searched here, which works because both lists hold the same values.
-                index2 = list1.IndexOf(maxIndex);
+                // minLevelList is searched here, which works because both lists hold the same values.
+                index2 = minLevelList.IndexOf(maxIndex);
             }
             else
             {
                 if (isSame)
-                    index2 = list1.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMaxLevel);
+                    index2 = minLevelList.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMaxLevel);
                 else
-                    index2 = list1.IndexOf(dataInfo.RoleLevelAdd);
+                    index2 = minLevelList.IndexOf(dataInfo.RoleLevelAdd);
             }
             // A level outside the list falls back to the last row, so the range defaults to its
             // widest.
             if (index2 == -1)
-                index2 = list2.Count - 1;
+                index2 = maxLevelList.Count - 1;
 
-            SRC2.InitCells(SRCCallBack2, list2.Count, index2);
+            SRC2.InitCells(SRCCallBack2, maxLevelList.Count, index2);
         }
     }
 
@@ -459,7 +459,7 @@ public class TeamWorkMatch : MonoBehaviour
     void SRCCallBack1(int index)
     {
         NKDebugTool.Log("---->" + index + "---" + index1);
-        _minLevel = list1[index];
+        _minLevel = minLevelList[index];
         // Adds 3 to skip the blank padding at the top of the column.
         int tempIndex = index + 3;
         if (tempIndex < cellList1.Count && index1 != tempIndex)
@@ -479,7 +479,7 @@ public class TeamWorkMatch : MonoBehaviour
 
     void SRCCallBack2(int index)
     {
-        _maxLevel = list2[index];
+        _maxLevel = maxLevelList[index];
         NKDebugTool.Log(index + "---" + index2);
         int tempIndex = index + 3;
         if (tempIndex < cellList2.Count && index2 != tempIndex)
