@@ -22,7 +22,7 @@ public class TeamMatchView : BaseView
     private DoubleToggle DT;
     private ScrollRectControl SRC1;
     /// <summary>
-    /// Scroll-position and highlight fields share one scheme: list1 and list2 hold the selectable
+    /// Scroll-position and highlight fields share one scheme: minLevelList and maxLevelList hold the selectable
     /// levels, and index1 and index2 hold the highlighted cell index, which is the list index plus
     /// 3, with -1 meaning no highlight.
     /// </summary>
@@ -30,8 +30,8 @@ public class TeamMatchView : BaseView
     private Transform parent1;
     private Transform parent2;
     private GameObject cell;
-    private List<int> list1;
-    private List<int> list2;
+    private List<int> minLevelList;
+    private List<int> maxLevelList;
     private int quickType;
     private int _minLevel;
     private int _maxLevel;
@@ -384,12 +384,12 @@ public class TeamMatchView : BaseView
 		//错误处理
 		if (data == null)
 		{
-			// An unknown quickType leaves list1 and list2 from the previous type, and the wheels
+			// An unknown quickType leaves minLevelList and maxLevelList from the previous type, and the wheels
 			// are not reinitialised.
 			return;
 		}
-		list1 = new List<int>();
-		list2 = new List<int>();
+		minLevelList = new List<int>();
+		maxLevelList = new List<int>();
 
 
 		int maxLevel = data.MaxLevel;
@@ -412,13 +412,13 @@ public class TeamMatchView : BaseView
 		// If the cap drops below MinLevel, both lists stay empty and neither wheel is initialised.
 		for (int i= data.MinLevel; i <= maxLevel; i++)
 		{
-			list1.Add(i);
-			list2.Add(i);
+			minLevelList.Add(i);
+			maxLevelList.Add(i);
 		}
 
-		if (list1.Count > 0)
+		if (minLevelList.Count > 0)
 		{
-			AddNumberCells(list1, parent1, cellList1);
+			AddNumberCells(minLevelList, parent1, cellList1);
 			int index = 0;
 			if (data.RoleLevelOff == 1)
 			{
@@ -434,17 +434,17 @@ public class TeamMatchView : BaseView
 					level = GameGlobal.Data.roleData.Level - data.RoleLevelSub <= data.MinLevel ? data.MinLevel :
 					GameGlobal.Data.roleData.Level - data.RoleLevelSub;
 				}
-				index = list1.IndexOf(level);
+				index = minLevelList.IndexOf(level);
 			}
 			else if (isSame)
 			{
-				index = list1.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMinLevel);
+				index = minLevelList.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMinLevel);
 			}
 			else
 			{
 				// Without RoleLevelOff, RoleLevelSub itself is used as the default minimum level,
 				// not as an offset.
-				index = list1.IndexOf(data.RoleLevelSub);
+				index = minLevelList.IndexOf(data.RoleLevelSub);
 			}
             // If the level is not in the list, the minimum falls back to the first entry.
             if (index == -1)
@@ -452,12 +452,12 @@ public class TeamMatchView : BaseView
                 index = 0;
             }
 
-			SRC1.InitCells(SRCCallBack1, list1.Count, index);
+			SRC1.InitCells(SRCCallBack1, minLevelList.Count, index);
 		}
 
-		if (list2.Count > 0)
+		if (maxLevelList.Count > 0)
 		{
-			AddNumberCells(list2, parent2, cellList2);
+			AddNumberCells(maxLevelList, parent2, cellList2);
 			int index = 0;
 
 			if (data.RoleLevelOff ==1)
@@ -475,23 +475,23 @@ public class TeamMatchView : BaseView
 					level =GameGlobal.Data.roleData.Level + data.RoleLevelAdd >= data.MaxLevel ? data.MaxLevel :
 					GameGlobal.Data.roleData.Level + data.RoleLevelAdd;
 				}
-				index = list1.IndexOf(level);
+				index = minLevelList.IndexOf(level);
 			}
 			else if (isSame)
 			{
-				index = list1.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMaxLevel);
+				index = minLevelList.IndexOf(GameGlobal.Data.CurrentTeamData.MatchMaxLevel);
 			}
 			else
 			{
-				index = list1.IndexOf(data.RoleLevelAdd);
+				index = minLevelList.IndexOf(data.RoleLevelAdd);
 			}
 
 			// If the level is not in the list, the maximum falls back to the last entry.
 			if (index == -1)
 			{
-				index = list2.Count -1;
+				index = maxLevelList.Count -1;
 			}
-			SRC2.InitCells(SRCCallBack2, list2.Count, index);
+			SRC2.InitCells(SRCCallBack2, maxLevelList.Count, index);
 		}
 
 	}
@@ -572,7 +572,7 @@ public class TeamMatchView : BaseView
 	private void SRCCallBack1(int index)
 	{
 		NKDebugTool.Log("---->" + index + "---" + index1);
-		_minLevel = list1[index];
+		_minLevel = minLevelList[index];
 
 		// The offset of 3 matches the top padding, so the cell for level index n is cellList[n +
 		// 3].
@@ -602,7 +602,7 @@ public class TeamMatchView : BaseView
 	/// <param name="index"></param>
 	private void SRCCallBack2(int index)
 	{
-		_maxLevel = list2[index];
+		_maxLevel = maxLevelList[index];
 
 		NKDebugTool.Log(index + "---" + index2);
 		int current = index + 3;
