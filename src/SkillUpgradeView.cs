@@ -509,7 +509,7 @@ public class SkillUpgradeView : BaseView
     /// </summary>
     private static long GetAllExp(int resId)
     {
-        long num = 0;
+        long totalExp = 0;
 
         int level = 0;
         for (int i = 0; i < GameGlobal.Data.roleData.SkillDataList.Count; i++)
@@ -520,20 +520,20 @@ public class SkillUpgradeView : BaseView
             {
                 level++;
             }
-            num += GetSkillUpCostExp(skillData.SkillID, level);
+            totalExp += GetSkillUpCostExp(skillData.SkillID, level);
         }
 
-        return num;
+        return totalExp;
     }
 
     public static long GetSkillUpCostExp(int skillID, int level)
     {
-        long num = 0;
+        long costExp = 0;
         // Skill logic rows are keyed as skillID * 1000 + level, e.g. skill 12 at level 3 is 12003.
         SkillLogicData logicData = DataTableManager.Get<ConfigSkill>().GetSkillLogicData(skillID * 1000 + level);
         if (logicData != null)
         {
-            num += logicData.LevelUpEXP;
+            costExp += logicData.LevelUpEXP;
 
             for (int i = 0; i < level; i++)
             {
@@ -541,11 +541,11 @@ public class SkillUpgradeView : BaseView
                 // Rows with Occupation -1 are left out of the running total.
                 if (upData != null && upData.Occupation != -1)
                 {
-                    num += upData.LevelUpEXP;
+                    costExp += upData.LevelUpEXP;
                 }
             }
         }
-        return num;
+        return costExp;
     }
 
 
@@ -555,7 +555,7 @@ public class SkillUpgradeView : BaseView
     /// </summary>
     public  static int CalculInnerBeauty(long subExp)
     {
-        int num = 0;
+        int innerBeauty = 0;
         if (subExp > 0)
         {
             for (int i = 0; i < _MagickaConfigList.Count; i++)
@@ -567,19 +567,19 @@ public class SkillUpgradeView : BaseView
 
                 if (subExp == config.needExp)
                 {
-                    num = config.magickaLevel * 10000;
+                    innerBeauty = config.magickaLevel * 10000;
                     break;
                 }
                 if (subExp < config.needExp)
                 {
-                    num = config.aboveLevel * 10000;
-                    num += (int)(((subExp - config.aboveNeedExp) / (double)(config.needExp - config.aboveNeedExp)) * 10000);
+                    innerBeauty = config.aboveLevel * 10000;
+                    innerBeauty += (int)(((subExp - config.aboveNeedExp) / (double)(config.needExp - config.aboveNeedExp)) * 10000);
                     break;
                 }
             }
-            num = Math.Min(GameGlobal.Data.roleData.Level * 10000, num);
+            innerBeauty = Math.Min(GameGlobal.Data.roleData.Level * 10000, innerBeauty);
         }
-        return num;
+        return innerBeauty;
     }
 
     /// <summary>
@@ -589,22 +589,22 @@ public class SkillUpgradeView : BaseView
     public static void LoadMagickaConfig()
     {
         int level = 0;
-        long num2 = 0;
-        long num3 = 0;
-        long num4 = 0;
+        long prevSumExp = 0;
+        long sumExp = 0;
+        long nodeExp = 0;
         foreach (CultivationUpNode node in DataTableManager.Get<ConfigCultivationUp>().CultivationUpXmlNodeDict.Values)
         {
-            num3 += node.Value;
-            num4 = node.Value;
+            sumExp += node.Value;
+            nodeExp = node.Value;
 
             MagickaConfig item = new MagickaConfig
             {
                 magickaLevel = node.level,
                 aboveLevel = level,
-                aboveNeedExp = num2,
-                needExp = num3
+                aboveNeedExp = prevSumExp,
+                needExp = sumExp
             };
-            num2 += num4;
+            prevSumExp += nodeExp;
             level = item.magickaLevel;
             _MagickaConfigList.Add(item);
         }
