@@ -129,23 +129,23 @@ namespace TeldeRia.Client.Entity
 		/// </summary>
 		internal bool IsIdle()
 		{
-			bool flag = !this.IsMoving && !this.IsPlayChangeWeapon && !this.IsPlayDead && !this.IsPlayTaunt;
-            flag &= !this.IsWabaoing;
-			flag &= !this.IsCaiJiing;
-			flag &= !this.IsTransing;
-			flag &= !this.IsJieBai_1ing;
-			flag &= !this.IsJieBai_2ing;
-			flag &= !this.IsCaiJiing_1;
-			flag &= !this.IsFishing_1ing;
-			flag &= !this.IsFishing_2ing;
-			flag &= !this.IsTaskAniming;
-            flag &= !this.IsTaskAnim;
-            flag &= !this.IsUseGood;
-            flag &= !this.IsUseGooding;
-            flag &= !this.IsInductiveing;
-			flag &= !this.IsMounting;
+			bool isIdle = !this.IsMoving && !this.IsPlayChangeWeapon && !this.IsPlayDead && !this.IsPlayTaunt;
+            isIdle &= !this.IsWabaoing;
+			isIdle &= !this.IsCaiJiing;
+			isIdle &= !this.IsTransing;
+			isIdle &= !this.IsJieBai_1ing;
+			isIdle &= !this.IsJieBai_2ing;
+			isIdle &= !this.IsCaiJiing_1;
+			isIdle &= !this.IsFishing_1ing;
+			isIdle &= !this.IsFishing_2ing;
+			isIdle &= !this.IsTaskAniming;
+            isIdle &= !this.IsTaskAnim;
+            isIdle &= !this.IsUseGood;
+            isIdle &= !this.IsUseGooding;
+            isIdle &= !this.IsInductiveing;
+			isIdle &= !this.IsMounting;
             
-            return flag;
+            return isIdle;
 		}
 	}
 }
