@@ -347,7 +347,7 @@ namespace TeldeRia.Client.Scene
 
         private int GetMaxSelectTargetNum()
         {
-            int num = 5;
+            int maxTargetNum = 5;
             int aliveNum = 0;
 
             List<NKCharacterInfo> AllCanAttackCharInfo = GetAllCanAttackCharacterInfos();
@@ -362,11 +362,11 @@ namespace TeldeRia.Client.Scene
                 }
             }
             // At most 5, fewer when fewer targets can be attacked: 3 candidates give 3.
-            if (aliveNum < num)
+            if (aliveNum < maxTargetNum)
             {
-                num = aliveNum;
+                maxTargetNum = aliveNum;
             }
-            return num;
+            return maxTargetNum;
         }
 
         /// <summary>
@@ -3662,7 +3662,7 @@ namespace TeldeRia.Client.Scene
                 // 复位技能状态。
                 WorldSystem.Instance.ResetAutofightState();
 
-                int flag = GameGlobal.getAutoFightCollectFlag(GameGlobal.Data.AutoFightData);
+                int collectFlag = GameGlobal.getAutoFightCollectFlag(GameGlobal.Data.AutoFightData);
 
 
                 GameGlobal.Data.AutoFightData.FightStartTicks = GameGlobal.GetCorrectLocalTime();
@@ -3671,7 +3671,7 @@ namespace TeldeRia.Client.Scene
                 GameGlobal.Data.AutoFightData.FightPoint = new NKPoint((int)WorldSystem.Instance.PlayerSelf.Pos.x,
                                                                    (int)WorldSystem.Instance.PlayerSelf.Pos.z);
                 GameGlobal.Data.AutoFightData.IsGoingBackOnOutOfRange = false;
-                TCPGameManager.Instance.StartAutoFight(1, flag);
+                TCPGameManager.Instance.StartAutoFight(1, collectFlag);
             }
         }
 
@@ -4188,7 +4188,7 @@ namespace TeldeRia.Client.Scene
             return ret;
         }
 
-        private int GetSuitLevelGood(int[] array)
+        private int GetSuitLevelGood(int[] goodIds)
         {
             int level = GameGlobal.Data.roleData.Level;
             int goodid = 0;
@@ -4196,17 +4196,17 @@ namespace TeldeRia.Client.Scene
             // when the level is strictly above its needLevel. Otherwise the last earlier entry
             // whose needLevel is reached wins. With needLevels 1, 20 and 40, levels 30 and 40 both
             // give the second id, level 41 gives the last, and a level below 1 gives 0.
-            int maxlevel = int.Parse(TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(array[array.Length - 1]).needLevel);
+            int maxlevel = int.Parse(TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodIds[goodIds.Length - 1]).needLevel);
 
             if (level > maxlevel)
             {
-                goodid = array[array.Length - 1];
+                goodid = goodIds[goodIds.Length - 1];
             }
             else
             {
-                for (int i = 0; i < array.Length - 1; ++i)
+                for (int i = 0; i < goodIds.Length - 1; ++i)
                 {
-                    GoodNode goodnode = TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(array[i]);
+                    GoodNode goodnode = TeldeRia.Common.Manager.DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(goodIds[i]);
                     int needLevel = int.Parse(goodnode.needLevel);
 
                     if (needLevel <= level)
