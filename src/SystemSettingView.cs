@@ -42,7 +42,7 @@ public class SystemSettingView : BaseView
 
     //右侧按钮开始
     private Button btn_pickup, btn_music_quality, btn_game;
-    private GameObject obj1, obj2, obj3;
+    private GameObject obj_pickup, obj_music_quality, obj_game;
     private Image img_pickup, img_music_quality, img_game;
     //右侧按钮结束
 
@@ -258,9 +258,9 @@ public class SystemSettingView : BaseView
             .GetComponent<Button>();
         btn_game = transform.Find("RightContent/Scroll View/Viewport/Content/Cell(2)/button").GetComponent<Button>();
 
-        obj1 = transform.Find("RightContent/Scroll View/Viewport/Content/Cell/GameObject").gameObject;
-        obj2 = transform.Find("RightContent/Scroll View/Viewport/Content/Cell(1)/GameObject").gameObject;
-        obj3 = transform.Find("RightContent/Scroll View/Viewport/Content/Cell(2)/GameObject").gameObject;
+        obj_pickup = transform.Find("RightContent/Scroll View/Viewport/Content/Cell/GameObject").gameObject;
+        obj_music_quality = transform.Find("RightContent/Scroll View/Viewport/Content/Cell(1)/GameObject").gameObject;
+        obj_game = transform.Find("RightContent/Scroll View/Viewport/Content/Cell(2)/GameObject").gameObject;
 
         img_pickup = transform.Find("RightContent/Scroll View/Viewport/Content/Cell/button/Image").GetComponent<Image>();
         img_music_quality = transform.Find("RightContent/Scroll View/Viewport/Content/Cell(1)/button/Image")
@@ -820,9 +820,9 @@ public class SystemSettingView : BaseView
     {
         if (SystemSetSound)
             GlobalMethod.PlayUISound("ui_4", "ui");
-        obj1.gameObject.SetActive(true);
-        obj2.gameObject.SetActive(false);
-        obj3.gameObject.SetActive(false);
+        obj_pickup.gameObject.SetActive(true);
+        obj_music_quality.gameObject.SetActive(false);
+        obj_game.gameObject.SetActive(false);
         img_pickup.transform.localEulerAngles = new Vector3(0, 0, -90);
         img_music_quality.transform.localEulerAngles = new Vector3(0, 0, 90);
         img_game.transform.localEulerAngles = new Vector3(0, 0, 90);
@@ -832,9 +832,9 @@ public class SystemSettingView : BaseView
     {
         if (SystemSetSound)
             GlobalMethod.PlayUISound("ui_4", "ui");
-        obj1.gameObject.SetActive(false);
-        obj2.gameObject.SetActive(true);
-        obj3.gameObject.SetActive(false);
+        obj_pickup.gameObject.SetActive(false);
+        obj_music_quality.gameObject.SetActive(true);
+        obj_game.gameObject.SetActive(false);
         img_pickup.transform.localEulerAngles = new Vector3(0, 0, 90);
         img_music_quality.transform.localEulerAngles = new Vector3(0, 0, -90);
         img_game.transform.localEulerAngles = new Vector3(0, 0, 90);
@@ -844,9 +844,9 @@ public class SystemSettingView : BaseView
     {
         if (SystemSetSound)
             GlobalMethod.PlayUISound("ui_4", "ui");
-        obj1.gameObject.SetActive(false);
-        obj2.gameObject.SetActive(false);
-        obj3.gameObject.SetActive(true);
+        obj_pickup.gameObject.SetActive(false);
+        obj_music_quality.gameObject.SetActive(false);
+        obj_game.gameObject.SetActive(true);
         img_pickup.transform.localEulerAngles = new Vector3(0, 0, 90);
         img_music_quality.transform.localEulerAngles = new Vector3(0, 0, 90);
         img_game.transform.localEulerAngles = new Vector3(0, 0, -90);
