@@ -463,7 +463,7 @@ public class ShangJiaPanel : MonoBehaviour
             // The fee text has just been written by SetPrice. It is parsed back here so it can be
             // compared with the shop's operating gold.
             long x = GlobalMethod.StrToLong(ShouXuFei.text);
-            int num2 = (int)(ShopSonPageUI.ShopParentUI.ShopServerData.OperateGold);
+            int operateGold = (int)(ShopSonPageUI.ShopParentUI.ShopServerData.OperateGold);
             maxInputNum = GoodsNum;
             SetPrice();
             NumPlus.GetComponent<Button>().interactable = maxInputNum == 1 ? false : true;
@@ -690,38 +690,38 @@ public class ShangJiaPanel : MonoBehaviour
 
     }
 
-    int num = 0;
+    int listNum = 0;
     int count = 0;
     public void OnClickNumBtn(int type)
     {
 
-        num = int.Parse(NumInPutLabel.text);
+        listNum = int.Parse(NumInPutLabel.text);
         count = GoodsDatas.GCount;
         if (type == 1)
         {
             // The quantity is kept within 1..GCount, the stack size of the listed item.
-            if (num >= count)
+            if (listNum >= count)
             {
-                num = count;
+                listNum = count;
             }
             else
             {
-                num++;
+                listNum++;
             }
         }
         else if (type == 0)
         {
-            if (num <= 1)
+            if (listNum <= 1)
             {
-                num = 1;
+                listNum = 1;
             }
             else
             {
-                num--;
+                listNum--;
             }
 
         }
-        inputNum = num;
+        inputNum = listNum;
         // The plus button compares against maxInputNum (GoodsNum), while the clamp above uses
         // GCount. The two can differ.
         NumPlus.GetComponent<Button>().interactable = inputNum < maxInputNum ? true : false;
@@ -912,8 +912,8 @@ public class ShangJiaPanel : MonoBehaviour
     {
         string txt;
 
-        int num = JiaoYiSuoView.GetNumByColorStr(value);
-        txt = num.ToString();
+        int priceNum = JiaoYiSuoView.GetNumByColorStr(value);
+        txt = priceNum.ToString();
 
         int activeValue = CheckData(txt);
 
