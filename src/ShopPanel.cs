@@ -445,19 +445,19 @@ public class ShopPanel : MonoBehaviour
         {
             key = TabeID;
         }
-        bool flag = false;
+        bool tabFound = false;
         // onlyID wins only when no TabeID is set: the first of the node's TabIDs that is visible
-        // becomes the tab. With both set, flag stays false and -1 is returned.
+        // becomes the tab. With both set, tabFound stays false and -1 is returned.
         if(TabeID == -1 && onlyID != 0)
         {
             NodeMall node = DataTableManager.Get<ConfigMall>().MallXmlNodeDictByID[onlyID];
-            int[] array = node.TabID;
-            for (int i = 0; i < array.Length; i++)
+            int[] tabIds = node.TabID;
+            for (int i = 0; i < tabIds.Length; i++)
             {
-                if (topTabs.ContainsKey(array[i]))
+                if (topTabs.ContainsKey(tabIds[i]))
                 {
-                    key = array[i];
-                    flag = true;
+                    key = tabIds[i];
+                    tabFound = true;
                     break;
                 }
             }
@@ -466,10 +466,10 @@ public class ShopPanel : MonoBehaviour
         {
             if (topTabs.ContainsKey(TabeID))
             {
-                flag = true;
+                tabFound = true;
             }
         }
-        if (!flag)
+        if (!tabFound)
         {
             key = -1;
         }
