@@ -106,8 +106,8 @@ public class TakeCash : MonoBehaviour
                if (i > g)
                {
                    InputTextNum.text = g.ToString();
-                   string text1 = string.Format(GameGlobal.GetLang("取出数量大于运营资金可取数量"));
-                   HintMsgView.Hint(text1);
+                   string hintText = string.Format(GameGlobal.GetLang("取出数量大于运营资金可取数量"));
+                   HintMsgView.Hint(hintText);
                }
                // Convert.ToInt32 throws when the value is above int.MaxValue, even though Money is
                // a long.
@@ -276,8 +276,8 @@ public class TakeCash : MonoBehaviour
             g = moneyleft;
             if (temp_price > moneyleft)
             {
-                string text1 = string.Format(GameGlobal.GetLang("转入数量大于持有数量"));
-                HintMsgView.Hint(text1);
+                string hintText = string.Format(GameGlobal.GetLang("转入数量大于持有数量"));
+                HintMsgView.Hint(hintText);
                 temp_price = moneyleft;
             }
         }
@@ -290,8 +290,8 @@ public class TakeCash : MonoBehaviour
             // to 0.
             if (temp_price > opretor - 12000)
             {
-                string text1 = string.Format(GameGlobal.GetLang("取出数量大于运营资金可取数量"));
-                HintMsgView.Hint(text1);
+                string hintText = string.Format(GameGlobal.GetLang("取出数量大于运营资金可取数量"));
+                HintMsgView.Hint(hintText);
                 temp_price = opretor - 12000;
                 if (temp_price <= 0)
                     temp_price = 0;
@@ -330,55 +330,55 @@ public class TakeCash : MonoBehaviour
     /// </summary>
     public void OnClickInputNum(string value)
     {
-        string ss1 = value;
-        char[] chr1 = ss1.ToCharArray();
-        List<char> lt1 = new List<char>(chr1);
-        int xd = -1;
-        bool xda = false;
-        for (int jk = 0; jk < lt1.Count; jk++)
+        string inputStr = value;
+        char[] inputChars = inputStr.ToCharArray();
+        List<char> charList = new List<char>(inputChars);
+        int zeroCount = -1;
+        bool hasLeadingZero = false;
+        for (int i = 0; i < charList.Count; i++)
         {
-            // xd counts the leading zeros minus one, and the loop below removes up to xd+1 characters,
+            // zeroCount counts the leading zeros minus one, and the loop below removes up to zeroCount+1 characters,
             // keeping at least one.
             // The first non-zero digit stops the count.
-            if (int.Parse(lt1[jk].ToString()) == 0 && jk == 0)
+            if (int.Parse(charList[i].ToString()) == 0 && i == 0)
             {
-                xd++;
-                xda = true;
+                zeroCount++;
+                hasLeadingZero = true;
             }
             else
             {
-                if (xda)
+                if (hasLeadingZero)
                 {
-                    if (int.Parse(lt1[jk].ToString()) == 0)
+                    if (int.Parse(charList[i].ToString()) == 0)
                     {
-                        xd++;
-                        xda = true;
+                        zeroCount++;
+                        hasLeadingZero = true;
                         continue;
                     }
                 }
-                if (xda)
+                if (hasLeadingZero)
                 {
 
-                    if (int.Parse(lt1[jk].ToString()) != 0)
+                    if (int.Parse(charList[i].ToString()) != 0)
                     {
-                        xda = false;
+                        hasLeadingZero = false;
                     }
                 }
             }
         }
-        for (int jkl = 0; jkl < xd + 1 && lt1.Count > 1; jkl++)
+        for (int i = 0; i < zeroCount + 1 && charList.Count > 1; i++)
         {
-            lt1.RemoveAt(0);
+            charList.RemoveAt(0);
         }
-        int mmm = lt1.Count;
-        StringBuilder builder1 = new StringBuilder(mmm);
-        for (int cdt = 0; cdt < mmm; cdt++)
+        int charCount = charList.Count;
+        StringBuilder builder = new StringBuilder(charCount);
+        for (int i = 0; i < charCount; i++)
         {
-            builder1.Append(lt1[cdt]);
+            builder.Append(charList[i]);
         }
-        string ss = builder1.ToString();
+        string digits = builder.ToString();
         // An all-zero input such as "000" keeps a single "0", so the amount becomes 0.
-        Money = int.Parse(ss);
+        Money = int.Parse(digits);
         if (Cashstate == CashState.PUT_INTO)
         {
             var moner2 = PlayerInfo.GetLong(PlayerInfo.Type.Money2);
