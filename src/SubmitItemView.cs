@@ -148,22 +148,22 @@ public class SubmitItemView : UIFramework.BaseView
         {
             for (int j = i; j <= Items.Count - 1; j++)
             {
-                bool flag = false;
+                bool shouldSwap = false;
                 int Quality1 = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(Items[i].GoodsID).QualityID;//id1
                 int Quality2 = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(Items[j].GoodsID).QualityID;//id2
 
                 if (Quality1 > Quality2)
                 {
-                    flag = true;
+                    shouldSwap = true;
                 }
 
                 if (Quality1 == Quality2 && DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(Items[i].GoodsID).UnLockLevel
                     > DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(Items[j].GoodsID).UnLockLevel)
                 {
-                    flag = true;
+                    shouldSwap = true;
                 }
 
-                if (flag)
+                if (shouldSwap)
                 {
                     GoodsData temp = Items[i];
                     Items[i] = Items[j];
