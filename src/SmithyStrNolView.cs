@@ -621,16 +621,16 @@ public class SmithyStrNolView : BaseView
         if (CurLevel == 0) return;
 
         int matId = TeldeRia.Common.Manager.DataTableManager.Get<ConfigForgeLevel>().EquipForgeConfigs[GetCurGoodsCate()][CurLevel - 1].NeedGoods;
-        int num = TeldeRia.Common.Manager.DataTableManager.Get<ConfigForgeLevel>().EquipForgeConfigs[GetCurGoodsCate()][CurLevel - 1].NeedGoodsNum;
+        int needNum = TeldeRia.Common.Manager.DataTableManager.Get<ConfigForgeLevel>().EquipForgeConfigs[GetCurGoodsCate()][CurLevel - 1].NeedGoodsNum;
 
         GoodsData gD = GameGlobal.GetDummyGoodsData(matId);
         packItem_cost.GoodInfo = gD;
-        packItem_cost.SetSmithyCount(num, ReCalcCost);
+        packItem_cost.SetSmithyCount(needNum, ReCalcCost);
 
         // update 物品消耗数量
         int have = GameGlobal.GetTotalGoodsCountByID(matId);
         // A shortage is never negative: 5 needed and 8 held gives 0.
-        matLackNum = num - have;
+        matLackNum = needNum - have;
         if (matLackNum < 0) matLackNum = 0;
 
         matGoodsId = matId;
