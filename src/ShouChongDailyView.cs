@@ -316,9 +316,9 @@ public class ShouChongDailyView : BaseView
         // 通过物品信息取出指定物品
         GoodNode itemNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(nGoodsID);
         // Throws if the goods ID is not in the table.
-        int nit = itemNode.ToOccupation;
+        int toOccupation = itemNode.ToOccupation;
         // -1 means any occupation may wear it.
-        if (-1 == nit)
+        if (-1 == toOccupation)
             return true;
 
         if (GameGlobal.CalcOriginalOccupationID(GameGlobal.Data.roleData.Occupation) ==
