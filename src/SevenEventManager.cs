@@ -90,10 +90,10 @@ internal class SevenEventManager
 			List<Events> list = null;
 			events.TryGetValue(eventname, out list);
 			// A copy is used so handlers can register or deregister while the event fires.
-			List<Events> list2 = new List<Events>(list.ToArray());
-			for (int i = 0; i < list2.Count; i++)
+			List<Events> eventsCopy = new List<Events>(list.ToArray());
+			for (int i = 0; i < eventsCopy.Count; i++)
 			{
-				RunAction(list2[i], args);
+				RunAction(eventsCopy[i], args);
 			}
 		}
 	}
