@@ -148,7 +148,7 @@ public class ShopUIExchangeView : BaseView
         {
             this.lblDesc.text = GameGlobal.GetLang("请配置 Language.Xml 表格 ID 为 102");
         }
-        int num = 1;
+        int diamondAmount = 1;
         string ratioLabel = GameGlobal.GetLang("兑换比例");
         string diamondName = GameGlobal.GetLang("钻石");
         string crystalName = GameGlobal.GetLang("水晶");
@@ -156,7 +156,7 @@ public class ShopUIExchangeView : BaseView
         this.ExchangeRatio.text = string.Format("{0}:{1}{2}={3}{4}", new object[]
 		{
 			ratioLabel, 
-			num, 
+			diamondAmount, 
 			diamondName, 
 			this.exchangeRatio, 
 			crystalName
