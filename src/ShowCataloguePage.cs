@@ -314,9 +314,9 @@ public class ShowCataloguePage : MonoBehaviour
     {
         if (catalogueList.Count <= 0)
             return;
-        int num = BuyPageUI.CatalogueList.Count;
-        num = num <= catalogueList.Count ? num : catalogueList.Count;
-        for (int i = 0; i < num; i++)
+        int shownCount = BuyPageUI.CatalogueList.Count;
+        shownCount = shownCount <= catalogueList.Count ? shownCount : catalogueList.Count;
+        for (int i = 0; i < shownCount; i++)
         {
             CanvasGroup cg = catalogueList[i].GetComponent<CanvasGroup>();
             if (cg != null)
