@@ -131,10 +131,10 @@ public class ShowPKViewConfirmView : PopupUIBaseView
         {
             zhiyin.SetActive(true);
             Shou.SetActive(true);
-            ScaleTween2 num = Shou.GetComponent<ScaleTween2>();
-            if (num != null)
+            ScaleTween2 handTween = Shou.GetComponent<ScaleTween2>();
+            if (handTween != null)
             {
-                num.OnStart();
+                handTween.OnStart();
             }
         }
         else
