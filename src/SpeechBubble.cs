@@ -296,12 +296,12 @@ public class SpeechBubbleUI : MonoBehaviour
         // Only the plain text before the first '<' is wrapped. sArray[1] keeps everything from
         // the first '<' onward, later tags included, and is appended unwrapped.
         int index = str.IndexOf('<');
-        string str2 =string.Empty;
+        string tagText =string.Empty;
         if (index != -1)
         {
             string[] sArray = str.Split(new char[] { '<' }, 2);
             str = sArray[0];
-            str2 = sArray[1].Insert(0, "<");
+            tagText = sArray[1].Insert(0, "<");
         }
         // Inserts a newline every 15 characters. For example, 32 characters become 15, "\n", then
         // the rest. Each insert shifts the later positions by one, so the breaks after the first
@@ -319,7 +319,7 @@ public class SpeechBubbleUI : MonoBehaviour
         }
         if (index != -1)
         {
-            str += str2;
+            str += tagText;
         }
         ShowText = GameGlobal.GetLang(str);
         
