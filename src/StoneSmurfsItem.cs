@@ -144,9 +144,9 @@ public class StoneSmurfsItem : MonoBehaviour
         {
             if (i < CurNode.SubTypeneed.Length)
             {
-                int num = DataTableManager.Get<ConfigGemattribute>().AutoSuitGetGoodId(CurNode.SubTypeneed[i]);
-                GoodsData goodInfo = GlobalMethod.GetDummyGoodsDataMu(num);
-                gemsCell[i].GoodId = num;
+                int gemGoodsId = DataTableManager.Get<ConfigGemattribute>().AutoSuitGetGoodId(CurNode.SubTypeneed[i]);
+                GoodsData goodInfo = GlobalMethod.GetDummyGoodsDataMu(gemGoodsId);
+                gemsCell[i].GoodId = gemGoodsId;
                 gemsCell[i].StoneId = CurNode.ID;
                 gemsCell[i].JuageHaveGem = JuageHaveGem;
                 gemsCell[i].GoodInfo = goodInfo;
