@@ -450,11 +450,11 @@ public class TeamWorkUIView : BaseView
         {
             p++;
             TeamworkTeamData teamData = null;
-            foreach (var item2 in currGroupList)
+            foreach (var groupTeamData in currGroupList)
             {
-                if (item2.TeamNum == p)
+                if (groupTeamData.TeamNum == p)
                 {
-                    teamData = item2;
+                    teamData = groupTeamData;
                     break;
                 }
             }
