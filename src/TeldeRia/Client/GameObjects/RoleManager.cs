@@ -55,13 +55,13 @@ namespace TeldeRia.Client.GameObjects
         /// <summary>How many roles are shown in the scene (have a view).</summary>
         public int GetRoleShowNum()
         {
-            int num = 0;
+            int showNum = 0;
             foreach (RoleInfo role in m_Roles.Values)
             {
                 if (role.View != null)
-                    num++;
+                    showNum++;
             }
-            return num;
+            return showNum;
         }
 
         public void RemoveUser(int id)
