@@ -7,9 +7,9 @@ using UIFramework;
 public class ShopUIExchangeContent : BaseContext
 {
     public Vector3 position;
-    public ShopUIExchangeContent(Vector3 vector3) : base(UIType.ShopUIExchangeView)
+    public ShopUIExchangeContent(Vector3 position) : base(UIType.ShopUIExchangeView)
     {
-        this.position = vector3;
+        this.position = position;
     }
 
     /// <summary>
