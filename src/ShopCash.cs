@@ -214,8 +214,7 @@ public class ShopCash : MonoBehaviour
         // Ticks are 100 ns, so the stored value is read as whole seconds counted from 0001-01-01.
         // Example: 63,000,000,000 seconds becomes 630,000,000,000,000,000 ticks.
         System.DateTime inputTime2 = new System.DateTime(CDTime * 10000000);
-        string timeStr2 = inputTime2.ToString("yyyy-MM-dd HH:mm");
-        return timeStr2;	
+        return inputTime2.ToString("yyyy-MM-dd HH:mm");
     }
 
 }
