@@ -116,8 +116,7 @@ public class ShopSonPage : MonoBehaviour
             // values gives Index 2, the third fee; at 10 owned the index is past the end and the
             // last fee is reused for every later unlock.
             int Index = CellOwnNum - gudingGrid;
-            int fee = Index < feelist.Length ? feelist[Index] : feelist.Last();
-            return fee;
+            return Index < feelist.Length ? feelist[Index] : feelist.Last();
         }
     }
         #region xml数据
