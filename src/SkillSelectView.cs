@@ -988,8 +988,7 @@ public class SkillSelectView : BaseView
             {
                 subLv += dic_add_lv[data.ResID];
             }
-            var sm = SkillModel.GetSkillModel(data, skillDBId, subLv);
-            return sm;
+            return SkillModel.GetSkillModel(data, skillDBId, subLv);
         }
 
         return null;
