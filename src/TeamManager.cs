@@ -350,8 +350,7 @@ public class TeamManager
         if (roleInfo == null || roleInfo.RoleData == null)
             return false;
         // Compares the other role's TeamID with our own TeamID; a TeamID of 0 means no team.
-        bool isSameTeam = roleInfo.RoleData.TeamID != 0 && roleInfo.RoleData.TeamID == GameGlobal.Data.roleData.TeamID;
-        return isSameTeam;
+        return roleInfo.RoleData.TeamID != 0 && roleInfo.RoleData.TeamID == GameGlobal.Data.roleData.TeamID;
     }
 
     public static bool IsLeader(int roleID)
