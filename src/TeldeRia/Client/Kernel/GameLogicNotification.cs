@@ -49,8 +49,7 @@ namespace TeldeRia.Client.Kernel
             , int npc_type_id, string modelPrefab, int skillid, int ailogicid, bool followsummonerdead,
             float x, float y, float z, string aiparamstr, int signforskill, bool isTransDamToOwner = false)
         {
-            NpcInfo npc = null;
-            return npc;
+            return null;
         }
 
         public void OnGameSetObjLifeTime(int id, long life_remaint_time)
