@@ -66,8 +66,7 @@ namespace TeldeRia.Client.ResManager
             }
             int _mapCode = GameGlobal.Data.roleData.MapCode;
             SceneUIClasses scene = GameGlobal.GetMapSceneUIClass(_mapCode);
-            bool bRes = (SceneUIClasses.YiTiaoLong == scene);
-            return bRes;
+            return SceneUIClasses.YiTiaoLong == scene;
         }
 
         public void AddRecord(string monsterPath)
