@@ -61,8 +61,7 @@ namespace TeldeRia.Client.Skill
         {
             // Time left until newStartTime, clamped to 0 once it has passed.
             float fLeftTime = newStartTime - TimeManager.GetCorrectLocalTimeTick();
-            var fBuffTime = Mathf.Max(0f, fLeftTime);
-            return fBuffTime;
+            return Mathf.Max(0f, fLeftTime);
         }
 
         public enum EffectType
