@@ -177,8 +177,7 @@ public class SmithyView_ReproduceCTXL : MonoBehaviour
 
         if (matGoodsId > 0)
         {
-            GoodsData xmcc = GameGlobal.GetDummyGoodsData(matGoodsId);
-            this.packItem_right.GoodInfo = xmcc;
+            this.packItem_right.GoodInfo = GameGlobal.GetDummyGoodsData(matGoodsId);
             // The callback recomputes matLackNum whenever the slot's required count changes, so it
             // follows the count rather than the table value.
             this.packItem_right.SetSmithyCount(matGoodsCount, (int need) => { ReCalcCost(need); });
