@@ -198,8 +198,8 @@ public class SwornTitleView : BaseView
         // ignored. A malformed field makes the parse throw.
         if (int.Parse(e.fields[0]) != TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID)
             return;
-        long new1 = long.Parse(e.fields[1]);
-        TeldeRia.Common.Data.GameGlobal.Data.roleData.Money1 = new1;
+        long newMoney1 = long.Parse(e.fields[1]);
+        TeldeRia.Common.Data.GameGlobal.Data.roleData.Money1 = newMoney1;
         var comsume = DataTableManager.Get<ConfigSworn>().CommonComsume();
         SetCoins(comsume);
     }
@@ -209,8 +209,8 @@ public class SwornTitleView : BaseView
         // Same layout as the first balance message, but it updates YinLiang instead of Money1.
         if (int.Parse(e.fields[0]) != TeldeRia.Common.Data.GameGlobal.Data.roleData.RoleID)
             return;
-        long new2 = long.Parse(e.fields[1]);
-        TeldeRia.Common.Data.GameGlobal.Data.roleData.YinLiang = new2;
+        long newYinLiang = long.Parse(e.fields[1]);
+        TeldeRia.Common.Data.GameGlobal.Data.roleData.YinLiang = newYinLiang;
         var comsume = DataTableManager.Get<ConfigSworn>().CommonComsume();
         SetCoins(comsume);
     }
