@@ -224,8 +224,7 @@ public class ShangJiaPanel : MonoBehaviour
             ShopSaleGoodsData data = e.protoObj as ShopSaleGoodsData;
             string htg = string.Empty;
 
-            int a = data.sign;
-            switch (a)
+            switch (data.sign)
             {
                 case (int)PState.SHANGJIA:
                     break;
@@ -960,13 +959,13 @@ public class ShangJiaPanel : MonoBehaviour
         // This percentage is measured against orginPrice, the clamped recommended price taken when
         // the selling data arrived. Typed input overwrites the step-based label that
         // SetSingalPrice just wrote.
-        string a = CurPrice - orginPrice < 0 ? "-" : "+";
-        string b = ((CurPrice - orginPrice) <= 0) ? "1df26d" : "ed4343";
+        string signText = CurPrice - orginPrice < 0 ? "-" : "+";
+        string colorHex = ((CurPrice - orginPrice) <= 0) ? "1df26d" : "ed4343";
         // Example: orginPrice 1000 and CurPrice 900 give -0.1, which becomes 10 after the absolute
         // value and the *100, shown with "-".
-        float c = (float)(CurPrice - orginPrice) / orginPrice;
-        c = Mathf.Abs(c * 100);
-        ChangePriceUPDownLabel(a, c, b);
+        float percentChange = (float)(CurPrice - orginPrice) / orginPrice;
+        percentChange = Mathf.Abs(percentChange * 100);
+        ChangePriceUPDownLabel(signText, percentChange, colorHex);
 
         SetTotalPrice();
         SetFee();
