@@ -267,9 +267,9 @@ public class SmithyView_StrengthenZBFM : MonoBehaviour
         string gn = GameGlobal.GetGoodsNameByID(gd.GoodsID);
 
         // 是否已经到了最高追附魔级别
-        int a = GameGlobal.GetMaxZhuijiaLevelByGoodsData(gd);
+        int maxAppendLevel = GameGlobal.GetMaxZhuijiaLevelByGoodsData(gd);
         // At or above the cap the request is never sent.
-        if (gd.AppendPropLev >= a)
+        if (gd.AppendPropLev >= maxAppendLevel)
         {
             HintMsgView.Hint(string.Format(GameGlobal.GetLang("【{0}】已经到了最高级别"), GameGlobal.GetLang(gn)));
             return;
