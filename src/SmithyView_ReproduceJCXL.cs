@@ -121,7 +121,7 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
     {
         // Only page 1, tab 2 is this reforge panel. Selections from other smithy pages are
         // ignored.
-        if (paget1 == 1 && paget2 == 2)
+        if (paget1 == (int)smithyType.reproduce && paget2 == (int)smithyReproduceType.baseAttribute)
         {
             addEquip(smitem.ItemGoodsData);
             LogicEvnetSystem.Publish("SmithyItemOneChosed", "Smithy", smitem);
