@@ -94,11 +94,11 @@ public class SmithyView_ReproduceCTXL : MonoBehaviour
     {
         // Both page ids must be 1 for this screen; other values belong to sibling pages that get
         // the same "AddRightIcon" event.
-        if (paget1 != 1)
+        if (paget1 != (int)smithyType.reproduce)
         {
             return;
         }
-        if (paget2 != 1)
+        if (paget2 != (int)smithyReproduceType.specialAttribute)
         {
             return;
         }
