@@ -59,7 +59,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
                 && SmithyType != smithyReproduceType.attributeChange)
             {
                 ResetInfo();
-                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", 1, (int)smithyReproduceType.attributeChange);
+                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", (int)smithyType.reproduce, (int)smithyReproduceType.attributeChange);
                 SmithyType = smithyReproduceType.attributeChange;
 
             }
@@ -83,7 +83,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
                 // Switching modes clears both slots and the counters, since material and lack
                 // differ per mode.
                 ResetInfo();
-                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", 1, (int)smithyReproduceType.NoDrillChange);
+                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", (int)smithyType.reproduce, (int)smithyReproduceType.NoDrillChange);
                 SmithyType = smithyReproduceType.NoDrillChange;
             }
         });
@@ -177,7 +177,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
     //此函数完成视图的修改
     private void SmithyItemChosed(int paget1, int paget2, SmithyItem smitem)
     {
-        if (paget1 != 1)
+        if (paget1 != (int)smithyType.reproduce)
         {
             return;
         }
