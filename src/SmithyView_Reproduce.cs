@@ -128,7 +128,7 @@ public class SmithyView_Reproduce : MonoBehaviour
     {
         // Reset comes before SetLeftShow so the left list is rebuilt for the new type.
         LogicEvnetSystem.Publish(LogicEventType.OnSmithyViewLeftRectReset, null);
-        LogicEvnetSystem.Publish("SetLeftShow", "Smithy", 1, (int)currentType);
+        LogicEvnetSystem.Publish("SetLeftShow", "Smithy", (int)smithyType.reproduce, (int)currentType);
     }
 
     private void tglChosed(smithyReproduceType srt)
