@@ -317,7 +317,7 @@ public class SmithyView_InlayGem : MonoBehaviour
 
         // Only the selection from smithy page 4, sub page 0 belongs to this view. Events from
         // other pages are ignored.
-        if (paget1 != 4 || paget2 != 0) return;
+        if (paget1 != (int)smithyType.InlayGem || paget2 != 0) return;
         // The static secGoodsData is kept so that RefreshImlayGem can redraw after an inlay or
         // unload without a new selection.
         secGoodsData = smitem.ItemGoodsData;
