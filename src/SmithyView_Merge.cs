@@ -210,7 +210,7 @@ public class SmithyView_Merge : MonoBehaviour
         keyPage = paget2;
         // Only events for page 3 and the category that is currently open are handled; anything
         // else is ignored after keyPage and CurrentMergeId have been updated.
-        if (paget1 != 3 || paget2 != currentCatIndex)
+        if (paget1 != (int)smithyType.merge || paget2 != currentCatIndex)
             return;
 
         keyPage = paget2;
@@ -520,7 +520,7 @@ public class SmithyView_Merge : MonoBehaviour
 
     void RefreshLeftShow()
     {
-        LogicEvnetSystem.Publish("SetLeftShow", "Smithy", new object[] { 3, currentCatIndex });
+        LogicEvnetSystem.Publish("SetLeftShow", "Smithy", new object[] { (int)smithyType.merge, currentCatIndex });
         packItem_left.IsClickToGetItem= false;
     }
 
