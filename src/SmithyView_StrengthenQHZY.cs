@@ -259,7 +259,7 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
 
         // Only events tagged 2 and 3 belong to this panel. All others are ignored, although stale
         // selections have already been cleared above.
-        if (paget1 != 2 || paget2 != 3)
+        if (paget1 != (int)smithyType.strengthen || paget2 != (int)smithyStrengthenType.strengthExchange)
         {
             return;
         }
@@ -319,7 +319,7 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
 
     private void SmithyItemRight(int paget1, int paget2, GoodsData gd)
     {
-        if (paget1 != 2 || paget2 != 3)
+        if (paget1 != (int)smithyType.strengthen || paget2 != (int)smithyStrengthenType.strengthExchange)
         {
             return;
         }
