@@ -331,11 +331,10 @@ public class SmithyView_ReproduceJCXL : MonoBehaviour
             {
                 matGoodsId = basePropertyXmlNode.AgileItem;
                 int agileItemNum = basePropertyXmlNode.AgileItemNum;
-                GoodNode goodsXmlNodeByID2 = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(matGoodsId);
-                if (goodsXmlNodeByID2 != null)
+                GoodNode matGoodsNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(matGoodsId);
+                if (matGoodsNode != null)
                 {
-                    GoodsData dummyGoodsData = GameGlobal.GetDummyGoodsData(matGoodsId);
-                    packItem_cost.GoodInfo = dummyGoodsData;
+                    packItem_cost.GoodInfo = GameGlobal.GetDummyGoodsData(matGoodsId);
                     packItem_cost.SetSmithyCount(agileItemNum, ReCalcCost);
                 }
                 int totalGoodsCountByID = GameGlobal.GetTotalGoodsCountByID(matGoodsId);
