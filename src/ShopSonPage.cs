@@ -316,11 +316,11 @@ public class ShopSonPage : MonoBehaviour
         XElement shopxml = GameGlobal.GetGameResXml("GoldShopParam");
         if (shopxml == null)
             return;
-        XElement xelement1 = GameGlobal.GetXElement(shopxml, "Param", "Name", "UnlockGoldLattice");
-        MaxCellNum = GameGlobal.GetXElementAttributeInt(xelement1, "Value");
+        XElement unlockLatticeNode = GameGlobal.GetXElement(shopxml, "Param", "Name", "UnlockGoldLattice");
+        MaxCellNum = GameGlobal.GetXElementAttributeInt(unlockLatticeNode, "Value");
 
-        XElement xelement2 = GameGlobal.GetXElement(shopxml, "Param", "Name", "GoldMarketLatticeNum");
-        numOwn = GameGlobal.GetXElementAttributeInt(xelement2, "Value");
+        XElement latticeNumNode = GameGlobal.GetXElement(shopxml, "Param", "Name", "GoldMarketLatticeNum");
+        numOwn = GameGlobal.GetXElementAttributeInt(latticeNumNode, "Value");
 
 
         //抛售物品响应刷新
