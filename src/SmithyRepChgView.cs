@@ -129,8 +129,7 @@ public class SmithyRepChgView : BaseView
 
         if (matGoodsId > 0)
         {
-            GoodsData g = GameGlobal.GetDummyGoodsData(matGoodsId);
-            packItem_cost.GoodInfo = g;
+            packItem_cost.GoodInfo = GameGlobal.GetDummyGoodsData(matGoodsId);
             // ReCalcCost runs whenever the displayed count changes, so the button follows the
             // count the player can afford.
             packItem_cost.SetSmithyCount(costCount, ReCalcCost);
@@ -169,7 +168,7 @@ public class SmithyRepChgView : BaseView
 
         StringBuilder sb = new StringBuilder();
 
-        int s = 0;
+        int rowIndex = 0;
         foreach (int type in propList.Keys)
         {
             EquipProAgile pro = propList[type];
@@ -185,15 +184,15 @@ public class SmithyRepChgView : BaseView
    
                 SmithyRepChgItem item = Instantiate(this.prefabRepChgItem).AddComponent<SmithyRepChgItem>();
                 item.gameObject.SetActive(true);
-                item.SetBg(s);
+                item.SetBg(rowIndex);
                 item.itemId = type;
                 item.SetContent(str, string.Empty);
                 item.transform.SetParent(tr);
                 item.transform.localScale = Vector3.one;
                 item.transform.localPosition = Vector3.zero;
                 //动画
-                GlobalMethod.PlayUIAnim(item.gameObject, s, UIMoveType.leftToRight, 10);
-                s++;
+                GlobalMethod.PlayUIAnim(item.gameObject, rowIndex, UIMoveType.leftToRight, 10);
+                rowIndex++;
             }
         }
     }
