@@ -260,8 +260,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
 
         if (matGoodsId > 0)
         {
-            GoodsData xmcc = GameGlobal.GetDummyGoodsData(matGoodsId);
-            this.packItem_right.GoodInfo = xmcc;
+            this.packItem_right.GoodInfo = GameGlobal.GetDummyGoodsData(matGoodsId);
             // No recount callback here; this page's lack count comes only from the no-drill path.
             this.packItem_right.SetSmithyCount(matGoodsCount, null);
         }
@@ -287,8 +286,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
             // The lack is set to the full table count, not count minus owned, and is what the
             // confirm dialog shows as the amount to spend.
             this.matLackNum = material[1];
-            GoodsData xmcc = GameGlobal.GetDummyGoodsData(goodsid);
-            this.packItem_right.GoodInfo = xmcc;
+            this.packItem_right.GoodInfo = GameGlobal.GetDummyGoodsData(goodsid);
             this.packItem_right.SetSmithyCount(goodscount, null);
         }
     }
