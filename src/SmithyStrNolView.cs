@@ -623,8 +623,7 @@ public class SmithyStrNolView : BaseView
         int matId = TeldeRia.Common.Manager.DataTableManager.Get<ConfigForgeLevel>().EquipForgeConfigs[GetCurGoodsCate()][CurLevel - 1].NeedGoods;
         int needNum = TeldeRia.Common.Manager.DataTableManager.Get<ConfigForgeLevel>().EquipForgeConfigs[GetCurGoodsCate()][CurLevel - 1].NeedGoodsNum;
 
-        GoodsData gD = GameGlobal.GetDummyGoodsData(matId);
-        packItem_cost.GoodInfo = gD;
+        packItem_cost.GoodInfo = GameGlobal.GetDummyGoodsData(matId);
         packItem_cost.SetSmithyCount(needNum, ReCalcCost);
 
         // update 物品消耗数量
