@@ -195,8 +195,7 @@ public class SmithyView_StrengthenZBFM : MonoBehaviour
         // but the shortfall is still computed below.
         if (gn != null)
         {
-            GoodsData gd = GameGlobal.GetDummyGoodsData(this.matGoodsId);
-            this.packItem_cost.GoodInfo = gd;
+            this.packItem_cost.GoodInfo = GameGlobal.GetDummyGoodsData(this.matGoodsId);
             this.packItem_cost.SetSmithyCount(needcount, this.ReCalcCost);
         }
 
