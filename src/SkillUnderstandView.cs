@@ -103,8 +103,7 @@ public class SkillUnderstandView : BaseView
         GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(mCostId);
         if (goodNode != null)
         {
-            GoodsData tempData = GameGlobal.GetDummyGoodsData(mCostId);
-            packItem.GoodInfo = tempData;
+            packItem.GoodInfo = GameGlobal.GetDummyGoodsData(mCostId);
             packItem.SetSmithyCount(mCostNum, ReCalcCost);
         }
 
