@@ -1145,17 +1145,17 @@ public class TeamManager
         // Assumes the current team and the payload both exist; a null team or a null list throws
         // here. Each current member is looked up in the payload, and a member missing from it
         // makes data null, so the copy below throws for that member.
-        List<TeamMemberData> Ntr = GameGlobal.Data.CurrentTeamData.TeamRoles;
-        for (int i = 0; i < Ntr.Count; i++)
+        List<TeamMemberData> teamRoles = GameGlobal.Data.CurrentTeamData.TeamRoles;
+        for (int i = 0; i < teamRoles.Count; i++)
         {
-            NotifyTeamRoleData data = TeamRoleData.Find(qq => qq.RoleID == Ntr[i].RoleID);
-            Ntr[i].CombatForce = data.CombatForce;
-            Ntr[i].InnerBeauty = data.InnerBeauty;
-            Ntr[i].Practice = data.Practice;
-            Ntr[i].WingData = data.WingData;
-            Ntr[i].GoodsData = data.GoodsData;
-            Ntr[i].DressList = data.DressList;
-            Ntr[i].DressShowList = data.DressShowList;
+            NotifyTeamRoleData data = TeamRoleData.Find(qq => qq.RoleID == teamRoles[i].RoleID);
+            teamRoles[i].CombatForce = data.CombatForce;
+            teamRoles[i].InnerBeauty = data.InnerBeauty;
+            teamRoles[i].Practice = data.Practice;
+            teamRoles[i].WingData = data.WingData;
+            teamRoles[i].GoodsData = data.GoodsData;
+            teamRoles[i].DressList = data.DressList;
+            teamRoles[i].DressShowList = data.DressShowList;
         }
         if (TeamUIView.shared != null)
         {
