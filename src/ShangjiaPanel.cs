@@ -468,8 +468,8 @@ public class ShangJiaPanel : MonoBehaviour
             NumPlus.GetComponent<Button>().interactable = maxInputNum == 1 ? false : true;
             NumSub.GetComponent<Button>().interactable = inputNum == 1 ? false : true;
             XElement xel = GameGlobal.GetGameResXml("GoodsType");
-            XElement _gll = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
-            int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(_gll, "ShelvesMaxFee", -1);
+            XElement goodsTypeNode = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
+            int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(goodsTypeNode, "ShelvesMaxFee", -1);
 
             // If the fee exceeds the shop's operating funds, the panel stays inactive and the page
             // switches back to the stall view.
@@ -622,8 +622,8 @@ public class ShangJiaPanel : MonoBehaviour
     public void SetFee()
     {
         XElement xel = GameGlobal.GetGameResXml("GoodsType");
-        XElement _gll = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
-        int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(_gll, "ShelvesMaxFee", -1);
+        XElement goodsTypeNode = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
+        int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(goodsTypeNode, "ShelvesMaxFee", -1);
         // The fee per item is the smaller of the computed fee and the ShelvesMaxFee cap. If the
         // attribute is missing, the cap is -1, and the shown fee becomes negative.
         ShangJiaFaXiaJiafei = ComputFee(CurPrice, FeeRatio) <= ShangJiaFaXiaJiafei ? ComputFee(CurPrice, FeeRatio) : ShangJiaFaXiaJiafei;
