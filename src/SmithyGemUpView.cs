@@ -107,10 +107,10 @@ public class SmithyGemUpView : BaseView
         // curSmithyItem is not set here, so SetUpInfo relies on SetLeftShow having chosen a left
         // item synchronously first.
         goodsData = (GoodsData)context.ViewType.Data;
-        LogicEvnetSystem.Publish("SetLeftShow", "Smithy", new object[] { 5, 0 });
+        LogicEvnetSystem.Publish("SetLeftShow", "Smithy", new object[] { (int)smithyType.GemLevelUp, 0 });
         // Must run before SetUpInfo: ChoseSelf on the first item publishes the choice that sets
         // curSmithyItem.
-        SetLeftShow(5, 0, true);
+        SetLeftShow((int)smithyType.GemLevelUp, 0, true);
         SetUpInfo();
     }
 
@@ -156,7 +156,7 @@ public class SmithyGemUpView : BaseView
     {
         // Every smithy tab publishes on this channel; only the gem upgrade tab (5, 0) is handled
         // here.
-        if (type1 != 5 || type2 != 0)
+        if (type1 != (int)smithyType.GemLevelUp || type2 != 0)
         {
             return;
         }
@@ -225,7 +225,7 @@ public class SmithyGemUpView : BaseView
     {
         // && binds tighter than ||, so the tab check passes unless both type1 is not 5 and type2
         // is not 0.
-        if (type1 != 5 && type2 != 0 || goodsData == null || goodsData.HoleStates == null || goodsData.HoleStates.Count == 0)
+        if (type1 != (int)smithyType.GemLevelUp && type2 != 0 || goodsData == null || goodsData.HoleStates == null || goodsData.HoleStates.Count == 0)
         {
             return;
         }
