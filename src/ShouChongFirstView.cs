@@ -375,16 +375,16 @@ public class ShouChongFirstView : BaseView
         XElement xe = GameGlobal.GetGameIsoXml(path);
         if (xe == null)
             return;
-        XElement strPart = GameGlobal.GetXElement(xe, "GiftList");
-        if (strPart == null)
+        XElement partNode = GameGlobal.GetXElement(xe, "GiftList");
+        if (partNode == null)
             return;
         // Only the first Award element is read; the GiftList check only confirms that the node
         // exists.
         List<XElement> awardXmlArray = GameGlobal.GetXElementList(xe, "Award");
-        strPart = awardXmlArray[0];
-        if (strPart == null)
+        partNode = awardXmlArray[0];
+        if (partNode == null)
             return;
-        string str = GameGlobal.GetXElementAttributeStr(strPart, "GoodsOne");
+        string str = GameGlobal.GetXElementAttributeStr(partNode, "GoodsOne");
         addGoodsIconList(str);
         isInit = true;
     }
