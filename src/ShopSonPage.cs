@@ -466,25 +466,25 @@ public class ShopSonPage : MonoBehaviour
         //玩法子类型
         int gameplaytype1 = DataTableManager.Get<ConfigTradeGoodsData>().FindTradeGoodsDataById(goodsData.GoodsID).PropTab1;
         //物品用途
-        int send = DataTableManager.Get<ConfigTradeGoodsData>().FindTradeGoodsDataById(goodsData.GoodsID).PropTab2;
+        int propUse = DataTableManager.Get<ConfigTradeGoodsData>().FindTradeGoodsDataById(goodsData.GoodsID).PropTab2;
         //物品不为装备类型
         if (gameplaytype1 != 1)
         {
             return true;
         }
         //是法宝
-        if (send == 3)
+        if (propUse == 3)
         {
             if (xmlFBDict.Count <= 0)
             {
                 XElement xml = GameGlobal.GetGameResXml("GoldShopParam");
-                XElement xelementdic7 = GameGlobal.GetXElement(xml, "Param", "Name", "cansaleFabao");
-                if (xelementdic7 != null)
+                XElement fabaoParam = GameGlobal.GetXElement(xml, "Param", "Name", "cansaleFabao");
+                if (fabaoParam != null)
                 {
-                    int[] temp7 = GameGlobal.GetXElementAttributeIntArray(xelementdic7, "Value", ",");
-                    for (int i = 0; i < temp7.Length; i++)
+                    int[] fabaoQualities = GameGlobal.GetXElementAttributeIntArray(fabaoParam, "Value", ",");
+                    for (int i = 0; i < fabaoQualities.Length; i++)
                     {
-                        xmlFBDict.Add(temp7[i], 0);
+                        xmlFBDict.Add(fabaoQualities[i], 0);
                     }
                 }
             }
@@ -501,25 +501,25 @@ public class ShopSonPage : MonoBehaviour
             if (xmlDict.Count <= 0)
             {
                 XElement xml = GameGlobal.GetGameResXml("GoldShopParam");
-                XElement xml1 = GameGlobal.GetGameResXml("equippedquality");
+                XElement qualityXml = GameGlobal.GetGameResXml("equippedquality");
 
-                XElement xelementdic = GameGlobal.GetXElement(xml, "Param", "Name", "cansale");
-                XElement xelementdic1 = GameGlobal.GetXElement(xml, "Param", "Name", "cansale1");
+                XElement cansaleParam = GameGlobal.GetXElement(xml, "Param", "Name", "cansale");
+                XElement cansale1Param = GameGlobal.GetXElement(xml, "Param", "Name", "cansale1");
 
-                int[] temp = GameGlobal.GetXElementAttributeIntArray(xelementdic, "Value", ",");
-                if (xelementdic1 != null)
+                int[] cansaleQualities = GameGlobal.GetXElementAttributeIntArray(cansaleParam, "Value", ",");
+                if (cansale1Param != null)
                 {
-                    int[] temp1 = GameGlobal.GetXElementAttributeIntArray(xelementdic1, "Value", ",");
-                    for (int i = 0; i < temp1.Length; i++)
+                    int[] cansale1Qualities = GameGlobal.GetXElementAttributeIntArray(cansale1Param, "Value", ",");
+                    for (int i = 0; i < cansale1Qualities.Length; i++)
                     {
-                        xmlDict.Add(temp1[i], 0);
+                        xmlDict.Add(cansale1Qualities[i], 0);
                     }
                 }
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < cansaleQualities.Length; i++)
                 {
-                    XElement xelementdic4 = GameGlobal.GetXElement(xml1, "qualitycolor", "id", temp[i].ToString());
-                    int citiao1 = GameGlobal.GetXElementAttributeInt(xelementdic4, "citiao");
-                    xmlDict.Add(temp[i], citiao1);
+                    XElement qualityColorNode = GameGlobal.GetXElement(qualityXml, "qualitycolor", "id", cansaleQualities[i].ToString());
+                    int citiaoCount = GameGlobal.GetXElementAttributeInt(qualityColorNode, "citiao");
+                    xmlDict.Add(cansaleQualities[i], citiaoCount);
                 }
             }
 
