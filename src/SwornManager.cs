@@ -43,73 +43,73 @@ public class SwornManager
         {
             NetworkEventSystem.RegisterServerMsgType(textCode);
         }
-        NetworkEventSystem.RegisterServerMsgType(1158, typeof(SwornBrotherData));
-        NetworkEventSystem.RegisterServerMsgType(1160, typeof(SwornBrotherOnlineData));
-        NetworkEventSystem.RegisterServerMsgType(1161, typeof(SwornBrotherMemberNameData));
-        int opCode1 = 1151;
+        NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SWRON_BROTHER_INFO_NOTIFY, typeof(SwornBrotherData));
+        NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_ONLINE_DATA, typeof(SwornBrotherOnlineData));
+        NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_NAME_CHANGE_NOTIFY, typeof(SwornBrotherMemberNameData));
+        int opCode1 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_BEGIN;
         if (_Res_SwornStart == null)
         {
             _Res_SwornStart = Res_SwornStart;
         }
         NetworkEventSystem.AddServerMsgListener(opCode1, _Res_SwornStart);
 
-        int opCode2 = 1152;
+        int opCode2 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_BIRTHDAY;
         if (_Res_InputBirthday == null)
         {
             _Res_InputBirthday = Res_InputBirthday;
         }
         NetworkEventSystem.AddServerMsgListener(opCode2, _Res_InputBirthday);
 
-        int opCode3 = 1153;
+        int opCode3 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_NAME;
         if (_Res_SwornCommonName == null)
         {
             _Res_SwornCommonName = Res_SwornCommonName;
         }
         NetworkEventSystem.AddServerMsgListener(opCode3, _Res_SwornCommonName);
 
-        int opCode4 = 1154;
+        int opCode4 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_CONFIRM;
         if (_Res_SwornConfirm == null)
         {
             _Res_SwornConfirm = Res_SwornConfirm;
         }
         NetworkEventSystem.AddServerMsgListener(opCode4, _Res_SwornConfirm);
 
-        int opCode5 = 1155;
+        int opCode5 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_QUIT;
         if (_Res_SwornQuit == null)
         {
             _Res_SwornQuit = Res_SwornQuit;
         }
         NetworkEventSystem.AddServerMsgListener(opCode5, _Res_SwornQuit);
 
-        int opCode6 = 1156;
+        int opCode6 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_CHANGE_NAME;
         if (_Res_SwornChangeName == null)
         {
             _Res_SwornChangeName = Res_SwornChangeName;
         }
         NetworkEventSystem.AddServerMsgListener(opCode6, _Res_SwornChangeName);
 
-        int opCode7 = 1157;
+        int opCode7 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_MEMBER_CHANGE_NAME;
         if (_Res_SwornMemberChangeName == null)
         {
             _Res_SwornMemberChangeName = Res_SwornMemberChangeName;
         }
         NetworkEventSystem.AddServerMsgListener(opCode7, _Res_SwornMemberChangeName);
 
-        int opCode8 = 1158;
+        int opCode8 = (int)TCPServerCmds.CMD_SPR_SWRON_BROTHER_INFO_NOTIFY;
         if (_Res_SwornInfoNotify == null)
         {
             _Res_SwornInfoNotify = Res_SwornInfoNotify;
         }
         NetworkEventSystem.AddServerMsgListener(opCode8, _Res_SwornInfoNotify);
 
-        int opCode9 = 1159;
+        int opCode9 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_CLOSE_NOTIFY;
         if (_Res_SwornCloseNotify == null)
         {
             _Res_SwornCloseNotify = Res_SwornCloseNotify;
         }
         NetworkEventSystem.AddServerMsgListener(opCode9, _Res_SwornCloseNotify);
 
-        int opCode11 = 1161;
+        int opCode11 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_NAME_CHANGE_NOTIFY;
         if (_Res_SwornRoleChangeName == null)
         {
             _Res_SwornRoleChangeName = Res_SwornRoleChangeName;
@@ -117,21 +117,21 @@ public class SwornManager
         NetworkEventSystem.AddServerMsgListener(opCode11, _Res_SwornRoleChangeName);
 
 
-        int opCode12 = 1162;
+        int opCode12 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_JOIN;
         if (_Res_SwornJoin == null)
         {
             _Res_SwornJoin = Res_SwornJoin;
         }
         NetworkEventSystem.AddServerMsgListener(opCode12, _Res_SwornJoin);
 
-        int opCode13 = 1160;
+        int opCode13 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_ONLINE_DATA;
         if (_Res_OnlineDta == null)
         {
             _Res_OnlineDta = Res_OnlineDta;
         }
         NetworkEventSystem.AddServerMsgListener(opCode13, _Res_OnlineDta);
 
-        int opCode14 = 1410;
+        int opCode14 = (int)TCPServerCmds.CMD_SPR_SWORN_BROTHER_UPDATE_NAME_COLOR;
         if (_Res_UpdateNameColor == null)
         {
             _Res_UpdateNameColor = Res_UpdateNameColor;
