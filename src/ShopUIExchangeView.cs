@@ -107,7 +107,7 @@ public class ShopUIExchangeView : BaseView
     {
         base.StartEx();
         // 994 is the server message that carries the exchange result handled below.
-        MonoEventManager.AddServerMsgListener(gameObject, 994, Response_ShopExchangeDiamondYuanbao);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_EXCHANGE_DIAMONDSOR_ACER, Response_ShopExchangeDiamondYuanbao);
         CloseBtn.onClick.AddListener(OnCloseBtnCallBack);
         subBtn.onClick.AddListener(SubBtnCallBack);
         EventTriggerListener.Get(InputBak.gameObject).onClick = Btn_BuyAmountValFunc;
