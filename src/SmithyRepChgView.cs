@@ -61,7 +61,7 @@ public class SmithyRepChgView : BaseView
         this.btn_do.onClick.AddListener(new UnityEngine.Events.UnityAction(this.btnDoCallback));
 
         //更换服务器发过来的消息
-        MonoEventManager.AddServerMsgListener(this.gameObject, 1008, OnVocabularyentry);
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_REPLACEMENT_VOCABULARYENTRY, OnVocabularyentry);
     }
 
     public override void OnEnter(BaseContext context)
