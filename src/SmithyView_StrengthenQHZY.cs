@@ -81,8 +81,8 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
         MonoEventManager.Subscribe(gameObject, "LeftItemUpdated", "Smithy", PublishChoseItemToLeft);
         MonoEventManager.Subscribe(gameObject, "ClearSmithyChoose", "Smithy", ReChooseSwap);
 
-        MonoEventManager.AddServerMsgListener(gameObject, 1009, getServerResult);
-        MonoEventManager.AddServerMsgListener(gameObject, 1010, onSwapComplete);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_EQUIPMENT_TRANSFROM, getServerResult);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_MESSAGE_EQUIP_CHANGE, onSwapComplete);
 
         MonoEventManager.Subscribe(gameObject, LogicEventType.EVE_SmithyRefreshLeftIcon, SmithyItemLeft);
     }
