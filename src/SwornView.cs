@@ -143,7 +143,7 @@ public class SwornView : BaseView
         // The view listens for local state events and for server message 1158, which carries
         // member updates.
         MonoEventManager.Subscribe<SwornState>(this.gameObject, TeldeRia.Common.EvnetSystem.LogicEventName.EVE_Sworn, "ChangeState", SwornChangeState);
-        MonoEventManager.AddServerMsgListener(this.gameObject, 1158, Res_SwornInfoNotify);
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_SWRON_BROTHER_INFO_NOTIFY, Res_SwornInfoNotify);
 
         initRoot();
         // The coin widget loads asynchronously, so coin stays null until the callback runs;
