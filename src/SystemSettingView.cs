@@ -335,7 +335,7 @@ public class SystemSettingView : BaseView
         }
         // Server message 2573 carries the reply to a language change request and is handled by
         // MultiLanguageCallBack.
-        MonoEventManager.AddServerMsgListener(gameObject, 2573, MultiLanguageCallBack);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SET_MULTI_LANGUAGE, MultiLanguageCallBack);
         MonoEventManager.Subscribe(gameObject, LogicEventType.EVE_ChangeLang, refreshNameLang);
 
         changeText();
