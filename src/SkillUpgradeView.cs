@@ -40,8 +40,8 @@ public class SkillUpgradeView : BaseView
     {
         // Server messages 148 and 179 carry role id and new amount for the two currencies, handled
         // by the Money1 and Money2 handlers below.
-        MonoEventManager.AddServerMsgListener(this.gameObject, 148, Respose_Money1Change);
-        MonoEventManager.AddServerMsgListener(this.gameObject, 179, Respose_Money2Change);
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_MONEYCHANGE, Respose_Money1Change);
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_USERYINLIANGCHANGE, Respose_Money2Change);
         MonoEventManager.Subscribe<List<SkillModel>>(this.gameObject, "RefreshSkillUpgradePanel", "Skill", RefreshData);
 
         MonoEventManager.Subscribe(this.gameObject, LogicEventName.EVE_ExpChange, LogicEventName.GROUP_UI, UpdateMyExp);
