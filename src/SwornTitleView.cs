@@ -51,8 +51,8 @@ public class SwornTitleView : BaseView
         consumeCoins = base.transform.Find("Content/Consume").GetComponent<Text>();
         // Tied to this gameObject; each handler stores the new balance in roleData, then redraws
         // the held amount.
-        MonoEventManager.AddServerMsgListener(gameObject, 148, Respose_Money1Change);
-        MonoEventManager.AddServerMsgListener(gameObject, 179, Respose_Money2Change);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_MONEYCHANGE, Respose_Money1Change);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_USERYINLIANGCHANGE, Respose_Money2Change);
     }
 
     private void closeView()
