@@ -49,7 +49,7 @@ public class TeamJoinFuBenView : BaseView {
 
         // Message 923 carries the accept or refuse result as the fields
         // RoleID:BAccept:Result:RoleName.
-        MonoEventManager.AddServerMsgListener(gameObject, 923, Refuse_accept);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_STORY_REFUSE_ACCEPT, Refuse_accept);
     }
 
     public void Refuse_accept(NetworkEventArgs e)
