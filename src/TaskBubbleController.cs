@@ -109,6 +109,6 @@ public class TaskBubbleController
         GameGlobal.Data.roleData.TaskPetBubble = 1;
         tempStr = StringUtil.substitute("{0}", GameGlobal.Data.roleData.RoleID);
 
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, tempStr, 2551));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, tempStr, (int)TCPServerCmds.CMD_SPR_SHOW_PET_BUBBLE));
     }
 }
