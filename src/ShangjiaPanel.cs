@@ -224,8 +224,7 @@ public class ShangJiaPanel : MonoBehaviour
             ShopSaleGoodsData data = e.protoObj as ShopSaleGoodsData;
             string htg = string.Empty;
 
-            int a = data.sign;
-            switch (a)
+            switch (data.sign)
             {
                 case (int)PState.SHANGJIA:
                     break;
@@ -463,14 +462,14 @@ public class ShangJiaPanel : MonoBehaviour
             // The fee text has just been written by SetPrice. It is parsed back here so it can be
             // compared with the shop's operating gold.
             long x = GlobalMethod.StrToLong(ShouXuFei.text);
-            int num2 = (int)(ShopSonPageUI.ShopParentUI.ShopServerData.OperateGold);
+            int operateGold = (int)(ShopSonPageUI.ShopParentUI.ShopServerData.OperateGold);
             maxInputNum = GoodsNum;
             SetPrice();
             NumPlus.GetComponent<Button>().interactable = maxInputNum == 1 ? false : true;
             NumSub.GetComponent<Button>().interactable = inputNum == 1 ? false : true;
             XElement xel = GameGlobal.GetGameResXml("GoodsType");
-            XElement _gll = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
-            int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(_gll, "ShelvesMaxFee", -1);
+            XElement goodsTypeNode = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
+            int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(goodsTypeNode, "ShelvesMaxFee", -1);
 
             // If the fee exceeds the shop's operating funds, the panel stays inactive and the page
             // switches back to the stall view.
@@ -623,8 +622,8 @@ public class ShangJiaPanel : MonoBehaviour
     public void SetFee()
     {
         XElement xel = GameGlobal.GetGameResXml("GoodsType");
-        XElement _gll = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
-        int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(_gll, "ShelvesMaxFee", -1);
+        XElement goodsTypeNode = GameGlobal.GetXElement(xel, "type", "GoodsID", GoodsDatas.GoodsID.ToString());
+        int ShangJiaFaXiaJiafei = GameGlobal.GetXElementAttributeInt(goodsTypeNode, "ShelvesMaxFee", -1);
         // The fee per item is the smaller of the computed fee and the ShelvesMaxFee cap. If the
         // attribute is missing, the cap is -1, and the shown fee becomes negative.
         ShangJiaFaXiaJiafei = ComputFee(CurPrice, FeeRatio) <= ShangJiaFaXiaJiafei ? ComputFee(CurPrice, FeeRatio) : ShangJiaFaXiaJiafei;
@@ -690,38 +689,38 @@ public class ShangJiaPanel : MonoBehaviour
 
     }
 
-    int num = 0;
+    int listNum = 0;
     int count = 0;
     public void OnClickNumBtn(int type)
     {
 
-        num = int.Parse(NumInPutLabel.text);
+        listNum = int.Parse(NumInPutLabel.text);
         count = GoodsDatas.GCount;
         if (type == 1)
         {
             // The quantity is kept within 1..GCount, the stack size of the listed item.
-            if (num >= count)
+            if (listNum >= count)
             {
-                num = count;
+                listNum = count;
             }
             else
             {
-                num++;
+                listNum++;
             }
         }
         else if (type == 0)
         {
-            if (num <= 1)
+            if (listNum <= 1)
             {
-                num = 1;
+                listNum = 1;
             }
             else
             {
-                num--;
+                listNum--;
             }
 
         }
-        inputNum = num;
+        inputNum = listNum;
         // The plus button compares against maxInputNum (GoodsNum), while the clamp above uses
         // GCount. The two can differ.
         NumPlus.GetComponent<Button>().interactable = inputNum < maxInputNum ? true : false;
@@ -912,8 +911,8 @@ public class ShangJiaPanel : MonoBehaviour
     {
         string txt;
 
-        int num = JiaoYiSuoView.GetNumByColorStr(value);
-        txt = num.ToString();
+        int priceNum = JiaoYiSuoView.GetNumByColorStr(value);
+        txt = priceNum.ToString();
 
         int activeValue = CheckData(txt);
 
@@ -960,13 +959,13 @@ public class ShangJiaPanel : MonoBehaviour
         // This percentage is measured against orginPrice, the clamped recommended price taken when
         // the selling data arrived. Typed input overwrites the step-based label that
         // SetSingalPrice just wrote.
-        string a = CurPrice - orginPrice < 0 ? "-" : "+";
-        string b = ((CurPrice - orginPrice) <= 0) ? "1df26d" : "ed4343";
+        string signText = CurPrice - orginPrice < 0 ? "-" : "+";
+        string colorHex = ((CurPrice - orginPrice) <= 0) ? "1df26d" : "ed4343";
         // Example: orginPrice 1000 and CurPrice 900 give -0.1, which becomes 10 after the absolute
         // value and the *100, shown with "-".
-        float c = (float)(CurPrice - orginPrice) / orginPrice;
-        c = Mathf.Abs(c * 100);
-        ChangePriceUPDownLabel(a, c, b);
+        float percentChange = (float)(CurPrice - orginPrice) / orginPrice;
+        percentChange = Mathf.Abs(percentChange * 100);
+        ChangePriceUPDownLabel(signText, percentChange, colorHex);
 
         SetTotalPrice();
         SetFee();

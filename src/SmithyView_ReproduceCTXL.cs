@@ -94,11 +94,11 @@ public class SmithyView_ReproduceCTXL : MonoBehaviour
     {
         // Both page ids must be 1 for this screen; other values belong to sibling pages that get
         // the same "AddRightIcon" event.
-        if (paget1 != 1)
+        if (paget1 != (int)smithyType.reproduce)
         {
             return;
         }
-        if (paget2 != 1)
+        if (paget2 != (int)smithyReproduceType.specialAttribute)
         {
             return;
         }
@@ -177,8 +177,7 @@ public class SmithyView_ReproduceCTXL : MonoBehaviour
 
         if (matGoodsId > 0)
         {
-            GoodsData xmcc = GameGlobal.GetDummyGoodsData(matGoodsId);
-            this.packItem_right.GoodInfo = xmcc;
+            this.packItem_right.GoodInfo = GameGlobal.GetDummyGoodsData(matGoodsId);
             // The callback recomputes matLackNum whenever the slot's required count changes, so it
             // follows the count rather than the table value.
             this.packItem_right.SetSmithyCount(matGoodsCount, (int need) => { ReCalcCost(need); });

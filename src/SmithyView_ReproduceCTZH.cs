@@ -59,7 +59,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
                 && SmithyType != smithyReproduceType.attributeChange)
             {
                 ResetInfo();
-                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", 1, (int)smithyReproduceType.attributeChange);
+                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", (int)smithyType.reproduce, (int)smithyReproduceType.attributeChange);
                 SmithyType = smithyReproduceType.attributeChange;
 
             }
@@ -83,7 +83,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
                 // Switching modes clears both slots and the counters, since material and lack
                 // differ per mode.
                 ResetInfo();
-                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", 1, (int)smithyReproduceType.NoDrillChange);
+                LogicEvnetSystem.Publish("SetLeftShow", "Smithy", (int)smithyType.reproduce, (int)smithyReproduceType.NoDrillChange);
                 SmithyType = smithyReproduceType.NoDrillChange;
             }
         });
@@ -177,7 +177,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
     //此函数完成视图的修改
     private void SmithyItemChosed(int paget1, int paget2, SmithyItem smitem)
     {
-        if (paget1 != 1)
+        if (paget1 != (int)smithyType.reproduce)
         {
             return;
         }
@@ -260,8 +260,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
 
         if (matGoodsId > 0)
         {
-            GoodsData xmcc = GameGlobal.GetDummyGoodsData(matGoodsId);
-            this.packItem_right.GoodInfo = xmcc;
+            this.packItem_right.GoodInfo = GameGlobal.GetDummyGoodsData(matGoodsId);
             // No recount callback here; this page's lack count comes only from the no-drill path.
             this.packItem_right.SetSmithyCount(matGoodsCount, null);
         }
@@ -287,8 +286,7 @@ public class SmithyView_ReproduceCTZH : MonoBehaviour
             // The lack is set to the full table count, not count minus owned, and is what the
             // confirm dialog shows as the amount to spend.
             this.matLackNum = material[1];
-            GoodsData xmcc = GameGlobal.GetDummyGoodsData(goodsid);
-            this.packItem_right.GoodInfo = xmcc;
+            this.packItem_right.GoodInfo = GameGlobal.GetDummyGoodsData(goodsid);
             this.packItem_right.SetSmithyCount(goodscount, null);
         }
     }

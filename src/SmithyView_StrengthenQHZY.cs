@@ -81,8 +81,8 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
         MonoEventManager.Subscribe(gameObject, "LeftItemUpdated", "Smithy", PublishChoseItemToLeft);
         MonoEventManager.Subscribe(gameObject, "ClearSmithyChoose", "Smithy", ReChooseSwap);
 
-        MonoEventManager.AddServerMsgListener(gameObject, 1009, getServerResult);
-        MonoEventManager.AddServerMsgListener(gameObject, 1010, onSwapComplete);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_EQUIPMENT_TRANSFROM, getServerResult);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_MESSAGE_EQUIP_CHANGE, onSwapComplete);
 
         MonoEventManager.Subscribe(gameObject, LogicEventType.EVE_SmithyRefreshLeftIcon, SmithyItemLeft);
     }
@@ -259,7 +259,7 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
 
         // Only events tagged 2 and 3 belong to this panel. All others are ignored, although stale
         // selections have already been cleared above.
-        if (paget1 != 2 || paget2 != 3)
+        if (paget1 != (int)smithyType.strengthen || paget2 != (int)smithyStrengthenType.strengthExchange)
         {
             return;
         }
@@ -319,7 +319,7 @@ public class SmithyView_StrengthenQHZY : MonoBehaviour
 
     private void SmithyItemRight(int paget1, int paget2, GoodsData gd)
     {
-        if (paget1 != 2 || paget2 != 3)
+        if (paget1 != (int)smithyType.strengthen || paget2 != (int)smithyStrengthenType.strengthExchange)
         {
             return;
         }
