@@ -169,21 +169,21 @@ namespace TeldeRia
 						}
 						// MaxLiveTicks is in milliseconds. 0 stays 0, meaning no set lifetime.
 						// Example: 2500 gives 2.5 seconds.
-						float num = (effectData.MaxLiveTicks == 0) ? 0f : (effectData.MaxLiveTicks * 0.001f);
-						bool flag = false;
+						float lifeSeconds = (effectData.MaxLiveTicks == 0) ? 0f : (effectData.MaxLiveTicks * 0.001f);
+						bool isSelfEffect = false;
 						if (effectData.RoleID == WorldSystem.Instance.PlayerSelfId)
 						{
-							flag = true;
+							isSelfEffect = true;
 						}
-						bool flag2 = false;
+						bool isOwnPetEffect = false;
 						NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(effectData.RoleID);
 						if (characterById != null && characterById.IsPet && characterById.OwnerId == WorldSystem.Instance.PlayerSelfId)
 						{
-							flag2 = true;
+							isOwnPetEffect = true;
 						}
 						// Effects from other characters are throttled. The local player's own
 						// effects and those of the player's pet always play.
-						if (!flag && !flag2)
+						if (!isSelfEffect && !isOwnPetEffect)
 						{
 							// Deco 500007 skips every hiding and throttling rule below, and it
 							// lives one second longer than its given lifetime.
@@ -194,47 +194,47 @@ namespace TeldeRia
 							string assetName = GamePathUtility.GetAssetName(effectLogicData.Prefab.Substring(effectLogicData.Prefab.LastIndexOf('/') + 1));
 							// The dice size for the random throttle: 1 in 4 effects plays
 							// normally, and 1 in 20 on this map class.
-							int num2 = 4;
-							bool flag3 = false;
+							int throttleDice = 4;
+							bool droppedOnYiTiaoLong = false;
 							// These two named assets are dropped entirely on the YiTiaoLong map
 							// class.
 							if (assetName == "bingzhui" || assetName == "huoyu")
 							{
-								flag3 = true;
+								droppedOnYiTiaoLong = true;
 							}
 							SceneUIClasses mapSceneUIClass = GameGlobal.GetMapSceneUIClass(-1);
 							if (mapSceneUIClass == SceneUIClasses.YiTiaoLong)
 							{
-								num2 = 20;
-								if (flag3)
+								throttleDice = 20;
+								if (droppedOnYiTiaoLong)
 								{
 									return;
 								}
 							}
 							else
 							{
-								bool flag4 = false;
+								bool alwaysPlays = false;
 								if (WorldSystem.Instance.PlayerSelf != null && WorldSystem.Instance.PlayerSelf.GameObj != null)
 								{
 									// Positions on the wire are in thousandths of a world unit.
 									// Effects within 5 units of the local player always play.
 									if (Vector2.Distance(new Vector2(WorldSystem.Instance.PlayerSelf.GameObj.transform.position.x, WorldSystem.Instance.PlayerSelf.GameObj.transform.position.z), new Vector2(effectData.PosX / 1000f, effectData.PosY / 1000f)) < 5f)
 									{
-										flag4 = true;
+										alwaysPlays = true;
 									}
 									// On WorldBossMini, effects from allies on the player's own
 									// battle side always play.
 									if (GameGlobal.GetMapSceneUIClass(GameGlobal.Data.roleData.MapCode) == SceneUIClasses.WorldBossMini && characterById != null && characterById.CastRoleInfo() != null && characterById.CastRoleInfo().RoleData.BattleWhichSide == GameGlobal.Data.roleData.BattleWhichSide)
 									{
-										flag4 = true;
+										alwaysPlays = true;
 									}
 								}
-								if (!flag4)
+								if (!alwaysPlays)
 								{
 									// Random.Range with ints excludes the upper bound, so only a
-									// roll of 1 passes. That is one chance in num2.
-									int max = UnityEngine.Random.Range(0, num2);
-									if (max != 1 && effectData.DecoID != 500007)
+									// roll of 1 passes. That is one chance in throttleDice.
+									int diceRoll = UnityEngine.Random.Range(0, throttleDice);
+									if (diceRoll != 1 && effectData.DecoID != 500007)
 									{
 										return;
 									}
@@ -242,7 +242,7 @@ namespace TeldeRia
 							}
 							if (effectData.DecoID == 500007)
 							{
-								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, num + 1f, "SoulEffect", OnAddEffectLoadDoneOther, false);
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, lifeSeconds + 1f, "SoulEffect", OnAddEffectLoadDoneOther, false);
 							}
 							else
 							{
@@ -250,7 +250,7 @@ namespace TeldeRia
 								{
 									return;
 								}
-								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, num, "OtherTcpSkill", OnAddEffectLoadDoneOther, false);
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, lifeSeconds, "OtherTcpSkill", OnAddEffectLoadDoneOther, false);
 							}
 						}
 						else
@@ -264,7 +264,7 @@ namespace TeldeRia
 							}
 							if (effectLogicData != null && effectData != null)
 							{
-								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, num, materialPathType, OnAddEffectLoadDone, false);
+								NKEffectLoadMgr.Instance.OnCreateSingleEffect(effectLogicData.Prefab, null, string.Empty, effectData.PosX / 1000f, GameSystem.Instance.SampleTerrainHeight(effectData.PosX / 1000f, effectData.PosY / 1000f), effectData.PosY / 1000f, lifeSeconds, materialPathType, OnAddEffectLoadDone, false);
 							}
 						}
 					}
@@ -331,7 +331,7 @@ namespace TeldeRia
 				{
 					int actorId = int.Parse(e.fields[0]);
 					int targetId = int.Parse(e.fields[1]);
-					int num = int.Parse(e.fields[2]);
+					int hitTime = int.Parse(e.fields[2]);
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(actorId);
 					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(targetId);
 					if (characterById != null && characterById.CastRoleInfo() != null && characterById2 != null && !characterById2.IsDead() && characterById2.GameObj != null)
@@ -341,7 +341,7 @@ namespace TeldeRia
 						{
 							agent.Stop(false, false);
 						}
-						characterById2.BeHitState(num, true);
+						characterById2.BeHitState(hitTime, true);
 						if ((actorId == WorldSystem.Instance.PlayerSelfId && characterById2.IsNpc) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData != null && characterById2.CastRoleInfo().RoleData.IsCoach && GameGlobal.GetMapSceneUIClass(-1) == SceneUIClasses.WorldBossMini))
 						{
 							NearDeathControl nearDeathControl = characterById2.GameObj.GetComponent<NearDeathControl>();
@@ -357,16 +357,16 @@ namespace TeldeRia
 								switch (characterById.CastRoleInfo().RoleData.Occupation)
 								{
 								case 0:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Fire, num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Fire, hitTime / 1000f);
 									break;
 								case 1:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Ice, num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Ice, hitTime / 1000f);
 									break;
 								case 2:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Air, num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Air, hitTime / 1000f);
 									break;
 								case 3:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Light, num / 1000f);
+									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Light, hitTime / 1000f);
 									break;
 								}
 							}
@@ -420,18 +420,18 @@ namespace TeldeRia
 				/// </summary>
 				private void OnTime(TeldeRia.Network.EventSystem.NetworkEventArgs e)
 				{
-					long serverTicks = Convert.ToInt64(e.fields[1]);
+					long sentTicks = Convert.ToInt64(e.fields[1]);
 					DateTime dateTime = NKDateTime.Now();
-					long num = dateTime.Ticks;
-					long num2 = Convert.ToInt64(e.fields[2]);
+					long nowTicks = dateTime.Ticks;
+					long serverTime = Convert.ToInt64(e.fields[2]);
 					// Splits the round trip in half: the reply is assumed to have been stamped
 					// midway between the request (fields[1], echoed back) and now. Example: sent
 					// at 1000, now 1400, server time 5000 gives adjusted server time 5200, so the
 					// offset becomes 1400 - 5200 = -3800.
-					num2 += (num - serverTicks) / 2;
+					serverTime += (nowTicks - sentTicks) / 2;
 					// Offset is local minus server; TimeManager subtracts it to turn a local
 					// reading into server time.
-					TimeManager.LocalTimeSubServerTime = num - num2;
+					TimeManager.LocalTimeSubServerTime = nowTicks - serverTime;
 					TimeManager.LoadedServerTime = true;
 					LogicEvnetSystem.Publish(LogicEventType.EVE_GOT_NET_TIME);
 				}
@@ -447,35 +447,34 @@ namespace TeldeRia
 				private void OnEffectStart(TeldeRia.Network.EventSystem.NetworkEventArgs e)
 				{
 					int roleID = Convert.ToInt32(e.fields[0]);
-					int num = Convert.ToInt32(e.fields[1]);
-					int num2 = Convert.ToInt32(e.fields[2]);
-					int num3 = Convert.ToInt32(e.fields[3]);
+					int posX = Convert.ToInt32(e.fields[1]);
+					int posY = Convert.ToInt32(e.fields[2]);
+					int effectId = Convert.ToInt32(e.fields[3]);
 					EffectNode effectNode = null;
-					if (DataTableManager.Get<ConfigEffect>().EffectConfigDict != null && DataTableManager.Get<ConfigEffect>().EffectConfigDict.ContainsKey(num3))
+					if (DataTableManager.Get<ConfigEffect>().EffectConfigDict != null && DataTableManager.Get<ConfigEffect>().EffectConfigDict.ContainsKey(effectId))
 					{
-						effectNode = DataTableManager.Get<ConfigEffect>().EffectConfigDict[num3];
+						effectNode = DataTableManager.Get<ConfigEffect>().EffectConfigDict[effectId];
 					}
 					if (effectNode == null)
 					{
 						return;
 					}
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(roleID);
-					float scaleX = 1f;
+					float liveTime = 1f;
 					string path = $"Specialeffect/{effectNode.ResName}";
-					bool flag = false;
+					bool isSelfEffect = false;
 					if (roleID == WorldSystem.Instance.PlayerSelfId)
 					{
-						flag = true;
+						isSelfEffect = true;
 					}
-					if (!flag)
+					if (!isSelfEffect)
 					{
 						if (GameGlobal.Data.SysSetting.HideGameEffect)
 						{
 							return;
 						}
-						int num4 = 4;
-						int max = UnityEngine.Random.Range(0, num4);
-						if (max != 1 && num3 != 20002)
+						int diceRoll = UnityEngine.Random.Range(0, 4);
+						if (diceRoll != 1 && effectId != 20002)
 						{
 							return;
 						}
@@ -483,29 +482,11 @@ namespace TeldeRia
 						{
 							return;
 						}
-						NKEffectLoadMgr instance = NKEffectLoadMgr.Instance;
-						string inName = path;
-						string inString = string.Empty;
-						float inPosX = num / 1000f;
-						float inPosY = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
-						float inPosZ = num2 / 1000f;
-						float inLiveTime = scaleX;
-						string materialPathType = "OtherTcpSkill";
-						EffectLoadComplete onLoadEffectDone = (NKEffectLoadRequest a, GameObject obj, int id) => {};
-						instance.OnCreateSingleEffect(inName, null, inString, inPosX, inPosY, inPosZ, inLiveTime, materialPathType, onLoadEffectDone, false);
+						NKEffectLoadMgr.Instance.OnCreateSingleEffect(path, null, string.Empty, posX / 1000f, GameSystem.Instance.SampleTerrainHeight(posX / 1000f, posY / 1000f), posY / 1000f, liveTime, "OtherTcpSkill", (NKEffectLoadRequest a, GameObject obj, int id) => {}, false);
 					}
 					else
 					{
-						NKEffectLoadMgr instance2 = NKEffectLoadMgr.Instance;
-						string inName = path;
-						string inString = string.Empty;
-						float inPosX = num / 1000f;
-						float inPosY = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
-						float inPosZ = num2 / 1000f;
-						float inLiveTime = scaleX;
-						string materialPathType = "SelfTcpSkill";
-						EffectLoadComplete onLoadEffectDone = (NKEffectLoadRequest a, GameObject obj, int id) => {};
-						instance2.OnCreateSingleEffect(inName, null, inString, inPosX, inPosY, inPosZ, inLiveTime, materialPathType, onLoadEffectDone, false);
+						NKEffectLoadMgr.Instance.OnCreateSingleEffect(path, null, string.Empty, posX / 1000f, GameSystem.Instance.SampleTerrainHeight(posX / 1000f, posY / 1000f), posY / 1000f, liveTime, "SelfTcpSkill", (NKEffectLoadRequest a, GameObject obj, int id) => {}, false);
 					}
 				}
 
@@ -522,17 +503,17 @@ namespace TeldeRia
 					{
 						return;
 					}
-					bool flag = spriteSkillDamageData.attacker == WorldSystem.Instance.PlayerSelfId;
+					bool isOwnAttack = spriteSkillDamageData.attacker == WorldSystem.Instance.PlayerSelfId;
 					PetsInfo rolePetInfo = WorldSystem.Instance.GetRolePetInfo(spriteSkillDamageData.attacker);
 					if (rolePetInfo != null && rolePetInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
 					{
-						flag = true;
+						isOwnAttack = true;
 					}
-					int num = 0;
+					int roleLifeChange = 0;
 					if (spriteSkillDamageData.enemyList != null)
 					{
 						int buffDemageMultiple = this.getBuffDemageMultiple();
-						bool flag2 = spriteSkillDamageData.attacker == WorldSystem.Instance.PlayerSelfId;
+						bool isSelfAttacker = spriteSkillDamageData.attacker == WorldSystem.Instance.PlayerSelfId;
 						int i = 0;
 						NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(spriteSkillDamageData.attacker);
 						while (i < spriteSkillDamageData.enemyList.Count)
@@ -552,16 +533,16 @@ namespace TeldeRia
 									// The shown drop is the new HP minus the old HP, so it is
 									// negative when the target was hurt. Example: HP 500 falling
 									// to 320 gives -180.
-									float num2 = (float)damageTarget.currLive - characterById2.Hp;
+									float hpChange = (float)damageTarget.currLive - characterById2.Hp;
 									characterById2.Hp = damageTarget.currLive;
 									RoleInfo roleInfo = characterById2.CastRoleInfo();
 									if (roleInfo != null)
 									{
-										// num keeps the last role target's life change from this
+										// roleLifeChange keeps the last role target's life change from this
 										// packet and carries over to later targets in the same
 										// loop. A value above 0 means the target healed and is
 										// shown as a separate number with type -1.
-										num = damageTarget.currLive - roleInfo.RoleData.LifeV;
+										roleLifeChange = damageTarget.currLive - roleInfo.RoleData.LifeV;
 										roleInfo.RoleData.LifeV = damageTarget.currLive;
 									}
 									if (GameSystem.Instance.PlayerSelfInfo != null && characterById2.Id == GameSystem.Instance.PlayerSelfInfo.m_LogicObjectId)
@@ -575,16 +556,16 @@ namespace TeldeRia
 									NpcInfo npcInfo = characterById2.CastNpcInfo();
 									// Only these NPC types get the hurt-blood bar, and only when
 									// the attacker is the local player or the local player's pet.
-									if (npcInfo != null && flag && (npcInfo.NpcType == 101 || npcInfo.NpcType == 201 || npcInfo.NpcType == 301 || npcInfo.NpcType == 2800))
+									if (npcInfo != null && isOwnAttack && (npcInfo.NpcType == 101 || npcInfo.NpcType == 201 || npcInfo.NpcType == 301 || npcInfo.NpcType == 2800))
 									{
 										LogicEvnetSystem.Publish(LogicEventType.Eve_ShowHurtMonsterBlood, new object[]
 										{
 											npcInfo,
 											true,
-											num2
+											hpChange
 										});
 									}
-									if (roleInfo != null && flag)
+									if (roleInfo != null && isOwnAttack)
 									{
 										LogicEvnetSystem.Publish(LogicEventType.Eve_ShowHurtOtherPlayerBlood, new object[]
 										{
@@ -631,13 +612,13 @@ namespace TeldeRia
 										}
 										if (roleInfo != null)
 										{
-											if (flag2)
+											if (isSelfAttacker)
 											{
 												if (WorldSystem.Instance.TragetCharInfo != null && WorldSystem.Instance.TragetCharInfo.Id == roleInfo.Id)
 												{
 													WorldSystem.Instance.ClearTargetCharInfo();
 												}
-												if (num != 0)
+												if (roleLifeChange != 0)
 												{
 													LogicEvnetSystem.Publish("Chat", "AddBattle", new object[]
 													{
@@ -654,15 +635,15 @@ namespace TeldeRia
 										// DeadTime <= 0 stops the death effect from playing twice.
 										// It plays only for kills by the local player on non-401
 										// NPCs, or for coach roles.
-										if (characterById2.DeadTime <= 0L && ((flag2 && characterById2.IsNpc && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().NpcType != 401) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData.IsCoach)))
+										if (characterById2.DeadTime <= 0L && ((isSelfAttacker && characterById2.IsNpc && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().NpcType != 401) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData.IsCoach)))
 										{
 											this.DeathEffect(characterById2, spriteSkillDamageData.skillId);
 											if (characterById2.GameObj != null)
 											{
-												NearDeathControl component2 = characterById2.GameObj.GetComponent<NearDeathControl>();
-												if (component2 != null)
+												NearDeathControl nearDeathControl = characterById2.GameObj.GetComponent<NearDeathControl>();
+												if (nearDeathControl != null)
 												{
-													component2.OnStop();
+													nearDeathControl.OnStop();
 												}
 											}
 										}
@@ -683,19 +664,19 @@ namespace TeldeRia
 										}
 									}
 								}
-								// flag3 means the target belongs to the local player: the player
+								// isOwnTarget means the target belongs to the local player: the player
 								// itself or the player's own pet. Numbers are shown only when the
-								// target is the local player's, or the attacker is (flag).
-								bool flag3 = true;
-								GameObject gameObject = null;
+								// target is the local player's, or the attacker is (isOwnAttack).
+								bool isOwnTarget = true;
+								GameObject targetObject = null;
 								RoleInfo roleInfo2 = WorldSystem.Instance.GetRoleInfo(damageTarget.id);
 								if (roleInfo2 == null)
 								{
-									flag3 = false;
+									isOwnTarget = false;
 									NpcInfo npcInfo3 = WorldSystem.Instance.GetNpcInfo(damageTarget.id);
 									if (npcInfo3 != null)
 									{
-										gameObject = npcInfo3.GameObj;
+										targetObject = npcInfo3.GameObj;
 									}
 									if (npcInfo3 == null)
 									{
@@ -704,9 +685,9 @@ namespace TeldeRia
 										{
 											if (rolePetInfo2.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
 											{
-												flag3 = true;
+												isOwnTarget = true;
 											}
-											gameObject = rolePetInfo2.GameObj;
+											targetObject = rolePetInfo2.GameObj;
 										}
 									}
 								}
@@ -714,13 +695,13 @@ namespace TeldeRia
 								{
 									if (damageTarget.id != WorldSystem.Instance.PlayerSelfId)
 									{
-										flag3 = false;
+										isOwnTarget = false;
 									}
-									gameObject = roleInfo2.GameObj;
+									targetObject = roleInfo2.GameObj;
 								}
-								if (flag3 || flag)
+								if (isOwnTarget || isOwnAttack)
 								{
-									if (gameObject != null)
+									if (targetObject != null)
 									{
 										// The server's damage type is 1-based and the UI's is
 										// 0-based, so a wire value of 1 becomes 0.
@@ -730,30 +711,30 @@ namespace TeldeRia
 										// hitting a monster that has a monster node, the number is
 										// shown as base damage times a letter-coded multiplier.
 										// Example: damage 300 with multiplier 3 shows "100*D".
-										if (flag2 && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().m_monsterNode != null && buffDemageMultiple > 0)
+										if (isSelfAttacker && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().m_monsterNode != null && buffDemageMultiple > 0)
 										{
 											string demageMultipleStr = this.getDemageMultipleStr(buffDemageMultiple);
 											// Integer division, so any remainder is dropped.
 											// Example: 301 / 3 shows 100.
-											int num3 = damageTarget.damage / buffDemageMultiple;
-											damageValue = $"{num3.ToString()}*{demageMultipleStr}";
+											int baseDamage = damageTarget.damage / buffDemageMultiple;
+											damageValue = $"{baseDamage.ToString()}*{demageMultipleStr}";
 										}
 										LogicEvnetSystem.Publish(LogicEventName.EVE_DamageUI, LogicEventName.GROUP_UI, new object[]
 										{
-											gameObject,
+											targetObject,
 											damageType,
 											damageValue,
-											flag3
+											isOwnTarget
 										});
 									}
-									if (num > 0)
+									if (roleLifeChange > 0)
 									{
 										LogicEvnetSystem.Publish(LogicEventName.EVE_DamageUI, LogicEventName.GROUP_UI, new object[]
 										{
-											gameObject,
+											targetObject,
 											-1,
-											num.ToString(),
-											flag3
+											roleLifeChange.ToString(),
+											isOwnTarget
 										});
 									}
 								}
@@ -789,12 +770,12 @@ namespace TeldeRia
 					{
 						return;
 					}
-					int num = WorldSystem.Instance.PlayerSelf.Occupation;
+					int occupation = WorldSystem.Instance.PlayerSelf.Occupation;
 					string path = string.Empty;
 					DissolutionEffectType dissolutionEffectType = DissolutionEffectType.None;
 					// An occupation outside 0 to 3 leaves path empty. That empty path is still
 					// passed to the pool lookup below.
-					switch(num)
+					switch(occupation)
 					{
 					case 0:
 						dissolutionEffectType = DissolutionEffectType.Fire;
@@ -835,30 +816,30 @@ namespace TeldeRia
 					// Tries the pool first. On a miss, the asset loads asynchronously and
 					// LoadHitEffDoneCallBack finishes the same steps, with the enemy object passed
 					// as the user object.
-					GameObject gameObject = NKEffectLoadMgr.Instance.OnCreateEffectFromPool("HitEffect", path, 3f, true, NKPoolObject.PoolHideType.disable, null) as GameObject;
-					if (gameObject != null)
+					GameObject effectObject = NKEffectLoadMgr.Instance.OnCreateEffectFromPool("HitEffect", path, 3f, true, NKPoolObject.PoolHideType.disable, null) as GameObject;
+					if (effectObject != null)
 					{
-						GameUtility.ReplaceLayerInChildren(gameObject, LayerMask.NameToLayer("Monster"));
-						Transform transform = GameSystem.FindChildRecursive(enemyChar.GameObj.transform, "Effectroot");
-						if (transform != null)
+						GameUtility.ReplaceLayerInChildren(effectObject, LayerMask.NameToLayer("Monster"));
+						Transform effectRoot = GameSystem.FindChildRecursive(enemyChar.GameObj.transform, "Effectroot");
+						if (effectRoot != null)
 						{
 							// Detached so that hiding the enemy below does not hide the effect
 							// too.
-							gameObject.transform.SetParent(null);
-							gameObject.transform.position = transform.position;
+							effectObject.transform.SetParent(null);
+							effectObject.transform.position = effectRoot.position;
 							if (WorldSystem.Instance.PlayerSelf != null && WorldSystem.Instance.PlayerSelf.GameObj != null)
 							{
-								Vector3 vector = WorldSystem.Instance.PlayerSelf.GameObj.transform.position - enemyChar.GameObj.transform.position;
-								gameObject.transform.forward = vector.normalized;
+								Vector3 toPlayer = WorldSystem.Instance.PlayerSelf.GameObj.transform.position - enemyChar.GameObj.transform.position;
+								effectObject.transform.forward = toPlayer.normalized;
 							}
-							gameObject.SetActive(true);
+							effectObject.SetActive(true);
 							enemyChar.GameObj.SetActive(false);
 						}
 						else
 						{
 							// With no Effectroot to anchor to, the effect is hidden and the enemy
 							// stays visible.
-							gameObject.SetActive(false);
+							effectObject.SetActive(false);
 						}
 					}
 					else
@@ -873,39 +854,39 @@ namespace TeldeRia
 				/// </summary>
 				private void LoadHitEffDoneCallBack(NKAssetBundleLoadRequest req)
 				{
-					GameObject gameObject = req.m_loadObj as GameObject;
-					if (gameObject == null)
+					GameObject loadedAsset = req.m_loadObj as GameObject;
+					if (loadedAsset == null)
 					{
 						return;
 					}
-					GameObject gameObject2 = req.m_sysUser as GameObject;
-					if (gameObject2 == null)
+					GameObject enemyObject = req.m_sysUser as GameObject;
+					if (enemyObject == null)
 					{
 						return;
 					}
-					NKPoolObject nKPoolObject = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("HitEffect", req.m_path, gameObject, 3f, true, NKPoolObject.PoolHideType.disable);
+					NKPoolObject nKPoolObject = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("HitEffect", req.m_path, loadedAsset, 3f, true, NKPoolObject.PoolHideType.disable);
 					if (nKPoolObject == null)
 					{
 						return;
 					}
-					GameObject m_object = nKPoolObject.m_object;
-					if (m_object == null)
+					GameObject effectObject = nKPoolObject.m_object;
+					if (effectObject == null)
 					{
 						return;
 					}
-					GameUtility.ReplaceLayerInChildren(m_object, LayerMask.NameToLayer("Monster"));
-					Transform transform = GameSystem.FindChildRecursive(gameObject2.transform, "Effectroot");
-					if (transform != null)
+					GameUtility.ReplaceLayerInChildren(effectObject, LayerMask.NameToLayer("Monster"));
+					Transform effectRoot = GameSystem.FindChildRecursive(enemyObject.transform, "Effectroot");
+					if (effectRoot != null)
 					{
-						m_object.transform.SetParent(null);
-						m_object.transform.position = transform.position;
-						m_object.transform.rotation = Quaternion.identity;
-						m_object.SetActive(true);
-						gameObject2.SetActive(false);
+						effectObject.transform.SetParent(null);
+						effectObject.transform.position = effectRoot.position;
+						effectObject.transform.rotation = Quaternion.identity;
+						effectObject.SetActive(true);
+						enemyObject.SetActive(false);
 					}
 					else
 					{
-						m_object.SetActive(false);
+						effectObject.SetActive(false);
 					}
 				}
 
@@ -972,14 +953,12 @@ namespace TeldeRia
 				/// </summary>
 				private string getDemageMultipleStr(int value)
 				{
-					string text = string.Empty;
+					string letters = string.Empty;
 					if (value > 9)
 					{
-						int value2 = value / 10;
-						text += this.getMultipleStr(value2);
+						letters += this.getMultipleStr(value / 10);
 					}
-					int value3 = value % 10;
-					return text + this.getMultipleStr(value3);
+					return letters + this.getMultipleStr(value % 10);
 				}
 
 				private string getMultipleStr(int value)
@@ -1017,17 +996,17 @@ namespace TeldeRia
 				/// </summary>
 				private int getBuffDemageMultiple()
 				{
-					int num = 0;
+					int multipleSum = 0;
 					if (GameGlobal.IsRoleExist() && WorldSystem.Instance.PlayerSelf != null)
 					{
-						List<Buff> m_buffs = WorldSystem.Instance.PlayerSelf.m_buffs;
-						for (int i = 0; i < m_buffs.Count; i++)
+						List<Buff> buffs = WorldSystem.Instance.PlayerSelf.m_buffs;
+						for (int i = 0; i < buffs.Count; i++)
 						{
-							Buff buff = m_buffs[i];
-							num += buff.DemageMultiple;
+							Buff buff = buffs[i];
+							multipleSum += buff.DemageMultiple;
 						}
 					}
-					return num;
+					return multipleSum;
 				}
 
 				/// <summary>
@@ -1088,12 +1067,12 @@ namespace TeldeRia
 						return;
 					}
 					int id = Convert.ToInt32(e.fields[0]);
-					int num = Convert.ToInt32(e.fields[1]);
+					int baseSkillId = Convert.ToInt32(e.fields[1]);
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
 					if (characterById != null)
 					{
 						SkillInfo curSkillInfo = characterById.SkillStateInfo.GetCurSkillInfo();
-						if (curSkillInfo != null && curSkillInfo.SkillId / 1000 == num)
+						if (curSkillInfo != null && curSkillInfo.SkillId / 1000 == baseSkillId)
 						{
 							if (id == WorldSystem.Instance.PlayerSelfId)
 							{
@@ -1120,19 +1099,19 @@ namespace TeldeRia
 					{
 						return;
 					}
-					int id2 = Convert.ToInt32(e.fields[1]);
+					int targetId = Convert.ToInt32(e.fields[1]);
 					int num = Convert.ToInt32(e.fields[2]);
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
-					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(id2);
+					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(targetId);
 					if (characterById != null && characterById.GameObj != null)
 					{
 						if (characterById2 != null && characterById2.GameObj != null)
 						{
 							// Draws a link effect from the caster's left hand bone to the target's
 							// Skilleffect node. Both game objects must exist.
-							LinkedEffect item = new LinkedEffect();
-							item.init("specialeffect/linked01.unity3d", characterById.GameObj, "Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand", Vector3.zero, characterById2.GameObj, "Skilleffect");
-							characterById.View.m_LinkedEffect.Add(item);
+							LinkedEffect linkedEffect = new LinkedEffect();
+							linkedEffect.init("specialeffect/linked01.unity3d", characterById.GameObj, "Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand", Vector3.zero, characterById2.GameObj, "Skilleffect");
+							characterById.View.m_LinkedEffect.Add(linkedEffect);
 						}
 					}
 				}
@@ -1164,28 +1143,28 @@ namespace TeldeRia
 						}
 						if (characterById.IsPet)
 						{
-							bool flag = false;
+							bool concernsSelf = false;
 							PetsInfo petsInfo = characterById.CastRolePetInfo();
 							if (petsInfo != null)
 							{
 								if (petsInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
 								{
-									flag = true;
+									concernsSelf = true;
 								}
 								else if (spriteSkillAttackData.enemy == WorldSystem.Instance.PlayerSelfId)
 								{
-									flag = true;
+									concernsSelf = true;
 								}
 								else
 								{
 									PetsInfo rolePetInfo = WorldSystem.Instance.GetRolePetInfo(spriteSkillAttackData.enemy);
 									if (rolePetInfo != null && rolePetInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
 									{
-										flag = true;
+										concernsSelf = true;
 									}
 								}
 							}
-							if (flag)
+							if (concernsSelf)
 							{
 								PetSkillDataItem petSkillItemBySkillID = DataTableManager.Get<ConfigPetSkillData>().GetPetSkillItemBySkillID(spriteSkillAttackData.skillId / 1000);
 								if (petSkillItemBySkillID != null)
@@ -1222,18 +1201,18 @@ namespace TeldeRia
 									if (skillLogicData.SkillType == 0)
 									{
 										int roleX = spriteSkillAttackData.roleX;
-										int num = spriteSkillAttackData.roleY;
+										int roleY = spriteSkillAttackData.roleY;
 										// The result is discarded; the height is sampled again for
 										// the destination below.
-										GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, num / 1000f);
-										GameObject gameObject = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
-										if (gameObject != null)
+										GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, roleY / 1000f);
+										GameObject casterObject = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
+										if (casterObject != null)
 										{
-											Agent agent = gameObject.GetComponent<Agent>();
+											Agent agent = casterObject.GetComponent<Agent>();
 											if (agent != null)
 											{
-												agent = gameObject.GetComponent<Agent>();
-												agent.SetDestination(new Vector3(roleX / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, num / 1000f), num / 1000f), false, characterById.MoveSpeed, false);
+												agent = casterObject.GetComponent<Agent>();
+												agent.SetDestination(new Vector3(roleX / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, roleY / 1000f), roleY / 1000f), false, characterById.MoveSpeed, false);
 											}
 										}
 										if (characterById.MovementStateInfo != null)
@@ -1247,10 +1226,10 @@ namespace TeldeRia
 										NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
 										if (characterById.View != null)
 										{
-											GameObject gameObject2 = GameSystem.Instance.GetGameObject(characterById.View.Actor);
-											if (gameObject2 != null)
+											GameObject actorObject = GameSystem.Instance.GetGameObject(characterById.View.Actor);
+											if (actorObject != null)
 											{
-												GameModule.Skill.GameSkillSystem.ChangeDir(gameObject2, (float)spriteSkillAttackData.angle);
+												GameModule.Skill.GameSkillSystem.ChangeDir(actorObject, (float)spriteSkillAttackData.angle);
 												if (characterById2 != null)
 												{
 													characterById.SkillController.ForceStartSkill(spriteSkillAttackData.skillId, characterById2);
@@ -1281,18 +1260,18 @@ namespace TeldeRia
 								}
 								else
 								{
-									GameObject gameObject3 = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
+									GameObject casterObject = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
 									NKCharacterInfo characterById3 = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
-									if (gameObject3 != null)
+									if (casterObject != null)
 									{
 										int roleX2 = spriteSkillAttackData.roleX;
-										int num3 = spriteSkillAttackData.roleY;
+										int roleY2 = spriteSkillAttackData.roleY;
 										// Other players are snapped to the cast position before
 										// the skill starts, so the animation plays from where the
 										// server says.
-										gameObject3.transform.position = new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, num3 / 1000f), num3 / 1000f);
+										casterObject.transform.position = new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, roleY2 / 1000f), roleY2 / 1000f);
 										// Assumes the other player's object always has an Agent.
-										gameObject3.GetComponent<Agent>().SetDestination(new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, num3 / 1000f), num3 / 1000f), false, 1f, true);
+										casterObject.GetComponent<Agent>().SetDestination(new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, roleY2 / 1000f), roleY2 / 1000f), false, 1f, true);
 										characterById.SkillController.OtherPlayerForceStartSkill(spriteSkillAttackData.skillId, (float)spriteSkillAttackData.angle, characterById3);
 									}
 								}
@@ -1310,11 +1289,11 @@ namespace TeldeRia
 							if (skillInfoById != null)
 							{
 								skillInfoById.ConfigData.CD = spriteSkillAttackData.SkillCds;
-								float num4 = skillInfoById.BeginCD(characterById);
+								float cdEndTime = skillInfoById.BeginCD(characterById);
 								int key = spriteSkillAttackData.skillId / 1000;
 								// The cooldown end time is keyed by base skill id (skillId / 1000)
 								// for auto-fight.
-								GameGlobal.Data.m_AutoFightSkillCdEndTime[key] = num4;
+								GameGlobal.Data.m_AutoFightSkillCdEndTime[key] = cdEndTime;
 								LogicEvnetSystem.Publish(LogicEventName.EVE_SKILL_CD, LogicEventName.GROUP_UI, new object[]
 								{
 									skillInfoById.Category,
@@ -1365,9 +1344,9 @@ namespace TeldeRia
 					if (skillInfoById != null)
 					{
 						skillInfoById.ConfigData.CD = skillData.SkillCds;
-						float num = skillInfoById.BeginCD(cb);
+						float cdEndTime = skillInfoById.BeginCD(cb);
 						int key = skillData.skillId / 1000;
-						GameGlobal.Data.m_AutoFightSkillCdEndTime[key] = num;
+						GameGlobal.Data.m_AutoFightSkillCdEndTime[key] = cdEndTime;
 						LogicEvnetSystem.Publish(LogicEventName.EVE_SKILL_CD, LogicEventName.GROUP_UI, new object[]
 						{
 							skillInfoById.Category,
@@ -1404,12 +1383,12 @@ namespace TeldeRia
 					{
 						return;
 					}
-					int num = Convert.ToInt32(e.fields[6]);
+					int result = Convert.ToInt32(e.fields[6]);
 					// Negative codes are failures and clear the wait flag. -1003 shows no message.
-					if (num < 0)
+					if (result < 0)
 					{
 						GameGlobal.Data.WaitingForMapChange = false;
-						if (num == -1001)
+						if (result == -1001)
 						{
 							LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 							{
@@ -1418,7 +1397,7 @@ namespace TeldeRia
 						}
 						else
 						{
-							if (num == -1002)
+							if (result == -1002)
 							{
 								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 								{
@@ -1426,11 +1405,11 @@ namespace TeldeRia
 								});
 								return;
 							}
-							if (num != -1003)
+							if (result != -1003)
 							{
 								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 								{
-									StringUtils.substitute(GameGlobal.GetLang("切换地图时错误: {0}"), num)
+									StringUtils.substitute(GameGlobal.GetLang("切换地图时错误: {0}"), result)
 								});
 							}
 						}
@@ -1494,25 +1473,25 @@ namespace TeldeRia
 						WorldSystem.Instance.RoleMgr.RemoveUser(roleID);
 						WorldSystem.Instance.RolePetMgr.RemovePet(roleID);
 						AIPetMachineMgr.Instance.OnLoseTarget(roleID);
-						string text = string.Empty;
+						string npcBundleName = string.Empty;
 						if (roleInfo != null)
 						{
-							GameObject gameObject = GameSystem.Instance.GetGameObject(roleID);
+							GameObject roleObject = GameSystem.Instance.GetGameObject(roleID);
 							if (NPCResManager.Instance.PlayerTransObjDic != null)
 							{
 								foreach (KeyValuePair<string, List<GameObject>> current in NPCResManager.Instance.PlayerTransObjDic)
 								{
-									if (current.Value.Contains(gameObject))
+									if (current.Value.Contains(roleObject))
 									{
-										current.Value.Remove(gameObject);
-										text = current.Key;
+										current.Value.Remove(roleObject);
+										npcBundleName = current.Key;
 										// The loop stops at index 1, so a null at index 0 stays in
 										// the list.
-										for (int num = current.Value.Count - 1; num > 0; num--)
+										for (int index = current.Value.Count - 1; index > 0; index--)
 										{
-											if (current.Value[num] == null)
+											if (current.Value[index] == null)
 											{
-												current.Value.RemoveAt(num);
+												current.Value.RemoveAt(index);
 											}
 										}
 										break;
@@ -1521,11 +1500,11 @@ namespace TeldeRia
 							}
 						}
 						GameSystem.DestroyGameObject(roleID);
-						if (!string.IsNullOrEmpty(text))
+						if (!string.IsNullOrEmpty(npcBundleName))
 						{
 							// Tries to unload the bundle once its object list is emptied. This
 							// runs after the object is destroyed.
-							NPCResManager.Instance.TryUnloadNpcAB(text);
+							NPCResManager.Instance.TryUnloadNpcAB(npcBundleName);
 						}
 						LogicEvnetSystem.Publish("MapCell", "Remove", new object[]
 						{
@@ -1544,9 +1523,9 @@ namespace TeldeRia
 				/// </summary>
 				private void OnAddOtherRole(TeldeRia.Network.EventSystem.NetworkEventArgs e)
 				{
-					bool flag = NDKRoleSpore.Instance.OnSaveOther(e);
+					bool savedBySpore = NDKRoleSpore.Instance.OnSaveOther(e);
 					GameGlobal.isTriggerOneTime = 0;
-					if (flag)
+					if (savedBySpore)
 					{
 						return;
 					}
@@ -1590,31 +1569,31 @@ namespace TeldeRia
 						return;
 					}
 					int id = Convert.ToInt32(e.fields[0]);
-					int num = Convert.ToInt32(e.fields[1]);
-					int num2 = Convert.ToInt32(e.fields[2]);
+					int posX = Convert.ToInt32(e.fields[1]);
+					int posY = Convert.ToInt32(e.fields[2]);
 					int dir = Convert.ToInt32(e.fields[3]);
-					int num3 = 0;
+					int stopCode = 0;
 					// fields[5] is optional; 1 means stop the agent.
 					if (e.fields.Length >= 6)
 					{
-						num3 = Convert.ToInt32(e.fields[5]);
+						stopCode = Convert.ToInt32(e.fields[5]);
 					}
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
 					if (characterById != null)
 					{
-						float num4 = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
+						float height = GameSystem.Instance.SampleTerrainHeight(posX / 1000f, posY / 1000f);
 						// Within 3 units, or for the local player, the position is snapped.
 						// Farther off, the agent walks to it instead, to avoid a visible jump.
-						if (id == GameGlobal.Data.RoleID || Vector2.Distance(new Vector2(num / 1000f, num2 / 1000f), new Vector2(characterById.MovementStateInfo.PositionX, characterById.MovementStateInfo.PositionZ)) <= 3f)
+						if (id == GameGlobal.Data.RoleID || Vector2.Distance(new Vector2(posX / 1000f, posY / 1000f), new Vector2(characterById.MovementStateInfo.PositionX, characterById.MovementStateInfo.PositionZ)) <= 3f)
 						{
 							// Degrees on the wire are turned into radians. Example: 90 gives about
 							// 1.5708.
 							characterById.MovementStateInfo.SetFaceDir((float)(dir / 180.0 * 3.1415926535897931));
-							GameSystem.UpdateGameObjectLocalPosition(id, num / 1000f, num4, num2 / 1000f);
-							GameObject gameObject = GameSystem.Instance.GetGameObject(id);
-							if (gameObject != null)
+							GameSystem.UpdateGameObjectLocalPosition(id, posX / 1000f, height, posY / 1000f);
+							GameObject roleObject = GameSystem.Instance.GetGameObject(id);
+							if (roleObject != null)
 							{
-								Agent agent = gameObject.GetComponent<Agent>();
+								Agent agent = roleObject.GetComponent<Agent>();
 								if (agent != null)
 								{
 									Vector3 endPosition = Vector3.zero;
@@ -1622,7 +1601,7 @@ namespace TeldeRia
 									{
 										endPosition = agent.agent.destination;
 									}
-									if (num3 == 1)
+									if (stopCode == 1)
 									{
 										agent.Stop(false, false);
 									}
@@ -1651,13 +1630,13 @@ namespace TeldeRia
 							{
 								Agent.dicOtherRoleDirCorrection.Add(id, dir);
 							}
-							GameObject gameObject2 = GameSystem.Instance.GetGameObject(id);
-							if (gameObject2 != null)
+							GameObject roleObject = GameSystem.Instance.GetGameObject(id);
+							if (roleObject != null)
 							{
-								Agent agent2 = gameObject2.GetComponent<Agent>();
+								Agent agent2 = roleObject.GetComponent<Agent>();
 								if (agent2 != null)
 								{
-									agent2.SetDestination(new Vector3(num / 1000f, num4, num2 / 1000f), true, 1f, false);
+									agent2.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), true, 1f, false);
 								}
 							}
 						}
@@ -1671,54 +1650,54 @@ namespace TeldeRia
 				private void OnTelesport(TeldeRia.Network.EventSystem.NetworkEventArgs e)
 				{
 					int id = Convert.ToInt32(e.fields[0]);
-					int num = Convert.ToInt32(e.fields[1]);
-					int num2 = Convert.ToInt32(e.fields[2]);
-					int num3 = Convert.ToInt32(e.fields[3]);
-					int num4 = 0;
+					int posX = Convert.ToInt32(e.fields[1]);
+					int posY = Convert.ToInt32(e.fields[2]);
+					int dashTime = Convert.ToInt32(e.fields[3]);
+					int teleportTypeValue = 0;
 					if (e.fields.Length > 4)
 					{
-						num4 = Convert.ToInt32(e.fields[4]);
+						teleportTypeValue = Convert.ToInt32(e.fields[4]);
 					}
-					TeldeRia.Common.Enum.TeleSportType teleSportType = (TeldeRia.Common.Enum.TeleSportType)num4;
+					TeldeRia.Common.Enum.TeleSportType teleSportType = (TeldeRia.Common.Enum.TeleSportType)teleportTypeValue;
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
 					if (characterById != null && characterById.GameObj != null)
 					{
-						float num5 = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
+						float height = GameSystem.Instance.SampleTerrainHeight(posX / 1000f, posY / 1000f);
 						if (teleSportType == TeldeRia.Common.Enum.TeleSportType.MapJump)
 						{
-							GameSystem.UpdateGameObjectLocalPosition(id, num / 1000f, num5, num2 / 1000f);
+							GameSystem.UpdateGameObjectLocalPosition(id, posX / 1000f, height, posY / 1000f);
 							// The stored role position is always overwritten here, even when id is
 							// not the local player.
-							GameGlobal.Data.roleData.PosX = num;
-							GameGlobal.Data.roleData.PosY = num2;
+							GameGlobal.Data.roleData.PosX = posX;
+							GameGlobal.Data.roleData.PosY = posY;
 							Agent agent = characterById.GameObj.GetComponent<Agent>();
 							if (agent != null)
 							{
 								agent.Stop(false, false);
 								if (characterById.MovementStateInfo.IsMoving)
 								{
-									agent.SetDestination(new Vector3(num / 1000f, num5, num2 / 1000f), false, 1f, false);
+									agent.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), false, 1f, false);
 								}
 							}
 						}
 						else
 						{
-							Vector3 vector = new Vector3(num / 1000f, num5, num2 / 1000f);
-							bool flag = true;
+							Vector3 targetPos = new Vector3(posX / 1000f, height, posY / 1000f);
+							bool hasPath = true;
 							NavMeshPath path = new NavMeshPath();
 							// A position with no nav path is not moved to, though the agent is
 							// still stopped.
-							flag = NavMesh.CalculatePath(characterById.GameObj.transform.position, vector, -1, path);
+							hasPath = NavMesh.CalculatePath(characterById.GameObj.transform.position, targetPos, -1, path);
 							Agent agent2 = characterById.GameObj.GetComponent<Agent>();
 							if (agent2 != null)
 							{
 								agent2.Stop(false, false);
 							}
-							if (num3 == -1)
+							if (dashTime == -1)
 							{
-								if (flag)
+								if (hasPath)
 								{
-									GameSystem.SprintPosition(id, num / 1000f, num5, num2 / 1000f);
+									GameSystem.SprintPosition(id, posX / 1000f, height, posY / 1000f);
 								}
 								if (characterById.Id == WorldSystem.Instance.PlayerSelfId)
 								{
@@ -1735,9 +1714,9 @@ namespace TeldeRia
 								{
 									displacementControl = characterById.GameObj.AddComponent<DisplacementControl>();
 								}
-								if (flag)
+								if (hasPath)
 								{
-									displacementControl.StartMove(characterById, vector, num3 / 1000f);
+									displacementControl.StartMove(characterById, targetPos, dashTime / 1000f);
 								}
 							}
 						}
@@ -1759,9 +1738,9 @@ namespace TeldeRia
 						return;
 					}
 					int id = Convert.ToInt32(e.fields[0]);
-					int num = Convert.ToInt32(e.fields[3]);
-					int num2 = Convert.ToInt32(e.fields[4]);
-					int num3 = Convert.ToInt32(e.fields[5]);
+					int posX = Convert.ToInt32(e.fields[3]);
+					int posY = Convert.ToInt32(e.fields[4]);
+					int dir = Convert.ToInt32(e.fields[5]);
 					if (id == GameGlobal.Data.RoleID)
 					{
 						return;
@@ -1769,38 +1748,38 @@ namespace TeldeRia
 					RoleInfo roleInfo = GameSystem.Instance.GetRoleInfo(id);
 					if (roleInfo != null)
 					{
-						float num4 = GameSystem.Instance.SampleTerrainHeight(num / 1000f, num2 / 1000f);
-						if (Vector2.Distance(new Vector2(num / 1000f, num2 / 1000f), new Vector2(roleInfo.MovementStateInfo.PositionX, roleInfo.MovementStateInfo.PositionZ)) <= 3f)
+						float height = GameSystem.Instance.SampleTerrainHeight(posX / 1000f, posY / 1000f);
+						if (Vector2.Distance(new Vector2(posX / 1000f, posY / 1000f), new Vector2(roleInfo.MovementStateInfo.PositionX, roleInfo.MovementStateInfo.PositionZ)) <= 3f)
 						{
-							GameObject gameObject = GameSystem.Instance.GetGameObject(id);
-							if (gameObject != null)
+							GameObject roleObject = GameSystem.Instance.GetGameObject(id);
+							if (roleObject != null)
 							{
-								Agent agent = gameObject.GetComponent<Agent>();
+								Agent agent = roleObject.GetComponent<Agent>();
 								if (agent != null)
 								{
 									agent.Stop(false, false);
 								}
 							}
-							roleInfo.MovementStateInfo.SetFaceDir((float)(num3 / 180.0 * 3.1415926535897931));
-							GameSystem.UpdateGameObjectLocalPosition(id, num / 1000f, num4, num2 / 1000f);
+							roleInfo.MovementStateInfo.SetFaceDir((float)(dir / 180.0 * 3.1415926535897931));
+							GameSystem.UpdateGameObjectLocalPosition(id, posX / 1000f, height, posY / 1000f);
 						}
 						else
 						{
 							if (Agent.dicOtherRoleDirCorrection.ContainsKey(id))
 							{
-								Agent.dicOtherRoleDirCorrection[id] = num3;
+								Agent.dicOtherRoleDirCorrection[id] = dir;
 							}
 							else
 							{
-								Agent.dicOtherRoleDirCorrection.Add(id, num3);
+								Agent.dicOtherRoleDirCorrection.Add(id, dir);
 							}
-							GameObject gameObject2 = GameSystem.Instance.GetGameObject(id);
-							if (gameObject2 != null)
+							GameObject roleObject = GameSystem.Instance.GetGameObject(id);
+							if (roleObject != null)
 							{
-								Agent agent2 = gameObject2.GetComponent<Agent>();
+								Agent agent2 = roleObject.GetComponent<Agent>();
 								if (agent2 != null)
 								{
-									agent2.SetDestination(new Vector3(num / 1000f, num4, num2 / 1000f), false, 1f, false);
+									agent2.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), false, 1f, false);
 								}
 							}
 						}
@@ -1808,21 +1787,21 @@ namespace TeldeRia
 						LogicEvnetSystem.Publish("MapCell", "Move", new object[]
 						{
 							id,
-							new Vector2(num, num2)
+							new Vector2(posX, posY)
 						});
 					}
 					else
 					{
 						// The Y slot holds a move cost of 1, not a height, matching
 						// OnOtherRoleMove's use of moveCost.
-						Vector3 value = new Vector3(num / 1000f, 1f, num2 / 1000f);
+						Vector3 waitMovePos = new Vector3(posX / 1000f, 1f, posY / 1000f);
 						if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(id))
 						{
-							WorldSystem.Instance.OtherRoleWaitMovePos[id] = value;
+							WorldSystem.Instance.OtherRoleWaitMovePos[id] = waitMovePos;
 						}
 						else
 						{
-							WorldSystem.Instance.OtherRoleWaitMovePos.Add(id, value);
+							WorldSystem.Instance.OtherRoleWaitMovePos.Add(id, waitMovePos);
 						}
 					}
 				}
@@ -1870,14 +1849,14 @@ namespace TeldeRia
 					else
 					{
 						// Stored as (x, moveCost, y) for roles that do not exist yet.
-						Vector3 value = new Vector3(spriteNotifyOtherMoveData.toX / 1000f, spriteNotifyOtherMoveData.moveCost, spriteNotifyOtherMoveData.toY / 1000f);
+						Vector3 waitMovePos = new Vector3(spriteNotifyOtherMoveData.toX / 1000f, spriteNotifyOtherMoveData.moveCost, spriteNotifyOtherMoveData.toY / 1000f);
 						if (WorldSystem.Instance.OtherRoleWaitMovePos.ContainsKey(spriteNotifyOtherMoveData.roleID))
 						{
-							WorldSystem.Instance.OtherRoleWaitMovePos[spriteNotifyOtherMoveData.roleID] = value;
+							WorldSystem.Instance.OtherRoleWaitMovePos[spriteNotifyOtherMoveData.roleID] = waitMovePos;
 						}
 						else
 						{
-							WorldSystem.Instance.OtherRoleWaitMovePos.Add(spriteNotifyOtherMoveData.roleID, value);
+							WorldSystem.Instance.OtherRoleWaitMovePos.Add(spriteNotifyOtherMoveData.roleID, waitMovePos);
 						}
 					}
 				}
@@ -1893,10 +1872,10 @@ namespace TeldeRia
 					{
 						return;
 					}
-					GameObject gameObject = GameSystem.Instance.GetGameObject(spriteNotifyOtherDictMoveData.roleID);
-					if (gameObject != null)
+					GameObject roleObject = GameSystem.Instance.GetGameObject(spriteNotifyOtherDictMoveData.roleID);
+					if (roleObject != null)
 					{
-						Agent agent = gameObject.GetComponent<Agent>();
+						Agent agent = roleObject.GetComponent<Agent>();
 						if (agent != null)
 						{
 							agent.Stop(false, false);
@@ -1935,23 +1914,23 @@ namespace TeldeRia
 					{
 						return;
 					}
-					int num = Convert.ToInt32(e.fields[0]);
-					int num2 = Convert.ToInt32(e.fields[1]);
-					int num3 = Convert.ToInt32(e.fields[2]);
-					if (num2 != WorldSystem.Instance.PlayerSelfId)
+					int result = Convert.ToInt32(e.fields[0]);
+					int roleId = Convert.ToInt32(e.fields[1]);
+					int state = Convert.ToInt32(e.fields[2]);
+					if (roleId != WorldSystem.Instance.PlayerSelfId)
 					{
 						return;
 					}
 					// State 1 starts auto-fight. A start that comes in as a resume while auto
 					// path-finding is active is swallowed once.
-					if (num3 == 1)
+					if (state == 1)
 					{
 						if (GameGlobal.Data.isResumeAutoFight && GameGlobalData.AutoFindRoadSetting.IsAutoFinding)
 						{
 							GameGlobal.Data.isResumeAutoFight = false;
 							return;
 						}
-						if (num == -2)
+						if (result == -2)
 						{
 							LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 							{
@@ -1967,20 +1946,20 @@ namespace TeldeRia
 					else
 					{
 						// State 3 stops it. -1 is a normal stop and other negatives are errors.
-						if (num3 == 3)
+						if (state == 3)
 						{
-							if (num == -1)
+							if (result == -1)
 							{
 								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 								{
 									StringUtils.substitute(GameGlobal.GetLang("已经停止挂机"))
 								});
 							}
-							else if (num < 0)
+							else if (result < 0)
 							{
 								LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 								{
-									StringUtils.substitute(GameGlobal.GetLang("结束挂机时出现异常{0}"), num)
+									StringUtils.substitute(GameGlobal.GetLang("结束挂机时出现异常{0}"), result)
 								});
 							}
 							WorldSystem.Instance.updateAutoFightDeco(false);
@@ -1996,15 +1975,15 @@ namespace TeldeRia
 					{
 						return;
 					}
-					int num = Convert.ToInt32(e.fields[0]);
-					int num2 = Convert.ToInt32(e.fields[1]);
-					int num3 = Convert.ToInt32(e.fields[2]);
+					int roleId = Convert.ToInt32(e.fields[0]);
+					int toX = Convert.ToInt32(e.fields[1]);
+					int toY = Convert.ToInt32(e.fields[2]);
 					int associateID = Convert.ToInt32(e.fields[3]);
-					if (WorldSystem.Instance.PlayerSelfId != num)
+					if (WorldSystem.Instance.PlayerSelfId != roleId)
 					{
 						return;
 					}
-					WorldSystem.Instance.serverFindMonster(num, num2, num3, associateID);
+					WorldSystem.Instance.serverFindMonster(roleId, toX, toY, associateID);
 				}
 
 				internal void SpriteUseGoods(int nRoleID, long nDBID, int nGoodsID, int nTargetID = 0, string targetName = "", int nUsenum = 1)
@@ -2023,7 +2002,7 @@ namespace TeldeRia
 					{
 						return;
 					}
-					SpriteSkillAttackData value = new SpriteSkillAttackData
+					SpriteSkillAttackData attackData = new SpriteSkillAttackData
 					{
 						roleID = entity.Id,
 						skillId = skillId
@@ -2031,19 +2010,19 @@ namespace TeldeRia
 					if (needTargrt)
 					{
 						// needTargrt needs a non-null tragetCharInfo.
-						value.enemy = tragetCharInfo.Id;
+						attackData.enemy = tragetCharInfo.Id;
 					}
-					value.roleX = (int)(entity.Pos.x * 1000f);
-					value.roleY = (int)(entity.Pos.z * 1000f);
+					attackData.roleX = (int)(entity.Pos.x * 1000f);
+					attackData.roleY = (int)(entity.Pos.z * 1000f);
 					// The aim point is 10 units along the facing, in thousandths. Example: at x 5
 					// facing 0 gives enemyX 15000.
-					float f = 10f * Mathf.Cos(entity.ObjInfo.FaceDir);
-					float f2 = 10f * Mathf.Sin(entity.ObjInfo.FaceDir);
-					value.enemyX = (int)((entity.Pos.x + f) * 1000f);
-					value.enemyY = (int)((entity.Pos.z + f2) * 1000f);
-					value.angle = entity.MovementStateInfo.GetFaceDir();
-					value.mapId = GameGlobal.Data.roleData.MapCode;
-					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteSkillAttackData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1014);
+					float aimOffsetX = 10f * Mathf.Cos(entity.ObjInfo.FaceDir);
+					float aimOffsetZ = 10f * Mathf.Sin(entity.ObjInfo.FaceDir);
+					attackData.enemyX = (int)((entity.Pos.x + aimOffsetX) * 1000f);
+					attackData.enemyY = (int)((entity.Pos.z + aimOffsetZ) * 1000f);
+					attackData.angle = entity.MovementStateInfo.GetFaceDir();
+					attackData.mapId = GameGlobal.Data.roleData.MapCode;
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteSkillAttackData>(attackData, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1014);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 
@@ -2068,15 +2047,15 @@ namespace TeldeRia
 					{
 						return;
 					}
-					GameObject gameObject = WorldSystem.Instance.PlayerSelf.GameObj;
-					if (gameObject != null)
+					GameObject playerObject = WorldSystem.Instance.PlayerSelf.GameObj;
+					if (playerObject != null)
 					{
-						bool flag = true;
-						float height = GameSystem.Instance.SampleTerrainHeight(gameObject.transform.position.x, gameObject.transform.position.z, out flag);
+						bool sampled = true;
+						float height = GameSystem.Instance.SampleTerrainHeight(playerObject.transform.position.x, playerObject.transform.position.z, out sampled);
 						int inType = 0;
 						// The type tells the server whether terrain sampling succeeded: 0 means
 						// yes and 1 means no.
-						if (flag)
+						if (sampled)
 						{
 							inType = 0;
 						}
@@ -2084,7 +2063,7 @@ namespace TeldeRia
 						{
 							inType = 1;
 						}
-						TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpritePositionData>(new SpritePositionData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, (int)(gameObject.transform.position.x * 1000f), (int)(gameObject.transform.position.z * 1000f), TimeManager.GetCorrectLocalTime(), inType), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 122);
+						TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpritePositionData>(new SpritePositionData(GameGlobal.Data.CurrentSession.RoleID, GameGlobal.Data.CurrentSession.roleData.MapCode, (int)(playerObject.transform.position.x * 1000f), (int)(playerObject.transform.position.z * 1000f), TimeManager.GetCorrectLocalTime(), inType), GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 122);
 						GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 					}
 				}
@@ -2122,7 +2101,7 @@ namespace TeldeRia
 					{
 						return;
 					}
-					SpriteDictMoveData value = new SpriteDictMoveData
+					SpriteDictMoveData moveDirData = new SpriteDictMoveData
 					{
 						roleID = GameGlobal.Data.CurrentSession.RoleID,
 						mapCode = GameGlobal.Data.CurrentSession.roleData.MapCode,
@@ -2133,7 +2112,7 @@ namespace TeldeRia
 						fromY = from.Y,
 						startMoveTicks = TimeManager.GetCorrectLocalTime()
 					};
-					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteDictMoveData>(value, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1013);
+					TCPSendPacket data = DataHelper.ObjectToTCPOutPacket<SpriteDictMoveData>(moveDirData, GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, 1013);
 					GameSystem.Instance.NetworkManager.TcpClient().SendData(data);
 				}
 
@@ -2210,10 +2189,10 @@ namespace TeldeRia
 					{
 						return;
 					}
-					int num = Convert.ToInt32(e.fields[0]);
+					int roleId = Convert.ToInt32(e.fields[0]);
 					int autoLifeV = Convert.ToInt32(e.fields[1]);
 					int autoMagicV = Convert.ToInt32(e.fields[2]);
-					if (num == GameGlobal.Data.CurrentSession.RoleID)
+					if (roleId == GameGlobal.Data.CurrentSession.RoleID)
 					{
 						GameGlobal.Data.roleData.AutoLifeV = autoLifeV;
 						GameGlobal.Data.roleData.AutoMagicV = autoMagicV;
@@ -2239,60 +2218,60 @@ namespace TeldeRia
 
 				public void OnBuyYaoPin(TeldeRia.Network.EventSystem.NetworkEventArgs e)
 				{
-					int num = Convert.ToInt32(e.fields[0]);
+					int result = Convert.ToInt32(e.fields[0]);
 					// These codes all mean not enough gold. The -5000 range codes are checked
 					// first.
-					bool flag = num == -1 || num == -8 || num == -13 || num == -14 || num == -15 || num == -20 || num == -30 || num == -40 || num == -50 || num == -90 || num == -95 || num == -100 || num == -101 || num == -120;
-					if (num == -5000)
+					bool notEnoughGold = result == -1 || result == -8 || result == -13 || result == -14 || result == -15 || result == -20 || result == -30 || result == -40 || result == -50 || result == -90 || result == -95 || result == -100 || result == -101 || result == -120;
+					if (result == -5000)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("交易不合法"))
 						});
 					}
-					else if (num == -5001)
+					else if (result == -5001)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("死亡状态不可购买"))
 						});
 					}
-					else if (num == -5003)
+					else if (result == -5003)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("背包空间不足，请清理背包"))
 						});
 					}
-					else if (num == -5002)
+					else if (result == -5002)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("交易类型不存在"))
 						});
 					}
-					else if (num == -5004)
+					else if (result == -5004)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("金币扣除失败"))
 						});
 					}
-					else if (num == -5005)
+					else if (result == -5005)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("添加物品失败"))
 						});
 					}
-					else if (flag)
+					else if (notEnoughGold)
 					{
 						LogicEvnetSystem.Publish(LogicEventName.EVE_HINT_MSG, LogicEventName.GROUP_UI, new object[]
 						{
 							StringUtils.substitute(GameGlobal.GetLang("金币不足"))
 						});
 					}
-					else if (num > 0)
+					else if (result > 0)
 					{
 						// fields[1] is read only on success.
 						int goodsID = Convert.ToInt32(e.fields[1]);
