@@ -264,18 +264,18 @@ public class WingView : BaseView
 	{
 		if (sender != null)
 		{
-			foreach (WingItem value in wingItemDic.Values)
+			foreach (WingItem wingItem in wingItemDic.Values)
 			{
-				value.isSelect = false;
+				wingItem.isSelect = false;
 			}
 			sender.isSelect = true;
 			SelectWingItem = sender;
 			InitChiBangInfo(SelectWingItem.Tag);
-			XElement xElement = null;
+			XElement levelNode = null;
 			// The model is shown only when the selected tag matches a "Level" row ID, so list
 			// order and config IDs must stay aligned.
-			xElement = GameGlobal.GetXElement(Wingxml, "Level", "ID", sender.Tag.ToString());
-			if (xElement == null)
+			levelNode = GameGlobal.GetXElement(Wingxml, "Level", "ID", sender.Tag.ToString());
+			if (levelNode == null)
 			{
 				return;
 			}
@@ -331,16 +331,16 @@ public class WingView : BaseView
 		// WingID stay locked, e.g. WingID 3 leaves tags 4 and up closed.
 		for (int i = 1; i <= xElementList.Count; i++)
 		{
-			XElement xElement = xElementList[i - 1];
-			if (xElement != null)
+			XElement wingNode = xElementList[i - 1];
+			if (wingNode != null)
 			{
 				WingItem wingItem = GlobalMethod.NEW<WingItem>(null);
 				wingItem.transform.SetParent(wingItemList);
 				wingItem.transform.localPosition = Vector3.zero;
 				wingItem.transform.localScale = Vector3.one;
-				wingItem.goodsId = GameGlobal.GetXElementAttributeInt(xElement, "GLGoods", -1, false);
-				wingItem.WingID = GameGlobal.GetXElementAttributeInt(xElement, "ID", -1, false);
-				wingItem.WingName = GameGlobal.GetXElementAttributeStr(xElement, "Name", string.Empty, false);
+				wingItem.goodsId = GameGlobal.GetXElementAttributeInt(wingNode, "GLGoods", -1, false);
+				wingItem.WingID = GameGlobal.GetXElementAttributeInt(wingNode, "ID", -1, false);
+				wingItem.WingName = GameGlobal.GetXElementAttributeStr(wingNode, "Name", string.Empty, false);
 				wingItem.Tag = i;
 				// Keyed by WingID, so duplicate IDs in the config make Add throw.
 				wingItemDic.Add(wingItem.WingID, wingItem);
@@ -390,9 +390,9 @@ public class WingView : BaseView
 			XElement wingStarXmlNode = GetWingStarXmlNode(myWingData.WingID.ToString(), (myWingData.ForgeLevel + 1).ToString());
 			if (wingStarXmlNode != null)
 			{
-				double xElementAttributeDouble = GameGlobal.GetXElementAttributeDouble(wingStarXmlNode, "StarExp", -1.0, false);
-				sliger_TSJingdu.value = (float)(myWingData.StarExp / xElementAttributeDouble);
-				text_TSJingdu.text = $"{myWingData.StarExp}/{xElementAttributeDouble}";
+				double nextStarExp = GameGlobal.GetXElementAttributeDouble(wingStarXmlNode, "StarExp", -1.0, false);
+				sliger_TSJingdu.value = (float)(myWingData.StarExp / nextStarExp);
+				text_TSJingdu.text = $"{myWingData.StarExp}/{nextStarExp}";
 				slider_TSstarLevel.maxValue = 10f;
 				slider_TSstarLevel.value = myWingData.ForgeLevel;
 			}
@@ -405,8 +405,8 @@ public class WingView : BaseView
 			{
 				return;
 			}
-			XElement xElement = GameGlobal.GetXElement(gameResXml, "Star", "Level", (myWingData.WingID + 1).ToString());
-			if (xElement != null)
+			XElement nextTierNode = GameGlobal.GetXElement(gameResXml, "Star", "Level", (myWingData.WingID + 1).ToString());
+			if (nextTierNode != null)
 			{
 				slider_TSstarLevel.value = 10f;
 				text_TSJingdu.text = string.Format("100/100");
@@ -438,78 +438,78 @@ public class WingView : BaseView
 			return;
 		}
 		string wingID = GameGlobal.Data.roleData.MyWingData.WingID.ToString();
-		XElement xElement = null;
-		xElement = GameGlobal.GetXElement(Wingxml, "Level", "ID", wingID);
+		XElement levelNode = null;
+		levelNode = GameGlobal.GetXElement(Wingxml, "Level", "ID", wingID);
 		jieshuText.text = string.Format(GameGlobal.GetLang("{0}阶"), wingID);
 		title.text = SelectWingItem.WingName;
 		WingProperData = new WingProperData();
-		if (xElement == null)
+		if (levelNode == null)
 		{
 			return;
 		}
-		int xElementAttributeInt = GameGlobal.GetXElementAttributeInt(xElement, "MinAttackV", -1, false);
-		int xElementAttributeInt2 = GameGlobal.GetXElementAttributeInt(xElement, "MaxAttackV", -1, false);
-		int xElementAttributeInt3 = GameGlobal.GetXElementAttributeInt(xElement, "MinMAttackV", -1, false);
-		int xElementAttributeInt4 = GameGlobal.GetXElementAttributeInt(xElement, "MaxMAttackV", -1, false);
-		int xElementAttributeInt5 = GameGlobal.GetXElementAttributeInt(xElement, "MinDefenseV", -1, false);
-		int xElementAttributeInt6 = GameGlobal.GetXElementAttributeInt(xElement, "MinMDefenseV", -1, false);
-		int xElementAttributeInt7 = GameGlobal.GetXElementAttributeInt(xElement, "HitV", -1, false);
-		int xElementAttributeInt8 = GameGlobal.GetXElementAttributeInt(xElement, "MGHitV", -1, false);
-		int xElementAttributeInt9 = GameGlobal.GetXElementAttributeInt(xElement, "Dodge", -1, false);
-		int xElementAttributeInt10 = GameGlobal.GetXElementAttributeInt(xElement, "MGDodgeV", -1, false);
-		int xElementAttributeInt11 = GameGlobal.GetXElementAttributeInt(xElement, "MaxLifeV", -1, false);
-		intBasMaxLifeVPercent = GameGlobal.GetXElementAttributeDouble(xElement, "MaxLifeVPercent", -1.0, false);
-		intBasAddAttackInjurePercent = GameGlobal.GetXElementAttributeDouble(xElement, "AddAttackInjurePercent", -1.0, false);
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		int num6 = 0;
-		int num7 = 0;
-		int num8 = 0;
-		int num9 = 0;
-		int num10 = 0;
-		int num11 = 0;
+		int baseMinAttackV = GameGlobal.GetXElementAttributeInt(levelNode, "MinAttackV", -1, false);
+		int baseMaxAttackV = GameGlobal.GetXElementAttributeInt(levelNode, "MaxAttackV", -1, false);
+		int baseMinMAttackV = GameGlobal.GetXElementAttributeInt(levelNode, "MinMAttackV", -1, false);
+		int baseMaxMAttackV = GameGlobal.GetXElementAttributeInt(levelNode, "MaxMAttackV", -1, false);
+		int baseMinDefenseV = GameGlobal.GetXElementAttributeInt(levelNode, "MinDefenseV", -1, false);
+		int baseMinMDefenseV = GameGlobal.GetXElementAttributeInt(levelNode, "MinMDefenseV", -1, false);
+		int baseHitV = GameGlobal.GetXElementAttributeInt(levelNode, "HitV", -1, false);
+		int baseMGHitV = GameGlobal.GetXElementAttributeInt(levelNode, "MGHitV", -1, false);
+		int baseDodge = GameGlobal.GetXElementAttributeInt(levelNode, "Dodge", -1, false);
+		int baseMGDodgeV = GameGlobal.GetXElementAttributeInt(levelNode, "MGDodgeV", -1, false);
+		int baseMaxLifeV = GameGlobal.GetXElementAttributeInt(levelNode, "MaxLifeV", -1, false);
+		intBasMaxLifeVPercent = GameGlobal.GetXElementAttributeDouble(levelNode, "MaxLifeVPercent", -1.0, false);
+		intBasAddAttackInjurePercent = GameGlobal.GetXElementAttributeDouble(levelNode, "AddAttackInjurePercent", -1.0, false);
+		int starMinAttackV = 0;
+		int starMaxAttackV = 0;
+		int starMinMAttackV = 0;
+		int starMaxMAttackV = 0;
+		int starMinDefenseV = 0;
+		int starMinMDefenseV = 0;
+		int starMaxLifeV = 0;
+		int starHitV = 0;
+		int starMGHitV = 0;
+		int starDodge = 0;
+		int starMGDodgeV = 0;
 		// Star row to add: 1 by default, 10 for a lower tier, or the current ForgeLevel. With
 		// wingID taken from the player, the equal case always applies.
-		int num12 = 1;
+		int starLevel = 1;
 		if (GameGlobal.Data.roleData.MyWingData.WingID < Convert.ToInt32(wingID))
 		{
-			num12 = 10;
+			starLevel = 10;
 		}
 		else if (GameGlobal.Data.roleData.MyWingData.WingID == Convert.ToInt32(wingID))
 		{
-			num12 = GameGlobal.Data.roleData.MyWingData.ForgeLevel;
+			starLevel = GameGlobal.Data.roleData.MyWingData.ForgeLevel;
 		}
-		XElement wingStarXmlNode = GetWingStarXmlNode(wingID, num12.ToString());
+		XElement wingStarXmlNode = GetWingStarXmlNode(wingID, starLevel.ToString());
 		if (wingStarXmlNode != null)
 		{
-			num = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinAttackV", -1, false);
-			num2 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MaxAttackV", -1, false);
-			num3 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinMAttackV", -1, false);
-			num4 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MaxMAttackV", -1, false);
-			num5 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinDefenseV", -1, false);
-			num6 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinMDefenseV", -1, false);
-			num8 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "HitV", -1, false);
-			num9 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MGHitV", -1, false);
-			num10 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "Dodge", -1, false);
-			num11 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MGDodgeV", -1, false);
-			num7 = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MaxLifeV", -1, false);
+			starMinAttackV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinAttackV", -1, false);
+			starMaxAttackV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MaxAttackV", -1, false);
+			starMinMAttackV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinMAttackV", -1, false);
+			starMaxMAttackV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MaxMAttackV", -1, false);
+			starMinDefenseV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinDefenseV", -1, false);
+			starMinMDefenseV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MinMDefenseV", -1, false);
+			starHitV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "HitV", -1, false);
+			starMGHitV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MGHitV", -1, false);
+			starDodge = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "Dodge", -1, false);
+			starMGDodgeV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MGDodgeV", -1, false);
+			starMaxLifeV = GameGlobal.GetXElementAttributeInt(wingStarXmlNode, "MaxLifeV", -1, false);
 		}
 		// Totals are the tier's base value plus the star bonus, e.g. base 100 + star 25 = 125. A
 		// missing attribute reads as -1 and lowers the total by one.
-		intTotalMinAttackV = xElementAttributeInt + num;
-		intTotalMaxAttackV = xElementAttributeInt2 + num2;
-		intTotalMinMAttackV = xElementAttributeInt3 + num3;
-		intTotalMaxMAttackV = xElementAttributeInt4 + num4;
-		intTotalMinDefenseV = xElementAttributeInt5 + num5;
-		intTotalMinMDefenseV = xElementAttributeInt6 + num6;
-		intTotalMaxLifeV = xElementAttributeInt11 + num7;
-		intTotalHitVV = xElementAttributeInt7 + num8;
-		intTotalMGHitV = xElementAttributeInt8 + num9;
-		intTotalDodgeV = xElementAttributeInt9 + num10;
-		intTotalMGDodgeV = xElementAttributeInt10 + num11;
+		intTotalMinAttackV = baseMinAttackV + starMinAttackV;
+		intTotalMaxAttackV = baseMaxAttackV + starMaxAttackV;
+		intTotalMinMAttackV = baseMinMAttackV + starMinMAttackV;
+		intTotalMaxMAttackV = baseMaxMAttackV + starMaxMAttackV;
+		intTotalMinDefenseV = baseMinDefenseV + starMinDefenseV;
+		intTotalMinMDefenseV = baseMinMDefenseV + starMinMDefenseV;
+		intTotalMaxLifeV = baseMaxLifeV + starMaxLifeV;
+		intTotalHitVV = baseHitV + starHitV;
+		intTotalMGHitV = baseMGHitV + starMGHitV;
+		intTotalDodgeV = baseDodge + starDodge;
+		intTotalMGDodgeV = baseMGDodgeV + starMGDodgeV;
 		WingProperData.MinAttackV = intTotalMinAttackV;
 		WingProperData.MaxAttackV = intTotalMaxAttackV;
 		WingProperData.MinMAttackV = intTotalMinMAttackV;
@@ -523,9 +523,9 @@ public class WingView : BaseView
 		WingProperData.MaxLifeV = intTotalMaxLifeV;
 		WingProperData.intBasMaxLifeVPercent = intBasMaxLifeVPercent;
 		WingProperData.intBasAddAttackInjurePercent = intBasAddAttackInjurePercent;
-		int num13 = 0;
+		int fightValue = 0;
 		// The fight score is always shown as 0.
-		txt_FightValue.text = string.Format(GameGlobal.GetLang("战斗力：{0}"), num13);
+		txt_FightValue.text = string.Format(GameGlobal.GetLang("战斗力：{0}"), fightValue);
 		// Occupations 0 and 2 list physical stats first and occupation 1 lists magic first. Any
 		// other value leaves these five rows as they were.
 		if (GameGlobal.Data.roleData.Occupation == 0 || GameGlobal.Data.roleData.Occupation == 2)
@@ -602,14 +602,14 @@ public class WingView : BaseView
 
 	/// <summary>
 	/// After a tier-up, reselects the new tier and unlocks it. The dictionary must hold that
-	/// WingID, or value is null and IsOpen throws.
+	/// WingID, or wingItem is null and IsOpen throws.
 	/// </summary>
 	public void JingJieChengGong()
 	{
-		WingItem value;
-		wingItemDic.TryGetValue(GameGlobal.Data.roleData.MyWingData.WingID, out value);
-		ClickItemEvent(value);
-		value.IsOpen = true;
+		WingItem wingItem;
+		wingItemDic.TryGetValue(GameGlobal.Data.roleData.MyWingData.WingID, out wingItem);
+		ClickItemEvent(wingItem);
+		wingItem.IsOpen = true;
 	}
 
 	private void ShowChengBangType()
