@@ -165,7 +165,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		MonoEventManager.AddServerMsgListener(base.gameObject, 2411, new Action<NetworkEventArgs>(this.OtherPlayerSellingFabaoDataRecieve));
 		MonoEventManager.AddServerMsgListener(base.gameObject, 936, new Action<NetworkEventArgs>(this.PlayerFocasGoodsReceive));
 		MonoEventManager.AddServerMsgListener(base.gameObject, 1213, new Action<NetworkEventArgs>(this.GetGoldMarketIndexCallBack));
-		EquipSearchPage component = this.m_EquipSearchPage.GetComponent<EquipSearchPage>();
+		EquipSearchPage equipSearchPage = this.m_EquipSearchPage.GetComponent<EquipSearchPage>();
 		this.btnAddNum.onClick.AddListener(new UnityAction(this.OnClickAddNum));
 		this.btnSubNum.onClick.AddListener(new UnityAction(this.OnClickSubNum));
 		this.btnShowKeyBoard.onClick.AddListener(new UnityAction(this.OnClickShowKeyBoardCallBack));
@@ -243,8 +243,8 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		// same second is refused. For example, clicks at 10.2 s and 10.9 s both become 10, the gap
 		// is 0, and the second click is rejected.
 		long correctLocalTime = TimeManager.GetCorrectLocalTime() / 1000L;
-		long num = correctLocalTime - this.m_LastSelectPageTime;
-		if (num < m_SelectIntervalTime)
+		long elapsedSeconds = correctLocalTime - this.m_LastSelectPageTime;
+		if (elapsedSeconds < m_SelectIntervalTime)
 		{
 			HintMsgView.Hint(GameGlobal.GetLang("切换操作过于频繁"));
 			return;
@@ -423,8 +423,8 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		// 0 when the keyboard should open.
 		this.m_CurPageIndex = int.Parse(e.fields[0]);
 		this.m_CurMaxPage = int.Parse(e.fields[1]);
-		int num = int.Parse(e.fields[2]);
-		if (num > 0)
+		int openKeyBoard = int.Parse(e.fields[2]);
+		if (openKeyBoard > 0)
 		{
 			this.AddKeyBoard();
 		}
@@ -438,10 +438,10 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		{
 			return;
 		}
-		List<MarketGoodsData> list = e.protoObj as List<MarketGoodsData>;
+		List<MarketGoodsData> noticeItems = e.protoObj as List<MarketGoodsData>;
 		HintMsgView.HideNetWaiting();
-		this.m_AllNoticeItem = list;
-		this.ShowSellItems(list);
+		this.m_AllNoticeItem = noticeItems;
+		this.ShowSellItems(noticeItems);
 	}
 
 	/// <summary>
@@ -462,7 +462,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		}
 		UIUtility.DestroyAllChild(this.m_TransItemRoot);
 		this.m_CatalogueItems.Clear();
-		int num = 0;
+		int rowIndex = 0;
 		if (markeGoodsDatas == null || markeGoodsDatas.Count == 0)
 		{
 			this.UpdateAttentionBtn(0);
@@ -473,13 +473,13 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 			{
 				MarketGoodsData temp = enumerator.Current;
 				CatalogueItem catalogue = GlobalMethod.NEW<CatalogueItem>(null);
-				int param = 0;
+				int followCount = 0;
 				if (temp.fllowRole != null)
 				{
-					param = temp.fllowRole.Count;
+					followCount = temp.fllowRole.Count;
 				}
 				// The follow count is the number of following roles, or 0 when that list is null.
-				catalogue.SetSellDetail(temp.GoodsData, temp.follow, temp.GoodsData.SaleMoney1, param, temp.publiccityTicks);
+				catalogue.SetSellDetail(temp.GoodsData, temp.follow, temp.GoodsData.SaleMoney1, followCount, temp.publiccityTicks);
 				catalogue.SelectStat = false;
 				catalogue.m_MarketGoodsData = temp;
 				// temp and catalogue are declared inside the loop, so each handler captures its
@@ -492,14 +492,14 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 				{
 					this.SelectMarketSellDetail(catalogue);
 				});
-				if (num == 0)
+				if (rowIndex == 0)
 				{
 					this.SelectMarketSellDetail(catalogue);
 				}
 				catalogue.SetActive(CatalogueType.Trade);
 				catalogue.SetXiangou(temp.follow > 0);
 				this.m_CatalogueItems[temp.GoodsData.Id] = catalogue;
-				num++;
+				rowIndex++;
 				catalogue.transform.SetParent(this.m_TransItemRoot.transform, false);
 				catalogue.transform.localPosition = new Vector3(catalogue.transform.localPosition.x, catalogue.transform.localPosition.y, 0f);
 			}
@@ -631,18 +631,18 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		{
 			return;
 		}
-		XElement xelement = GameGlobal.GetGameResXml("Config/GoldClass.xml");
-		List<XElement> xelementList = GameGlobal.GetXElementList(xelement, "Notice");
-		for (int i = 0; i < xelementList.Count; i++)
+		XElement goldClassXml = GameGlobal.GetGameResXml("Config/GoldClass.xml");
+		List<XElement> bigBtnNodes = GameGlobal.GetXElementList(goldClassXml, "Notice");
+		for (int i = 0; i < bigBtnNodes.Count; i++)
 		{
-			XElement bigBtnNode = xelementList[i];
+			XElement bigBtnNode = bigBtnNodes[i];
 			TradeNoticeGoodsUI.ButtonData buttonData = new TradeNoticeGoodsUI.ButtonData();
 			buttonData.btnName = GameGlobal.GetXElementAttributeStr(bigBtnNode, "BigButtonName", string.Empty, false);
 			buttonData.buttonId = GameGlobal.GetXElementAttributeInt(bigBtnNode, "BigButton", -1, false);
-			List<XElement> xelementList2 = GameGlobal.GetXElementList(bigBtnNode, "Item");
-			for (int j = 0; j < xelementList2.Count; j++)
+			List<XElement> smallBtnNodes = GameGlobal.GetXElementList(bigBtnNode, "Item");
+			for (int j = 0; j < smallBtnNodes.Count; j++)
 			{
-				XElement smallBtnNode = xelementList2[j];
+				XElement smallBtnNode = smallBtnNodes[j];
 				TradeNoticeGoodsUI.SmallButtonData smallButtonData = new TradeNoticeGoodsUI.SmallButtonData();
 				smallButtonData.strButtonID = GameGlobal.GetXElementAttributeStr(smallBtnNode, "PropTab2", string.Empty, false);
 				smallButtonData.sbtnName = GameGlobal.GetXElementAttributeStr(smallBtnNode, "ColumnName", string.Empty, false);
@@ -673,80 +673,80 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		}
 		for (int i = 0; i < this.BDList.Count + 1; i++)
 		{
-			BigButton component = UnityEngine.Object.Instantiate<GameObject>(this.bigButton).GetComponent<BigButton>();
-			component.gameObject.SetActive(true);
+			BigButton bigBtn = UnityEngine.Object.Instantiate<GameObject>(this.bigButton).GetComponent<BigButton>();
+			bigBtn.gameObject.SetActive(true);
 			if (i == 1)
 			{
-				component.btnName.text = GameGlobal.GetLang("公示关注");
-				component.ButtonId = 55;
+				bigBtn.btnName.text = GameGlobal.GetLang("公示关注");
+				bigBtn.ButtonId = 55;
 				object[] s = new object[]
 				{
-					component
+					bigBtn
 				};
-				component.GetComponent<Button>().onClick.AddListener(delegate
+				bigBtn.GetComponent<Button>().onClick.AddListener(delegate
 				{
 					this.OnClickBigButton(s);
 				});
-				component.transform.SetParent(this.Content_Btn.transform);
-				component.transform.localPosition = Vector3.zero;
-				component.transform.localScale = Vector3.one;
-				this.BigButtonObjectList.Add(component);
-				component.btnName.color = new Color(0.61960787f, 0.7294118f, 0.9372549f, 1f);
+				bigBtn.transform.SetParent(this.Content_Btn.transform);
+				bigBtn.transform.localPosition = Vector3.zero;
+				bigBtn.transform.localScale = Vector3.one;
+				this.BigButtonObjectList.Add(bigBtn);
+				bigBtn.btnName.color = new Color(0.61960787f, 0.7294118f, 0.9372549f, 1f);
 			}
 			else
 			{
 				// Positions after the inserted follow button are shifted back by one to index
 				// BDList. Positions 2 and 3 map to entries 1 and 2.
-				int num = i;
-				if (num > 1)
+				int dataIndex = i;
+				if (dataIndex > 1)
 				{
-					num--;
+					dataIndex--;
 				}
-				component.ButtonId = this.BDList[num].buttonId;
-				component.btnName.text = GameGlobal.GetLang(this.BDList[num].btnName);
-				component.SmallBtnNum = this.BDList[num].smallBtnDataList.Count;
+				bigBtn.ButtonId = this.BDList[dataIndex].buttonId;
+				bigBtn.btnName.text = GameGlobal.GetLang(this.BDList[dataIndex].btnName);
+				bigBtn.SmallBtnNum = this.BDList[dataIndex].smallBtnDataList.Count;
 				object[] s = new object[]
 				{
-					component
+					bigBtn
 				};
-				component.GetComponent<Button>().onClick.AddListener(delegate
+				bigBtn.GetComponent<Button>().onClick.AddListener(delegate
 				{
 					this.OnClickBigButton(s);
 				});
 				float r = 0.61960787f;
 				float g = 0.7294118f;
 				float b = 0.9372549f;
-				component.btnName.color = new Color(r, g, b, 1f);
-				for (int k = 0; k < this.BDList[num].smallBtnDataList.Count; k++)
+				bigBtn.btnName.color = new Color(r, g, b, 1f);
+				for (int k = 0; k < this.BDList[dataIndex].smallBtnDataList.Count; k++)
 				{
 					SmallButton sbt = UnityEngine.Object.Instantiate<GameObject>(this.smallButton).GetComponent<SmallButton>();
 					sbt.gameObject.SetActive(true);
-					sbt.SmallButtonId = this.BDList[num].smallBtnDataList[k].sbuttonId;
-					sbt.Name.text = GameGlobal.GetLang(this.BDList[num].smallBtnDataList[k].sbtnName);
+					sbt.SmallButtonId = this.BDList[dataIndex].smallBtnDataList[k].sbuttonId;
+					sbt.Name.text = GameGlobal.GetLang(this.BDList[dataIndex].smallBtnDataList[k].sbtnName);
 					object[] s2 = new object[]
 					{
 						sbt
 					};
-					sbt.NeedTypesStr = this.BDList[num].smallBtnDataList[k].strButtonID;
+					sbt.NeedTypesStr = this.BDList[dataIndex].smallBtnDataList[k].strButtonID;
 					sbt.GetComponent<Button>().onClick.AddListener(delegate
 					{
 						this.OnClickSmallButton(sbt.gameObject);
 					});
 					sbt.Name.color = new Color(0.38039216f, 0.49019608f, 0.6392157f, 1f);
-					component.AddSmallButton(sbt);
-					sbt.transform.SetParent(component.Content.transform);
+					bigBtn.AddSmallButton(sbt);
+					sbt.transform.SetParent(bigBtn.Content.transform);
 				}
-				component.transform.SetParent(this.Content_Btn.transform);
-				component.transform.localPosition = Vector3.zero;
-				component.transform.localScale = Vector3.one;
-				this.BigButtonObjectList.Add(component);
+				bigBtn.transform.SetParent(this.Content_Btn.transform);
+				bigBtn.transform.localPosition = Vector3.zero;
+				bigBtn.transform.localScale = Vector3.one;
+				this.BigButtonObjectList.Add(bigBtn);
 				// Only the first config entry is clicked on build, which selects a default
 				// category.
-				if (num == 0)
+				if (dataIndex == 0)
 				{
 					object[] s3 = new object[]
 					{
-						component
+						bigBtn
 					};
 					this.OnClickBigButton(s3);
 				}
@@ -807,24 +807,24 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 	/// </summary>
 	private void locationScroll(BigButton btn)
 	{
-		float num = 0f;
+		float contentHeight = 0f;
 		for (int i = 0; i < this.Content_Btn.transform.childCount; i++)
 		{
-			BigButton component = this.Content_Btn.transform.GetChild(i).GetComponent<BigButton>();
+			BigButton bigBtn = this.Content_Btn.transform.GetChild(i).GetComponent<BigButton>();
 			if (i + 40 == btn.ButtonId)
 			{
-				Transform transform = component.transform.Find("Content");
-				int childCount = transform.childCount;
-				num = childCount * 50;
-				Vector2 sizeDelta = transform.rectTransform().sizeDelta;
-				transform.rectTransform().sizeDelta = new Vector2(sizeDelta.x, num);
+				Transform contentTrans = bigBtn.transform.Find("Content");
+				int childCount = contentTrans.childCount;
+				contentHeight = childCount * 50;
+				Vector2 sizeDelta = contentTrans.rectTransform().sizeDelta;
+				contentTrans.rectTransform().sizeDelta = new Vector2(sizeDelta.x, contentHeight);
 				break;
 			}
 		}
 		if (btn.ButtonId > 3)
 		{
 			Vector3 position = this.Content_Btn.GetComponent<RectTransform>().position;
-			this.Content_Btn.transform.position = new Vector3(position.x, position.y + num, position.z);
+			this.Content_Btn.transform.position = new Vector3(position.x, position.y + contentHeight, position.z);
 		}
 	}
 
@@ -856,13 +856,13 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 
 	public void OnClickSmallButton(GameObject btn)
 	{
-		SmallButton component = btn.GetComponent<SmallButton>();
+		SmallButton smallBtn = btn.GetComponent<SmallButton>();
 		this.SetOrtherBtnSecFalse();
-		this.SetSmallBtnSeclected(component);
-		this.CurrentSmallButtonID = component.SmallButtonId;
+		this.SetSmallBtnSeclected(smallBtn);
+		this.CurrentSmallButtonID = smallBtn.SmallButtonId;
 		HintMsgView.ShowNetWaiting(30f, 1f);
 		// NeedTypesStr comes from the PropTab2 attribute in the config.
-		List<int> needGoodsTypeID = this.GetNeedGoodsTypeID(component.NeedTypesStr);
+		List<int> needGoodsTypeID = this.GetNeedGoodsTypeID(smallBtn.NeedTypesStr);
 		GameNetworkManager.GetNoticeItemByGoodsIDs(needGoodsTypeID);
 	}
 
@@ -872,25 +872,24 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 	/// </summary>
 	private List<int> GetNeedGoodsTypeID(string needIDStr)
 	{
-		List<int> list = new List<int>();
-		string[] array = needIDStr.Split(new char[]
+		List<int> propTab2Ids = new List<int>();
+		string[] propTab2Strs = needIDStr.Split(new char[]
 		{
 			','
 		});
-		foreach (string text in array)
+		foreach (string propTab2Str in propTab2Strs)
 		{
-			int item = int.Parse(text);
-			list.Add(item);
+			propTab2Ids.Add(int.Parse(propTab2Str));
 		}
-		List<int> list2 = new List<int>();
+		List<int> goodsTypeIds = new List<int>();
 		foreach (KeyValuePair<int, GoodsTypeNode> keyValuePair in DataTableManager.Get<ConfigGoodsType>().GoodsTypes)
 		{
-			if (list.Contains(keyValuePair.Value.NoticePropTab2))
+			if (propTab2Ids.Contains(keyValuePair.Value.NoticePropTab2))
 			{
-				list2.Add(keyValuePair.Value.ID);
+				goodsTypeIds.Add(keyValuePair.Value.ID);
 			}
 		}
-		return list2;
+		return goodsTypeIds;
 	}
 
 	public void OnClickConsernButton()
@@ -1102,14 +1101,14 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 			return;
 		}
 		HintMsgView.HideNetWaiting();
-		int num = int.Parse(e.fields[0]);
+		int result = int.Parse(e.fields[0]);
 		string lang = string.Empty;
 		// Maps purchase result codes to messages. Unknown codes, except -1000, leave the message
 		// empty.
-		switch (num)
+		switch (result)
 		{
 		default:
-			if (num != -1000)
+			if (result != -1000)
 			{
 				break;
 			}
