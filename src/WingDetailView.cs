@@ -544,18 +544,18 @@ public class WingDetailView : BaseView
                 slider_TSstarLevel.maxValue = 10;
                 slider_TSstarLevel.value = wingData.ForgeLevel;
                 // NeedGoods holds "itemId,count". An empty or missing attribute makes
-                // Convert.ToInt32 throw, and a value without a comma makes array[1] go out of
+                // Convert.ToInt32 throw, and a value without a comma makes needGoods[1] go out of
                 // range.
-                string[] array = GameGlobal.GetXElementAttributeStr(StarXmlNode, "NeedGoods", string.Empty).Split(',');
+                string[] needGoods = GameGlobal.GetXElementAttributeStr(StarXmlNode, "NeedGoods", string.Empty).Split(',');
 
                 // CurrentGoodId and CurrentNeedGoodCount must be set here, because
                 // RefreshWingPackCount filters change events by this id and redraws against this
                 // count.
-                tsGoodID = Convert.ToInt32(array[0]);
+                tsGoodID = Convert.ToInt32(needGoods[0]);
                 CurrentGoodId = tsGoodID;
-                int tsGoodNum = Convert.ToInt32(array[1]);
+                int tsGoodNum = Convert.ToInt32(needGoods[1]);
 
-                tsgoodsName.text = string.Format(GameGlobal.GetLang("{0}"), GameGlobal.GetGoodsNameByID(Convert.ToInt32(array[0])));
+                tsgoodsName.text = string.Format(GameGlobal.GetLang("{0}"), GameGlobal.GetGoodsNameByID(Convert.ToInt32(needGoods[0])));
                 tsNeedGoodsNum = tsGoodNum;
                 CurrentNeedGoodCount = tsGoodNum;
                 // Old children are destroyed before one new icon is added, so repeated refreshes
@@ -596,8 +596,8 @@ public class WingDetailView : BaseView
             if (StarXmlNode != null)
             {
                 wingState = Wingstate.UpState;
-                string array = GameGlobal.GetXElementAttributeStr(StarXmlNode, "NeedGoods", string.Empty);
-                string[] tempstr = array.Split(',');
+                string needGoodsStr = GameGlobal.GetXElementAttributeStr(StarXmlNode, "NeedGoods", string.Empty);
+                string[] tempstr = needGoodsStr.Split(',');
                 CurrentGoodId = Convert.ToInt32(tempstr[0]);
                 int jjGoodNum = Convert.ToInt32(tempstr[1]);
                 CurrentNeedGoodCount = jjGoodNum;
