@@ -320,7 +320,7 @@ namespace TeldeRia.Common.Resource
             get
             {
                 iter++;
-                int num = 0;
+                int readyCount = 0;
                 int c = 0;
                 for (int i = 0; i < dependABReqs.Count && c < 1; i++)
                 {
@@ -332,7 +332,7 @@ namespace TeldeRia.Common.Resource
                             // A dependency in the done state counts as ready even when its done
                             // flag is false.
                             case State.done:
-                                num++;
+                                readyCount++;
                                 break;
                             case State.load:
                                 {
@@ -350,13 +350,13 @@ namespace TeldeRia.Common.Resource
                     }
                     else
                     {
-                        num++;
+                        readyCount++;
                     }
                 }
                 // done is recomputed on every read. The loader is done only when every dependency
                 // is ready and its own request has finished or its bundle is present.
                 done = false;
-                if (num == dependABReqs.Count)
+                if (readyCount == dependABReqs.Count)
                 {
                     if ((this.m_bundleReq != null && this.m_bundleReq.isDone) || this.assetbundle != null)
                     {
