@@ -379,8 +379,8 @@ namespace nfg
         {
             // Slot 33 of the role's common integer params holds the number of attempts left today.
             // The rules page reads the same slot.
-            int num = GameGlobal.Data.roleData.RoleCommonUseIntPamams[33];
-            SurplusAttackText.text = GameGlobal.GetLang("今日剩余挑战次数") + string.Format("：<color=#71D3AA>{0}</color>", num);
+            int attemptsLeft = GameGlobal.Data.roleData.RoleCommonUseIntPamams[33];
+            SurplusAttackText.text = GameGlobal.GetLang("今日剩余挑战次数") + string.Format("：<color=#71D3AA>{0}</color>", attemptsLeft);
         }
 
         IEnumerator addNewItems()
@@ -528,7 +528,7 @@ namespace nfg
                 // The configured text holds literal backslash-r-backslash-n sequences, and these
                 // are turned into real line breaks.
                 temp3 = GameGlobal.GetLang(temp3).Replace("\\r\\n", "\r\n");
-                int num = GameGlobal.Data.roleData.RoleCommonUseIntPamams[33];
+                int attemptsLeft = GameGlobal.Data.roleData.RoleCommonUseIntPamams[33];
                 txtReviewPlotDesct.text = temp3;
             }
         }
@@ -634,8 +634,8 @@ namespace nfg
                 // so the times are 1.2, 1.4, 1.6, 1.4 and 1.2 seconds. The middle visible item
                 // finishes last. For i beyond 4 the factor turns zero or negative, so the time
                 // drops below 1.0.
-                float num = 3 - Math.Abs(i - 2);
-                float time = 0.2f * num + 1.0f;
+                float staggerFactor = 3 - Math.Abs(i - 2);
+                float time = 0.2f * staggerFactor + 1.0f;
                 item.PlayAnim(time);
             }
         }
