@@ -516,9 +516,9 @@ public class TradeSellPage : MonoBehaviour
 
         string color = CurDmd.floatingRate >= 0 ? "ed4343" : "1df26d";
 
-        string num = string.Format("{0}%", CurDmd.floatingRate * 100);
+        string rateText = string.Format("{0}%", CurDmd.floatingRate * 100);
 
-        PriceUPOrDown.text = GlobalMethod.ChangeStrColor(num, color);
+        PriceUPOrDown.text = GlobalMethod.ChangeStrColor(rateText, color);
 
         TotalPrice.text = GlobalMethod.ChangeNumColor(CurDmd.price);
         CurMaxSellNum = 1;
@@ -835,7 +835,7 @@ public class TradeSellPage : MonoBehaviour
         if (result == 0)
         {
             int id = int.Parse(rows[1]);
-            int num = int.Parse(rows[2]);
+            int sellCount = int.Parse(rows[2]);
             int get_diamond = int.Parse(rows[3]);
             int diamond = int.Parse(rows[4]);
             GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(id);
