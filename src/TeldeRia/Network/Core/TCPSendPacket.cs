@@ -141,8 +141,8 @@ public class TCPSendPacket: IDisposable {
     // 操作系统字节序
     private static int GetSystemEndian() {
         // For 0x00FF, little-endian memory stores 0xFF first and big-endian stores 0x00 first.
-        short num = 0xff;
-        byte[] bytes = BitConverter.GetBytes(num);
+        short probe = 0xff;
+        byte[] bytes = BitConverter.GetBytes(probe);
         if (bytes[0] == 0) {
             //大端
             return 0;
