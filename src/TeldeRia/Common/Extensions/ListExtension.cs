@@ -21,8 +21,7 @@ namespace TeldeRia.Common.Extensions
             {
                 // Min caps the removal at Count. When maxLength is 0 or negative, the list is
                 // cleared and the new item is still added, so the result has length 1.
-                int num = Math.Min(list.Count - maxLength + 1, list.Count);
-                list.RemoveRange(0, num);
+                list.RemoveRange(0, Math.Min(list.Count - maxLength + 1, list.Count));
             }
             list.Add(t);
         }
