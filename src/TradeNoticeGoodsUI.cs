@@ -1041,23 +1041,23 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 		if (ret == 1)
 		{
 			long goodsDbId = focasGoods.GoodsDbId;
-			int param = 0;
+			int followCount = 0;
 			if (focasGoods.FollowRoles != null)
 			{
-				param = focasGoods.FollowRoles.Count;
+				followCount = focasGoods.FollowRoles.Count;
 			}
 			int isFollow = focasGoods.IsFollow;
-			string text = string.Empty;
+			string hintText = string.Empty;
 			if (isFollow > 0)
 			{
-				text = GameGlobal.GetLang("关注成功");
+				hintText = GameGlobal.GetLang("关注成功");
 			}
 			else
 			{
-				text = GameGlobal.GetLang("取消关注成功");
+				hintText = GameGlobal.GetLang("取消关注成功");
 			}
-			// text has already been localised, so GetLang is applied a second time here.
-			HintMsgView.Hint(GameGlobal.GetLang(text));
+			// hintText has already been localised, so GetLang is applied a second time here.
+			HintMsgView.Hint(GameGlobal.GetLang(hintText));
 			CatalogueItem catalogueItem = null;
 			// Only rows on the current page are updated. A missing Id is ignored.
 			this.m_CatalogueItems.TryGetValue(goodsDbId, out catalogueItem);
@@ -1065,7 +1065,7 @@ public class TradeNoticeGoodsUI : MonoBehaviour
 			{
 				catalogueItem.m_MarketGoodsData.fllowRole = focasGoods.FollowRoles;
 				catalogueItem.m_MarketGoodsData.follow = isFollow;
-				catalogueItem.SetUpAttentionNums(param, 10);
+				catalogueItem.SetUpAttentionNums(followCount, 10);
 				catalogueItem.SetXiangou(isFollow > 0);
 			}
 			// In the followed-items view, an item that has just been unfollowed is removed and the
