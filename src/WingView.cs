@@ -643,9 +643,9 @@ public class WingView : BaseView
 	/// </summary>
 	private void DragModel(PointerEventData eventdata)
 	{
-		Vector2 vector = new Vector2(eventdata.position.x - _dragStartPos.x, eventdata.position.y - _dragStartPos.y);
+		Vector2 dragDelta = new Vector2(eventdata.position.x - _dragStartPos.x, eventdata.position.y - _dragStartPos.y);
 		_dragStartPos = eventdata.position;
-		oldRole.transform.localRotation = Quaternion.Euler(0f, -0.5f * vector.x * 2f, 0f) * oldRole.transform.localRotation;
+		oldRole.transform.localRotation = Quaternion.Euler(0f, -0.5f * dragDelta.x * 2f, 0f) * oldRole.transform.localRotation;
 	}
 
 	private void DragModelBegin(PointerEventData eventdata)
