@@ -468,9 +468,9 @@ public class TipsManager : BaseView
         }
 
         string[] diyige = { GameGlobal.GetLang("取消"), GameGlobal.GetLang("确定") };
-        int[] int4 = new[] { 0, 0 };
+        int[] btnColors = new[] { 0, 0 };
         GlobalMethod.PlayUISound("tankuang", "ui");
-        HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), msg, diyige, HuiShouCallBack, "default", false, 0, 0, true, true, int4);
+        HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), msg, diyige, HuiShouCallBack, "default", false, 0, 0, true, true, btnColors);
     }
     /// <summary>
     /// The OK-only box needs no action on close.
@@ -1001,9 +1001,9 @@ public class TipsManager : BaseView
             msgTemp = string.Format(GameGlobal.GetLang("分解{0}将花费{1}，分解后根据当前词条洗炼积分(当前{2})随机返还{3}{4}，确定要分解吗？"), 
                 goodNameCol, cost, _GoodsSelected.integrals, GameGlobal.GetLang(Gamma.Title), fewohl);
         }
-        int[] int5 = new[] { 0, 0 };
+        int[] btnColors = new[] { 0, 0 };
         HintMsgView.ShowMessageBox(GameGlobal.GetLang("提示"), msgTemp, diyige, ResolveNomalItemMsgBoxCallBack,
-            "default", false, 0, 0, true, true, int5);
+            "default", false, 0, 0, true, true, btnColors);
     }
 
     private void ResolveNomalItemMsgBoxCallBack(int i)
