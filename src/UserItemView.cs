@@ -104,12 +104,10 @@ public class UserItemView : BaseView
                 {
                     // The player dismounts before the timed progress bar plays the animation.
                     HouseView.DownHorse(false);
-                    MainUI_ProgressBar.Par tpa;
-                    MainUI_ProgressBar.Par tpa2 = new MainUI_ProgressBar.Par();
-                    tpa2.type = MainUI_ProgressBar.BarType.TaskPlayAnim;
-                    tpa2.timer = par.timer;
-                    tpa2.iconName = par.animName;
-                    tpa = tpa2;
+                    MainUI_ProgressBar.Par tpa = new MainUI_ProgressBar.Par();
+                    tpa.type = MainUI_ProgressBar.BarType.TaskPlayAnim;
+                    tpa.timer = par.timer;
+                    tpa.iconName = par.animName;
                     LogicEvnetSystem.Publish(LogicEventName.EVE_ShowProgressBarAndPlay, LogicEventName.GROUP_UI, tpa);
 
                 }
