@@ -183,8 +183,7 @@ namespace TeldeRia.Common
         /// </summary>
         public float GetNpcAudioVolumn()
         {
-            float temp = _AudioSource.volume;
-            return temp;
+            return _AudioSource.volume;
         }
 
         public bool IsPlaying()
