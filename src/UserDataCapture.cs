@@ -333,7 +333,6 @@ public class UserDataCapture
     static string CaptureData()
     {
         JsonData data = new JsonData();
-        string str = data.ToString();
-        return str;
+        return data.ToString();
     }
 }
