@@ -333,21 +333,21 @@ namespace TeldeRia
 					int targetId = int.Parse(e.fields[1]);
 					int hitTime = int.Parse(e.fields[2]);
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(actorId);
-					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(targetId);
-					if (characterById != null && characterById.CastRoleInfo() != null && characterById2 != null && !characterById2.IsDead() && characterById2.GameObj != null)
+					NKCharacterInfo targetChar = WorldSystem.Instance.GetCharacterById(targetId);
+					if (characterById != null && characterById.CastRoleInfo() != null && targetChar != null && !targetChar.IsDead() && targetChar.GameObj != null)
 					{
-						Agent agent = characterById2.GameObj.GetComponent<Agent>();
+						Agent agent = targetChar.GameObj.GetComponent<Agent>();
 						if (agent != null)
 						{
 							agent.Stop(false, false);
 						}
-						characterById2.BeHitState(hitTime, true);
-						if ((actorId == WorldSystem.Instance.PlayerSelfId && characterById2.IsNpc) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData != null && characterById2.CastRoleInfo().RoleData.IsCoach && GameGlobal.GetMapSceneUIClass(-1) == SceneUIClasses.WorldBossMini))
+						targetChar.BeHitState(hitTime, true);
+						if ((actorId == WorldSystem.Instance.PlayerSelfId && targetChar.IsNpc) || (targetChar.CastRoleInfo() != null && targetChar.CastRoleInfo().RoleData != null && targetChar.CastRoleInfo().RoleData.IsCoach && GameGlobal.GetMapSceneUIClass(-1) == SceneUIClasses.WorldBossMini))
 						{
-							NearDeathControl nearDeathControl = characterById2.GameObj.GetComponent<NearDeathControl>();
+							NearDeathControl nearDeathControl = targetChar.GameObj.GetComponent<NearDeathControl>();
 							if (nearDeathControl == null)
 							{
-								nearDeathControl = characterById2.GameObj.AddComponent<NearDeathControl>();
+								nearDeathControl = targetChar.GameObj.AddComponent<NearDeathControl>();
 							}
 							// IsStart keeps a running dissolve from being restarted by repeated
 							// hits. Duration ms / 1000 gives seconds, so 1500 gives 1.5.
@@ -357,16 +357,16 @@ namespace TeldeRia
 								switch (characterById.CastRoleInfo().RoleData.Occupation)
 								{
 								case 0:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Fire, hitTime / 1000f);
+									nearDeathControl.OnStart(targetChar.GameObj, DissolutionEffectType.Fire, hitTime / 1000f);
 									break;
 								case 1:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Ice, hitTime / 1000f);
+									nearDeathControl.OnStart(targetChar.GameObj, DissolutionEffectType.Ice, hitTime / 1000f);
 									break;
 								case 2:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Air, hitTime / 1000f);
+									nearDeathControl.OnStart(targetChar.GameObj, DissolutionEffectType.Air, hitTime / 1000f);
 									break;
 								case 3:
-									nearDeathControl.OnStart(characterById2.GameObj, DissolutionEffectType.Light, hitTime / 1000f);
+									nearDeathControl.OnStart(targetChar.GameObj, DissolutionEffectType.Light, hitTime / 1000f);
 									break;
 								}
 							}
@@ -527,15 +527,15 @@ namespace TeldeRia
 								{
 									GlobalMethod.MustCreateOtherRole(damageTarget.id);
 								}
-								NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(damageTarget.id);
-								if (characterById2 != null)
+								NKCharacterInfo targetChar = WorldSystem.Instance.GetCharacterById(damageTarget.id);
+								if (targetChar != null)
 								{
 									// The shown drop is the new HP minus the old HP, so it is
 									// negative when the target was hurt. Example: HP 500 falling
 									// to 320 gives -180.
-									float hpChange = (float)damageTarget.currLive - characterById2.Hp;
-									characterById2.Hp = damageTarget.currLive;
-									RoleInfo roleInfo = characterById2.CastRoleInfo();
+									float hpChange = (float)damageTarget.currLive - targetChar.Hp;
+									targetChar.Hp = damageTarget.currLive;
+									RoleInfo roleInfo = targetChar.CastRoleInfo();
 									if (roleInfo != null)
 									{
 										// roleLifeChange keeps the last role target's life change from this
@@ -545,7 +545,7 @@ namespace TeldeRia
 										roleLifeChange = damageTarget.currLive - roleInfo.RoleData.LifeV;
 										roleInfo.RoleData.LifeV = damageTarget.currLive;
 									}
-									if (GameSystem.Instance.PlayerSelfInfo != null && characterById2.Id == GameSystem.Instance.PlayerSelfInfo.m_LogicObjectId)
+									if (GameSystem.Instance.PlayerSelfInfo != null && targetChar.Id == GameSystem.Instance.PlayerSelfInfo.m_LogicObjectId)
 									{
 										LogicEvnetSystem.Publish("SelfHpChanged", "RoleData");
 									}
@@ -553,7 +553,7 @@ namespace TeldeRia
 									{
 										damageTarget.id
 									});
-									NpcInfo npcInfo = characterById2.CastNpcInfo();
+									NpcInfo npcInfo = targetChar.CastNpcInfo();
 									// Only these NPC types get the hurt-blood bar, and only when
 									// the attacker is the local player or the local player's pet.
 									if (npcInfo != null && isOwnAttack && (npcInfo.NpcType == 101 || npcInfo.NpcType == 201 || npcInfo.NpcType == 301 || npcInfo.NpcType == 2800))
@@ -582,32 +582,32 @@ namespace TeldeRia
 											while (enumerator.MoveNext())
 											{
 												int current = enumerator.Current;
-												NKCharacterInfo characterById3 = WorldSystem.Instance.GetCharacterById(spriteSkillDamageData.attacker);
-												if (characterById3 != null && !characterById2.IsDead() && null != GameSystem.Instance.GetGameObject(characterById2.Id))
+												NKCharacterInfo attackerChar = WorldSystem.Instance.GetCharacterById(spriteSkillDamageData.attacker);
+												if (attackerChar != null && !targetChar.IsDead() && null != GameSystem.Instance.GetGameObject(targetChar.Id))
 												{
 													ScriptRuntime.Vector3 position = new ScriptRuntime.Vector3(damageTarget.posX * 0.001f, 0f, damageTarget.posY * 0.001f);
-													ImpactSystem.ImpactSystem.Instance.SendImpactToCharacter(characterById3, current, characterById2.Id, spriteSkillDamageData.skillId, -1, new ScriptRuntime.Vector3(characterById3.Pos.x, characterById3.Pos.y, characterById3.Pos.z), characterById2.MovementStateInfo.GetFaceDir(), string.Empty, position.X, position.Z);
+													ImpactSystem.ImpactSystem.Instance.SendImpactToCharacter(attackerChar, current, targetChar.Id, spriteSkillDamageData.skillId, -1, new ScriptRuntime.Vector3(attackerChar.Pos.x, attackerChar.Pos.y, attackerChar.Pos.z), targetChar.MovementStateInfo.GetFaceDir(), string.Empty, position.X, position.Z);
 												}
 											}
 										}
 									}
-									if (characterById2.IsDead())
+									if (targetChar.IsDead())
 									{
 										LogicEvnetSystem.Publish("MapCell", "Remove", new object[]
 										{
-											characterById2.Id
+											targetChar.Id
 										});
-										if (characterById2.GameObj != null)
+										if (targetChar.GameObj != null)
 										{
-											Agent agent = characterById2.GameObj.GetComponent<Agent>();
+											Agent agent = targetChar.GameObj.GetComponent<Agent>();
 											if (agent != null)
 											{
 												agent.Stop(false, false);
 											}
-											characterById2.RemoveAllBuff();
-											if (!characterById2.IsPet && !characterById2.IsNpc)
+											targetChar.RemoveAllBuff();
+											if (!targetChar.IsPet && !targetChar.IsNpc)
 											{
-												GameGlobal.ClearRoleEff(characterById2.GameObj.transform, false, true);
+												GameGlobal.ClearRoleEff(targetChar.GameObj.transform, false, true);
 											}
 										}
 										if (roleInfo != null)
@@ -635,12 +635,12 @@ namespace TeldeRia
 										// DeadTime <= 0 stops the death effect from playing twice.
 										// It plays only for kills by the local player on non-401
 										// NPCs, or for coach roles.
-										if (characterById2.DeadTime <= 0L && ((isSelfAttacker && characterById2.IsNpc && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().NpcType != 401) || (characterById2.CastRoleInfo() != null && characterById2.CastRoleInfo().RoleData.IsCoach)))
+										if (targetChar.DeadTime <= 0L && ((isSelfAttacker && targetChar.IsNpc && targetChar.CastNpcInfo() != null && targetChar.CastNpcInfo().NpcType != 401) || (targetChar.CastRoleInfo() != null && targetChar.CastRoleInfo().RoleData.IsCoach)))
 										{
-											this.DeathEffect(characterById2, spriteSkillDamageData.skillId);
-											if (characterById2.GameObj != null)
+											this.DeathEffect(targetChar, spriteSkillDamageData.skillId);
+											if (targetChar.GameObj != null)
 											{
-												NearDeathControl nearDeathControl = characterById2.GameObj.GetComponent<NearDeathControl>();
+												NearDeathControl nearDeathControl = targetChar.GameObj.GetComponent<NearDeathControl>();
 												if (nearDeathControl != null)
 												{
 													nearDeathControl.OnStop();
@@ -650,16 +650,16 @@ namespace TeldeRia
 									}
 									if (WorldSystem.Instance.TragetCharInfo != null && damageTarget.id == WorldSystem.Instance.TragetCharInfo.Id)
 									{
-										NpcInfo npcInfo2 = characterById2.CastNpcInfo();
-										if (GameGlobal.Data.SystemMonsters.ContainsKey(characterById2.Id))
+										NpcInfo targetNpcInfo = targetChar.CastNpcInfo();
+										if (GameGlobal.Data.SystemMonsters.ContainsKey(targetChar.Id))
 										{
-											GameGlobal.Data.SystemMonsters[characterById2.Id].LifeV = damageTarget.currLive;
+											GameGlobal.Data.SystemMonsters[targetChar.Id].LifeV = damageTarget.currLive;
 										}
-										if (npcInfo2 != null && npcInfo2.m_monsterNode != null)
+										if (targetNpcInfo != null && targetNpcInfo.m_monsterNode != null)
 										{
 											LogicEvnetSystem.Publish(LogicEventName.EvE_BossHPChange, LogicEventName.GROUP_UI, new object[]
 											{
-												characterById2.Id
+												targetChar.Id
 											});
 										}
 									}
@@ -669,25 +669,25 @@ namespace TeldeRia
 								// target is the local player's, or the attacker is (isOwnAttack).
 								bool isOwnTarget = true;
 								GameObject targetObject = null;
-								RoleInfo roleInfo2 = WorldSystem.Instance.GetRoleInfo(damageTarget.id);
-								if (roleInfo2 == null)
+								RoleInfo targetRoleInfo = WorldSystem.Instance.GetRoleInfo(damageTarget.id);
+								if (targetRoleInfo == null)
 								{
 									isOwnTarget = false;
-									NpcInfo npcInfo3 = WorldSystem.Instance.GetNpcInfo(damageTarget.id);
-									if (npcInfo3 != null)
+									NpcInfo targetNpc = WorldSystem.Instance.GetNpcInfo(damageTarget.id);
+									if (targetNpc != null)
 									{
-										targetObject = npcInfo3.GameObj;
+										targetObject = targetNpc.GameObj;
 									}
-									if (npcInfo3 == null)
+									if (targetNpc == null)
 									{
-										PetsInfo rolePetInfo2 = WorldSystem.Instance.GetRolePetInfo(damageTarget.id);
-										if (rolePetInfo2 != null)
+										PetsInfo targetPetInfo = WorldSystem.Instance.GetRolePetInfo(damageTarget.id);
+										if (targetPetInfo != null)
 										{
-											if (rolePetInfo2.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
+											if (targetPetInfo.PetMonsterData.MasterRoleID == WorldSystem.Instance.PlayerSelfId)
 											{
 												isOwnTarget = true;
 											}
-											targetObject = rolePetInfo2.GameObj;
+											targetObject = targetPetInfo.GameObj;
 										}
 									}
 								}
@@ -697,7 +697,7 @@ namespace TeldeRia
 									{
 										isOwnTarget = false;
 									}
-									targetObject = roleInfo2.GameObj;
+									targetObject = targetRoleInfo.GameObj;
 								}
 								if (isOwnTarget || isOwnAttack)
 								{
@@ -711,7 +711,7 @@ namespace TeldeRia
 										// hitting a monster that has a monster node, the number is
 										// shown as base damage times a letter-coded multiplier.
 										// Example: damage 300 with multiplier 3 shows "100*D".
-										if (isSelfAttacker && characterById2.CastNpcInfo() != null && characterById2.CastNpcInfo().m_monsterNode != null && buffDemageMultiple > 0)
+										if (isSelfAttacker && targetChar.CastNpcInfo() != null && targetChar.CastNpcInfo().m_monsterNode != null && buffDemageMultiple > 0)
 										{
 											string demageMultipleStr = this.getDemageMultipleStr(buffDemageMultiple);
 											// Integer division, so any remainder is dropped.
@@ -1031,11 +1031,11 @@ namespace TeldeRia
 					}
 					foreach (ImpactTarget impactTarget in spriteSkillImpactData.enemyList)
 					{
-						NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(impactTarget.id);
-						if (characterById2 != null)
+						NKCharacterInfo targetChar = WorldSystem.Instance.GetCharacterById(impactTarget.id);
+						if (targetChar != null)
 						{
 							ScriptRuntime.Vector3 position = new ScriptRuntime.Vector3(impactTarget.posX * 0.001f, 0f, impactTarget.posY * 0.001f);
-							ImpactSystem.ImpactSystem.Instance.SendImpactToCharacter(characterById, spriteSkillImpactData.impactId, impactTarget.id, spriteSkillImpactData.skillId, -1, new ScriptRuntime.Vector3(characterById.Pos.x, characterById.Pos.y, characterById.Pos.z), characterById2.MovementStateInfo.GetFaceDir(), string.Empty, position.X, position.Z);
+							ImpactSystem.ImpactSystem.Instance.SendImpactToCharacter(characterById, spriteSkillImpactData.impactId, impactTarget.id, spriteSkillImpactData.skillId, -1, new ScriptRuntime.Vector3(characterById.Pos.x, characterById.Pos.y, characterById.Pos.z), targetChar.MovementStateInfo.GetFaceDir(), string.Empty, position.X, position.Z);
 						}
 					}
 				}
@@ -1102,15 +1102,15 @@ namespace TeldeRia
 					int targetId = Convert.ToInt32(e.fields[1]);
 					int num = Convert.ToInt32(e.fields[2]);
 					NKCharacterInfo characterById = WorldSystem.Instance.GetCharacterById(id);
-					NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(targetId);
+					NKCharacterInfo targetChar = WorldSystem.Instance.GetCharacterById(targetId);
 					if (characterById != null && characterById.GameObj != null)
 					{
-						if (characterById2 != null && characterById2.GameObj != null)
+						if (targetChar != null && targetChar.GameObj != null)
 						{
 							// Draws a link effect from the caster's left hand bone to the target's
 							// Skilleffect node. Both game objects must exist.
 							LinkedEffect linkedEffect = new LinkedEffect();
-							linkedEffect.init("specialeffect/linked01.unity3d", characterById.GameObj, "Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand", Vector3.zero, characterById2.GameObj, "Skilleffect");
+							linkedEffect.init("specialeffect/linked01.unity3d", characterById.GameObj, "Dummy001/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand", Vector3.zero, targetChar.GameObj, "Skilleffect");
 							characterById.View.m_LinkedEffect.Add(linkedEffect);
 						}
 					}
@@ -1223,16 +1223,16 @@ namespace TeldeRia
 										{
 											characterById.MovementStateInfo.SetMoveDir((float)spriteSkillAttackData.angle);
 										}
-										NKCharacterInfo characterById2 = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
+										NKCharacterInfo enemyChar = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
 										if (characterById.View != null)
 										{
 											GameObject actorObject = GameSystem.Instance.GetGameObject(characterById.View.Actor);
 											if (actorObject != null)
 											{
 												GameModule.Skill.GameSkillSystem.ChangeDir(actorObject, (float)spriteSkillAttackData.angle);
-												if (characterById2 != null)
+												if (enemyChar != null)
 												{
-													characterById.SkillController.ForceStartSkill(spriteSkillAttackData.skillId, characterById2);
+													characterById.SkillController.ForceStartSkill(spriteSkillAttackData.skillId, enemyChar);
 												}
 											}
 										}
@@ -1240,12 +1240,12 @@ namespace TeldeRia
 										{
 											characterById.LastFightTime = Time.time;
 										}
-										else if (characterById2 != null)
+										else if (enemyChar != null)
 										{
 											// The attacker is known not to be a pet here, so
 											// npcInfo comes from an NPC and is not null.
 											NpcInfo npcInfo = characterById.CastNpcInfo();
-											RoleInfo roleInfo = characterById2.CastRoleInfo();
+											RoleInfo roleInfo = enemyChar.CastRoleInfo();
 											if ((npcInfo.NpcType == 401 || npcInfo.NpcType == 301 || npcInfo.NpcType == 2100) && roleInfo != null)
 											{
 												LogicEvnetSystem.Publish("BossAttackTarget", "BossFaceUI", new object[]
@@ -1261,18 +1261,18 @@ namespace TeldeRia
 								else
 								{
 									GameObject casterObject = GameSystem.Instance.GetGameObject(spriteSkillAttackData.roleID);
-									NKCharacterInfo characterById3 = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
+									NKCharacterInfo enemyChar = WorldSystem.Instance.GetCharacterById(spriteSkillAttackData.enemy);
 									if (casterObject != null)
 									{
-										int roleX2 = spriteSkillAttackData.roleX;
-										int roleY2 = spriteSkillAttackData.roleY;
+										int roleX = spriteSkillAttackData.roleX;
+										int roleY = spriteSkillAttackData.roleY;
 										// Other players are snapped to the cast position before
 										// the skill starts, so the animation plays from where the
 										// server says.
-										casterObject.transform.position = new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, roleY2 / 1000f), roleY2 / 1000f);
+										casterObject.transform.position = new Vector3(roleX / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, roleY / 1000f), roleY / 1000f);
 										// Assumes the other player's object always has an Agent.
-										casterObject.GetComponent<Agent>().SetDestination(new Vector3(roleX2 / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX2 / 1000f, roleY2 / 1000f), roleY2 / 1000f), false, 1f, true);
-										characterById.SkillController.OtherPlayerForceStartSkill(spriteSkillAttackData.skillId, (float)spriteSkillAttackData.angle, characterById3);
+										casterObject.GetComponent<Agent>().SetDestination(new Vector3(roleX / 1000f, GameSystem.Instance.SampleTerrainHeight(roleX / 1000f, roleY / 1000f), roleY / 1000f), false, 1f, true);
+										characterById.SkillController.OtherPlayerForceStartSkill(spriteSkillAttackData.skillId, (float)spriteSkillAttackData.angle, enemyChar);
 									}
 								}
 							}
@@ -1633,10 +1633,10 @@ namespace TeldeRia
 							GameObject roleObject = GameSystem.Instance.GetGameObject(id);
 							if (roleObject != null)
 							{
-								Agent agent2 = roleObject.GetComponent<Agent>();
-								if (agent2 != null)
+								Agent agent = roleObject.GetComponent<Agent>();
+								if (agent != null)
 								{
-									agent2.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), true, 1f, false);
+									agent.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), true, 1f, false);
 								}
 							}
 						}
@@ -1688,10 +1688,10 @@ namespace TeldeRia
 							// A position with no nav path is not moved to, though the agent is
 							// still stopped.
 							hasPath = NavMesh.CalculatePath(characterById.GameObj.transform.position, targetPos, -1, path);
-							Agent agent2 = characterById.GameObj.GetComponent<Agent>();
-							if (agent2 != null)
+							Agent agent = characterById.GameObj.GetComponent<Agent>();
+							if (agent != null)
 							{
-								agent2.Stop(false, false);
+								agent.Stop(false, false);
 							}
 							if (dashTime == -1)
 							{
@@ -1776,10 +1776,10 @@ namespace TeldeRia
 							GameObject roleObject = GameSystem.Instance.GetGameObject(id);
 							if (roleObject != null)
 							{
-								Agent agent2 = roleObject.GetComponent<Agent>();
-								if (agent2 != null)
+								Agent agent = roleObject.GetComponent<Agent>();
+								if (agent != null)
 								{
-									agent2.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), false, 1f, false);
+									agent.SetDestination(new Vector3(posX / 1000f, height, posY / 1000f), false, 1f, false);
 								}
 							}
 						}
