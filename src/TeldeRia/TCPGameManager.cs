@@ -57,66 +57,66 @@ namespace TeldeRia
 				/// </summary>
 				public void Init()
 				{
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(116);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(117, typeof(SpriteNotifyOtherMoveData));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(118);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(122);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(120, typeof(RoleDataMini));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2564, typeof(RoleDataMini));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(137);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2568, typeof(List<int>));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(162);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(169);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1053);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(408);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(115);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(464);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(433, typeof(EffectData));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(434);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1172);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(466);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1014, typeof(SpriteSkillAttackData));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1015, typeof(SpriteSkillImpactData));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1016, typeof(SpriteSkillDamageData));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1017);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2203);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2204);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(1013, typeof(SpriteNotifyOtherDictMoveData));
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(192);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(272);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(168);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(238);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(138);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(554);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2211);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2612);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(120, OnAddOtherRole);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(116, OnPlayGame);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(137, OnRoleLeave);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2568, OnRoleLeaveList);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(117, OnOtherRoleMove);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(118, OnOtherRoleMoveEnd);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(169, OnRolePos);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1053, OnTelesport);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1013, OnOtherRoleMoveDir);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1014, OnRoleStartSkill);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2203, OnLikedEffect);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2204, OnLikedEffectEnd);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1015, OnRoleStartImpact);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1016, OnRoleStartDamage);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1017, OnEffectStart);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(466, OnRoleStatus);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(192, OnAutoFight);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(272, OnFindMonster);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(238, OnModAutoDrink);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(138, OnBuyYaoPin);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(115, OnTime);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(1172, OnMonsterDeath);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(433, OnAddEffect);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2211, OnBeHitState);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2612, OnBeBigHitState);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener(2564, OnAddNewOtherRole);
-					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType(2616);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_PLAY_GAME);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_MOVE, typeof(SpriteNotifyOtherMoveData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_MOVEEND);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_POSITION);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_OTHER_ROLE, typeof(RoleDataMini));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_OTHER_ROLE_INFO, typeof(RoleDataMini));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_LEAVE);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_LEAVE_LIST, typeof(List<int>));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_NPCSTATELIST);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_CHANGEPOS);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_TELESPORT);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_NOTIFYSHENGXIAOGUESSSTAT);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SYNC_TIME);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_GETWANGCHENGMAPINFO);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_NEW_EFFECT, typeof(EffectData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_DEL_EFFECT);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_MONSTER_DEATH);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_ROLESTATUSCMD);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_SKILL_ATTACK, typeof(SpriteSkillAttackData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_SKILL_IMPACT, typeof(SpriteSkillImpactData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_SKILL_DAMAGE, typeof(SpriteSkillDamageData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_SKILL_EFFECT);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_SKILL_ATTACK2);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_SKILL_BREAK);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_MOVE_BY_DICT, typeof(SpriteNotifyOtherDictMoveData));
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_AUTOFIGHT);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_FINDMONSTER);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_USEGOODS);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_MODAUTODRINK);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_NPC_BUY);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_UPDATEGETTHINGSFLAG);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_RIGOR);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_FRAGILE);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_OTHER_ROLE, OnAddOtherRole);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_PLAY_GAME, OnPlayGame);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_LEAVE, OnRoleLeave);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_LEAVE_LIST, OnRoleLeaveList);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_MOVE, OnOtherRoleMove);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_MOVEEND, OnOtherRoleMoveEnd);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_CHANGEPOS, OnRolePos);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_TELESPORT, OnTelesport);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_MOVE_BY_DICT, OnOtherRoleMoveDir);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_SKILL_ATTACK, OnRoleStartSkill);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_SKILL_ATTACK2, OnLikedEffect);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_SKILL_BREAK, OnLikedEffectEnd);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_SKILL_IMPACT, OnRoleStartImpact);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_SKILL_DAMAGE, OnRoleStartDamage);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_SKILL_EFFECT, OnEffectStart);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_ROLESTATUSCMD, OnRoleStatus);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_AUTOFIGHT, OnAutoFight);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_FINDMONSTER, OnFindMonster);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_MODAUTODRINK, OnModAutoDrink);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_NPC_BUY, OnBuyYaoPin);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SYNC_TIME, OnTime);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_MONSTER_DEATH, OnMonsterDeath);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_NEW_EFFECT, OnAddEffect);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_RIGOR, OnBeHitState);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_SPR_FRAGILE, OnBeBigHitState);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.AddServerMsgListener((int)TCPGameCmds.CMD_OTHER_ROLE_INFO, OnAddNewOtherRole);
+					TeldeRia.Network.EventSystem.NetworkEventSystem.RegisterServerMsgType((int)TCPGameCmds.CMD_SPR_RELEASESKILL_MOVE);
 				}
 
 				/// <summary>
@@ -1053,7 +1053,7 @@ namespace TeldeRia
 					}
 					string buf = string.Empty;
 					buf = StringUtils.substitute("{0}:{1}", GameGlobal.Data.CurrentSession.RoleID, skillID);
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 2204));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_SKILL_BREAK));
 				}
 
 				/// <summary>
@@ -2092,7 +2092,7 @@ namespace TeldeRia
 					}
 					string buf = string.Empty;
 					buf = StringUtils.substitute("{0}:{1}:{2}:{3}:{4}:{5}", GameGlobal.Data.CurrentSession.RoleID, teleportID, toMapCode, toMapX, toMapY, toDiection);
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 133));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_MAPCHANGE));
 				}
 
 				public void SpriteMoveDir(TeldeRia.Util.NKPoint from, float angle, int action, int extAction)
@@ -2122,7 +2122,7 @@ namespace TeldeRia
 					WorldSystem.Instance.CtoSStartPlayGameIng = true;
 					string buf = string.Empty;
 					buf = StringUtils.substitute("{0}", GameGlobal.Data.CurrentSession.RoleID);
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 116));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_PLAY_GAME));
 				}
 
 				public void OnClickNPC(int mapCode, int roleID, int extensionID, int NpcDialogType = 0)
@@ -2141,7 +2141,7 @@ namespace TeldeRia
 						extensionID,
 						NpcDialogType
 					});
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 131));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_CLICKON));
 				}
 
 				public void StartAutoFight(int type, int flag)
@@ -2152,7 +2152,7 @@ namespace TeldeRia
 					}
 					string buf = string.Empty;
 					buf = StringUtils.substitute("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, type, flag);
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 192));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_AUTOFIGHT));
 				}
 
 				public void FindMonsterPos(int centerX, int centerY, int radius)
@@ -2169,7 +2169,7 @@ namespace TeldeRia
 						centerY,
 						radius
 					});
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 272));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_FINDMONSTER));
 				}
 
 				public void SpriteModAutoDrink(int autoLifeV, int autoMagicV)
@@ -2180,7 +2180,7 @@ namespace TeldeRia
 					}
 					string buf = string.Empty;
 					buf = StringUtils.substitute("{0}:{1}:{2}", GameGlobal.Data.CurrentSession.RoleID, autoLifeV, autoMagicV);
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 238));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_MODAUTODRINK));
 				}
 
 				public void OnModAutoDrink(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -2213,7 +2213,7 @@ namespace TeldeRia
 						goodNum,
 						saleType
 					});
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 138));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_NPC_BUY));
 				}
 
 				public void OnBuyYaoPin(TeldeRia.Network.EventSystem.NetworkEventArgs e)
@@ -2302,7 +2302,7 @@ namespace TeldeRia
 						MoveTime,
 						SkillID
 					});
-					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, 2616));
+					GameSystem.Instance.NetworkManager.TcpClient().SendData(TCPSendPacket.MakeTCPOutPacket(GameSystem.Instance.NetworkManager.TcpClient().OutPacketPool, buf, (int)TCPGameCmds.CMD_SPR_RELEASESKILL_MOVE));
 				}
 			}
 		}
