@@ -140,7 +140,7 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
 			currentTask = GameGlobal.Data.selectTargetTask;
 			if (currentTask != null)
 			{
-				// A class 14 task that can be accepted right away at this NPC is requested
+				// A SecretSociety task that can be accepted right away at this NPC is requested
 				// directly instead of opening the dialog.
 				if (currentTask.AcceptSoon > 0 && currentTask.TaskClass == (int)TaskClasses.SecretSociety && TaskManager.GetTaskState(currentTask) == TaskState.FeasibleTaskGiver && currentTask.DestNPC == taskNpcVector.targetID)
 				{
