@@ -476,7 +476,7 @@ using UnityEngine;
                 case 1:
                     HintMsgView.Hint(GameGlobal.GetLang("成功"));
                     //重刷棄有無鑽物品數量
-                    LogicEvnetSystem.Publish("SetLeftShow", "Smithy", 1, 4);
+                    LogicEvnetSystem.Publish("SetLeftShow", "Smithy", (int)smithyType.reproduce, (int)smithyReproduceType.NoDrillChange);
                     break;
             }
         }

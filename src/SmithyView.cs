@@ -428,7 +428,7 @@ public class SmithyView : BaseView
         // first item is not auto-selected, and LeftItemUpdated is published at the end instead.
         bool autoSelectFirst = true;
         this.filterType = 0;
-        if (this.pageType1 == 2 && this.pageType2 == 3)
+        if (this.pageType1 == (int)smithyType.strengthen && this.pageType2 == (int)smithyStrengthenType.strengthExchange)
         {
             autoSelectFirst = false;
             this.obj_equip.SetActive(true);
@@ -442,13 +442,13 @@ public class SmithyView : BaseView
                 this.filterType = 2;
             }
         }
-        else if (this.pageType1 == 3)
+        else if (this.pageType1 == (int)smithyType.merge)
         {
             this.bg_objEquip.SetActive(false);
             this.obj_equip.SetActive(false);
             this.filterType = 3;
         }
-        else if (this.pageType1 == 4)
+        else if (this.pageType1 == (int)smithyType.InlayGem)
         {
             this.bg_objEquip.SetActive(false);
             this.obj_equip.SetActive(false);
@@ -825,7 +825,7 @@ public class SmithyView : BaseView
             }
             // On page 2/3 targetGoodsD goes to the left icon. A chosen item other than
             // targetGoodsD (the last one found) or else targetGoodsE goes to the right icon.
-            if (this.targetGoodsD != null && this.pageType1 == 2 && this.pageType2 == 3)
+            if (this.targetGoodsD != null && this.pageType1 == (int)smithyType.strengthen && this.pageType2 == (int)smithyStrengthenType.strengthExchange)
             {
                 LogicEvnetSystem.Publish(LogicEventType.EVE_SmithyRefreshLeftIcon, new object[]
                 {
@@ -834,7 +834,7 @@ public class SmithyView : BaseView
                     this.targetGoodsD
                 });
             }
-            if (this.targetGoodsE != null && this.pageType1 == 2 && this.pageType2 == 3)
+            if (this.targetGoodsE != null && this.pageType1 == (int)smithyType.strengthen && this.pageType2 == (int)smithyStrengthenType.strengthExchange)
             {
                 for (int j = 0; j < this.choseItems.Count; j++)
                 {
@@ -1000,7 +1000,7 @@ public class SmithyView : BaseView
                 this.OnResetLeftRect(LogicEventType.OnSmithyViewLeftRectReset, null);
                 // The gem page has no subpages of its own, so it shows the unfiltered equipment
                 // list (4/0) from the top.
-                this.SetLeftShow(4, 0);
+                this.SetLeftShow((int)smithyType.InlayGem, 0);
                 break;
         }
     }
@@ -1015,7 +1015,7 @@ public class SmithyView : BaseView
         });
         // Page 5/0 doesn't change LastSmithyItem, so the reselection after a refresh still points
         // to the equipment item.
-        if (this.pageType1 == 5 && this.pageType2 == 0)
+        if (this.pageType1 == (int)smithyType.GemLevelUp && this.pageType2 == 0)
         {
             return;
         }
