@@ -222,9 +222,9 @@ public class MasterView : BaseView
 	public static void FindStudent()
 	{
 		GlobalMethod.PlayUISound("ui_3", "ui");
-		int num = GameGlobal.Data.masterData.SeverState;
+		int severState = GameGlobal.Data.masterData.SeverState;
 		MasterApprenticeNode masterApprenticeNode = null;
-		DataTableManager.Get<ConfigMasterApprentice>().MasterApprenticeXmlDic.TryGetValue(num, out masterApprenticeNode);
+		DataTableManager.Get<ConfigMasterApprentice>().MasterApprenticeXmlDic.TryGetValue(severState, out masterApprenticeNode);
 		if (masterApprenticeNode == null)
 		{
 			return;
@@ -246,8 +246,8 @@ public class MasterView : BaseView
 		}
 		// Graduated apprentices and current apprentices together must stay under TotalShoutuLimit.
 		// For example, 3 graduated plus 2 current against a limit of 5 blocks recruiting.
-		int num2 = (studentInfo != null) ? (GameGlobal.Data.masterData.intoWorldNum + studentInfo.Count) : GameGlobal.Data.masterData.intoWorldNum;
-		if (num2 >= masterApprenticeNode.TotalShoutuLimit)
+		int apprenticeTotal = (studentInfo != null) ? (GameGlobal.Data.masterData.intoWorldNum + studentInfo.Count) : GameGlobal.Data.masterData.intoWorldNum;
+		if (apprenticeTotal >= masterApprenticeNode.TotalShoutuLimit)
 		{
 			string text = string.Format(GameGlobal.GetLang("无法收徒，一个玩家只可出师{0}个徒弟"), masterApprenticeNode.TotalShoutuLimit);
 			HintMsgView.Hint(text);
@@ -260,31 +260,31 @@ public class MasterView : BaseView
 		if (backBreakLevelNode.OpenMaster < 0)
 		{
 			int limitlevel = backBreakLevelNode.Limitlevel;
-			int num3 = backBreakLevelNode.BreakID;
+			int breakId = backBreakLevelNode.BreakID;
 			// The scan is bounded by breakLevels.Count + 1 because BreakIDs are looked up as
 			// 1-based ids. If no stage qualifies, the last node fetched is reported.
-			while (num3 < DataTableManager.Get<ConfigBreakLevel>().breakLevels.Count + 1)
+			while (breakId < DataTableManager.Get<ConfigBreakLevel>().breakLevels.Count + 1)
 			{
-				backBreakLevelNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(num3);
+				backBreakLevelNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(breakId);
 				if (backBreakLevelNode.OpenMaster > 0)
 				{
 					break;
 				}
-				num3++;
+				breakId++;
 			}
 			int limitlevel2 = backBreakLevelNode.Limitlevel;
 			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，无法拜师/收徒（需要服务器解锁{1}封印)"), limitlevel, limitlevel2));
 			return;
 		}
-		int @int = PlayerInfo.GetInt(PlayerInfo.Type.Level);
-		int int2 = PlayerInfo.GetInt(PlayerInfo.Type.RebirthCount);
+		int level = PlayerInfo.GetInt(PlayerInfo.Type.Level);
+		int rebirthCount = PlayerInfo.GetInt(PlayerInfo.Type.RebirthCount);
 		// Effective level counts each rebirth as 100 levels. For example, level 45 with 2 rebirths
 		// gives 245, which is compared against the config minimum.
-		int num4 = @int + int2 * 100;
-		int num5 = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(num, MasterApprenticeType.AnApprenticeRank);
-		if (num4 < num5)
+		int effectiveLevel = level + rebirthCount * 100;
+		int minMasterLevel = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.AnApprenticeRank);
+		if (effectiveLevel < minMasterLevel)
 		{
-			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，等级不小于{1}才能当师傅"), backBreakLevelNode.Limitlevel, num5));
+			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，等级不小于{1}才能当师傅"), backBreakLevelNode.Limitlevel, minMasterLevel));
 			return;
 		}
 		if (GameGlobal.Data.roleData.prenticeReliveTime > 0L)
@@ -292,28 +292,28 @@ public class MasterView : BaseView
 			long correctLocalTimeTick = TimeManager.GetCorrectLocalTimeTick();
 			// Only a break time in the past is checked. A reliveTime later than the corrected
 			// local clock skips the cooldown test entirely.
-			long num6 = correctLocalTimeTick - GameGlobal.Data.roleData.prenticeReliveTime;
-			if (num6 > 0L)
+			long msSinceBreak = correctLocalTimeTick - GameGlobal.Data.roleData.prenticeReliveTime;
+			if (msSinceBreak > 0L)
 			{
 				// The cooldown config is a "a:b" string. Only the part after the colon, b in
-				// hours, is used here. A value without a colon makes array[1] throw
+				// hours, is used here. A value without a colon makes cooldownParts[1] throw
 				// IndexOutOfRangeException.
-				string[] array = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(num, MasterApprenticeType.MasterLiftCD)).Split(new char[]
+				string[] cooldownParts = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.MasterLiftCD)).Split(new char[]
 				{
 					':'
 				});
-				int num7 = 0;
-				if (array[1] != null)
+				int hoursLeft = 0;
+				if (cooldownParts[1] != null)
 				{
 					// Remaining hours = configured hours minus whole hours elapsed since the
 					// forced break (ticks are milliseconds). For example, 24 configured and 5h30m
 					// elapsed gives 24 - 5 = 19. Partial hours are truncated, so the hint can show
 					// one hour more than the exact remainder.
-					num7 = int.Parse(array[1]) - (int)(num6 / 1000L / 60L / 60L);
+					hoursLeft = int.Parse(cooldownParts[1]) - (int)(msSinceBreak / 1000L / 60L / 60L);
 				}
-				if (num7 > 0)
+				if (hoursLeft > 0)
 				{
-					HintMsgView.Hint(string.Format(GameGlobal.GetLang("由于您强制解除师徒关系，您将在{0}小时内无法收徒"), num7));
+					HintMsgView.Hint(string.Format(GameGlobal.GetLang("由于您强制解除师徒关系，您将在{0}小时内无法收徒"), hoursLeft));
 					return;
 				}
 			}
@@ -330,22 +330,22 @@ public class MasterView : BaseView
 			HintMsgView.Hint(GameGlobal.GetLang("已有师傅, 不能拜师"));
 			return;
 		}
-		int num = GameGlobal.Data.masterData.SeverState;
+		int severState = GameGlobal.Data.masterData.SeverState;
 		BreakLevelNode backBreakLevelNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(GameGlobal.Data.roleData.ServerSealID);
 		if (backBreakLevelNode.OpenMaster < 0)
 		{
 			int limitlevel = backBreakLevelNode.Limitlevel;
-			int num2 = backBreakLevelNode.BreakID;
-			while (num2 < DataTableManager.Get<ConfigBreakLevel>().breakLevels.Count + 1)
+			int breakId = backBreakLevelNode.BreakID;
+			while (breakId < DataTableManager.Get<ConfigBreakLevel>().breakLevels.Count + 1)
 			{
-				backBreakLevelNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(num2);
+				backBreakLevelNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(breakId);
 				// A null check here lets the scan pass over ids that have no node. FindStudent's
 				// copy of this loop has no such check.
 				if (backBreakLevelNode != null && backBreakLevelNode.OpenMaster > 0)
 				{
 					break;
 				}
-				num2++;
+				breakId++;
 			}
 			int limitlevel2 = backBreakLevelNode.Limitlevel;
 			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，无法拜师/收徒（需要服务器解锁{1}封印)"), limitlevel, limitlevel2));
@@ -353,40 +353,40 @@ public class MasterView : BaseView
 		}
 		// The level window for taking a mentor comes from the OpenMaster id of the unlocked stage,
 		// not from SeverState.
-		int num3 = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.MinimumLevel);
-		int num4 = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.MaximumLevel);
-		int @int = PlayerInfo.GetInt(PlayerInfo.Type.Level);
-		int int2 = PlayerInfo.GetInt(PlayerInfo.Type.RebirthCount);
-		int num5 = @int + int2 * 100;
-		// Both bounds are inclusive. Effective level must satisfy num3 <= level <= num4.
-		if (num5 < num3)
+		int minLevel = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.MinimumLevel);
+		int maxLevel = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.MaximumLevel);
+		int level = PlayerInfo.GetInt(PlayerInfo.Type.Level);
+		int rebirthCount = PlayerInfo.GetInt(PlayerInfo.Type.RebirthCount);
+		int effectiveLevel = level + rebirthCount * 100;
+		// Both bounds are inclusive. Effective level must satisfy minLevel <= level <= maxLevel.
+		if (effectiveLevel < minLevel)
 		{
-			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，等级小于等于{1}级才可拜师"), backBreakLevelNode.Limitlevel, num3));
+			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，等级小于等于{1}级才可拜师"), backBreakLevelNode.Limitlevel, minLevel));
 			return;
 		}
-		if (num5 > num4)
+		if (effectiveLevel > maxLevel)
 		{
-			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，等级不大于{1}才能拜师"), backBreakLevelNode.Limitlevel, num4));
+			HintMsgView.Hint(string.Format(GameGlobal.GetLang("当前服务器为{0}封印，等级不大于{1}才能拜师"), backBreakLevelNode.Limitlevel, maxLevel));
 			return;
 		}
 		if (GameGlobal.Data.roleData.masterReliveTime > 0L)
 		{
 			long correctLocalTimeTick = TimeManager.GetCorrectLocalTimeTick();
-			long num6 = correctLocalTimeTick - GameGlobal.Data.roleData.masterReliveTime;
-			if (num6 > 0L)
+			long msSinceBreak = correctLocalTimeTick - GameGlobal.Data.roleData.masterReliveTime;
+			if (msSinceBreak > 0L)
 			{
-				string[] array = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(num, MasterApprenticeType.ApprenticeLiftCD)).Split(new char[]
+				string[] cooldownParts = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.ApprenticeLiftCD)).Split(new char[]
 				{
 					':'
 				});
-				int num7 = 0;
-				if (array[1] != null)
+				int hoursLeft = 0;
+				if (cooldownParts[1] != null)
 				{
-					num7 = int.Parse(array[1]) - (int)(num6 / 1000L / 60L / 60L);
+					hoursLeft = int.Parse(cooldownParts[1]) - (int)(msSinceBreak / 1000L / 60L / 60L);
 				}
-				if (num7 > 0)
+				if (hoursLeft > 0)
 				{
-					HintMsgView.Hint(string.Format(GameGlobal.GetLang("由于您强制解除师徒关系，您将在{0}小时内无法拜师"), num7));
+					HintMsgView.Hint(string.Format(GameGlobal.GetLang("由于您强制解除师徒关系，您将在{0}小时内无法拜师"), hoursLeft));
 					return;
 				}
 			}
@@ -400,38 +400,38 @@ public class MasterView : BaseView
 		TeldeRia.Common.Data.MasterAndPrenticInforData masterInfo = MasterView.GetMasterInfo();
 		if (masterInfo != null)
 		{
-			int num = GameGlobal.Data.masterData.SeverState;
-			string[] array = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(num, MasterApprenticeType.ApprenticeLiftCD)).Split(new char[]
+			int severState = GameGlobal.Data.masterData.SeverState;
+			string[] cooldownParts = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.ApprenticeLiftCD)).Split(new char[]
 			{
 				':'
 			});
 			// A cooldown string without both parts aborts silently, before any dialog is shown.
-			if (array.Length < 2)
+			if (cooldownParts.Length < 2)
 			{
 				return;
 			}
 			// Time is compared in minutes. leaveTime is in minutes, and 0 means the partner is
-			// online (see isOnline below). array[0] is a day count, so 3 days becomes 4320
+			// online (see isOnline below). cooldownParts[0] is a day count, so 3 days becomes 4320
 			// minutes.
-			long num2 = TimeManager.GetCorrectLocalTimeTick() / 1000L / 60L - masterInfo.leaveTime;
+			long minutesOffline = TimeManager.GetCorrectLocalTimeTick() / 1000L / 60L - masterInfo.leaveTime;
 			string text;
-			// Breaking with a partner who has been offline longer than array[0] days gets a plain
-			// confirmation. Otherwise the dialog warns of the array[1]-hour cooldown that follows
+			// Breaking with a partner who has been offline longer than cooldownParts[0] days gets a plain
+			// confirmation. Otherwise the dialog warns of the cooldownParts[1]-hour cooldown that follows
 			// a forced break.
-			if (num2 > int.Parse(array[0]) * 24 * 60 && masterInfo.leaveTime != 0L)
+			if (minutesOffline > int.Parse(cooldownParts[0]) * 24 * 60 && masterInfo.leaveTime != 0L)
 			{
 				text = string.Format(GameGlobal.GetLang("确定解除与{0}的师徒关系吗？"), masterInfo.name);
 			}
 			else
 			{
-				text = string.Format(GameGlobal.GetLang("您将与{0}解除师徒关系，关系解除后，您将{1}小时内无法拜师，是否继续？"), masterInfo.name, int.Parse(array[1]));
+				text = string.Format(GameGlobal.GetLang("您将与{0}解除师徒关系，关系解除后，您将{1}小时内无法拜师，是否继续？"), masterInfo.name, int.Parse(cooldownParts[1]));
 			}
-			string[] array2 = new string[]
+			string[] buttonNames = new string[]
 			{
 				GameGlobal.GetLang("取消"),
 				GameGlobal.GetLang("确认")
 			};
-			HintMsgView.ShowMessageBox(GameGlobal.GetLang("师徒"), text, array2, delegate(int i)
+			HintMsgView.ShowMessageBox(GameGlobal.GetLang("师徒"), text, buttonNames, delegate(int i)
 			{
 				// The callback index follows the button array order: 1 is Cancel, 2 is Confirm.
 				// Any other value returns without a request.
@@ -461,31 +461,31 @@ public class MasterView : BaseView
 		TeldeRia.Common.Data.MasterAndPrenticInforData studentInfo = MasterView.GetStudentInfo(roleID);
 		if (studentInfo != null)
 		{
-			int num = GameGlobal.Data.masterData.SeverState;
-			string[] array = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(num, MasterApprenticeType.MasterLiftCD)).Split(new char[]
+			int severState = GameGlobal.Data.masterData.SeverState;
+			string[] cooldownParts = ((string)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.MasterLiftCD)).Split(new char[]
 			{
 				':'
 			});
-			if (array.Length < 2)
+			if (cooldownParts.Length < 2)
 			{
 				return;
 			}
-			long num2 = TimeManager.GetCorrectLocalTimeTick() / 1000L / 60L - studentInfo.leaveTime;
+			long minutesOffline = TimeManager.GetCorrectLocalTimeTick() / 1000L / 60L - studentInfo.leaveTime;
 			string text;
-			if (num2 > int.Parse(array[0]) * 24 * 60 && studentInfo.leaveTime != 0L)
+			if (minutesOffline > int.Parse(cooldownParts[0]) * 24 * 60 && studentInfo.leaveTime != 0L)
 			{
 				text = string.Format(GameGlobal.GetLang("确定解除与{0}的师徒关系吗？"), studentInfo.name);
 			}
 			else
 			{
-				text = string.Format(GameGlobal.GetLang("您将与{0}解除师徒关系，关系解除后，您将{1}小时内无法收徒，是否继续？"), studentInfo.name, int.Parse(array[1]));
+				text = string.Format(GameGlobal.GetLang("您将与{0}解除师徒关系，关系解除后，您将{1}小时内无法收徒，是否继续？"), studentInfo.name, int.Parse(cooldownParts[1]));
 			}
-			string[] array2 = new string[]
+			string[] buttonNames = new string[]
 			{
 				GameGlobal.GetLang("取消"),
 				GameGlobal.GetLang("确认")
 			};
-			HintMsgView.ShowMessageBox(GameGlobal.GetLang("师徒"), text, array2, delegate(int i)
+			HintMsgView.ShowMessageBox(GameGlobal.GetLang("师徒"), text, buttonNames, delegate(int i)
 			{
 				switch (i)
 				{
@@ -531,18 +531,18 @@ public class MasterView : BaseView
 		this.MasterTitle = base.transform.Find("MasterTitle");
 		this.MasterMessage = base.transform.Find("MasterMessage");
 		this.skeGraphic = base.transform.Find("Toggles").GetComponent<SkeletonGraphic>();
-		Text component = base.transform.Find("Title_Text").GetComponent<Text>();
-		component.text = GameGlobal.GetLang("师徒");
+		Text titleText = base.transform.Find("Title_Text").GetComponent<Text>();
+		titleText.text = GameGlobal.GetLang("师徒");
 		base.transform.Find("Btn_Close").gameObject.SetActive(false);
-		Text component2 = this.MasterSystem.Find("R/StudentTips").GetComponent<Text>();
+		Text studentTipsText = this.MasterSystem.Find("R/StudentTips").GetComponent<Text>();
 		// English text needs tighter line spacing to fit the tips box.
 		if (GameGlobal.currentLanguage == "English")
 		{
-			component2.lineSpacing = 0.7f;
+			studentTipsText.lineSpacing = 0.7f;
 		}
 		else
 		{
-			component2.lineSpacing = 1.3f;
+			studentTipsText.lineSpacing = 1.3f;
 		}
 		this.InitToggles();
 		this.SystemAwake();
@@ -632,9 +632,9 @@ public class MasterView : BaseView
 
 	private void InitToggles()
 	{
-		Toggle component = base.transform.Find("Toggles/Toggle (1)").GetComponent<Toggle>();
-		component.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[0]);
-		component.onValueChanged.AddListener(delegate(bool b)
+		Toggle toggle = base.transform.Find("Toggles/Toggle (1)").GetComponent<Toggle>();
+		toggle.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[0]);
+		toggle.onValueChanged.AddListener(delegate(bool b)
 		{
 			this.MasterSystem.gameObject.SetActive(b);
 			if (b)
@@ -646,10 +646,10 @@ public class MasterView : BaseView
 				GlobalMethod.PlayUISound("ui_4", "ui");
 			}
 		});
-		this.toggles.Add(component);
-		component = base.transform.Find("Toggles/Toggle (2)").GetComponent<Toggle>();
-		component.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[1]);
-		component.onValueChanged.AddListener(delegate(bool b)
+		this.toggles.Add(toggle);
+		toggle = base.transform.Find("Toggles/Toggle (2)").GetComponent<Toggle>();
+		toggle.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[1]);
+		toggle.onValueChanged.AddListener(delegate(bool b)
 		{
 			this.MasterShop.gameObject.SetActive(b);
 			if (b)
@@ -661,10 +661,10 @@ public class MasterView : BaseView
 				GlobalMethod.PlayUISound("ui_4", "ui");
 			}
 		});
-		this.toggles.Add(component);
-		component = base.transform.Find("Toggles/Toggle (3)").GetComponent<Toggle>();
-		component.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[2]);
-		component.onValueChanged.AddListener(delegate(bool b)
+		this.toggles.Add(toggle);
+		toggle = base.transform.Find("Toggles/Toggle (3)").GetComponent<Toggle>();
+		toggle.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[2]);
+		toggle.onValueChanged.AddListener(delegate(bool b)
 		{
 			this.MasterTitle.gameObject.SetActive(b);
 			if (MasterView.playSound)
@@ -672,10 +672,10 @@ public class MasterView : BaseView
 				GlobalMethod.PlayUISound("ui_4", "ui");
 			}
 		});
-		this.toggles.Add(component);
-		component = base.transform.Find("Toggles/Toggle (4)").GetComponent<Toggle>();
-		component.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[3]);
-		component.onValueChanged.AddListener(delegate(bool b)
+		this.toggles.Add(toggle);
+		toggle = base.transform.Find("Toggles/Toggle (4)").GetComponent<Toggle>();
+		toggle.transform.Find("Label").GetComponent<Text>().text = GameGlobal.GetLang(this.toggleNames[3]);
+		toggle.onValueChanged.AddListener(delegate(bool b)
 		{
 			this.MasterMessage.gameObject.SetActive(b);
 			if (b)
@@ -687,7 +687,7 @@ public class MasterView : BaseView
 				GlobalMethod.PlayUISound("ui_4", "ui");
 			}
 		});
-		this.toggles.Add(component);
+		this.toggles.Add(toggle);
 	}
 
 	private void MessageAwake()
@@ -733,12 +733,12 @@ public class MasterView : BaseView
 		this.msgList = UIUtility.AddChilds(this.msgCell, this.msgParent, count);
 		// Messages are written in reverse of the received order: the last entry in the list fills
 		// row 0.
-		int num = count - 1;
-		int num2 = 0;
-		while (num >= 0)
+		int newsIndex = count - 1;
+		int rowIndex = 0;
+		while (newsIndex >= 0)
 		{
-			int newsType = list[num].NewsType;
-			MasterPrenticNewsDataEx masterPrenticNewsDataEx = list[num];
+			int newsType = list[newsIndex].NewsType;
+			MasterPrenticNewsDataEx masterPrenticNewsDataEx = list[newsIndex];
 			string masterReliveTime = masterPrenticNewsDataEx.masterReliveTime;
 			// Timestamps must be exactly "yyyy-MM-dd HH:mm:ss". Any other format makes ParseExact
 			// throw FormatException and aborts the rest of the list.
@@ -775,20 +775,20 @@ public class MasterView : BaseView
 				text = string.Format(GameGlobal.GetLang("师徒感情提升，获得师徒值{0}点"), masterPrenticNewsDataEx.AwardMpValue);
 				break;
 			}
-			if (null != this.msgList[num2].transform.Find("Day"))
+			if (null != this.msgList[rowIndex].transform.Find("Day"))
 			{
-				this.msgList[num2].transform.Find("Day").GetComponent<Text>().text = dateTime.ToString("yyyy/MM/dd");
+				this.msgList[rowIndex].transform.Find("Day").GetComponent<Text>().text = dateTime.ToString("yyyy/MM/dd");
 			}
-			if (null != this.msgList[num2].transform.Find("Time"))
+			if (null != this.msgList[rowIndex].transform.Find("Time"))
 			{
-				this.msgList[num2].transform.Find("Time").GetComponent<Text>().text = dateTime.ToString("HH:mm:ss");
+				this.msgList[rowIndex].transform.Find("Time").GetComponent<Text>().text = dateTime.ToString("HH:mm:ss");
 			}
-			if (text != null && this.msgList[num2].transform.Find("Message"))
+			if (text != null && this.msgList[rowIndex].transform.Find("Message"))
 			{
-				this.msgList[num2].transform.Find("Message").GetComponent<Text>().text = GameGlobal.GetLang(text);
+				this.msgList[rowIndex].transform.Find("Message").GetComponent<Text>().text = GameGlobal.GetLang(text);
 			}
-			num--;
-			num2++;
+			newsIndex--;
+			rowIndex++;
 		}
 	}
 
@@ -886,11 +886,11 @@ public class MasterView : BaseView
 		// The number of cells equals the number of config rows. Cell names are their list index.
 		this.shopList = UIUtility.AddCells<MasterView_ShopCell>(this.shopCell, this.shopCellParent, this.shopContent, masterApprenticeShopXmlDic.Count, 2, 0);
 		this.shopCell.SetActive(false);
-		int num = 0;
+		int cellIndex = 0;
 		foreach (MasterApprenticeShopNode current in masterApprenticeShopXmlDic.Values)
 		{
-			this.shopList[num].name = num.ToString();
-			this.shopList[num].GetComponent<Button>().onClick.AddListener(delegate
+			this.shopList[cellIndex].name = cellIndex.ToString();
+			this.shopList[cellIndex].GetComponent<Button>().onClick.AddListener(delegate
 			{
 				if (MasterView.playSound)
 				{
@@ -900,17 +900,17 @@ public class MasterView : BaseView
 				// captured in the closure.
 				this.SelectShopCell = EventSystem.current.currentSelectedGameObject.GetComponent<MasterView_ShopCell>();
 			});
-			MasterView_ShopCell component = this.shopList[num].GetComponent<MasterView_ShopCell>();
-			if (component == null)
+			MasterView_ShopCell cell = this.shopList[cellIndex].GetComponent<MasterView_ShopCell>();
+			if (cell == null)
 			{
 				// A cell without MasterView_ShopCell stops configuration of that cell and all
 				// later ones, and skips the default selection.
 				return;
 			}
-			component.Config = current;
-			component.IsSelected = false;
-			component.taskUI.SetActive(false);
-			num++;
+			cell.Config = current;
+			cell.IsSelected = false;
+			cell.taskUI.SetActive(false);
+			cellIndex++;
 		}
 		// goodsID 0 selects the first cell. Otherwise the cell with the matching Node.ID is
 		// selected and its taskUI marker shown. If no cell matches, the selection is left
@@ -959,7 +959,7 @@ public class MasterView : BaseView
 		case 7:
 		case 30:
 		{
-			string[] array = this.SelectShopCell.config.BuyLimit.Split(new char[]
+			string[] buyLimits = this.SelectShopCell.config.BuyLimit.Split(new char[]
 			{
 				','
 			});
@@ -967,16 +967,16 @@ public class MasterView : BaseView
 			// BuyLimit is a comma list indexed by VIP level. Already-bought counts from LimitData
 			// are subtracted. For example, "5,8,10" at VIP 1 with 3 bought leaves 5. A VIP level
 			// beyond the list throws IndexOutOfRangeException.
-			int num = int.Parse(array[GameGlobal.Data.roleData.VIPLevel]);
-			int num2;
-			if (MasterView.LimitData.TryGetValue(goodsID, out num2))
+			int maxBuyCount = int.Parse(buyLimits[GameGlobal.Data.roleData.VIPLevel]);
+			int boughtCount;
+			if (MasterView.LimitData.TryGetValue(goodsID, out boughtCount))
 			{
-				num -= num2;
-				this.m_CurMaxNum = num;
+				maxBuyCount -= boughtCount;
+				this.m_CurMaxNum = maxBuyCount;
 			}
 			else
 			{
-				this.m_CurMaxNum = num;
+				this.m_CurMaxNum = maxBuyCount;
 			}
 			break;
 		}
@@ -1013,7 +1013,7 @@ public class MasterView : BaseView
 		this.SelectItemCount--;
 	}
 
-	private void UpdateBtnState(int num)
+	private void UpdateBtnState(int curNum)
 	{
 		int limitType = this.SelectShopCell.config.LimitType;
 		switch (limitType)
@@ -1025,21 +1025,21 @@ public class MasterView : BaseView
 		case 7:
 		case 30:
 		{
-			string[] array = this.SelectShopCell.config.BuyLimit.Split(new char[]
+			string[] buyLimits = this.SelectShopCell.config.BuyLimit.Split(new char[]
 			{
 				','
 			});
 			int goodsID = this.SelectShopCell.config.GoodsID;
-			int num2 = int.Parse(array[GameGlobal.Data.roleData.VIPLevel]);
-			int num3;
-			if (MasterView.LimitData.TryGetValue(goodsID, out num3))
+			int maxBuyCount = int.Parse(buyLimits[GameGlobal.Data.roleData.VIPLevel]);
+			int boughtCount;
+			if (MasterView.LimitData.TryGetValue(goodsID, out boughtCount))
 			{
-				num2 -= num3;
-				this.m_CurMaxNum = num2;
+				maxBuyCount -= boughtCount;
+				this.m_CurMaxNum = maxBuyCount;
 			}
 			else
 			{
-				this.m_CurMaxNum = num2;
+				this.m_CurMaxNum = maxBuyCount;
 			}
 			break;
 		}
@@ -1073,8 +1073,8 @@ public class MasterView : BaseView
 	{
 		// canBuy compares only total price with mentor points. Quota limits are checked by the
 		// server on purchase.
-		int num = this.SelectItemCount * this.SelectShopCell.Price;
-		int @int = PlayerInfo.GetInt(PlayerInfo.Type.MasterPoint);
+		int totalPrice = this.SelectItemCount * this.SelectShopCell.Price;
+		int masterPoints = PlayerInfo.GetInt(PlayerInfo.Type.MasterPoint);
 		this.shopName.text = GameGlobal.GetLang(this.SelectShopCell.Node.Title);
 		// The level requirement is shown only when UnLockLevel > 1. It is red when the role's
 		// level is below needLevel.
@@ -1089,14 +1089,13 @@ public class MasterView : BaseView
 		}
 		// Config descriptions store the escaped two-character sequences, which are turned into
 		// real line breaks here.
-		string text2 = GameGlobal.GetLang(this.SelectShopCell.Node.Description).Replace("\\r\\n", "\r\n");
-		this.shopDesc.text = text2;
+		this.shopDesc.text = GameGlobal.GetLang(this.SelectShopCell.Node.Description).Replace("\\r\\n", "\r\n");
 		this.shopCount.text = this.SelectItemCount.ToString();
-		this.shopPrice.text = GlobalMethod.ChangeNumColor(num);
-		int @int2 = PlayerInfo.GetInt(PlayerInfo.Type.MasterPoint);
+		this.shopPrice.text = GlobalMethod.ChangeNumColor(totalPrice);
+		int shownMasterPoints = PlayerInfo.GetInt(PlayerInfo.Type.MasterPoint);
 		this.shopXiangou.text = this.SelectShopCell.StrxianGou;
-		this.shopOwn.text = ((num <= @int) ? GlobalMethod.ChangeNumColor(@int2) : GlobalMethod.ChangeStrColor(@int2, "F77676FF"));
-		this.canBuy = (num <= @int);
+		this.shopOwn.text = ((totalPrice <= masterPoints) ? GlobalMethod.ChangeNumColor(shownMasterPoints) : GlobalMethod.ChangeStrColor(shownMasterPoints, "F77676FF"));
+		this.canBuy = (totalPrice <= masterPoints);
 		spriteLoaderExt.LoadSprite(this.rightGoodIcon, "goods", this.SelectShopCell.Node.IconCode, true, null, false);
 	}
 
@@ -1108,10 +1107,10 @@ public class MasterView : BaseView
 		}
 		for (int i = 0; i < this.shopList.Count; i++)
 		{
-			MasterView_ShopCell component = this.shopList[i].GetComponent<MasterView_ShopCell>();
-			if (component != null)
+			MasterView_ShopCell cell = this.shopList[i].GetComponent<MasterView_ShopCell>();
+			if (cell != null)
 			{
-				component.RefreshQuotaInfo();
+				cell.RefreshQuotaInfo();
 			}
 		}
 		if (this.SelectShopCell != null)
@@ -1126,9 +1125,9 @@ public class MasterView : BaseView
 	{
 		// fields[0] is the purchase result code: 0 means success. -1, -2, -3, -100 and -101 map to
 		// hints. Other codes are only logged.
-		int num = int.Parse(e.fields[0]);
+		int resultCode = int.Parse(e.fields[0]);
 		string text = string.Empty;
-		if (num == 0)
+		if (resultCode == 0)
 		{
 			GlobalMethod.PlayUISound("ui_9", "ui");
 		}
@@ -1136,7 +1135,7 @@ public class MasterView : BaseView
 		{
 			GlobalMethod.PlayUISound("error", "ui");
 		}
-		switch (num)
+		switch (resultCode)
 		{
 		case 0:
 			text = string.Empty;
@@ -1151,15 +1150,15 @@ public class MasterView : BaseView
 			text = "背包空间不足，请清理背包";
 			break;
 		default:
-			if (num == -101)
+			if (resultCode == -101)
 			{
 				text = "购买超出上限";
 			}
 			else
 			{
-				if (num != -100)
+				if (resultCode != -100)
 				{
-					NKDebugTool.LogError("ERR: " + num);
+					NKDebugTool.LogError("ERR: " + resultCode);
 					break;
 				}
 				text = "限购次数已用完";
@@ -1262,13 +1261,13 @@ public class MasterView : BaseView
 		}
 		this.MasterSystem.transform.Find("L/Parent").gameObject.SetActive(true);
 		this.MasterSystem.transform.Find("L/Null").gameObject.SetActive(false);
-		Transform transform = this.MasterSystem.transform.Find("L/Parent/IconPos");
-		GlobalMethod.GetRoleHead(transform.GetComponent<Image>().gameObject, data.profession, data.sex);
-		Button component = transform.GetComponent<Button>();
+		Transform iconPos = this.MasterSystem.transform.Find("L/Parent/IconPos");
+		GlobalMethod.GetRoleHead(iconPos.GetComponent<Image>().gameObject, data.profession, data.sex);
+		Button iconButton = iconPos.GetComponent<Button>();
 		// Listeners are removed before adding so that repeated refreshes do not stack click
 		// handlers.
-		component.onClick.RemoveAllListeners();
-		component.onClick.AddListener(delegate
+		iconButton.onClick.RemoveAllListeners();
+		iconButton.onClick.AddListener(delegate
 		{
 			if (MasterView.playSound)
 			{
@@ -1310,23 +1309,23 @@ public class MasterView : BaseView
 		int severState = GameGlobal.Data.masterData.SeverState;
 		if (severState > 0)
 		{
-			int num = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.TotalShoutuLimit);
+			int graduateLimit = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(severState, MasterApprenticeType.TotalShoutuLimit);
 			int intoWorldNum = GameGlobal.Data.masterData.intoWorldNum;
-			this.StudentAllNum.text = GameGlobal.GetLang("已出师徒弟数量") + string.Format(": {0}/{1}", intoWorldNum, num);
+			this.StudentAllNum.text = GameGlobal.GetLang("已出师徒弟数量") + string.Format(": {0}/{1}", intoWorldNum, graduateLimit);
 		}
 		else
 		{
 			this.StudentAllNum.text = string.Empty;
 		}
-		Transform transform = this.MasterSystem.transform.Find("R/Cells").transform;
-		GameObject gameObject = this.MasterSystem.transform.Find("R/Cell").gameObject;
+		Transform cellsParent = this.MasterSystem.transform.Find("R/Cells").transform;
+		GameObject cellTemplate = this.MasterSystem.transform.Find("R/Cell").gameObject;
 		// Five apprentice slots are created once, the first time the panel is refreshed. Later
 		// refreshes reuse them through systemDic.
-		if (transform.childCount == 0)
+		if (cellsParent.childCount == 0)
 		{
 			for (int i = 0; i < 5; i++)
 			{
-				GameObject obj = UnityEngine.Object.Instantiate<GameObject>(gameObject);
+				GameObject obj = UnityEngine.Object.Instantiate<GameObject>(cellTemplate);
 				if (null == obj)
 				{
 					NKDebugTool.LogError("创建失败");
@@ -1335,7 +1334,7 @@ public class MasterView : BaseView
 				{
 					obj.SetActive(true);
 					obj.name = i.ToString();
-					obj.transform.SetParent(transform);
+					obj.transform.SetParent(cellsParent);
 					obj.transform.localPosition = Vector3.zero;
 					obj.transform.localScale = Vector3.one;
 					this.systemDic[i] = obj.GetComponent<MasterViewSystemCell>();
@@ -1355,29 +1354,29 @@ public class MasterView : BaseView
 		}
 		this.RefreshSystemLeftPanel(null);
 		int j = 0;
-		int num2 = 0;
+		int slotIndex = 0;
 		// Members fill the five slots in order, but the mentor entry goes to the left panel.
-		// num2-- keeps the slot index still for that entry. Apprentices beyond the fifth are not
+		// slotIndex-- keeps the slot index still for that entry. Apprentices beyond the fifth are not
 		// shown, and unused slots get null data.
-		while (num2 < 5)
+		while (slotIndex < 5)
 		{
 			if (j >= masterData.member.Count)
 			{
-				this.systemDic[num2].Data = null;
+				this.systemDic[slotIndex].Data = null;
 			}
 			else
 			{
 				if (masterData.member[j].isMater == 1)
 				{
 					this.RefreshSystemLeftPanel(masterData.member[j]);
-					num2--;
+					slotIndex--;
 				}
 				else
 				{
-					this.systemDic[num2].Data = masterData.member[j];
+					this.systemDic[slotIndex].Data = masterData.member[j];
 				}
 			}
-			num2++;
+			slotIndex++;
 			j++;
 		}
 	}
@@ -1401,13 +1400,13 @@ public class MasterView : BaseView
 		NKDebugTool.LogWarning("CMD->Response_MasterFire");
 		// fields[1] holds the result: 1 means success and redraws the lists, -1 means failure.
 		// Other values are only logged.
-		int num = int.Parse(e.fields[1]);
+		int resultCode = int.Parse(e.fields[1]);
 		string text = string.Empty;
-		if (num != 1)
+		if (resultCode != 1)
 		{
-			if (num != -1)
+			if (resultCode != -1)
 			{
-				NKDebugTool.LogError("ERR: " + num);
+				NKDebugTool.LogError("ERR: " + resultCode);
 			}
 			else
 			{
@@ -1443,8 +1442,8 @@ public class MasterView : BaseView
 		}
 		else
 		{
-			int num = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.MaximumLevel);
-			result = string.Format(GameGlobal.GetLang("当前已解锁{0}封印，等级小于等于{1}级的玩家可拜师"), backBreakLevelNode.Limitlevel, num);
+			int maxLevel = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.MaximumLevel);
+			result = string.Format(GameGlobal.GetLang("当前已解锁{0}封印，等级小于等于{1}级的玩家可拜师"), backBreakLevelNode.Limitlevel, maxLevel);
 		}
 		return result;
 	}
@@ -1456,16 +1455,16 @@ public class MasterView : BaseView
 	private int firstOpenLevel(BreakLevelNode breakNode)
 	{
 		int result = 0;
-		int num = breakNode.BreakID;
+		int breakId = breakNode.BreakID;
 		while (true)
 		{
-			breakNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(num);
+			breakNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(breakId);
 			if (breakNode != null && breakNode.OpenMaster > 0)
 			{
 				result = breakNode.Limitlevel;
 				break;
 			}
-			num++;
+			breakId++;
 			if (breakNode == null)
 			{
 				return result;
@@ -1484,15 +1483,15 @@ public class MasterView : BaseView
 		{
 			breakNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(this.seal_ServerID);
 		}
-		int num = breakNode.BreakID;
+		int breakId = breakNode.BreakID;
 		while (true)
 		{
-			breakNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(num);
+			breakNode = DataTableManager.Get<ConfigBreakLevel>().GetBackBreakLevelNode(breakId);
 			if (breakNode != null && breakNode.OpenMaster > 0)
 			{
 				break;
 			}
-			num++;
+			breakId++;
 			if (breakNode == null || breakNode.OpenMaster >= 0)
 			{
 				return 1;
@@ -1508,14 +1507,14 @@ public class MasterView : BaseView
 		// OpenMaster 0 counts as closed here, unlike the < 0 checks in FindStudent and FindMaster.
 		if (backBreakLevelNode.OpenMaster <= 0)
 		{
-			int num = 0;
-			num = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(this.firstOpenMasterId(backBreakLevelNode), MasterApprenticeType.AnApprenticeRank);
-			result = string.Format(GameGlobal.GetLang("{0}封印未开放，无法收徒\n{1}将自动开放{0}封印\n{0}封印开放后，等级大于等于{2}级的玩家即可收徒"), this.firstOpenLevel(backBreakLevelNode), this.GetFirstOpenDate(), num);
+			int minMasterLevel = 0;
+			minMasterLevel = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(this.firstOpenMasterId(backBreakLevelNode), MasterApprenticeType.AnApprenticeRank);
+			result = string.Format(GameGlobal.GetLang("{0}封印未开放，无法收徒\n{1}将自动开放{0}封印\n{0}封印开放后，等级大于等于{2}级的玩家即可收徒"), this.firstOpenLevel(backBreakLevelNode), this.GetFirstOpenDate(), minMasterLevel);
 		}
 		else
 		{
-			int num2 = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.ApprenticeshipLevel);
-			result = string.Format(GameGlobal.GetLang("当前服务器已解锁{0}封印，徒弟达到{1}级将自动出师\n注：师傅与徒弟移动前往天庭，寻找NPC叶瞳进行拜师"), backBreakLevelNode.Limitlevel, num2);
+			int graduateLevel = (int)DataTableManager.Get<ConfigMasterApprenticeShop>().GetMasterApprenticeValueById(backBreakLevelNode.OpenMaster, MasterApprenticeType.ApprenticeshipLevel);
+			result = string.Format(GameGlobal.GetLang("当前服务器已解锁{0}封印，徒弟达到{1}级将自动出师\n注：师傅与徒弟移动前往天庭，寻找NPC叶瞳进行拜师"), backBreakLevelNode.Limitlevel, graduateLevel);
 		}
 		return result;
 	}
