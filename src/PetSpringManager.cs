@@ -171,52 +171,52 @@ public class PetSpringManager : MonoBehaviour
 			this.left_hour = canSpringValue % 86400 / 3600;
 			this.left_min = (canSpringValue % 86400 % 3600) / 60;
 			this.left_sec = canSpringValue % 86400 % 3600 % 60;
-			string text = this.left_hour.ToString();
+			string hourText = this.left_hour.ToString();
 			if (this.left_hour < 10)
 			{
-				text = "0" + this.left_hour.ToString();
+				hourText = "0" + this.left_hour.ToString();
 			}
-			string text2 = this.left_min.ToString();
+			string minText = this.left_min.ToString();
 			if (this.left_min < 10)
 			{
-				text2 = "0" + this.left_min.ToString();
+				minText = "0" + this.left_min.ToString();
 			}
-			string text3 = this.left_sec.ToString();
+			string secText = this.left_sec.ToString();
 			if (this.left_sec < 10)
 			{
-				text3 = "0" + this.left_sec.ToString();
+				secText = "0" + this.left_sec.ToString();
 			}
-			string text4 = string.Empty;
+			string timeText = string.Empty;
 			if (this.left_day >= 1)
 			{
-				text4 = this.left_day.ToString();
+				timeText = this.left_day.ToString();
 			}
 			if (this.left_day < 1)
 			{
-				text4 = string.Concat(new string[]
+				timeText = string.Concat(new string[]
 				{
-					text,
+					hourText,
 					":",
-					text2,
+					minText,
 					":",
-					text3
+					secText
 				});
 			}
 			else
 			{
-				text4 = string.Concat(new object[]
+				timeText = string.Concat(new object[]
 				{
 					this.left_day,
 					GameGlobal.GetLang("天"),
 					" ",
-					text,
+					hourText,
 					":",
-					text2,
+					minText,
 					":",
-					text3
+					secText
 				});
 			}
-			string str = GameGlobal.GetLang("当前宠物还有") + text4 + GameGlobal.GetLang("才可进行下一次繁育！");
+			string str = GameGlobal.GetLang("当前宠物还有") + timeText + GameGlobal.GetLang("才可进行下一次繁育！");
 			HintMsgView.Hint(str);
 		}
 	}
@@ -309,12 +309,12 @@ public class PetSpringManager : MonoBehaviour
 	/// </summary>
 	private void DragModel_Right(PointerEventData eventdata)
 	{
-		Vector2 vector = eventdata.position;
-		Vector2 vector2 = new Vector2(vector.x - this._dragStartPos.x, eventdata.position.y - this._dragStartPos.y);
+		Vector2 pointerPos = eventdata.position;
+		Vector2 dragDelta = new Vector2(pointerPos.x - this._dragStartPos.x, eventdata.position.y - this._dragStartPos.y);
 		// The start position moves forward on every event, so each rotation is incremental rather
 		// than relative to where the drag began.
 		this._dragStartPos = eventdata.position;
-		this.cuPetObj_Right.transform.localRotation = Quaternion.Euler(0f, -0.5f * vector2.x * 2f, 0f) * this.cuPetObj_Right.transform.localRotation;
+		this.cuPetObj_Right.transform.localRotation = Quaternion.Euler(0f, -0.5f * dragDelta.x * 2f, 0f) * this.cuPetObj_Right.transform.localRotation;
 	}
 
 	/// <summary>
@@ -342,10 +342,10 @@ public class PetSpringManager : MonoBehaviour
 	/// </summary>
 	private void DragModel_Left(PointerEventData eventdata)
 	{
-		Vector2 vector = eventdata.position;
-		Vector2 vector2 = new Vector2(vector.x - this._dragStartPos.x, eventdata.position.y - this._dragStartPos.y);
+		Vector2 pointerPos = eventdata.position;
+		Vector2 dragDelta = new Vector2(pointerPos.x - this._dragStartPos.x, eventdata.position.y - this._dragStartPos.y);
 		this._dragStartPos = eventdata.position;
-		this.cuPetObj_Left.transform.localRotation = Quaternion.Euler(0f, -0.5f * vector2.x * 2f, 0f) * this.cuPetObj_Left.transform.localRotation;
+		this.cuPetObj_Left.transform.localRotation = Quaternion.Euler(0f, -0.5f * dragDelta.x * 2f, 0f) * this.cuPetObj_Left.transform.localRotation;
 	}
 
 	private void DragModelBegin_Left(PointerEventData eventdata)
@@ -385,9 +385,9 @@ public class PetSpringManager : MonoBehaviour
 		this.SexIcon[positionIndex].LoadSprite("pet", PetManager.GetPetSexIconName(invitePet.gender), true);
 		// Growth and its type label are read from CurrentActionPet, not from invitePet. The
 		// callers pass CurrentActionPet's data, so the two match.
-		float num = (float)PetManager.CurrentActionPet.ClientPetData.growth;
-		string str = "(" + PetManager.GetCurrentPetGrownthType(PetManager.CurrentActionPet.ClientPetData.PetTemplateID, num, PetManager.CurrentActionPet.ClientPetData.stage) + ")";
-		this.FightValue[positionIndex].text = GameGlobal.GetLang("成长") + " " + num.ToString() + str;
+		float growth = (float)PetManager.CurrentActionPet.ClientPetData.growth;
+		string str = "(" + PetManager.GetCurrentPetGrownthType(PetManager.CurrentActionPet.ClientPetData.PetTemplateID, growth, PetManager.CurrentActionPet.ClientPetData.stage) + ")";
+		this.FightValue[positionIndex].text = GameGlobal.GetLang("成长") + " " + growth.ToString() + str;
 		if (positionIndex == 0)
 		{
 			GlobalMethod.SetCurrentPetStarStation(this.ZizhiStar0, invitePet.aptitude_lev);
@@ -445,35 +445,35 @@ public class PetSpringManager : MonoBehaviour
 		this.rightTipsPanel.gameObject.SetActive(false);
 		this.rightTipsPanel.transform.Find("rightTips").gameObject.SetActive(false);
 		this.rightPetPanel.gameObject.SetActive(true);
-		int num = 1;
-		this.PetEgg[num].gameObject.SetActive(false);
+		int partnerSlot = 1;
+		this.PetEgg[partnerSlot].gameObject.SetActive(false);
 		this.parternerData = parternerdata;
 		this.PetTrans[1] = base.transform.Find("rightpetpanel/DZ").transform;
-		this.createCurrentPet3DModle_Right(this.parternerData.model_id, num);
+		this.createCurrentPet3DModle_Right(this.parternerData.model_id, partnerSlot);
 		if (parternerdata.MythicalType == 1)
 		{
-			this.ShenshouIcon[num].gameObject.SetActive(false);
+			this.ShenshouIcon[partnerSlot].gameObject.SetActive(false);
 		}
 		else
 		{
-			this.ShenshouIcon[num].gameObject.SetActive(true);
+			this.ShenshouIcon[partnerSlot].gameObject.SetActive(true);
 		}
-		this.Name[num].text = GameGlobal.GetLang(this.parternerData.pet_name);
-		this.Level[num].text = "LV." + this.parternerData.pet_lev.ToString();
-		this.PinjieIcon[num].gameObject.SetActive(true);
-		this.PinjieIcon[num].LoadSprite("pet", PetManager.GetPetQualityIconName(this.parternerData.quality), true);
-		this.PinjiValue[num].text = PetManager.GetPetPinJieInfo(this.parternerData.stage);
-		this.SexIcon[num].gameObject.SetActive(true);
-		this.SexIcon[num].LoadSprite("pet", PetManager.GetPetSexIconName(this.parternerData.gender), true);
-		float num2 = (float)this.parternerData.growth;
-		string str = "(" + PetManager.GetCurrentPetGrownthType(this.parternerData.PetTemplateID, num2, this.parternerData.stage) + ")";
-		this.FightValue[num].text = GameGlobal.GetLang("成长") + " " + num2.ToString() + str;
+		this.Name[partnerSlot].text = GameGlobal.GetLang(this.parternerData.pet_name);
+		this.Level[partnerSlot].text = "LV." + this.parternerData.pet_lev.ToString();
+		this.PinjieIcon[partnerSlot].gameObject.SetActive(true);
+		this.PinjieIcon[partnerSlot].LoadSprite("pet", PetManager.GetPetQualityIconName(this.parternerData.quality), true);
+		this.PinjiValue[partnerSlot].text = PetManager.GetPetPinJieInfo(this.parternerData.stage);
+		this.SexIcon[partnerSlot].gameObject.SetActive(true);
+		this.SexIcon[partnerSlot].LoadSprite("pet", PetManager.GetPetSexIconName(this.parternerData.gender), true);
+		float growth = (float)this.parternerData.growth;
+		string str = "(" + PetManager.GetCurrentPetGrownthType(this.parternerData.PetTemplateID, growth, this.parternerData.stage) + ")";
+		this.FightValue[partnerSlot].text = GameGlobal.GetLang("成长") + " " + growth.ToString() + str;
 		GlobalMethod.SetCurrentPetStarStation(this.ZizhiStar1, this.parternerData.aptitude_lev);
-		this.LLZZValue[num].text = this.parternerData.strength_aptitude.ToString();
-		this.TLZZValue[num].text = this.parternerData.constitution_aptitude.ToString();
-		this.ZLZZValue[num].text = this.parternerData.intelligence_aptitude.ToString();
-		this.MJZZValue[num].text = this.parternerData.dexterity_aptitude.ToString();
-		this.ConfirmIcon[num].gameObject.SetActive(false);
+		this.LLZZValue[partnerSlot].text = this.parternerData.strength_aptitude.ToString();
+		this.TLZZValue[partnerSlot].text = this.parternerData.constitution_aptitude.ToString();
+		this.ZLZZValue[partnerSlot].text = this.parternerData.intelligence_aptitude.ToString();
+		this.MJZZValue[partnerSlot].text = this.parternerData.dexterity_aptitude.ToString();
+		this.ConfirmIcon[partnerSlot].gameObject.SetActive(false);
 		// needConfirmAction is false after setCurrentSpringPetsAllData, so a pairing that is
 		// already running never shows the confirm button here.
 		if (PetManager.CurrentActionPet != null && this.confirmActionActive && this.needConfirmAction)
@@ -669,20 +669,20 @@ public class PetSpringManager : MonoBehaviour
 			this.PetCaptainInviteStation = false;
 			this.NextSprintTips.gameObject.SetActive(false);
 			this.PetEgg[0].gameObject.SetActive(true);
-			Image component = this.PetEgg[0].GetComponent<Image>();
+			Image leftEggImage = this.PetEgg[0].GetComponent<Image>();
 			// Icons load only when eggList has entries at 0 and 1. Otherwise the egg buttons show
 			// their default image.
 			if (this.eggList != null && this.eggList[0] != null)
 			{
 				GoodNode goodsXmlNodeByID = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(this.eggList[0].GoodsID);
-				component.LoadSprite("goods", goodsXmlNodeByID.IconCode, true);
+				leftEggImage.LoadSprite("goods", goodsXmlNodeByID.IconCode, true);
 			}
 			this.PetEgg[1].gameObject.SetActive(true);
-			Image component2 = this.PetEgg[1].GetComponent<Image>();
+			Image rightEggImage = this.PetEgg[1].GetComponent<Image>();
 			if (this.eggList != null && this.eggList[1] != null)
 			{
 				GoodNode goodsXmlNodeByID2 = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(this.eggList[1].GoodsID);
-				component2.LoadSprite("goods", goodsXmlNodeByID2.IconCode, true);
+				rightEggImage.LoadSprite("goods", goodsXmlNodeByID2.IconCode, true);
 			}
 			this.springCountTimeStation = false;
 		}
@@ -706,52 +706,52 @@ public class PetSpringManager : MonoBehaviour
 		this.PetCaptainInviteStation = false;
 		this.springCountTimeStation = true;
 		this.NextSprintTips.gameObject.SetActive(true);
-		string text = this.left_hour.ToString();
+		string hourText = this.left_hour.ToString();
 		if (this.left_hour < 10)
 		{
-			text = "0" + this.left_hour.ToString();
+			hourText = "0" + this.left_hour.ToString();
 		}
-		string text2 = this.left_min.ToString();
+		string minText = this.left_min.ToString();
 		if (this.left_min < 10)
 		{
-			text2 = "0" + this.left_min.ToString();
+			minText = "0" + this.left_min.ToString();
 		}
-		string text3 = this.left_sec.ToString();
+		string secText = this.left_sec.ToString();
 		if (this.left_sec < 10)
 		{
-			text3 = "0" + this.left_sec.ToString();
+			secText = "0" + this.left_sec.ToString();
 		}
-		string text4 = string.Empty;
+		string timeText = string.Empty;
 		if (this.left_day >= 1)
 		{
-			text4 = this.left_day.ToString();
+			timeText = this.left_day.ToString();
 		}
 		if (this.left_day < 1)
 		{
-			text4 = string.Concat(new string[]
+			timeText = string.Concat(new string[]
 			{
-				text,
+				hourText,
 				":",
-				text2,
+				minText,
 				":",
-				text3
+				secText
 			});
 		}
 		else
 		{
-			text4 = string.Concat(new object[]
+			timeText = string.Concat(new object[]
 			{
 				this.left_day,
 				GameGlobal.GetLang("天"),
 				" ",
-				text,
+				hourText,
 				":",
-				text2,
+				minText,
 				":",
-				text3
+				secText
 			});
 		}
-		this.NextSprintTips.text = GameGlobal.GetLang("剩余繁育时间：") + text4;
+		this.NextSprintTips.text = GameGlobal.GetLang("剩余繁育时间：") + timeText;
 	}
 
 	/// <summary>
@@ -821,8 +821,8 @@ public class PetSpringManager : MonoBehaviour
 	private void updateCurrentRoleHuoliValue()
 	{
 		this.springCostVitalityValue = PetManager.CurrentActionPet.ClientPetData.MaxVitality;
-		float num = float.Parse(DataTableManager.Get<ConfigSystemParams>().Dict["PetBornEggNeedVitality"].Value);
-		this.springCostVitalityValue = Mathf.CeilToInt(springCostVitalityValue * num);
+		float costRate = float.Parse(DataTableManager.Get<ConfigSystemParams>().Dict["PetBornEggNeedVitality"].Value);
+		this.springCostVitalityValue = Mathf.CeilToInt(springCostVitalityValue * costRate);
 		this.CostTiliValue.text = this.springCostVitalityValue.ToString();
 		this.OwnTiliValue.text = PetManager.CurrentActionPet.ClientPetData.vitality.ToString();
 	}
