@@ -58,8 +58,7 @@ public class PetDramaView : MonoBehaviour
 			false,
 			UIType.MainUI
 		});
-		bool flag = WorldSystem.Instance.PetSelf != null && WorldSystem.Instance.PetSelf.GameObj != null;
-		if (flag)
+		if (WorldSystem.Instance.PetSelf != null && WorldSystem.Instance.PetSelf.GameObj != null)
 		{
 			WorldSystem.Instance.PetSelf.GameObj.SetActive(false);
 		}
@@ -81,17 +80,17 @@ public class PetDramaView : MonoBehaviour
 	/// </summary>
 	private void InitAnimationTask()
 	{
-		List<string> list = new List<string>();
-		list.Add("Stand");
-		list.Add("Attack03");
-		list.Add("Attack02");
-		List<float> list2 = new List<float>();
-		list2.Add(2f);
-		list2.Add(2.5f);
-		list2.Add(2f);
+		List<string> animationNames = new List<string>();
+		animationNames.Add("Stand");
+		animationNames.Add("Attack03");
+		animationNames.Add("Attack02");
+		List<float> durations = new List<float>();
+		durations.Add(2f);
+		durations.Add(2.5f);
+		durations.Add(2f);
 		this._animationTask = new PetAnimationTask();
 		this._animationTask.m_petAnimator = base.transform.gameObject.GetComponent<Animator>();
-		this._animationTask.SetAnimationList(list, list2);
+		this._animationTask.SetAnimationList(animationNames, durations);
 		this._animationTask.StartTask();
 	}
 
@@ -100,11 +99,11 @@ public class PetDramaView : MonoBehaviour
 	/// </summary>
 	private void InitRotationTask()
 	{
-		List<Quaternion> list = new List<Quaternion>();
-		List<float> list2 = new List<float>();
+		List<Quaternion> targetRotations = new List<Quaternion>();
+		List<float> durations = new List<float>();
 		this._rotationTask = new PetRotationTask();
 		this._rotationTask.m_petObj = base.transform.gameObject;
-		this._rotationTask.SetTargeList(list, list2);
+		this._rotationTask.SetTargeList(targetRotations, durations);
 		this._rotationTask.StartTask();
 	}
 
@@ -119,21 +118,19 @@ public class PetDramaView : MonoBehaviour
 		NKAssetBundleLoadMgr.Instance.OnRegistCallBack("specialeffect/pangding_xuexing.unity3d", delegate(NKAssetBundleLoadRequest obj)
 		{
 			NKPoolObject nkpoolObject = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", obj.m_path, obj.m_loadObj as GameObject, -1f, false, NKPoolObject.PoolHideType.disable);
-			GameObject gameObject = nkpoolObject.m_object;
-			bool flag = gameObject == null;
-			if (!flag)
+			GameObject effectObj = nkpoolObject.m_object;
+			if (effectObj != null)
 			{
-				gameObject.transform.SetParent(GameGlobal.MainCamera.transform);
-				gameObject.transform.localPosition = new Vector3(0f, -2.4f, 18f);
-				gameObject.transform.localScale = Vector3.one;
+				effectObj.transform.SetParent(GameGlobal.MainCamera.transform);
+				effectObj.transform.localPosition = new Vector3(0f, -2.4f, 18f);
+				effectObj.transform.localScale = Vector3.one;
 				// This is a raw quaternion, not Euler angles. Unity normalises it, so it is not a
 				// 180 degree turn.
-				gameObject.transform.localRotation = new Quaternion(0f, 180f, 0f, 1f);
-				gameObject.SetActive(false);
-				this._effectList[0] = gameObject;
+				effectObj.transform.localRotation = new Quaternion(0f, 180f, 0f, 1f);
+				effectObj.SetActive(false);
+				this._effectList[0] = effectObj;
 				this._loadedEffectNum++;
-				bool flag2 = this._loadedEffectNum == 3;
-				if (flag2)
+				if (this._loadedEffectNum == 3)
 				{
 					this.PostLoadEffect();
 				}
@@ -142,19 +139,17 @@ public class PetDramaView : MonoBehaviour
 		NKAssetBundleLoadMgr.Instance.OnRegistCallBack("specialeffect/pangding_xuli.unity3d", delegate(NKAssetBundleLoadRequest obj)
 		{
 			NKPoolObject nkpoolObject = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", obj.m_path, obj.m_loadObj as GameObject, -1f, false, NKPoolObject.PoolHideType.disable);
-			GameObject gameObject = nkpoolObject.m_object;
-			bool flag = gameObject == null;
-			if (!flag)
+			GameObject effectObj = nkpoolObject.m_object;
+			if (effectObj != null)
 			{
-				gameObject.transform.SetParent(base.transform);
-				gameObject.transform.localPosition = new Vector3(0f, 1f, 0f);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-				gameObject.SetActive(false);
-				this._effectList[1] = gameObject;
+				effectObj.transform.SetParent(base.transform);
+				effectObj.transform.localPosition = new Vector3(0f, 1f, 0f);
+				effectObj.transform.localScale = Vector3.one;
+				effectObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
+				effectObj.SetActive(false);
+				this._effectList[1] = effectObj;
 				this._loadedEffectNum++;
-				bool flag2 = this._loadedEffectNum == 3;
-				if (flag2)
+				if (this._loadedEffectNum == 3)
 				{
 					this.PostLoadEffect();
 				}
@@ -163,19 +158,17 @@ public class PetDramaView : MonoBehaviour
 		NKAssetBundleLoadMgr.Instance.OnRegistCallBack("specialeffect/pangding_shifang_1.unity3d", delegate(NKAssetBundleLoadRequest obj)
 		{
 			NKPoolObject nkpoolObject = TeldeRiaObjectPoolMgr.Instance.OnGetPoolObject("CommonObjPool", obj.m_path, obj.m_loadObj as GameObject, -1f, false, NKPoolObject.PoolHideType.disable);
-			GameObject gameObject = nkpoolObject.m_object;
-			bool flag = gameObject == null;
-			if (!flag)
+			GameObject effectObj = nkpoolObject.m_object;
+			if (effectObj != null)
 			{
-				gameObject.transform.SetParent(base.transform);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-				gameObject.SetActive(false);
-				this._effectList[2] = gameObject;
+				effectObj.transform.SetParent(base.transform);
+				effectObj.transform.localPosition = Vector3.zero;
+				effectObj.transform.localScale = Vector3.one;
+				effectObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
+				effectObj.SetActive(false);
+				this._effectList[2] = effectObj;
 				this._loadedEffectNum++;
-				bool flag2 = this._loadedEffectNum == 3;
-				if (flag2)
+				if (this._loadedEffectNum == 3)
 				{
 					this.PostLoadEffect();
 				}
@@ -192,47 +185,46 @@ public class PetDramaView : MonoBehaviour
 		string valueByName = DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetDramaPoints");
 		// If the value is empty, the pet stays at the origin and no monsters spawn. Any malformed
 		// number throws from float.Parse.
-		bool flag = valueByName != string.Empty;
-		if (flag)
+		if (valueByName != string.Empty)
 		{
-			string[] array = valueByName.Split(new char[]
+			string[] points = valueByName.Split(new char[]
 			{
 				'|'
 			});
-			string[] array2 = array[0].Split(new char[]
+			string[] coords = points[0].Split(new char[]
 			{
 				','
 			});
-			float x = float.Parse(array2[0]);
-			float z = float.Parse(array2[1]);
-			this._petDegreeY = float.Parse(array2[2]);
+			float x = float.Parse(coords[0]);
+			float z = float.Parse(coords[1]);
+			this._petDegreeY = float.Parse(coords[2]);
 			this._petPos = this.CalculatePos(x, z);
-			for (int i = 1; i < array.Length; i++)
+			for (int i = 1; i < points.Length; i++)
 			{
-				array2 = array[i].Split(new char[]
+				coords = points[i].Split(new char[]
 				{
 					','
 				});
-				float x2 = float.Parse(array2[0]);
-				float z2 = float.Parse(array2[1]);
-				this._monsterPosList.Add(this.CalculatePos(x2, z2));
-				this._monsterDegreeYList.Add(float.Parse(array2[2]));
+				float monsterX = float.Parse(coords[0]);
+				float monsterZ = float.Parse(coords[1]);
+				this._monsterPosList.Add(this.CalculatePos(monsterX, monsterZ));
+				this._monsterDegreeYList.Add(float.Parse(coords[2]));
 			}
 		}
 	}
 
 	private void PostLoadEffect()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(this._effectList[0]);
-		list.Add(this._effectList[1]);
-		list.Add(this._effectList[2]);
-		List<float> list2 = new List<float>();
-		list2.Add(2f);
-		list2.Add(2.5f);
-		list2.Add(2f);
+		List<GameObject> effects = new List<GameObject>();
+		effects.Add(this._effectList[0]);
+		effects.Add(this._effectList[1]);
+		effects.Add(this._effectList[2]);
+		List<float> durations = new List<float>();
+		durations.Add(2f);
+		durations.Add(2.5f);
+		durations.Add(2f);
 		this._effectTask = new PetEffectTask();
-		this._effectTask.SetEffectList(list, list2);
+		this._effectTask.SetEffectList(effects, durations);
 		this._effectTask.StartTask();
 	}
 
@@ -249,8 +241,7 @@ public class PetDramaView : MonoBehaviour
 	{
 		// Throws if the parameter is not an integer. An unknown monster ID means no monsters load.
 		int monsterID = int.Parse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetDramaMonsterID"));
-		bool flag = DataTableManager.Get<ConfigMonsters>().MonsterXmlNode.ContainsKey(monsterID);
-		if (flag)
+		if (DataTableManager.Get<ConfigMonsters>().MonsterXmlNode.ContainsKey(monsterID))
 		{
 			string path = string.Format("Monster/{0}", DataTableManager.Get<ConfigMonsters>().MonsterXmlNode[monsterID].ResName);
 			NKAssetBundleLoadMgr.Instance.OnRegistCallBack(path, delegate(NKAssetBundleLoadRequest obj)
@@ -266,13 +257,13 @@ public class PetDramaView : MonoBehaviour
 		for (int i = 0; i < this._monsterPosList.Count; i++)
 		{
 			// Spawns one monster per configured point, using the loaded prefab.
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._monsterObj);
-			gameObject.transform.localPosition = this._monsterPosList[i];
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localRotation = Quaternion.Euler(0f, this._monsterDegreeYList[i], 0f);
-			gameObject.layer = LayerMask.NameToLayer("Monster");
-			gameObject.SetActive(true);
-			this._monsterList.Add(gameObject);
+			GameObject monster = UnityEngine.Object.Instantiate<GameObject>(this._monsterObj);
+			monster.transform.localPosition = this._monsterPosList[i];
+			monster.transform.localScale = Vector3.one;
+			monster.transform.localRotation = Quaternion.Euler(0f, this._monsterDegreeYList[i], 0f);
+			monster.layer = LayerMask.NameToLayer("Monster");
+			monster.SetActive(true);
+			this._monsterList.Add(monster);
 		}
 	}
 
@@ -287,29 +278,24 @@ public class PetDramaView : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		bool flag = this._animationTask != null;
-		if (flag)
+		if (this._animationTask != null)
 		{
 			this._animationTask.Update();
 		}
-		bool flag2 = this._rotationTask != null;
-		if (flag2)
+		if (this._rotationTask != null)
 		{
 			this._rotationTask.Update();
 		}
-		bool flag3 = this._effectTask != null;
-		if (flag3)
+		if (this._effectTask != null)
 		{
 			this._effectTask.Update();
 		}
 		this._totalDuration += Time.deltaTime;
-		bool flag4 = _totalDuration >= 5.0 && !this._isMonsterDie;
-		if (flag4)
+		if (_totalDuration >= 5.0 && !this._isMonsterDie)
 		{
 			this.OnMonstersDie();
 		}
-		bool flag5 = _totalDuration >= 9.0;
-		if (flag5)
+		if (_totalDuration >= 9.0)
 		{
 			this.OnFinish();
 		}
@@ -343,8 +329,7 @@ public class PetDramaView : MonoBehaviour
 			true,
 			UIType.MainUI
 		});
-		bool flag = WorldSystem.Instance.PetSelf != null && WorldSystem.Instance.PetSelf.GameObj != null;
-		if (flag)
+		if (WorldSystem.Instance.PetSelf != null && WorldSystem.Instance.PetSelf.GameObj != null)
 		{
 			WorldSystem.Instance.PetSelf.GameObj.SetActive(true);
 		}
