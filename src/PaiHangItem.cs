@@ -57,9 +57,7 @@ public class PaiHangItem : MonoBehaviour
 	{
 		// If a child path is missing, the Find call returns null and the chained call throws.
 		// Awake then stops partway and later fields stay null.
-		bool flag = !(this != null) || !(base.gameObject != null) || !(base.transform != null);
-		bool flag2 = !flag;
-		if (flag2)
+		if (this != null && base.gameObject != null && base.transform != null)
 		{
 			this.Icons = new GameObject[3];
 			this.skeletonGraphics = new SkeletonGraphic[3];
@@ -102,8 +100,7 @@ public class PaiHangItem : MonoBehaviour
 	/// </summary>
 	private void PaihangItemSelected()
 	{
-		bool flag = this.paiHangBangView == null || GameGlobal.Data.roleData == null || this.curdata == null;
-		if (!flag)
+		if (!(this.paiHangBangView == null || GameGlobal.Data.roleData == null || this.curdata == null))
 		{
 			bool paihangPlaySound = PaiHangBangView.PaihangPlaySound;
 			if (paihangPlaySound)
@@ -112,15 +109,13 @@ public class PaiHangItem : MonoBehaviour
 			}
 			this.paiHangBangView.SelectItem(this);
 			this.ShowSelect(true);
-			bool flag2 = this.curdata != null && this.paiHangBangView.IsSelectGuid;
-			if (flag2)
+			if (this.curdata != null && this.paiHangBangView.IsSelectGuid)
 			{
 				this.paiHangBangView.isShowGuild(true, this);
 			}
 			else
 			{
-				bool flag3 = GameGlobal.Data.roleData.RoleID == this.curdata.RoleID;
-				if (!flag3)
+				if (GameGlobal.Data.roleData.RoleID != this.curdata.RoleID)
 				{
 					GameNetworkManager.Request_OtherRoleInfo(this.curdata.RoleID, 9);
 				}
@@ -140,8 +135,7 @@ public class PaiHangItem : MonoBehaviour
 	{
 		this.paiHangBangView = paiHangBangView;
 		this.RealIndex = realIndex;
-		bool flag = realIndex % 2 == 0;
-		if (flag)
+		if (realIndex % 2 == 0)
 		{
 			this.bgEven.gameObject.SetActive(true);
 			this.bgOdd.gameObject.SetActive(false);
@@ -164,8 +158,7 @@ public class PaiHangItem : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = this.delayedTime >= 0f;
-		if (flag)
+		if (this.delayedTime >= 0f)
 		{
 			this.delayedTime -= Time.deltaTime;
 		}
@@ -183,8 +176,7 @@ public class PaiHangItem : MonoBehaviour
 
 	public void ClickEvent()
 	{
-		bool flag = this.curdata != null;
-		if (flag)
+		if (this.curdata != null)
 		{
 			GameNetworkManager.Request_OtherRoleInfo(this.curdata.RoleID, 9);
 		}
@@ -198,8 +190,7 @@ public class PaiHangItem : MonoBehaviour
 	{
 		for (int i = 0; i < this.Icons.Length; i++)
 		{
-			bool flag = i == index;
-			if (flag)
+			if (i == index)
 			{
 				this.Icons[i].SetActive(true);
 			}
@@ -217,24 +208,21 @@ public class PaiHangItem : MonoBehaviour
 	public void RefurbishItem(RankData d, ToggleGroup parent, bool isSelectGuild, bool isPlayAnim, bool isShop = false)
 	{
 		this.curdata = d;
-		bool flag = d.rank == 1;
-		if (flag)
+		if (d.rank == 1)
 		{
 			this.setIcon(0, isPlayAnim);
 			this.paimingText.gameObject.SetActive(false);
 		}
 		else
 		{
-			bool flag2 = d.rank == 2;
-			if (flag2)
+			if (d.rank == 2)
 			{
 				this.setIcon(1, isPlayAnim);
 				this.paimingText.gameObject.SetActive(false);
 			}
 			else
 			{
-				bool flag3 = d.rank == 3;
-				if (flag3)
+				if (d.rank == 3)
 				{
 					this.setIcon(2, isPlayAnim);
 					this.paimingText.gameObject.SetActive(false);
@@ -248,43 +236,38 @@ public class PaiHangItem : MonoBehaviour
 		}
 		// Val3 is the divisor below, and zero is replaced with 1 to avoid a divide-by-zero. This
 		// also changes the shared RankData object.
-		bool flag4 = d.Val3 == 0;
-		if (flag4)
+		if (d.Val3 == 0)
 		{
 			d.Val3 = 1;
 		}
-		bool flag5 = isSelectGuild;
-		if (flag5)
+		if (isSelectGuild)
 		{
 			this.tihuanText.text = d.Val1.ToString();
 		}
 		else
 		{
-			bool flag6 = isShop;
-			if (flag6)
+			if (isShop)
 			{
 				// For example, Val1 = 350000000 and Val3 = 1 gives 3.5 followed by the localized 亿
 				// suffix. Integer division drops remainders, so 1050000000 shows as "10.5" and
 				// 100000000 shows as "1".
-				long num = d.Val1 / d.Val3;
-				bool flag7 = num >= 100000000L;
-				if (flag7)
+				long shownValue = d.Val1 / d.Val3;
+				if (shownValue >= 100000000L)
 				{
-					int num2 = (int)(num / 100000000L);
-					int num3 = (int)(num % 100000000L / 10000000L);
-					bool flag8 = num3 > 0;
-					if (flag8)
+					int hundredMillions = (int)(shownValue / 100000000L);
+					int tenMillions = (int)(shownValue % 100000000L / 10000000L);
+					if (tenMillions > 0)
 					{
-						this.tihuanText.text = num2.ToString() + "." + num3.ToString() + GameGlobal.GetLang("亿");
+						this.tihuanText.text = hundredMillions.ToString() + "." + tenMillions.ToString() + GameGlobal.GetLang("亿");
 					}
 					else
 					{
-						this.tihuanText.text = num2.ToString() + GameGlobal.GetLang("亿");
+						this.tihuanText.text = hundredMillions.ToString() + GameGlobal.GetLang("亿");
 					}
 				}
 				else
 				{
-					this.tihuanText.text = num.ToString();
+					this.tihuanText.text = shownValue.ToString();
 				}
 			}
 			else
@@ -303,18 +286,15 @@ public class PaiHangItem : MonoBehaviour
 		// This value is always overwritten by the branch below, which also passes Val2 through
 		// GetLang in guild mode.
 		this.banghuiText.text = (isSelectGuild ? d.Val2.ToString() : (string.IsNullOrEmpty(d.bhName) ? GameGlobal.GetLang("无") : GameGlobal.GetLang(d.bhName)));
-		bool flag9 = isSelectGuild;
-		if (flag9)
+		if (isSelectGuild)
 		{
 			this.banghuiText.text = GameGlobal.GetLang(d.Val2.ToString());
 		}
 		else
 		{
-			bool flag10 = isShop;
-			if (flag10)
+			if (isShop)
 			{
-				bool flag11 = string.IsNullOrEmpty(d.Str1);
-				if (flag11)
+				if (string.IsNullOrEmpty(d.Str1))
 				{
 					this.banghuiText.text = GameGlobal.GetLang("无");
 				}
@@ -325,8 +305,7 @@ public class PaiHangItem : MonoBehaviour
 			}
 			else
 			{
-				bool flag12 = string.IsNullOrEmpty(d.bhName);
-				if (flag12)
+				if (string.IsNullOrEmpty(d.bhName))
 				{
 					this.banghuiText.text = GameGlobal.GetLang("无");
 				}
