@@ -747,15 +747,15 @@ internal class PetSkillTranferView : GenPetSkillTranferView
         {
             set
             {
-                int num = (int) value;
-                // max is always equal to num for the non-negative values used here, so the one
-                // star at index num gets the fractional part. For example, 2.5 fills two stars
+                int fullStars = (int) value;
+                // max is always equal to fullStars for the non-negative values used here, so the one
+                // star at index fullStars gets the fractional part. For example, 2.5 fills two stars
                 // fully, fills the third to 0.5, and leaves the rest empty.
                 int max = Mathf.FloorToInt(value);
-                float surplus = value - num;
+                float surplus = value - fullStars;
                 for (int i = 0; i < images.Length; i++)
                 {
-                    if (i < num)
+                    if (i < fullStars)
                     {
                         images[i].fillAmount = 1;
                     }
@@ -956,16 +956,16 @@ internal class PetSkillTranferView : GenPetSkillTranferView
                 if (!hasModel)
                 {
                     List<int> tempSkills = this.rolePetData.ClientPetData.skills;
-                    int num = 0;
+                    int ownSkillCount = 0;
                     for (int i = 3; i < tempSkills.Count; i++)
                     {
                         if (tempSkills[i] >= 0)
                         {
-                            num++;
+                            ownSkillCount++;
                         }
                     }
 
-                    int num2 = 0;
+                    int otherSkillCount = 0;
                     if (otherPetInfoItem != null && otherPetInfoItem.rolePetData != null)
                     {
                         tempSkills = otherPetInfoItem.rolePetData.ClientPetData.skills;
@@ -973,7 +973,7 @@ internal class PetSkillTranferView : GenPetSkillTranferView
                         {
                             if (tempSkills[i] >= 0)
                             {
-                                num2++;
+                                otherSkillCount++;
                             }
                         }
                     }
@@ -983,7 +983,7 @@ internal class PetSkillTranferView : GenPetSkillTranferView
                     // In book 44999003 the target may lock as many skills as the source has more
                     // than it does. For example, 7 against 5 lets it lock 2. The result is
                     // negative when the target has more.
-                    this.maxSelectSkillNum = num - num2;
+                    this.maxSelectSkillNum = ownSkillCount - otherSkillCount;
                     this.minSelectSkillNum = 0;
                     // Listeners are cleared before they are added, so repeated refreshes do not
                     // stack the handlers.
@@ -1006,7 +1006,7 @@ internal class PetSkillTranferView : GenPetSkillTranferView
                             // Only the target side gets the lock button. It appears only when the
                             // source has more auto/passive skills and the target already has at
                             // least 5.
-                            if (num > num2 && num2 > 4)
+                            if (ownSkillCount > otherSkillCount && otherSkillCount > 4)
                             {
                                 this.startSelect.gameObject.SetActive(true);
                                 this.confirmSelect.gameObject.SetActive(false);
@@ -1642,17 +1642,17 @@ internal class PetSkillTranferView : GenPetSkillTranferView
         /// </summary>
         public int GetSkillGoodNum()
         {
-            int num = 0;
+            int stackCount = 0;
             List<GoodsData> temp = GameGlobal.Data.roleData.GoodsDataList;
             // This counts matching stacks, not the total quantity across them. FindAll returns an
             // empty list, never null, when nothing matches.
             List<GoodsData> result = temp.FindAll(item => item.GoodsID == PetGoodNode.ID);
             if (result != null)
             {
-                num = result.Count;
+                stackCount = result.Count;
             }
 
-            return num;
+            return stackCount;
         }
 
         bool getLock()
