@@ -44,10 +44,10 @@ public class MasterViewGift : UIFramework.BaseView
     private void Response_FromMasterInvite(NetworkEventArgs obj)
     {
         // fields[0] must parse as an int, otherwise int.Parse throws inside the network callback.
-        int flag = int.Parse(obj.fields[0]);
-        // Flags 13 and 1 end the cooldown early and close the view, the same way a finished
+        int resultCode = int.Parse(obj.fields[0]);
+        // Codes 13 and 1 end the cooldown early and close the view, the same way a finished
         // countdown does.
-        if (flag == 13 || flag == 1)
+        if (resultCode == 13 || resultCode == 1)
         {
             // Guards against a reply arriving before Awake has cached the buttons.
             if (null == btn1)
