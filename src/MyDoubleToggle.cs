@@ -570,23 +570,23 @@ public class MyDoubleToggle : MonoBehaviour
     {
         for (int i = 0; i < PlayerInfo.MyFriendGroupList.Count; i++)
         {
-            int num = 0;
+            int onlineCount = 0;
             if (PlayerInfo.MyFriendGroupList[i].friendDataList != null)
             {
                 for (int j = 0; j < PlayerInfo.MyFriendGroupList[i].friendDataList.Count; j++)
                 {
                     if (PlayerInfo.MyFriendGroupList[i].friendDataList[j].OnlineState == 1)
                     {
-                        num++;
+                        onlineCount++;
                     }
                 }
                 mainGroupDic[PlayerInfo.MyFriendGroupList[i].GroupingID].Find("Num").GetComponent<Text>().text =
-                    num + "/" + PlayerInfo.MyFriendGroupList[i].friendDataList.Count;
+                    onlineCount + "/" + PlayerInfo.MyFriendGroupList[i].friendDataList.Count;
             }
             else
             {
                 mainGroupDic[PlayerInfo.MyFriendGroupList[i].GroupingID].Find("Num").GetComponent<Text>().text =
-                   num + "/" + 0;
+                   onlineCount + "/" + 0;
             }
         }
     }
