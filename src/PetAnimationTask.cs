@@ -39,21 +39,16 @@ public class PetAnimationTask
 
 	public void Update()
 	{
-		bool flag = this.m_petAnimator == null;
-		if (!flag)
+		if (this.m_petAnimator != null)
 		{
-			bool flag2 = this._animationNameList.Count == 0;
-			if (!flag2)
+			if (this._animationNameList.Count != 0)
 			{
-				bool flag3 = !this._isTaskStart;
-				if (!flag3)
+				if (this._isTaskStart)
 				{
 					this._curDuration += Time.deltaTime;
-					bool flag4 = this._curDuration >= this._durationList[this._curIndex];
-					if (flag4)
+					if (this._curDuration >= this._durationList[this._curIndex])
 					{
-						bool flag5 = this._curIndex + 1 >= this._animationNameList.Count;
-						if (flag5)
+						if (this._curIndex + 1 >= this._animationNameList.Count)
 						{
 							this._isTaskStart = false;
 							this.m_petAnimator.Play("Stand");
@@ -64,8 +59,7 @@ public class PetAnimationTask
 							this.m_petAnimator.Play(this._animationNameList[this._curIndex]);
 							this._curDuration = 0f;
 							// A negative duration holds that animation and stops the sequence.
-							bool flag6 = this._durationList[this._curIndex] < 0f;
-							if (flag6)
+							if (this._durationList[this._curIndex] < 0f)
 							{
 								this._isTaskStart = false;
 							}

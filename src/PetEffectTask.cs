@@ -34,22 +34,17 @@ public class PetEffectTask
 
 	public void Update()
 	{
-		bool flag = this._effectList == null;
-		if (!flag)
+		if (this._effectList != null)
 		{
-			bool flag2 = !this._isTaskStart;
-			if (!flag2)
+			if (this._isTaskStart)
 			{
-				bool flag3 = this._effectList.Count == 0;
-				if (!flag3)
+				if (this._effectList.Count != 0)
 				{
 					this._curDuration += Time.deltaTime;
-					bool flag4 = this._curDuration >= this._durationList[this._curIndex];
-					if (flag4)
+					if (this._curDuration >= this._durationList[this._curIndex])
 					{
 						this._effectList[this._curIndex].gameObject.SetActive(false);
-						bool flag5 = this._curIndex + 1 < this._effectList.Count;
-						if (flag5)
+						if (this._curIndex + 1 < this._effectList.Count)
 						{
 							this._curIndex++;
 							this._effectList[this._curIndex].SetActive(true);

@@ -26,8 +26,7 @@ public class PetRotationTask
 		this._isTaskStart = true;
 		this._curIndex = 0;
 		this._curDuration = 0f;
-		bool flag = this._rotationTargetList.Count > 0;
-		if (flag)
+		if (this._rotationTargetList.Count > 0)
 		{
 			// This is the step per second, worked out by dividing by the duration. Update scales
 			// it by deltaTime each frame. A zero duration gives infinite or NaN values.
@@ -46,24 +45,19 @@ public class PetRotationTask
 
 	public void Update()
 	{
-		bool flag = this.m_petObj == null;
-		if (!flag)
+		if (this.m_petObj != null)
 		{
-			bool flag2 = this._rotationTargetList.Count == 0;
-			if (!flag2)
+			if (this._rotationTargetList.Count != 0)
 			{
-				bool flag3 = !this._isTaskStart;
-				if (!flag3)
+				if (this._isTaskStart)
 				{
 					this._curDuration += Time.deltaTime;
 					// The added delta is applied before the duration check, so the final frame of
 					// each segment still adds one more step.
 					this.m_petObj.transform.rotation = new Quaternion(this.m_petObj.transform.rotation.x + this._rotPerSecond.x * Time.deltaTime, this.m_petObj.transform.rotation.y + this._rotPerSecond.y * Time.deltaTime, this.m_petObj.transform.rotation.z + this._rotPerSecond.z * Time.deltaTime, 1f);
-					bool flag4 = this._curDuration >= this._durationList[this._curIndex];
-					if (flag4)
+					if (this._curDuration >= this._durationList[this._curIndex])
 					{
-						bool flag5 = this._curIndex + 1 >= this._rotationTargetList.Count;
-						if (flag5)
+						if (this._curIndex + 1 >= this._rotationTargetList.Count)
 						{
 							this._isTaskStart = false;
 						}
