@@ -79,23 +79,23 @@ public class NKSporeGC : MonoBehaviour
 
 	public void AddLookAtCamera(object obj)
 	{
-		GameObject obj1 = obj as GameObject;
-		obj1.transform.TryGetComponent<LookAtMainCamera>(true);
+		GameObject go = obj as GameObject;
+		go.transform.TryGetComponent<LookAtMainCamera>(true);
 	}
 
 	public void AddEffectOrder(object obj)
 	{
-		GameObject obj1 = obj as GameObject;
-		if (obj1 != null)
+		GameObject go = obj as GameObject;
+		if (go != null)
 		{
-			UIEffectOrder order = obj1.GetComponent<UIEffectOrder>();
+			UIEffectOrder order = go.GetComponent<UIEffectOrder>();
 			if (order != null)
 			{
 				order.Refresh();
 			}
 			else
 			{
-				obj1.AddComponent<UIEffectOrder>();
+				go.AddComponent<UIEffectOrder>();
 			}
 		}
 	}
@@ -111,12 +111,12 @@ public class NKSporeGC : MonoBehaviour
 
 		targetShakeTime = time + 6000L;
 
-		GameObject obj1 = obj as GameObject;
-		if(null != obj1)
+		GameObject go = obj as GameObject;
+		if(null != go)
 		{
 			// Only colliders within a 3-unit radius of the given object are checked; matches are
 			// chosen by name substring, not tag.
-			Collider[] objList = Physics.OverlapSphere(obj1.transform.position, 3.0f);
+			Collider[] objList = Physics.OverlapSphere(go.transform.position, 3.0f);
 			if(null != objList && objList.Length>0)
 			{
 				for(int i = 0; i < objList.Length; i++)
@@ -134,17 +134,17 @@ public class NKSporeGC : MonoBehaviour
 
 	public void DestroyRoleInfoDisplay(object obj)
 	{
-		GameObject obj1 = obj as GameObject;
-		if(null != obj1)
+		GameObject go = obj as GameObject;
+		if(null != go)
 		{
 			// Tags outside these four leave the RoleInfoDisplay in place.
-			switch (obj1.tag)
+			switch (go.tag)
 			{
 				case "Leader":
 				case "LeaderPet":
 				case "OtherPet":
 				case "Other":
-					RoleInfoDisplay info_display = obj1.GetComponent<RoleInfoDisplay>();
+					RoleInfoDisplay info_display = go.GetComponent<RoleInfoDisplay>();
 					if(info_display)
 					{					
 						Destroy(info_display);
