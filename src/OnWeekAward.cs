@@ -81,8 +81,8 @@ public class OnWeekAward : MonoBehaviour
                 // dic_Award keys are 0-based, so configured day N uses key N-1.
                 SetGoodInfo(goods, WeekAwardList[i] - 1);
 
-                int num = WeekAwardList[i];
-                string goodInfo = dic_Award[num - 1];
+                int awardDay = WeekAwardList[i];
+                string goodInfo = dic_Award[awardDay - 1];
                 string[] goodsstr = goodInfo.Split('|');
                 int awardCount = goodsstr.Length;
                 awardButton.gameObject.SetActive(true);
@@ -190,20 +190,19 @@ public class OnWeekAward : MonoBehaviour
             return;
         }
         int[] weekArray = GameGlobal.Data.roleData.LoginReward;
-        List<int> array = new List<int>();
-        array.AddRange(weekArray);
-        for (int i = 0; i < array.Count; i++)
+        List<int> loginRewards = new List<int>();
+        loginRewards.AddRange(weekArray);
+        for (int i = 0; i < loginRewards.Count; i++)
         {
-            int id = array[i] / 10;
+            int id = loginRewards[i] / 10;
             // Sets the claimed flag on every entry for that day, keeping the day part. Example: 50
             // becomes 51.
             if (id == dayIndex)
             {
-                array[i] = dayIndex * 10 + 1;
+                loginRewards[i] = dayIndex * 10 + 1;
             }
         }
-        int[] arry1 = array.ToArray();
-        GameGlobal.Data.roleData.LoginReward = arry1;
+        GameGlobal.Data.roleData.LoginReward = loginRewards.ToArray();
         GameNetworkManager.SpriteGetWeekAward(dayIndex);
         // Local data is updated and the animation plays before the server confirms.
         HintMsgView.GetAwardAnimation(goodsInfo);
