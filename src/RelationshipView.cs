@@ -397,12 +397,12 @@ public class RelationshipView : UIFramework.BaseView
     /// </summary>
     private void InitMasterApprenticeAryUI(List<RelationshipRoleData> dataAry, GameObject[] objAry)
     {
-        int num = dataAry.Count;
+        int dataCount = dataAry.Count;
         // The loop iterates over slots rather than data, so every slot is either filled or
         // cleared. Entries beyond objAry.Length are dropped.
         for (int i = 0; i < objAry.Length; i++)
         {
-            if( i < num)
+            if( i < dataCount)
             {
                 setHeadInfo(objAry[i], dataAry[i]);
                 objAry[i].GetComponent<Button>().interactable = true;
@@ -424,10 +424,10 @@ public class RelationshipView : UIFramework.BaseView
     /// </summary>
     private void InitswornBrotherAryUI(List<RelationshipRoleData> dataAry, GameObject[] objAry)
     {
-        int num = dataAry.Count;
+        int dataCount = dataAry.Count;
         // When there are no sworn siblings, only the first slot shows the add prompt and the rest
         // show the placeholder.
-        if (num == 0)
+        if (dataCount == 0)
         {
             for (int i = 0; i < objAry.Length; i ++)
             {
@@ -445,7 +445,7 @@ public class RelationshipView : UIFramework.BaseView
         {
             for (int i = 0; i < objAry.Length; i++)
             {
-                if (i < num)
+                if (i < dataCount)
                 {
                     setHeadInfo(objAry[i], dataAry[i]);
                     objAry[i].GetComponent<Button>().interactable = true;
@@ -467,13 +467,13 @@ public class RelationshipView : UIFramework.BaseView
     /// </summary>
     private void InitApprenticeAryUI(List<RelationshipRoleData> dataAry, GameObject[] objAry)
     {
-        int num = dataAry.Count;
+        int dataCount = dataAry.Count;
         // Filled slots come first. The slot directly after the last student shows the add prompt
-        // for one's own page. When all five slots are filled, i never equals num and no add prompt
+        // for one's own page. When all five slots are filled, i never equals dataCount and no add prompt
         // appears.
         for (int i = 0; i < objAry.Length; i++)
         {
-            if(i < num)
+            if(i < dataCount)
             {
                 objAry[i].transform.Find("RelationState").gameObject.SetActive(true);
                 string relationStateStr = GameGlobal.GetLang(ApprenticeName[i + 1]);
@@ -493,7 +493,7 @@ public class RelationshipView : UIFramework.BaseView
                     setHeadNull(objAry[i]);
                 }
             }
-            else if (i == num)
+            else if (i == dataCount)
             {
                 if (isMyRelationShip)
                 {
