@@ -1305,13 +1305,13 @@ public class NKUpdateGame : MonoBehaviour
             int length = 2048;
             int startIndex = 0;
             int dataLength = data.Length;
-            bool flag = true;
-            while (flag)
+            bool moreChunks = true;
+            while (moreChunks)
             {
                 if ((dataLength - startIndex) < length)
                 {
                     length = dataLength - startIndex;
-                    flag = false;
+                    moreChunks = false;
                 }
                 fs.Write(data, startIndex, length);
                 startIndex += length;
