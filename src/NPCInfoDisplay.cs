@@ -335,25 +335,25 @@ public class NPCInfoDisplay : MonoBehaviour
 			uIFollowTarget.pixelOffetPercentage = 0.07f;
 			BubbleNameObj.transform.SetAsLastSibling();
 			showTalkBubbleTime = 0f;
-			int num = 0;
+			int hiddenLength = 0;
 			// Goods-link markup adds 70 characters that are not shown, so they are left out of the
 			// length check below.
 			if (content.IndexOf("href=GoodsShow") > -1)
 			{
-				num = 70;
+				hiddenLength = 70;
 			}
 			else
 			{
-				int num2 = content.IndexOf("#translation#");
-				if (num2 > -1)
+				int markerIndex = content.IndexOf("#translation#");
+				if (markerIndex > -1)
 				{
 					// 13 is the length of "#translation#", so only the text after the marker is
 					// kept.
-					content = content.Substring(num2 + 13);
+					content = content.Substring(markerIndex + 13);
 				}
 			}
 			// Text longer than 50 characters turns on the layout element so the bubble wraps.
-			if (content.Length - num > 50)
+			if (content.Length - hiddenLength > 50)
 			{
 				bubbleNameLayoutElement.enabled = true;
 			}
@@ -408,8 +408,8 @@ public class NPCInfoDisplay : MonoBehaviour
 		uIFollowTarget.pixelOffetPercentage = 0.07f;
 		BubbleNameObj.transform.SetAsLastSibling();
 		showTalkBubbleTime = 0f;
-		int num = 0;
-		if (bubbleStr.Length - num > 50)
+		int hiddenLength = 0;
+		if (bubbleStr.Length - hiddenLength > 50)
 		{
 			bubbleNameLayoutElement.enabled = true;
 		}
