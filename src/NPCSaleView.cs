@@ -829,7 +829,7 @@ public class NPCSaleView : BaseView
         string describ = GameGlobal.GetLang(goodNode.Description);
 
         // Categories that show a type line plus an occupation tag before the description.
-        bool flag = goodNode.Categoriy == 11
+        bool showTypeLine = goodNode.Categoriy == 11
                  || goodNode.Categoriy == 0
                  || goodNode.Categoriy == 1
                  || goodNode.Categoriy == 2
@@ -845,7 +845,7 @@ public class NPCSaleView : BaseView
                         || goodNode.Categoriy == 182
                         ||goodNode.Categoriy == 50;//称号类型
 
-        if (flag)
+        if (showTypeLine)
         {
             explain = explain + GameGlobal.GetLang("类型") + "\t" + GameGlobal.GetLang(DataTableManager.Get<ConfigGoodsTypeinto>().GetGoodsTypeintoByCategoriy(goodNode.Categoriy).goodsname);
             // ToOccupation -1 means usable by all. Any other value indexes OccupationNames, so it
