@@ -398,22 +398,22 @@ public class OtherRolePetView : BaseView
         }
         List<int> skills = this._currentShowPetData.skills;
         // Slots without a skill keep the value 0 and are still refreshed with 0.
-        int[] array = new int[this._skillItems.Length];
+        int[] skillIds = new int[this._skillItems.Length];
         if (skills != null)
         {
             // The loop starts at 1, so skills[0] is never shown; skills[1] goes into slot 0. For
             // example, skills {a, b, c} with 2 slots gives slots {b, c}.
             for (int i = 1; i < skills.Count; i++)
             {
-                if (i - 1 < array.Length)
+                if (i - 1 < skillIds.Length)
                 {
-                    array[i - 1] = skills[i];
+                    skillIds[i - 1] = skills[i];
                 }
             }
         }
-        for (int j = 0; j < array.Length; j++)
+        for (int j = 0; j < skillIds.Length; j++)
         {
-            this._skillItems[j].RefurbishItem(array[j], delegate (SkillItem item)
+            this._skillItems[j].RefurbishItem(skillIds[j], delegate (SkillItem item)
             {
                 this.ShowSkillTips(item);
             }, this._currentShowPetData);
