@@ -377,8 +377,7 @@ public class OwnSkillItem : IskillItem
 				this.index = index;
 				// getLock must run before LannchstageStr is read, because it is what sets
 				// Lannchstage for this index.
-				bool flag = getLock();
-				isLockicon = !flag;
+				isLockicon = !getLock();
 				if (isLockicon)
 				{
 						LockStage = LannchstageStr;
@@ -425,8 +424,7 @@ public class OwnSkillItem : IskillItem
 		{
 				SkillBuff = 0;
 				SkillBonus = 0;
-				bool flag = getLock();
-				isLockicon = !flag;
+				isLockicon = !getLock();
 				if (isLockicon)
 				{
 
