@@ -335,17 +335,17 @@ public class PKProtectView : BaseView
     /// Clamps the input to the range PKMinLevel to PKMaxLevel. For example, with a minimum of 30,
     /// an entry of 10 becomes 30.
     /// </summary>
-    private void SetValueChange(int num)
+    private void SetValueChange(int protectLevel)
     {
-        if (num < PKModeManager.Instance.PKMinLevel)
+        if (protectLevel < PKModeManager.Instance.PKMinLevel)
         {
-            num = PKModeManager.Instance.PKMinLevel;
+            protectLevel = PKModeManager.Instance.PKMinLevel;
         }
-        else if (num > PKModeManager.Instance.PKMaxLevel)
+        else if (protectLevel > PKModeManager.Instance.PKMaxLevel)
         {
-            num = PKModeManager.Instance.PKMaxLevel;
+            protectLevel = PKModeManager.Instance.PKMaxLevel;
         }
-        LevelProtect = num;
+        LevelProtect = protectLevel;
     }
 
     private void ChangeClick()
