@@ -261,18 +261,18 @@ public class PetSkillStudy : PetSkillVeiw
         /// </summary>
         public int GetSkillGoodNum(int skillID)
         {
-            int num = 0;
+            int goodsCount = 0;
             if (GameGlobal.Data.roleData.GoodsDataList != null)
             {
                 List<GoodsData> goodsDatas = GameGlobal.Data.roleData.GoodsDataList;
                 List<GoodsData> tmpList = goodsDatas.FindAll(item => { return item.GoodsID == skillID; });
                 for (int j = 0; j < tmpList.Count; j++)
                 {
-                    num += tmpList[j].GCount;
+                    goodsCount += tmpList[j].GCount;
                 }
             }
 
-            return num;
+            return goodsCount;
 
 
         }
@@ -1303,7 +1303,7 @@ public class PetSkillStudy : PetSkillVeiw
 
     int getLock()
     {
-        int num = 0;
+        int openCount = 0;
 
         // This counts how many of the six PetFunc values 9 to 14 are open.
         for (int i = 9; i < 15; i++)
@@ -1314,11 +1314,11 @@ public class PetSkillStudy : PetSkillVeiw
 
             if (open)
             {
-                num++;
+                openCount++;
             }
         }
 
-        return num;
+        return openCount;
     }
 
     void getStudy()
