@@ -830,24 +830,24 @@ public class RoleCreatorView : BaseView
     /// <summary>
     /// Overwrites the position and rotation of every keyframe and leaves frameTime untouched.
     /// </summary>
-    private void initCameraData(CameraAnimData[] kill1, Vector3 cameraPos, Vector3 cameraRot)
+    private void initCameraData(CameraAnimData[] cameraData, Vector3 cameraPos, Vector3 cameraRot)
     {
-        for (int i = 0; i < kill1.Length; i++)
+        for (int i = 0; i < cameraData.Length; i++)
         {
-            kill1[i].cameraPos = cameraPos;
-            kill1[i].cameraRot = cameraRot;
+            cameraData[i].cameraPos = cameraPos;
+            cameraData[i].cameraRot = cameraRot;
         }
     }
 
     /// <summary>
     /// Creates a fresh array where only cameraPos is set, so rotations and times are zero.
     /// </summary>
-    private void initCameraData(out CameraAnimData[] kill1, int length, Vector3 vector3)
+    private void initCameraData(out CameraAnimData[] cameraData, int length, Vector3 cameraPos)
     {
-        kill1 = new CameraAnimData[length];
+        cameraData = new CameraAnimData[length];
         for (int i = 0; i < length; i++)
         {
-            kill1[i].cameraPos = vector3;
+            cameraData[i].cameraPos = cameraPos;
         }
     }
 
