@@ -33,8 +33,8 @@ public class OnWeekAwardView : Welfare
         // A null login reward list hides the page outright.
         if (GameGlobal.Data.roleData.LoginReward != null)
         {
-            int num = ReturnWeekAwardDay();
-            isHide = num >= 7;
+            int claimedDays = ReturnWeekAwardDay();
+            isHide = claimedDays >= 7;
         }
         else
         {
@@ -49,15 +49,15 @@ public class OnWeekAwardView : Welfare
     /// </summary>
     public static int ReturnWeekAwardDay()
     {
-        int num = 0;
+        int claimedDays = 0;
         foreach (int id in GameGlobal.Data.roleData.LoginReward)
         {
             int Day = id % 10;
             if (Day == 1)
             {
-                num++;
+                claimedDays++;
             }
         }
-        return num;
+        return claimedDays;
     }
 }
