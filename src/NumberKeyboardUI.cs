@@ -59,8 +59,8 @@ public class NumberKeyboardUI : MonoBehaviour
         isfirstOpen = true;
         for (int i = 0; i < 9; i++)
         {
-            int num = i + 1;
-            Button btn = transform.Find(string.Format("group_vertical/group_2/number_panel/Button_{0}", num)).GetComponent<Button>();
+            int digit = i + 1;
+            Button btn = transform.Find(string.Format("group_vertical/group_2/number_panel/Button_{0}", digit)).GetComponent<Button>();
             btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() =>
             {
@@ -71,13 +71,13 @@ public class NumberKeyboardUI : MonoBehaviour
                     // the appended digit makes at most 10, e.g. "123456789" plus 5 gives
                     // "1234567895". After that, digits are ignored.
                     if (lab_value.text.Length < 10)
-                        lab_value.text = (long.Parse((int.Parse(lab_value.text).ToString() + num).ToString())).ToString();
+                        lab_value.text = (long.Parse((int.Parse(lab_value.text).ToString() + digit).ToString())).ToString();
                     else
                         lab_value.text = (long.Parse(lab_value.text)).ToString();
                 }
                 else
                 {
-                    lab_value.text = (long.Parse(num.ToString())).ToString();
+                    lab_value.text = (long.Parse(digit.ToString())).ToString();
                     isfirstOpen = false;
                 }
 
