@@ -705,10 +705,10 @@ public class MonsterFaceUI : MonoBehaviour
                     else
                     {
                         // The NPC icon setting has the form bundle/asset and must contain a slash,
-                        // otherwise array[1] throws.
-                        string[] array = npcInfo.m_NPCInfoNode.Icon.Split('/');
-                        string bundleName = array[0];
-                        string assetName = array[1];
+                        // otherwise iconParts[1] throws.
+                        string[] iconParts = npcInfo.m_NPCInfoNode.Icon.Split('/');
+                        string bundleName = iconParts[0];
+                        string assetName = iconParts[1];
                         MeltaZoLoadAysnMgr.Instance.OnLoadSprite(monsterIcon, bundleName, assetName);
                     }
                 }
