@@ -118,13 +118,13 @@ public class RechargePanelItem : MonoBehaviour{
         if(newValue >= itemData.costNum) {
             tempValue = itemData.costNum;
         }
-        string num = string.Empty;
+        string amountText = string.Empty;
         if (tempValue % rate == 0) {
-            num = (tempValue / rate).ToString();
+            amountText = (tempValue / rate).ToString();
         } else {
-            num = string.Format("{0}.{1}", tempValue / rate,  (tempValue % rate).ToString().PadLeft((rate - 1).ToString().Length, '0'));
+            amountText = string.Format("{0}.{1}", tempValue / rate,  (tempValue % rate).ToString().PadLeft((rate - 1).ToString().Length, '0'));
         }
-        TxtDiamond.text = GameGlobal.GetLang(string.Format("{0}{1}", itemData.CurrencySymbol, num));
+        TxtDiamond.text = GameGlobal.GetLang(string.Format("{0}{1}", itemData.CurrencySymbol, amountText));
         TxtBtn.text = text;
         BtnReward.interactable = startType != 2;
         SetImageGray(ImgBtn, startType == 2);
