@@ -167,11 +167,11 @@ public class MasterViewList : UIFramework.BaseView
     /// </summary>
     public static void Response_BaiShi(NetworkEventArgs e)
     {
-        int flag = 0;
+        int resultCode = 0;
         int roleID = 0;
         try
         {
-            flag = int.Parse(e.fields[1]);
+            resultCode = int.Parse(e.fields[1]);
             roleID = int.Parse(e.fields[2]);
         }
         catch (System.Exception ex)
@@ -181,7 +181,7 @@ public class MasterViewList : UIFramework.BaseView
         }
 
         string tip = string.Empty;
-        switch (flag)
+        switch (resultCode)
         {
         case 1:
         {
@@ -204,7 +204,7 @@ public class MasterViewList : UIFramework.BaseView
             tip = "拜师失败";
             break;
         default:
-            NKDebugTool.LogError("ERR: " + flag);
+            NKDebugTool.LogError("ERR: " + resultCode);
             break;
         }
 
