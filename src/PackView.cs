@@ -3364,8 +3364,7 @@ public class PackView : BaseView
                 string maxattack = PlayerInfo.GetStr(PlayerInfo.Type.mMaxAttack);
                 go.name = ((int)type).ToString();
                 go.transform.GetComponent<Text>().text = PlayerInfo.GetStrName(PlayerInfo.Type.mAttack) + ":";
-                string str0 = maxattack;
-                go.transform.Find("Text").GetComponent<Text>().text = string.Format("{0}～{1}", minattack, str0);
+                go.transform.Find("Text").GetComponent<Text>().text = string.Format("{0}～{1}", minattack, maxattack);
                 go.GetComponent<Button>().onClick.RemoveAllListeners();
                 go.GetComponent<Button>().onClick.AddListener(() =>
                 {
