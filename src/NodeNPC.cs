@@ -84,8 +84,8 @@ public class NPCInfoNode
             {
                 continue;
             }
-            string[] str1 = str[i].Split('|');
-            Talk2Dic[int.Parse(str1[0])] = str1[1];
+            string[] talkParts = str[i].Split('|');
+            Talk2Dic[int.Parse(talkParts[0])] = talkParts[1];
             // The raw entry is also kept in Talk2DicList; SetTask2Dic rebuilds Talk2Dic from this
             // list, since the dictionary itself is NonSerialized.
             Talk2DicList.Add(str[i]);
