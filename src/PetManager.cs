@@ -125,12 +125,12 @@ public static class PetManager
         if (PetManager.PetSkillopenEffect != null)
             return;
         float.TryParse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetSkilllevelEffect"), out PetManager.PetSkilllevelEffect);
-        string[] array = DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetSkillopenEffect").Split(',');
-        int len = array.Length;
+        string[] effectValues = DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetSkillopenEffect").Split(',');
+        int len = effectValues.Length;
         PetManager.PetSkillopenEffect = new float[len];
         for(int i = 0; i < len; i++)
         {
-            float.TryParse(array[i], out PetManager.PetSkillopenEffect[i]);
+            float.TryParse(effectValues[i], out PetManager.PetSkillopenEffect[i]);
         }
     }
 
