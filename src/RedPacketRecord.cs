@@ -81,10 +81,10 @@ public class RedPacketRecord : BaseView
             ob.transform.localPosition = Vector3.zero;
             ob.gameObject.SetActive(true);
             ob.transform.Find("lab_name").GetComponent<Text>().text = data.redList[i].name;
-            Text num = ob.transform.Find("lab_time").GetComponent<Text>();
+            Text timeLabel = ob.transform.Find("lab_time").GetComponent<Text>();
             // sec is taken as seconds since the Unix epoch (UTC) and shown in local time.
             DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(data.redList[i].sec).ToLocalTime();
-            num.text = dt.ToString("yyyy-MM-dd HH:mm:ss");
+            timeLabel.text = dt.ToString("yyyy-MM-dd HH:mm:ss");
             ob.transform.Find("lab_cost").GetComponent<Text>().text = data.redList[i].num.ToString();
             All_obj.Add(ob);
         }
