@@ -150,11 +150,11 @@ public class NKMvActor : MonoBehaviour
     {
         if (null != action)
         {
-            string obj = loader.ResName;
+            string resName = loader.ResName;
             string[] name = loader.ResName.Split('.');
             if (name.Length > 1)
             {
-                obj = name[0];
+                resName = name[0];
             }
             // The model must carry this object's name for _checkSetActor and NKMvAction to find it
             // as a child.
