@@ -218,8 +218,8 @@ public class NPCInfoDisplay : MonoBehaviour
 			return;
 		}
 		NGUIChildObject = DisplayPool.Instance.GetNPCDisplay(SpeechBubbleManager.single.npcInfoParentTrans);
-		Text component = NGUIChildObject.transform.Find("Label_FunctionName").GetComponent<Text>();
-		LanguagesManager.Instance.SetText(component, NpcFunctionStr);
+		Text functionNameText = NGUIChildObject.transform.Find("Label_FunctionName").GetComponent<Text>();
+		LanguagesManager.Instance.SetText(functionNameText, NpcFunctionStr);
 		UIFollowTarget uIFollowTarget = NGUIChildObject.GetComponent<UIFollowTarget>();
 		if (uIFollowTarget == null)
 		{
@@ -237,18 +237,18 @@ public class NPCInfoDisplay : MonoBehaviour
 		uIFollowTarget.isNpc = true;
 		NPCName = NGUIChildObject.transform.Find("Label_NPCName").gameObject.GetComponent<Text>();
 		LanguagesManager.Instance.SetText(NPCName, NPCNameStr);
-		component.gameObject.SetActive(NpcFunctionStr != string.Empty);
+		functionNameText.gameObject.SetActive(NpcFunctionStr != string.Empty);
 		NPCName.gameObject.SetActive(NPCNameStr != string.Empty);
 		if (NpcFunctionStr != string.Empty)
 		{
 			// An IsCanClick of -1 keeps the Text objects active but disables their rendering.
 			if (npcinfo != null && npcinfo.m_NPCInfoNode != null && npcinfo.m_NPCInfoNode.IsCanClick == -1)
 			{
-				component.enabled = false;
+				functionNameText.enabled = false;
 			}
 			else
 			{
-				component.enabled = true;
+				functionNameText.enabled = true;
 			}
 		}
 		if (NPCNameStr != string.Empty)
@@ -264,7 +264,7 @@ public class NPCInfoDisplay : MonoBehaviour
 		}
 		// The labels stay hidden for 0.1 s before they are shown, and the task icon is applied
 		// after that delay.
-		StartCoroutine(delayShow(component.gameObject, NpcFunctionStr != string.Empty));
+		StartCoroutine(delayShow(functionNameText.gameObject, NpcFunctionStr != string.Empty));
 	}
 
 	/// <summary>
@@ -384,20 +384,20 @@ public class NPCInfoDisplay : MonoBehaviour
 		string bubbleStr = (string)req.m_sysUser;
 		float lastTime = (float)req.m_sysUser2;
 		int chattypeindex = (int)req.m_sysUser3;
-		GameObject gameObject = null;
+		GameObject bubbleObj = null;
 		if (UIManager.Instance.useAB)
 		{
-			gameObject = (req.m_loadObj as GameObject);
+			bubbleObj = (req.m_loadObj as GameObject);
 		}
 		else
 		{
 			GameObject original = req.m_loadObj as GameObject;
 			ResourceSystem.AddLoadedPrefabs(req.m_path, req.m_loadObj);
-			gameObject = UnityEngine.Object.Instantiate(original);
+			bubbleObj = UnityEngine.Object.Instantiate(original);
 		}
-		BubbleNameObj = gameObject;
-		BubbleNameText = gameObject.transform.Find("BubbleName/Text").gameObject.GetComponent<Text>();
-		bubbleNameLayoutElement = gameObject.transform.Find("BubbleName/Text").gameObject.GetComponent<LayoutElement>();
+		BubbleNameObj = bubbleObj;
+		BubbleNameText = bubbleObj.transform.Find("BubbleName/Text").gameObject.GetComponent<Text>();
+		bubbleNameLayoutElement = bubbleObj.transform.Find("BubbleName/Text").gameObject.GetComponent<LayoutElement>();
 		BubbleNameObj.transform.parent = SpeechBubbleManager.single.bubbleParentTrans;
 		UIFollowTarget uIFollowTarget = BubbleNameObj.GetComponent<UIFollowTarget>();
 		if (uIFollowTarget == null)
