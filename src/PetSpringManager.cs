@@ -512,10 +512,10 @@ public class PetSpringManager : MonoBehaviour
 				{
 					this.confirmActionActive = false;
 					text.text = "<color=#F77676FF>" + cdStr + GameGlobal.GetLang("后可再次繁育") + "</color>";
-					GameObject gameObject = this.bottomPanel.transform.Find("confirm_btn").gameObject;
-					if (gameObject != null)
+					GameObject confirmBtn = this.bottomPanel.transform.Find("confirm_btn").gameObject;
+					if (confirmBtn != null)
 					{
-						gameObject.SetActive(true);
+						confirmBtn.SetActive(true);
 					}
 				}
 			}
