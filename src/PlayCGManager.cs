@@ -37,13 +37,13 @@ public class PlayCGManager : MonoBehaviour
 
     public void StopCG()
     {
-        GameObject gameObject = GameObject.Find("PlayCG");
-        if (gameObject != null)
+        GameObject playCGObj = GameObject.Find("PlayCG");
+        if (playCGObj != null)
         {
-            gameObject.GetComponent<VideoPlayer>().Pause();
-            gameObject.GetComponent<VideoPlayer>().enabled = false;
-            gameObject.GetComponent<AudioSource>().Pause();
-            gameObject.GetComponent<AudioSource>().enabled = false;
+            playCGObj.GetComponent<VideoPlayer>().Pause();
+            playCGObj.GetComponent<VideoPlayer>().enabled = false;
+            playCGObj.GetComponent<AudioSource>().Pause();
+            playCGObj.GetComponent<AudioSource>().enabled = false;
         }
     }
 
