@@ -664,12 +664,12 @@ public class RoleInfoView : UIFramework.BaseView
             case PlayerInfo.Type.mAttack:
                 {
                     go = simpleAtkCell;
-                    string value = PlayerInfo.GetStr(PlayerInfo.Type.mMinAttack);
-                    string value2 = PlayerInfo.GetStr(PlayerInfo.Type.mMaxAttack);
+                    string minAttack = PlayerInfo.GetStr(PlayerInfo.Type.mMinAttack);
+                    string maxAttack = PlayerInfo.GetStr(PlayerInfo.Type.mMaxAttack);
 
                     go.name = ((int)type).ToString();
                     go.transform.GetComponent<Text>().text = PlayerInfo.GetStrName(PlayerInfo.Type.mAttack) + ":";
-                    go.transform.Find("Text").GetComponent<Text>().text = string.Format("<color=#E7EBF6FF>{0}~</color><color=#E7EBF6FF>{1}</color>", value, value2);
+                    go.transform.Find("Text").GetComponent<Text>().text = string.Format("<color=#E7EBF6FF>{0}~</color><color=#E7EBF6FF>{1}</color>", minAttack, maxAttack);
 
                     // simpleAtkCell is reused on every refresh rather than instantiated, so old
                     // listeners are cleared first to avoid stacking one click handler per refresh.
@@ -685,12 +685,12 @@ public class RoleInfoView : UIFramework.BaseView
             case PlayerInfo.Type.pAttack:
                 {
                     go = simpleAtkCell;
-                    string value = PlayerInfo.GetStr(PlayerInfo.Type.pMinAttack);
-                    string value2 = PlayerInfo.GetStr(PlayerInfo.Type.pMaxAttack);
+                    string minAttack = PlayerInfo.GetStr(PlayerInfo.Type.pMinAttack);
+                    string maxAttack = PlayerInfo.GetStr(PlayerInfo.Type.pMaxAttack);
 
                     go.name = ((int)type).ToString();
                     go.transform.GetComponent<Text>().text = PlayerInfo.GetStrName(PlayerInfo.Type.pAttack) + ":";
-                    go.transform.Find("Text").GetComponent<Text>().text = string.Format("<color=#E7EBF6FF>{0}~</color><color=#E7EBF6FF>{1}</color>", value, value2);
+                    go.transform.Find("Text").GetComponent<Text>().text = string.Format("<color=#E7EBF6FF>{0}~</color><color=#E7EBF6FF>{1}</color>", minAttack, maxAttack);
 
                     go.GetComponent<Button>().onClick.RemoveAllListeners();
                     go.GetComponent<Button>().onClick.AddListener(() =>
