@@ -887,7 +887,7 @@ public class MasterView : BaseView
 		this.shopList = UIUtility.AddCells<MasterView_ShopCell>(this.shopCell, this.shopCellParent, this.shopContent, masterApprenticeShopXmlDic.Count, 2, 0);
 		this.shopCell.SetActive(false);
 		int cellIndex = 0;
-		foreach (MasterApprenticeShopNode current in masterApprenticeShopXmlDic.Values)
+		foreach (MasterApprenticeShopNode shopNode in masterApprenticeShopXmlDic.Values)
 		{
 			this.shopList[cellIndex].name = cellIndex.ToString();
 			this.shopList[cellIndex].GetComponent<Button>().onClick.AddListener(delegate
@@ -907,7 +907,7 @@ public class MasterView : BaseView
 				// later ones, and skips the default selection.
 				return;
 			}
-			cell.Config = current;
+			cell.Config = shopNode;
 			cell.IsSelected = false;
 			cell.taskUI.SetActive(false);
 			cellIndex++;
@@ -920,11 +920,11 @@ public class MasterView : BaseView
 			this.SelectShopCell = this.shopList[0].GetComponent<MasterView_ShopCell>();
 			return;
 		}
-		foreach (MasterView_ShopCell current2 in this.shopList)
+		foreach (MasterView_ShopCell cell in this.shopList)
 		{
-			if (current2.Node.ID == this.par.goodsID)
+			if (cell.Node.ID == this.par.goodsID)
 			{
-				this.SelectShopCell = current2;
+				this.SelectShopCell = cell;
 				this.SelectShopCell.taskUI.SetActive(true);
 				break;
 			}
@@ -1200,12 +1200,10 @@ public class MasterView : BaseView
 		this.MasterSystem.transform.Find("R/StudentTitleOperation").GetComponent<Text>().text = GameGlobal.GetLang(this.texts[6]);
 		this.findStudentBtn = this.MasterSystem.transform.Find("R/Button").GetComponent<Button>();
 		this.findStudentBtn.transform.Find("Text").GetComponent<Text>().text = GameGlobal.GetLang(this.texts[7]);
-		Button.ButtonClickedEvent onClick = this.findStudentBtn.onClick;
-		onClick.AddListener(new UnityAction(MasterView.FindStudent));
+		this.findStudentBtn.onClick.AddListener(new UnityAction(MasterView.FindStudent));
 		this.findMasterBtn = this.MasterSystem.transform.Find("L/Null/ButtonApprentice").GetComponent<Button>();
 		this.findMasterBtn.transform.Find("Text").GetComponent<Text>().text = GameGlobal.GetLang("我要拜师");
-		Button.ButtonClickedEvent onClick2 = this.findMasterBtn.onClick;
-		onClick2.AddListener(new UnityAction(MasterView.FindMaster));
+		this.findMasterBtn.onClick.AddListener(new UnityAction(MasterView.FindMaster));
 		this.MasterSystem.transform.Find("L/MasterTitle").GetComponent<Text>().text = GameGlobal.GetLang("我的师傅");
 		this.RefreshSystemLeftPanel(null);
 	}
@@ -1224,25 +1222,23 @@ public class MasterView : BaseView
 				int serverRank = masterApprenticeNode.ServerRank;
 				int averageLevel = masterApprenticeNode.AverageLevel;
 				int anApprenticeRank = masterApprenticeNode.AnApprenticeRank;
-				string myMasterDesc = this.GetMyMasterDesc();
-				this.MasterTips.text = GlobalMethod.ChangeStrColor(myMasterDesc, "F77676FF");
+				this.MasterTips.text = GlobalMethod.ChangeStrColor(this.GetMyMasterDesc(), "F77676FF");
 				this.StudentTips.text = this.GetMyStudentDesc();
 			}
 		}
 		else
 		{
-			MasterApprenticeNode masterApprenticeNode2 = null;
-			if (DataTableManager.Get<ConfigMasterApprentice>().MasterApprenticeXmlDic.TryGetValue(severState, out masterApprenticeNode2))
+			MasterApprenticeNode masterApprenticeNode = null;
+			if (DataTableManager.Get<ConfigMasterApprentice>().MasterApprenticeXmlDic.TryGetValue(severState, out masterApprenticeNode))
 			{
-				int serverRank2 = masterApprenticeNode2.ServerRank;
-				int averageLevel2 = masterApprenticeNode2.AverageLevel;
-				int anApprenticeRank2 = masterApprenticeNode2.AnApprenticeRank;
-				int apprenticeshipLevel = masterApprenticeNode2.ApprenticeshipLevel;
-				int maximumLevel = masterApprenticeNode2.MaximumLevel;
+				int serverRank = masterApprenticeNode.ServerRank;
+				int averageLevel = masterApprenticeNode.AverageLevel;
+				int anApprenticeRank = masterApprenticeNode.AnApprenticeRank;
+				int apprenticeshipLevel = masterApprenticeNode.ApprenticeshipLevel;
+				int maximumLevel = masterApprenticeNode.MaximumLevel;
 				string mapNameByCode = GlobalMethod.GetMapNameByCode(1, false);
 				string npcNameByID = GlobalMethod.GetNpcNameByID(111);
-				string myMasterDesc2 = this.GetMyMasterDesc();
-				this.MasterTips.text = GlobalMethod.ChangeStrColor(myMasterDesc2, "71D3AAFF");
+				this.MasterTips.text = GlobalMethod.ChangeStrColor(this.GetMyMasterDesc(), "71D3AAFF");
 				this.StudentTips.text = this.GetMyStudentDesc();
 			}
 		}
