@@ -233,8 +233,7 @@ public class MainUI_SideBox_TeamCell : MonoBehaviour
         // Member positions arrive in thousandths of a world unit, so PosX 12500 becomes 12.5
         // units; the member's PosY value is used as the Z coordinate.
         Vector3 other = new Vector3(tmd.PosX, 0, tmd.PosY) * 0.001f;
-        float dis = Vector3.Distance(other, own);
-        return dis;
+        return Vector3.Distance(other, own);
     }
 
     void RefreshWBKey()
