@@ -895,8 +895,7 @@ public class NKUpdateGame : MonoBehaviour
     /// <returns></returns>
     private string GetLocalResourceFloder()
     {
-        string floder = BuildPath._Instance.ResourceFolder;
-        return floder;
+        return BuildPath._Instance.ResourceFolder;
     }
 
     private List<string> GetMaxDownloadPaths(List<string> filePaths)
