@@ -875,8 +875,7 @@ public static class PetManager
         string key = "PetAttrType{0}CoreApt";
         // Throws if the parameter for this pet type is missing or not an integer.
         mainzizhi = int.Parse(DataTableManager.Get<ConfigSystemParams>().Dict[string.Format(key, pettype)].Value);
-        string showtext = GameGlobal.GetLang(PetManager.GetCurrentPetMainZizhi(mainzizhi));
-        return showtext;
+        return GameGlobal.GetLang(PetManager.GetCurrentPetMainZizhi(mainzizhi));
     }
 
     public static string GetCurrentPetMainZizhi(int index)
