@@ -53,8 +53,7 @@ public class PhotoManager
             Directory.CreateDirectory(path1);
         }
         // Every key maps to a .png name, whatever the stored bytes are.
-        string path = Path.Combine(path1, fileid + ".png");
-        return path;
+        return Path.Combine(path1, fileid + ".png");
     }
     
     public IEnumerator IEDownLoadThumbnail(string str, RawImage raw)
