@@ -254,8 +254,7 @@ public class PlayerGoldTradeUI : MonoBehaviour {
 	{
 		string[] strArr = key.Split(',');
 		int[] iArr = { int.Parse(strArr[0]), int.Parse(strArr[1]) };
-		int hehe = iArr[1];
-		return hehe;
+		return iArr[1];
 	}
 	
 	string check = "-1";
