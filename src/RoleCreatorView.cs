@@ -2103,8 +2103,7 @@ public class RoleCreatorView : BaseView
     /// </summary>
     int getFirstBeCreateOccupation()
     {
-        int index = UnityEngine.Random.Range(0, 4);
-        return index;
+        return UnityEngine.Random.Range(0, 4);
     }
 
     /// <summary>
