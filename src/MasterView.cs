@@ -172,11 +172,11 @@ public class MasterView : BaseView
 		{
 			return null;
 		}
-		foreach (TeldeRia.Common.Data.MasterAndPrenticInforData current in GameGlobal.Data.masterData.member)
+		foreach (TeldeRia.Common.Data.MasterAndPrenticInforData member in GameGlobal.Data.masterData.member)
 		{
-			if (current.isMater == 1)
+			if (member.isMater == 1)
 			{
-				return current;
+				return member;
 			}
 		}
 		return null;
@@ -188,11 +188,11 @@ public class MasterView : BaseView
 		{
 			return null;
 		}
-		foreach (TeldeRia.Common.Data.MasterAndPrenticInforData current in GameGlobal.Data.masterData.member)
+		foreach (TeldeRia.Common.Data.MasterAndPrenticInforData member in GameGlobal.Data.masterData.member)
 		{
-			if (current.isMater == 2 && current.roleId == id)
+			if (member.isMater == 2 && member.roleId == id)
 			{
-				return current;
+				return member;
 			}
 		}
 		return null;
@@ -204,19 +204,19 @@ public class MasterView : BaseView
 	/// </summary>
 	public static List<TeldeRia.Common.Data.MasterAndPrenticInforData> GetStudentInfo()
 	{
-		List<TeldeRia.Common.Data.MasterAndPrenticInforData> list = new List<TeldeRia.Common.Data.MasterAndPrenticInforData>();
+		List<TeldeRia.Common.Data.MasterAndPrenticInforData> students = new List<TeldeRia.Common.Data.MasterAndPrenticInforData>();
 		if (GameGlobal.Data.masterData == null || GameGlobal.Data.masterData.member == null)
 		{
 			return null;
 		}
-		foreach (TeldeRia.Common.Data.MasterAndPrenticInforData current in GameGlobal.Data.masterData.member)
+		foreach (TeldeRia.Common.Data.MasterAndPrenticInforData member in GameGlobal.Data.masterData.member)
 		{
-			if (current.isMater == 2)
+			if (member.isMater == 2)
 			{
-				list.Add(current);
+				students.Add(member);
 			}
 		}
-		return list;
+		return students;
 	}
 
 	public static void FindStudent()
