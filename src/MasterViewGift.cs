@@ -131,10 +131,10 @@ public class MasterViewGift : UIFramework.BaseView
         string str = teacherGifts.ItemID;
         string[] items = str.Split('|');
         UIUtility.DestroyAllChild(grid);
-        foreach (string item1 in items)
+        foreach (string giftItem in items)
         {
-            string[] subItem = item1.Split(',');
-            UIUtility.AddGoodsIcon(grid, TipsSender.SysGifts, null, item1);
+            string[] subItem = giftItem.Split(',');
+            UIUtility.AddGoodsIcon(grid, TipsSender.SysGifts, null, giftItem);
         }
 
         parent.Find("Button/Text").GetComponent<Text>().text  = GameGlobal.GetLang("赠送");
