@@ -304,10 +304,10 @@ public class OtherRoleInfoView : BaseView
 
         // Every slot is emptied before filling so items from a previously viewed role do not
         // remain.
-        foreach (KeyValuePair<int, PackItem> keyValuePair in m_BodyItemDic)
+        foreach (KeyValuePair<int, PackItem> slot in m_BodyItemDic)
         {
-            keyValuePair.Value.GoodInfo = null;
-            keyValuePair.Value.SetBackImg(PackView.GetEquipBackImg(keyValuePair.Key));
+            slot.Value.GoodInfo = null;
+            slot.Value.SetBackImg(PackView.GetEquipBackImg(slot.Key));
         }
         // Offline players keep empty slots and have no model or set bonus refresh.
         if (OtherRoleData.IsOnLine == 0)
