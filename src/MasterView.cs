@@ -692,7 +692,7 @@ public class MasterView : BaseView
 
 	private void MessageAwake()
 	{
-		MonoEventManager.AddServerMsgListener(base.gameObject, 883, new Action<NetworkEventArgs>(this.R_GetMasterMessage));
+		MonoEventManager.AddServerMsgListener(base.gameObject, (int)GS2CPackType.RESPONSECMD_SPR_M_PRELATIONLIST, new Action<NetworkEventArgs>(this.R_GetMasterMessage));
 		this.msgCell = this.MasterMessage.transform.Find("Scroll View/Message").gameObject;
 		this.msgParent = this.MasterMessage.transform.Find("Scroll View/Viewport/Content").GetComponent<RectTransform>();
 		this.msgParent.sizeDelta = Vector2.zero;
