@@ -38,7 +38,7 @@ public class MasterViewGift : UIFramework.BaseView
         text2 = base.transform.Find("Grid/Cell (2)/Button/Text").GetComponent<Text>();
 
         // This listener is added on every Awake and never removed in the code shown.
-        NetworkEventSystem.AddServerMsgListener(876, Response_FromMasterInvite);
+        NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.RESPONSECMD_SPR_M_PDISMISS, Response_FromMasterInvite);
     }
 
     private void Response_FromMasterInvite(NetworkEventArgs obj)
