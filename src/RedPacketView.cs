@@ -33,7 +33,7 @@ public class RedPacketView : BaseView
     private void Awake()
     {
         // Message 974 carries one newly posted packet, which is added at the top of the list.
-        MonoEventManager.AddServerMsgListener(gameObject, 974, GetNewRedPacketInfo);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)GS2CPackType.RESPONSE_REDONLINE, GetNewRedPacketInfo);
 
         transform.Find("bg/btn_close").GetComponent<Button>().onClick.AddListener(delegate 
         {
