@@ -795,8 +795,8 @@ public class MasterView : BaseView
 	private void ShopAwake()
 	{
 		GameNetworkManager.Request_MasterShopLimitBuyNum();
-		MonoEventManager.AddServerMsgListener(base.gameObject, 873, new Action<NetworkEventArgs>(this.R_MasterShopBuy));
-		MonoEventManager.AddServerMsgListener(base.gameObject, 1202, new Action<NetworkEventArgs>(this.Response_MasterShopLimitInfo));
+		MonoEventManager.AddServerMsgListener(base.gameObject, (int)TCPServerCmds.CMD_SPR_MA_SHOP_BUY, new Action<NetworkEventArgs>(this.R_MasterShopBuy));
+		MonoEventManager.AddServerMsgListener(base.gameObject, (int)TCPServerCmds.CMD_SPR_GET_MASTERMALLLIMITBUY, new Action<NetworkEventArgs>(this.Response_MasterShopLimitInfo));
 		this.shopCell = this.MasterShop.transform.Find("Scroll View/Cell").gameObject;
 		this.shopCellParent = this.MasterShop.transform.Find("Scroll View/Viewport/Content/Cells").transform;
 		this.shopContent = this.MasterShop.transform.Find("Scroll View/Viewport/Content").GetComponent<RectTransform>();
@@ -1187,7 +1187,7 @@ public class MasterView : BaseView
 	private void SystemAwake()
 	{
 		// Release results arrive on server message 880.
-		MonoEventManager.AddServerMsgListener(base.gameObject, 880, new Action<NetworkEventArgs>(this.Response_MasterFire));
+		MonoEventManager.AddServerMsgListener(base.gameObject, (int)TCPServerCmds.CMD_SPR_MASTERSYS_RELIEVENOTICE, new Action<NetworkEventArgs>(this.Response_MasterFire));
 		this.StudentTips = this.MasterSystem.transform.Find("R/StudentTips").GetComponent<Text>();
 		this.MasterTips = this.MasterSystem.transform.Find("L/Null/MasterTips").GetComponent<Text>();
 		this.StudentAllNum = this.MasterSystem.transform.Find("R/StudentAllNum").GetComponent<Text>();
