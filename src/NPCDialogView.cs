@@ -1949,7 +1949,7 @@ public class NPCDialogView : BaseView {
                                 pData.RoleId = GameGlobal.Data.roleData.RoleID;
                                 pData.fabaoSetId = pSetId;
                                 pData.fabaoEquipIndex = 1;
-                                GameNetworkManager.tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(pData, GameNetworkManager.tcpClient.OutPacketPool, 2468));
+                                GameNetworkManager.tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(pData, GameNetworkManager.tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_CLEAR_REPLACE_FABAO_SET_PROPERTY));
                                 break;
                             case 2:
                                 break;
@@ -1970,7 +1970,7 @@ public class NPCDialogView : BaseView {
                                 pData.RoleId = GameGlobal.Data.roleData.RoleID;
                                 pData.fabaoSetId = pSetId;
                                 pData.fabaoEquipIndex = 2;
-                                GameNetworkManager.tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(pData, GameNetworkManager.tcpClient.OutPacketPool, 2468));
+                                GameNetworkManager.tcpClient.SendData(DataHelper.ObjectToTCPOutPacket(pData, GameNetworkManager.tcpClient.OutPacketPool, (int)TCPServerCmds.CMD_SPR_CLEAR_REPLACE_FABAO_SET_PROPERTY));
                                 break;
                             case 2:
                                 break;
