@@ -86,14 +86,14 @@ public class NewBeeFightMgr
         playerPosX = GameGlobal.Data.roleData.PosX;
         playerPosY = GameGlobal.Data.roleData.PosY;
         cacheMapId = GameGlobal.Data.roleData.MapCode;
-        NetworkEventSystem.RegisterServerMsgType(2469, null);
+        NetworkEventSystem.RegisterServerMsgType((int)TCPServerCmds.CMD_SPR_NEWPLAYER_STORY_END, null);
     }
 
     private void sendLevel2Net()
     {
         string sendstr = string.Format("{0}", GameGlobal.Data.roleData.RoleID);
         // Sends the role ID as text under message 2469.
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, sendstr, 2469));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, sendstr, (int)TCPServerCmds.CMD_SPR_NEWPLAYER_STORY_END));
     }
 
     /// <summary>
