@@ -104,7 +104,7 @@ public class OpenShopUI : MonoBehaviour
     void Start()
     {
         // Message 931 is the server reply to the open-shop request; ReceiveOpenData handles it.
-        MonoEventManager.AddServerMsgListener(this.gameObject, 931, ReceiveOpenData);
+        MonoEventManager.AddServerMsgListener(this.gameObject, (int)TCPServerCmds.CMD_SPR_CREATEROLESTORE, ReceiveOpenData);
         OpenButton.onClick.AddListener(() =>
         {
             PlayerShopUI.isOnClickOpenButton = true;
