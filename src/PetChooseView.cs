@@ -285,7 +285,7 @@ public class PetChooseView : BaseView
         HintMsgView.ShowNetWaiting(30f, 1.0f);
         string reqData2 = string.Format("{0}:{1}", _itemId, _leftPetId);
         // Request body is "itemId:petId" sent with command 2300, e.g. "5001:12".
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, reqData2, 2300));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, reqData2, (int)TCPServerCmds.CMD_SPR_PET_CHOOSE_PET));
     }
 
     void OnChooseRight()
@@ -298,7 +298,7 @@ public class PetChooseView : BaseView
         _curSelectPetIndex = 1;
         HintMsgView.ShowNetWaiting(30f, 1.0f);
         string reqData2 = string.Format("{0}:{1}", _itemId, _rightPetId);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, reqData2, 2300));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, reqData2, (int)TCPServerCmds.CMD_SPR_PET_CHOOSE_PET));
     }
 
     void OnChooseCallBack(TeldeRia.Common.EvnetSystem.LogicEventType e, params object[] t)
