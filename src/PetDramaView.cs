@@ -314,7 +314,7 @@ public class PetDramaView : MonoBehaviour
 	{
 		// The packet body is "roleID:taskId", sent as command 2523.
 		string strJson = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, this._taskId);
-		GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, strJson, 2523));
+		GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, strJson, (int)TCPServerCmds.CMD_SPR_PETDRAMA_TASK));
 		// Destroying a null slot from an effect that failed to load is tolerated by Unity.
 		for (int i = this._effectList.Length - 1; i >= 0; i--)
 		{
