@@ -301,7 +301,7 @@ public class PetIntelligentManager : MonoBehaviour
             // The waiting indicator is shown before sending. The screen is refreshed later by
             // AddCultivationCallBack when the pet event arrives, not here.
             HintMsgView.ShowNetWaiting();
-            GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, PetManager.CurrentActionPet.ClientPetData.DbID.ToString(), 2280));
+            GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, PetManager.CurrentActionPet.ClientPetData.DbID.ToString(), (int)TCPServerCmds.CMD_SPR_PET_FOSTER_CULTIVATION));
         }
     }
 
@@ -320,7 +320,7 @@ public class PetIntelligentManager : MonoBehaviour
         else if (GameGlobal.Data.PlayGame)
         {
             HintMsgView.ShowNetWaiting();
-            GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, PetManager.CurrentActionPet.ClientPetData.DbID.ToString(), 2281));
+            GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, PetManager.CurrentActionPet.ClientPetData.DbID.ToString(), (int)TCPServerCmds.CMD_SPR_PET_FOSTER_COMPREHEN));
         }
     }
     #endregion
