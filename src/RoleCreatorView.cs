@@ -385,7 +385,7 @@ public class RoleCreatorView : BaseView
         EmptyTipsPanel.SetActive(false);
 
         // 1133 is the random-name message. The same id is used when sending in Request_RandomName.
-        MonoEventManager.AddServerMsgListener(gameObject, 1133, Res_RandomName);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_RANDOM_ROLENAME, Res_RandomName);
         // A "ResetCreateBtn" UI event re-enables the Create button. A non-null string is shown as
         // an error message.
         MonoEventManager.Subscribe<string>(gameObject, "ResetCreateBtn", "UI", ResetCreateBtn);
@@ -533,7 +533,7 @@ public class RoleCreatorView : BaseView
 
         randomNamePressed = true;
         string m_occupation_modesex_language = string.Format("{0}:{1}:{2}", currentOccupation, currentModeSex, _lang);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, m_occupation_modesex_language, 1133));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, m_occupation_modesex_language, (int)TCPServerCmds.CMD_SPR_RANDOM_ROLENAME));
     }
 
     /// <summary>
