@@ -625,7 +625,7 @@ public class RolePopView: BaseView
             GlobalMethod.PlayUISound("ui_5", "ui");
             // The role ID is sent as a decimal string in a raw packet with command number 1126.
             string sendString = string.Format("{0}", OtherRoleInfo.olineData.RoleID);
-            GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, sendString, 1126));
+            GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, sendString, (int)TCPServerCmds.CMD_SPR_GET_RELATIONSHIP));
         }
         void btnOpenTrans()
         {
