@@ -38,16 +38,16 @@ public class MasterViewGift : UIFramework.BaseView
         text2 = base.transform.Find("Grid/Cell (2)/Button/Text").GetComponent<Text>();
 
         // This listener is added on every Awake and never removed in the code shown.
-        NetworkEventSystem.AddServerMsgListener(876, Response_FromMasterInvite);
+        NetworkEventSystem.AddServerMsgListener((int)GS2CPackType.RESPONSECMD_SPR_M_PDISMISS, Response_FromMasterInvite);
     }
 
     private void Response_FromMasterInvite(NetworkEventArgs obj)
     {
         // fields[0] must parse as an int, otherwise int.Parse throws inside the network callback.
-        int flag = int.Parse(obj.fields[0]);
-        // Flags 13 and 1 end the cooldown early and close the view, the same way a finished
+        int resultCode = int.Parse(obj.fields[0]);
+        // Codes 13 and 1 end the cooldown early and close the view, the same way a finished
         // countdown does.
-        if (flag == 13 || flag == 1)
+        if (resultCode == 13 || resultCode == 1)
         {
             // Guards against a reply arriving before Awake has cached the buttons.
             if (null == btn1)
@@ -131,10 +131,10 @@ public class MasterViewGift : UIFramework.BaseView
         string str = teacherGifts.ItemID;
         string[] items = str.Split('|');
         UIUtility.DestroyAllChild(grid);
-        foreach (string item1 in items)
+        foreach (string giftItem in items)
         {
-            string[] subItem = item1.Split(',');
-            UIUtility.AddGoodsIcon(grid, TipsSender.SysGifts, null, item1);
+            string[] subItem = giftItem.Split(',');
+            UIUtility.AddGoodsIcon(grid, TipsSender.SysGifts, null, giftItem);
         }
 
         parent.Find("Button/Text").GetComponent<Text>().text  = GameGlobal.GetLang("赠送");

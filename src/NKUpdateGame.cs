@@ -895,8 +895,7 @@ public class NKUpdateGame : MonoBehaviour
     /// <returns></returns>
     private string GetLocalResourceFloder()
     {
-        string floder = BuildPath._Instance.ResourceFolder;
-        return floder;
+        return BuildPath._Instance.ResourceFolder;
     }
 
     private List<string> GetMaxDownloadPaths(List<string> filePaths)
@@ -1305,13 +1304,13 @@ public class NKUpdateGame : MonoBehaviour
             int length = 2048;
             int startIndex = 0;
             int dataLength = data.Length;
-            bool flag = true;
-            while (flag)
+            bool moreChunks = true;
+            while (moreChunks)
             {
                 if ((dataLength - startIndex) < length)
                 {
                     length = dataLength - startIndex;
-                    flag = false;
+                    moreChunks = false;
                 }
                 fs.Write(data, startIndex, length);
                 startIndex += length;

@@ -125,12 +125,12 @@ public static class PetManager
         if (PetManager.PetSkillopenEffect != null)
             return;
         float.TryParse(DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetSkilllevelEffect"), out PetManager.PetSkilllevelEffect);
-        string[] array = DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetSkillopenEffect").Split(',');
-        int len = array.Length;
+        string[] effectValues = DataTableManager.Get<ConfigSystemParams>().GetValueByName("PetSkillopenEffect").Split(',');
+        int len = effectValues.Length;
         PetManager.PetSkillopenEffect = new float[len];
         for(int i = 0; i < len; i++)
         {
-            float.TryParse(array[i], out PetManager.PetSkillopenEffect[i]);
+            float.TryParse(effectValues[i], out PetManager.PetSkillopenEffect[i]);
         }
     }
 
@@ -875,8 +875,7 @@ public static class PetManager
         string key = "PetAttrType{0}CoreApt";
         // Throws if the parameter for this pet type is missing or not an integer.
         mainzizhi = int.Parse(DataTableManager.Get<ConfigSystemParams>().Dict[string.Format(key, pettype)].Value);
-        string showtext = GameGlobal.GetLang(PetManager.GetCurrentPetMainZizhi(mainzizhi));
-        return showtext;
+        return GameGlobal.GetLang(PetManager.GetCurrentPetMainZizhi(mainzizhi));
     }
 
     public static string GetCurrentPetMainZizhi(int index)

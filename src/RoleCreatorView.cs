@@ -385,7 +385,7 @@ public class RoleCreatorView : BaseView
         EmptyTipsPanel.SetActive(false);
 
         // 1133 is the random-name message. The same id is used when sending in Request_RandomName.
-        MonoEventManager.AddServerMsgListener(gameObject, 1133, Res_RandomName);
+        MonoEventManager.AddServerMsgListener(gameObject, (int)TCPServerCmds.CMD_SPR_RANDOM_ROLENAME, Res_RandomName);
         // A "ResetCreateBtn" UI event re-enables the Create button. A non-null string is shown as
         // an error message.
         MonoEventManager.Subscribe<string>(gameObject, "ResetCreateBtn", "UI", ResetCreateBtn);
@@ -533,7 +533,7 @@ public class RoleCreatorView : BaseView
 
         randomNamePressed = true;
         string m_occupation_modesex_language = string.Format("{0}:{1}:{2}", currentOccupation, currentModeSex, _lang);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, m_occupation_modesex_language, 1133));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, m_occupation_modesex_language, (int)TCPServerCmds.CMD_SPR_RANDOM_ROLENAME));
     }
 
     /// <summary>
@@ -830,24 +830,24 @@ public class RoleCreatorView : BaseView
     /// <summary>
     /// Overwrites the position and rotation of every keyframe and leaves frameTime untouched.
     /// </summary>
-    private void initCameraData(CameraAnimData[] kill1, Vector3 cameraPos, Vector3 cameraRot)
+    private void initCameraData(CameraAnimData[] cameraData, Vector3 cameraPos, Vector3 cameraRot)
     {
-        for (int i = 0; i < kill1.Length; i++)
+        for (int i = 0; i < cameraData.Length; i++)
         {
-            kill1[i].cameraPos = cameraPos;
-            kill1[i].cameraRot = cameraRot;
+            cameraData[i].cameraPos = cameraPos;
+            cameraData[i].cameraRot = cameraRot;
         }
     }
 
     /// <summary>
     /// Creates a fresh array where only cameraPos is set, so rotations and times are zero.
     /// </summary>
-    private void initCameraData(out CameraAnimData[] kill1, int length, Vector3 vector3)
+    private void initCameraData(out CameraAnimData[] cameraData, int length, Vector3 cameraPos)
     {
-        kill1 = new CameraAnimData[length];
+        cameraData = new CameraAnimData[length];
         for (int i = 0; i < length; i++)
         {
-            kill1[i].cameraPos = vector3;
+            cameraData[i].cameraPos = cameraPos;
         }
     }
 
@@ -2103,8 +2103,7 @@ public class RoleCreatorView : BaseView
     /// </summary>
     int getFirstBeCreateOccupation()
     {
-        int index = UnityEngine.Random.Range(0, 4);
-        return index;
+        return UnityEngine.Random.Range(0, 4);
     }
 
     /// <summary>
