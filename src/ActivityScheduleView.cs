@@ -200,7 +200,7 @@ public class ActivityScheduleView : BaseView
         string strPacket = string.Empty;
         strPacket = string.Format("{0}", GameGlobal.Data.roleData.RoleID);
 
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, strPacket, 921));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_ROLEONLINEACTIVELY_NOTIFY));
     }
 
     private void CloseWiew()

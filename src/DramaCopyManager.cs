@@ -192,7 +192,7 @@ public class DramaCopyManager
         // The server packet is five colon-separated fields, e.g. "1001:50:60:120:80" for role 1001
         // moving from 50,60 to 120,80. The end coordinates are passed as text unchanged.
         string args = string.Format("{0}:{1}:{2}:{3}:{4}", roleId, startPosx, startPosy, endPosx, endPosy);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, args, 2520));//network  
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, args, (int)TCPServerCmds.CMD_SPR_BEGIN_CHANGE_POS));//network  
     }
 
     public class NodeTaskArg : EventArgs

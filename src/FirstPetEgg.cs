@@ -173,7 +173,7 @@ public class FirstPetEgg : MonoBehaviour
 
 				// The packet has an empty body and command 2301. The egg stays visible until the
 				// gain event hides it.
-				GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, strPacket, 2301)); 
+				GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, strPacket, (int)TCPServerCmds.CMD_SPR_PET_GAIN_PET)); 
         }
     }
 

@@ -330,7 +330,7 @@ public class MagicWeaponChongZhuView : BaseView
 					// when the diamond toggle is on, letting the server cover missing materials
 					// with diamonds.
 					string msg = $"{GameGlobal.Data.roleData.RoleID}:{curGoodsData.Id}:{needItemId}:{((!tgl_useMoney.isOn) ? 0 : 1)}";
-					GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, msg, 2460));
+					GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, msg, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_RENASCENCE_FABAO));
 				}
 			}, "default", false, 0, 0, true, true);
 		}
@@ -338,7 +338,7 @@ public class MagicWeaponChongZhuView : BaseView
 		{
 			HintMsgView.ShowNetWaiting(30f, 1f);
 			string msg2 = $"{GameGlobal.Data.roleData.RoleID}:{curGoodsData.Id}:{needItemId}:{((!tgl_useMoney.isOn) ? 0 : 1)}";
-			GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, msg2, 2460));
+			GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, msg2, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_RENASCENCE_FABAO));
 		}
 	}
 
@@ -346,7 +346,7 @@ public class MagicWeaponChongZhuView : BaseView
 	{
 		HintMsgView.ShowNetWaiting(30f, 1f);
 		string msg = $"{GameGlobal.Data.roleData.RoleID}:{curGoodsData.Id}";
-		GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, msg, 2461));
+		GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, msg, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_SUBSTITUTE_FABAO));
 	}
 
 	private void OnClickCompare()

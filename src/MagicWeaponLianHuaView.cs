@@ -319,7 +319,7 @@ public class MagicWeaponLianHuaView : BaseView
                                  needItemId,
                                  tgl_useMoney.isOn?1:0);
 
-                            GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, value, 1005));
+                            GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, value, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_RENASCENCE));
                         }
                     }
                 }, "default", false);
@@ -335,7 +335,7 @@ public class MagicWeaponLianHuaView : BaseView
                     needItemId,
                     tgl_useMoney.isOn ? 1 : 0);
 
-                GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, value, 1005));
+                GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, value, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_RENASCENCE));
             }
         }
     }
@@ -351,7 +351,7 @@ public class MagicWeaponLianHuaView : BaseView
               GameGlobal.Data.roleData.RoleID,
               curGoodsData.Id);//装备ID
 
-        GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, value, 1006));
+        GameNetworkManager.tcpClient.SendData(TeldeRia.Network.Core.TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, value, (int)TCPServerCmds.CMD_SPR_PROPERTY_EQUIP_SUBSTITUTE));
     }
 
     void OnClickCompare()

@@ -845,7 +845,7 @@ class MagicWeaponManager
     {
         HintMsgView.ShowNetWaiting(10f, 2.0f);
         string packet = string.Format("{0}:{1}", GameGlobal.Data.roleData.RoleID, index);
-        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, packet, 2465));
+        GameNetworkManager.tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, packet, (int)TCPServerCmds.CMD_SPR_SELECT_FABAO_MANAGER));
     }
     #endregion
 

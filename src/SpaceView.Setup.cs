@@ -343,7 +343,7 @@ public partial class SpaceView : BaseView
         GlobalMethod.PlayUISound("ui_4", "ui");
         var roleId = $"{_spaceSafeClientData.RoleID}";
         GameNetworkManager.tcpClient.SendData(
-            TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, roleId, 1126));
+            TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, roleId, (int)TCPServerCmds.CMD_SPR_GET_RELATIONSHIP));
     }
 
     public override void OnExit(BaseContext context)

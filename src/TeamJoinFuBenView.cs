@@ -187,7 +187,7 @@ public class TeamJoinFuBenView : BaseView {
         {
             string JieShouShuJu = string.Empty;
             JieShouShuJu = string.Format("{0}:{1}:{2}:{3}", GameGlobal.Data.roleData.RoleID, 0, string.Empty, string.Empty);
-            var _buffer = TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, JieShouShuJu, 923);
+            var _buffer = TCPSendPacket.MakeTCPOutPacket(GameNetworkManager.tcpClient.OutPacketPool, JieShouShuJu, (int)TCPServerCmds.CMD_SPR_STORY_REFUSE_ACCEPT);
             GameNetworkManager.tcpClient.SendData(_buffer);
         }
     }
