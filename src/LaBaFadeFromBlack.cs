@@ -5,7 +5,7 @@ public class LaBaFadeFromBlack : MonoBehaviour {
 	GUITexture m_guiTexture;
 	Color From = Color.black;
 	Color To = Color.clear;
-	float DurationTime;
+	float DurationTime = 1.0f;
 	public float StartTime;
 
 	// Use this for initialization
