@@ -30,9 +30,9 @@ public class GuideEffectRoundTool : MonoBehaviour
 
 	public void StartPlay(Vector2 offsetValue)
 	{
-		// Corners are rebuilt only when offset changes, so an unchanged offset reuses the earlier
-		// corner list.
-		if (offset != offsetValue)
+		// Corners are built on the first call and rebuilt only when offset changes, so an unchanged
+		// offset reuses the earlier corner list.
+		if (offset != offsetValue || targets.Count == 0)
 		{
 			targets.Clear ();
 			offset = offsetValue;
