@@ -789,9 +789,9 @@ public class DoubleToggle : MonoBehaviour
         if (null != paiHangBangView)
         {
             // The height covers all main entries plus the open sub list: 5 main and 4 sub-entries
-            // at -52 give 468. The key is rebuilt as Name1 + "|" + Type1 and must match a tagCount
-            // key exactly, or the lookup throws.
-            paiHangBangView.DoubleToggle.sizeDelta = new Vector2(paiHangBangView.DoubleToggle.sizeDelta.x, -Spacing * (tagCount.Keys.Count + tagCount[Name1 + "|" + Type1].Length));
+            // at -52 give 468. The open list is the tagCount entry at main position Type1, as the
+            // entries were built, whatever id its key holds.
+            paiHangBangView.DoubleToggle.sizeDelta = new Vector2(paiHangBangView.DoubleToggle.sizeDelta.x, -Spacing * (tagCount.Keys.Count + tagCount.Values.ElementAt(Type1 - 1).Length));
         }
     }
 
