@@ -37,9 +37,8 @@ public class CameraColorControl
                 string CcstirngName = ColorSC[0];
                 CameraColorParam CcEntity = new CameraColorParam();
                 CcEntity.saturation = System.Single.Parse(ColorSC[1]);
-                // Each channel is rounded to a whole number, so 0.6 becomes 1 and 0.4 becomes 0.
-                CcEntity.selectiveFromColor = new Color(Mathf.Round(System.Single.Parse(ColorSC[2])), Mathf.Round(System.Single.Parse(ColorSC[3])), Mathf.Round(System.Single.Parse(ColorSC[4])), Mathf.Round(System.Single.Parse(ColorSC[5])));
-                CcEntity.selectiveToColor = new Color(Mathf.Round(System.Single.Parse(ColorSC[6])), Mathf.Round(System.Single.Parse(ColorSC[7])), Mathf.Round(System.Single.Parse(ColorSC[8])), Mathf.Round(System.Single.Parse(ColorSC[9])));
+                CcEntity.selectiveFromColor = new Color(System.Single.Parse(ColorSC[2]), System.Single.Parse(ColorSC[3]), System.Single.Parse(ColorSC[4]), System.Single.Parse(ColorSC[5]));
+                CcEntity.selectiveToColor = new Color(System.Single.Parse(ColorSC[6]), System.Single.Parse(ColorSC[7]), System.Single.Parse(ColorSC[8]), System.Single.Parse(ColorSC[9]));
                 // For a duplicate name, the last entry wins.
                 CameraColorDic[CcstirngName] = CcEntity;
             }
