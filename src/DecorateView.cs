@@ -415,6 +415,7 @@ public class DecorateView : BaseView
             if (j == m_CellNum)
             {
                 closetCell.ClotheCellState = InClothesClosetCell.ClothesCellState.Lock;
+                this.m_LockCell = closetCell;
             }
             else
             {
@@ -433,9 +434,6 @@ public class DecorateView : BaseView
                 {
                     closetCell.ClotheCellState = InClothesClosetCell.ClothesCellState.Unlock;
                 }
-                // m_LockCell ends up holding the last unlocked cell built, not the cell given the
-                // Lock state.
-                this.m_LockCell = closetCell;
             }
         }
     }
