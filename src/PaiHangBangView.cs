@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Linq;
 using TeldeRia.Common.Data;
 using UIFramework;
@@ -56,11 +57,13 @@ public class PaiHangBangView : BaseView
         DoubleToggle.GetComponent<DoubleToggle>().Init(boards, AskRanks, 1, 1, true);
     }
 
-    // The chosen board (the top board's id and the place of its own board under it) asks the server for its ranks.
+    // The chosen board (the place of the top board and the place of its own board under it) asks the server for its ranks
+    // by the two boards' ids.
     private void AskRanks(int top, int place, string topName, string name)
     {
-        int board = int.Parse(boards[topName + "|" + top][place - 1].Split('|')[1]);
-        GameNetworkManager.SpriteGetPullrankList(new RankDataMinInfor { roleID = GameGlobal.Data.RoleID, types = new baseTypeCharts { Maintypes = top, types = board } });
+        string topBoard = boards.Keys.ElementAt(top - 1);
+        int board = int.Parse(boards[topBoard][place - 1].Split('|')[1]);
+        GameNetworkManager.SpriteGetPullrankList(new RankDataMinInfor { roleID = GameGlobal.Data.RoleID, types = new baseTypeCharts { Maintypes = int.Parse(topBoard.Split('|')[1]), types = board } });
     }
 
     private void ShowList(RankDataMinInfor data)
