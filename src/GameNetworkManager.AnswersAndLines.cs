@@ -131,6 +131,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             case 1:
                 {
                     MainUI_ChatBox.guildAnswerData = data;
+                    // The countdown is measured from when the question arrives, as the server's
+                    // deadline is, so time spent waiting in the popup queue shortens it.
+                    GuildAnswerView.dateTimeRight_ = GameGlobal.GetCorrectDateTime().AddSeconds(data.leftTime);
 
                     DelayPushArg subArg = new DelayPushArg();
                     subArg.m_Object = data;
@@ -162,9 +165,6 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, IGameNe
             GuildAnswerData data = (GuildAnswerData)args.m_Object;
             if (data != null)
             {
-                // The countdown is measured from when the queued popup is shown, not when the
-                // question arrived, so time spent waiting in the queue does not shorten it.
-                GuildAnswerView.dateTimeRight_ = GameGlobal.GetCorrectDateTime().AddSeconds(data.leftTime);
                 UISystem.Push(new GuildAnswerContent(data), false);
             }
         }

@@ -1,0 +1,28 @@
+using System;
+using TeldeRia.Common.Data;
+using Xunit;
+using static GameServerTests;
+
+// The guild's quiz and dissolution news and the team's apply reply, in the shared world.
+[Collection(World.Name)]
+public class GuildRepliesAndTeamApplyTests : InTheWorld
+{
+    public GuildRepliesAndTeamApplyTests(World world) : base(world)
+    {
+    }
+
+    // A guild question that waits in the popup queue behind the master's suggestion counts down from its arrival, as the
+    // server does, not from when its popup opens.
+    [Fact]
+    public void AQueuedGuildQuestionCountsDownFromItsArrival()
+    {
+        Receive(GS2CPackType.RESPONSECMD_SPR_M_PREQUEST, 1, 1);
+        Assert.Contains("view PopupUIView (current)", Show("frames 30"));
+        Receive(GS2CPackType.RESPONSE_GetGuildAnswerProblem, 1, 1, 30, GameGlobal.Data.roleData.RoleID, "Hero", 60, 0);
+        DateTime arrived = GameGlobal.GetCorrectDateTime();
+        Assert.Contains("view GuildAnswerView (current)", Show("frames 30", "click PopupUIView/btn_1", "frames 30"));
+        Requested(2824);
+        Assert.True(GuildAnswerView.dateTimeRight_ <= arrived.AddSeconds(30));
+        Type("click GuildAnswerView/Panel/BG/TopPanel/Btn_Close", "frames 20");
+    }
+}
