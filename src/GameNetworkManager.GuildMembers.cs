@@ -83,28 +83,27 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>, TeldeRi
         }
         else
         {
-            // The local guild fields are cleared only when the dissolved guild ID equals this
-            // player's guild. Unlike the branch above, BangGong is also reset to zero here, and
-            // the cached guild detail and member list are left alone.
+            // The local guild fields, the name-tag label and the guild-destroyed event are handled
+            // only when the dissolved guild ID equals this player's guild. Unlike the branch above,
+            // BangGong is also reset to zero here, and the cached guild detail and member list are
+            // left alone.
             if (GameGlobal.Data.roleData.Faction == nFaction)
             {
                 GameGlobal.Data.roleData.Faction = 0;
                 GameGlobal.Data.roleData.BHName = string.Empty;
                 GameGlobal.Data.roleData.BHZhiWu = 0;
                 GameGlobal.Data.roleData.BangGong = 0;
-            }
-
-            // The name-tag label is cleared whether or not the guild IDs matched.
-            RoleInfo roleInfo = GameSystem.Instance.GetRoleInfo(GameGlobal.Data.RoleID);
-            if (roleInfo != null && roleInfo.GameObj != null)
-            {
-                RoleInfoDisplay roleDisplay = roleInfo.GameObj.GetComponent<RoleInfoDisplay>();
-                if (roleDisplay != null)
+                RoleInfo roleInfo = GameSystem.Instance.GetRoleInfo(GameGlobal.Data.RoleID);
+                if (roleInfo != null && roleInfo.GameObj != null)
                 {
-                    roleDisplay.BanghuiNameText = string.Empty;
+                    RoleInfoDisplay roleDisplay = roleInfo.GameObj.GetComponent<RoleInfoDisplay>();
+                    if (roleDisplay != null)
+                    {
+                        roleDisplay.BanghuiNameText = string.Empty;
+                    }
                 }
+				LogicEvnetSystem.Publish(LogicEventName.EVE_DestoryGuild, LogicEventName.GROUP_UI);
             }
-			LogicEvnetSystem.Publish(LogicEventName.EVE_DestoryGuild, LogicEventName.GROUP_UI);
 			// The attack icon is refreshed only in this branch, because guild membership changed
 			// for another player.
 			GlobalMethod.RefreshAttackIcon();

@@ -25,4 +25,19 @@ public class GuildRepliesAndTeamApplyTests : InTheWorld
         Assert.True(GuildAnswerView.dateTimeRight_ <= arrived.AddSeconds(30));
         Type("click GuildAnswerView/Panel/BG/TopPanel/Btn_Close", "frames 20");
     }
+
+    // Another guild's dissolution leaves the own role in its guild, with its guild view open.
+    [Fact]
+    public void AnotherGuildsDissolutionLeavesTheOwnGuild()
+    {
+        int role = GameGlobal.Data.roleData.RoleID;
+        Receive(GS2CPackType.RESPONSE_CHGBANGHUIINFO, role, 12, "Dragons", 1);
+        Type("click MainUIView/RightIconBox/Box/Guild", "frames 30");
+        Receive(GS2CPackType.RESPONSE_DESTROYBANGHUI, 0, role + 1, 13);
+        Assert.Equal(12, GameGlobal.Data.roleData.Faction);
+        Assert.Contains("view GuildView (current)", Show("frames 10"));
+        Receive(GS2CPackType.RESPONSE_QUITFROM, 0, role, 12);
+        Assert.StartsWith("view MainUIView", Show("frames 10"));
+        Receive(GS2CPackType.RESPONSE_CHGBANGHUIINFO, role, 0, "", 0);
+    }
 }
