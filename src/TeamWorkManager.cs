@@ -1188,9 +1188,10 @@ public class TeamWorkManager
     /// <returns></returns>
     public static TeamMemberData GetLeaderInfo()
     {
-        // Throws if teamWorkInfo is null, for example after Reset or before any team data has
-        // arrived. IsTeamWorkLeader, IsCanAdministration and the apply handler all reach this
-        // line, so call IsHaveTeamWork first when the data may be missing.
+        // No leader without team data, for example after Reset or before any team data has
+        // arrived.
+        if (teamWorkInfo == null)
+            return null;
         int roleID = teamWorkInfo.TeamworkRoleID;
         return GetMemberInfoByRoleId(roleID);
     }

@@ -40,4 +40,13 @@ public class GuildRepliesAndTeamApplyTests : InTheWorld
         Assert.StartsWith("view MainUIView", Show("frames 10"));
         Receive(GS2CPackType.RESPONSE_CHGBANGHUIINFO, role, 0, "", 0);
     }
+
+    // A successful apply reply to a role with no team data of its own keeps the applicant without an error.
+    [Fact]
+    public void AnApplyReplyWithoutTeamDataKeepsTheApplicant()
+    {
+        Assert.DoesNotContain(ConfigTests.LoggedErrors(() => Receive((int)MsgIdDef.Proto_MsgID.TeamworkApplyReply, new TeamworkApplyReply { ErrorCode = 1, ApplyMember = new TeamMemberData { RoleID = 5 } })),
+            error => error.Contains("Exception"));
+        Assert.True(TeamWorkManager.applyMemberList.Remove(5));
+    }
 }
