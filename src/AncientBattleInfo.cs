@@ -280,8 +280,7 @@ public class AncientBattleInfo : MonoBehaviour
             if (this.m_iStartCD > 15)
             {
                 // A running message-box countdown hides the start countdown for good. Otherwise it
-                // shows the value and then drops it by any time spent paused. The once-per-second
-                // tick does not lower it here.
+                // shows the value and then drops it by the tick's second and any time spent paused.
                 if (HintMsgView.GetCountDownSecond != 0)
                 {
                     this.m_txtStartCD.gameObject.SetActive(false);
@@ -290,7 +289,7 @@ public class AncientBattleInfo : MonoBehaviour
                 else
                 {
                     this.m_txtStartCD.text = string.Format(GameGlobal.GetLang("距离活动正式开始还有:<color=#DFAC54FF>{0}</color>秒"), this.m_iStartCD);
-                    this.m_iStartCD -= (int) (isPauseTime > 0 ? isPauseTime : 0);
+                    this.m_iStartCD -= 1 + (int) (isPauseTime > 0 ? isPauseTime : 0);
                     if (isPauseTime > 0) {
                         isPauseTime = 0;
                     }

@@ -3,7 +3,8 @@ using TeldeRia.Common.Data;
 using Xunit;
 using static GameServerTests;
 
-// The guild's quiz and dissolution news and the team's apply reply, in the shared world.
+// The guild's quiz and dissolution news, the team's apply reply and the boss floor's start countdown, in the shared
+// world.
 [Collection(World.Name)]
 public class GuildRepliesAndTeamApplyTests : InTheWorld
 {
@@ -11,8 +12,8 @@ public class GuildRepliesAndTeamApplyTests : InTheWorld
     {
     }
 
-    // A guild question that waits in the popup queue behind the master's suggestion counts down from its arrival, as the
-    // server does, not from when its popup opens.
+    // A guild question that waits in the popup queue behind the master's suggestion counts down from its arrival, as
+    // the server does, not from when its popup opens.
     [Fact]
     public void AQueuedGuildQuestionCountsDownFromItsArrival()
     {
@@ -45,8 +46,26 @@ public class GuildRepliesAndTeamApplyTests : InTheWorld
     [Fact]
     public void AnApplyReplyWithoutTeamDataKeepsTheApplicant()
     {
-        Assert.DoesNotContain(ConfigTests.LoggedErrors(() => Receive((int)MsgIdDef.Proto_MsgID.TeamworkApplyReply, new TeamworkApplyReply { ErrorCode = 1, ApplyMember = new TeamMemberData { RoleID = 5 } })),
-            error => error.Contains("Exception"));
+        TeamworkApplyReply reply = new TeamworkApplyReply { ErrorCode = 1, ApplyMember = new TeamMemberData { RoleID = 5 } };
+        Assert.DoesNotContain(ConfigTests.LoggedErrors(() => Receive((int)MsgIdDef.Proto_MsgID.TeamworkApplyReply, reply)), error => error.Contains("Exception"));
         Assert.True(TeamWorkManager.applyMemberList.Remove(5));
+    }
+
+    // The boss floor's start countdown drops a second each second while the floor's time counts down.
+    [Fact]
+    public void TheBossFloorsStartCountdownDropsEachSecond()
+    {
+        AncientBattleInfo info = MainUI_SideBox.shared.transform.Find("Component/Task/AncientBattleInfo").GetComponent<AncientBattleInfo>();
+        UnityEngine.UI.Text startCountdown = new UnityEngine.GameObject("txt_StartCountDown").AddComponent<UnityEngine.UI.Text>();
+        var field = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        typeof(AncientBattleInfo).GetField("m_txtStartCD", field).SetValue(info, startCountdown);
+        typeof(AncientBattleInfo).GetField("m_iStartCD", field).SetValue(info, 100);
+        AncientBattleInfo.SetTimeLeft(60, 5);
+        info.gameObject.SetActive(true);
+        Type("frames 35");
+        Assert.Contains(">99<", startCountdown.text);
+        info.gameObject.SetActive(false);
+        AncientBattleInfo.timeType = 0;
+        UnityEngine.Object.Destroy(startCountdown.gameObject);
     }
 }
