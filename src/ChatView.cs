@@ -2491,7 +2491,7 @@ public class ChatView : UIFramework.BaseView
         else
         {
             roleName = string.Empty;
-            msgTxt = string.Empty;
+            msgTxt = str;
         }
     }
     #endregion
