@@ -656,7 +656,6 @@ public class OpenAllActivity : BaseView
 	{
 		if (DataTableManager.Get<ConfigOpenActivity>().currDay == -1)
 		{
-			checkLeftLisePos();
 			return;
 		}
 		if (DataTableManager.Get<ConfigOpenActivity>().currDay < 5)
