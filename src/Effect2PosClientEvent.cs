@@ -92,7 +92,8 @@ public class Effect2PosClientEvent : ClientEvent
     }
 
     /// <summary>
-    /// Nothing in this class registers this method with the manager.
+    /// Registered with the manager as the event triggers; ends this event when its target event is
+    /// removed.
     /// </summary>
     private void checkEndId(int clientId)
     {
@@ -112,6 +113,7 @@ public class Effect2PosClientEvent : ClientEvent
         JoyStickInput.StopAgentAndInput();
         this.state = ClientTriggerState.UPDATE;
         ClientEventMgr.Mgr.CheckForNewBeeFight(data);
+        ClientEventMgr.Mgr.AddRemoveLister(checkEndId);
         ClientEventMgr.Mgr.CheckBeginListener(data.ID);
 
         // Loading is asynchronous; if End runs first, effect is still null and the loaded object

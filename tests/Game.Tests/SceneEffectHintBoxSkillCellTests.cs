@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// A scene effect that ends with its target event, the update's light message box and a pet skill cell, run on their own
+// objects in the engine stand-in.
+[Collection("StandInPlayer")]
+public class SceneEffectHintBoxSkillCellTests
+{
+    // A triggered effect event ends, and leaves the manager, when the event that it targets is removed.
+    [Fact]
+    public void TriggeredEffectEndsWithItsTargetEvent()
+    {
+        StandInPlayer.Reset();
+        List<int> removed = new List<int>();
+        ClientEventMgr.Mgr.ClearMapEvent();
+        ClientEventMgr.Mgr.AddRemoveLister(removed.Add);
+        Effect2PosClientEvent effect = new Effect2PosClientEvent(new ClientTriggerEventNode { ID = 2, targetID = 1, targetValue = "fx,1,2,3" });
+        Effect2PosClientEvent target = new Effect2PosClientEvent(new ClientTriggerEventNode { ID = 1, targetValue = "fx,0,0,0" });
+        effect.CallWait();
+        ClientEventMgr.Mgr.Remove(target);
+        Assert.Equal(new[] { 1, 2 }, removed);
+        ClientEventMgr.Mgr.Update();
+        ClientEventMgr.Mgr.ClearMapEvent();
+    }
+}
