@@ -89,9 +89,7 @@ public class LightMsgBox : MonoBehaviour
         _TxtContent = transform.Find("txt_content").GetComponent<Text>();
         _TxtleftBtnContent = transform.Find("btn_1/Text").GetComponent<Text>();
         _TxtRightBtnContent = transform.Find("btn_2/Text").GetComponent<Text>();
-        // Close and left both resolve to btn_1, so a click on it fires both the 0 and the 1
-        // callback, and hiding close also hides the left button.
-        _BtnClose = transform.Find("btn_1").GetComponent<Button>();
+        _BtnClose = transform.Find("btn_close").GetComponent<Button>();
         _BtnLeft = transform.Find("btn_1").GetComponent<Button>();
         _BtnRight = transform.Find("btn_2").GetComponent<Button>();
     }

@@ -24,4 +24,21 @@ public class SceneEffectHintBoxSkillCellTests
         ClientEventMgr.Mgr.Update();
         ClientEventMgr.Mgr.ClearMapEvent();
     }
+
+    // The close button hides on its own: the one button stays shown, and a click on it reports the left button alone.
+    [Fact]
+    public void LightMsgBoxLeftButtonReportsOnlyItself()
+    {
+        StandInPlayer.Reset();
+        LightMsgBox box = new GameObject("HintMsgView").AddComponent<LightMsgBox>();
+        StandInPlayer.Frame();
+        List<int> clicks = new List<int>();
+        box.ShowContent("title", "content", new[] { "retry" }, (i, go) => clicks.Add(i), false);
+        Button left = box._LightMsgBox.transform.Find("btn_1").GetComponent<Button>();
+        Assert.False(box._LightMsgBox.transform.Find("btn_close").gameObject.activeSelf);
+        Assert.True(left.gameObject.activeSelf);
+        left.onClick.Invoke();
+        Assert.Equal(new[] { 1 }, clicks);
+        StandInPlayer.Reset();
+    }
 }
