@@ -41,12 +41,12 @@ public class PetSkillItem : MonoBehaviour
     }
 
     /// <summary>
-    /// typeIndex 1 does not look up Icon and needs a "gou" child, so Icon must already be set, e.g.
-    /// by SetPetSkillInfo. Each call adds another click listener.
+    /// typeIndex 1 needs a "gou" child. Each call adds another click listener.
     /// </summary>
     public void SetCurrentSkillInfo(RolePetSkillConfig cuskill, PetSkillManager skillmanager = null, int typeIndex = 0)
     {
         CuSkillData = cuskill;
+        Icon = transform.Find("skillicon").GetComponent<Image>();
         if (typeIndex == 1)
         {
             level = transform.Find("lv").GetComponent<Text>();

@@ -41,4 +41,20 @@ public class SceneEffectHintBoxSkillCellTests
         Assert.Equal(new[] { 1 }, clicks);
         StandInPlayer.Reset();
     }
+
+    // A study slot that was never filled from a pet's skill takes a learnt skill: its icon and level show.
+    [Fact]
+    public void EmptySkillCellShowsALearntSkill()
+    {
+        UiFrameworkTests.BuildUIRoot();
+        GameObject cell = new GameObject("cell");
+        new GameObject("skillicon", typeof(Image)).transform.SetParent(cell.transform);
+        new GameObject("lv", typeof(Text)).transform.SetParent(cell.transform);
+        new GameObject("lock", typeof(Text)).transform.SetParent(cell.transform);
+        new GameObject("gou", typeof(Image)).transform.SetParent(cell.transform);
+        cell.AddComponent<PetSkillItem>().SetCurrentSkillInfo(new RolePetSkillConfig { SkillIcon = 2001, SkillLevel = 3 }, null, 1);
+        Assert.Equal("3", cell.transform.Find("lv").GetComponent<Text>().text);
+        Assert.True(cell.transform.Find("skillicon").gameObject.activeSelf);
+        StandInPlayer.Reset();
+    }
 }
