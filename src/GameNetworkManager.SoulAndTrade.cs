@@ -340,9 +340,9 @@ public partial class GameNetworkManager : Singleton<GameNetworkManager>,IGameNet
         {
             GlobalMethod.PlayUISound("ui_5", "ui");
             // The third field is a fixed value sent with every request. Request_PutInSoul sends
-            // the same value with the same packet id.
+            // the same value.
             string content = string.Format("{0}:{1}:{2}", GameGlobal.Data.roleData.RoleID, TaskId, 1900);
-            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)PacketProcessorIDDefine.NPC_Request_PutInSoul));
+            tcpClient.SendData(TCPSendPacket.MakeTCPOutPacket(tcpClient.OutPacketPool, content, (int)PacketProcessorIDDefine.NPC_Request_RefiningSoul));
         }
 
         //召唤聚魂鼎返回

@@ -18,4 +18,5 @@ public enum PacketProcessorIDDefine
     Request_SetSenceSlowDown = 20661,
     Request_MustCreateOtherRole = 20662,
     Request_DiamondPrizeInfoReqID = 20663,
+    NPC_Request_RefiningSoul = 20664,
 }

@@ -3,8 +3,8 @@ using TeldeRia.Common.Data;
 using Xunit;
 using static GameServerTests;
 
-// The guild's quiz and dissolution news, the team's apply reply and the boss floor's start countdown, in the shared
-// world.
+// The guild's quiz and dissolution news, the team's apply reply, the soul cauldron's summons and the boss floor's start
+// countdown, in the shared world.
 [Collection(World.Name)]
 public class GuildRepliesAndTeamApplyTests : InTheWorld
 {
@@ -49,6 +49,14 @@ public class GuildRepliesAndTeamApplyTests : InTheWorld
         TeamworkApplyReply reply = new TeamworkApplyReply { ErrorCode = 1, ApplyMember = new TeamMemberData { RoleID = 5 } };
         Assert.DoesNotContain(ConfigTests.LoggedErrors(() => Receive((int)MsgIdDef.Proto_MsgID.TeamworkApplyReply, reply)), error => error.Contains("Exception"));
         Assert.True(TeamWorkManager.applyMemberList.Remove(5));
+    }
+
+    // A task's summons of the soul cauldron goes out as its own request, not as putting a soul in.
+    [Fact]
+    public void SummoningTheSoulCauldronSendsItsOwnRequest()
+    {
+        GameNetworkManager.Request_RefiningSoul(7);
+        Requested((int)PacketProcessorIDDefine.NPC_Request_RefiningSoul + ": " + GameGlobal.Data.roleData.RoleID + " | 7 | 1900");
     }
 
     // The boss floor's start countdown drops a second each second while the floor's time counts down.
