@@ -1547,7 +1547,7 @@ public class SystemSettingView : BaseView
 
         if (GameGlobal.currentLanguage != "Korean")
         {
-            DataTableManager.UnloadConfig<ConfigEnglishData>();
+            DataTableManager.UnloadConfig<ConfigKoreanLang>();
         }
     }
 
