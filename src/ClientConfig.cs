@@ -21,9 +21,8 @@ public class GoodNode
     {
         get
         {
-            // int.Parse reads the whole needLevel string, so it only succeeds when the string is
-            // one plain number with no comma.
-            return int.Parse(needLevel);
+            // The first of the needLevel levels, as NeedLevelList reads them.
+            return NeedLevelList[0];
         }
     }
 
@@ -198,7 +197,7 @@ public class GoodNode
                 _needlevelArr = new int[levelArr.Length];
                 for (int i = 0; i < levelArr.Length; i++)
                 {
-                    // Entries that do not parse become 0 rather than throwing, unlike UnLockLevel.
+                    // Entries that do not parse become 0 rather than throwing.
                     _needlevelArr[i] = LibExt.SafeToInt32(levelArr[i], 0);
                 }
             }
