@@ -97,7 +97,7 @@ public class ConfigGemCombination : ScriptableObject, INodeData<GemCombinationNo
 		bufferNotList = new List<GemCombinationNode> ();
 		bufferHaveList.Clear ();
 		bufferNotList.Clear ();
-		GoodNode goodNode = DataTableManager.Get<ConfigGoods> ().GetGoodsXmlNodeByID (good.GoodsID);
+		GoodNode goodNode = good == null ? null : DataTableManager.Get<ConfigGoods> ().GetGoodsXmlNodeByID (good.GoodsID);
 		List<int> typeList = DataTableManager.Get<ConfigGemattribute> ().GetStoneTypeList (good);
 		if (good == null || good.HoleStates == null || good.HoleStates.Count == 0 || typeList.Count==0) {
 			List<GemCombinationNode> buffer;
@@ -164,7 +164,7 @@ public class ConfigGemCombination : ScriptableObject, INodeData<GemCombinationNo
 	}
 	//筛选机制2分支2
 	private void ScreeningStoneListToBackHave(GoodNode goodNode,List<GemCombinationNode> bufferHaveList,ref List<GemCombinationNode> bufferNotList,ref List<GemCombinationNode> noHaveList){
-		if (nodeList == null) {
+		if (nodeList == null || goodNode == null) {
 			return;
 		}
 		for (int i = 0; i < nodeList.Count; i++) {

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Xml.Linq;
+using TeldeRia.Common.Manager;
+using UnityEngine;
 using Xunit;
 
 [Collection("StandInPlayer")]
@@ -13,5 +16,16 @@ public class GoodsLevelAndGemListsTests
         none.CopyFrom(XElement.Parse("<Item ID=\"8\" />"));
         Assert.Equal(3, two.UnLockLevel);
         Assert.Equal(0, none.UnLockLevel);
+    }
+
+    // With no goods there is no gem combination to list for it.
+    [Fact]
+    public void NoGoodsListsNoGemCombinations()
+    {
+        StandInPlayer.Setup(null, null);
+        List<GemCombinationNode> have, not;
+        DataTableManager.Get<ConfigGemCombination>().GetListByGoodsData(null, out have, out not);
+        Assert.Empty(have);
+        Assert.Empty(not);
     }
 }
