@@ -19,8 +19,8 @@ namespace DyFile
 
         public static bool externalCDN = false;
 
-        // The dynamic-file server (the folder the files are fetched from), a setting; empty turns the
-        // dynamic download off and the game runs on the files it has.
+        // The dynamic-file server (the folder the files are fetched from), a setting; an address that
+        // is not https turns the dynamic download off and the game runs on the files it has.
         public static string cdnUrl = string.Empty;
 
         public static Action<int, int, string> downloadBar;
@@ -57,7 +57,7 @@ namespace DyFile
 
         public static void Create<T>() where T : DownloadFile
         {
-            if (!_active && !string.IsNullOrEmpty(cdnUrl))
+            if (!_active && cdnUrl != null && cdnUrl.StartsWith("https://"))
             {
                 instance.downloader = instance.gameObject.AddComponent<T>();
                 _active = true;
