@@ -482,7 +482,7 @@ public class AncientBattleShopView : BaseView
         // is under needLevel.
         if (goodNode.UnLockLevel > 1)
         {
-            _rightShopGoodsLv.text = GameGlobal.Data.roleData.Level < int.Parse(goodNode.needLevel) ? GlobalMethod.ChangeStrColor(lvStr, "F77676FF") : GlobalMethod.ChangeStrColor(lvStr, "ffffff");
+            _rightShopGoodsLv.text = GameGlobal.Data.roleData.Level < goodNode.UnLockLevel ? GlobalMethod.ChangeStrColor(lvStr, "F77676FF") : GlobalMethod.ChangeStrColor(lvStr, "ffffff");
         }
         else
             _rightShopGoodsLv.text = string.Empty;
