@@ -402,7 +402,7 @@ public class GuildShopPage : MonoBehaviour
         if (good.UnLockLevel > 1)
         {
             string lvTxt = "Lv:" + good.needLevel;
-            _rightGuidShopGoodsLv.text = GameGlobal.Data.roleData.Level < int.Parse(good.needLevel) ? GlobalMethod.ChangeStrColor(lvTxt, "ed4343") : GlobalMethod.ChangeStrColor(lvTxt, "ffffff");
+            _rightGuidShopGoodsLv.text = GameGlobal.Data.roleData.Level < good.UnLockLevel ? GlobalMethod.ChangeStrColor(lvTxt, "ed4343") : GlobalMethod.ChangeStrColor(lvTxt, "ffffff");
         }
         else
         {
