@@ -81,7 +81,7 @@ public class BatchUseView : BaseView
         {
             int level = GameGlobal.Data.roleData.Level;
             GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(_GoodsSelected.GoodsID);
-            int needLevel = int.Parse(goodNode.needLevel);
+            int needLevel = goodNode.UnLockLevel;
             string msg;
             if (level < needLevel)
             {
