@@ -360,7 +360,7 @@ class AutoUserDrugsUIView : GenAutoUserDrugsUIView
         {
             GoodNode goodNode = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(hpIds[i]);
             int level = (int)PlayerInfo.GetDouble(PlayerInfo.Type.Level);
-            int needLevle = int.Parse(goodNode.needLevel);
+            int needLevle = goodNode.UnLockLevel;
             // Potions above the player's level are left out entirely, not shown as locked.
             if (level < needLevle)//物品等级过低
             {
@@ -381,7 +381,7 @@ class AutoUserDrugsUIView : GenAutoUserDrugsUIView
         {
             GoodNode goodsData = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(mpIds[i]);
             int level = (int)PlayerInfo.GetDouble(PlayerInfo.Type.Level);
-            int needLevle = int.Parse(goodsData.needLevel);
+            int needLevle = goodsData.UnLockLevel;
             if (level < needLevle)//物品等级过低
             {
                 continue;
