@@ -810,9 +810,9 @@ class MagicWeaponManager
         {
             usingQualityLevelComparison = delegate(GoodsData x, GoodsData y)
             {
-                // Throws if a GoodsID has no ConfigGoods node or needLevel is not numeric.
-                int xNeedLv = int.Parse(DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(x.GoodsID).needLevel);
-                int yNeedLv = int.Parse(DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(y.GoodsID).needLevel);
+                // Throws if a GoodsID has no ConfigGoods node.
+                int xNeedLv = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(x.GoodsID).UnLockLevel;
+                int yNeedLv = DataTableManager.Get<ConfigGoods>().GetGoodsXmlNodeByID(y.GoodsID).UnLockLevel;
 
                 if (x.Using == y.Using && x.Quality == y.Quality && xNeedLv == yNeedLv)
                 {
