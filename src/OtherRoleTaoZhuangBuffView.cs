@@ -91,6 +91,8 @@ public class OtherRoleTaoZhuangBuffView : BaseView
         {
             return;
         }
+        string effName;
+        CurrentTaoZhuangIndex = GameGlobal.GetCurrentTaoZhuangIndex(out nextTaoZhuangNotAchieveCount, out effName, dic, false, Occupation);
 
         RefreshSuitUI(CurrentTaoZhuangIndex, nextTaoZhuangNotAchieveCount);
     }
