@@ -160,6 +160,8 @@ public class PackView : BaseView
     private List<PackItem> m_ItemList = new List<PackItem>();
     private static long lastTidyTime = 0;
     private static long lastTidyTimeWareHouse = 0;
+    // The warehouse slot that the coin prompt offers to unlock (ShowConfirm4Unlock).
+    private int unlockWareHouseIndex;
     public static bool IsOpenPack = false;
     private PackState m_PackState;
     private SkeletonGraphic _spineInBody;
@@ -998,6 +1000,7 @@ public class PackView : BaseView
         // none matches, the VIP prompt is shown instead of the coin prompt.
         if (index > 0)
         {
+            unlockWareHouseIndex = index;
             var deblockInfo =
                 DataTableManager.Get<ConfigWareHouseConfig>()
                                 .GetWareHouseconfigByIndex(index)
@@ -1030,10 +1033,7 @@ public class PackView : BaseView
             case 1:
                 break;
             case 2:
-                // Sends the class field index, which RefreshAttribute reuses as a row counter, not
-                // the warehouse slot picked in ShowConfirm4Unlock; the value sent is whatever the
-                // last attribute refresh left there.
-                GameNetworkManager.WareHouseDeBlocking(index);
+                GameNetworkManager.WareHouseDeBlocking(unlockWareHouseIndex);
                 break;
             case 3:
                 break;

@@ -22,4 +22,30 @@ public class SuitWarehouseForgePagesTests : InTheWorld
         Assert.Contains("OtherRoleTaoZhuangBuffView/Win/Current/txtCurBuffValue: \"Bronze forge suit: 2/2\"", shown);
         GameServerTests.Type("click OtherRoleTaoZhuangBuffView/Close", "frames 10", "click OtherRoleInfoView/UIBody/bg/btn_close", "frames 10");
     }
+
+    // The warehouse's second page is locked: its tab offers to unlock it for coins (the page's deblockNumConsume: count,
+    // coins), and the prompt's OK asks for that page.
+    [Fact]
+    public void WarehouseUnlockAsksForTheChosenPage()
+    {
+        WareHouseconfig page = DataTableManager.Get<ConfigWareHouseConfig>().GetWareHouseconfigByIndex(1);
+        string consume = page.deblockNumConsume;
+        try
+        {
+            page.deblockNumConsume = "1,500";
+            Receive(GS2CPackType.RESPONSE_ARRANGE_WHOLE_BOX, new WareHouseTidyAll { deblocktabs = new WareHouseDetail { whoreHouse = new List<WareHousePart> {
+                new WareHousePart { tabsIndex = 0, state = 2 }, new WareHousePart { tabsIndex = 1, state = 0 } } } });
+            UISystem.Push(new PackContext(PackState.Warehouse));
+            GameServerTests.Type("frames 30", "click PackView/UIBody/Warehouse/SelectTab", "frames 5", "click PackView/UIBody/Warehouse/SelectBg/SelectTab_2", "frames 10",
+                "click MaskRoot/prefab_msgBox(Clone)/btn_2", "frames 10");
+            Requested("1038: " + GameGlobal.Data.roleData.RoleID + " | 1");
+            Receive(GS2CPackType.RESPONSE_PURCHASEBOX, new WareHouseDeblock { result = 2 });
+        }
+        finally
+        {
+            page.deblockNumConsume = consume;
+            GameGlobal.Data.CurrentSession.roleData.WareHouse = null;
+        }
+        GameServerTests.Type("click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
