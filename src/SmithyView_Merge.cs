@@ -419,11 +419,10 @@ public class SmithyView_Merge : MonoBehaviour
         {
             int goodsall = GlobalMethod.GetGoodsAllNumByID(currentItem.mergeNode.OrigGoodsIDsList[0], true);
             int origiallAll = GlobalMethod.GetGoodsAllNumByID(currentItem.mergeNode.matGoodsId2[0], true);
-            // With two materials, the binding split is worked out on one of them: the pair of
-            // bound counts is compared and the ID and per-batch amount are picked by that
-            // comparison.
+            // With two materials, the binding split is worked out on the one with fewer bound
+            // units, with that material's own per-batch amount.
             int _origingoodsId1 = goodsall >= origiallAll ? currentItem.mergeNode.matGoodsId2[0] : currentItem.mergeNode.OrigGoodsIDsList[0];
-            int numLimit = goodsall < origiallAll ? currentItem.mergeNode.matGoodsId2[1] : currentItem.mergeNode.OrigGoodsIDsList[1];
+            int numLimit = goodsall >= origiallAll ? currentItem.mergeNode.matGoodsId2[1] : currentItem.mergeNode.OrigGoodsIDsList[1];
             GetBindingNum(_origingoodsId1, numLimit, ref maxbindMerge, ref maxNobindMerge);
         }
         else

@@ -48,4 +48,25 @@ public class SuitWarehouseForgePagesTests : InTheWorld
         }
         GameServerTests.Type("click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
     }
+
+    // A merge of two materials, 3 herb bundles and 1 forge stone a batch: the binding split is counted on the 2 stones
+    // at their own amount a batch, so the one batch shows as bound.
+    [Fact]
+    public void TwoMaterialMergeCountsBoundBatchesByTheMaterialsOwnAmount()
+    {
+        MergeItemNode recipe = DataTableManager.Get<ConfigMerge>().ConfigMergeDict[1];
+        Receive(GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9341, roleID = GameGlobal.Data.roleData.RoleID, goodsID = 1904, goodsNum = 2, bagIndex = 9 } });
+        try
+        {
+            recipe.matGoodsId2 = new[] { 1904, 1 };
+            string shown = Show("click MainUIView/RightIconBox/Box/Smithy", "frames 30", "set SmithyView/bg/tgl_group/tgl_merge true", "frames 30");
+            Assert.Contains("SmithyView/bg/right/SmithyView_Merge/Binding: \"绑定PotionX1", shown);
+        }
+        finally
+        {
+            recipe.matGoodsId2 = null;
+        }
+        GameServerTests.Type("click SmithyView/tr_goldPoint/coinspine(Clone)/Title/Button", "frames 10");
+        Receive(GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9341, 0, 0, 0, 0, 0);
+    }
 }
