@@ -27,12 +27,14 @@ public class SmithyView_Reproduce : MonoBehaviour
         reproduce_ctxl = transform.Find("reproduce_ctxl").GetComponent<SmithyView_ReproduceCTXL>();
         reproduce_jcxl = transform.Find("reproduce_jcxl").GetComponent<SmithyView_ReproduceJCXL>();
         reproduce_ctzh = transform.Find("reproduce_ctzh").GetComponent<SmithyView_ReproduceCTZH>();
+        // Awake runs when Refresh first activates the view, before its first SetPage.
+        AddToggleListeners();
     }
 
     /// <summary>
     /// 根据【重铸新词】，【继承洗炼】，【重铸置换】三个Toggle的值改变进行不同的操作。
     /// </summary>
-    void Start()
+    void AddToggleListeners()
     {
         tgl_ctxl.onValueChanged.AddListener(( b )=>{
             if (b == true)

@@ -69,4 +69,15 @@ public class SuitWarehouseForgePagesTests : InTheWorld
         GameServerTests.Type("click SmithyView/tr_goldPoint/coinspine(Clone)/Title/Button", "frames 10");
         Receive(GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 4, 9341, 0, 0, 0, 0, 0);
     }
+
+    // The forge opened by its key lands on the recast's new-affix page, its other two pages hidden.
+    [Fact]
+    public void ForgeKeyOpensTheRecastsFirstPage()
+    {
+        string recast = "SmithyView/bg/right/SmithyView_Reproduce/";
+        string shown = Show("key V 1", "frames 30");
+        Assert.Contains(recast + "tgl_group/tgl_ctxl: toggle on", shown);
+        Assert.Contains(recast + "reproduce_jcxl: hidden", shown);
+        GameServerTests.Type("click SmithyView/tr_goldPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
 }
