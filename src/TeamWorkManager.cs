@@ -1022,11 +1022,13 @@ public class TeamWorkManager
         }
 
         TeamMemberData teamMemberData = GetMemberInfoByRoleId(reply.NewLeraerID);
+        if (teamMemberData == null)
+        {
+            return;
+        }
         
         // Moving the new leader to index 0 is what makes IsCaptainByIRole report them as captain,
-        // because a squad's captain is taken to be the first entry of TeamRoles. If
-        // GetMemberInfoByRoleId finds no one, Remove does nothing and a null is inserted at the
-        // front of the list.
+        // because a squad's captain is taken to be the first entry of TeamRoles.
         teamData.TeamRoles.Remove(teamMemberData);
         teamData.TeamRoles.Insert(0, teamMemberData);
 
