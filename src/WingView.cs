@@ -373,10 +373,9 @@ public class WingView : BaseView
 	public void SetChiBang()
 	{
 		int wingID = GameGlobal.Data.roleData.MyWingData.WingID;
-		// Runs before the null check on MyWingData, so SelectWingItem and the wing data must both
-		// already be set.
-		int tag = SelectWingItem.Tag;
-		if (wingID == Convert.ToInt32(tag.ToString()))
+		// Runs before the null check on MyWingData, so the wing data must already be set;
+		// SelectWingItem stays null when the player's tier has no list item, e.g. no wing yet.
+		if (SelectWingItem != null && wingID == Convert.ToInt32(SelectWingItem.Tag.ToString()))
 		{
 			InitChiBangInfo(SelectWingItem.Tag);
 		}
