@@ -420,7 +420,7 @@ public class SystemSettingView : BaseView
     public override void StartEx()
     {
         base.StartEx();
-        CopyAutoFightData = new GameAutoFightData();
+        CopyAutoFightData = GameGlobal.Data.AutoFightData;
         tgl_shake.onValueChanged.AddListener(tgl_shakeCallBack);
         sld_musicVolume.onValueChanged.AddListener(sld_musicVolumeCallBack);
         tgl_Notwifi.onValueChanged.AddListener(tgl_NotwifiCallBack);
@@ -485,11 +485,10 @@ public class SystemSettingView : BaseView
         SystemSetSound = false;
         InitData();
         SystemSetSound = true;
-        // A missing "BGMVolume" key reads as 0, so the slider starts silent until a volume has
-        // been saved. Setting the value here also fires the callback, which writes the same value
-        // back.
+        // A missing "BGMVolume" key reads as 1, the audio source's default volume. Setting the
+        // value here also fires the callback, which writes the same value back.
         startIndex = (context as SystemSettingContent).rightIndex;
-        sld_musicVolume.value = PlayerPrefs.GetFloat("BGMVolume");
+        sld_musicVolume.value = PlayerPrefs.GetFloat("BGMVolume", 1f);
         if (startIndex == 1)
         {
             btn_pickupCallBcak();
@@ -624,8 +623,8 @@ public class SystemSettingView : BaseView
 
     public void SaveSettings()
     {
-        // The toggle values are copied into CopyAutoFightData first, and the copy then replaces
-        // the global auto-fight data before anything is saved or sent.
+        // The toggle values are copied into CopyAutoFightData first, which is the global
+        // auto-fight data itself (StartEx), so its other fields keep their values when saved.
         UpdateData(true);
         GameGlobal.Data.AutoFightData = CopyAutoFightData;
         GameAutoFightData tempGameAutoFightData = new GameAutoFightData();
