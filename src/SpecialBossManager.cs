@@ -246,21 +246,21 @@ public class SpecialBossManager : MonoBehaviour
             // Type 28 maps to the wealth entry, 30 to exp and 29 to gold.
             if (caifuData.types == 28)
             {
-                activeName = GameGlobal.GetLang(CaifuName);
                 level = caiFuBossLevel;
+                activeName = GameGlobal.GetLang(CaifuName);
             }
             else if (caifuData.types == 30)
             {
-                activeName = GameGlobal.GetLang(ExpName);
                 // The exp branch tests types 30 and reads ExpBossLevel, which is read from
                 // activity row 10, so the type code and the activity row id do not match
                 // numerically.
                 level = ExpBossLevel;
+                activeName = GameGlobal.GetLang(ExpName);
             }
             else if (caifuData.types == 29)
             {
-                activeName = GameGlobal.GetLang(GoldName);
                 level = GoldBossLevel;
+                activeName = GameGlobal.GetLang(GoldName);
             }
         }
 
@@ -300,18 +300,18 @@ public class SpecialBossManager : MonoBehaviour
             {
                 if (caifuDataTwo.types == 28)
                 {
-                    name = GameGlobal.GetLang(CaifuName);
                     level = caiFuBossLevel;
+                    name = GameGlobal.GetLang(CaifuName);
                 }
                 else if (caifuDataTwo.types == 30)
                 {
-                    name = GameGlobal.GetLang(ExpName);
                     level = ExpBossLevel;
+                    name = GameGlobal.GetLang(ExpName);
                 }
                 else if (caifuDataTwo.types == 29)
                 {
-                    name = GameGlobal.GetLang(GoldName);
                     level = GoldBossLevel;
+                    name = GameGlobal.GetLang(GoldName);
                 }
             }
 
