@@ -111,13 +111,13 @@ namespace TeldeRia.Client.GameObjects {
             this.m_Hp = 0;
             this.m_PetLevel = 0;
             this.m_GetUpSkill = 0;
-            this.m_MoveAudio.Clear();
-            this.m_HitSounds.Clear();
+            this.m_MoveAudio = new List<string>();
+            this.m_HitSounds = new List<string>();
             this.m_DieSound = null;
-            this.MoveAudio.Clear();
+            this.MoveAudio = new List<string>();
             this.ReleaseTime = 0;
             this.SelectRadius = 0f;
-            this.ActionList.Clear();
+            this.ActionList = new List<int>();
         }
 
         public void LoadPetData(PetClientData cudata, MonsterData monsterData) {
@@ -144,7 +144,7 @@ namespace TeldeRia.Client.GameObjects {
             this.ActionList = node.ActionId;
             // Table skills are added first, so the dead and get-up checks below see them and never
             // add a second copy.
-            for (int i = 0; i < monsterData.PetSkills.Count; i++) {
+            for (int i = 0; monsterData.PetSkills != null && i < monsterData.PetSkills.Count; i++) {
                 SkillInfo skillInfo = new SkillInfo(monsterData.PetSkills[i], 0);
                 this.SkillStateInfo.AddSkill(skillInfo);
             }
