@@ -2416,7 +2416,9 @@ namespace TeldeRia.Client.Scene
                 NKCharacterInfo info = DictionaryExtension.FindValue(Roles, (RoleInfo n) => n.m_view != null ? n.m_view.Actor == ActorID : false);
                 if (info == null)
                 {
-                    info = DictionaryExtension.FindValue(Npcs, (NpcInfo n) =>
+                    // A copy is searched, since an NPC without a view is destroyed, and so taken out
+                    // of Npcs, on the way.
+                    info = DictionaryExtension.FindValue(new Dictionary<int, NpcInfo>(Npcs), (NpcInfo n) =>
                     {
                         if (n.m_view != null)
                         {
