@@ -262,7 +262,7 @@ public class UIABLoad2 : MonoBehaviour {
         mPath = mPath.ToLower();
         AssetBundle ab = NKAssetBundleLoadMgr.Instance.GetAssetBuddle(mPath);
 
-        Font mFont = ab.LoadAsset<Font>(atalasName);
+        Font mFont = null != ab ? ab.LoadAsset<Font>(atalasName) : null;
 
 
         return mFont;
