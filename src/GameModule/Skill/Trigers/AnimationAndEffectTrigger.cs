@@ -1028,9 +1028,9 @@ namespace GameModule.Skill.Trigers
                         break;
                     case HitRangeType.DanTi:
                         {
-                            // Single-target hits use the instance's TargetId. This case needs a
-                            // non-null instance.
-                            NKCharacterInfo characterInfo = WorldSystem.Instance.GetCharacterById(instance.TargetId);
+                            // Single-target hits use the instance's TargetId; without an instance
+                            // there is no target, and nothing is hit.
+                            NKCharacterInfo characterInfo = instance == null ? null : WorldSystem.Instance.GetCharacterById(instance.TargetId);
                             if (characterInfo != null)
                             {
                                 if (CheckTargetCanAttack(sender, characterInfo)&&!characterInfo.IsDead())
