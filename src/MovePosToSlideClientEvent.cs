@@ -77,11 +77,12 @@ public class MovePosToSlideClientEvent : ClientEvent {
 
     private void onTriggerEnter() {
         JoyStickInput.StopAgentAndInput();
-        state = ClientTriggerState.UPDATE;
 
         //位移
         if (WorldSystem.Instance.PlayerSelf != null)
         {
+            // The slide, and with it UPDATE, starts only with a player to slide.
+            state = ClientTriggerState.UPDATE;
             GameObject itemObj = WorldSystem.Instance.PlayerSelf.GameObj;
             var itemObjAgentComponent = itemObj.GetComponent<Agent>();
             itemObjAgentComponent.Stop(true, false);

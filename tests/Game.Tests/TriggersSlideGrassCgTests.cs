@@ -42,4 +42,23 @@ public class TriggersSlideGrassCgTests
             StandInPlayer.Reset();
         }
     }
+
+    // A chained slide event called while the local player is not there waits, with no exception on the frames after.
+    [Fact]
+    public void ASlideCalledWithoutAPlayerWaits()
+    {
+        RoleInfo player = WorldSystem.Instance.PlayerSelf;
+        WorldSystem.Instance.PlayerSelf = null;
+        try
+        {
+            ClientEvent slide = new ClientTriggerFactroy().CreatEvent(new ClientTriggerEventNode { ID = 5, EventTypeInt = (int)ClientTriggerType.MOVEPOSTOSLIDE, targetValue = "1" });
+            slide.CallWait();
+            slide.Update();
+            slide.Update();
+        }
+        finally
+        {
+            WorldSystem.Instance.PlayerSelf = player;
+        }
+    }
 }
