@@ -90,6 +90,7 @@ public class PlayCGManager : MonoBehaviour
         video.isLooping = this._IsLoop;
         video.playOnAwake = true;
         video.enabled = true;
+        video.GetComponent<AudioSource>().enabled = true;
         video.Play();
 
         // Fires at every loop end when looping, so the play-end event may be published repeatedly.

@@ -4,6 +4,7 @@ using TeldeRia.Client.Kernel;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Manager;
 using UnityEngine;
+using UnityEngine.Video;
 using Xunit;
 
 // A model's animation effect with a single-target hit, the fresh player scene's slide event, a grass blade's push and
@@ -60,5 +61,24 @@ public class TriggersSlideGrassCgTests
         {
             WorldSystem.Instance.PlayerSelf = player;
         }
+    }
+
+    // The intro video stopped and played again plays with its sound: the new clone's audio source is on.
+    [Fact]
+    public void TheIntroVideoPlayedAgainAfterAStopHasItsSound()
+    {
+        StandInPlayer.Reset();
+        long keepAlive = RoleSelectorView.lastReceiveKeepAliveTick;
+        PlayCGManager manager = new GameObject("TeldeRiaRoot").AddComponent<PlayCGManager>();
+        new GameObject("PlayCG", typeof(VideoPlayer), typeof(AudioSource));
+        manager.PlayCG(false);
+        StandInPlayer.Frames(3);
+        manager.StopCG();
+        manager.PlayCG(false);
+        StandInPlayer.Frames(3);
+        Assert.True(manager._PlayCG.GetComponent<VideoPlayer>().enabled);
+        Assert.True(manager._PlayCG.GetComponent<AudioSource>().enabled);
+        RoleSelectorView.lastReceiveKeepAliveTick = keepAlive;
+        StandInPlayer.Reset();
     }
 }
