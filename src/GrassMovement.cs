@@ -182,6 +182,11 @@ using UnityEngine;
 					}
 				}
 
+				// The push radius follows the clamped scale that the scaling setting picks; the
+				// force is the reactivity.
+				radiusScaled = radius * ((scaling == ScalingType.Local) ? averageLocalScaleClamped : averageLossyScaleClamped);
+				forceScaled = reactivity;
+
 				if (!supportDynamicPositioning)
 				{
 					selfPosition = selfT.position;

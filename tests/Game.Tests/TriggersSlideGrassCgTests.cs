@@ -81,4 +81,21 @@ public class TriggersSlideGrassCgTests
         RoleSelectorView.lastReceiveKeepAliveTick = keepAlive;
         StandInPlayer.Reset();
     }
+
+    // A walker entering a grass blade's trigger with the default settings pushes the blade's tip away from it.
+    [Fact]
+    public void AWalkerEnteringTheGrassBendsItAway()
+    {
+        StandInPlayer.Reset();
+        GameObject blade = new GameObject("grass");
+        blade.AddComponent<SphereCollider>().isTrigger = true;
+        GrassMovement grass = blade.AddComponent<GrassMovement>();
+        StandInPlayer.Frame();
+        GameObject walker = new GameObject("walker");
+        walker.transform.position = new Vector3(0.5f, 0.5f, 0f);
+        grass.SendMessage("OnTriggerEnter", walker.AddComponent<SphereCollider>());
+        StandInPlayer.Frames(5);
+        Assert.True(blade.transform.up.x < -0.01f);
+        StandInPlayer.Reset();
+    }
 }
