@@ -40,8 +40,9 @@ public class NKMovieInfo : MonoBehaviour
 
     void _reset()
     {
-        // The shared UI initializes itself lazily on first use by any of these components.
-        if (!NKMovieUI.Instance.m_bInited)
+        // The shared UI initializes itself lazily on first use by any of these components, and
+        // again once a scene change has destroyed its objects.
+        if (NKMovieUI.Instance.m_uiObj == null)
         {
             NKMovieUI.Instance.Init();
         }
