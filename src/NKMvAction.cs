@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using TeldeRia;
 using TeldeRia.Common;
@@ -201,7 +202,7 @@ public class NKMvAction : MonoBehaviour
             return;
         }
 
-        float length = float.Parse(strsInfos[1]);
+        float length = float.Parse(strsInfos[1], CultureInfo.InvariantCulture);
         MvAction action = new MvAction(strsInfos[0], length);
         _animQueue.Enqueue(action);
     }
@@ -269,9 +270,8 @@ public class NKMvAction : MonoBehaviour
         }
         else if (_animator)
         {
-            // For an Animator the name must match a clip playing now on layer 0, not any state in
-            // the controller.
-            AnimatorClipInfo[] clips = _animator.GetCurrentAnimatorClipInfo(0);
+            // For an Animator the name must match a clip of its controller, playing now or not.
+            AnimationClip[] clips = _animator.runtimeAnimatorController != null ? _animator.runtimeAnimatorController.animationClips : null;
             if (clips != null && clips.Length > 0)
             {
                 var animList = KGFUtility.ToDynList(clips);
@@ -279,7 +279,7 @@ public class NKMvAction : MonoBehaviour
                     animList.Exists(
                         q =>
                         {
-                            if (q.clip.name == animName)
+                            if (q.name == animName)
                             {
                                 return true;
                             }
