@@ -2,6 +2,8 @@ using System;
 using System.Runtime;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Xml.Linq;
 using TeldeRia.Util;
 using TeldeRia.Common.Data;
@@ -87,11 +89,11 @@ public class ConfigAudioSourcePlay : ScriptableObject, INodeData<ConfigPublicIte
                 if (item.isExistChild)
                 {
                     WeatherData data = null;
-                    // One WeatherData is added per child, but no fields are read from the child,
-                    // so every entry keeps sourceID 0 and mapID 0.
+                    // One WeatherData is read from each child's attributes.
                     foreach (ConfigPublicItem goodsnode in item.Child)
                     {
                         data = new WeatherData();
+                        data.CopyFrom(new XElement(goodsnode.Name, goodsnode.Keys.Select((key, i) => new XAttribute(key, goodsnode.Values[i]))));
                         // weatherList is never cleared first, so calling this twice in edit mode
                         // doubles the entries.
                         weatherList.Add(data);
@@ -106,9 +108,10 @@ public class ConfigAudioSourcePlay : ScriptableObject, INodeData<ConfigPublicIte
                     EffectAudioData data = null;
                     foreach (ConfigPublicItem goodsnode in item.Child)
                     {
-                        // As with weathers, the entries are default-valued and the list is
+                        // As with weathers, each entry is read from its child and the list is
                         // appended to, not replaced.
                         data = new EffectAudioData();
+                        data.CopyFrom(new XElement(goodsnode.Name, goodsnode.Keys.Select((key, i) => new XAttribute(key, goodsnode.Values[i]))));
                         effectAudioList.Add(data);
                     }
                 }
@@ -256,10 +259,11 @@ public class ConfigAudioSourcePlay : ScriptableObject, INodeData<ConfigPublicIte
             {
                 return result;
             }
-            // float.Parse uses the current culture and throws on a part that is not a number.
-            result.x = float.Parse(tempStr[0]);
-            result.y = float.Parse(tempStr[1]);
-            result.z = float.Parse(tempStr[2]);
+            // The parts are read with a dot as the decimal point, whatever the machine's culture; a
+            // part that is not a number throws.
+            result.x = float.Parse(tempStr[0], CultureInfo.InvariantCulture);
+            result.y = float.Parse(tempStr[1], CultureInfo.InvariantCulture);
+            result.z = float.Parse(tempStr[2], CultureInfo.InvariantCulture);
             return result;
         }
     }
