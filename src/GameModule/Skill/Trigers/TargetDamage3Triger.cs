@@ -215,9 +215,19 @@ namespace GameModule.Skill.Trigers
                                 {
                                     if (UnityEngine.Random.value < buff.m_Rand)
                                     {
-                                        // A passed roll puts the buff on the target hit; the caster,
-                                        // a summon too, stays the same for the later targets.
-                                        otherCharInfo.AddBuff(new BufferData { BufferID = buff.m_BuffId, RoleID = otherCharInfo.Id, BufferSecs = (int)buff.m_RemainTime }, true);
+                                        // 卡面写的非常不清楚 先这样随着主人加效果 目前只有宠物
+                                            if (ci != null 
+                                                && ci.CastNpcInfo() != null
+                                                && ci.CastNpcInfo().SummonOwnerId != -1)
+                                            {
+                                            // When a buff roll passes and the caster is a summon,
+                                            // ci is switched to its owner. Every later target in
+                                            // this pass then uses the owner for damage and AI
+                                            // notification.
+                                            ci =
+                                                WorldSystem.Instance.GetCharacterById(ci.CastNpcInfo().SummonOwnerId); // 引导为主人加载
+
+                                            }
                                     }
                                 }
                             }
