@@ -33,8 +33,8 @@ public class DancerAudioPlayer : MonoBehaviour
         {
             return;
         }
-        // Volume follows BGMVolume; PlayerPrefs.GetFloat returns 0 if the key was never saved.
-        Dancer_Audio.PlayAudio(audio_Path, false, false, 0, PlayerPrefs.GetFloat("BGMVolume"));
+        // Volume follows BGMVolume; it is 1 if the key was never saved.
+        Dancer_Audio.PlayAudio(audio_Path, false, false, 0, PlayerPrefs.GetFloat("BGMVolume", 1f));
     }
 
     private void OnTriggerEnter(Collider col)

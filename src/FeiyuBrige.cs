@@ -115,8 +115,8 @@ public class FeiyuBrige : MonoBehaviour {
         {
             shakeCurrentTime = Time.time;
             die = true;
-            // Volume comes from the BGMVolume setting; it is 0 when that key was never saved.
-            audiosource.PlayAudio("gamemusic/env/effect_feiyu.mp3", false, false, 0f, PlayerPrefs.GetFloat("BGMVolume"));
+            // Volume comes from the BGMVolume setting; it is 1 when that key was never saved.
+            audiosource.PlayAudio("gamemusic/env/effect_feiyu.mp3", false, false, 0f, PlayerPrefs.GetFloat("BGMVolume", 1f));
             PlayAnimation("Hit");
             transform.Find("monsterfeiyu_zhuangji").gameObject.SetActive(true);
         }

@@ -91,8 +91,8 @@ public class KunShakeAnim : MonoBehaviour
                 {
                     if (!isPlaying)
                     {
-                        // The volume is the saved BGM setting, which is 0 if it was never saved.
-                        Kun_Audio.PlayAudio(audioRes, false, false, 0, PlayerPrefs.GetFloat("BGMVolume"));
+                        // The volume is the saved BGM setting, which is 1 if it was never saved.
+                        Kun_Audio.PlayAudio(audioRes, false, false, 0, PlayerPrefs.GetFloat("BGMVolume", 1f));
                         isPlaying = true;
                     }
                     return;

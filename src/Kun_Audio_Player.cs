@@ -54,7 +54,7 @@ public class Kun_Audio_Player : MonoBehaviour {
             PlayCount += 1;
             if (!GameGlobal.Data.SysSetting.CloseGameMusic)
             {
-                Kun_Audio.PlayAudio(GetClip(), false, false, 0, PlayerPrefs.GetFloat("BGMVolume"));
+                Kun_Audio.PlayAudio(GetClip(), false, false, 0, PlayerPrefs.GetFloat("BGMVolume", 1f));
             }
         }
     }

@@ -113,7 +113,7 @@ public class NDKSporeMgr
     }
 
     /// <summary>
-    /// Volume comes from PlayerPrefs "BGMVolume"; if that key was never saved, GetFloat returns 0.
+    /// Volume comes from PlayerPrefs "BGMVolume"; if that key was never saved, it is 1 (full).
     /// When music is closed, playback stops and path is ignored.
     /// </summary>
     public void PlayBgMusic(string path, bool isLoop, bool isForce = false)
@@ -124,7 +124,7 @@ public class NDKSporeMgr
         }
         else
         {
-            GameGlobal.BackgroundAudio43D.PlayAudio(path, isLoop, isForce, 0f, PlayerPrefs.GetFloat("BGMVolume"));
+            GameGlobal.BackgroundAudio43D.PlayAudio(path, isLoop, isForce, 0f, PlayerPrefs.GetFloat("BGMVolume", 1f));
         }
     }
 

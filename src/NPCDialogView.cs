@@ -695,7 +695,7 @@ public class NPCDialogView : BaseView {
             // Lowers background music to 40% of the player's stored volume while the NPC talks.
             // For example, 0.5 becomes 0.2. CommonClose and TaskClose set the stored volume
             // back.
-            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume") * NpcBGMVolume);
+            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume", 1f) * NpcBGMVolume);
             Transform npcName = Common.Find("Message/Name/Name");
             Transform npcTitle = Common.Find("Message/Name/Title");
             Transform npcDesc = Common.Find("Message/Desc");
@@ -2724,7 +2724,7 @@ public class NPCDialogView : BaseView {
             }
             // Repeated on every line. Each call sets the scale from the stored preference times
             // 0.4, so calling it again does not compound the reduction.
-            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume") * NpcBGMVolume);
+            GameGlobal.BackgroundAudio43D.SetCurrentSoundScale(PlayerPrefs.GetFloat("BGMVolume", 1f) * NpcBGMVolume);
             taskDesc.text = GameGlobal.GetLang(desc);
             // 触发说话内容刷新
             taskDesc.GetComponent<TypewriterEffect>().ReloadText();
