@@ -190,9 +190,11 @@ public class DoubleToggle : MonoBehaviour
             var btext = tag.Find("Text").GetComponent<Text>().text;
             if (btext == types[0])
             {
+                // The entry is switched on before Type1 is stored, so its listener opens it as a new
+                // choice rather than taking the tap-again branch.
+                tag.GetComponent<Toggle>().isOn = true;
                 Type1 = mainTags.IndexOf(tag) + 1;
                 Name1 = types[0];
-                tag.GetComponent<Toggle>().isOn = true;
                 currentMainItem = tag;
                 break;
             }
@@ -846,11 +848,11 @@ public class DoubleToggle : MonoBehaviour
             }
             mainTags[i].GetComponent<RectTransform>().DOLocalMoveY(i * Spacing + Spacing * 0.5f, AnimationDuration);
             string index = string.Empty;
-            // Ranking names are "id|position" and the first part is taken; plain names are the
+            // Ranking names are "id|position" and the second part is taken; plain names are the
             // position itself.
             if (go.name.Contains('|'))
             {
-                index = go.name.Split('|')[0];
+                index = go.name.Split('|')[1];
             }
             else
             {
