@@ -1740,8 +1740,23 @@ public class PackView : BaseView
         }
         if (gd.Site == 0 && gd.Using == 0)
         {
-            // A good that is in the bag and not worn is stored at its own BagIndex even when the
-            // override slot differs, so the old slot's entry is not removed.
+            // A good that is in the bag and not worn is stored at its own BagIndex. One that moved
+            // within the bag leaves the old slot's entry and cell, and its new cell is set below.
+            if (indexinPack != gd.BagIndex)
+            {
+                if (goodsDicInBag.ContainsKey(indexinPack) && goodsDicInBag[indexinPack] == gd)
+                {
+                    goodsDicInBag.Remove(indexinPack);
+                }
+                for (int j = 0; j < m_ItemList.Count; j++)
+                {
+                    if (m_ItemList[j].index == indexinPack && m_ItemList[j].GoodInfo == gd)
+                    {
+                        m_ItemList[j].GoodInfo = null;
+                    }
+                }
+                indexinPack = gd.BagIndex;
+            }
             goodsDicInBag[gd.BagIndex] = gd;
         }
         else
@@ -2372,9 +2387,8 @@ public class PackView : BaseView
         if (bUseCach)
         {
             GameObject cache = NKRolesSpore.Instance.OnCreate3DLeaderPlayer(_RolePoint,180f);
-            // cache is used here before the null check below, so a failed create throws for
-            // occupation 0.
-            if (GameGlobal.Data.roleData.Occupation == 0)
+            // A failed create (no leader model) gives null: nothing is played then.
+            if (GameGlobal.Data.roleData.Occupation == 0 && cache != null)
             {
 
                 cache.transform.GetComponent<Animator>().Play("ZS_Bstand");

@@ -1,7 +1,12 @@
 using System.Collections.Generic;
+using TeldeRia.Client.GameObjects;
+using TeldeRia.Client.Scene;
+using TeldeRia.Common.Data;
+using TeldeRia.Common.EvnetSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameServerTests;
 
 // The two-level menu (DoubleToggle) over the blank prefabs of the team match view (its plain form) and the ranking view
 // (its ranking form).
@@ -37,5 +42,60 @@ public class RankMenuTests
         wealth.onValueChanged.Invoke(true);
         StandInPlayer.Frames(10);
         Assert.Equal(-52f, list.transform.Find("7|2/ViceToggles/4|2").localPosition.y);
+    }
+}
+
+// The bag's cells (PackView) in the shared world (its role holds goods 1, 3 x5 and 1901 x4).
+[Collection(World.Name)]
+public class BagSlotsTests : InTheWorld
+{
+    public BagSlotsTests(World world) : base(world)
+    {
+    }
+
+    // A good moved to another slot, the event naming its old slot: the new slot's cell shows it and the old one is empty.
+    [Fact]
+    public void AGoodMovedToAnotherSlotLeavesItsOldCell()
+    {
+        string content = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/";
+        GoodsData potion = GameGlobal.Data.roleData.GoodsDataList.Find(goods => goods.GoodsID == 3);
+        int slot = potion.BagIndex;
+        Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30");
+        try
+        {
+            potion.BagIndex = 5;
+            LogicEvnetSystem.Publish(LogicEventType.EVE_MOD_GOODSGROUP_UI, potion, 0, slot);
+            string shown = Show("frames 5");
+            Assert.Contains(content + "5/Name: \"Small potion\"", shown);
+            Assert.DoesNotContain(content + slot + "/Name: \"Small potion\"", shown);
+        }
+        finally
+        {
+            potion.BagIndex = slot;
+            Type("click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        }
+    }
+
+    // A warrior's bag shown again while the world has no leader model to lend it: nothing throws.
+    [Fact]
+    public void TheBagShowsAWarriorWithoutALeaderModel()
+    {
+        RoleData role = GameGlobal.Data.roleData;
+        int occupation = role.Occupation;
+        RoleInfo self = WorldSystem.Instance.PlayerSelf;
+        Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30");
+        NKRolesSpore.Instance.OnSetLeaderModelBack(false);
+        try
+        {
+            role.Occupation = 0;
+            WorldSystem.Instance.PlayerSelf = null;
+            UISystem.GetUIGameObject(UIFramework.UIType.PackView).GetComponent<PackView>().ShowRoleModel(true);
+        }
+        finally
+        {
+            role.Occupation = occupation;
+            WorldSystem.Instance.PlayerSelf = self;
+            Type("click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+        }
     }
 }
