@@ -1738,10 +1738,11 @@ public class PackView : BaseView
         {
             indexinPack = (int)t[2];
         }
-        if (gd.Site == 0 && gd.Using == 0)
+        if (gd.Site == 0 && gd.Using == 0 && gd.GCount > 0)
         {
-            // A good that is in the bag and not worn is stored at its own BagIndex. One that moved
-            // within the bag leaves the old slot's entry and cell, and its new cell is set below.
+            // A good that is in the bag, not worn and not used up is stored at its own BagIndex.
+            // One that moved within the bag leaves the old slot's entry and cell, and its new cell
+            // is set below.
             if (indexinPack != gd.BagIndex)
             {
                 if (goodsDicInBag.ContainsKey(indexinPack) && goodsDicInBag[indexinPack] == gd)
@@ -1783,9 +1784,9 @@ public class PackView : BaseView
         {
             return;
         }
-        // The cell found is the one at indexinPack; it is cleared when the good has left the bag
-        // or been worn.
-        item.GoodInfo = (gd.Site == 0 && gd.Using == 0) ? gd : null;
+        // The cell found is the one at indexinPack; it is cleared when the good has left the bag,
+        // been worn or used up (a count of 0: removed).
+        item.GoodInfo = (gd.Site == 0 && gd.Using == 0 && gd.GCount > 0) ? gd : null;
 
         if (item.GoodInfo != null && m_PackState == PackState.Warehouse)
             SetEventWareHouse(item,false);
@@ -2866,7 +2867,7 @@ public class PackView : BaseView
             }
             if (pi != null)
             {
-                pi.GoodInfo = (gd.Site == 0 && gd.Using == 0) ? gd : null;
+                pi.GoodInfo = (gd.Site == 0 && gd.Using == 0 && gd.GCount > 0) ? gd : null;
             }
 
             // Drops the recycled good from the selection so it cannot be sent a second time.

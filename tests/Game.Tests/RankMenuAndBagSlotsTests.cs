@@ -76,6 +76,19 @@ public class BagSlotsTests : InTheWorld
         }
     }
 
+    // Two forge stones come into slot 9 and are thrown away (the server's answer: none left): the cell is empty again.
+    [Fact]
+    public void AGoodThrownAwayLeavesItsCell()
+    {
+        string cell = "PackView/UIBody/SpineInPackRoot/RightPack/Viewport/Content/9/Name: ";
+        Type("click MainUIView/RightIconBox/btn_rolePack", "frames 30");
+        Receive(GS2CPackType.NOTIFY_SPR_GETGOODSPACK, new List<AddGoodsData> { new AddGoodsData { id = 9761, roleID = GameGlobal.Data.roleData.RoleID, goodsID = 1904, goodsNum = 2, bagIndex = 9 } });
+        Assert.Contains(cell + "\"Forge stone\"", Show());
+        Receive(GS2CPackType.RESPONSE_GOODS_OPERATION, 0, 0, 9761, 0, 0, 0, 9, 0);
+        Assert.Contains(cell + "\"\"", Show());
+        Type("click PackView/UIBody/CoinPoint/coinspine(Clone)/Title/Button", "frames 10");
+    }
+
     // A warrior's bag shown again while the world has no leader model to lend it: nothing throws.
     [Fact]
     public void TheBagShowsAWarriorWithoutALeaderModel()
