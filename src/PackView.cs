@@ -1738,10 +1738,26 @@ public class PackView : BaseView
         {
             indexinPack = (int)t[2];
         }
-        if (gd.Site == 0 && gd.Using == 0)
+        if (gd.Site == 0 && gd.Using == 0 && gd.GCount > 0)
         {
-            // A good that is in the bag and not worn is stored at its own BagIndex even when the
-            // override slot differs, so the old slot's entry is not removed.
+            // A good that is in the bag, not worn and not used up is stored at its own BagIndex.
+            // One that moved within the bag leaves the old slot's entry and cell, and its new cell
+            // is set below.
+            if (indexinPack != gd.BagIndex)
+            {
+                if (goodsDicInBag.ContainsKey(indexinPack) && goodsDicInBag[indexinPack] == gd)
+                {
+                    goodsDicInBag.Remove(indexinPack);
+                }
+                for (int j = 0; j < m_ItemList.Count; j++)
+                {
+                    if (m_ItemList[j].index == indexinPack && m_ItemList[j].GoodInfo == gd)
+                    {
+                        m_ItemList[j].GoodInfo = null;
+                    }
+                }
+                indexinPack = gd.BagIndex;
+            }
             goodsDicInBag[gd.BagIndex] = gd;
         }
         else
@@ -1768,9 +1784,9 @@ public class PackView : BaseView
         {
             return;
         }
-        // The cell found is the one at indexinPack; it is cleared when the good has left the bag
-        // or been worn.
-        item.GoodInfo = (gd.Site == 0 && gd.Using == 0) ? gd : null;
+        // The cell found is the one at indexinPack; it is cleared when the good has left the bag,
+        // been worn or used up (a count of 0: removed).
+        item.GoodInfo = (gd.Site == 0 && gd.Using == 0 && gd.GCount > 0) ? gd : null;
 
         if (item.GoodInfo != null && m_PackState == PackState.Warehouse)
             SetEventWareHouse(item,false);
@@ -2372,9 +2388,8 @@ public class PackView : BaseView
         if (bUseCach)
         {
             GameObject cache = NKRolesSpore.Instance.OnCreate3DLeaderPlayer(_RolePoint,180f);
-            // cache is used here before the null check below, so a failed create throws for
-            // occupation 0.
-            if (GameGlobal.Data.roleData.Occupation == 0)
+            // A failed create (no leader model) gives null: nothing is played then.
+            if (GameGlobal.Data.roleData.Occupation == 0 && cache != null)
             {
 
                 cache.transform.GetComponent<Animator>().Play("ZS_Bstand");
@@ -2852,7 +2867,7 @@ public class PackView : BaseView
             }
             if (pi != null)
             {
-                pi.GoodInfo = (gd.Site == 0 && gd.Using == 0) ? gd : null;
+                pi.GoodInfo = (gd.Site == 0 && gd.Using == 0 && gd.GCount > 0) ? gd : null;
             }
 
             // Drops the recycled good from the selection so it cannot be sent a second time.
