@@ -147,11 +147,15 @@ public class UIABLoad2 : MonoBehaviour {
                 abSprite = tempSpriteCache[key];
                 if (null != abSprite)
                 {
-                    // A cache hit only adds the owner to a path that is already recorded. It never
-                    // creates a new record.
+                    // A cache hit adds the owner to a path that is already recorded. Only a standalone
+                    // load records a path whose record was released.
                     if (recordUsingDic.ContainsKey(mPath) && !recordUsingDic[mPath].Contains(belong))
                     {
                         recordUsingDic[mPath].Add(belong);
+                    }
+                    else if (bAloneLoad && !recordUsingDic.ContainsKey(mPath))
+                    {
+                        AddRecord(mPath, belong);
                     }
                     return abSprite;
                 }

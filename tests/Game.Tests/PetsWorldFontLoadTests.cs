@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using TeldeRia.Client.Scene;
 using TeldeRia.Common.Data;
 using TeldeRia.Common.Resource;
 using UIFramework.Core;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static GameServerTests;
 
@@ -52,7 +54,8 @@ public class PetsWorldTests : InTheWorld
     }
 }
 
-// The fonts of the bubbles over the roles, loaded from their bundles through the UI manager, in the engine stand-in.
+// The fonts of the bubbles over the roles and the views' sprites, loaded from their bundles through the UI manager, in
+// the engine stand-in.
 [Collection("StandInPlayer")]
 public class FontLoadTests
 {
@@ -67,5 +70,31 @@ public class FontLoadTests
         held.Unload(true);
         AssetbundleLoader.ABInf.Get(file).Unload(true);
         StandInPlayer.Reset();
+    }
+
+    // A sprite loaded alone again, from the cache, after its first owner went and its atlas's record was released (the
+    // atlas stays open: another load holds it), holds the atlas for its new owner.
+    [Fact]
+    public void ASpriteLoadedAloneAgainHoldsItsAtlas()
+    {
+        UiFrameworkTests.BuildUIRoot();
+        AssetbundleLoader atlas = AssetbundleLoader.Get("atlas/common.unity3d");
+        Directory.CreateDirectory(Path.GetDirectoryName(atlas.path));
+        File.WriteAllBytes(atlas.path, new byte[0]);
+        atlas.AddRefCount();
+        var first = new GameObject("icon", typeof(Image));
+        UIManager.Instance.LoadSprite(first.GetComponent<Image>(), "common", "btn", false, true);
+        Object.Destroy(first);
+        StandInPlayer.Frame();
+        StandInPlayer.Frame();
+        var second = new GameObject("icon", typeof(Image));
+        UIManager.Instance.LoadSprite(second.GetComponent<Image>(), "common", "btn", false, true);
+        bool held = atlas.UIpersisent;
+        Object.Destroy(second);
+        StandInPlayer.Frame();
+        StandInPlayer.Frame();
+        atlas.RemoveRefCount();
+        StandInPlayer.Reset();
+        Assert.True(held);
     }
 }
