@@ -525,9 +525,10 @@ public class WingView : BaseView
 		int fightValue = 0;
 		// The fight score is always shown as 0.
 		txt_FightValue.text = string.Format(GameGlobal.GetLang("战斗力：{0}"), fightValue);
-		// Occupations 0 and 2 list physical stats first and occupation 1 lists magic first. Any
-		// other value leaves these five rows as they were.
-		if (GameGlobal.Data.roleData.Occupation == 0 || GameGlobal.Data.roleData.Occupation == 2)
+		// Base occupations 0 and 2 list physical stats first and base occupation 1 lists magic
+		// first; an advanced occupation counts as its base. Any other value leaves these five
+		// rows as they were.
+		if (occupation == 0 || occupation == 2)
 		{
 			wgongText.text = $"{GameGlobal.GetLang("物理攻击")}";
 			wmingzhongText.text = $"{GameGlobal.GetLang("物理命中")}";
@@ -540,7 +541,7 @@ public class WingView : BaseView
 			mmingzhongTextVal.text = $"{intTotalMGHitV}";
 			mbaojiTextVal.text = $"{intTotalMGDodgeV}";
 		}
-		else if (GameGlobal.Data.roleData.Occupation == 1)
+		else if (occupation == 1)
 		{
 			wgongText.text = $"{GameGlobal.GetLang("魔法攻击")}";
 			wmingzhongText.text = $"{GameGlobal.GetLang("魔法命中")}";

@@ -62,6 +62,23 @@ public class SettingsWingBossSquadTests : InTheWorld
         Assert.DoesNotContain(errors, error => error.Contains("Exception"));
     }
 
+    // A role of an advanced occupation (3, whose base is 0) sees its wing's stats under its base's physical rows.
+    [Fact]
+    public void AnAdvancedOccupationSeesItsWingUnderItsBasesRows()
+    {
+        RoleData role = GameGlobal.Data.roleData;
+        int occupation = role.Occupation;
+        WingData wing = role.MyWingData;
+        role.Occupation = 3;
+        Type("click MainUIView/RightIconBox/Box/Wing", "frames 40");
+        Receive(GS2CPackType.RESPONSE_WING_INFO, new WingData { WingID = 1 });
+        string shown = Show("frames 10");
+        Type("click WingView/TopObj/Btn_Close", "frames 10");
+        role.Occupation = occupation;
+        role.MyWingData = wing;
+        Assert.Contains("WingView/RightContent/attibutesText/wugong: \"" + GameGlobal.GetLang("物理攻击") + "\"", shown);
+    }
+
     // The first result for a fortune boss whose level was not read before names the boss in its hint.
     [Fact]
     public void TheFirstFortuneBossResultNamesTheBoss()
