@@ -73,8 +73,7 @@ public enum TestValueType
 public enum WabaoType
 {
     Normal = 0,
-    ShanHetu = 1,
-    normal = Normal
+    ShanHetu = 1
 }
 
 /// <summary>

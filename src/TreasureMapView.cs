@@ -175,7 +175,7 @@ public partial class TreasureMapView : BaseView
         // Stored before any check, so it is set even when an early return stops the dig.
         TaskManager.waBaoGood = data;
         int mapCode = 0; Vector3 targetPos = Vector3.zero;
-        if (mapviewData.m_type == WabaoType.normal)
+        if (mapviewData.m_type == WabaoType.Normal)
             GetTreasureMapInfo(data, out mapCode, out targetPos);
         else if (mapviewData.m_type == WabaoType.ShanHetu)
         {
@@ -240,7 +240,7 @@ public partial class TreasureMapView : BaseView
         }
         else
         {
-            if (mapviewData.m_type == WabaoType.normal)
+            if (mapviewData.m_type == WabaoType.Normal)
                 TaskManager.AutoFindRoad(TaskManager.GetInfoBaotu(data.GoodsID, mapCode, targetPos), 2000);
             else if (mapviewData.m_type == WabaoType.ShanHetu)
             {
